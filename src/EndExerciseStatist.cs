@@ -1,0 +1,45 @@
+using TellaDor;
+using TellaDor.Services;
+using UnityEngine;
+
+/// <summary>
+/// Records the bus value once, at exercise end; it does not subscribe to changes.
+/// </summary>
+public class EndExerciseStatist : Statist
+{
+	private  object finalStatistic;
+
+	public EndExerciseStatist(string header,DataBusKey key, string locution) : base(header,key,locution)
+	{
+	}
+
+	public override void SubscribeBus(IDataBusService busService)
+	{
+		this.busService = busService;
+	}
+
+	public override void OnDisable()
+	{
+	}
+	
+	public override void OnFinalValue ()
+	{
+		// With no ready bus the response stays null. The result of TryRead is not checked before
+		// obj is used.
+		if (ObjectUtil.IsNotNull(busService) && busService.IsServiceReady)
+		{
+			DataBusObject obj;
+			busService.TryRead(_key.key, out obj);
+			finalStatistic = obj.Value;
+		}
+	}
+
+	protected override void OnChangedValue(DataBusObject obj)
+	{
+	}
+
+	public override object GetResponse()
+	{
+		return finalStatistic;
+	}
+}

@@ -1,0 +1,116 @@
+using MojoSharp.SmartObjects;
+using TellaDor.SimulatorModes;
+using UnityEngine;
+using Zenject;
+
+public class TMSpecialComponents : MonoBehaviour
+{
+    public GameObject targetRendererObject;
+
+    [Tooltip("Full GameObject if left empty")] 
+    public GameObject objectToFitCollider;
+
+    [Inject]
+    private ISimulatorModes simMode;
+
+    [Inject]
+    private DiContainer container;
+
+    /// <summary>
+    /// Training-manager mode gets a fitted collider, Default layer and outline. Simulation mode
+    /// gets smart assets. Other modes add nothing.
+    /// </summary>
+    public void AddComponents()
+    {
+        if (simMode.IsTrainingManagerMode())
+        {
+            AddAdjustedCollider();
+            targetRendererObject.layer = 0;
+
+            container.InstantiateComponent<OutlineTM>(targetRendererObject);
+        }
+        else if (simMode.IsSimulationMode())
+        {
+            AddSmartAssets();
+        }
+    }
+
+    private void AddAdjustedCollider()
+    {
+        var col = targetRendererObject.AddComponent<BoxCollider>();
+        
+        // The fallback is stored in the field, so later calls reuse this object.
+        if (objectToFitCollider == null)
+        {
+            objectToFitCollider = gameObject;
+        }
+        
+        var renderers = objectToFitCollider.GetComponentsInChildren<Renderer>();
+        
+        Vector3 objectPosition = objectToFitCollider.transform.position;
+        
+        Quaternion rotation = objectToFitCollider.transform.rotation;
+        
+        // The object is moved to the origin with no rotation so renderer bounds are measured
+        // axis-aligned. It is restored below.
+        objectToFitCollider.transform.SetPositionAndRotation(Vector3.zero,Quaternion.identity);
+        
+        // A default Bounds sits at the origin and Encapsulate keeps it. The box therefore always
+        // includes the fit object's pivot, and with no renderers it has zero size.
+        var bounds = new Bounds();
+        
+        foreach (var rend in renderers)
+        {
+            bounds.Encapsulate(rend.bounds);
+        }
+        
+        var boundsMatrix = col.transform.worldToLocalMatrix;
+        
+        col.center = boundsMatrix.MultiplyPoint3x4(bounds.center);
+        
+        col.size = boundsMatrix.MultiplyVector(bounds.size);
+
+        objectToFitCollider.transform.SetPositionAndRotation(objectPosition, rotation);
+    }
+    
+    private void AddSmartAssets()
+    {
+        var rb = gameObject.GetComponent<Rigidbody>();
+        
+        var colliders = gameObject.GetComponentsInChildren<Collider>();
+
+        // With a Rigidbody, the root gets one smart asset. Existing colliders then get none of
+        // their own.
+        if (rb != null)
+        {
+            InstantiateSmartAsset(gameObject);
+        }
+        
+        if (colliders.Length == 0)
+        {
+            AddAdjustedCollider();
+            
+            if (rb == null)
+            {
+                InstantiateSmartAsset(targetRendererObject);
+            }
+        }
+        else if(rb == null)
+        {
+            foreach (var col in colliders)
+            {
+                InstantiateSmartAsset(col.gameObject);
+            }
+        }
+    }
+    
+    /// <summary>
+    /// Every smart asset points back to this root object, whichever child holds it.
+    /// </summary>
+    private void InstantiateSmartAsset(GameObject go)
+    {
+        var asset = container.InstantiateComponent<SmartAsset>(go);
+
+        asset.ParentObject = gameObject;
+    }
+}

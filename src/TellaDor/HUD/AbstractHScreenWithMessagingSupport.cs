@@ -1,0 +1,71 @@
+using System.Collections.Generic;
+
+namespace TellaDor.HUD
+{
+    /// <summary>
+    /// Fans each message call out to every child component that supports messages.
+    /// </summary>
+    public abstract class AbstractHScreenWithMessagingSupport : AbstractHScreen, ICanShowMessages
+    {
+        protected List<AbstractHComponentWithMessagingSupport> componentsThatCanShowMessages
+          = new List<AbstractHComponentWithMessagingSupport>();
+        public override string GetMaterialBackgroundName() { return string.Empty; }
+
+        public override void ShowScreen(object screenData)
+        {
+            // The children are collected after base.ShowScreen so that handlers created there are
+            // included. Each further call appends to the list again, so a component can receive
+            // the same message more than once.
+            base.ShowScreen(screenData);
+            AbstractHComponentWithMessagingSupport[] allComponents
+              = transform.GetComponentsInChildren<AbstractHComponentWithMessagingSupport>();
+            for (int i = 0; i < allComponents.Length; ++i)
+            {
+                if (allComponents[i] != null)
+                {
+                    componentsThatCanShowMessages.Add(allComponents[i]);
+                }
+            }
+        }
+
+        public void ShowMessage()
+        {
+            for (int i = 0; i < componentsThatCanShowMessages.Count; i++)
+            {
+                componentsThatCanShowMessages[i].ShowMessage();
+            }
+        }
+
+        public void ShowMessage(string message)
+        {
+            for (int i = 0; i < componentsThatCanShowMessages.Count; i++)
+            {
+                componentsThatCanShowMessages[i].ShowMessage(message);
+            }
+        }
+
+        public void ShowMessage(IHUDMessage message)
+        {
+            for (int i = 0; i < componentsThatCanShowMessages.Count; i++)
+            {
+                componentsThatCanShowMessages[i].ShowMessage(message);
+            }
+        }
+
+        public void HideMessage()
+        {
+            for (int i = 0; i < componentsThatCanShowMessages.Count; i++)
+            {
+                componentsThatCanShowMessages[i].HideMessage();
+            }
+        }
+
+        public void HideMessage(IHUDMessage message)
+        {
+            for (int i = 0; i < componentsThatCanShowMessages.Count; i++)
+            {
+                componentsThatCanShowMessages[i].HideMessage(message);
+            }
+        }
+    }
+}

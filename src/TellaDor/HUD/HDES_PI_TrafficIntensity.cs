@@ -1,0 +1,17 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace TellaDor.HUD
+{
+    /// <summary>
+    /// Traffic density options, from none to many.
+    /// </summary>
+    public class HDES_PI_TrafficIntensity : AbstractHComponentDescriptor
+    {
+        public Selectable noneTrafficButton;
+        public Selectable fewTrafficButton;
+        public Selectable mediumTrafficButton;
+        public Selectable manyTrafficButton;
+
+    }
+}

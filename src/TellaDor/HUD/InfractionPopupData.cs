@@ -1,0 +1,12 @@
+using TellaDor.Services;
+
+namespace TellaDor.HUD
+{
+/// <summary>
+/// Selects the icon color in InfractionPopup.
+/// </summary>
+public class InfractionPopupData : PopUpData
+{
+    public Infraction.Category InfractionCategory { get; set; }
+}
+}

@@ -1,0 +1,37 @@
+using TellaDor.Services;
+
+namespace TellaDor.HUD
+{
+/// <summary>
+/// Carries the monitor settings; unlike ExerciseParamsPopupData, its title and message are plain
+/// stored values.
+/// </summary>
+public class MonitorSettingsPopupData : PopUpData
+{
+    public HMonitorSettings hMonitorSettings;
+    private string _title;
+
+    public override string title 
+    {
+        get 
+        {
+            return _title;
+        }
+        set {
+            _title = value;
+        }
+    }
+
+    private string _message;
+    public override string message 
+    {
+        get {
+            return _message;
+        }
+        set 
+        {
+            _message = value;
+        }
+    }
+}
+}

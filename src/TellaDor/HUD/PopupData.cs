@@ -1,0 +1,217 @@
+using UnityEngine;
+using TellaDor.Services;
+using TellaDor.Singleton.Utils;
+
+namespace TellaDor.HUD
+{
+/// <summary>
+/// Plain data for a popup. Every constructor chains to the parameterless one, so the accept and
+/// cancel signals default to ACCEPT and CANCEL unless replaced.
+/// </summary>
+public class PopUpData : ScriptableObject, IPopupData
+{
+    /// <summary>
+    /// These are the default signals sent by the buttons when no others are given.
+    /// </summary>
+    public const string POPUP_ACCEPT = "ACCEPT";
+	public const string POPUP_CANCEL = "CANCEL";
+
+    #region Properties
+    // Properties
+    public virtual string title
+    {
+        get;
+        set;
+    }
+     
+    public int buttons
+    {
+        get;
+        set;
+    }
+
+    public virtual string message
+    {
+        get;
+        set;
+    }
+
+    public string atlas
+    {
+        get;
+        set;
+    }
+
+    public string icon
+    {
+        get;
+        set;
+    }
+
+    public string acceptButtonSignal
+    {
+        get;
+        set;
+    }
+
+    public string cancelButtonSignal
+    {
+        get;
+        set;
+    }
+
+    public bool ShowInVR
+    {
+        get;
+        set;
+    }
+
+    /// <summary>
+    /// closeAt is kept independently of autoClose; the shown code never links the two.
+    /// </summary>
+    protected float m_closeAt;
+    public float closeAt
+    {
+        get
+        { 
+            return m_closeAt;
+        }
+
+        set
+        {
+            m_closeAt = value;
+        }
+    }
+
+    protected bool m_autoClose = false;
+    public bool autoClose
+    {
+        get
+        { 
+            return m_autoClose;
+        }
+
+        set
+        {
+            m_autoClose = value;
+        }
+    }
+
+    //Show pop-up and hide current screen
+	protected bool m_hideScreenOnShow = true;
+	public bool hideScreenOnShow 
+	{
+		get 
+		{
+			return m_hideScreenOnShow;
+		}
+
+		set 
+		{
+			m_hideScreenOnShow = value;
+		}
+	}
+
+
+    //Pop up in a Monitor
+    protected int m_numMonitorContainer = 0;
+	public int numMonitorContainer 
+	{
+		get 
+		{
+			return m_numMonitorContainer;
+		}
+
+        set 
+		{
+			m_numMonitorContainer = value;
+		}
+	}
+
+    //Pop up in default monitor
+    protected bool m_defaultMonitor = true;
+	public bool defaultMonitor 
+	{
+		get 
+		{
+			return m_defaultMonitor;
+		}
+
+		set 
+		{
+			m_defaultMonitor = value;
+		}
+	}
+
+	#endregion
+	
+    #region Constructors
+
+    /// <summary>
+    /// The other constructors chain here so the default signals are set before any overrides.
+    /// </summary>
+    public PopUpData()
+    {
+        acceptButtonSignal = POPUP_ACCEPT;
+        cancelButtonSignal = POPUP_CANCEL;
+    }
+
+    public PopUpData(string message) : this ()
+    {
+        this.message = message;
+    }
+
+    public PopUpData(int buttons, string message)  : this()
+    {
+        this.buttons = buttons;
+        this.message = message;
+    }
+
+    public PopUpData(int buttons, string message, float closeAt) : this (buttons, message)
+    {
+        this.closeAt = closeAt;
+    }
+
+    public PopUpData(string title, int buttons, string message) : this(buttons, message)
+    {
+        this.title = title;
+    }
+    
+    public PopUpData(string title, int buttons, string message, string acceptButtonSignal, string cancelButtonSignal) : this(title, buttons, message)
+    {
+        this.acceptButtonSignal = acceptButtonSignal;
+        this.cancelButtonSignal = cancelButtonSignal;
+    }
+
+    public PopUpData(string title, int buttons, string message, string acceptButtonSignal, string cancelButtonSignal, float closeAt) : this(title, buttons, message, acceptButtonSignal, cancelButtonSignal)
+    {
+        this.closeAt = closeAt;
+    }
+
+    /// <summary>
+    /// A constructor without a title uses an empty title.
+    /// </summary>
+    public PopUpData(int buttons, string message, string acceptButtonSignal, string cancelButtonSignal) : this(string.Empty, buttons, message, acceptButtonSignal, cancelButtonSignal)
+    {
+    }
+
+    public PopUpData(int buttons, string message, string acceptButtonSignal, string cancelButtonSignal, float closeAt) : this(string.Empty, buttons, message, acceptButtonSignal, cancelButtonSignal)
+    {
+        this.closeAt = closeAt;
+    }
+
+    public PopUpData(string title, int buttons, string message, string atlas, string icon, string acceptButtonSignal, string cancelButtonSignal) : this(title, buttons, message, acceptButtonSignal, cancelButtonSignal)
+    {
+        this.atlas = atlas;
+        this.icon = icon;
+    }
+
+    public PopUpData(string title, int buttons, string message, string atlas, string icon, string acceptButtonSignal, string cancelButtonSignal, float closeAt) : this(title, buttons, message, atlas, icon, acceptButtonSignal, cancelButtonSignal)
+    {
+        this.closeAt = closeAt;
+    }
+
+    #endregion
+
+}
+}

@@ -1,0 +1,26 @@
+using HutongGames.PlayMaker;
+
+namespace TellaDor.PlayMaker.Actions
+{
+    public class SelectConfirmMenuAction : FsmStateAction
+    {
+        [Tooltip("The event to send when the exercise is free practice")]
+        public FsmEvent ShowFreePracticeScreen;
+        [Tooltip("The event to send when the exercise is teaching plan")]
+        public FsmEvent ShowTeachingPlanScreen;
+
+        [UIHint(UIHint.FsmBool)]
+        public FsmBool IsTeachingPlan;
+
+        /// <summary>
+        /// Picks the confirmation screen event from IsTeachingPlan: true goes to teaching plan,
+        /// false to free practice.
+        /// </summary>
+        public override void OnEnter()
+        {
+            base.OnEnter();
+            Fsm.Event(IsTeachingPlan.Value ? ShowTeachingPlanScreen : ShowFreePracticeScreen);
+            Finish();
+        }
+    }
+}

@@ -1,0 +1,27 @@
+using UnityEngine.Networking;
+
+namespace TellaDor.Services.Network.Messages
+{
+    public class CrossingSpawnDistanceNetMessage : BaseNetMessage
+    {
+        public float distance;
+
+        public CrossingSpawnDistanceNetMessage()
+        { }
+
+        public CrossingSpawnDistanceNetMessage(float distance)
+        {
+            this.distance = distance;
+        }
+
+        public override void Deserialize(NetworkReader reader)
+        {
+            distance = reader.ReadSingle();
+        }
+
+        public override void Serialize(NetworkWriter writer)
+        {
+            writer.Write(distance);
+        }
+    }
+}

@@ -1,0 +1,8 @@
+namespace TellaDor.Services.Network.Messages
+{
+    public class EmptyNetMessage : BaseNetMessage
+    {
+        public EmptyNetMessage()
+        { }
+    }
+}
