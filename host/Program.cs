@@ -1,0 +1,85 @@
+using System;
+using System.Collections.Generic;
+using TellaDor.Configuration;
+using TellaDor.Installers;
+using TellaDor.SimulatorModes;
+using UnityEngine;
+using Zenject;
+
+/// <summary>
+/// The engine's part: loads the project context and the first scene from the project's installers,
+/// then runs the frame loop, feeding the input given on the command line at its frame.
+/// </summary>
+public static class Program
+{
+    public static int Main(string[] args)
+    {
+        var mode = Mode.Simulation;
+        var parameters = new List<Param>();
+        var input = new Dictionary<int, List<Action>>();
+        int frames = 300;
+        for (int i = 0; i < args.Length; i++)
+        {
+            switch (args[i])
+            {
+                case "--frames":
+                    frames = int.Parse(args[++i]);
+                    break;
+                default:
+                    if (args[i].Contains("="))
+                    {
+                        var pair = args[i].Split(new[] { '=' }, 2);
+                        parameters.Add(new Param { key = pair[0], value = pair[1] });
+                    }
+                    else
+                    {
+                        mode = (Mode)Enum.Parse(typeof(Mode), args[i], true);
+                    }
+                    break;
+            }
+        }
+
+        var scene = Start(mode, parameters);
+
+        EngineLoop.FrameStarted += () =>
+        {
+            List<Action> actions;
+            if (input.TryGetValue(Time.frameCount, out actions))
+            {
+                actions.ForEach(action => action());
+            }
+        };
+        for (int frame = 0; frame < frames && !EngineLoop.QuitRequested; frame++)
+        {
+            EngineLoop.Step();
+        }
+        scene.Dispose();
+        ProjectContext.Instance.Dispose();
+        return EngineLoop.ExitCode;
+    }
+
+    /// <summary>
+    /// Loads the project context and the first scene, as the engine does when the program starts.
+    /// </summary>
+    public static SceneContext Start(Mode mode, List<Param> parameters)
+    {
+        var projectObject = new GameObject("ProjectInstallers");
+        UnityEngine.Object.DontDestroyOnLoad(projectObject);
+        var projectInstaller = projectObject.AddComponent<ProjectInstaller>();
+        projectInstaller.mode = mode;
+        ProjectContext.Create(projectInstaller, projectObject.AddComponent<OverrideConfigParams>());
+
+        var sceneInstaller = new GameObject("SceneInstallers").AddComponent<SceneInstaller>();
+        sceneInstaller.testParameters = parameters;
+        return SceneContext.Create(sceneInstaller);
+    }
+
+    private static void At(Dictionary<int, List<Action>> input, int frame, Action action)
+    {
+        if (!input.ContainsKey(frame))
+        {
+            input[frame] = new List<Action>();
+        }
+        input[frame].Add(action);
+    }
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+namespace Core.CullingSystem.Behaviours
+{
+    public abstract class BaseCullingBehaviour : MonoBehaviour
+    {
+    }
+
+    public abstract class BaseVolumeBehaviour : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,15 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Gives a GameObject any number of tags.
+/// </summary>
+public class MultiTag : MonoBehaviour
+{
+    public List<string> tags = new List<string>();
+
+    public bool ContainsTag(string tag)
+    {
+        return tags.Contains(tag);
+    }
+}

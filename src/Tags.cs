@@ -1,0 +1,4 @@
+public static class Tags
+{
+    public const string SceneInjectable = "SceneInjectable";
+}

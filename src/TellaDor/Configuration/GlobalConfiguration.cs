@@ -1,0 +1,63 @@
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Xml.Linq;
+using System.Xml.Serialization;
+using UnityEngine;
+using Zenject;
+
+namespace TellaDor.Configuration
+{
+    /// <summary>
+    /// The product configuration: the values of Configuration.xml in the streaming assets, with the
+    /// "overrideParams" list applied over them.
+    /// </summary>
+    public class GlobalConfiguration : IConfiguration, IInitializable
+    {
+        public const string FileName = "Configuration.xml";
+
+        [InjectOptional(Id = "overrideParams")]
+        private List<Param> _overrideParams;
+
+        private readonly Dictionary<string, string> _values = new Dictionary<string, string>();
+
+        public ProductModel ProductModel { get; private set; }
+
+        public void Initialize()
+        {
+            var document = XDocument.Load(Path.Combine(Application.streamingAssetsPath, FileName));
+            foreach (var param in document.Root.Element("Params").Elements("Param"))
+            {
+                _values[(string)param.Attribute("key")] = (string)param.Attribute("value");
+            }
+            foreach (var param in _overrideParams ?? new List<Param>())
+            {
+                _values[param.key] = param.value;
+            }
+            using (var reader = document.Root.Element("ProductModel").CreateReader())
+            {
+                ProductModel = (ProductModel)new XmlSerializer(typeof(ProductModel)).Deserialize(reader);
+            }
+        }
+
+        public string GetStrValue(string key)
+        {
+            string value;
+            if (!_values.TryGetValue(key, out value))
+            {
+                throw new KeyNotFoundException("Configuration key not found: " + key);
+            }
+            return value;
+        }
+
+        public int GetIntValue(string key)
+        {
+            return int.Parse(GetStrValue(key), CultureInfo.InvariantCulture);
+        }
+
+        public float GetFloatValue(string key)
+        {
+            return float.Parse(GetStrValue(key), CultureInfo.InvariantCulture);
+        }
+    }
+}

@@ -1,0 +1,13 @@
+namespace TellaDor.Configuration
+{
+    public interface IConfiguration
+    {
+        ProductModel ProductModel { get; }
+
+        int GetIntValue(string key);
+
+        float GetFloatValue(string key);
+
+        string GetStrValue(string key);
+    }
+}

@@ -1,0 +1,15 @@
+using System;
+using System.Xml.Serialization;
+
+namespace TellaDor.Configuration
+{
+    /// <summary>
+    /// The product's description, read from the ProductModel element of the configuration file.
+    /// </summary>
+    [Serializable]
+    public class ProductModel
+    {
+        [XmlAttribute]
+        public string ProductRoot;
+    }
+}

@@ -1,0 +1,12 @@
+namespace TellaDor
+{
+    public interface IExerciseConfiguration
+    {
+        ExerciseTemplate ExerciseTemplate { get; }
+    }
+
+    public class ExerciseTemplate
+    {
+        public string Scenery;
+    }
+}

@@ -1,0 +1,67 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using TellaDor.Configuration;
+using TellaDor.HUD;
+using TellaDor.Services;
+using TellaDor.Services.Orchestrator;
+using TellaDor.Services.Orchestrator.Plugins;
+using TellaDor.SimulatorModes;
+using Zenject;
+
+namespace TellaDor.Installers
+{
+    /// <summary>
+    /// Binds what the exercise scene runs on: the orchestrator with the plugin list of the mode,
+    /// the plugins, and the scene services in the order they start.
+    /// </summary>
+    public class SceneInstaller : MonoInstaller
+    {
+        private static readonly Dictionary<Mode, List<Type>> PluginsByMode = new Dictionary<Mode, List<Type>>
+        {
+            { Mode.Simulation, OrchestratorPluginsConfigurations.SimulationConfiguration },
+            { Mode.Replay, OrchestratorPluginsConfigurations.ReplayConfiguration },
+            { Mode.TrainingManager, OrchestratorPluginsConfigurations.TrainingManagerConfiguration },
+            { Mode.Debug, OrchestratorPluginsConfigurations.DebugConfiguration }
+        };
+
+        private static readonly Dictionary<Mode, List<Type>> ServicesByMode = new Dictionary<Mode, List<Type>>
+        {
+            { Mode.Simulation, new List<Type> { typeof(IDataBusService) } },
+            { Mode.Replay, new List<Type> { typeof(IDataBusService) } },
+            { Mode.TrainingManager, new List<Type> { typeof(IDataBusService) } },
+            { Mode.Debug, new List<Type> { typeof(IDataBusService) } }
+        };
+
+        public List<Param> testParameters = new List<Param>();
+
+        [Inject]
+        private ISimulatorModes _simulatorModes;
+
+        public override void InstallBindings()
+        {
+            var mode = _simulatorModes.Mode;
+            Container.BindInstance(PluginsByMode[mode]).WithId("orchestratorPlugins");
+            Container.BindInstance(ServicesByMode[mode]).WithId("initializationOrder");
+            Container.BindInstance(testParameters.ToDictionary(p => p.key, p => p.value)).WithId("testParameters");
+            Container.Bind<IHUDMessage>().FromInstance(new IndicationMessageData(string.Empty, string.Empty)).AsSingle();
+            Container.BindInterfacesTo<GlobalOrchestratorFromList>().AsSingle();
+
+            if (mode == Mode.Debug)
+            {
+                Container.Bind<IExerciseConfigurationPlugin>().To<SceneExerciseConfigurationPlugin>().AsSingle();
+            }
+            else
+            {
+                Container.Bind<IExerciseConfigurationPlugin>().To<SimExerciseConfigurationPlugin>().AsSingle();
+            }
+            Container.Bind<IScenesLoaderPlugin>().To<ScenesLoaderPlugin>().AsSingle();
+            Container.Bind<ISceneInjectPlugin>().To<SceneInjectPlugin>().AsSingle();
+            Container.Bind<IServicesLoaderPlugin>().To<ServicesLoaderPlugin>().AsSingle();
+            Container.Bind<IExerciseInstantiatorPlugin>().To<ExerciseInstantiatorPlugin>().AsSingle();
+            Container.Bind<INetInitializeThirdStepPlugin>().To<NetInitializeThirdStepPlugin>().AsSingle();
+
+            Container.BindInterfacesTo<LiveDataBusService>().FromNewComponentOnNewGameObject().AsSingle();
+        }
+    }
+}

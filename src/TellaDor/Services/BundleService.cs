@@ -1,0 +1,72 @@
+using System.Collections.Generic;
+using TellaDor.Configuration;
+using UnityEngine;
+using Zenject;
+
+namespace TellaDor.Services
+{
+    /// <summary>
+    /// Knows the scenes of each scenery: the configuration value "Scenery_NAME" lists them, comma
+    /// separated; a scenery with no entry is a single scene of its own name.
+    /// </summary>
+    public class BundleService : IBundleService, IInitializable
+    {
+        [Inject]
+        private IConfiguration _configuration;
+
+        private readonly HashSet<string> _loadedBundles = new HashSet<string>();
+
+        public string ServiceName
+        {
+            get { return GetType().Name; }
+        }
+
+        public bool IsServiceReady { get; private set; }
+
+        public event ServiceReady OnServiceReady;
+
+        public event ServiceInitializationFailed OnServiceFailed;
+
+        public void Initialize()
+        {
+            IsServiceReady = true;
+            OnServiceReady?.Invoke(this);
+        }
+
+        public void InitBundlesForScene()
+        {
+            _loadedBundles.Clear();
+        }
+
+        public IEnumerable<string> GetLocalizatedScenes(string scenery, LoadFromSource source)
+        {
+            string scenes;
+            try
+            {
+                scenes = _configuration.GetStrValue("Scenery_" + scenery);
+            }
+            catch (KeyNotFoundException)
+            {
+                scenes = scenery;
+            }
+            foreach (var scene in scenes.Split(','))
+            {
+                _loadedBundles.Add(scene.Trim());
+                yield return scene.Trim();
+            }
+        }
+
+        public void UnloadSceneBundle(string scene)
+        {
+            if (_loadedBundles.Remove(scene))
+            {
+                Debug.Log("Bundle unloaded: " + scene);
+            }
+        }
+
+        public void UnloadBundles()
+        {
+            _loadedBundles.Clear();
+        }
+    }
+}

@@ -1,0 +1,26 @@
+using System.Collections.Generic;
+
+namespace TellaDor.Services
+{
+    /// <summary>
+    /// Holds the running exercise: its configuration and the parameters it was started with.
+    /// </summary>
+    public class ContextService : IContextService
+    {
+        public IExerciseConfiguration CurrentExerciseConfiguration { get; set; }
+
+        public Dictionary<string, string> OriginalExerciseParameteres { get; private set; } = new Dictionary<string, string>();
+
+        public Dictionary<string, string> ModifiedExerciseParameteres { get; private set; } = new Dictionary<string, string>();
+
+        /// <summary>
+        /// Takes the parameters an exercise starts with as the context's original ones; a missing
+        /// set counts as empty.
+        /// </summary>
+        public void ValidateParameters(Dictionary<string, string> parameters)
+        {
+            OriginalExerciseParameteres = parameters ?? new Dictionary<string, string>();
+            ModifiedExerciseParameteres = new Dictionary<string, string>(OriginalExerciseParameteres);
+        }
+    }
+}

@@ -1,0 +1,65 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace TellaDor.Services
+{
+    /// <summary>
+    /// Steps every running coroutine once a frame, when the time it yielded has come.
+    /// </summary>
+    public class CoroutineService : MonoBehaviour, ICoroutineService
+    {
+        private class Routine
+        {
+            public object Owner;
+            public IEnumerator<float> Enumerator;
+            public float ResumeAt;
+            public int YieldFrame;
+        }
+
+        private readonly List<Routine> _routines = new List<Routine>();
+
+        public void StartCoroutine(object owner, IEnumerator<float> coroutine)
+        {
+            var routine = new Routine { Owner = owner, Enumerator = coroutine };
+            _routines.Add(routine);
+            Step(routine);
+        }
+
+        /// <summary>
+        /// Stops the owner's coroutines that run the same iterator method as the one given.
+        /// </summary>
+        public void StopCoroutine(object owner, IEnumerator<float> coroutine)
+        {
+            _routines.RemoveAll(r => r.Owner == owner && r.Enumerator.GetType() == coroutine.GetType());
+        }
+
+        public void StopAllCoroutines(object owner)
+        {
+            _routines.RemoveAll(r => r.Owner == owner);
+        }
+
+        private void Update()
+        {
+            foreach (var routine in _routines.ToArray())
+            {
+                if (_routines.Contains(routine) && Time.frameCount > routine.YieldFrame && Time.time >= routine.ResumeAt)
+                {
+                    Step(routine);
+                }
+            }
+        }
+
+        private void Step(Routine routine)
+        {
+            if (routine.Enumerator.MoveNext())
+            {
+                routine.ResumeAt = routine.Enumerator.Current;
+                routine.YieldFrame = Time.frameCount;
+            }
+            else
+            {
+                _routines.Remove(routine);
+            }
+        }
+    }
+}

@@ -1,0 +1,29 @@
+using System.Collections.Generic;
+
+namespace TellaDor.Services
+{
+    public enum LoadFromSource
+    {
+        Bundle
+    }
+
+    public interface IBundleService : IService
+    {
+        void InitBundlesForScene();
+
+        IEnumerable<string> GetLocalizatedScenes(string scenery, LoadFromSource source);
+
+        void UnloadSceneBundle(string scene);
+
+        void UnloadBundles();
+    }
+
+    public interface IGlobalSceneryService
+    {
+        LoadFromSource LoadSceneFrom { get; }
+
+        event System.Action<string> OnSceneryLoaded;
+
+        void LoadSceneAdditive(string scene);
+    }
+}

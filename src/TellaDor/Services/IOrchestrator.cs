@@ -1,0 +1,34 @@
+using System;
+
+namespace TellaDor.Services
+{
+    public interface IInitializeInScene
+    {
+        void InitializeInScene();
+    }
+
+    public interface IFinalizeInScene
+    {
+        void FinalizeInScene();
+    }
+
+    public interface IFinalizeInExercise
+    {
+        void FinalizeInExercise();
+    }
+
+    public interface IOrchestrator
+    {
+        bool OrchestratorReady { get; }
+
+        event Action OnLoadComplete;
+
+        event Action<string, float> OnLoadProgress;
+
+        void SubscribeInitializeInScene(IInitializeInScene subscriber);
+
+        void SubscribeFinalizeInScene(IFinalizeInScene subscriber);
+
+        void SubscribeFinalizeInExercise(IFinalizeInExercise subscriber);
+    }
+}

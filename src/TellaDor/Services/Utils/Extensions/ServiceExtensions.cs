@@ -1,0 +1,9 @@
+namespace TellaDor.Services.Utils.Extensions
+{
+    /// <summary>
+    /// Extension methods for the services.
+    /// </summary>
+    public static class ServiceExtensions
+    {
+    }
+}

@@ -1,0 +1,96 @@
+// Stand-in for UnityEngine: Application.
+using System;
+using System.IO;
+
+namespace UnityEngine
+{
+    public enum RuntimePlatform
+    {
+        OSXEditor = 0,
+        OSXPlayer = 1,
+        WindowsPlayer = 2,
+        WindowsEditor = 7,
+        LinuxPlayer = 13,
+        LinuxEditor = 16
+    }
+
+    public static class Application
+    {
+        public delegate void LogCallback(string condition, string stackTrace, LogType type);
+
+        public static event LogCallback logMessageReceived;
+
+        public static event LogCallback logMessageReceivedThreaded;
+
+        public static event Action quitting;
+
+        public static bool isPlaying => true;
+
+        public static bool isEditor => false;
+
+        public static bool isFocused => true;
+
+        public static bool isBatchMode => true;
+
+        public static string dataPath => Folder("Assets");
+
+        public static string streamingAssetsPath => Folder("Assets/StreamingAssets");
+
+        public static string persistentDataPath => Folder("PersistentData");
+
+        public static string temporaryCachePath => Path.Combine(Path.GetTempPath(), productName);
+
+        public static RuntimePlatform platform => OperatingSystem.IsWindows() ? RuntimePlatform.WindowsPlayer : OperatingSystem.IsMacOS() ? RuntimePlatform.OSXPlayer : RuntimePlatform.LinuxPlayer;
+
+        public static int targetFrameRate { get; set; } = -1;
+
+        public static bool runInBackground { get; set; }
+
+        public static string version { get; set; } = "1.0";
+
+        public static string productName { get; set; } = "Program";
+
+        public static string companyName { get; set; } = "TellaDor";
+
+        public static string unityVersion => "2018.4.0f1";
+
+        public static string RootFolder { get; set; }
+
+        private static string Folder(string name)
+        {
+            string root = RootFolder ?? AppContext.BaseDirectory;
+            return Path.Combine(root, name).Replace('\\', '/');
+        }
+
+        public static void Quit()
+        {
+            Quit(0);
+        }
+
+        public static void Quit(int exitCode)
+        {
+            EngineLoop.QuitRequested = true;
+            EngineLoop.ExitCode = exitCode;
+            quitting?.Invoke();
+        }
+
+        public static void OpenURL(string url)
+        {
+        }
+
+        internal static void RaiseLog(string condition, string stackTrace, LogType type)
+        {
+            logMessageReceived?.Invoke(condition, stackTrace, type);
+            logMessageReceivedThreaded?.Invoke(condition, stackTrace, type);
+        }
+
+        internal static void Reset()
+        {
+            logMessageReceived = null;
+            logMessageReceivedThreaded = null;
+            quitting = null;
+            targetFrameRate = -1;
+            runInBackground = false;
+        }
+    }
+}

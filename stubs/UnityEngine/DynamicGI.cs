@@ -1,0 +1,12 @@
+// Stand-in for UnityEngine: DynamicGI.
+namespace UnityEngine
+{
+    public static class DynamicGI
+    {
+        public static bool isConverged => true;
+
+        public static void UpdateEnvironment()
+        {
+        }
+    }
+}

@@ -1,0 +1,468 @@
+// Stand-in for UnityEngine: GameObject, the node that holds a Transform and components.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine.SceneManagement;
+
+namespace UnityEngine
+{
+    public enum SendMessageOptions
+    {
+        RequireReceiver = 0,
+        DontRequireReceiver = 1
+    }
+
+    public sealed class GameObject : Object
+    {
+        internal static GameObject s_Attaching;
+
+        internal readonly List<Component> m_Components = new List<Component>();
+        internal Transform m_Transform;
+        internal SceneData m_Scene;
+        internal bool m_ActiveSelf = true;
+        internal bool m_Destroying;
+        private string m_Tag = "Untagged";
+
+        public GameObject()
+            : this("New Game Object")
+        {
+        }
+
+        public GameObject(string name)
+            : this(name, new Type[0])
+        {
+        }
+
+        public GameObject(string name, params Type[] components)
+        {
+            Type transformType = typeof(Transform);
+            foreach (Type t in components)
+            {
+                if (typeof(Transform).IsAssignableFrom(t))
+                {
+                    transformType = t;
+                }
+            }
+            Init(name, transformType);
+            SceneData scene = Resources.IsBuildingAsset ? null : SceneManager.CreationScene();
+            if (scene != null)
+            {
+                scene.AddRoot(this);
+            }
+            foreach (Type t in components)
+            {
+                if (!typeof(Transform).IsAssignableFrom(t))
+                {
+                    AddComponent(t);
+                }
+            }
+        }
+
+        internal GameObject(string name, Type transformType, bool detached)
+        {
+            Init(name, transformType);
+        }
+
+        private void Init(string objectName, Type transformType)
+        {
+            name = objectName;
+            m_Transform = (Transform)CreateComponent(transformType);
+        }
+
+        public Transform transform => m_Transform;
+
+        public GameObject gameObject => this;
+
+        public string tag
+        {
+            get => m_Tag;
+            set => m_Tag = value;
+        }
+
+        public int layer { get; set; }
+
+        public bool isStatic { get; set; }
+
+        public bool activeSelf => m_ActiveSelf;
+
+        public bool activeInHierarchy
+        {
+            get
+            {
+                for (Transform t = m_Transform; t != null; t = t.m_Parent)
+                {
+                    if (!t.m_GameObject.m_ActiveSelf)
+                    {
+                        return false;
+                    }
+                }
+                return true;
+            }
+        }
+
+        public Scene scene
+        {
+            get
+            {
+                SceneData data = RootScene;
+                return data == null ? default : new Scene(data.handle);
+            }
+        }
+
+        internal SceneData RootScene => m_Transform.root.m_GameObject.m_Scene;
+
+        public bool CompareTag(string tag) => m_Tag == tag;
+
+        public void SetActive(bool value)
+        {
+            if (m_ActiveSelf == value)
+            {
+                return;
+            }
+            m_ActiveSelf = value;
+            Lifecycle.Refresh(this);
+        }
+
+        internal Component CreateComponent(Type type)
+        {
+            GameObject previous = s_Attaching;
+            s_Attaching = this;
+            Component c;
+            try
+            {
+                c = (Component)Activator.CreateInstance(type, true);
+            }
+            finally
+            {
+                s_Attaching = previous;
+            }
+            c.m_GameObject = this;
+            m_Components.Add(c);
+            return c;
+        }
+
+        public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
+
+        public Component AddComponent(Type componentType)
+        {
+            if (componentType == null || !typeof(Component).IsAssignableFrom(componentType) || componentType.IsAbstract)
+            {
+                Debug.LogError("AddComponent asking for invalid type " + componentType);
+                return null;
+            }
+            if (typeof(Transform).IsAssignableFrom(componentType))
+            {
+                Debug.LogError("Can't add component '" + componentType.Name + "' to " + name + " because such a component is already added to the game object!");
+                return null;
+            }
+            if (componentType.IsDefined(typeof(DisallowMultipleComponent), true) && GetComponent(componentType) != null)
+            {
+                Debug.LogError("Can't add component '" + componentType.Name + "' to " + name + " because it disallows multiple components of its type.");
+                return null;
+            }
+            foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
+            {
+                foreach (Type needed in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
+                {
+                    if (needed != null && !typeof(Transform).IsAssignableFrom(needed) && !needed.IsAbstract && GetComponent(needed) == null)
+                    {
+                        AddComponent(needed);
+                    }
+                }
+            }
+            Component c = CreateComponent(componentType);
+            Lifecycle.SyncComponent(c);
+            return c;
+        }
+
+        public T GetComponent<T>()
+        {
+            foreach (Component c in m_Components)
+            {
+                if (c is T t && !c.m_Destroyed)
+                {
+                    return t;
+                }
+            }
+            return default;
+        }
+
+        public Component GetComponent(Type type)
+        {
+            foreach (Component c in m_Components)
+            {
+                if (type.IsInstanceOfType(c) && !c.m_Destroyed)
+                {
+                    return c;
+                }
+            }
+            return null;
+        }
+
+        public Component GetComponent(string type)
+        {
+            foreach (Component c in m_Components)
+            {
+                if ((c.GetType().Name == type || c.GetType().FullName == type) && !c.m_Destroyed)
+                {
+                    return c;
+                }
+            }
+            return null;
+        }
+
+        public T[] GetComponents<T>()
+        {
+            List<T> result = new List<T>();
+            GetComponents(result);
+            return result.ToArray();
+        }
+
+        public void GetComponents<T>(List<T> results)
+        {
+            results.Clear();
+            foreach (Component c in m_Components)
+            {
+                if (c is T t && !c.m_Destroyed)
+                {
+                    results.Add(t);
+                }
+            }
+        }
+
+        public Component[] GetComponents(Type type)
+        {
+            List<Component> result = new List<Component>();
+            foreach (Component c in m_Components)
+            {
+                if (type.IsInstanceOfType(c) && !c.m_Destroyed)
+                {
+                    result.Add(c);
+                }
+            }
+            return result.ToArray();
+        }
+
+        public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
+
+        public T GetComponentInChildren<T>(bool includeInactive)
+        {
+            object found = FindInChildren(this, typeof(T), includeInactive);
+            return found == null ? default : (T)found;
+        }
+
+        public Component GetComponentInChildren(Type type) => GetComponentInChildren(type, false);
+
+        public Component GetComponentInChildren(Type type, bool includeInactive) => FindInChildren(this, type, includeInactive);
+
+        private static Component FindInChildren(GameObject go, Type type, bool includeInactive)
+        {
+            if (includeInactive || go.activeInHierarchy)
+            {
+                Component c = go.GetComponent(type);
+                if (c != null)
+                {
+                    return c;
+                }
+            }
+            foreach (Transform child in go.m_Transform.m_Children)
+            {
+                Component c = FindInChildren(child.m_GameObject, type, includeInactive);
+                if (c != null)
+                {
+                    return c;
+                }
+            }
+            return null;
+        }
+
+        public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
+
+        public T[] GetComponentsInChildren<T>(bool includeInactive)
+        {
+            List<T> result = new List<T>();
+            GetComponentsInChildren(includeInactive, result);
+            return result.ToArray();
+        }
+
+        public void GetComponentsInChildren<T>(List<T> results) => GetComponentsInChildren(false, results);
+
+        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results)
+        {
+            results.Clear();
+            CollectInChildren(this, includeInactive, results);
+        }
+
+        public Component[] GetComponentsInChildren(Type type) => GetComponentsInChildren(type, false);
+
+        public Component[] GetComponentsInChildren(Type type, bool includeInactive)
+        {
+            List<Component> all = new List<Component>();
+            CollectInChildren(this, includeInactive, all);
+            return all.FindAll(type.IsInstanceOfType).ToArray();
+        }
+
+        private static void CollectInChildren<T>(GameObject go, bool includeInactive, List<T> results)
+        {
+            if (includeInactive || go.activeInHierarchy)
+            {
+                foreach (Component c in go.m_Components)
+                {
+                    if (c is T t && !c.m_Destroyed)
+                    {
+                        results.Add(t);
+                    }
+                }
+            }
+            foreach (Transform child in go.m_Transform.m_Children)
+            {
+                CollectInChildren(child.m_GameObject, includeInactive, results);
+            }
+        }
+
+        public T GetComponentInParent<T>() => GetComponentInParent<T>(false);
+
+        public T GetComponentInParent<T>(bool includeInactive)
+        {
+            object found = GetComponentInParent(typeof(T), includeInactive);
+            return found == null ? default : (T)found;
+        }
+
+        public Component GetComponentInParent(Type type) => GetComponentInParent(type, false);
+
+        public Component GetComponentInParent(Type type, bool includeInactive)
+        {
+            for (Transform t = m_Transform; t != null; t = t.m_Parent)
+            {
+                if (includeInactive || t.m_GameObject.activeInHierarchy)
+                {
+                    Component c = t.m_GameObject.GetComponent(type);
+                    if (c != null)
+                    {
+                        return c;
+                    }
+                }
+            }
+            return null;
+        }
+
+        public T[] GetComponentsInParent<T>() => GetComponentsInParent<T>(false);
+
+        public T[] GetComponentsInParent<T>(bool includeInactive)
+        {
+            List<T> result = new List<T>();
+            for (Transform t = m_Transform; t != null; t = t.m_Parent)
+            {
+                if (includeInactive || t.m_GameObject.activeInHierarchy)
+                {
+                    foreach (Component c in t.m_GameObject.m_Components)
+                    {
+                        if (c is T found && !c.m_Destroyed)
+                        {
+                            result.Add(found);
+                        }
+                    }
+                }
+            }
+            return result.ToArray();
+        }
+
+        public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
+
+        public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
+
+        public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
+
+        public void SendMessage(string methodName, object value, SendMessageOptions options)
+        {
+            if (!Deliver(this, methodName, value) && options == SendMessageOptions.RequireReceiver)
+            {
+                Debug.LogError("SendMessage " + methodName + " has no receiver!");
+            }
+        }
+
+        private static bool Deliver(GameObject go, string methodName, object value)
+        {
+            bool any = false;
+            foreach (Component c in go.m_Components.ToArray())
+            {
+                if (c is MonoBehaviour mb && !c.m_Destroyed)
+                {
+                    any |= DeliverTo(mb, methodName, value);
+                }
+            }
+            return any;
+        }
+
+        private static bool DeliverTo(MonoBehaviour target, string methodName, object value)
+        {
+            for (Type t = target.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+            {
+                foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (m.Name != methodName)
+                    {
+                        continue;
+                    }
+                    ParameterInfo[] ps = m.GetParameters();
+                    if (ps.Length == 0 || (ps.Length == 1 && (value == null ? !ps[0].ParameterType.IsValueType : ps[0].ParameterType.IsInstanceOfType(value))))
+                    {
+                        Lifecycle.Invoke(target, m, ps.Length == 0 ? null : new[] { value });
+                        return true;
+                    }
+                }
+            }
+            return false;
+        }
+
+        public static GameObject Find(string name)
+        {
+            string[] parts = name.Split('/');
+            bool absolute = name.StartsWith("/");
+            foreach (GameObject go in SceneManager.AllSceneObjects())
+            {
+                if (go.activeInHierarchy && MatchesPath(go, parts, absolute))
+                {
+                    return go;
+                }
+            }
+            return null;
+        }
+
+        private static bool MatchesPath(GameObject go, string[] parts, bool absolute)
+        {
+            Transform t = go.m_Transform;
+            int i = parts.Length - 1;
+            for (; i >= 0 && parts[i].Length > 0; i--)
+            {
+                if (t == null || t.m_GameObject.name != parts[i])
+                {
+                    return false;
+                }
+                t = t.m_Parent;
+            }
+            return !absolute || t == null;
+        }
+
+        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
+
+        public static GameObject FindGameObjectWithTag(string tag)
+        {
+            GameObject[] all = FindGameObjectsWithTag(tag);
+            return all.Length > 0 ? all[0] : null;
+        }
+
+        public static GameObject[] FindGameObjectsWithTag(string tag)
+        {
+            List<GameObject> result = new List<GameObject>();
+            foreach (GameObject go in SceneManager.AllSceneObjects())
+            {
+                if (go.activeInHierarchy && go.m_Tag == tag)
+                {
+                    result.Add(go);
+                }
+            }
+            return result.ToArray();
+        }
+    }
+}

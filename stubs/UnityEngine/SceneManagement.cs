@@ -1,0 +1,424 @@
+// Stand-in for UnityEngine: SceneManagement (Scene, SceneManager, LoadSceneMode) and scene builders.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace UnityEngine.SceneManagement
+{
+    public enum LoadSceneMode
+    {
+        Single = 0,
+        Additive = 1
+    }
+
+    public enum UnloadSceneOptions
+    {
+        None = 0,
+        UnloadAllEmbeddedSceneObjects = 1
+    }
+
+    public interface ISceneBuilder
+    {
+        void Build(Scene scene);
+    }
+
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+    public class SceneBuilderAttribute : Attribute
+    {
+        public SceneBuilderAttribute(string name)
+        {
+            Name = name;
+        }
+
+        public string Name { get; }
+
+        public int BuildIndex { get; set; } = -1;
+    }
+
+    internal sealed class SceneData
+    {
+        public int handle;
+        public string name;
+        public int buildIndex = -1;
+        public bool isLoaded;
+        public bool suspended;
+        public readonly List<GameObject> m_Roots = new List<GameObject>();
+
+        public void AddRoot(GameObject go)
+        {
+            go.m_Scene = this;
+            m_Roots.Add(go);
+        }
+    }
+
+    public struct Scene : IEquatable<Scene>
+    {
+        private readonly int m_Handle;
+
+        internal Scene(int handle)
+        {
+            m_Handle = handle;
+        }
+
+        internal SceneData Data => SceneManager.Lookup(m_Handle);
+
+        public int handle => m_Handle;
+        public string name => Data?.name;
+        public string path => Data == null ? null : "Assets/Scenes/" + Data.name + ".unity";
+        public int buildIndex => Data?.buildIndex ?? -1;
+        public bool isLoaded => Data != null && Data.isLoaded;
+        public bool isDirty => false;
+        public int rootCount => Data == null ? 0 : Data.m_Roots.Count;
+
+        public bool IsValid() => Data != null;
+
+        public GameObject[] GetRootGameObjects()
+        {
+            List<GameObject> roots = new List<GameObject>();
+            GetRootGameObjects(roots);
+            return roots.ToArray();
+        }
+
+        public void GetRootGameObjects(List<GameObject> rootGameObjects)
+        {
+            rootGameObjects.Clear();
+            if (Data != null)
+            {
+                rootGameObjects.AddRange(Data.m_Roots);
+            }
+        }
+
+        public static bool operator ==(Scene lhs, Scene rhs) => lhs.m_Handle == rhs.m_Handle;
+        public static bool operator !=(Scene lhs, Scene rhs) => lhs.m_Handle != rhs.m_Handle;
+        public bool Equals(Scene other) => m_Handle == other.m_Handle;
+        public override bool Equals(object other) => other is Scene s && s.m_Handle == m_Handle;
+        public override int GetHashCode() => m_Handle;
+        public override string ToString() => name ?? string.Empty;
+    }
+
+    public static class SceneManager
+    {
+        private static readonly List<SceneData> s_Loaded = new List<SceneData>();
+        private static readonly List<PendingSceneOp> s_Pending = new List<PendingSceneOp>();
+        private static Dictionary<string, ConstructorInfo> s_Builders;
+        private static SceneData s_Active;
+        private static SceneData s_Building;
+        private static SceneData s_DontDestroy;
+        private static int s_NextHandle;
+
+        static SceneManager()
+        {
+            Reset();
+        }
+
+        public static event Action<Scene, LoadSceneMode> sceneLoaded;
+        public static event Action<Scene> sceneUnloaded;
+        public static event Action<Scene, Scene> activeSceneChanged;
+
+        public static int sceneCount => s_Loaded.Count;
+
+        internal static SceneData Lookup(int handle)
+        {
+            foreach (SceneData d in s_Loaded)
+            {
+                if (d.handle == handle)
+                {
+                    return d;
+                }
+            }
+            return s_DontDestroy != null && s_DontDestroy.handle == handle ? s_DontDestroy : null;
+        }
+
+        internal static SceneData CreationScene() => s_Building ?? s_Active;
+
+        internal static Scene DontDestroyOnLoadScene => s_DontDestroy == null ? default : new Scene(s_DontDestroy.handle);
+
+        internal static IEnumerable<GameObject> AllSceneObjects()
+        {
+            List<GameObject> all = new List<GameObject>();
+            List<SceneData> scenes = new List<SceneData>(s_Loaded);
+            if (s_DontDestroy != null)
+            {
+                scenes.Add(s_DontDestroy);
+            }
+            foreach (SceneData scene in scenes)
+            {
+                foreach (GameObject root in scene.m_Roots)
+                {
+                    Collect(root.transform, all);
+                }
+            }
+            return all;
+        }
+
+        private static void Collect(Transform t, List<GameObject> into)
+        {
+            if (t.m_GameObject.m_Destroyed)
+            {
+                return;
+            }
+            into.Add(t.m_GameObject);
+            foreach (Transform child in t.m_Children)
+            {
+                Collect(child, into);
+            }
+        }
+
+        internal static void Reset()
+        {
+            s_Loaded.Clear();
+            s_Pending.Clear();
+            s_Builders = null;
+            s_Building = null;
+            s_DontDestroy = null;
+            sceneLoaded = null;
+            sceneUnloaded = null;
+            activeSceneChanged = null;
+            s_Active = NewScene("Main", 0);
+            s_Active.isLoaded = true;
+        }
+
+        private static SceneData NewScene(string name, int buildIndex)
+        {
+            SceneData data = new SceneData { handle = ++s_NextHandle, name = name, buildIndex = buildIndex };
+            s_Loaded.Add(data);
+            return data;
+        }
+
+        private static void ScanBuilders()
+        {
+            if (s_Builders != null)
+            {
+                return;
+            }
+            s_Builders = new Dictionary<string, ConstructorInfo>(StringComparer.OrdinalIgnoreCase);
+            foreach (Type type in AssetScanner.TypesWith(typeof(SceneBuilderAttribute)))
+            {
+                if (!typeof(ISceneBuilder).IsAssignableFrom(type))
+                {
+                    continue;
+                }
+                foreach (SceneBuilderAttribute attr in type.GetCustomAttributes(typeof(SceneBuilderAttribute), false))
+                {
+                    s_Builders[attr.Name] = type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
+                }
+            }
+        }
+
+        private static int BuildIndexOf(string sceneName)
+        {
+            ScanBuilders();
+            if (s_Builders.TryGetValue(sceneName, out ConstructorInfo ctor) && ctor != null)
+            {
+                foreach (SceneBuilderAttribute attr in ctor.DeclaringType.GetCustomAttributes(typeof(SceneBuilderAttribute), false))
+                {
+                    if (string.Equals(attr.Name, sceneName, StringComparison.OrdinalIgnoreCase))
+                    {
+                        return attr.BuildIndex;
+                    }
+                }
+            }
+            return -1;
+        }
+
+        public static Scene GetActiveScene() => s_Active == null ? default : new Scene(s_Active.handle);
+
+        public static bool SetActiveScene(Scene scene)
+        {
+            SceneData data = scene.Data;
+            if (data == null || !data.isLoaded || data == s_DontDestroy)
+            {
+                return false;
+            }
+            SceneData previous = s_Active;
+            s_Active = data;
+            if (previous != data)
+            {
+                activeSceneChanged?.Invoke(previous == null ? default : new Scene(previous.handle), scene);
+            }
+            return true;
+        }
+
+        public static Scene GetSceneAt(int index) => new Scene(s_Loaded[index].handle);
+
+        public static Scene GetSceneByName(string name)
+        {
+            foreach (SceneData d in s_Loaded)
+            {
+                if (string.Equals(d.name, name, StringComparison.OrdinalIgnoreCase))
+                {
+                    return new Scene(d.handle);
+                }
+            }
+            return default;
+        }
+
+        public static void LoadScene(string sceneName) => LoadScene(sceneName, LoadSceneMode.Single);
+
+        public static void LoadScene(string sceneName, LoadSceneMode mode) => LoadNow(sceneName, mode);
+
+        public static AsyncOperation LoadSceneAsync(string sceneName) => LoadSceneAsync(sceneName, LoadSceneMode.Single);
+
+        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
+        {
+            AsyncOperation op = new AsyncOperation();
+            s_Pending.Add(new PendingSceneOp { op = op, name = sceneName, mode = mode, load = true });
+            return op;
+        }
+
+        [Obsolete("Use SceneManager.UnloadSceneAsync.")]
+        public static bool UnloadScene(string sceneName) => UnloadNow(GetSceneByName(sceneName).Data);
+
+        [Obsolete("Use SceneManager.UnloadSceneAsync.")]
+        public static bool UnloadScene(Scene scene) => UnloadNow(scene.Data);
+
+        public static AsyncOperation UnloadSceneAsync(string sceneName) => QueueUnload(GetSceneByName(sceneName).Data);
+
+        public static AsyncOperation UnloadSceneAsync(Scene scene) => QueueUnload(scene.Data);
+
+        private static AsyncOperation QueueUnload(SceneData data)
+        {
+            if (data == null || !data.isLoaded || s_Loaded.Count <= 1)
+            {
+                return null;
+            }
+            AsyncOperation op = new AsyncOperation();
+            s_Pending.Add(new PendingSceneOp { op = op, data = data, load = false });
+            return op;
+        }
+
+        public static void MoveGameObjectToScene(GameObject go, Scene scene)
+        {
+            SceneData target = scene.Data;
+            if (go == null || target == null)
+            {
+                throw new ArgumentException("MoveGameObjectToScene needs a valid GameObject and a valid scene.");
+            }
+            if (go.transform.parent != null)
+            {
+                Debug.LogError("Gameobject is not a root in a scene");
+                return;
+            }
+            go.m_Scene?.m_Roots.Remove(go);
+            target.AddRoot(go);
+            Lifecycle.Refresh(go);
+        }
+
+        internal static void MoveToDontDestroyOnLoad(GameObject root)
+        {
+            if (root.m_Scene == null)
+            {
+                return;
+            }
+            if (s_DontDestroy == null)
+            {
+                s_DontDestroy = new SceneData { handle = ++s_NextHandle, name = "DontDestroyOnLoad", isLoaded = true };
+            }
+            root.m_Scene.m_Roots.Remove(root);
+            s_DontDestroy.AddRoot(root);
+        }
+
+        internal static void ProcessPending()
+        {
+            foreach (PendingSceneOp pending in s_Pending.ToArray())
+            {
+                if (pending.load && !pending.op.allowSceneActivation)
+                {
+                    pending.op.SetProgress(0.9f);
+                    continue;
+                }
+                s_Pending.Remove(pending);
+                if (pending.load)
+                {
+                    LoadNow(pending.name, pending.mode);
+                }
+                else
+                {
+                    UnloadNow(pending.data);
+                }
+                pending.op.Complete();
+            }
+        }
+
+        private static void LoadNow(string sceneName, LoadSceneMode mode)
+        {
+            ScanBuilders();
+            if (mode == LoadSceneMode.Single)
+            {
+                foreach (SceneData old in s_Loaded.ToArray())
+                {
+                    Unload(old);
+                }
+            }
+            SceneData data = NewScene(sceneName, BuildIndexOf(sceneName));
+            Scene scene = new Scene(data.handle);
+            if (mode == LoadSceneMode.Single || s_Active == null)
+            {
+                SceneData previous = s_Active;
+                s_Active = data;
+                activeSceneChanged?.Invoke(previous == null ? default : new Scene(previous.handle), scene);
+            }
+            if (s_Builders.TryGetValue(sceneName, out ConstructorInfo ctor) && ctor != null)
+            {
+                SceneData outer = s_Building;
+                s_Building = data;
+                data.suspended = true;
+                try
+                {
+                    ((ISceneBuilder)ctor.Invoke(null)).Build(scene);
+                }
+                catch (Exception e)
+                {
+                    Debug.LogException(e is TargetInvocationException && e.InnerException != null ? e.InnerException : e);
+                }
+                finally
+                {
+                    s_Building = outer;
+                    data.suspended = false;
+                }
+            }
+            data.isLoaded = true;
+            Time.OnLevelLoaded();
+            foreach (GameObject root in data.m_Roots.ToArray())
+            {
+                Lifecycle.Refresh(root);
+            }
+            sceneLoaded?.Invoke(scene, mode);
+        }
+
+        private static bool UnloadNow(SceneData data)
+        {
+            if (data == null || !data.isLoaded || s_Loaded.Count <= 1)
+            {
+                return false;
+            }
+            Unload(data);
+            if (s_Active == data)
+            {
+                s_Active = s_Loaded[0];
+                activeSceneChanged?.Invoke(new Scene(data.handle), new Scene(s_Active.handle));
+            }
+            return true;
+        }
+
+        private static void Unload(SceneData data)
+        {
+            foreach (GameObject root in data.m_Roots.ToArray())
+            {
+                Lifecycle.DestroyNow(root);
+            }
+            data.isLoaded = false;
+            sceneUnloaded?.Invoke(new Scene(data.handle));
+            s_Loaded.Remove(data);
+        }
+
+        private sealed class PendingSceneOp
+        {
+            public AsyncOperation op;
+            public string name;
+            public LoadSceneMode mode;
+            public SceneData data;
+            public bool load;
+        }
+    }
+}

@@ -1,0 +1,52 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using TellaDor.Configuration;
+using TellaDor.SimulatorModes;
+using UnityEngine;
+using Xunit;
+using Zenject;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Tests
+{
+    /// <summary>
+    /// Base of the tests that run the program: each starts from an empty engine.
+    /// </summary>
+    public abstract class EngineTest : IDisposable
+    {
+        protected SceneContext Scene;
+
+        protected EngineTest()
+        {
+            EngineLoop.Reset();
+        }
+
+        protected SceneContext Start(Mode mode, params string[] parameters)
+        {
+            Scene = global::Program.Start(mode, parameters.Select(p => p.Split('=')).Select(p => new Param { key = p[0], value = p[1] }).ToList());
+            return Scene;
+        }
+
+        protected T Resolve<T>()
+        {
+            return Scene.Container.Resolve<T>();
+        }
+
+        protected static void RunUntil(Func<bool> condition, int maxFrames = 500)
+        {
+            for (int i = 0; i < maxFrames && !condition(); i++)
+            {
+                EngineLoop.Step();
+            }
+            Assert.True(condition(), "condition not met in " + maxFrames + " frames");
+        }
+
+        public void Dispose()
+        {
+            Scene?.Dispose();
+            EngineLoop.Reset();
+        }
+    }
+}
