@@ -135,7 +135,7 @@ namespace Zenject
 
         private bool TryGet(Type type, object id, Type target, InjectArgs args, out object value)
         {
-            if (id == null && args != null && args.Take(type, out value))
+            if (args != null && args.Take(type, out value))
             {
                 return true;
             }

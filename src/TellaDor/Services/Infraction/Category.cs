@@ -1,0 +1,9 @@
+namespace TellaDor.Services.Infraction
+{
+    public enum Category
+    {
+        InfractionCategory,
+        Security,
+        Efficiency
+    }
+}
