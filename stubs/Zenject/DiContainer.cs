@@ -346,11 +346,16 @@ namespace Zenject
         {
             value = null;
             var attribute = member.GetCustomAttribute<InjectAttributeBase>(false);
-            if (attribute == null || TryGet(type, attribute.Id, target, args, out value))
+            if (attribute == null)
             {
-                return attribute != null;
+                return false;
             }
-            return attribute.Optional ? false : throw Missing(type, attribute.Id, target);
+            bool found = TryGet(type, attribute.Id, target, args, out value);
+            if (!found && !attribute.Optional)
+            {
+                throw Missing(type, attribute.Id, target);
+            }
+            return found;
         }
 
         private void InjectMembers(object injectable, InjectArgs args)
