@@ -7,7 +7,7 @@ namespace TellaDor.Services
 {
     /// <summary>
     /// Knows the scenes of each scenery: the configuration value "Scenery_NAME" lists them, comma
-    /// separated; a scenery with no entry is a single scene of its own name.
+    /// separated; a scenery with no entry is a single scene of its own name, and no scenery has no scenes.
     /// </summary>
     public class BundleService : IBundleService, IInitializable
     {
@@ -40,6 +40,10 @@ namespace TellaDor.Services
 
         public IEnumerable<string> GetLocalizatedScenes(string scenery, LoadFromSource source)
         {
+            if (scenery == null)
+            {
+                yield break;
+            }
             string scenes;
             try
             {
