@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
+using Rewired;
 using TellaDor.Configuration;
 using TellaDor.Installers;
 using TellaDor.SimulatorModes;
@@ -24,6 +26,17 @@ public static class Program
             {
                 case "--frames":
                     frames = int.Parse(args[++i]);
+                    break;
+                case "--press":
+                case "--release":
+                    bool pressed = args[i] == "--press";
+                    int buttonFrame = int.Parse(args[++i]), button = ActionId(args[++i]);
+                    At(input, buttonFrame, () => ReInput.controllers.CustomControllers[0].SetButtonValue(button, pressed));
+                    break;
+                case "--axis":
+                    int axisFrame = int.Parse(args[++i]), axis = ActionId(args[++i]);
+                    float value = float.Parse(args[++i], CultureInfo.InvariantCulture);
+                    At(input, axisFrame, () => ReInput.controllers.CustomControllers[0].SetAxisValue(axis, value));
                     break;
                 default:
                     if (args[i].Contains("="))
@@ -72,6 +85,15 @@ public static class Program
         var sceneInstaller = new GameObject("SceneInstallers").AddComponent<SceneInstaller>();
         sceneInstaller.testParameters = parameters;
         return SceneContext.Create(sceneInstaller);
+    }
+
+    /// <summary>
+    /// An action given by its id or by its name in the Rewired input manager.
+    /// </summary>
+    private static int ActionId(string action)
+    {
+        int id;
+        return int.TryParse(action, out id) ? id : ReInput.mapping.GetAction(action).id;
     }
 
     private static void At(Dictionary<int, List<Action>> input, int frame, Action action)

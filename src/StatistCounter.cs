@@ -20,7 +20,7 @@ public class StatistCounter : Statist
         cqc = obj.Value;
         // For the gear change statistic, a change to 0 is not counted; that value must be a boxed
         // int.
-        if (obj.Id.key.Equals(StatisticId.GearNumberOfChanges.Header))
+        if (obj.Id.key.Equals(StatisticId.GearNumberOfChanges.DataBusId.key))
         {
             var val = (int)obj.Value;
             if (val == 0)

@@ -18,7 +18,7 @@ namespace Tests
         [Fact]
         public void DebugPipelineLoadsTheScenesAndStartsTheServicesInOrder()
         {
-            Start(Mode.Debug, "SCENARIO=Circuit");
+            Start(Mode.Debug, "SCENARIO=Circuit", "VEHICLE_TYPE=Car");
             var orchestrator = Resolve<IOrchestrator>();
             bool loadComplete = false;
             orchestrator.OnLoadComplete += () => loadComplete = true;

@@ -23,6 +23,8 @@ namespace TellaDor.Configuration
 
         public ProductModel ProductModel { get; private set; }
 
+        public ResultDB ResultsParametersDB { get; private set; }
+
         public void Initialize()
         {
             var document = XDocument.Load(Path.Combine(Application.streamingAssetsPath, FileName));
@@ -37,6 +39,10 @@ namespace TellaDor.Configuration
             using (var reader = document.Root.Element("ProductModel").CreateReader())
             {
                 ProductModel = (ProductModel)new XmlSerializer(typeof(ProductModel)).Deserialize(reader);
+            }
+            using (var reader = document.Root.Element("ResultsParameters").CreateReader())
+            {
+                ResultsParametersDB = (ResultDB)new XmlSerializer(typeof(ResultDB), new XmlRootAttribute("ResultsParameters")).Deserialize(reader);
             }
         }
 

@@ -4,6 +4,8 @@ namespace TellaDor.Configuration
     {
         ProductModel ProductModel { get; }
 
+        ResultDB ResultsParametersDB { get; }
+
         int GetIntValue(string key);
 
         float GetFloatValue(string key);

@@ -11,5 +11,11 @@ namespace TellaDor.Configuration
     {
         [XmlAttribute]
         public string ProductRoot;
+
+        /// <summary>
+        /// Resource path of the product's statistics filter.
+        /// </summary>
+        [XmlAttribute]
+        public string ProductStatisticsFilter;
     }
 }

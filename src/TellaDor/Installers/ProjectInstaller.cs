@@ -21,6 +21,8 @@ namespace TellaDor.Installers
             Container.Bind<IGUIService>().To<GUIService>().AsSingle();
             Container.Bind<IGlobalSceneryService>().To<GlobalSceneryService>().AsSingle();
             Container.BindInterfacesTo<BundleService>().AsSingle();
+            Container.BindInstance(RewiredInputManager.PlayerName).WithId("InputPlayerName");
+            Container.BindInterfacesTo<InputService>().AsSingle();
         }
     }
 }

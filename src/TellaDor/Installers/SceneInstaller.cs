@@ -4,9 +4,12 @@ using System.Linq;
 using TellaDor.Configuration;
 using TellaDor.HUD;
 using TellaDor.Services;
+using TellaDor.Services.Infraction;
 using TellaDor.Services.Orchestrator;
 using TellaDor.Services.Orchestrator.Plugins;
+using TellaDor.Services.Statistics;
 using TellaDor.SimulatorModes;
+using VehicleDynamics;
 using Zenject;
 
 namespace TellaDor.Installers
@@ -27,10 +30,10 @@ namespace TellaDor.Installers
 
         private static readonly Dictionary<Mode, List<Type>> ServicesByMode = new Dictionary<Mode, List<Type>>
         {
-            { Mode.Simulation, new List<Type> { typeof(IDataBusService) } },
+            { Mode.Simulation, new List<Type> { typeof(IDataBusService), typeof(IVehicleService), typeof(IInfractionService), typeof(IStatisticService) } },
             { Mode.Replay, new List<Type> { typeof(IDataBusService) } },
-            { Mode.TrainingManager, new List<Type> { typeof(IDataBusService) } },
-            { Mode.Debug, new List<Type> { typeof(IDataBusService) } }
+            { Mode.TrainingManager, new List<Type> { typeof(IDataBusService), typeof(IVehicleService), typeof(IInfractionService), typeof(IStatisticService) } },
+            { Mode.Debug, new List<Type> { typeof(IDataBusService), typeof(IVehicleService), typeof(IInfractionService), typeof(IStatisticService) } }
         };
 
         public List<Param> testParameters = new List<Param>();
@@ -62,6 +65,16 @@ namespace TellaDor.Installers
             Container.Bind<INetInitializeThirdStepPlugin>().To<NetInitializeThirdStepPlugin>().AsSingle();
 
             Container.BindInterfacesTo<LiveDataBusService>().FromNewComponentOnNewGameObject().AsSingle();
+            Container.BindInterfacesTo<VehicleService>().FromNewComponentOnNewGameObject().AsSingle();
+            if (mode == Mode.Replay)
+            {
+                Container.Bind<IInfractionService>().To<DummyInfractionService>().AsSingle();
+            }
+            else
+            {
+                Container.BindInterfacesTo<InfractionService>().FromNewComponentOnNewGameObject().AsSingle();
+            }
+            Container.BindInterfacesTo<StatisticsService>().FromNewComponentOnNewGameObject().AsSingle();
         }
     }
 }

@@ -13,6 +13,10 @@ namespace TellaDor.Services
 
         public Dictionary<string, string> ModifiedExerciseParameteres { get; private set; } = new Dictionary<string, string>();
 
+        public Dictionary<string, string> CurrentExerciseStatistics { get; private set; } = new Dictionary<string, string>();
+
+        public string XmlStatistics { get; set; }
+
         /// <summary>
         /// Takes the parameters an exercise starts with as the context's original ones; a missing
         /// set counts as empty.

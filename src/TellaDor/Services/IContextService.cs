@@ -10,6 +10,13 @@ namespace TellaDor.Services
 
         Dictionary<string, string> ModifiedExerciseParameteres { get; }
 
+        /// <summary>
+        /// The statistics of the last exercise, by header.
+        /// </summary>
+        Dictionary<string, string> CurrentExerciseStatistics { get; }
+
+        string XmlStatistics { get; set; }
+
         void ValidateParameters(Dictionary<string, string> parameters);
     }
 }

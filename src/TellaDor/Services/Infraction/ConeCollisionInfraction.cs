@@ -1,4 +1,5 @@
 using Perception;
+using VehicleDynamics;
 using Zenject;
 
 namespace TellaDor.Services.Infraction

@@ -1,0 +1,18 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+/// <summary>
+/// Lookups over a type's members by reflection.
+/// </summary>
+public static class ReflectionUtils
+{
+    /// <summary>
+    /// The values of T's public static fields of type T, in declaration order.
+    /// </summary>
+    public static List<T> GetAllPublicStaticFieldsInType<T>()
+    {
+        return typeof(T).GetFields(BindingFlags.Public | BindingFlags.Static)
+            .Where(f => f.FieldType == typeof(T)).Select(f => (T)f.GetValue(null)).ToList();
+    }
+}

@@ -1,0 +1,57 @@
+using TellaDor.Services.Infraction;
+using UnityEngine;
+
+/// <summary>
+/// An infraction detector's prefab: one GameObject with the detector and its id and category.
+/// </summary>
+public abstract class InfractionPrefab<T> : IResourceBuilder where T : InfractionMonobehaviour
+{
+    private readonly InfractionId _id;
+    private readonly Category _category;
+
+    protected InfractionPrefab(InfractionId id, Category category)
+    {
+        _id = id;
+        _category = category;
+    }
+
+    public virtual Object Build()
+    {
+        var gameObject = new GameObject(_id.ToString());
+        var detector = gameObject.AddComponent<T>();
+        detector.id = _id;
+        detector.category = _category;
+        return gameObject;
+    }
+}
+
+[ResourceAsset("Infractions/AggressiveDriving")]
+public class AggressiveDrivingPrefab : InfractionPrefab<AggressiveDriving>
+{
+    public AggressiveDrivingPrefab() : base(InfractionId.AggressiveDriving, Category.Security)
+    {
+    }
+}
+
+[ResourceAsset("Infractions/DirectionChangeOnSlope")]
+public class DirectionChangeOnSlopePrefab : InfractionPrefab<DirectionChangeOnSlopeInfraction>
+{
+    public DirectionChangeOnSlopePrefab() : base(InfractionId.DirectionChangeOnSlope, Category.Security)
+    {
+    }
+}
+
+[ResourceAsset("Infractions/WrongGearShift")]
+public class WrongGearShiftPrefab : InfractionPrefab<DiscreteInfraction>
+{
+    public WrongGearShiftPrefab() : base(InfractionId.WrongGearShift, Category.Efficiency)
+    {
+    }
+
+    public override Object Build()
+    {
+        var gameObject = (GameObject)base.Build();
+        gameObject.AddComponent<WrongGearShiftCheck>();
+        return gameObject;
+    }
+}

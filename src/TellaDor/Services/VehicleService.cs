@@ -1,0 +1,73 @@
+using System;
+using UnityEngine;
+using VehicleDynamics;
+using Zenject;
+
+namespace TellaDor.Services
+{
+    /// <summary>
+    /// Spawns the main vehicle, the prefab "Vehicles/&lt;VEHICLE_TYPE&gt;" named by the exercise
+    /// parameter, when the exercise loads, and tells the subscribers that it is ready.
+    /// </summary>
+    public class VehicleService : MonoService, IVehicleService
+    {
+        public const string VehicleTypeParam = "VEHICLE_TYPE";
+
+        [Inject] private IContextService _context;
+        [Inject] private DiContainer _container;
+
+        private VehicleInstance _vehicle;
+        private Action _onVehicleReady;
+
+        public override event ServiceReady OnServiceReady;
+        public override event ServiceInitializationFailed OnServiceFailed;
+        public event Action OnCompletedSpawn;
+
+        public IVehicleInstance MainVehicle => _vehicle;
+
+        public IStaticInfo StaticInfo => _vehicle;
+
+        public void InitializeInScene(IExerciseConfiguration exerciseConfiguration)
+        {
+            string type;
+            _context.ModifiedExerciseParameteres.TryGetValue(VehicleTypeParam, out type);
+            var prefab = string.IsNullOrEmpty(type) ? null : Resources.Load<GameObject>("Vehicles/" + type);
+            if (ObjectUtil.IsNull(prefab))
+            {
+                OnServiceFailed?.Invoke(this, (int)ErrorServiceCode.FailedInSetup, SEVERITY.ERROR, string.Format("No vehicle of {0} '{1}'", VehicleTypeParam, type));
+                return;
+            }
+            _vehicle = _container.InstantiatePrefabForComponent<VehicleInstance>(prefab);
+            Debug.Log(ServiceName + ": main vehicle " + type + " spawned");
+            OnCompletedSpawn?.Invoke();
+            IsServiceReady = true;
+            _onVehicleReady?.Invoke();
+            _onVehicleReady = null;
+            OnServiceReady?.Invoke(this);
+        }
+
+        public void SubscribeVehicleReady(Action callback)
+        {
+            if (IsServiceReady)
+            {
+                callback();
+                return;
+            }
+            _onVehicleReady += callback;
+        }
+
+        public void OnExerciseEndInScene()
+        {
+            IsServiceReady = false;
+        }
+
+        public void FinalizeInScene()
+        {
+            if (ObjectUtil.IsNotNull(_vehicle))
+            {
+                Destroy(_vehicle.gameObject);
+            }
+            _vehicle = null;
+        }
+    }
+}

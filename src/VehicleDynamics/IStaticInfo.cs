@@ -1,0 +1,15 @@
+using TellaDor.Services.Infraction;
+using TellaDor.Services.Statistics;
+
+namespace VehicleDynamics
+{
+    /// <summary>
+    /// What a vehicle type carries besides its dynamics: which statistics and infractions apply.
+    /// </summary>
+    public interface IStaticInfo
+    {
+        StatisticsFilter StatisticsFilter { get; }
+
+        InfractionFilter InfractionFilter { get; }
+    }
+}

@@ -1,0 +1,22 @@
+using System;
+using TellaDor.Services;
+
+namespace VehicleDynamics
+{
+    /// <summary>
+    /// Spawns the exercise's main vehicle and tells when it is ready.
+    /// </summary>
+    public interface IVehicleService : ISceneService
+    {
+        IVehicleInstance MainVehicle { get; }
+
+        IStaticInfo StaticInfo { get; }
+
+        event Action OnCompletedSpawn;
+
+        /// <summary>
+        /// Calls back when the main vehicle is ready, at once if it already is.
+        /// </summary>
+        void SubscribeVehicleReady(Action callback);
+    }
+}

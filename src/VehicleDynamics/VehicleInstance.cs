@@ -1,0 +1,26 @@
+using Perception;
+using TellaDor.Services.Infraction;
+using TellaDor.Services.Statistics;
+using UnityEngine;
+
+namespace VehicleDynamics
+{
+    /// <summary>
+    /// The root of a vehicle prefab: its dynamics, its model and the filters of its vehicle type.
+    /// </summary>
+    public class VehicleInstance : MonoBehaviour, IVehicleInstance, IStaticInfo
+    {
+        public StatisticsFilter statisticsFilter;
+        public InfractionFilter infractionFilter;
+
+        public IVehicle Dynamics => GetComponent<IVehicle>();
+
+        public GameObject Model3D => gameObject;
+
+        public IVehiclePerceptionController PerceptionController => GetComponent<IVehiclePerceptionController>();
+
+        public StatisticsFilter StatisticsFilter => statisticsFilter;
+
+        public InfractionFilter InfractionFilter => infractionFilter;
+    }
+}

@@ -1,0 +1,149 @@
+// Stand-in for Rewired: players, actions by id and name, a custom controller holding button and axis values, and the input source update raised once a frame.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Rewired
+{
+    public static class ReInput
+    {
+        /// <summary>
+        /// The resource holding the input manager's players and actions.
+        /// </summary>
+        public const string InputManagerResource = "Rewired Input Manager";
+
+        public static event Action InputSourceUpdateEvent;
+
+        public static readonly PlayerHelper players = new PlayerHelper();
+        public static readonly MappingHelper mapping = new MappingHelper();
+        public static readonly ControllerHelper controllers = new ControllerHelper();
+
+        internal static InputManagerData Data
+        {
+            get
+            {
+                if (s_data == null)
+                {
+                    s_data = Resources.Load<InputManagerData>(InputManagerResource) ?? ScriptableObject.CreateInstance<InputManagerData>();
+                }
+                return s_data;
+            }
+        }
+
+        private static InputManagerData s_data;
+
+        static ReInput()
+        {
+            EngineLoop.Resetting += Reset;
+            EngineLoop.FrameStarted += Update;
+        }
+
+        private static void Reset()
+        {
+            s_data = null;
+            InputSourceUpdateEvent = null;
+            controllers.Reset();
+            EngineLoop.FrameStarted += Update;
+        }
+
+        private static void Update()
+        {
+            controllers.EndFrame();
+            InputSourceUpdateEvent?.Invoke();
+        }
+    }
+
+    public class InputAction
+    {
+        public int id;
+        public string name;
+    }
+
+    /// <summary>
+    /// The input manager's data: player names and actions.
+    /// </summary>
+    public class InputManagerData : ScriptableObject
+    {
+        public List<string> players = new List<string>();
+        public List<InputAction> actions = new List<InputAction>();
+    }
+
+    public class MappingHelper
+    {
+        public IList<InputAction> Actions => ReInput.Data.actions;
+
+        public InputAction GetAction(string name) => ReInput.Data.actions.Find(a => a.name == name);
+
+        public InputAction GetAction(int id) => ReInput.Data.actions.Find(a => a.id == id);
+    }
+
+    public class PlayerHelper
+    {
+        public Player GetPlayer(string name)
+        {
+            int id = ReInput.Data.players.IndexOf(name);
+            return id < 0 ? null : new Player(id, name);
+        }
+    }
+
+    /// <summary>
+    /// A controller whose values the program sets; element i drives the action whose id is i.
+    /// </summary>
+    public class CustomController
+    {
+        internal Dictionary<int, float> current = new Dictionary<int, float>();
+        internal Dictionary<int, float> previous = new Dictionary<int, float>();
+
+        public void SetButtonValue(int index, bool value) => current[index] = value ? 1f : 0f;
+
+        public void SetAxisValue(int index, float value) => current[index] = value;
+
+        internal static float Get(Dictionary<int, float> values, int index) => values.TryGetValue(index, out float v) ? v : 0f;
+    }
+
+    public class ControllerHelper
+    {
+        private readonly List<CustomController> _custom = new List<CustomController> { new CustomController() };
+
+        public IList<CustomController> CustomControllers => _custom;
+
+        internal void Reset()
+        {
+            _custom.Clear();
+            _custom.Add(new CustomController());
+        }
+
+        internal void EndFrame() => _custom.ForEach(c => c.previous = new Dictionary<int, float>(c.current));
+    }
+
+    public class Player
+    {
+        public readonly int id;
+        public readonly string name;
+
+        public Player(int id, string name)
+        {
+            this.id = id;
+            this.name = name;
+        }
+
+        public float GetAxis(int actionId) => Value(actionId, false);
+
+        public bool GetButton(int actionId) => Value(actionId, false) != 0f;
+
+        public bool GetButtonDown(int actionId) => GetButton(actionId) && Value(actionId, true) == 0f;
+
+        public bool GetButtonUp(int actionId) => !GetButton(actionId) && Value(actionId, true) != 0f;
+
+        private static float Value(int actionId, bool previous)
+        {
+            float value = 0f;
+            foreach (CustomController c in ReInput.controllers.CustomControllers)
+            {
+                float v = CustomController.Get(previous ? c.previous : c.current, actionId);
+                value = Mathf.Abs(v) > Mathf.Abs(value) ? v : value;
+            }
+            return value;
+        }
+    }
+}
