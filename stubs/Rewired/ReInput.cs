@@ -48,8 +48,8 @@ namespace Rewired
 
         private static void Update()
         {
-            controllers.EndFrame();
             InputSourceUpdateEvent?.Invoke();
+            controllers.Update();
         }
     }
 
@@ -88,10 +88,12 @@ namespace Rewired
 
     /// <summary>
     /// A controller whose values the program sets; element i drives the action whose id is i.
+    /// The players read the values as they were at the start of the frame.
     /// </summary>
     public class CustomController
     {
-        internal Dictionary<int, float> current = new Dictionary<int, float>();
+        private readonly Dictionary<int, float> current = new Dictionary<int, float>();
+        internal Dictionary<int, float> frame = new Dictionary<int, float>();
         internal Dictionary<int, float> previous = new Dictionary<int, float>();
 
         public void SetButtonValue(int index, bool value) => current[index] = value ? 1f : 0f;
@@ -99,6 +101,12 @@ namespace Rewired
         public void SetAxisValue(int index, float value) => current[index] = value;
 
         internal static float Get(Dictionary<int, float> values, int index) => values.TryGetValue(index, out float v) ? v : 0f;
+
+        internal void Update()
+        {
+            previous = frame;
+            frame = new Dictionary<int, float>(current);
+        }
     }
 
     public class ControllerHelper
@@ -113,7 +121,7 @@ namespace Rewired
             _custom.Add(new CustomController());
         }
 
-        internal void EndFrame() => _custom.ForEach(c => c.previous = new Dictionary<int, float>(c.current));
+        internal void Update() => _custom.ForEach(c => c.Update());
     }
 
     public class Player
@@ -140,7 +148,7 @@ namespace Rewired
             float value = 0f;
             foreach (CustomController c in ReInput.controllers.CustomControllers)
             {
-                float v = CustomController.Get(previous ? c.previous : c.current, actionId);
+                float v = CustomController.Get(previous ? c.previous : c.frame, actionId);
                 value = Mathf.Abs(v) > Mathf.Abs(value) ? v : value;
             }
             return value;

@@ -1,0 +1,196 @@
+using System.Collections.Generic;
+using Rewired;
+using TellaDor;
+using TellaDor.Services;
+using TellaDor.Services.Infraction;
+using TellaDor.Services.Orchestrator;
+using TellaDor.SimulatorModes;
+using UnityEngine;
+using Xunit;
+using Zenject;
+
+namespace Tests
+{
+    public class StatisticsAndInfractionsTests : EngineTest
+    {
+        private IContextService _context;
+
+        private void Load()
+        {
+            Start(Mode.Debug, "SCENARIO=Circuit", "VEHICLE_TYPE=Car");
+            _context = Resolve<IContextService>();
+            var orchestrator = Resolve<IOrchestrator>();
+            bool loaded = false;
+            orchestrator.OnLoadComplete += () => loaded = true;
+            RunUntil(() => loaded);
+        }
+
+        private static void Set(string action, float value, int frames = 1)
+        {
+            ReInput.controllers.CustomControllers[0].SetAxisValue(ReInput.mapping.GetAction(action).id, value);
+            EngineLoop.Run(frames);
+        }
+
+        private static void Press(string action)
+        {
+            Set(action, 1f);
+            Set(action, 0f);
+        }
+
+        /// <summary>
+        /// Starts the engine, shifts into first with the clutch down, drives off, shifts into second
+        /// without the clutch and brakes hard.
+        /// </summary>
+        private static void Drive()
+        {
+            Press("Ignition");
+            Set("Clutch", 1f);
+            Press("GearUp");
+            Set("Clutch", 0f);
+            Set("Throttle", 1f, 100);
+            Press("GearUp");
+            Set("Throttle", 0f);
+            Set("Brake", 1f, 10);
+        }
+
+        private Dictionary<string, string> EndExercise()
+        {
+            Scene.Dispose();
+            Scene = null;
+            return _context.CurrentExerciseStatistics;
+        }
+
+        [Fact]
+        public void DrivingCountsTheWrongGearShiftAndTheHardBraking()
+        {
+            Load();
+            var events = new List<InfractionEventData>();
+            var infractions = Resolve<IInfractionService>();
+            infractions.SubscribeAnyInfraction(events.Add);
+
+            Drive();
+
+            Assert.Equal(new[] { InfractionId.WrongGearShift, InfractionId.AggressiveDriving }, events.ConvertAll(e => e.Id));
+            Assert.Equal(1, infractions.Count(InfractionId.WrongGearShift));
+            Assert.Equal(1, infractions.Count(Category.Efficiency));
+            Assert.Equal(1, infractions.Count(Category.Security));
+        }
+
+        [Fact]
+        public void TheExerciseEndWritesTheStatisticsOfTheDriveAsXml()
+        {
+            Load();
+            Drive();
+
+            var statistics = EndExercise();
+
+            Assert.Equal("1", statistics["WRONG_GEARSHIFTS"]);
+            Assert.Contains("<WRONG_GEARSHIFTS>1</WRONG_GEARSHIFTS>", _context.XmlStatistics);
+        }
+
+        [Fact]
+        public void TheProductStatisticsComeFirstAndTheVehicleAddsOnlyNewOnes()
+        {
+            Load();
+
+            EndExercise();
+
+            Assert.StartsWith("<GEARSHIFTS>0</GEARSHIFTS><CLUTCHES>0</CLUTCHES><GAS_TIME>0</GAS_TIME><CLUTCH_TIME>0</CLUTCH_TIME><BRAKE_TIME>0</BRAKE_TIME><WRONG_GEARSHIFTS>0</WRONG_GEARSHIFTS><GEAR_BACK_1_TIME>", _context.XmlStatistics);
+            Assert.Equal(1, _context.XmlStatistics.Split("<GEARSHIFTS>").Length - 1);
+        }
+
+        [Fact]
+        public void CountersSkipAShiftToNeutralAndCountEachPressOnce()
+        {
+            Load();
+            var bus = Resolve<IDataBusService>();
+            foreach (var gear in new[] { 1, 0, 2, 0, 3 })
+            {
+                bus.Write(DataBusKey.Gear, gear);
+            }
+            foreach (var clutch in new[] { 0.5f, 1f, 0f, 0.8f })
+            {
+                bus.Write(DataBusKey.ClutchPedal, clutch);
+            }
+
+            var statistics = EndExercise();
+
+            Assert.Equal("3", statistics["GEARSHIFTS"]);
+            Assert.Equal("2", statistics["CLUTCHES"]);
+        }
+
+        [Fact]
+        public void TimersAddTheTimeAValueHoldsAndCloseAtTheEnd()
+        {
+            Load();
+            var bus = Resolve<IDataBusService>();
+            bus.Write(DataBusKey.GasPedal, 1f);
+            bus.Write(DataBusKey.Gear, 1);
+            EngineLoop.Run(10);
+            bus.Write(DataBusKey.GasPedal, 0f);
+            bus.Write(DataBusKey.Gear, 2);
+            EngineLoop.Run(5);
+            bus.Write(DataBusKey.BrakePedal, true);
+            EngineLoop.Run(5);
+
+            var statistics = EndExercise();
+
+            Assert.Equal(0.2f, float.Parse(statistics["GAS_TIME"]), 3);
+            Assert.Equal(0.2f, float.Parse(statistics["GEAR_1_TIME"]), 3);
+            Assert.Equal(0.2f, float.Parse(statistics["GEAR_2_TIME"]), 3);
+            Assert.Equal(0.1f, float.Parse(statistics["BRAKE_TIME"]), 3);
+        }
+
+        private static T Detector<T>() where T : InfractionFSM
+        {
+            var detector = new GameObject(typeof(T).Name).AddComponent<T>();
+            EngineLoop.Step();
+            return detector;
+        }
+
+        [Fact]
+        public void ADiscreteInfractionFiresOnEachRequestAndClearsAfterAFrame()
+        {
+            Load();
+            var detector = Detector<DiscreteInfraction>();
+            int fired = 0;
+            detector.OnInfraction += d => fired++;
+
+            detector.SetInfraction(true);
+            detector.Init();
+            detector.SetInfraction(false);
+            detector.SetInfraction(true);
+            detector.SetInfraction(true);
+
+            Assert.Equal(2, fired);
+            Assert.True(detector.IsInfringing());
+            EngineLoop.Step();
+            Assert.False(detector.IsInfringing());
+        }
+
+        [Fact]
+        public void AContinuousInfractionFiresOnceItHasHeldForATenthOfASecond()
+        {
+            Load();
+            var detector = Detector<ContinuousInfraction>();
+            int fired = 0;
+            detector.OnInfraction += d => fired++;
+            detector.Init();
+
+            detector.SetInfraction(true);
+            EngineLoop.Run(3);
+            detector.SetInfraction(false);
+            EngineLoop.Run(10);
+            Assert.Equal(0, fired);
+
+            detector.SetInfraction(true);
+            EngineLoop.Run(20);
+            Assert.Equal(1, fired);
+            detector.SetInfraction(false);
+            EngineLoop.Run(10);
+            detector.SetInfraction(true);
+            EngineLoop.Run(10);
+            Assert.Equal(2, fired);
+        }
+    }
+}
