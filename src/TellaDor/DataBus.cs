@@ -33,6 +33,7 @@ namespace TellaDor
         public static readonly DataBusKey BatteryLevel = new DataBusKey("BatteryLevel");
         public static readonly DataBusKey BeamLights = new DataBusKey("BeamLights");
         public static readonly DataBusKey Belt = new DataBusKey("Belt");
+        public static readonly DataBusKey BladeLift = new DataBusKey("BladeLift");
         public static readonly DataBusKey BrakePedal = new DataBusKey("BrakePedal");
         public static readonly DataBusKey BrakePressure = new DataBusKey("BrakePressure");
         public static readonly DataBusKey BreakDoor = new DataBusKey("BreakDoor");
@@ -74,6 +75,7 @@ namespace TellaDor
         public static readonly DataBusKey IsManual = new DataBusKey("IsManual");
         public static readonly DataBusKey IsPreselectedGear = new DataBusKey("IsPreselectedGear");
         public static readonly DataBusKey IsTrailerBrake = new DataBusKey("IsTrailerBrake");
+        public static readonly DataBusKey Kickstand = new DataBusKey("Kickstand");
         public static readonly DataBusKey LeftBlinkerLights = new DataBusKey("LeftBlinkerLights");
         public static readonly DataBusKey LiftDisplacement = new DataBusKey("LiftDisplacement");
         public static readonly DataBusKey LowCooling = new DataBusKey("LowCooling");
@@ -90,6 +92,7 @@ namespace TellaDor
         public static readonly DataBusKey OilLevel = new DataBusKey("OilLevel");
         public static readonly DataBusKey Pitching = new DataBusKey("Pitching");
         public static readonly DataBusKey PositionLights = new DataBusKey("PositionLights");
+        public static readonly DataBusKey RipperLift = new DataBusKey("RipperLift");
         public static readonly DataBusKey RPM = new DataBusKey("RPM");
         public static readonly DataBusKey Range = new DataBusKey("Range");
         public static readonly DataBusKey RearFogLights = new DataBusKey("RearFogLights");
@@ -103,6 +106,7 @@ namespace TellaDor
         public static readonly DataBusKey SandUnloadedOnGround = new DataBusKey("SandUnloadedOnGround");
         public static readonly DataBusKey SnowVolumeAccumulated = new DataBusKey("SnowVolumeAccumulated");
         public static readonly DataBusKey StabilitySensor = new DataBusKey("StabilitySensor");
+        public static readonly DataBusKey StabilizersMoving = new DataBusKey("StabilizersMoving");
         public static readonly DataBusKey StatusRamp = new DataBusKey("StatusRamp");
         public static readonly DataBusKey StopBrake = new DataBusKey("StopBrake");
         public static readonly DataBusKey StopRequestedByCommon = new DataBusKey("StopRequestedByCommon");
@@ -116,6 +120,7 @@ namespace TellaDor
         public static readonly DataBusKey Velocity = new DataBusKey("Velocity");
         public static readonly DataBusKey WarningLights = new DataBusKey("WarningLights");
         public static readonly DataBusKey WheelDeltaAngle = new DataBusKey("WheelDeltaAngle");
+        public static readonly DataBusKey WindSpeed = new DataBusKey("WindSpeed");
         public static readonly DataBusKey WiperStatus = new DataBusKey("WiperStatus");
         public static readonly DataBusKey Wipers = new DataBusKey("Wipers");
         public static readonly DataBusKey WrongGearShift = new DataBusKey("WrongGearShift");

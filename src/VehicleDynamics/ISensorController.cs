@@ -8,5 +8,18 @@ namespace VehicleDynamics.Sensor
         /// Acceleration in the vehicle's frame, in m/s²: x lateral, z longitudinal.
         /// </summary>
         Vector3 AccelerationRaw { get; }
+
+        /// <summary>
+        /// Distance driven since the vehicle was spawned, in km.
+        /// </summary>
+        float DistanceTraveled { get; }
+    }
+
+    public interface IAccelerometer
+    {
+        /// <summary>
+        /// Mean acceleration of the collisions so far, in m/s².
+        /// </summary>
+        float CollisionAccelerationAverage { get; }
     }
 }

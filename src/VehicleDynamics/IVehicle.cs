@@ -30,6 +30,8 @@ namespace VehicleDynamics
         int Gear();
 
         bool IsManual();
+
+        GearboxAutomaticGear GetAutomaticMode();
     }
 
     /// <summary>
@@ -42,6 +44,13 @@ namespace VehicleDynamics
         float Brake();
 
         float ClutchPedal();
+
+        bool IsBraking();
+
+        /// <summary>
+        /// Braking that the driver did not ask for (an assistant's), which lights no brake light.
+        /// </summary>
+        bool IsHiddenBrake();
     }
 
     public interface IInclinometer
@@ -50,6 +59,11 @@ namespace VehicleDynamics
         /// Pitch in degrees, positive nose up.
         /// </summary>
         float Pitching { get; }
+
+        /// <summary>
+        /// Roll in degrees, positive to the right.
+        /// </summary>
+        float Rolling { get; }
     }
 
     public interface ISteer

@@ -1,5 +1,6 @@
 using Perception;
 using UnityEngine;
+using VehicleDynamics.Breakdown;
 
 namespace VehicleDynamics
 {
@@ -8,10 +9,24 @@ namespace VehicleDynamics
     /// </summary>
     public interface IVehicleInstance
     {
+        string Id { get; }
+
         IVehicle Dynamics { get; }
 
         GameObject Model3D { get; }
 
         IVehiclePerceptionController PerceptionController { get; }
+
+        IBreakdownController BreakdownController { get; }
+
+        /// <summary>
+        /// Puts the object under the vehicle, keeping its local placement.
+        /// </summary>
+        void AddChild(Transform child);
+
+        /// <summary>
+        /// The first component of that type anywhere in the vehicle, inactive parts included.
+        /// </summary>
+        T GetComponentInVehicle<T>();
     }
 }

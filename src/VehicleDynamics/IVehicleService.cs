@@ -12,6 +12,8 @@ namespace VehicleDynamics
 
         IStaticInfo StaticInfo { get; }
 
+        IVehicleInstance[] Trailers { get; }
+
         event Action OnCompletedSpawn;
 
         /// <summary>

@@ -2,6 +2,7 @@ using Perception;
 using TellaDor.Services.Infraction;
 using TellaDor.Services.Statistics;
 using UnityEngine;
+using VehicleDynamics.Breakdown;
 
 namespace VehicleDynamics
 {
@@ -13,6 +14,8 @@ namespace VehicleDynamics
         public StatisticsFilter statisticsFilter;
         public InfractionFilter infractionFilter;
 
+        public string Id => name;
+
         public IVehicle Dynamics => GetComponent<IVehicle>();
 
         public GameObject Model3D => gameObject;
@@ -22,5 +25,17 @@ namespace VehicleDynamics
         public StatisticsFilter StatisticsFilter => statisticsFilter;
 
         public InfractionFilter InfractionFilter => infractionFilter;
+
+        public IBreakdownController BreakdownController => GetComponent<IBreakdownController>();
+
+        public void AddChild(Transform child)
+        {
+            child.SetParent(transform, false);
+        }
+
+        public T GetComponentInVehicle<T>()
+        {
+            return GetComponentInChildren<T>(true);
+        }
     }
 }

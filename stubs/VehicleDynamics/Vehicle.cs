@@ -1,12 +1,17 @@
-// Stand-in for the vehicle physics: one body whose interior components (ignition, engine, manual gearbox, pedals, sensors) hold the state that the input changes, with the simplest rule from pedals and gear to speed and rpm.
+// Stand-in for the vehicle physics: one body whose interior components (ignition, engine, manual gearbox, pedals, brakes, wheels, fuel tank, breakdowns, sensors) hold the state that the input changes, with the simplest rule from pedals and gear to speed and rpm.
+using System;
 using TellaDor.Services;
 using UnityEngine;
+using VehicleDynamics.Breakdown;
+using VehicleDynamics.Components;
 using VehicleDynamics.Sensor;
+using VehiclePhysics;
 using Zenject;
 
 namespace VehicleDynamics
 {
-    public class Vehicle : MonoBehaviour, IVehicle, IVehicleRigidbody, IEngine, IGearbox, IVehicleInput, IInclinometer, ISteer, ISensorController
+    public class Vehicle : VehicleBase, IVehicle, IVehicleRigidbody, IEngine, IGearbox, IVehicleInput, IInclinometer, ISteer, ISensorController,
+        IIgnitionController, IVehicleBrakes, IWheels, IFuelTank, IBreakdownController
     {
         /// <summary>
         /// Highest forward gear; reverse is -1 and neutral 0.
@@ -23,17 +28,33 @@ namespace VehicleDynamics
         public float speedPerGear = 8f;
         public float idleRpm = 800f;
         public float maxRpm = 6000f;
+        /// <summary>
+        /// Fuel in the tank and its size, in litres, and what the engine burns at full rpm, in
+        /// litres per hour.
+        /// </summary>
+        public float fuel = 50f;
+        public float fuelCapacity = 50f;
+        public float litresPerHourAtMaxRpm = 20f;
+        /// <summary>
+        /// The ground under every wheel.
+        /// </summary>
+        public GroundMaterial groundMaterial = new GroundMaterial();
 
         [Inject]
         private IInputService _input;
 
-        private int _throttleAction, _brakeAction, _clutchAction, _gearUpAction, _gearDownAction, _ignitionAction;
-        private float _throttle, _brake, _clutch, _speed;
+        private int _throttleAction, _brakeAction, _clutchAction, _gearUpAction, _gearDownAction, _ignitionAction, _handBrakeAction;
+        private float _throttle, _brake, _clutch, _speed, _distance;
         private int _gear;
-        private bool _engineOn;
+        private bool _engineOn, _handBrake, _noFuel;
         private Vector3 _acceleration;
 
+        public event Action<Breakdown.Breakdown> OnBrokendown;
+        public event Action<Breakdown.Breakdown> OnRepaired;
+
         public IVehicleRigidbody VehicleRigidbody => this;
+
+        public VehicleBase VehicleBase => this;
 
         public T GetInteriorComponent<T>() where T : class => this as T;
 
@@ -58,13 +79,43 @@ namespace VehicleDynamics
 
         public bool IsManual() => true;
 
+        public GearboxAutomaticGear GetAutomaticMode() => GearboxAutomaticGear.N;
+
+        public IgnitionState Status => _engineOn ? IgnitionState.Drive : IgnitionState.Off;
+
+        public float FrontBrake => _brake;
+
+        public float RearBrake => _brake;
+
+        public bool HandBrake => _handBrake;
+
+        public float FillRate => fuel / fuelCapacity;
+
+        public float DistanceTraveled => _distance;
+
+        public IWheelState[] WheelStates()
+        {
+            var states = new IWheelState[wheelCount];
+            for (int i = 0; i < wheelCount; i++)
+            {
+                states[i] = new WheelState { groundMaterial = groundMaterial };
+            }
+            return states;
+        }
+
         public float Throttle() => _throttle;
 
         public float Brake() => _brake;
 
         public float ClutchPedal() => _clutch;
 
+        public bool IsBraking() => _brake > 0f || _handBrake;
+
+        public bool IsHiddenBrake() => false;
+
         public float Pitching => -transform.rotation.eulerAngles.x;
+
+        public float Rolling => -transform.rotation.eulerAngles.z;
 
         public Vector3 AccelerationRaw => _acceleration;
 
@@ -76,9 +127,11 @@ namespace VehicleDynamics
             _gearUpAction = _input.GetActionId("GearUp");
             _gearDownAction = _input.GetActionId("GearDown");
             _ignitionAction = _input.GetActionId("Ignition");
+            _handBrakeAction = _input.GetActionId("HandBrake");
             _input.SubscribeButtonPressed(OnGearUp, _gearUpAction);
             _input.SubscribeButtonPressed(OnGearDown, _gearDownAction);
             _input.SubscribeButtonPressed(OnIgnition, _ignitionAction);
+            _input.SubscribeButtonPressed(OnHandBrake, _handBrakeAction);
         }
 
         private void OnDestroy()
@@ -86,17 +139,46 @@ namespace VehicleDynamics
             _input.UnsubscribeButtonPressed(OnGearUp, _gearUpAction);
             _input.UnsubscribeButtonPressed(OnGearDown, _gearDownAction);
             _input.UnsubscribeButtonPressed(OnIgnition, _ignitionAction);
+            _input.UnsubscribeButtonPressed(OnHandBrake, _handBrakeAction);
         }
 
         private void OnGearUp(InputEventData data) => _gear = Mathf.Min(_gear + 1, maxGear);
 
         private void OnGearDown(InputEventData data) => _gear = Mathf.Max(_gear - 1, -1);
 
-        private void OnIgnition(InputEventData data) => _engineOn = !_engineOn;
+        /// <summary>
+        /// The engine starts only with fuel in the tank.
+        /// </summary>
+        private void OnIgnition(InputEventData data) => _engineOn = !_engineOn && fuel > 0f;
+
+        private void OnHandBrake(InputEventData data) => _handBrake = !_handBrake;
+
+        /// <summary>
+        /// The running engine burns fuel in step with its rpm; an empty tank stops it and breaks
+        /// the vehicle down, and fuel put back in repairs it.
+        /// </summary>
+        private void BurnFuel(float dt)
+        {
+            if (_engineOn)
+            {
+                fuel = Mathf.Max(0f, fuel - litresPerHourAtMaxRpm * Rpm() / maxRpm * dt / 3600f);
+            }
+            if (!_noFuel && fuel <= 0f)
+            {
+                _noFuel = true;
+                _engineOn = false;
+                OnBrokendown?.Invoke(new Breakdown.Breakdown(Id.NoFuel, true));
+            }
+            else if (_noFuel && fuel > 0f)
+            {
+                _noFuel = false;
+                OnRepaired?.Invoke(new Breakdown.Breakdown(Id.NoFuel, false));
+            }
+        }
 
         /// <summary>
         /// The engine pushes while in gear with the clutch up, up to the gear's top speed; the
-        /// brake slows the vehicle down to a stop.
+        /// brake, or the hand brake as a full brake, slows the vehicle down to a stop.
         /// </summary>
         private void Update()
         {
@@ -113,11 +195,18 @@ namespace VehicleDynamics
             {
                 speed += Mathf.Sign(_gear) * _throttle * maxAcceleration * dt;
             }
-            float braking = _brake * maxDeceleration * dt;
+            BurnFuel(dt);
+            float braking = (_handBrake ? 1f : _brake) * maxDeceleration * dt;
             speed = Mathf.Abs(speed) <= braking ? 0f : speed - Mathf.Sign(speed) * braking;
             _acceleration = new Vector3(0f, 0f, (speed - _speed) / dt);
             _speed = speed;
+            _distance += Mathf.Abs(_speed) * dt / 1000f;
             transform.position += transform.forward * (_speed * dt);
+        }
+
+        private class WheelState : IWheelState
+        {
+            public GroundMaterial groundMaterial { get; set; }
         }
     }
 }

@@ -18,19 +18,24 @@ namespace TellaDor.Services
 
         private readonly List<Routine> _routines = new List<Routine>();
 
-        public void StartCoroutine(object owner, IEnumerator<float> coroutine)
+        public IEnumerator<float> StartCoroutine(object owner, IEnumerator<float> coroutine)
         {
             var routine = new Routine { Owner = owner, Enumerator = coroutine };
             _routines.Add(routine);
             Step(routine);
+            return coroutine;
         }
 
         /// <summary>
-        /// Stops the owner's coroutines that run the same iterator method as the one given.
+        /// Stops the coroutine that StartCoroutine gave back, or else the owner's coroutines that
+        /// run the same iterator method as the one given.
         /// </summary>
         public void StopCoroutine(object owner, IEnumerator<float> coroutine)
         {
-            _routines.RemoveAll(r => r.Owner == owner && r.Enumerator.GetType() == coroutine.GetType());
+            if (_routines.RemoveAll(r => r.Owner == owner && r.Enumerator == coroutine) == 0)
+            {
+                _routines.RemoveAll(r => r.Owner == owner && r.Enumerator.GetType() == coroutine.GetType());
+            }
         }
 
         public void StopAllCoroutines(object owner)

@@ -7,7 +7,10 @@ namespace TellaDor.Services
     /// </summary>
     public interface ICoroutineService
     {
-        void StartCoroutine(object owner, IEnumerator<float> coroutine);
+        /// <summary>
+        /// Starts the coroutine and gives it back as the handle that stops it.
+        /// </summary>
+        IEnumerator<float> StartCoroutine(object owner, IEnumerator<float> coroutine);
 
         void StopCoroutine(object owner, IEnumerator<float> coroutine);
 

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 
 namespace TellaDor.Services
 {
@@ -14,8 +13,6 @@ namespace TellaDor.Services
         bool TryRead(string key, out DataBusObject data);
 
         bool TryRead<T>(DataBusKey id, out T data);
-
-        Dictionary<DataBusKey, DataBusObject> GetBusStatus();
 
         void Write(DataBusKey id, object data);
 

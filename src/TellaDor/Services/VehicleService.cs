@@ -27,6 +27,8 @@ namespace TellaDor.Services
 
         public IStaticInfo StaticInfo => _vehicle;
 
+        public IVehicleInstance[] Trailers { get; } = new IVehicleInstance[0];
+
         public void InitializeInScene(IExerciseConfiguration exerciseConfiguration)
         {
             string type;

@@ -1,0 +1,23 @@
+namespace TellaDor.Services
+{
+    public interface IMiningOperationsService : ISceneService
+    {
+        ISceneryCargoManager GetCargoManager();
+    }
+
+    /// <summary>
+    /// Material unloaded so far in the mining scenery, in m³.
+    /// </summary>
+    public interface ISceneryCargoManager
+    {
+        float SandUnloadedOnGround { get; }
+
+        float SandUnloadedOnDumper { get; }
+
+        float RocksUnloadedOnGround { get; }
+
+        float RocksUnloadedOnDumper { get; }
+
+        float MaterialUnloadedOnCrusher { get; }
+    }
+}

@@ -1,0 +1,12 @@
+using VehiclePhysics;
+
+namespace VehicleDynamics.Components
+{
+    public interface IWheelState
+    {
+        /// <summary>
+        /// The ground under the wheel, or null when it touches none.
+        /// </summary>
+        GroundMaterial groundMaterial { get; }
+    }
+}
