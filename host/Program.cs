@@ -4,17 +4,20 @@ using TellaDor.Configuration;
 using TellaDor.Installers;
 using TellaDor.SimulatorModes;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
 using Zenject;
 
 /// <summary>
 /// The engine's part: loads the project context and the first scene from the project's installers,
-/// then runs the frame loop, feeding the input given on the command line at its frame.
+/// then runs the frame loop, feeding the input given on the command line at its frame and drawing
+/// the UI whenever it changes. With no mode the first scene is the menu.
 /// </summary>
 public static class Program
 {
     public static int Main(string[] args)
     {
-        var mode = Mode.Simulation;
+        Mode? mode = null;
         var parameters = new List<Param>();
         var input = new Dictionary<int, List<Action>>();
         int frames = 300;
@@ -24,6 +27,22 @@ public static class Program
             {
                 case "--frames":
                     frames = int.Parse(args[++i]);
+                    break;
+                case "--click":
+                    var name = args[i + 2];
+                    At(input, int.Parse(args[++i]), () => EventSystem.current?.Click(name));
+                    i++;
+                    break;
+                case "--key":
+                    var frame = int.Parse(args[++i]);
+                    var key = (KeyCode)Enum.Parse(typeof(KeyCode), args[++i], true);
+                    At(input, frame, () => Input.SetKey(key, true));
+                    At(input, frame + 1, () => Input.SetKey(key, false));
+                    break;
+                case "--type":
+                    var text = args[i + 2];
+                    At(input, int.Parse(args[++i]), () => Input.SetInputString(text));
+                    i++;
                     break;
                 default:
                     if (args[i].Contains("="))
@@ -39,7 +58,7 @@ public static class Program
             }
         }
 
-        var scene = Start(mode, parameters);
+        var scene = mode.HasValue ? Start(mode.Value, parameters) : StartMenu();
 
         EngineLoop.FrameStarted += () =>
         {
@@ -52,6 +71,7 @@ public static class Program
         for (int frame = 0; frame < frames && !EngineLoop.QuitRequested; frame++)
         {
             EngineLoop.Step();
+            UIRenderer.Draw();
         }
         scene.Dispose();
         ProjectContext.Instance.Dispose();
@@ -63,15 +83,28 @@ public static class Program
     /// </summary>
     public static SceneContext Start(Mode mode, List<Param> parameters)
     {
+        CreateProjectContext(mode);
+        var sceneInstaller = new GameObject("SceneInstallers").AddComponent<SceneInstaller>();
+        sceneInstaller.testParameters = parameters;
+        return SceneContext.Create(sceneInstaller);
+    }
+
+    /// <summary>
+    /// Loads the project context and the menu scene, as the program starts for a user.
+    /// </summary>
+    public static SceneContext StartMenu()
+    {
+        CreateProjectContext(Mode.Simulation);
+        return SceneContext.Create(new GameObject("SceneInstallers").AddComponent<MenuSceneInstaller>());
+    }
+
+    private static void CreateProjectContext(Mode mode)
+    {
         var projectObject = new GameObject("ProjectInstallers");
         UnityEngine.Object.DontDestroyOnLoad(projectObject);
         var projectInstaller = projectObject.AddComponent<ProjectInstaller>();
         projectInstaller.mode = mode;
         ProjectContext.Create(projectInstaller, projectObject.AddComponent<OverrideConfigParams>());
-
-        var sceneInstaller = new GameObject("SceneInstallers").AddComponent<SceneInstaller>();
-        sceneInstaller.testParameters = parameters;
-        return SceneContext.Create(sceneInstaller);
     }
 
     private static void At(Dictionary<int, List<Action>> input, int frame, Action action)

@@ -8,5 +8,9 @@ namespace TellaDor
     public class ExerciseTemplate
     {
         public string Scenery;
+
+        public string Title;
+
+        public string Description;
     }
 }

@@ -72,7 +72,7 @@ namespace UnityEngine
         private static readonly Dictionary<Type, Object> s_Built = new Dictionary<Type, Object>();
         private static int s_BuildingDepth;
 
-        private static readonly Type[] s_ArtTypes = { typeof(Sprite), typeof(Texture), typeof(Texture2D), typeof(Material), typeof(AudioClip) };
+        private static readonly Type[] s_ArtTypes = { typeof(Sprite), typeof(Texture), typeof(Texture2D), typeof(Material), typeof(AudioClip), typeof(U2D.SpriteAtlas) };
 
         internal static bool IsBuildingAsset => s_BuildingDepth > 0;
 

@@ -11,5 +11,12 @@ namespace TellaDor.Configuration
     {
         [XmlAttribute]
         public string ProductRoot;
+
+        [XmlAttribute]
+        public string ProductLogoFileName;
+
+        /// <summary>The monitor that shows the HUD when the product has more than one.</summary>
+        [XmlAttribute]
+        public int ProductHudMonitorIndexScreen;
     }
 }

@@ -1,7 +1,6 @@
 namespace TellaDor.HUD {
 
     using System.Collections.Generic;
-    using VehicleDynamics;
     using TellaDor.Services;
     using TellaDor.Configuration;
     using UnityEngine;

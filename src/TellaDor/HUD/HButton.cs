@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using Zenject;
 using TellaDor.ZMS;
-using TellaDor.Services.RemoteFile;
 
 namespace TellaDor.HUD
 {

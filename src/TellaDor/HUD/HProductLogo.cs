@@ -1,5 +1,4 @@
 using TellaDor.Configuration;
-using TellaDor.Event;
 using TellaDor.Services;
 using UnityEngine;
 using UnityEngine.U2D;

@@ -18,7 +18,7 @@ public class InfractionPopup : SimplePopup
 
         // The cast throws if the data is not an InfractionPopupData.
         InfractionPopupData infractionPopupData = (InfractionPopupData)data;
-        InfractionCategoryIcon.color = infractionPopupData.InfractionCategory == Infraction.Category.InfractionCategory ? InfractionCategoryColor : PraxisCategoryColor;
+        InfractionCategoryIcon.color = infractionPopupData.InfractionCategory == Services.Infraction.Category.InfractionCategory ? InfractionCategoryColor : PraxisCategoryColor;
     }
 }
 }

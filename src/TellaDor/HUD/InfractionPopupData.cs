@@ -7,6 +7,6 @@ namespace TellaDor.HUD
 /// </summary>
 public class InfractionPopupData : PopUpData
 {
-    public Infraction.Category InfractionCategory { get; set; }
+    public Services.Infraction.Category InfractionCategory { get; set; }
 }
 }

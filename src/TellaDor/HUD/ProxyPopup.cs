@@ -1,6 +1,5 @@
 using UnityEngine;
 using TellaDor.Services;
-using TellaDor.Singleton.Utils;
 using UnityEngine.EventSystems;
 using System;
 

@@ -1,6 +1,8 @@
+using System.Collections.Generic;
 using TellaDor.Configuration;
 using TellaDor.Services;
 using TellaDor.SimulatorModes;
+using TellaDor.ZMS;
 using Zenject;
 
 namespace TellaDor.Installers
@@ -10,6 +12,14 @@ namespace TellaDor.Installers
     /// </summary>
     public class ProjectInstaller : MonoInstaller
     {
+        /// <summary>
+        /// Descriptor type name to the comma-separated type names of the handlers a screen adds for it.
+        /// </summary>
+        private static readonly Dictionary<string, string> DescriptorsToComponents = new Dictionary<string, string>
+        {
+            { "TellaDor.HUD.HDES_FreePracticeMenu", "TellaDor.HUD.HCOM_FreePracticeMenu" }
+        };
+
         public Mode mode = Mode.Simulation;
 
         public override void InstallBindings()
@@ -19,6 +29,10 @@ namespace TellaDor.Installers
             Container.Bind<IContextService>().To<ContextService>().AsSingle();
             Container.Bind<ICoroutineService>().To<CoroutineService>().FromNewComponentOnNewGameObject().AsSingle().NonLazy();
             Container.Bind<IGUIService>().To<GUIService>().AsSingle();
+            Container.BindInstance(DescriptorsToComponents).WithId("descriptorsToComponents");
+            Container.BindInterfacesTo<LocalizationService>().AsSingle();
+            Container.Bind<IEventHUB>().To<EventHUB>().AsSingle();
+            Container.Bind<ProductFsmFactory>().AsSingle();
             Container.Bind<IGlobalSceneryService>().To<GlobalSceneryService>().AsSingle();
             Container.BindInterfacesTo<BundleService>().AsSingle();
         }

@@ -27,10 +27,10 @@ namespace TellaDor.Installers
 
         private static readonly Dictionary<Mode, List<Type>> ServicesByMode = new Dictionary<Mode, List<Type>>
         {
-            { Mode.Simulation, new List<Type> { typeof(IDataBusService) } },
-            { Mode.Replay, new List<Type> { typeof(IDataBusService) } },
-            { Mode.TrainingManager, new List<Type> { typeof(IDataBusService) } },
-            { Mode.Debug, new List<Type> { typeof(IDataBusService) } }
+            { Mode.Simulation, new List<Type> { typeof(IDataBusService), typeof(ISceneGUIService) } },
+            { Mode.Replay, new List<Type> { typeof(IDataBusService), typeof(ISceneGUIService) } },
+            { Mode.TrainingManager, new List<Type> { typeof(IDataBusService), typeof(ISceneGUIService) } },
+            { Mode.Debug, new List<Type> { typeof(IDataBusService), typeof(ISceneGUIService) } }
         };
 
         public List<Param> testParameters = new List<Param>();
@@ -62,6 +62,10 @@ namespace TellaDor.Installers
             Container.Bind<INetInitializeThirdStepPlugin>().To<NetInitializeThirdStepPlugin>().AsSingle();
 
             Container.BindInterfacesTo<LiveDataBusService>().FromNewComponentOnNewGameObject().AsSingle();
+            Container.Bind<ServiceHelper>().AsSingle();
+            Container.DeclareSignal<StartSpawnSignal>();
+            Container.DeclareSignal<EndSpawnSignal>();
+            Container.BindInterfacesTo<SceneGUIService>().AsSingle();
         }
     }
 }

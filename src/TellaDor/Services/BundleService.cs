@@ -27,6 +27,8 @@ namespace TellaDor.Services
 
         public event ServiceInitializationFailed OnServiceFailed;
 
+        public event LoadingBundle OnLoadingBundle;
+
         public void Initialize()
         {
             IsServiceReady = true;
@@ -52,6 +54,7 @@ namespace TellaDor.Services
             foreach (var scene in scenes.Split(','))
             {
                 _loadedBundles.Add(scene.Trim());
+                OnLoadingBundle?.Invoke(scene.Trim());
                 yield return scene.Trim();
             }
         }

@@ -1,16 +1,182 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
 using TellaDor.HUD;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.U2D;
+using UnityEngine.UI;
+using Zenject;
+using Object = UnityEngine.Object;
 
 namespace TellaDor.Services
 {
     /// <summary>
-    /// Shows the program's screens, popups and messages.
+    /// Shows the program's screens, popups and messages. One screen is shown at a time, on the
+    /// monitor it asks for; popups stack over it, and whatever is covered goes back (dimmed, no
+    /// input) until it is on top again. Screens are built with the scene's container once a scene
+    /// GUI has subscribed, else with the project's.
     /// </summary>
     public class GUIService : IGUIService
     {
+        public const string RootPrefab = "GUI";
+        public const string DefaultPopupPrefab = "DefaultPopupPrefab";
+
+        [Inject]
+        private DiContainer _projectContainer;
+
+        private ISceneGUIService _sceneGUI;
+        private GameObject _root;
+        private IHScreen _screen;
+        private readonly List<KeyValuePair<ProxyPopup, POPUP_CLOSE_MODE>> _popups = new List<KeyValuePair<ProxyPopup, POPUP_CLOSE_MODE>>();
+
+        private DiContainer Container
+        {
+            get { return ObjectUtil.IsNotNull(_sceneGUI) ? _sceneGUI.Container : _projectContainer; }
+        }
+
+        private Transform Root
+        {
+            get
+            {
+                if (!_root)
+                {
+                    _root = _projectContainer.InstantiatePrefabResource(RootPrefab);
+                    Object.DontDestroyOnLoad(_root);
+                }
+                return _root.transform;
+            }
+        }
+
+        private IStackable Top
+        {
+            get { return _popups.Count > 0 ? _popups[_popups.Count - 1].Key : _screen as IStackable; }
+        }
+
+        public void ChangeScreen(string screenName)
+        {
+            ChangeScreen(screenName, null);
+        }
+
+        public void ChangeScreen(string screenName, object screenData)
+        {
+            CloseAllPopups();
+            if (ObjectUtil.IsNotNull(_screen))
+            {
+                _screen.HideScreen();
+                Object.Destroy(((Component)_screen).gameObject);
+            }
+            GameObject screenObject = CreatePrefab(screenName);
+            _screen = screenObject.GetComponent<IHScreen>();
+            _screen.InitializeScreen();
+            _screen.ShowScreen(screenData);
+            int monitor = _screen.GetMonitorIndexForThisScreen();
+            screenObject.GetComponent<Canvas>().targetDisplay = monitor;
+            ShowBackground(monitor);
+            (_screen as IStackable)?.GoFront();
+            Debug.Log("[GUI] " + screenName + " on monitor " + monitor);
+        }
+
+        public void ShowPopup(IPopupData data)
+        {
+            ShowPopup(data, DefaultPopupPrefab, null, POPUP_CLOSE_MODE.LAST);
+        }
+
+        public void ShowPopup(IPopupData data, string prefabName, Func<string, bool> callback, POPUP_CLOSE_MODE closeMode)
+        {
+            IScreenHasSelectableObject covered = Top as IScreenHasSelectableObject;
+            if (covered != null && EventSystem.current != null)
+            {
+                covered.lastSelectedObject = EventSystem.current.currentSelectedGameObject;
+            }
+            Top?.GoBack();
+            ProxyPopup popup = new ProxyPopup(this, prefabName);
+            _popups.Add(new KeyValuePair<ProxyPopup, POPUP_CLOSE_MODE>(popup, closeMode));
+            popup.Show(data, callback);
+            Debug.Log("[GUI] popup " + prefabName + ": " + data.message);
+        }
+
+        public void CloseLastPopup()
+        {
+            if (_popups.Count == 0)
+            {
+                return;
+            }
+            _popups[_popups.Count - 1].Key.Close();
+            _popups.RemoveAt(_popups.Count - 1);
+            Top?.GoFront();
+        }
+
+        public void CloseAllPopups()
+        {
+            while (_popups.Count > 0)
+            {
+                CloseLastPopup();
+            }
+        }
+
+        /// <summary>
+        /// A popup shown to close them all takes the popups under it away on its signal; the
+        /// dialog button then closes the popup itself.
+        /// </summary>
+        public void EvaluatePopupSignal(string signal)
+        {
+            Debug.Log("[GUI] popup signal " + signal);
+            if (_popups.Count > 0 && _popups[_popups.Count - 1].Value == POPUP_CLOSE_MODE.ALL)
+            {
+                while (_popups.Count > 1)
+                {
+                    _popups[0].Key.Close();
+                    _popups.RemoveAt(0);
+                }
+            }
+        }
+
         public void ShowMessage(IHUDMessage message)
         {
             Debug.Log("[Message] " + message.message);
+            (_screen as ICanShowMessages)?.ShowMessage(message);
+        }
+
+        public void HideMessage()
+        {
+            (_screen as ICanShowMessages)?.HideMessage();
+        }
+
+        public void SubscribeSceneGUI(ISceneGUIService sceneGUI)
+        {
+            _sceneGUI = sceneGUI;
+        }
+
+        public SpriteAtlas GetSpriteAtlas(string atlasName, Action<Object> onAtlasReady)
+        {
+            SpriteAtlas atlas = Resources.Load<SpriteAtlas>(Path.GetFileNameWithoutExtension(atlasName));
+            onAtlasReady?.Invoke(atlas);
+            return atlas;
+        }
+
+        /// <summary>
+        /// Instances go under the GUI root, named as their prefab; a popup shows on the monitor of
+        /// the screen it covers.
+        /// </summary>
+        public GameObject CreatePrefab(string prefabName)
+        {
+            GameObject instance = Container.InstantiatePrefabResource(prefabName, Root);
+            instance.name = prefabName;
+            Canvas canvas = instance.GetComponent<Canvas>();
+            if (canvas != null && ObjectUtil.IsNotNull(_screen))
+            {
+                canvas.targetDisplay = ((Component)_screen).GetComponent<Canvas>().targetDisplay;
+            }
+            return instance;
+        }
+
+        private void ShowBackground(int monitor)
+        {
+            Transform background = Root.Find("MonitorBackground");
+            background.GetComponent<Canvas>().targetDisplay = monitor;
+            background.GetComponent<Image>().material = Resources.Load<Material>(_screen.GetMaterialBackgroundName());
+            HUDTools.SetActive(background.gameObject, _screen.MustShowMonitorBackground());
         }
     }
 }

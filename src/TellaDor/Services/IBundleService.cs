@@ -7,8 +7,12 @@ namespace TellaDor.Services
         Bundle
     }
 
+    public delegate void LoadingBundle(string bundleName);
+
     public interface IBundleService : IService
     {
+        event LoadingBundle OnLoadingBundle;
+
         void InitBundlesForScene();
 
         IEnumerable<string> GetLocalizatedScenes(string scenery, LoadFromSource source);

@@ -1,9 +1,40 @@
+using System;
 using TellaDor.HUD;
+using UnityEngine;
+using UnityEngine.U2D;
 
 namespace TellaDor.Services
 {
+    public enum POPUP_CLOSE_MODE
+    {
+        LAST,
+        ALL
+    }
+
     public interface IGUIService
     {
+        void ChangeScreen(string screenName);
+
+        void ChangeScreen(string screenName, object screenData);
+
+        void ShowPopup(IPopupData data);
+
+        void ShowPopup(IPopupData data, string prefabName, Func<string, bool> callback, POPUP_CLOSE_MODE closeMode);
+
+        void CloseLastPopup();
+
+        void CloseAllPopups();
+
+        void EvaluatePopupSignal(string signal);
+
         void ShowMessage(IHUDMessage message);
+
+        void HideMessage();
+
+        void SubscribeSceneGUI(ISceneGUIService sceneGUI);
+
+        SpriteAtlas GetSpriteAtlas(string atlasName, Action<UnityEngine.Object> onAtlasReady);
+
+        GameObject CreatePrefab(string prefabName);
     }
 }

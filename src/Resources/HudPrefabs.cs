@@ -1,0 +1,139 @@
+using TellaDor.HUD;
+using TellaDor.Services;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+namespace TellaDor.HUD.Prefabs
+{
+    /// <summary>
+    /// Builds the pieces the HUD prefabs are made of: screens and popups on their own canvas,
+    /// localized labels, and the buttons the screens use.
+    /// </summary>
+    public static class HudPrefabs
+    {
+        public static T Screen<T>(string name) where T : Component
+        {
+            GameObject root = new GameObject(name, typeof(RectTransform), typeof(Canvas), typeof(CanvasGroup));
+            return root.AddComponent<T>();
+        }
+
+        public static GameObject Child(Component parent, string name)
+        {
+            GameObject child = new GameObject(name, typeof(RectTransform));
+            child.transform.SetParent(parent.transform, false);
+            return child;
+        }
+
+        public static Text Label(Component parent, string name, string locution)
+        {
+            Text text = Child(parent, name).AddComponent<Text>();
+            text.text = locution;
+            text.gameObject.AddComponent<HLocalizableLabel>();
+            return text;
+        }
+
+        public static T Button<T>(Component parent, string name, string locution) where T : HButton
+        {
+            GameObject button = Child(parent, name);
+            button.AddComponent<Image>();
+            button.AddComponent<Button>();
+            T hButton = button.AddComponent<T>();
+            hButton.ButtonTitle = Label(button.transform, "Title", locution);
+            return hButton;
+        }
+
+        public static HFsmEventButton FsmButton(Component parent, string name, string locution, string fsmEvent)
+        {
+            HFsmEventButton button = Button<HFsmEventButton>(parent, name, locution);
+            button.fsmEvent = fsmEvent;
+            return button;
+        }
+    }
+
+    [ResourceAsset("GUI")]
+    public class GUIRootPrefab : IResourceBuilder
+    {
+        public Object Build()
+        {
+            GameObject root = new GameObject("GUI", typeof(EventSystem));
+            GameObject background = HudPrefabs.Child(root.transform, "MonitorBackground");
+            background.AddComponent<Canvas>();
+            background.AddComponent<Image>();
+            background.SetActive(false);
+            return root;
+        }
+    }
+
+    [ResourceAsset("ChooseLoginOrDemoScreen")]
+    public class ChooseLoginOrDemoScreenPrefab : IResourceBuilder
+    {
+        public Object Build()
+        {
+            HSCR_ChooseLoginOrDemo screen = HudPrefabs.Screen<HSCR_ChooseLoginOrDemo>("ChooseLoginOrDemoScreen");
+            HudPrefabs.Child(screen, "ProductLogo").AddComponent<HProductLogo>();
+            HudPrefabs.Label(screen, "Title", "Locution_Welcome");
+            screen.defaultSelectedObjectInScreen = HudPrefabs.FsmButton(screen, "LoginButton", "Locution_Login", "Login").gameObject;
+            HudPrefabs.FsmButton(screen, "DemoButton", "Locution_Demo", "Demo");
+            return screen.gameObject;
+        }
+    }
+
+    [ResourceAsset("LoginScreen")]
+    public class LoginScreenPrefab : IResourceBuilder
+    {
+        public Object Build()
+        {
+            HSCR_LoginScreen screen = HudPrefabs.Screen<HSCR_LoginScreen>("LoginScreen");
+            HudPrefabs.Label(screen, "Title", "Locution_Login");
+            GameObject user = HudPrefabs.Child(screen, "UserField");
+            user.AddComponent<InputField>();
+            screen.defaultSelectedObjectInScreen = user;
+            HudPrefabs.FsmButton(screen, "AcceptButton", "Locution_Accept", "Accept");
+            HudPrefabs.FsmButton(screen, "BackButton", "Locution_Back", "Back");
+            return screen.gameObject;
+        }
+    }
+
+    [ResourceAsset("FreePracticeScreen")]
+    public class FreePracticeScreenPrefab : IResourceBuilder
+    {
+        public Object Build()
+        {
+            HSCR_FreePractice screen = HudPrefabs.Screen<HSCR_FreePractice>("FreePracticeScreen");
+            HudPrefabs.Label(screen, "Title", "Locution_FreePractice");
+            HDES_FreePracticeMenu menu = HudPrefabs.Child(screen, "Menu").AddComponent<HDES_FreePracticeMenu>();
+            menu.GridGameObject = HudPrefabs.Child(menu, "Grid").AddComponent<VerticalLayoutGroup>();
+            menu.AcceptButton = HudPrefabs.FsmButton(menu, "AcceptButton", "Locution_Accept", "Accept").GetComponent<Button>();
+            menu.CancelButton = HudPrefabs.FsmButton(menu, "BackButton", "Locution_Back", "Back").GetComponent<Button>();
+            return screen.gameObject;
+        }
+    }
+
+    [ResourceAsset("LoadingSimulatorScreen")]
+    public class LoadingSimulatorScreenPrefab : IResourceBuilder
+    {
+        public Object Build()
+        {
+            HSCR_LoadingSimulatorScreen screen = HudPrefabs.Screen<HSCR_LoadingSimulatorScreen>("LoadingSimulatorScreen");
+            HudPrefabs.Label(screen, "Title", "Locution_LoadingSimulator");
+            screen.labelInformation = HudPrefabs.Child(screen, "Information").AddComponent<Text>();
+            screen.progressBar = HudPrefabs.Child(screen, "ProgressBar").AddComponent<Scrollbar>();
+            return screen.gameObject;
+        }
+    }
+
+    [ResourceAsset(GUIService.DefaultPopupPrefab)]
+    public class DefaultPopupPrefab : IResourceBuilder
+    {
+        public Object Build()
+        {
+            SimplePopup popup = HudPrefabs.Screen<SimplePopup>(GUIService.DefaultPopupPrefab);
+            popup.titleLabel = HudPrefabs.Child(popup, "Title").AddComponent<Text>();
+            popup.messageLabel = HudPrefabs.Child(popup, "Message").AddComponent<Text>();
+            HudPrefabs.Button<HDialogButton>(popup, "AcceptButton", "Locution_Accept").DialogSignal = DIALOG_SIGNAL.ACCEPT;
+            HudPrefabs.Button<HDialogButton>(popup, "CancelButton", "Locution_Cancel").DialogSignal = DIALOG_SIGNAL.CANCEL;
+            return popup.gameObject;
+        }
+    }
+}

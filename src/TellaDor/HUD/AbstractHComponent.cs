@@ -1,0 +1,83 @@
+using TellaDor.Services;
+using UnityEngine;
+using Zenject;
+
+namespace TellaDor.HUD
+{
+    /// <summary>
+    /// Base of the HUD components: the handlers a screen builds for its descriptors, and the
+    /// widgets placed in prefabs.
+    /// </summary>
+    public abstract class AbstractHComponent : MonoBehaviour, IHComponent
+    {
+        [Inject] protected IGUIService _guiService;
+        [Inject] protected ILocalizationService _localization;
+
+        protected IHScreen _screen;
+
+        public virtual void InitializeComponent(IHScreen screen, IHComponentDescriptor descriptor)
+        {
+            _screen = screen;
+        }
+
+        public virtual void ShowComponent(object screenData)
+        {
+        }
+
+        public virtual void ShowComponent()
+        {
+            HUDTools.SetActive(gameObject, true);
+        }
+
+        public virtual void HideComponent()
+        {
+            HUDTools.SetActive(gameObject, false);
+        }
+    }
+
+    /// <summary>
+    /// Holds the references of a piece of a screen; the screen adds the handlers mapped to its type.
+    /// </summary>
+    public abstract class AbstractHComponentDescriptor : MonoBehaviour, IHComponentDescriptor
+    {
+    }
+
+    /// <summary>
+    /// A component that shows the messages its screen receives; a plain text becomes an indication.
+    /// </summary>
+    public abstract class AbstractHComponentWithMessagingSupport : AbstractHComponent
+    {
+        public virtual void ShowMessage()
+        {
+            ShowMessage(string.Empty);
+        }
+
+        public virtual void ShowMessage(string message)
+        {
+            ShowMessage(new IndicationMessageData(message, string.Empty));
+        }
+
+        public virtual void ShowMessage(IHUDMessage message)
+        {
+        }
+
+        public virtual void HideMessage()
+        {
+        }
+
+        public virtual void HideMessage(IHUDMessage message)
+        {
+            HideMessage();
+        }
+    }
+
+    /// <summary>
+    /// A component that takes data from the code that fills it.
+    /// </summary>
+    public abstract class HWidget : AbstractHComponent
+    {
+        public abstract void ApplyData(object data);
+
+        public abstract void RefreshData(object data);
+    }
+}

@@ -1,0 +1,20 @@
+using UnityEngine;
+
+namespace TellaDor.HUD
+{
+    public static class HUDTools
+    {
+        public static void SetActive(GameObject gameObject, bool active)
+        {
+            if (gameObject.activeSelf != active)
+            {
+                gameObject.SetActive(active);
+            }
+        }
+
+        public static void DestroyImmediate(GameObject gameObject)
+        {
+            Object.DestroyImmediate(gameObject);
+        }
+    }
+}

@@ -1,0 +1,13 @@
+namespace TellaDor.ZMS
+{
+    /// <summary>
+    /// The hub through which HUD widgets publish what they show.
+    /// </summary>
+    public interface IEventHUB
+    {
+    }
+
+    public class EventHUB : IEventHUB
+    {
+    }
+}

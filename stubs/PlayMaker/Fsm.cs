@@ -1,0 +1,231 @@
+// Stand-in for PlayMaker: FSMs with states, actions, events and transitions, and the PlayMakerFSM component that runs them.
+using System;
+using System.Collections.Generic;
+using HutongGames.PlayMaker;
+using UnityEngine;
+
+namespace HutongGames.PlayMaker
+{
+    public class FsmEvent
+    {
+        public FsmEvent(string name)
+        {
+            Name = name;
+        }
+
+        public string Name { get; }
+    }
+
+    public abstract class NamedVariable
+    {
+        public string Name { get; set; }
+    }
+
+    public class FsmString : NamedVariable
+    {
+        public string Value { get; set; }
+    }
+
+    public class FsmObject : NamedVariable
+    {
+        public UnityEngine.Object Value { get; set; }
+    }
+
+    public enum UIHint
+    {
+        Variable,
+        FsmString,
+        FsmObject
+    }
+
+    [AttributeUsage(AttributeTargets.Field)]
+    public sealed class UIHintAttribute : Attribute
+    {
+        public UIHintAttribute(UIHint hint)
+        {
+            Hint = hint;
+        }
+
+        public UIHint Hint { get; }
+    }
+
+    [AttributeUsage(AttributeTargets.Class)]
+    public sealed class ActionCategoryAttribute : Attribute
+    {
+        public ActionCategoryAttribute(string category)
+        {
+            Category = category;
+        }
+
+        public string Category { get; }
+    }
+
+    public abstract class FsmStateAction
+    {
+        public Fsm Fsm { get; internal set; }
+
+        public bool Finished { get; internal set; }
+
+        public virtual void OnEnter()
+        {
+        }
+
+        public virtual void OnUpdate()
+        {
+        }
+
+        public virtual void OnExit()
+        {
+        }
+
+        public void Finish()
+        {
+            Finished = true;
+        }
+    }
+
+    public class FsmState
+    {
+        public FsmState(string name, params FsmStateAction[] actions)
+        {
+            Name = name;
+            Actions = actions;
+        }
+
+        public string Name { get; }
+
+        public FsmStateAction[] Actions { get; }
+
+        /// <summary>Event name to the name of the state it leads to.</summary>
+        public Dictionary<string, string> Transitions { get; } = new Dictionary<string, string>();
+
+        public FsmState To(string eventName, string stateName)
+        {
+            Transitions[eventName] = stateName;
+            return this;
+        }
+    }
+
+    /// <summary>
+    /// Runs one state at a time: an event with a transition from the active state exits it and
+    /// enters the target; when every action of a state has finished, FINISHED is sent once.
+    /// </summary>
+    public class Fsm
+    {
+        public const string FinishedEvent = "FINISHED";
+        private bool _finishedSent;
+
+        public Fsm(string name, params FsmState[] states)
+        {
+            Name = name;
+            States = states;
+            foreach (FsmState state in states)
+            {
+                foreach (FsmStateAction action in state.Actions)
+                {
+                    action.Fsm = this;
+                }
+            }
+        }
+
+        public string Name { get; }
+
+        public FsmState[] States { get; }
+
+        public FsmState ActiveState { get; private set; }
+
+        public string ActiveStateName => ActiveState?.Name;
+
+        public void Start()
+        {
+            Enter(States[0]);
+        }
+
+        public void Event(FsmEvent fsmEvent)
+        {
+            if (fsmEvent != null)
+            {
+                Event(fsmEvent.Name);
+            }
+        }
+
+        public void Event(string eventName)
+        {
+            string target;
+            if (ActiveState == null || eventName == null || !ActiveState.Transitions.TryGetValue(eventName, out target))
+            {
+                return;
+            }
+            foreach (FsmStateAction action in ActiveState.Actions)
+            {
+                action.OnExit();
+            }
+            Enter(Array.Find(States, s => s.Name == target));
+        }
+
+        internal void Update()
+        {
+            FsmState state = ActiveState;
+            foreach (FsmStateAction action in state.Actions)
+            {
+                if (!action.Finished)
+                {
+                    action.OnUpdate();
+                }
+                if (ActiveState != state)
+                {
+                    return;
+                }
+            }
+            CheckFinished();
+        }
+
+        private void Enter(FsmState state)
+        {
+            Debug.Log("[FSM " + Name + "] " + state.Name);
+            ActiveState = state;
+            _finishedSent = false;
+            Array.ForEach(state.Actions, a => a.Finished = false);
+            foreach (FsmStateAction action in state.Actions)
+            {
+                action.OnEnter();
+                if (ActiveState != state)
+                {
+                    return;
+                }
+            }
+            CheckFinished();
+        }
+
+        private void CheckFinished()
+        {
+            if (!_finishedSent && Array.TrueForAll(ActiveState.Actions, a => a.Finished))
+            {
+                _finishedSent = true;
+                Event(FinishedEvent);
+            }
+        }
+    }
+}
+
+public class PlayMakerFSM : MonoBehaviour
+{
+    public Fsm Fsm { get; set; }
+
+    public string FsmName => Fsm.Name;
+
+    public void SendEvent(string eventName)
+    {
+        Fsm.Event(eventName);
+    }
+
+    private void Start()
+    {
+        Fsm.Start();
+    }
+
+    private void Update()
+    {
+        Fsm.Update();
+    }
+}

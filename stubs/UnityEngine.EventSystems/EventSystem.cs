@@ -1,0 +1,207 @@
+// Stand-in for UnityEngine.EventSystems: the event system with its selection, the standalone input module's keys, and the handlers it calls.
+using System;
+using UnityEngine.UI;
+
+namespace UnityEngine.EventSystems
+{
+    public interface IEventSystemHandler
+    {
+    }
+
+    public interface IPointerClickHandler : IEventSystemHandler
+    {
+        void OnPointerClick(PointerEventData eventData);
+    }
+
+    public interface IPointerDownHandler : IEventSystemHandler
+    {
+        void OnPointerDown(PointerEventData eventData);
+    }
+
+    public interface IPointerUpHandler : IEventSystemHandler
+    {
+        void OnPointerUp(PointerEventData eventData);
+    }
+
+    public interface ISubmitHandler : IEventSystemHandler
+    {
+        void OnSubmit(BaseEventData eventData);
+    }
+
+    public interface IMoveHandler : IEventSystemHandler
+    {
+        void OnMove(AxisEventData eventData);
+    }
+
+    public interface ISelectHandler : IEventSystemHandler
+    {
+        void OnSelect(BaseEventData eventData);
+    }
+
+    public enum MoveDirection
+    {
+        Left,
+        Up,
+        Right,
+        Down,
+        None
+    }
+
+    public class BaseEventData
+    {
+        public BaseEventData(EventSystem eventSystem)
+        {
+        }
+    }
+
+    public class PointerEventData : BaseEventData
+    {
+        public enum InputButton
+        {
+            Left,
+            Right,
+            Middle
+        }
+
+        public PointerEventData(EventSystem eventSystem) : base(eventSystem)
+        {
+        }
+
+        public InputButton button { get; set; }
+    }
+
+    public class AxisEventData : BaseEventData
+    {
+        public AxisEventData(EventSystem eventSystem) : base(eventSystem)
+        {
+        }
+
+        public MoveDirection moveDir { get; set; }
+    }
+
+    public static class ExecuteEvents
+    {
+        public delegate void EventFunction<T1>(T1 handler, BaseEventData eventData);
+
+        public static readonly EventFunction<IPointerClickHandler> pointerClickHandler = (h, d) => h.OnPointerClick((PointerEventData)d);
+        public static readonly EventFunction<ISubmitHandler> submitHandler = (h, d) => h.OnSubmit(d);
+        public static readonly EventFunction<IMoveHandler> moveHandler = (h, d) => h.OnMove((AxisEventData)d);
+        public static readonly EventFunction<ISelectHandler> selectHandler = (h, d) => h.OnSelect(d);
+
+        public static bool Execute<T>(GameObject target, BaseEventData eventData, EventFunction<T> functor) where T : IEventSystemHandler
+        {
+            bool handled = false;
+            foreach (Component component in target.GetComponents<Component>())
+            {
+                if (component is T handler && component && (!(component is Behaviour b) || b.isActiveAndEnabled))
+                {
+                    functor(handler, eventData);
+                    handled = true;
+                }
+            }
+            return handled;
+        }
+    }
+
+    /// <summary>
+    /// Each frame, Return submits to the selected object and the arrow keys move from it. Input
+    /// does not reach an object under a canvas group that is not interactable or blocks no rays.
+    /// </summary>
+    public class EventSystem : MonoBehaviour
+    {
+        private bool _selecting;
+
+        static EventSystem()
+        {
+            EngineLoop.Resetting += () => current = null;
+        }
+
+        public static EventSystem current { get; set; }
+
+        public GameObject currentSelectedGameObject { get; private set; }
+
+        public static bool Blocked(GameObject target)
+        {
+            foreach (CanvasGroup group in target.GetComponentsInParent<CanvasGroup>())
+            {
+                if (!group.interactable || !group.blocksRaycasts)
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        public void SetSelectedGameObject(GameObject selected)
+        {
+            if (_selecting || selected == currentSelectedGameObject)
+            {
+                return;
+            }
+            _selecting = true;
+            try
+            {
+                currentSelectedGameObject = selected;
+                if (selected != null)
+                {
+                    ExecuteEvents.Execute(selected, new BaseEventData(this), ExecuteEvents.selectHandler);
+                }
+            }
+            finally
+            {
+                _selecting = false;
+            }
+        }
+
+        /// <summary>
+        /// Stand-in for a mouse click: clicks the last active object of that name that input can
+        /// reach, selecting it first when it is a selectable.
+        /// </summary>
+        public bool Click(string objectName)
+        {
+            GameObject target = null;
+            foreach (Transform t in FindObjectsOfType<Transform>())
+            {
+                if (t.name == objectName && !Blocked(t.gameObject))
+                {
+                    target = t.gameObject;
+                }
+            }
+            if (target == null)
+            {
+                Debug.Log("[Input] no clickable object named " + objectName);
+                return false;
+            }
+            if (target.GetComponent<Selectable>() != null)
+            {
+                SetSelectedGameObject(target);
+            }
+            return ExecuteEvents.Execute(target, new PointerEventData(this), ExecuteEvents.pointerClickHandler);
+        }
+
+        private void OnEnable()
+        {
+            current = this;
+        }
+
+        private void Update()
+        {
+            GameObject selected = currentSelectedGameObject;
+            if (selected == null || !selected.activeInHierarchy || Blocked(selected))
+            {
+                return;
+            }
+            if (Input.GetKeyDown(KeyCode.Return))
+            {
+                ExecuteEvents.Execute(selected, new BaseEventData(this), ExecuteEvents.submitHandler);
+                return;
+            }
+            KeyCode[] keys = { KeyCode.LeftArrow, KeyCode.UpArrow, KeyCode.RightArrow, KeyCode.DownArrow };
+            int index = Array.FindIndex(keys, Input.GetKeyDown);
+            if (index >= 0)
+            {
+                ExecuteEvents.Execute(selected, new AxisEventData(this) { moveDir = (MoveDirection)index }, ExecuteEvents.moveHandler);
+            }
+        }
+    }
+}

@@ -1,0 +1,19 @@
+// Stand-in for UnityEngine.UI: the canvas (with its target display) and the canvas group that fades and blocks input.
+namespace UnityEngine
+{
+    public sealed class Canvas : Behaviour
+    {
+        public Camera worldCamera { get; set; }
+
+        public int targetDisplay { get; set; }
+    }
+
+    public sealed class CanvasGroup : Behaviour
+    {
+        public float alpha { get; set; } = 1f;
+
+        public bool interactable { get; set; } = true;
+
+        public bool blocksRaycasts { get; set; } = true;
+    }
+}

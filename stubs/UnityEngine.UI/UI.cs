@@ -1,0 +1,170 @@
+// Stand-in for UnityEngine.UI: graphics and selectables that hold their state; buttons click, selectables navigate.
+using System;
+using System.Collections.Generic;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    public class Graphic : MonoBehaviour
+    {
+        public Color color { get; set; } = Color.white;
+
+        public Material material { get; set; }
+    }
+
+    public class Text : Graphic
+    {
+        public virtual string text { get; set; } = string.Empty;
+
+        public bool resizeTextForBestFit { get; set; }
+    }
+
+    public class Image : Graphic
+    {
+        public Sprite sprite { get; set; }
+    }
+
+    public struct SpriteState
+    {
+        public Sprite highlightedSprite { get; set; }
+
+        public Sprite pressedSprite { get; set; }
+    }
+
+    /// <summary>
+    /// Navigation moves up and down through the active selectables of the same canvas, in
+    /// hierarchy order.
+    /// </summary>
+    public class Selectable : MonoBehaviour, IMoveHandler
+    {
+        public enum Transition
+        {
+            None,
+            ColorTint,
+            SpriteSwap,
+            Animation
+        }
+
+        public bool interactable { get; set; } = true;
+
+        public Transition transition { get; set; } = Transition.ColorTint;
+
+        public SpriteState spriteState { get; set; }
+
+        public Image image
+        {
+            get { return GetComponent<Image>(); }
+        }
+
+        public bool IsInteractable()
+        {
+            return interactable && !EventSystem.Blocked(gameObject);
+        }
+
+        public virtual void Select()
+        {
+            EventSystem.current?.SetSelectedGameObject(gameObject);
+        }
+
+        public virtual void OnMove(AxisEventData eventData)
+        {
+            int step = eventData.moveDir == MoveDirection.Down ? 1 : eventData.moveDir == MoveDirection.Up ? -1 : 0;
+            Canvas canvas = GetComponentInParent<Canvas>();
+            if (step == 0 || canvas == null)
+            {
+                return;
+            }
+            List<Selectable> all = new List<Selectable>(canvas.GetComponentsInChildren<Selectable>());
+            all.RemoveAll(s => s != this && !s.IsInteractable());
+            int next = all.IndexOf(this) + step;
+            if (next >= 0 && next < all.Count)
+            {
+                all[next].Select();
+            }
+        }
+    }
+
+    public class Button : Selectable, IPointerClickHandler, ISubmitHandler
+    {
+        [Serializable]
+        public class ButtonClickedEvent : UnityEvent
+        {
+        }
+
+        public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
+
+        public void OnPointerClick(PointerEventData eventData)
+        {
+            if (eventData.button == PointerEventData.InputButton.Left && IsInteractable())
+            {
+                onClick.Invoke();
+            }
+        }
+
+        public void OnSubmit(BaseEventData eventData)
+        {
+            if (IsInteractable())
+            {
+                onClick.Invoke();
+            }
+        }
+    }
+
+    public class Slider : Selectable, IPointerDownHandler, IPointerUpHandler
+    {
+        public float value { get; set; }
+
+        public virtual void OnPointerDown(PointerEventData eventData)
+        {
+        }
+
+        public virtual void OnPointerUp(PointerEventData eventData)
+        {
+        }
+    }
+
+    public class Scrollbar : Selectable
+    {
+        public float size { get; set; }
+    }
+
+    public class ScrollRect : MonoBehaviour
+    {
+    }
+
+    public class VerticalLayoutGroup : MonoBehaviour
+    {
+    }
+
+    public class Dropdown : Selectable
+    {
+        public List<OptionData> options { get; set; } = new List<OptionData>();
+
+        [Serializable]
+        public class OptionData
+        {
+            public string text;
+        }
+    }
+
+    /// <summary>
+    /// While selected, takes the text typed this frame; a backspace removes the last character.
+    /// </summary>
+    public class InputField : Selectable
+    {
+        public string text { get; set; } = string.Empty;
+
+        private void Update()
+        {
+            if (EventSystem.current == null || EventSystem.current.currentSelectedGameObject != gameObject || !IsInteractable())
+            {
+                return;
+            }
+            foreach (char c in Input.inputString)
+            {
+                text = c == '\b' ? text.Substring(0, Math.Max(0, text.Length - 1)) : text + c;
+            }
+        }
+    }
+}
