@@ -29,6 +29,12 @@ namespace Tests
             return Scene;
         }
 
+        protected SceneContext StartMenu()
+        {
+            Scene = global::Program.StartMenu();
+            return Scene;
+        }
+
         protected T Resolve<T>()
         {
             return Scene.Container.Resolve<T>();

@@ -1,0 +1,99 @@
+using System.Collections.Generic;
+using TellaDor;
+using TellaDor.HUD;
+using TellaDor.Services;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Xunit;
+
+namespace Tests
+{
+    public class ScreensTests : EngineTest
+    {
+        private string LoginState => Resolve<ProductFsmFactory>().CreateLoginFsm().GetComponent<PlayMakerFSM>().Fsm.ActiveStateName;
+
+        private static GameObject Selected => EventSystem.current.currentSelectedGameObject;
+
+        private void OpenFreePractice()
+        {
+            StartMenu();
+            RunUntil(() => GameObject.Find("DemoButton") != null);
+            EventSystem.current.Click("DemoButton");
+            RunUntil(() => LoginState == "FreePracticeMenu");
+        }
+
+        [Fact]
+        public void TheMenuStartsOnItsFirstScreenAndChangeScreenBuildsTheNextFromItsDescriptors()
+        {
+            StartMenu();
+            RunUntil(() => GameObject.Find("ChooseLoginOrDemoScreen") != null);
+            Assert.Equal("Log in", GameObject.Find("LoginButton/Title").GetComponent<UnityEngine.UI.Text>().text);
+
+            EventSystem.current.Click("DemoButton");
+            RunUntil(() => GameObject.Find("ChooseLoginOrDemoScreen") == null);
+
+            GameObject screen = GameObject.Find("FreePracticeScreen");
+            Assert.NotNull(GameObject.Find("Menu").GetComponent<HCOM_FreePracticeMenu>());
+            Assert.Equal("AcceptButton", Selected.name);
+            Assert.Equal(1, screen.GetComponent<Canvas>().targetDisplay);
+        }
+
+        [Fact]
+        public void APopupIsClosedByItsDialogButtonsSignal()
+        {
+            OpenFreePractice();
+            EventSystem.current.Click("AcceptButton");
+            RunUntil(() => GameObject.Find("DefaultPopupPrefab") != null);
+            Assert.Equal("Start the free practice exercise?", GameObject.Find("Message").GetComponent<UnityEngine.UI.Text>().text);
+
+            EventSystem.current.Click("CancelButton");
+            RunUntil(() => GameObject.Find("DefaultPopupPrefab") == null);
+            Assert.Equal("FreePracticeMenu", LoginState);
+
+            EventSystem.current.Click("AcceptButton");
+            RunUntil(() => GameObject.Find("DefaultPopupPrefab") != null);
+            EventSystem.current.Click("AcceptButton");
+            RunUntil(() => GameObject.Find("LoadingSimulatorScreen") != null);
+            Assert.Null(GameObject.Find("DefaultPopupPrefab"));
+        }
+
+        [Fact]
+        public void ACoveredScreenIsDimmedAndTakesNoInputThenGetsItsSelectionBack()
+        {
+            OpenFreePractice();
+            Input.SetKey(KeyCode.DownArrow, true);
+            RunUntil(() => Selected.name == "BackButton");
+            Input.SetKey(KeyCode.DownArrow, false);
+            IGUIService gui = Resolve<IGUIService>();
+            CanvasGroup screen = GameObject.Find("FreePracticeScreen").GetComponent<CanvasGroup>();
+
+            gui.ShowPopup(new PopUpData("Message"));
+
+            Assert.Equal(0.5f, screen.alpha);
+            Assert.False(EventSystem.current.Click("BackButton"));
+            Assert.Equal("FreePracticeMenu", LoginState);
+
+            gui.CloseLastPopup();
+
+            Assert.Equal(1f, screen.alpha);
+            Assert.Equal("BackButton", Selected.name);
+        }
+
+        [Fact]
+        public void ASignalOfAPopupShownToCloseAllClosesThePopupsUnderIt()
+        {
+            OpenFreePractice();
+            IGUIService gui = Resolve<IGUIService>();
+            List<string> signals = new List<string>();
+            gui.ShowPopup(new PopUpData("First"));
+            gui.ShowPopup(new PopUpData("Second"), GUIService.DefaultPopupPrefab, s => { signals.Add(s); return true; }, POPUP_CLOSE_MODE.ALL);
+
+            EventSystem.current.Click("AcceptButton");
+            EngineLoop.Step();
+
+            Assert.Equal(new[] { "ACCEPT" }, signals);
+            Assert.Null(GameObject.Find("DefaultPopupPrefab"));
+            Assert.Equal(1f, GameObject.Find("FreePracticeScreen").GetComponent<CanvasGroup>().alpha);
+        }
+    }
+}
