@@ -17,5 +17,12 @@ namespace TellaDor.Configuration
         /// </summary>
         [XmlAttribute]
         public string ProductStatisticsFilter;
+
+        [XmlAttribute]
+        public string ProductLogoFileName;
+
+        /// <summary>The monitor that shows the HUD when the product has more than one.</summary>
+        [XmlAttribute]
+        public int ProductHudMonitorIndexScreen;
     }
 }

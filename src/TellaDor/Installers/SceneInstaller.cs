@@ -30,10 +30,10 @@ namespace TellaDor.Installers
 
         private static readonly Dictionary<Mode, List<Type>> ServicesByMode = new Dictionary<Mode, List<Type>>
         {
-            { Mode.Simulation, new List<Type> { typeof(IDataBusService), typeof(IVehicleService), typeof(IInfractionService), typeof(IStatisticService) } },
-            { Mode.Replay, new List<Type> { typeof(IDataBusService) } },
-            { Mode.TrainingManager, new List<Type> { typeof(IDataBusService), typeof(IVehicleService), typeof(IInfractionService), typeof(IStatisticService) } },
-            { Mode.Debug, new List<Type> { typeof(IDataBusService), typeof(IVehicleService), typeof(IInfractionService), typeof(IStatisticService) } }
+            { Mode.Simulation, new List<Type> { typeof(IDataBusService), typeof(ISceneGUIService), typeof(IVehicleService), typeof(IInfractionService), typeof(IStatisticService) } },
+            { Mode.Replay, new List<Type> { typeof(IDataBusService), typeof(ISceneGUIService) } },
+            { Mode.TrainingManager, new List<Type> { typeof(IDataBusService), typeof(ISceneGUIService), typeof(IVehicleService), typeof(IInfractionService), typeof(IStatisticService) } },
+            { Mode.Debug, new List<Type> { typeof(IDataBusService), typeof(ISceneGUIService), typeof(IVehicleService), typeof(IInfractionService), typeof(IStatisticService) } }
         };
 
         public List<Param> testParameters = new List<Param>();
@@ -75,6 +75,10 @@ namespace TellaDor.Installers
                 Container.BindInterfacesTo<InfractionService>().FromNewComponentOnNewGameObject().AsSingle();
             }
             Container.BindInterfacesTo<StatisticsService>().FromNewComponentOnNewGameObject().AsSingle();
+            Container.Bind<ServiceHelper>().AsSingle();
+            Container.DeclareSignal<StartSpawnSignal>();
+            Container.DeclareSignal<EndSpawnSignal>();
+            Container.BindInterfacesTo<SceneGUIService>().AsSingle();
         }
     }
 }
