@@ -1,0 +1,22 @@
+using UnityEngine;
+
+/// <summary>
+/// Traffic spawner settings of a scenery.
+/// </summary>
+public class TrafficSetting : ScriptableObject
+{
+    public int totalAmountOfCars;
+    public int amount;
+    public float maxDistance;
+    public float offset;
+    public float closerRange;
+    public float refreshTime;
+    public Vector3 unusedCarsPosition;
+    public bool respawnIfUpSideDown;
+    public float respawnUpSideDownTime;
+    public float respawnAltitude;
+    public bool disableMultiThreading;
+    public Vector3 globalPointOffset;
+    public int carsCheckedPerFrame;
+    public float initialNotSpawningRadius;
+}

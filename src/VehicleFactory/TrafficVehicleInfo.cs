@@ -1,0 +1,16 @@
+namespace VehicleFactory
+{
+    public class TrafficVehicleInfo
+    {
+        public enum Id
+        {
+            CRV,
+            Mixta3CX,
+            Dumper,
+            Ambulance,
+            Bicycle,
+            Pedestrian,
+            Train
+        }
+    }
+}

@@ -1,0 +1,65 @@
+// Stand-in for iTS: a traffic car that drives along its navigator's waypoints at the lane's speed.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class TSTrafficAI : MonoBehaviour
+{
+    public TSLaneInfo.VehicleType myVehicleType = TSLaneInfo.VehicleType.light;
+    public List<Transform> players = new List<Transform>();
+    public List<float> brakeSpeeds = new List<float>();
+    public Transform[] frontWheels = new Transform[0];
+    public bool fullStop;
+    public bool ForcedRespawn;
+    public Action OnFarRange;
+    public float _maxCarSpeed = 50f;
+    public int previousWaypointCurve;
+    public int nextPathIndex;
+    public int lane;
+    public float segDistance;
+    public float carDepth = 4f;
+    public float carWidth = 2f;
+    public float carHeight = 1.5f;
+    public TSPoints currenPoint;
+    public TSLaneConnector currentConnector;
+
+    public event Action<object> DeadEndLaneReached;
+
+    public float MaxCarSpeed => _maxCarSpeed;
+
+    public float CarSpeed { get; protected set; }
+
+    public TSNavigation NavigateToWaypoints => GetComponent<TSNavigation>();
+
+    public virtual void Enable(bool enable)
+    {
+        enabled = enable;
+        gameObject.SetActive(enable);
+    }
+
+    protected virtual void Update()
+    {
+        TSNavigation nav = NavigateToWaypoints;
+        CarSpeed = fullStop || nav == null || nav.waypoints == null ? 0 : nav.currentMaxSpeed;
+        float step = CarSpeed / 3.6f * Time.deltaTime;
+        while (step > 0)
+        {
+            Vector3 toPoint = nav.waypoints[nav.currentWaypoint].point - transform.position;
+            if (toPoint.magnitude > step)
+            {
+                transform.rotation = Quaternion.LookRotation(toPoint);
+                transform.position += toPoint.normalized * step;
+                return;
+            }
+            transform.position += toPoint;
+            step -= toPoint.magnitude;
+            if (!nav.NextWaypoint())
+            {
+                fullStop = true;
+                CarSpeed = 0;
+                DeadEndLaneReached?.Invoke(this);
+                return;
+            }
+        }
+    }
+}

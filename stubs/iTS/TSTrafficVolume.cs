@@ -1,0 +1,16 @@
+// Stand-in for iTS: a box volume that limits where traffic may spawn, and event triggers that hold a car.
+using System.Collections.Generic;
+using UnityEngine;
+
+public class TSTrafficVolume : MonoBehaviour
+{
+    public Vector3 size = new Vector3(100f, 100f, 100f);
+    public List<TSTrafficAI> carsOnThisSection = new List<TSTrafficAI>();
+
+    public bool Contains(Vector3 point) => new Bounds(transform.position, size).Contains(point);
+}
+
+public class TSEventTrigger : MonoBehaviour
+{
+    public TSTrafficAI car;
+}
