@@ -1,4 +1,5 @@
 public static class Tags
 {
     public const string SceneInjectable = "SceneInjectable";
+    public const string Emergency = "Emergency";
 }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -19,4 +20,8 @@ public class TrafficSetting : ScriptableObject
     public Vector3 globalPointOffset;
     public int carsCheckedPerFrame;
     public float initialNotSpawningRadius;
+    public List<JALTALORTrafficSpawner.AIVehicleProportion> VehiclesIds = new List<JALTALORTrafficSpawner.AIVehicleProportion>();
+    public List<GameObject> CrossingEntities = new List<GameObject>();
+    public GameObject CrashPrefab;
+    public GameObject BrokenCarPrefab;
 }

@@ -25,6 +25,8 @@ namespace TellaDor.Configuration
 
         public ResultDB ResultsParametersDB { get; private set; }
 
+        public ExerciseParamDB OriginalSimParametersDB { get; private set; }
+
         public void Initialize()
         {
             var document = XDocument.Load(Path.Combine(Application.streamingAssetsPath, FileName));
@@ -44,6 +46,10 @@ namespace TellaDor.Configuration
             {
                 ResultsParametersDB = (ResultDB)new XmlSerializer(typeof(ResultDB), new XmlRootAttribute("ResultsParameters")).Deserialize(reader);
             }
+            using (var reader = document.Root.Element("SimParameters").CreateReader())
+            {
+                OriginalSimParametersDB = (ExerciseParamDB)new XmlSerializer(typeof(ExerciseParamDB), new XmlRootAttribute("SimParameters")).Deserialize(reader);
+            }
         }
 
         public string GetStrValue(string key)
@@ -54,6 +60,14 @@ namespace TellaDor.Configuration
                 throw new KeyNotFoundException("Configuration key not found: " + key);
             }
             return value;
+        }
+
+        /// <summary>
+        /// The setting asset named after its type, e.g. "Settings/TrafficSetting".
+        /// </summary>
+        public T GetSetting<T>() where T : Object
+        {
+            return Resources.Load<T>("Settings/" + typeof(T).Name);
         }
 
         public int GetIntValue(string key)

@@ -11,5 +11,9 @@ namespace TellaDor.Configuration
         float GetFloatValue(string key);
 
         string GetStrValue(string key);
+
+        ExerciseParamDB OriginalSimParametersDB { get; }
+
+        T GetSetting<T>() where T : UnityEngine.Object;
     }
 }

@@ -11,6 +11,13 @@ namespace TellaDor.SimulatorModes
     public interface ISimulatorModes
     {
         Mode Mode { get; }
+
+        /// <summary>
+        /// True where the simulation itself runs (also in Debug).
+        /// </summary>
+        bool IsSimulationMode();
+
+        bool IsReplayMode();
     }
 
     public class SimulatorModeService : ISimulatorModes
@@ -21,5 +28,9 @@ namespace TellaDor.SimulatorModes
         }
 
         public Mode Mode { get; private set; }
+
+        public bool IsSimulationMode() => Mode == Mode.Simulation || Mode == Mode.Debug;
+
+        public bool IsReplayMode() => Mode == Mode.Replay;
     }
 }

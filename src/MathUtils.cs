@@ -1,0 +1,10 @@
+public static class MathUtils
+{
+    /// <summary>
+    /// True when value is a whole multiple of factor; a factor of 0 never divides.
+    /// </summary>
+    public static bool IsMultipleOf(int value, int factor)
+    {
+        return factor != 0 && value % factor == 0;
+    }
+}

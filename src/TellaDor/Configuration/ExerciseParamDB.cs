@@ -1,0 +1,39 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Xml.Serialization;
+
+namespace TellaDor.Configuration
+{
+    /// <summary>
+    /// The simulator's exercise parameters and the values each one may take.
+    /// </summary>
+    [Serializable]
+    public class ExerciseParamDB
+    {
+        [XmlElement("ExerciseParam")]
+        public List<ExerciseParam> Parameters = new List<ExerciseParam>();
+
+        public ExerciseParam GetParamByID(string id) => Parameters.First(p => p.key == id);
+    }
+
+    [Serializable]
+    public class ExerciseParam
+    {
+        [XmlAttribute]
+        public string key;
+
+        [XmlElement("Value")]
+        public List<ExerciseParamValue> Values = new List<ExerciseParamValue>();
+    }
+
+    [Serializable]
+    public class ExerciseParamValue
+    {
+        [XmlAttribute]
+        public string Value;
+
+        [XmlAttribute]
+        public string HasTraffic = "0";
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine.Networking;
+
+namespace TellaDor.Services.Network.Messages
+{
+    public class BaseNetMessage : MessageBase
+    {
+    }
+}

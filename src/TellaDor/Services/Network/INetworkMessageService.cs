@@ -1,0 +1,44 @@
+using System;
+using TellaDor;
+using TellaDor.Services.Network.Messages;
+using UnityEngine.Networking;
+
+public enum NetMessageType
+{
+    TRAFFICLIGHT_INFO,
+    TRAFFICLIGHT_REQUEST
+}
+
+/// <summary>
+/// A client handler registration, used to remove it.
+/// </summary>
+public class NetworkMessageID
+{
+    public NetMessageType type;
+    public Action<BaseNetMessage> handler;
+}
+
+public interface INetworkMessageService
+{
+    NetworkMessageID RegisterClientMessageHandler<T>(NetMessageType type, Action<BaseNetMessage> handler)
+        where T : BaseNetMessage, new();
+
+    void UnRegisterClientMessageHandler(NetworkMessageID id);
+
+    void RegisterServerMessageHandler(NetMessageType type, Action<NetworkMessage> handler);
+
+    void ClientSendMessageToServer(NetMessageType type, BaseNetMessage message = null);
+
+    void ServerSendMessageToClient(NetworkConnection connection, NetMessageType type, BaseNetMessage message);
+
+    void ClientSendErrorMessage(NetError error);
+}
+
+namespace TellaDor
+{
+    public enum NetError
+    {
+        TRAFFIC,
+        TRAFFIC_ENTITIES
+    }
+}

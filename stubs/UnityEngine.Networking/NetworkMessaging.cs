@@ -1,0 +1,67 @@
+// Stand-in for UnityEngine.Networking (UNet): messages, connections and the byte writer/reader they travel in.
+using System.Collections.Generic;
+using System.IO;
+
+namespace UnityEngine.Networking
+{
+    public class MessageBase
+    {
+        public virtual void Serialize(NetworkWriter writer)
+        {
+        }
+
+        public virtual void Deserialize(NetworkReader reader)
+        {
+        }
+    }
+
+    public class NetworkWriter
+    {
+        private readonly MemoryStream _stream = new MemoryStream();
+        private readonly BinaryWriter _writer;
+
+        public NetworkWriter()
+        {
+            _writer = new BinaryWriter(_stream);
+        }
+
+        public void Write(int value) => _writer.Write(value);
+
+        public byte[] ToArray() => _stream.ToArray();
+    }
+
+    public class NetworkReader
+    {
+        private readonly BinaryReader _reader;
+
+        public NetworkReader(byte[] buffer)
+        {
+            _reader = new BinaryReader(new MemoryStream(buffer));
+        }
+
+        public int ReadInt32() => _reader.ReadInt32();
+    }
+
+    public class NetworkConnection
+    {
+        public bool isConnected = true;
+    }
+
+    public class NetworkMessage
+    {
+        public NetworkConnection conn;
+        public NetworkReader reader;
+
+        public T ReadMessage<T>() where T : MessageBase, new()
+        {
+            T message = new T();
+            message.Deserialize(reader);
+            return message;
+        }
+    }
+
+    public static class NetworkServer
+    {
+        public static readonly List<NetworkConnection> connections = new List<NetworkConnection>();
+    }
+}
