@@ -10,10 +10,20 @@ public class RewiredInputManager : IResourceBuilder
 {
     public const string PlayerName = "Player0";
 
+    /// <summary>
+    /// Each action's id is its place here; the light switches' ids are the ones the lights read.
+    /// </summary>
     private static readonly string[] Actions =
     {
-        "Steer", "Throttle", "Brake", "Clutch", "GearUp", "GearDown", "Ignition"
+        "Steer", "Throttle", "Brake", "Clutch", "GearUp", "GearDown", "Ignition", "Warning", "SideLight", "DippedBeam",
+        "FullBeam", "LeftBlinker", "RightBlinker", "FrontFog", "RearFog", "HandBrake", "Wipers"
     };
+
+    /// <summary>
+    /// Actions whose ids the program reads by number: the seat belt and the restore of the
+    /// breakdowns.
+    /// </summary>
+    private static readonly Dictionary<int, string> NumberedActions = new Dictionary<int, string> { { 32, "Belt" }, { 198, "Restore" } };
 
     public Object Build()
     {
@@ -22,6 +32,10 @@ public class RewiredInputManager : IResourceBuilder
         for (int i = 0; i < Actions.Length; i++)
         {
             data.actions.Add(new InputAction { id = i, name = Actions[i] });
+        }
+        foreach (var action in NumberedActions)
+        {
+            data.actions.Add(new InputAction { id = action.Key, name = action.Value });
         }
         return data;
     }

@@ -113,6 +113,7 @@ namespace TellaDor
         public static readonly DataBusKey StopRequestedByHandicapped = new DataBusKey("StopRequestedByHandicapped");
         public static readonly DataBusKey TimeTravelInMinutes = new DataBusKey("TimeTravelInMinutes");
         public static readonly DataBusKey TirePressureFailure = new DataBusKey("TirePressureFailure");
+        public static readonly DataBusKey TrafficIntensity = new DataBusKey("TrafficIntensity");
         public static readonly DataBusKey Transfer = new DataBusKey("Transfer");
         public static readonly DataBusKey TurtleMode = new DataBusKey("TurtleMode");
         public static readonly DataBusKey UserPosition = new DataBusKey("UserPosition");

@@ -7,10 +7,17 @@ namespace VehicleDynamics
     {
         IVehicleRigidbody VehicleRigidbody { get; }
 
+        IVehicleTransform VehicleTransform { get; }
+
         /// <summary>
         /// The interior component of that interface, or null when the vehicle has none.
         /// </summary>
         T GetInteriorComponent<T>() where T : class;
+    }
+
+    public interface IVehicleTransform
+    {
+        UnityEngine.Vector3 Position { get; }
     }
 
     public interface IVehicleRigidbody

@@ -10,7 +10,7 @@ using Zenject;
 
 namespace VehicleDynamics
 {
-    public class Vehicle : VehicleBase, IVehicle, IVehicleRigidbody, IEngine, IGearbox, IVehicleInput, IInclinometer, ISteer, ISensorController,
+    public class Vehicle : VehicleBase, IVehicle, IVehicleRigidbody, IVehicleTransform, IEngine, IGearbox, IVehicleInput, IInclinometer, ISteer, ISensorController,
         IIgnitionController, IVehicleBrakes, IWheels, IFuelTank, IBreakdownController
     {
         /// <summary>
@@ -53,6 +53,10 @@ namespace VehicleDynamics
         public event Action<Breakdown.Breakdown> OnRepaired;
 
         public IVehicleRigidbody VehicleRigidbody => this;
+
+        public IVehicleTransform VehicleTransform => this;
+
+        public Vector3 Position => transform.position;
 
         public VehicleBase VehicleBase => this;
 

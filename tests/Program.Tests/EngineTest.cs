@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Rewired;
 using TellaDor.Configuration;
 using TellaDor.SimulatorModes;
 using UnityEngine;
@@ -47,6 +48,21 @@ namespace Tests
                 EngineLoop.Step();
             }
             Assert.True(condition(), "condition not met in " + maxFrames + " frames");
+        }
+
+        /// <summary>
+        /// Sets the input action's value, then runs the frames.
+        /// </summary>
+        protected static void Set(string action, float value, int frames = 1)
+        {
+            ReInput.controllers.CustomControllers[0].SetAxisValue(ReInput.mapping.GetAction(action).id, value);
+            EngineLoop.Run(frames);
+        }
+
+        protected static void Press(string action)
+        {
+            Set(action, 1f);
+            Set(action, 0f);
         }
 
         public void Dispose()

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Rewired;
 using TellaDor;
 using TellaDor.Services;
 using TellaDor.Services.Infraction;
@@ -23,18 +22,6 @@ namespace Tests
             bool loaded = false;
             orchestrator.OnLoadComplete += () => loaded = true;
             RunUntil(() => loaded);
-        }
-
-        private static void Set(string action, float value, int frames = 1)
-        {
-            ReInput.controllers.CustomControllers[0].SetAxisValue(ReInput.mapping.GetAction(action).id, value);
-            EngineLoop.Run(frames);
-        }
-
-        private static void Press(string action)
-        {
-            Set(action, 1f);
-            Set(action, 0f);
         }
 
         /// <summary>
@@ -123,22 +110,18 @@ namespace Tests
         public void TimersAddTheTimeAValueHoldsAndCloseAtTheEnd()
         {
             Load();
-            var bus = Resolve<IDataBusService>();
-            bus.Write(DataBusKey.GasPedal, 1f);
-            bus.Write(DataBusKey.Gear, 1);
-            EngineLoop.Run(10);
-            bus.Write(DataBusKey.GasPedal, 0f);
-            bus.Write(DataBusKey.Gear, 2);
-            EngineLoop.Run(5);
-            bus.Write(DataBusKey.BrakePedal, true);
-            EngineLoop.Run(5);
+            Press("GearUp");
+            Set("Throttle", 1f, 10);
+            Set("Throttle", 0f, 4);
+            Press("GearUp");
+            Set("Brake", 1f, 5);
 
             var statistics = EndExercise();
 
             Assert.Equal(0.2f, float.Parse(statistics["GAS_TIME"]), 3);
-            Assert.Equal(0.2f, float.Parse(statistics["GEAR_1_TIME"]), 3);
-            Assert.Equal(0.2f, float.Parse(statistics["GEAR_2_TIME"]), 3);
-            Assert.Equal(0.1f, float.Parse(statistics["BRAKE_TIME"]), 3);
+            Assert.Equal(0.32f, float.Parse(statistics["GEAR_1_TIME"]), 3);
+            Assert.Equal(0.12f, float.Parse(statistics["GEAR_2_TIME"]), 3);
+            Assert.Equal(0.06f, float.Parse(statistics["BRAKE_TIME"]), 3);
         }
 
         private static T Detector<T>() where T : InfractionFSM

@@ -10,6 +10,7 @@ using TellaDor.Services.Orchestrator.Plugins;
 using TellaDor.Services.Statistics;
 using TellaDor.SimulatorModes;
 using VehicleDynamics;
+using VehicleFactory;
 using Zenject;
 
 namespace TellaDor.Installers
@@ -64,17 +65,22 @@ namespace TellaDor.Installers
             Container.Bind<IExerciseInstantiatorPlugin>().To<ExerciseInstantiatorPlugin>().AsSingle();
             Container.Bind<INetInitializeThirdStepPlugin>().To<NetInitializeThirdStepPlugin>().AsSingle();
 
-            Container.BindInterfacesTo<LiveDataBusService>().FromNewComponentOnNewGameObject().AsSingle();
             Container.BindInterfacesTo<VehicleService>().FromNewComponentOnNewGameObject().AsSingle();
+            Container.BindInterfacesTo<StatisticsService>().FromNewComponentOnNewGameObject().AsSingle();
             if (mode == Mode.Replay)
             {
+                Container.BindInterfacesTo<ReplayDataBusService>().AsSingle();
                 Container.Bind<IInfractionService>().To<DummyInfractionService>().AsSingle();
             }
             else
             {
+                Container.BindInterfacesTo<LiveDataBusService>().FromNewComponentOnNewGameObject().AsSingle();
                 Container.BindInterfacesTo<InfractionService>().FromNewComponentOnNewGameObject().AsSingle();
+                Container.Bind<IVehicleFactoryService>().To<VehicleFactoryService>().AsSingle();
+                Container.BindInterfacesTo<VehicleLightsController>().FromNewComponentOnNewGameObject().AsSingle().NonLazy();
+                Container.BindInterfacesTo<VehicleWiperManager>().FromNewComponentOnNewGameObject().AsSingle();
+                Container.Bind<DataBusWriter>().FromNewComponentOnNewGameObject().AsSingle().NonLazy();
             }
-            Container.BindInterfacesTo<StatisticsService>().FromNewComponentOnNewGameObject().AsSingle();
             Container.Bind<ServiceHelper>().AsSingle();
             Container.DeclareSignal<StartSpawnSignal>();
             Container.DeclareSignal<EndSpawnSignal>();
