@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Reflection;
 using Rewired;
 using TellaDor.Configuration;
 using TellaDor.Installers;
@@ -21,6 +22,7 @@ public static class Program
     {
         Mode? mode = null;
         var parameters = new List<Param>();
+        var config = new List<Param>();
         var input = new Dictionary<int, List<Action>>();
         int frames = 300;
         for (int i = 0; i < args.Length; i++)
@@ -52,6 +54,9 @@ public static class Program
                     At(input, frame, () => Input.SetKey(key, true));
                     At(input, frame + 1, () => Input.SetKey(key, false));
                     break;
+                case "--config":
+                    config.Add(ToParam(args[++i]));
+                    break;
                 case "--type":
                     var text = args[i + 2];
                     At(input, int.Parse(args[++i]), () => Input.SetInputString(text));
@@ -60,8 +65,7 @@ public static class Program
                 default:
                     if (args[i].Contains("="))
                     {
-                        var pair = args[i].Split(new[] { '=' }, 2);
-                        parameters.Add(new Param { key = pair[0], value = pair[1] });
+                        parameters.Add(ToParam(args[i]));
                     }
                     else
                     {
@@ -71,7 +75,7 @@ public static class Program
             }
         }
 
-        var scene = mode.HasValue ? Start(mode.Value, parameters) : StartMenu();
+        var scene = mode.HasValue ? Start(mode.Value, parameters, config) : StartMenu(config);
 
         EngineLoop.FrameStarted += () =>
         {
@@ -92,11 +96,12 @@ public static class Program
     }
 
     /// <summary>
-    /// Loads the project context and the first scene, as the engine does when the program starts.
+    /// Loads the project context and the first scene, as the engine does when the program starts;
+    /// the configuration overrides are the project context's "overrideParams".
     /// </summary>
-    public static SceneContext Start(Mode mode, List<Param> parameters)
+    public static SceneContext Start(Mode mode, List<Param> parameters, List<Param> config = null)
     {
-        CreateProjectContext(mode);
+        CreateProjectContext(mode, config);
         var sceneInstaller = new GameObject("SceneInstallers").AddComponent<SceneInstaller>();
         sceneInstaller.testParameters = parameters;
         return SceneContext.Create(sceneInstaller);
@@ -105,19 +110,28 @@ public static class Program
     /// <summary>
     /// Loads the project context and the menu scene, as the program starts for a user.
     /// </summary>
-    public static SceneContext StartMenu()
+    public static SceneContext StartMenu(List<Param> config = null)
     {
-        CreateProjectContext(Mode.Simulation);
+        CreateProjectContext(Mode.Simulation, config);
         return SceneContext.Create(new GameObject("SceneInstallers").AddComponent<MenuSceneInstaller>());
     }
 
-    private static void CreateProjectContext(Mode mode)
+    private static void CreateProjectContext(Mode mode, List<Param> config)
     {
         var projectObject = new GameObject("ProjectInstallers");
         UnityEngine.Object.DontDestroyOnLoad(projectObject);
         var projectInstaller = projectObject.AddComponent<ProjectInstaller>();
         projectInstaller.mode = mode;
-        ProjectContext.Create(projectInstaller, projectObject.AddComponent<OverrideConfigParams>());
+        var overrides = projectObject.AddComponent<OverrideConfigParams>();
+        typeof(OverrideConfigParams).GetField("overrideParams", BindingFlags.NonPublic | BindingFlags.Instance)
+            .SetValue(overrides, config ?? new List<Param>());
+        ProjectContext.Create(projectInstaller, overrides);
+    }
+
+    private static Param ToParam(string pair)
+    {
+        var parts = pair.Split(new[] { '=' }, 2);
+        return new Param { key = parts[0], value = parts[1] };
     }
 
     /// <summary>

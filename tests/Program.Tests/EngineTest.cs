@@ -18,6 +18,11 @@ namespace Tests
     {
         protected SceneContext Scene;
 
+        /// <summary>
+        /// Configuration values ("KEY=VALUE") the next start takes over Configuration.xml.
+        /// </summary>
+        protected string[] Config = new string[0];
+
         protected EngineTest()
         {
             EngineLoop.Reset();
@@ -25,14 +30,19 @@ namespace Tests
 
         protected SceneContext Start(Mode mode, params string[] parameters)
         {
-            Scene = global::Program.Start(mode, parameters.Select(p => p.Split('=')).Select(p => new Param { key = p[0], value = p[1] }).ToList());
+            Scene = global::Program.Start(mode, Params(parameters), Params(Config));
             return Scene;
         }
 
         protected SceneContext StartMenu()
         {
-            Scene = global::Program.StartMenu();
+            Scene = global::Program.StartMenu(Params(Config));
             return Scene;
+        }
+
+        private static List<Param> Params(string[] pairs)
+        {
+            return pairs.Select(p => p.Split('=')).Select(p => new Param { key = p[0], value = p[1] }).ToList();
         }
 
         protected T Resolve<T>()

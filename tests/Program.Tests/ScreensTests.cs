@@ -95,5 +95,16 @@ namespace Tests
             Assert.Null(GameObject.Find("DefaultPopupPrefab"));
             Assert.Equal(1f, GameObject.Find("FreePracticeScreen").GetComponent<CanvasGroup>().alpha);
         }
+
+        [Theory]
+        [InlineData("1", 0)]
+        [InlineData("3", 1)]
+        public void AScreenGoesToTheProductsHudMonitorOnlyWhenTheProductHasSeveral(string screens, int display)
+        {
+            Config = new[] { "Product_Screen_Number=" + screens };
+            StartMenu();
+            RunUntil(() => GameObject.Find("ChooseLoginOrDemoScreen") != null);
+            Assert.Equal(display, GameObject.Find("ChooseLoginOrDemoScreen").GetComponent<Canvas>().targetDisplay);
+        }
     }
 }
