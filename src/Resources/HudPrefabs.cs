@@ -110,6 +110,23 @@ namespace TellaDor.HUD.Prefabs
         }
     }
 
+    [ResourceAsset(HCOM_FreePracticeMenu.ParameterButtonPrefab)]
+    public class ConfigurationParameterButtonPrefab : IResourceBuilder
+    {
+        public Object Build()
+        {
+            GameObject root = new GameObject(HCOM_FreePracticeMenu.ParameterButtonPrefab, typeof(RectTransform), typeof(Image), typeof(Button));
+            HWID_ConfigurationParameterHSelectionButton button = root.AddComponent<HWID_ConfigurationParameterHSelectionButton>();
+            button.ButtonTitle = HudPrefabs.Child(button, "Title").AddComponent<Text>();
+            button.SelectionValueLabel = HudPrefabs.Child(button, "Value").AddComponent<Text>();
+            button.LeftArrowButton = HudPrefabs.Child(button, "Left").AddComponent<Button>();
+            button.LeftArrowButton.onClick.AddListener(button.LeftArrowClick);
+            button.RightArrowButton = HudPrefabs.Child(button, "Right").AddComponent<Button>();
+            button.RightArrowButton.onClick.AddListener(button.RightArrowClick);
+            return button.gameObject;
+        }
+    }
+
     [ResourceAsset("LoadingSimulatorScreen")]
     public class LoadingSimulatorScreenPrefab : IResourceBuilder
     {

@@ -1,3 +1,6 @@
+using System.Xml.Serialization;
+using TrainingManager;
+
 namespace TellaDor
 {
     public interface IExerciseConfiguration
@@ -5,12 +8,37 @@ namespace TellaDor
         ExerciseTemplate ExerciseTemplate { get; }
     }
 
-    public class ExerciseTemplate
+    public interface IExerciseTemplate
     {
+    }
+
+    public class ExerciseTemplate : IExerciseTemplate
+    {
+        [XmlAttribute]
+        public string Id;
+
         public string Scenery;
 
         public string Title;
 
         public string Description;
+
+        /// <summary>
+        /// The Training Manager exercise the template was made with, if any.
+        /// </summary>
+        public TmExercise TrainingManagerExercise;
+    }
+
+    /// <summary>
+    /// The configuration of an exercise started from a template.
+    /// </summary>
+    public class ExerciseConfiguration : IExerciseConfiguration
+    {
+        public ExerciseConfiguration(ExerciseTemplate exerciseTemplate)
+        {
+            ExerciseTemplate = exerciseTemplate;
+        }
+
+        public ExerciseTemplate ExerciseTemplate { get; private set; }
     }
 }

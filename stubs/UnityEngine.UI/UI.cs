@@ -67,6 +67,10 @@ namespace UnityEngine.UI
             EventSystem.current?.SetSelectedGameObject(gameObject);
         }
 
+        /// <summary>
+        /// Up and down go to the previous and next selectable of the canvas; one inside another
+        /// (such as a selector's arrows) lies beside it, not above or below.
+        /// </summary>
         public virtual void OnMove(AxisEventData eventData)
         {
             int step = eventData.moveDir == MoveDirection.Down ? 1 : eventData.moveDir == MoveDirection.Up ? -1 : 0;
@@ -76,7 +80,7 @@ namespace UnityEngine.UI
                 return;
             }
             List<Selectable> all = new List<Selectable>(canvas.GetComponentsInChildren<Selectable>());
-            all.RemoveAll(s => s != this && !s.IsInteractable());
+            all.RemoveAll(s => s != this && (!s.IsInteractable() || s.transform.parent.GetComponentInParent<Selectable>() != null));
             int next = all.IndexOf(this) + step;
             if (next >= 0 && next < all.Count)
             {

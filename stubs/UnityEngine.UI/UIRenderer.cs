@@ -47,8 +47,7 @@ namespace UnityEngine.UI
             if (selectable != null)
             {
                 bool selected = EventSystem.current != null && EventSystem.current.currentSelectedGameObject == parent.gameObject;
-                Text label = parent.GetComponentInChildren<Text>();
-                string value = selectable is InputField field ? "<" + field.text + ">" : label != null ? label.text : string.Empty;
+                string value = selectable is InputField field ? "<" + field.text + ">" : string.Join(" ", parent.GetComponentsInChildren<Text>().Select(t => t.text));
                 text.AppendLine((selected ? "> [" : "  [") + parent.name + "] " + value + (selectable.IsInteractable() ? string.Empty : " (disabled)"));
                 return;
             }

@@ -106,5 +106,26 @@ namespace Tests
             RunUntil(() => GameObject.Find("ChooseLoginOrDemoScreen") != null);
             Assert.Equal(display, GameObject.Find("ChooseLoginOrDemoScreen").GetComponent<Canvas>().targetDisplay);
         }
+
+        [Fact]
+        public void AFreePracticeParameterCyclesItsValuesBothWaysAndStoresTheOneShown()
+        {
+            OpenFreePractice();
+            Dictionary<string, string> parameters = Resolve<IContextService>().OriginalExerciseParameteres;
+            Assert.Equal("Circuit", parameters["SCENARIO"]);
+            Assert.Equal("Car", parameters["VEHICLE_TYPE"]);
+            EventSystem.current.Click("Param_Scenario");
+
+            foreach (var step in new[] { (KeyCode.RightArrow, "Urban"), (KeyCode.RightArrow, "Circuit"), (KeyCode.LeftArrow, "Urban") })
+            {
+                Input.SetKey(step.Item1, true);
+                EngineLoop.Step();
+                Input.SetKey(step.Item1, false);
+                EngineLoop.Step();
+                Assert.Equal(step.Item2, parameters["SCENARIO"]);
+                Assert.Equal("< " + step.Item2 + " >", GameObject.Find("Param_Scenario/Value").GetComponent<UnityEngine.UI.Text>().text);
+            }
+            Assert.Equal("Car", parameters["VEHICLE_TYPE"]);
+        }
     }
 }

@@ -27,6 +27,8 @@ namespace TellaDor.Configuration
 
         public ExerciseParamDB OriginalSimParametersDB { get; private set; }
 
+        public ConfigurationParam[] FreePracticeParameters { get; private set; }
+
         public void Initialize()
         {
             var document = XDocument.Load(Path.Combine(Application.streamingAssetsPath, FileName));
@@ -49,6 +51,10 @@ namespace TellaDor.Configuration
             using (var reader = document.Root.Element("SimParameters").CreateReader())
             {
                 OriginalSimParametersDB = (ExerciseParamDB)new XmlSerializer(typeof(ExerciseParamDB), new XmlRootAttribute("SimParameters")).Deserialize(reader);
+            }
+            using (var reader = document.Root.Element("FreePracticeParameters").CreateReader())
+            {
+                FreePracticeParameters = (ConfigurationParam[])new XmlSerializer(typeof(ConfigurationParam[]), new XmlRootAttribute("FreePracticeParameters")).Deserialize(reader);
             }
         }
 

@@ -14,6 +14,11 @@ namespace TellaDor.Configuration
 
         ExerciseParamDB OriginalSimParametersDB { get; }
 
+        /// <summary>
+        /// The parameters the free practice menu lets the user choose.
+        /// </summary>
+        ConfigurationParam[] FreePracticeParameters { get; }
+
         T GetSetting<T>() where T : UnityEngine.Object;
     }
 }

@@ -12,6 +12,11 @@ namespace TellaDor.HUD
             }
         }
 
+        public static bool GetActive(GameObject gameObject)
+        {
+            return gameObject.activeInHierarchy;
+        }
+
         public static void DestroyImmediate(GameObject gameObject)
         {
             Object.DestroyImmediate(gameObject);

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using TellaDor.Configuration;
 using TellaDor.Services;
+using TellaDor.Services.TrainingManager;
 using TellaDor.SimulatorModes;
 using TellaDor.ZMS;
 using Zenject;
@@ -37,6 +38,7 @@ namespace TellaDor.Installers
             Container.BindInterfacesTo<BundleService>().AsSingle();
             Container.BindInstance(RewiredInputManager.PlayerName).WithId("InputPlayerName");
             Container.BindInterfacesTo<InputService>().AsSingle();
+            Container.Bind<ITrainingManagerGlobalService>().To<TrainingManagerGlobalService>().AsSingle();
         }
     }
 }

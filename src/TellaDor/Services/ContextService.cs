@@ -17,6 +17,13 @@ namespace TellaDor.Services
 
         public string XmlStatistics { get; set; }
 
+        private readonly Dictionary<string, object> _variables = new Dictionary<string, object>();
+
+        public void SetVariableValue<T>(string name, T value)
+        {
+            _variables[name] = value;
+        }
+
         /// <summary>
         /// Takes the parameters an exercise starts with as the context's original ones; a missing
         /// set counts as empty.

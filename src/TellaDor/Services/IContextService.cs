@@ -18,5 +18,10 @@ namespace TellaDor.Services
         string XmlStatistics { get; set; }
 
         void ValidateParameters(Dictionary<string, string> parameters);
+
+        /// <summary>
+        /// Keeps a value of the run under a name (for example "TMFilePath").
+        /// </summary>
+        void SetVariableValue<T>(string name, T value);
     }
 }

@@ -6,5 +6,10 @@ namespace TellaDor.Services
         /// The text of a locution key; a text with no locution is returned as it is.
         /// </summary>
         string Get(string key);
+
+        /// <summary>
+        /// Adds texts by key, replacing the texts of keys already known.
+        /// </summary>
+        void AddText(System.Collections.Generic.Dictionary<string, string> texts);
     }
 }

@@ -36,6 +36,14 @@ namespace TellaDor.Services
             OnServiceReady?.Invoke(this);
         }
 
+        public void AddText(Dictionary<string, string> texts)
+        {
+            foreach (var text in texts)
+            {
+                _texts[text.Key] = text.Value;
+            }
+        }
+
         public string Get(string key)
         {
             string text;

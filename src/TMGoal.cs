@@ -1,0 +1,6 @@
+/// <summary>
+/// A goal of a Training Manager exercise.
+/// </summary>
+public class TMGoal
+{
+}

@@ -1,0 +1,13 @@
+namespace TellaDor.Services.TrainingManager
+{
+    /// <summary>
+    /// Loads Training Manager exercises and keeps their goals for the run.
+    /// </summary>
+    public interface ITrainingManagerGlobalService : IService
+    {
+        /// <summary>
+        /// Asks the user for a ".tm" file and launches it through the simulator FSM.
+        /// </summary>
+        void SelectTMFile();
+    }
+}
