@@ -54,6 +54,9 @@ public static class Program
                     At(input, frame, () => Input.SetKey(key, true));
                     At(input, frame + 1, () => Input.SetKey(key, false));
                     break;
+                case "--vr":
+                    UnityEngine.XR.XRDevice.isPresent = true;
+                    break;
                 case "--config":
                     config.Add(ToParam(args[++i]));
                     break;

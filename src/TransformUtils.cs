@@ -11,4 +11,14 @@ public static class TransformUtils
         child.localPosition = Vector3.zero;
         child.localRotation = Quaternion.identity;
     }
+
+    /// <summary>
+    /// Puts the transform at its parent's origin, with no rotation and unit scale.
+    /// </summary>
+    public static void ResetLocalTransform(Transform transform)
+    {
+        transform.localPosition = Vector3.zero;
+        transform.localRotation = Quaternion.identity;
+        transform.localScale = Vector3.one;
+    }
 }

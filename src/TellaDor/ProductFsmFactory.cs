@@ -38,7 +38,8 @@ namespace TellaDor
 
         /// <summary>
         /// The menus: choose login or demo, log in, then the free practice menu, whose accept asks
-        /// for confirmation in a popup before the simulator loads.
+        /// for confirmation in a popup before the simulator loads; in VR the simulator is seen in the
+        /// headset and the monitors go blank.
         /// </summary>
         private static Fsm LoginFsm()
         {
@@ -52,7 +53,7 @@ namespace TellaDor
                     new GUIServiceCreatePopupDataAction { Title = "Locution_StartExercise", Message = "Locution_StartExerciseQuestion", PopupDataContainer = popupData },
                     new GUIServiceShowPopupAction { PopupData = popupData, PrefabName = GUIService.DefaultPopupPrefab })
                     .To("ACCEPT", "LoadingSimulator").To("CANCEL", "FreePracticeMenu"),
-                new FsmState("LoadingSimulator", Screen("LoadingSimulatorScreen")));
+                new FsmState("LoadingSimulator", Screen("LoadingSimulatorScreen"), new GUIServiceEnableMonitorsAction { enable = false }));
         }
 
         private static FsmStateAction Screen(string screenName)

@@ -7,7 +7,7 @@ using UnityEngine.EventSystems;
 namespace UnityEngine.UI
 {
     /// <summary>
-    /// One block per root canvas, in creation order: its display and name, then its visible
+    /// One block per enabled root canvas, in creation order: its display and name, then its visible
     /// texts, images and controls; the selected control is marked with "&gt;".
     /// </summary>
     public static class UIRenderer
@@ -22,7 +22,7 @@ namespace UnityEngine.UI
         public static string Render()
         {
             StringBuilder text = new StringBuilder();
-            foreach (Canvas canvas in Object.FindObjectsOfType<Canvas>().Where(c => c.transform.parent == null || c.transform.parent.GetComponentInParent<Canvas>() == null))
+            foreach (Canvas canvas in Object.FindObjectsOfType<Canvas>().Where(c => c.enabled && (c.transform.parent == null || c.transform.parent.GetComponentInParent<Canvas>() == null)))
             {
                 CanvasGroup group = canvas.GetComponent<CanvasGroup>();
                 text.AppendLine("== Display " + canvas.targetDisplay + ": " + canvas.name + (group != null && group.alpha < 1f ? " (dimmed)" : string.Empty) + " ==");

@@ -4,6 +4,7 @@ using TellaDor.HUD;
 using TellaDor.Services;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Tests
@@ -126,6 +127,23 @@ namespace Tests
                 Assert.Equal("< " + step.Item2 + " >", GameObject.Find("Param_Scenario/Value").GetComponent<UnityEngine.UI.Text>().text);
             }
             Assert.Equal("Car", parameters["VEHICLE_TYPE"]);
+        }
+
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void InVRTheMonitorsGoBlankWhenTheSimulatorLoads(bool vr)
+        {
+            UnityEngine.XR.XRDevice.isPresent = vr;
+            OpenFreePractice();
+            EventSystem.current.Click("AcceptButton");
+            RunUntil(() => GameObject.Find("DefaultPopupPrefab") != null);
+            EventSystem.current.Click("AcceptButton");
+            RunUntil(() => LoginState == "LoadingSimulator");
+            EngineLoop.Step();
+
+            Assert.Equal(!vr, GameObject.Find("LoadingSimulatorScreen").GetComponent<Canvas>().enabled);
+            Assert.Equal(!vr, UIRenderer.Render().Contains("LoadingSimulatorScreen"));
         }
     }
 }

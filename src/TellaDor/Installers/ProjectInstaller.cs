@@ -2,8 +2,10 @@ using System.Collections.Generic;
 using TellaDor.Configuration;
 using TellaDor.Services;
 using TellaDor.Services.TrainingManager;
+using TellaDor.Services.VR;
 using TellaDor.SimulatorModes;
 using TellaDor.ZMS;
+using UnityEngine;
 using Zenject;
 
 namespace TellaDor.Installers
@@ -38,6 +40,10 @@ namespace TellaDor.Installers
             Container.BindInterfacesTo<BundleService>().AsSingle();
             Container.BindInstance(RewiredInputManager.PlayerName).WithId("InputPlayerName");
             Container.BindInterfacesTo<InputService>().AsSingle();
+            GameObject trackedDevices = new GameObject("TrackedDevices");
+            trackedDevices.transform.SetParent(transform, false);
+            Container.BindInstance(trackedDevices).WithId("TrackedDevices");
+            Container.Bind<IGlobalVRService>().To<GlobalVRService>().AsSingle();
             Container.Bind<ITrainingManagerGlobalService>().To<TrainingManagerGlobalService>().AsSingle();
         }
     }

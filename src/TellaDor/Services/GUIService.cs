@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using TellaDor.HUD;
+using TellaDor.Services.VR;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.U2D;
@@ -25,6 +26,11 @@ namespace TellaDor.Services
         [Inject]
         private DiContainer _projectContainer;
 
+        [Inject]
+        private IGlobalVRService _vrService;
+
+        private bool _monitorsEnabled = true;
+
         private ISceneGUIService _sceneGUI;
         private GameObject _root;
         private IHScreen _screen;
@@ -46,6 +52,11 @@ namespace TellaDor.Services
                 }
                 return _root.transform;
             }
+        }
+
+        public bool IsVRActive
+        {
+            get { return _vrService.IsVR(); }
         }
 
         private IStackable Top
@@ -168,7 +179,21 @@ namespace TellaDor.Services
             {
                 canvas.targetDisplay = ((Component)_screen).GetComponent<Canvas>().targetDisplay;
             }
+            if (canvas != null)
+            {
+                canvas.enabled = _monitorsEnabled;
+            }
             return instance;
+        }
+
+        public void EnableMonitors(bool enable)
+        {
+            _monitorsEnabled = enable;
+            foreach (Canvas canvas in Root.GetComponentsInChildren<Canvas>(true))
+            {
+                canvas.enabled = enable;
+            }
+            Debug.Log("[GUI] monitors " + (enable ? "on" : "off"));
         }
 
         private void ShowBackground(int monitor)

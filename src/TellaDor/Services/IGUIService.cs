@@ -36,5 +36,12 @@ namespace TellaDor.Services
         SpriteAtlas GetSpriteAtlas(string atlasName, Action<UnityEngine.Object> onAtlasReady);
 
         GameObject CreatePrefab(string prefabName);
+
+        /// <summary>
+        /// Shows the screens and popups on the monitors, or leaves the monitors blank.
+        /// </summary>
+        void EnableMonitors(bool enable);
+
+        bool IsVRActive { get; }
     }
 }
