@@ -1,3 +1,4 @@
+using System.Reflection;
 using TellaDor.HUD;
 using TellaDor.Services;
 using UnityEngine;
@@ -41,6 +42,14 @@ namespace TellaDor.HUD.Prefabs
             T hButton = button.AddComponent<T>();
             hButton.ButtonTitle = Label(button.transform, "Title", locution);
             return hButton;
+        }
+
+        /// <summary>
+        /// Sets a private serialized field, as the prefab's saved data does.
+        /// </summary>
+        public static void Serialized(Object target, string field, object value)
+        {
+            target.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(target, value);
         }
 
         public static HFsmEventButton FsmButton(Component parent, string name, string locution, string fsmEvent)
@@ -124,6 +133,28 @@ namespace TellaDor.HUD.Prefabs
             button.RightArrowButton = HudPrefabs.Child(button, "Right").AddComponent<Button>();
             button.RightArrowButton.onClick.AddListener(button.RightArrowClick);
             return button.gameObject;
+        }
+    }
+
+    [ResourceAsset("ForkMiniCameraDashboard")]
+    public class ForkMiniCameraDashboardPrefab : IResourceBuilder
+    {
+        public Object Build()
+        {
+            HSCR_ForkMiniCameraDashboard screen = HudPrefabs.Screen<HSCR_ForkMiniCameraDashboard>("ForkMiniCameraDashboard");
+            HudPrefabs.Serialized(screen, "_forkPanelPrefab", Resources.Load<GameObject>("ForkMiniCameraPanel"));
+            return screen.gameObject;
+        }
+    }
+
+    [ResourceAsset("ForkMiniCameraPanel")]
+    public class ForkMiniCameraPanelPrefab : IResourceBuilder
+    {
+        public Object Build()
+        {
+            GameObject panel = new GameObject("ForkMiniCameraPanel", typeof(RectTransform));
+            panel.AddComponent<Image>().material = new Material { name = "mat_fork_mini_camera" };
+            return panel;
         }
     }
 

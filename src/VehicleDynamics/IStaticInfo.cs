@@ -1,3 +1,4 @@
+using TellaDor.HUD;
 using TellaDor.Services.Infraction;
 using TellaDor.Services.Statistics;
 
@@ -11,5 +12,7 @@ namespace VehicleDynamics
         StatisticsFilter StatisticsFilter { get; }
 
         InfractionFilter InfractionFilter { get; }
+
+        HUDVehicleData HudData { get; }
     }
 }

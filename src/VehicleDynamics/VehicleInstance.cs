@@ -1,4 +1,5 @@
 using Perception;
+using TellaDor.HUD;
 using TellaDor.Services.Infraction;
 using TellaDor.Services.Statistics;
 using UnityEngine;
@@ -12,6 +13,7 @@ namespace VehicleDynamics
     {
         public StatisticsFilter statisticsFilter;
         public InfractionFilter infractionFilter;
+        public HUDVehicleData hudData;
 
         public IVehicle Dynamics => GetComponent<IVehicle>();
 
@@ -22,5 +24,7 @@ namespace VehicleDynamics
         public StatisticsFilter StatisticsFilter => statisticsFilter;
 
         public InfractionFilter InfractionFilter => infractionFilter;
+
+        public HUDVehicleData HudData => hudData;
     }
 }

@@ -2,6 +2,8 @@ using System.Collections.Generic;
 using TellaDor;
 using TellaDor.HUD;
 using TellaDor.Services;
+using TellaDor.SimulatorModes;
+using VehicleDynamics;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -144,6 +146,25 @@ namespace Tests
 
             Assert.Equal(!vr, GameObject.Find("LoadingSimulatorScreen").GetComponent<Canvas>().enabled);
             Assert.Equal(!vr, UIRenderer.Render().Contains("LoadingSimulatorScreen"));
+        }
+
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void TheForkMiniCameraShowsItsPanelOnTheVehiclesMonitorOnlyOutsideVR(bool vr)
+        {
+            UnityEngine.XR.XRDevice.isPresent = vr;
+            Start(Mode.Debug, "SCENARIO=Circuit", "VEHICLE_TYPE=Car");
+            RunUntil(() => Resolve<IVehicleService>().IsServiceReady);
+            Resolve<IVehicleService>().StaticInfo.HudData.ForkMiniCameraMonitorIndex = 2;
+
+            Resolve<IGUIService>().ChangeScreen("ForkMiniCameraDashboard");
+            EngineLoop.Step();
+
+            GameObject screen = GameObject.Find("ForkMiniCameraDashboard");
+            Assert.Equal(2, screen.GetComponent<Canvas>().targetDisplay);
+            Assert.Equal(vr, screen.GetComponent<HSCR_ForkMiniCameraDashboard>() == null);
+            Assert.Equal(!vr, screen.transform.Find("ForkMiniCameraPanel(Clone)") != null);
         }
     }
 }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using TellaDor.HUD;
 using TellaDor.Services.Infraction;
 using TellaDor.Services.Statistics;
 using UnityEngine;
@@ -23,6 +24,7 @@ public class Car : IResourceBuilder
         {
             InfractionId.WrongGearShift, InfractionId.AggressiveDriving, InfractionId.DirectionChangeOnSlope
         };
+        vehicle.hudData = ScriptableObject.CreateInstance<HUDVehicleData>();
         return gameObject;
     }
 }

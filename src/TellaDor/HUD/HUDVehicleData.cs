@@ -1,0 +1,12 @@
+using UnityEngine;
+
+namespace TellaDor.HUD
+{
+    /// <summary>
+    /// The HUD settings a vehicle type brings: the monitor its fork mini camera shows on.
+    /// </summary>
+    public class HUDVehicleData : ScriptableObject
+    {
+        public int ForkMiniCameraMonitorIndex;
+    }
+}
