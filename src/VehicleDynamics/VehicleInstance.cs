@@ -11,20 +11,20 @@ namespace VehicleDynamics
     /// </summary>
     public class VehicleInstance : MonoBehaviour, IVehicleInstance, IStaticInfo
     {
+        public HUDVehicleData hudData;
         public StatisticsFilter statisticsFilter;
         public InfractionFilter infractionFilter;
-        public HUDVehicleData hudData;
 
         public IVehicle Dynamics => GetComponent<IVehicle>();
 
         public GameObject Model3D => gameObject;
+
+        public HUDVehicleData HudData => hudData;
 
         public IVehiclePerceptionController PerceptionController => GetComponent<IVehiclePerceptionController>();
 
         public StatisticsFilter StatisticsFilter => statisticsFilter;
 
         public InfractionFilter InfractionFilter => infractionFilter;
-
-        public HUDVehicleData HudData => hudData;
     }
 }

@@ -31,20 +31,20 @@ namespace TellaDor.Installers
             Container.BindInterfacesTo<GlobalConfiguration>().AsSingle();
             Container.Bind<IContextService>().To<ContextService>().AsSingle();
             Container.Bind<ICoroutineService>().To<CoroutineService>().FromNewComponentOnNewGameObject().AsSingle().NonLazy();
+            GameObject trackedDevices = new GameObject("TrackedDevices");
+            trackedDevices.transform.SetParent(transform, false);
+            Container.BindInstance(trackedDevices).WithId("TrackedDevices");
+            Container.Bind<IGlobalVRService>().To<GlobalVRService>().AsSingle();
             Container.Bind<IGUIService>().To<GUIService>().AsSingle();
             Container.BindInstance(DescriptorsToComponents).WithId("descriptorsToComponents");
             Container.BindInterfacesTo<LocalizationService>().AsSingle();
             Container.Bind<IEventHUB>().To<EventHUB>().AsSingle();
             Container.Bind<ProductFsmFactory>().AsSingle();
+            Container.Bind<ITrainingManagerGlobalService>().To<TrainingManagerGlobalService>().AsSingle();
             Container.Bind<IGlobalSceneryService>().To<GlobalSceneryService>().AsSingle();
             Container.BindInterfacesTo<BundleService>().AsSingle();
             Container.BindInstance(RewiredInputManager.PlayerName).WithId("InputPlayerName");
             Container.BindInterfacesTo<InputService>().AsSingle();
-            GameObject trackedDevices = new GameObject("TrackedDevices");
-            trackedDevices.transform.SetParent(transform, false);
-            Container.BindInstance(trackedDevices).WithId("TrackedDevices");
-            Container.Bind<IGlobalVRService>().To<GlobalVRService>().AsSingle();
-            Container.Bind<ITrainingManagerGlobalService>().To<TrainingManagerGlobalService>().AsSingle();
         }
     }
 }
