@@ -7,6 +7,13 @@ namespace VehicleDynamics
     {
         IVehicleRigidbody VehicleRigidbody { get; }
 
+        IVehicleTransform VehicleTransform { get; }
+
+        /// <summary>
+        /// The distance the vehicle needs to stop from its speed at full braking, in metres.
+        /// </summary>
+        float TheoricalBrakingDistanceInMeters();
+
         /// <summary>
         /// The interior component of that interface, or null when the vehicle has none.
         /// </summary>
@@ -16,6 +23,8 @@ namespace VehicleDynamics
     public interface IVehicleRigidbody
     {
         float SpeedInKilometersPerHour();
+
+        float SpeedInMeterPerSecond();
     }
 
     public interface IEngine

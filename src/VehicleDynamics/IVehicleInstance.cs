@@ -13,5 +13,15 @@ namespace VehicleDynamics
         GameObject Model3D { get; }
 
         IVehiclePerceptionController PerceptionController { get; }
+
+        /// <summary>
+        /// Puts the object under the vehicle, keeping its local placement.
+        /// </summary>
+        void AddChild(Transform child);
+
+        /// <summary>
+        /// The first component of that type anywhere in the vehicle, inactive parts included.
+        /// </summary>
+        T GetComponentInVehicle<T>();
     }
 }

@@ -12,11 +12,18 @@ namespace VehicleDynamics
 
         IStaticInfo StaticInfo { get; }
 
+        IVehicleInstance[] Trailers { get; }
+
         event Action OnCompletedSpawn;
 
         /// <summary>
         /// Calls back when the main vehicle is ready, at once if it already is.
         /// </summary>
         void SubscribeVehicleReady(Action callback);
+
+        /// <summary>
+        /// The last vehicle of the combination: the last trailer, or the main vehicle without one.
+        /// </summary>
+        IVehicleInstance LastVehicle { get; }
     }
 }

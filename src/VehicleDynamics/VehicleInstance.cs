@@ -22,5 +22,15 @@ namespace VehicleDynamics
         public StatisticsFilter StatisticsFilter => statisticsFilter;
 
         public InfractionFilter InfractionFilter => infractionFilter;
+
+        public void AddChild(Transform child)
+        {
+            child.SetParent(transform, false);
+        }
+
+        public T GetComponentInVehicle<T>()
+        {
+            return GetComponentInChildren<T>(true);
+        }
     }
 }

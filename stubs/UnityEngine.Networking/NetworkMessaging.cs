@@ -15,7 +15,7 @@ namespace UnityEngine.Networking
         }
     }
 
-    public class NetworkWriter
+    public partial class NetworkWriter
     {
         private readonly MemoryStream _stream = new MemoryStream();
         private readonly BinaryWriter _writer;
@@ -30,7 +30,7 @@ namespace UnityEngine.Networking
         public byte[] ToArray() => _stream.ToArray();
     }
 
-    public class NetworkReader
+    public partial class NetworkReader
     {
         private readonly BinaryReader _reader;
 
@@ -60,7 +60,7 @@ namespace UnityEngine.Networking
         }
     }
 
-    public static class NetworkServer
+    public static partial class NetworkServer
     {
         public static readonly List<NetworkConnection> connections = new List<NetworkConnection>();
     }

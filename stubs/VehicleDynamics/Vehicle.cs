@@ -2,11 +2,13 @@
 using TellaDor.Services;
 using UnityEngine;
 using VehicleDynamics.Sensor;
+using VehiclePhysics;
 using Zenject;
 
 namespace VehicleDynamics
 {
-    public class Vehicle : MonoBehaviour, IVehicle, IVehicleRigidbody, IEngine, IGearbox, IVehicleInput, IInclinometer, ISteer, ISensorController
+    public class Vehicle : VehicleBase, IVehicle, IVehicleRigidbody, IEngine, IGearbox, IVehicleInput, IInclinometer, ISteer, ISensorController,
+        IVehicleTransform
     {
         /// <summary>
         /// Highest forward gear; reverse is -1 and neutral 0.
@@ -38,6 +40,16 @@ namespace VehicleDynamics
         public T GetInteriorComponent<T>() where T : class => this as T;
 
         public float SpeedInKilometersPerHour() => Mathf.Abs(_speed) * 3.6f;
+
+        public float SpeedInMeterPerSecond() => Mathf.Abs(_speed);
+
+        public IVehicleTransform VehicleTransform => this;
+
+        public Vector3 Position => transform.position;
+
+        public Vector3 Forward => transform.forward;
+
+        public float TheoricalBrakingDistanceInMeters() => _speed * _speed / (2f * maxDeceleration);
 
         public bool IsWorking() => _engineOn;
 

@@ -1,4 +1,4 @@
-// Stand-in for iTS: the lane network (lanes, their points and connectors) of a scene.
+// Stand-in for iTS: the lane network (lanes, their points, connectors with their direction, priority and stops, and lights) of a scene.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -32,6 +32,7 @@ public class TSLaneInfo
     public float trafficDensity = 1f;
     public int laneLinkLeft = -1;
     public int laneLinkRight = -1;
+    public TSTrafficLight trafficLight;
 
     public Vector3 StartingPoint => points[0].point;
 
@@ -60,6 +61,17 @@ public class TSPoints
 
 public class TSLaneConnector
 {
+    public enum Direction
+    {
+        Straight,
+        Left,
+        Right
+    }
+
+    public Direction direction;
+    public int priority;
+    public bool connectorReservedByTrafficLight;
+    public bool userForcedStop;
     public int previousLane;
     public int nextLane;
     public TSPoints[] points = new TSPoints[0];

@@ -14,6 +14,11 @@ namespace TellaDor.Exceptions
         public int Module { get; private set; }
 
         public int Code { get; private set; }
+
+        public enum SMKExceptionCodes
+        {
+            MISSING_BUNDLE = 1
+        }
     }
 
     public static class ModuleErrors

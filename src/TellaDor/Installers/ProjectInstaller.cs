@@ -37,6 +37,8 @@ namespace TellaDor.Installers
             Container.BindInterfacesTo<BundleService>().AsSingle();
             Container.BindInstance(RewiredInputManager.PlayerName).WithId("InputPlayerName");
             Container.BindInterfacesTo<InputService>().AsSingle();
+            Container.Bind<INetworkService>().To<LoopbackNetworkService>().AsSingle();
+            Container.Bind<INetworkMessageService>().To<LoopbackNetworkMessageService>().AsSingle();
         }
     }
 }

@@ -3,7 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 using TellaDor.Configuration;
 using TellaDor.HUD;
+using Services;
 using TellaDor.Services;
+using TellaDor.Services.EnvironmentService;
 using TellaDor.Services.Infraction;
 using TellaDor.Services.Orchestrator;
 using TellaDor.Services.Orchestrator.Plugins;
@@ -30,10 +32,10 @@ namespace TellaDor.Installers
 
         private static readonly Dictionary<Mode, List<Type>> ServicesByMode = new Dictionary<Mode, List<Type>>
         {
-            { Mode.Simulation, new List<Type> { typeof(IDataBusService), typeof(ISceneGUIService), typeof(IVehicleService), typeof(IInfractionService), typeof(IStatisticService) } },
+            { Mode.Simulation, new List<Type> { typeof(IDataBusService), typeof(ISceneGUIService), typeof(IVehicleService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IInfractionService), typeof(IStatisticService) } },
             { Mode.Replay, new List<Type> { typeof(IDataBusService), typeof(ISceneGUIService) } },
-            { Mode.TrainingManager, new List<Type> { typeof(IDataBusService), typeof(ISceneGUIService), typeof(IVehicleService), typeof(IInfractionService), typeof(IStatisticService) } },
-            { Mode.Debug, new List<Type> { typeof(IDataBusService), typeof(ISceneGUIService), typeof(IVehicleService), typeof(IInfractionService), typeof(IStatisticService) } }
+            { Mode.TrainingManager, new List<Type> { typeof(IDataBusService), typeof(ISceneGUIService), typeof(IVehicleService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IInfractionService), typeof(IStatisticService) } },
+            { Mode.Debug, new List<Type> { typeof(IDataBusService), typeof(ISceneGUIService), typeof(IVehicleService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IInfractionService), typeof(IStatisticService) } }
         };
 
         public List<Param> testParameters = new List<Param>();
@@ -75,6 +77,12 @@ namespace TellaDor.Installers
                 Container.BindInterfacesTo<InfractionService>().FromNewComponentOnNewGameObject().AsSingle();
             }
             Container.BindInterfacesTo<StatisticsService>().FromNewComponentOnNewGameObject().AsSingle();
+            Container.BindInterfacesTo<GameObjectCreationService>().FromNewComponentOnNewGameObject().AsSingle();
+            Container.Bind<IEnvironmentService>().To<EnvironmentService>().AsSingle();
+            Container.BindInterfacesTo<TrafficVehicleFactoryService>().FromComponentInNewPrefabResource("Traffic/TrafficVehicleFactoryService").AsSingle();
+            Container.BindFactory<EncapsulateColliderUtility, TrafficService.ColliderFactory>().FromNewComponentOnNewGameObject();
+            Container.BindFactory<JALTALORTrafficPlayerFinder, TrafficService.PlayerFinderFactory>().FromComponentInNewPrefabResource("Traffic/PlayerFinder");
+            Container.BindInterfacesTo<TrafficService>().FromNewComponentOnNewGameObject().AsSingle();
             Container.Bind<ServiceHelper>().AsSingle();
             Container.DeclareSignal<StartSpawnSignal>();
             Container.DeclareSignal<EndSpawnSignal>();

@@ -13,6 +13,8 @@ namespace TellaDor.Services
     {
         [Inject]
         private IConfiguration _configuration;
+        [Inject]
+        private ICoroutineService _coroutines;
 
         private readonly HashSet<string> _loadedBundles = new HashSet<string>();
 
@@ -69,6 +71,20 @@ namespace TellaDor.Services
             {
                 Debug.Log("Bundle unloaded: " + scene);
             }
+        }
+
+        /// <summary>
+        /// Loads the asset from the loaded bundles; like a bundle load, it arrives on a later frame.
+        /// </summary>
+        public void LoadAsset(string asset, System.Action<Object> onLoad)
+        {
+            _coroutines.StartCoroutine(this, LoadOnNextFrame(asset, onLoad));
+        }
+
+        private IEnumerator<float> LoadOnNextFrame(string asset, System.Action<Object> onLoad)
+        {
+            yield return CoroutineUtils.WaitForTheNextFrame();
+            onLoad(Resources.Load(asset));
         }
 
         public void UnloadBundles()

@@ -19,6 +19,8 @@ namespace TellaDor.Services
 
         void UnloadSceneBundle(string scene);
 
+        void LoadAsset(string asset, System.Action<UnityEngine.Object> onLoad);
+
         void UnloadBundles();
     }
 

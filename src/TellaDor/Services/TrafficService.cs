@@ -763,7 +763,9 @@ namespace TellaDor.Services
             TrafficSpawner.InitializeMe(_trafficVehicles);
             IsServiceReady = true;
             OnServiceReady?.Invoke(this);
-            if (IsProductWithTraffic())
+            // The overtaking vehicle waits in the crossing entities' pool, which only traffic
+            // with cars creates.
+            if (IsProductWithTraffic() && ObjectUtil.IsNotNull(entitiesPool))
             {
                 _trafficVehicleFactoryService.Create(
                     TrafficVehicleInfo.Id.CRV,
@@ -1430,6 +1432,13 @@ namespace TellaDor.Services
             {
                 int lane = _playerFinder.laneFound;
                 int point = _playerFinder.pointFound;
+
+                // Off the lane network there is nothing behind to look for.
+                if (lane < 0 || lane >= _tsMainManager.lanes.Length)
+                {
+                    yield return new WaitForSeconds(1f);
+                    continue;
+                }
 
                 TSLaneInfo myLane = _tsMainManager.lanes[lane];
 
@@ -2631,6 +2640,28 @@ namespace TellaDor.Services
         }
 
         #endregion
+
+        private Vector3? _targetposition;
+        private Quaternion? _targetrotation;
+
+        // Where each crossing entity spawned on the network is placed, by entity name.
+        private Dictionary<string, TargetTransform> _netSpawningObjects = new Dictionary<string, TargetTransform>();
+
+        private class TargetTransform
+        {
+            public Vector3 Position;
+            public Quaternion Rotation;
+            public int Lane;
+            public int Point;
+
+            public TargetTransform(Vector3 position, Quaternion rotation, int lane, int point)
+            {
+                Position = position;
+                Rotation = rotation;
+                Lane = lane;
+                Point = point;
+            }
+        }
 
         public class ColliderFactory : Factory<EncapsulateColliderUtility>
         {

@@ -27,6 +27,8 @@ namespace TellaDor.Services
 
         public IStaticInfo StaticInfo => _vehicle;
 
+        public IVehicleInstance[] Trailers { get; } = new IVehicleInstance[0];
+
         public void InitializeInScene(IExerciseConfiguration exerciseConfiguration)
         {
             string type;
@@ -55,6 +57,8 @@ namespace TellaDor.Services
             }
             _onVehicleReady += callback;
         }
+
+        public IVehicleInstance LastVehicle => Trailers.Length > 0 ? Trailers[Trailers.Length - 1] : _vehicle;
 
         public void OnExerciseEndInScene()
         {

@@ -9,7 +9,7 @@ namespace Traffic.scripts
     /// Instantiates the minimap icon, dust particles and dip light under their pivots. A missing
     /// pivot or prefab marks the descriptor invalid.
     /// </summary>
-    public class SmkVehicleGraphicsCreator : DescriptorCreators<SMKTrafficVehicleGraphicsDescriptor, SmkVehicleGraphicsCreator>,
+    public class SmkVehicleGraphicsCreator : DescriptorCreators<JALTALORTrafficVehicleGraphicsDescriptor, SmkVehicleGraphicsCreator>,
         IDescriptorCreators
     {
         public bool Validate { get; set; }

@@ -6,7 +6,10 @@ using UnityEngine.Networking;
 public enum NetMessageType
 {
     TRAFFICLIGHT_INFO,
-    TRAFFICLIGHT_REQUEST
+    TRAFFICLIGHT_REQUEST,
+    SPAWN_REQUEST,
+    SPAWN_RESPONSE,
+    DESTROY_REQUEST
 }
 
 /// <summary>

@@ -3,10 +3,11 @@ using UnityEngine;
 namespace TellaDor.Services.SceneryService
 {
     /// <summary>
-    /// Where a scenery parks unused assets.
+    /// Where a scenery parks unused assets, and the grounds its roads are made of.
     /// </summary>
     public class BasicScenerySetting : ScriptableObject
     {
         public Vector3 unusedAssetsPosition;
+        public PhysicMaterial[] allowedGrounds = new PhysicMaterial[0];
     }
 }

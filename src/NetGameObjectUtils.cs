@@ -1,0 +1,17 @@
+using UnityEngine;
+using UnityEngine.Networking;
+
+public static class NetGameObjectUtils
+{
+    public static bool IsNetGameObject(GameObject go) => go.GetComponent<NetworkIdentity>() != null;
+
+    /// <summary>
+    /// A network object spawned at runtime, not a scene object.
+    /// </summary>
+    public static bool IsRuntimeNetObject(GameObject go) => IsNetGameObject(go) && !go.GetComponent<NetworkIdentity>().sceneObject;
+}
+
+public static class GameObjectUtils
+{
+    public static bool IsReplayObject(GameObject go) => go.CompareTag(Tags.Replay);
+}

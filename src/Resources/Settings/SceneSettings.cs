@@ -1,0 +1,38 @@
+using TellaDor.Services.SceneryService;
+using UnityEngine;
+using VehicleFactory;
+
+/// <summary>
+/// The scenery's place for unused assets, far below the play area.
+/// </summary>
+[ResourceAsset("Settings/BasicScenerySetting")]
+public class BasicScenerySettingAsset : IResourceBuilder
+{
+    public Object Build()
+    {
+        var setting = ScriptableObject.CreateInstance<BasicScenerySetting>();
+        setting.unusedAssetsPosition = new Vector3(0f, -1000f, 0f);
+        return setting;
+    }
+}
+
+/// <summary>
+/// The traffic spawner settings: no cars by default, since a scenery without a lane network has
+/// no traffic; cars, when a scenery sets an amount, are all light cars (CRV).
+/// </summary>
+[ResourceAsset("Settings/TrafficSetting")]
+public class TrafficSettingAsset : IResourceBuilder
+{
+    public Object Build()
+    {
+        var setting = ScriptableObject.CreateInstance<TrafficSetting>();
+        setting.maxDistance = 200f;
+        setting.offset = 20f;
+        setting.closerRange = 30f;
+        setting.refreshTime = 0.5f;
+        setting.carsCheckedPerFrame = 10;
+        setting.unusedCarsPosition = new Vector3(0f, -1000f, 0f);
+        setting.VehiclesIds.Add(new JALTALORTrafficSpawner.AIVehicleProportion { Id = TrafficVehicleInfo.Id.CRV, Proportion = 100 });
+        return setting;
+    }
+}

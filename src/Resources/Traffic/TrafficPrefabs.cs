@@ -1,0 +1,103 @@
+using System.Collections.Generic;
+using System.Reflection;
+using Assets.platform.traffic.Core.iTS.Simple_Car_Physics.Scripts;
+using UnityEngine;
+using VehicleFactory;
+
+/// <summary>
+/// The traffic vehicles the factory service assembles, each from its root, physics and model pieces.
+/// </summary>
+[ResourceAsset("Traffic/TrafficVehicleFactoryService")]
+public class TrafficVehicleFactoryServicePrefab : IResourceBuilder
+{
+    public Object Build()
+    {
+        var gameObject = new GameObject("TrafficVehicleFactoryService");
+        var service = gameObject.AddComponent<TrafficVehicleFactoryService>();
+        var crv = new TrafficVehiclePieceCollection();
+        SetField(crv, "_id", TrafficVehicleInfo.Id.CRV);
+        SetField(crv, "_rootPrefab", new VehiclePiece { prefabName = "CRVRoot" });
+        SetField(crv, "_physicsPrefab", new VehiclePiece { prefabName = "CRVPhysics" });
+        SetField(crv, "_model3DPrefab", new VehiclePiece { prefabName = "CRVModel" });
+        SetField(service, "_trafficvehicles", new List<TrafficVehiclePieceCollection> { crv });
+        return gameObject;
+    }
+
+    /// <summary>
+    /// Sets a serialized field as the saved prefab holds it.
+    /// </summary>
+    private static void SetField(object target, string field, object value)
+    {
+        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
+    }
+}
+
+/// <summary>
+/// The components that follow the user vehicle on the lanes.
+/// </summary>
+[ResourceAsset("Traffic/PlayerFinder")]
+public class PlayerFinderPrefab : IResourceBuilder
+{
+    public Object Build()
+    {
+        var gameObject = new GameObject("PlayerFinder");
+        gameObject.AddComponent<JALTALORTrafficPlayerFinder>();
+        gameObject.AddComponent<JALTALORPlayerReservePoints>();
+        return gameObject;
+    }
+}
+
+/// <summary>
+/// The light car: driver, route and body on the root.
+/// </summary>
+[ResourceAsset("Prefabs/CRVRoot")]
+public class CRVRootPrefab : IResourceBuilder
+{
+    public Object Build()
+    {
+        var gameObject = new GameObject("CRVRoot");
+        var ai = gameObject.AddComponent<JALTALORTrafficAI>();
+        ai.frontWheels = new Transform[2];
+        gameObject.AddComponent<JALTALORTrafficNavigator>();
+        gameObject.AddComponent<JALTALORTrafficSimpleCar>();
+        gameObject.AddComponent<TrafficParticleEmmiter>();
+        return gameObject;
+    }
+}
+
+/// <summary>
+/// The light car's body collider, 2 x 1.5 x 4 m, and its four wheels.
+/// </summary>
+[ResourceAsset("Prefabs/CRVPhysics")]
+public class CRVPhysicsPrefab : IResourceBuilder
+{
+    public Object Build()
+    {
+        var gameObject = new GameObject("CRVPhysics");
+        var descriptor = gameObject.AddComponent<JALTALORTrafficVehiclePhysicsDescriptor>();
+        var collider = gameObject.AddComponent<BoxCollider>();
+        collider.size = new Vector3(2f, 1.5f, 4f);
+        descriptor.VehicleCollider = collider;
+        for (int i = 0; i < 4; i++)
+        {
+            var wheel = new GameObject("Wheel" + i).AddComponent<JALTALORTrafficSimpleCar_Wheel>();
+            wheel.transform.SetParent(gameObject.transform, false);
+            (i < 2 ? descriptor.FrontWheels : descriptor.BackWheels).Add(wheel);
+        }
+        return gameObject;
+    }
+}
+
+/// <summary>
+/// The light car's model: a blank body with no icon, dust or dip light.
+/// </summary>
+[ResourceAsset("Prefabs/CRVModel")]
+public class CRVModelPrefab : IResourceBuilder
+{
+    public Object Build()
+    {
+        var gameObject = new GameObject("CRVModel");
+        gameObject.AddComponent<JALTALORTrafficVehicleGraphicsDescriptor>();
+        return gameObject;
+    }
+}

@@ -1,0 +1,17 @@
+using System;
+using UnityEngine;
+
+namespace TellaDor.Services
+{
+    /// <summary>
+    /// Creates the objects of a scenario: pooled, spawned for the session, or spawned on the network.
+    /// </summary>
+    public interface IGameObjectCreationService : ISceneService
+    {
+        void GetEntity(string entityName, Action<GameObject> onLoad);
+
+        void Spawn(GameObject prefab, Action<GameObject> onLoad);
+
+        void NetCreate(GameObject prefab, Action<GameObject> onNetSpawn);
+    }
+}

@@ -1,0 +1,40 @@
+// Stand-in for UnityEngine: a particle system keeping its emission switch and start speed, set through its modules.
+namespace UnityEngine
+{
+    public class ParticleSystem : Component
+    {
+        private bool _emissionEnabled = true;
+        private float _startSpeed = 5f;
+
+        public EmissionModule emission => new EmissionModule { _system = this };
+
+        public MainModule main => new MainModule { _system = this };
+
+        public struct EmissionModule
+        {
+            internal ParticleSystem _system;
+
+            public bool enabled
+            {
+                get => _system._emissionEnabled;
+                set => _system._emissionEnabled = value;
+            }
+        }
+
+        public struct MainModule
+        {
+            internal ParticleSystem _system;
+
+            public MinMaxCurve startSpeed
+            {
+                get => new MinMaxCurve { constant = _system._startSpeed };
+                set => _system._startSpeed = value.constant;
+            }
+        }
+
+        public struct MinMaxCurve
+        {
+            public float constant;
+        }
+    }
+}

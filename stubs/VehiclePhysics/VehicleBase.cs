@@ -1,0 +1,29 @@
+// Stand-in for Vehicle Physics Pro: the vehicle base (its data channels and wheel count) and the ground effects a ground material names.
+using UnityEngine;
+
+namespace VehiclePhysics
+{
+    public class VehicleBase : MonoBehaviour
+    {
+        public enum ComponentType
+        {
+            Chassis,
+            Engine,
+            Transmission
+        }
+
+        public int wheelCount = 4;
+    }
+
+    public class VPGroundMarksRenderer : MonoBehaviour
+    {
+    }
+
+    public class VPGroundParticleEmitter : MonoBehaviour
+    {
+    }
+
+    public class VPGroundRumbleEffect : MonoBehaviour
+    {
+    }
+}
