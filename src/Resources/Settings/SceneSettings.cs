@@ -18,7 +18,8 @@ public class BasicScenerySettingAsset : IResourceBuilder
 
 /// <summary>
 /// The traffic spawner settings: no cars by default, since a scenery without a lane network has
-/// no traffic; cars, when a scenery sets an amount, are all light cars (CRV).
+/// no traffic; cars, when a scenery sets an amount, are all light cars (CRV). The crash and the
+/// broken car are blank placeholders.
 /// </summary>
 [ResourceAsset("Settings/TrafficSetting")]
 public class TrafficSettingAsset : IResourceBuilder
@@ -32,7 +33,21 @@ public class TrafficSettingAsset : IResourceBuilder
         setting.refreshTime = 0.5f;
         setting.carsCheckedPerFrame = 10;
         setting.unusedCarsPosition = new Vector3(0f, -1000f, 0f);
+        setting.CrashPrefab = Resources.Load<GameObject>("Prefabs/Crash");
+        setting.BrokenCarPrefab = Resources.Load<GameObject>("Prefabs/BrokenCar");
         setting.VehiclesIds.Add(new JALTALORTrafficSpawner.AIVehicleProportion { Id = TrafficVehicleInfo.Id.CRV, Proportion = 100 });
         return setting;
     }
+}
+
+[ResourceAsset("Prefabs/Crash")]
+public class CrashPrefab : IResourceBuilder
+{
+    public Object Build() => new GameObject("Crash");
+}
+
+[ResourceAsset("Prefabs/BrokenCar")]
+public class BrokenCarPrefab : IResourceBuilder
+{
+    public Object Build() => new GameObject("BrokenCar");
 }

@@ -1,0 +1,82 @@
+using System.Linq;
+using TellaDor.Services;
+using TellaDor.SimulatorModes;
+using UnityEngine;
+using VehicleFactory;
+using Xunit;
+
+namespace Tests
+{
+    public class TrafficTests : EngineTest
+    {
+        /// <summary>
+        /// Test data: a straight 150 m lane ahead of the user, and a scenery pool of ten light cars.
+        /// </summary>
+        public TrafficTests()
+        {
+            var lane = new TSLaneInfo();
+            lane.points = Enumerable.Range(0, 31).Select(i => new TSPoints { point = new Vector3(0, 0, 40 + 5 * i), distanceToNextPoint = 5 }).ToArray();
+            new GameObject("Lanes").AddComponent<TSMainManager>().lanes = new[] { lane };
+            var setting = (TrafficSetting)Object.Instantiate(Resources.Load<TrafficSetting>("Settings/TrafficSetting"));
+            setting.totalAmountOfCars = setting.amount = 10;
+            Resources.Register("Settings/TrafficSetting", setting);
+        }
+
+        private ITrafficService StartTraffic(string intensity)
+        {
+            Start(Mode.Debug, "SCENARIO=Urban", "VEHICLE_TYPE=Car", "TRAFFIC_INTENSITY=" + intensity);
+            var traffic = Resolve<ITrafficService>();
+            RunUntil(() => traffic.IsServiceReady);
+            return traffic;
+        }
+
+        private static int ActiveCars(ITrafficService traffic) => traffic.TrafficSpawner.TrafficCars.Count(car => car.gameObject.activeSelf);
+
+        [Fact]
+        public void TrafficDrivesOnTheLanesInProportionToTheIntensity()
+        {
+            var traffic = StartTraffic("0.5");
+
+            RunUntil(() => ActiveCars(traffic) == 5, 100);
+            Assert.Equal(10, traffic.TrafficSpawner.TrafficCars.Length);
+            var car = traffic.TrafficSpawner.TrafficCars.First(c => c.gameObject.activeSelf);
+            float z = car.transform.position.z;
+            RunUntil(() => car.transform.position.z > z + 1, 100);
+        }
+
+        [Fact]
+        public void ZeroIntensityClearsTheRoadAndFullIntensityFillsTheWholePool()
+        {
+            var traffic = StartTraffic("0.5");
+            RunUntil(() => ActiveCars(traffic) == 5, 100);
+
+            traffic.TrafficIntensity = 0;
+            Assert.Equal(0, ActiveCars(traffic));
+            Assert.Equal("0.00", Resolve<IContextService>().ModifiedExerciseParameteres["TRAFFIC_INTENSITY"]);
+
+            traffic.TrafficIntensity = 1.7f;
+            RunUntil(() => ActiveCars(traffic) == 10, 200);
+        }
+
+        [Fact]
+        public void AReleasedScriptedVehicleIsParkedAndReusedByTheNextSpawn()
+        {
+            var traffic = StartTraffic("0");
+            var lane = traffic.TsMainManager.lanes[0];
+            var first = new CoroutineResult<TSTrafficAI>();
+            Resolve<ICoroutineService>().StartCoroutine(this, traffic.SpawnTrafficEntity(TrafficVehicleInfo.Id.CRV, lane.points[2].point, Quaternion.identity, 0, 2, first));
+            RunUntil(() => first.result != null);
+            Assert.True(first.result.gameObject.activeSelf);
+
+            traffic.ReleaseTrafficEntity(first.result);
+            Assert.False(first.result.gameObject.activeSelf);
+            Assert.Equal(new Vector3(0, -1000, 0), first.result.transform.position);
+
+            var second = new CoroutineResult<TSTrafficAI>();
+            Resolve<ICoroutineService>().StartCoroutine(this, traffic.SpawnTrafficEntity(TrafficVehicleInfo.Id.CRV, lane.points[4].point, Quaternion.identity, 0, 4, second));
+            RunUntil(() => second.result != null);
+            Assert.Same(first.result, second.result);
+            Assert.Equal(lane.points[4].point, second.result.transform.position);
+        }
+    }
+}
