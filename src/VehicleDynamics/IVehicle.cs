@@ -10,19 +10,21 @@ namespace VehicleDynamics
         IVehicleTransform VehicleTransform { get; }
 
         /// <summary>
+        /// The distance the vehicle needs to stop from its speed at full braking, in metres.
+        /// </summary>
+        float TheoricalBrakingDistanceInMeters();
+
+        /// <summary>
         /// The interior component of that interface, or null when the vehicle has none.
         /// </summary>
         T GetInteriorComponent<T>() where T : class;
     }
 
-    public interface IVehicleTransform
-    {
-        UnityEngine.Vector3 Position { get; }
-    }
-
     public interface IVehicleRigidbody
     {
         float SpeedInKilometersPerHour();
+
+        float SpeedInMeterPerSecond();
     }
 
     public interface IEngine

@@ -20,5 +20,10 @@ namespace VehicleDynamics
         /// Calls back when the main vehicle is ready, at once if it already is.
         /// </summary>
         void SubscribeVehicleReady(Action callback);
+
+        /// <summary>
+        /// The last vehicle of the combination: the last trailer, or the main vehicle without one.
+        /// </summary>
+        IVehicleInstance LastVehicle { get; }
     }
 }

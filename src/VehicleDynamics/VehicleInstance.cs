@@ -1,4 +1,5 @@
 using Perception;
+using TellaDor.HUD;
 using TellaDor.Services.Infraction;
 using TellaDor.Services.Statistics;
 using UnityEngine;
@@ -11,6 +12,7 @@ namespace VehicleDynamics
     /// </summary>
     public class VehicleInstance : MonoBehaviour, IVehicleInstance, IStaticInfo
     {
+        public HUDVehicleData hudData;
         public StatisticsFilter statisticsFilter;
         public InfractionFilter infractionFilter;
 
@@ -19,6 +21,8 @@ namespace VehicleDynamics
         public IVehicle Dynamics => GetComponent<IVehicle>();
 
         public GameObject Model3D => gameObject;
+
+        public HUDVehicleData HudData => hudData;
 
         public IVehiclePerceptionController PerceptionController => GetComponent<IVehiclePerceptionController>();
 

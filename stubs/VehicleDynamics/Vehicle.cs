@@ -54,15 +54,21 @@ namespace VehicleDynamics
 
         public IVehicleRigidbody VehicleRigidbody => this;
 
-        public IVehicleTransform VehicleTransform => this;
-
-        public Vector3 Position => transform.position;
-
         public VehicleBase VehicleBase => this;
 
         public T GetInteriorComponent<T>() where T : class => this as T;
 
         public float SpeedInKilometersPerHour() => Mathf.Abs(_speed) * 3.6f;
+
+        public float SpeedInMeterPerSecond() => Mathf.Abs(_speed);
+
+        public IVehicleTransform VehicleTransform => this;
+
+        public Vector3 Position => transform.position;
+
+        public Vector3 Forward => transform.forward;
+
+        public float TheoricalBrakingDistanceInMeters() => _speed * _speed / (2f * maxDeceleration);
 
         public bool IsWorking() => _engineOn;
 

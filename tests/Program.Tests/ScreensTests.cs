@@ -2,8 +2,11 @@ using System.Collections.Generic;
 using TellaDor;
 using TellaDor.HUD;
 using TellaDor.Services;
+using TellaDor.SimulatorModes;
+using VehicleDynamics;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Tests
@@ -94,6 +97,74 @@ namespace Tests
             Assert.Equal(new[] { "ACCEPT" }, signals);
             Assert.Null(GameObject.Find("DefaultPopupPrefab"));
             Assert.Equal(1f, GameObject.Find("FreePracticeScreen").GetComponent<CanvasGroup>().alpha);
+        }
+
+        [Theory]
+        [InlineData("1", 0)]
+        [InlineData("3", 1)]
+        public void AScreenGoesToTheProductsHudMonitorOnlyWhenTheProductHasSeveral(string screens, int display)
+        {
+            Config = new[] { "Product_Screen_Number=" + screens };
+            StartMenu();
+            RunUntil(() => GameObject.Find("ChooseLoginOrDemoScreen") != null);
+            Assert.Equal(display, GameObject.Find("ChooseLoginOrDemoScreen").GetComponent<Canvas>().targetDisplay);
+        }
+
+        [Fact]
+        public void AFreePracticeParameterCyclesItsValuesBothWaysAndStoresTheOneShown()
+        {
+            OpenFreePractice();
+            Dictionary<string, string> parameters = Resolve<IContextService>().OriginalExerciseParameteres;
+            Assert.Equal("Circuit", parameters["SCENARIO"]);
+            Assert.Equal("Car", parameters["VEHICLE_TYPE"]);
+            EventSystem.current.Click("Param_Scenario");
+
+            foreach (var step in new[] { (KeyCode.RightArrow, "Urban"), (KeyCode.RightArrow, "Circuit"), (KeyCode.LeftArrow, "Urban") })
+            {
+                Input.SetKey(step.Item1, true);
+                EngineLoop.Step();
+                Input.SetKey(step.Item1, false);
+                EngineLoop.Step();
+                Assert.Equal(step.Item2, parameters["SCENARIO"]);
+                Assert.Equal("< " + step.Item2 + " >", GameObject.Find("Param_Scenario/Value").GetComponent<UnityEngine.UI.Text>().text);
+            }
+            Assert.Equal("Car", parameters["VEHICLE_TYPE"]);
+        }
+
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void InVRTheMonitorsGoBlankWhenTheSimulatorLoads(bool vr)
+        {
+            UnityEngine.XR.XRDevice.isPresent = vr;
+            OpenFreePractice();
+            EventSystem.current.Click("AcceptButton");
+            RunUntil(() => GameObject.Find("DefaultPopupPrefab") != null);
+            EventSystem.current.Click("AcceptButton");
+            RunUntil(() => LoginState == "LoadingSimulator");
+            EngineLoop.Step();
+
+            Assert.Equal(!vr, GameObject.Find("LoadingSimulatorScreen").GetComponent<Canvas>().enabled);
+            Assert.Equal(!vr, UIRenderer.Render().Contains("LoadingSimulatorScreen"));
+        }
+
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void TheForkMiniCameraShowsItsPanelOnTheVehiclesMonitorOnlyOutsideVR(bool vr)
+        {
+            UnityEngine.XR.XRDevice.isPresent = vr;
+            Start(Mode.Debug, "SCENARIO=Circuit", "VEHICLE_TYPE=Car");
+            RunUntil(() => Resolve<IVehicleService>().IsServiceReady);
+            Resolve<IVehicleService>().StaticInfo.HudData.ForkMiniCameraMonitorIndex = 2;
+
+            Resolve<IGUIService>().ChangeScreen("ForkMiniCameraDashboard");
+            EngineLoop.Step();
+
+            GameObject screen = GameObject.Find("ForkMiniCameraDashboard");
+            Assert.Equal(2, screen.GetComponent<Canvas>().targetDisplay);
+            Assert.Equal(vr, screen.GetComponent<HSCR_ForkMiniCameraDashboard>() == null);
+            Assert.Equal(!vr, screen.transform.Find("ForkMiniCameraPanel(Clone)") != null);
         }
     }
 }

@@ -1,8 +1,11 @@
 using System.Collections.Generic;
 using TellaDor.Configuration;
 using TellaDor.Services;
+using TellaDor.Services.TrainingManager;
+using TellaDor.Services.VR;
 using TellaDor.SimulatorModes;
 using TellaDor.ZMS;
+using UnityEngine;
 using Zenject;
 
 namespace TellaDor.Installers
@@ -28,15 +31,22 @@ namespace TellaDor.Installers
             Container.BindInterfacesTo<GlobalConfiguration>().AsSingle();
             Container.Bind<IContextService>().To<ContextService>().AsSingle();
             Container.Bind<ICoroutineService>().To<CoroutineService>().FromNewComponentOnNewGameObject().AsSingle().NonLazy();
+            GameObject trackedDevices = new GameObject("TrackedDevices");
+            trackedDevices.transform.SetParent(transform, false);
+            Container.BindInstance(trackedDevices).WithId("TrackedDevices");
+            Container.Bind<IGlobalVRService>().To<GlobalVRService>().AsSingle();
             Container.Bind<IGUIService>().To<GUIService>().AsSingle();
             Container.BindInstance(DescriptorsToComponents).WithId("descriptorsToComponents");
             Container.BindInterfacesTo<LocalizationService>().AsSingle();
             Container.Bind<IEventHUB>().To<EventHUB>().AsSingle();
             Container.Bind<ProductFsmFactory>().AsSingle();
+            Container.Bind<ITrainingManagerGlobalService>().To<TrainingManagerGlobalService>().AsSingle();
             Container.Bind<IGlobalSceneryService>().To<GlobalSceneryService>().AsSingle();
             Container.BindInterfacesTo<BundleService>().AsSingle();
             Container.BindInstance(RewiredInputManager.PlayerName).WithId("InputPlayerName");
             Container.BindInterfacesTo<InputService>().AsSingle();
+            Container.Bind<INetworkService>().To<LoopbackNetworkService>().AsSingle();
+            Container.Bind<INetworkMessageService>().To<LoopbackNetworkMessageService>().AsSingle();
         }
     }
 }

@@ -58,6 +58,8 @@ namespace TellaDor.Services
             _onVehicleReady += callback;
         }
 
+        public IVehicleInstance LastVehicle => Trailers.Length > 0 ? Trailers[Trailers.Length - 1] : _vehicle;
+
         public void OnExerciseEndInScene()
         {
             IsServiceReady = false;
