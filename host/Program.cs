@@ -70,6 +70,10 @@ public static class Program
                     {
                         parameters.Add(ToParam(args[i]));
                     }
+                    else if (args[i].EndsWith(".tm", StringComparison.OrdinalIgnoreCase))
+                    {
+                        parameters.Add(new Param { key = "TMFilePath", value = System.IO.Path.GetFullPath(args[i]) });
+                    }
                     else
                     {
                         mode = (Mode)Enum.Parse(typeof(Mode), args[i], true);

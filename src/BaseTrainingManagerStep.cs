@@ -7,7 +7,7 @@ using Sirenix.Serialization;
 using System.Collections.Generic;
 using UnityEngine;
 using Zenject;
-using static TrainingManager;
+using TrainingManager;
 
 /// <summary>
 /// Base for one exercise set-up stage: placed in the scene on start, updated each frame by its

@@ -1,5 +1,5 @@
 using Newtonsoft.Json;
-using static TrainingManager;
+using TrainingManager;
 using TellaDor;
 using TellaDor.Services;
 using static FreeRoutesInstaller;

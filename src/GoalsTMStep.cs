@@ -1,5 +1,5 @@
 using TellaDor;
-using static TrainingManager;
+using TrainingManager;
 
 public class GoalsTMStep: BaseTrainingManagerStep
 {

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -14,5 +15,13 @@ public static class ReflectionUtils
     {
         return typeof(T).GetFields(BindingFlags.Public | BindingFlags.Static)
             .Where(f => f.FieldType == typeof(T)).Select(f => (T)f.GetValue(null)).ToList();
+    }
+
+    /// <summary>
+    /// The concrete types of the program that derive from the type.
+    /// </summary>
+    public static IEnumerable<Type> GetSubTypesOfType(Type type)
+    {
+        return type.Assembly.GetTypes().Where(t => t.IsSubclassOf(type) && !t.IsAbstract);
     }
 }

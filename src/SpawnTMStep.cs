@@ -1,7 +1,7 @@
 using TellaDor;
 using TellaDor.Services;
 using UnityEngine;
-using static TrainingManager;
+using TrainingManager;
 
 public class SpawnTMStep : BaseTrainingManagerStep
 {

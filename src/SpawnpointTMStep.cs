@@ -3,7 +3,7 @@ using TellaDor;
 using TellaDor.Services;
 using UnityEngine;
 using Zenject;
-using static TrainingManager;
+using TrainingManager;
 
 /// <summary>
 /// Registers the exercise spawn points with the spawn service and places a scripted marker for

@@ -1,6 +1,6 @@
 using MojoSharp.SmartObjects;
 using TellaDor;
-using static TrainingManager;
+using TrainingManager;
 
 public class SpecialScriptsTMStep : BaseTrainingManagerStep
 {

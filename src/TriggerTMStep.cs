@@ -3,7 +3,7 @@ using TellaDor;
 using TellaDor.Services;
 using UnityEngine;
 using Zenject;
-using static TrainingManager;
+using TrainingManager;
 
 public class TriggerTMStep: BaseTrainingManagerStep
 {

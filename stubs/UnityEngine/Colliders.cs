@@ -5,6 +5,8 @@ namespace UnityEngine
     {
         public bool enabled = true;
 
+        public bool isTrigger;
+
         public abstract Bounds bounds { get; }
     }
 

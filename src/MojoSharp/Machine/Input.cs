@@ -1,5 +1,4 @@
 using TellaDor.Services;
-using TellaDor.Services.Keyboard;
 using Zenject;
 using MojoSharp.Context;
 using MojoSharp.Utils;

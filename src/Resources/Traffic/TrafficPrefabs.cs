@@ -26,7 +26,7 @@ public class TrafficVehicleFactoryServicePrefab : IResourceBuilder
     /// <summary>
     /// Sets a serialized field as the saved prefab holds it.
     /// </summary>
-    private static void SetField(object target, string field, object value)
+    internal static void SetField(object target, string field, object value)
     {
         target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
     }

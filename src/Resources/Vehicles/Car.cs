@@ -19,6 +19,7 @@ public class Car : IResourceBuilder
         var body = new GameObject("Body");
         body.transform.SetParent(gameObject.transform, false);
         body.AddComponent<VehicleMeshDescriptor>().mainSkinnedMesh = body.AddComponent<SkinnedMeshRenderer>();
+        body.AddComponent<BoxCollider>().size = new Vector3(1.8f, 1.5f, 4.2f);
         var vehicle = gameObject.AddComponent<VehicleInstance>();
         vehicle.statisticsFilter = ProductStatisticsFilter.Create(StatisticId.GearNumberOfChanges, StatisticId.WrongGearShifts,
             StatisticId.GearBack1Time, StatisticId.Gear0Time, StatisticId.Gear1Time, StatisticId.Gear2Time, StatisticId.Gear3Time,

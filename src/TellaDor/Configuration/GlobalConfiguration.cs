@@ -23,6 +23,8 @@ namespace TellaDor.Configuration
 
         public ProductModel ProductModel { get; private set; }
 
+        public string TMBaseProduct => ProductModel.ProductRoot;
+
         public ResultDB ResultsParametersDB { get; private set; }
 
         public ExerciseParamDB OriginalSimParametersDB { get; private set; }

@@ -4,6 +4,11 @@ namespace TellaDor.Configuration
     {
         ProductModel ProductModel { get; }
 
+        /// <summary>
+        /// The product that Training Manager exercises are made for.
+        /// </summary>
+        string TMBaseProduct { get; }
+
         ResultDB ResultsParametersDB { get; }
 
         int GetIntValue(string key);

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using TellaDor.Configuration;
 using TellaDor.Services;
+using TellaDor.Services.Locutions;
 using TellaDor.Services.TrainingManager;
 using TellaDor.Services.VR;
 using TellaDor.SimulatorModes;
@@ -41,6 +42,7 @@ namespace TellaDor.Installers
             Container.Bind<IEventHUB>().To<EventHUB>().AsSingle();
             Container.Bind<ProductFsmFactory>().AsSingle();
             Container.Bind<ITrainingManagerGlobalService>().To<TrainingManagerGlobalService>().AsSingle();
+            Container.BindInterfacesTo<GlobalLocutionService>().FromNewComponentOnNewGameObject().AsSingle();
             Container.Bind<IGlobalSceneryService>().To<GlobalSceneryService>().AsSingle();
             Container.BindInterfacesTo<BundleService>().AsSingle();
             Container.BindInstance(RewiredInputManager.PlayerName).WithId("InputPlayerName");

@@ -10,6 +10,7 @@ using TellaDor.Services.Infraction;
 using TellaDor.Services.Orchestrator;
 using TellaDor.Services.Orchestrator.Plugins;
 using TellaDor.Services.Statistics;
+using TellaDor.Services.TrainingManager;
 using TellaDor.SimulatorModes;
 using VehicleDynamics;
 using VehicleFactory;
@@ -35,7 +36,7 @@ namespace TellaDor.Installers
         {
             { Mode.Simulation, new List<Type> { typeof(IDataBusService), typeof(ISceneGUIService), typeof(IVehicleService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IInfractionService), typeof(IStatisticService) } },
             { Mode.Replay, new List<Type> { typeof(IDataBusService), typeof(ISceneGUIService) } },
-            { Mode.TrainingManager, new List<Type> { typeof(IDataBusService), typeof(ISceneGUIService), typeof(IVehicleService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IInfractionService), typeof(IStatisticService) } },
+            { Mode.TrainingManager, new List<Type> { typeof(IDataBusService), typeof(ISceneGUIService), typeof(IVehicleService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IInfractionService), typeof(IStatisticService), typeof(ITrainingManagerSceneService) } },
             { Mode.Debug, new List<Type> { typeof(IDataBusService), typeof(ISceneGUIService), typeof(IVehicleService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IInfractionService), typeof(IStatisticService) } }
         };
 
@@ -43,6 +44,12 @@ namespace TellaDor.Installers
 
         [Inject]
         private ISimulatorModes _simulatorModes;
+
+        [Inject]
+        private IContextService _context;
+
+        [Inject]
+        private ITrainingManagerGlobalService _trainingManager;
 
         public override void InstallBindings()
         {
@@ -56,6 +63,15 @@ namespace TellaDor.Installers
             if (mode == Mode.Debug)
             {
                 Container.Bind<IExerciseConfigurationPlugin>().To<SceneExerciseConfigurationPlugin>().AsSingle();
+            }
+            else if (mode == Mode.TrainingManager)
+            {
+                Container.Bind<IExerciseConfigurationPlugin>().To<TrainingManagerExerciseConfigurationPlugin>().AsSingle();
+                Container.Bind<ITMLoaderPlugin>().To<TMLoaderPlugin>().AsSingle();
+                Container.BindInterfacesAndSelfTo<TrainingManagerSceneService>().FromComponentInNewPrefabResource("TrainingManager/TrainingManagerSceneService").AsSingle();
+                Container.Bind<ISpawnPointService>().To<SpawnPointService>().AsSingle();
+                Container.Bind<JALTALORTimeManager>().FromNewComponentOnNewGameObject().AsSingle();
+                LaunchTrainingManagerExercise();
             }
             else
             {
@@ -93,6 +109,23 @@ namespace TellaDor.Installers
             Container.DeclareSignal<StartSpawnSignal>();
             Container.DeclareSignal<EndSpawnSignal>();
             Container.BindInterfacesTo<SceneGUIService>().AsSingle();
+        }
+
+        /// <summary>
+        /// The exercise file given as "TMFilePath" is loaded and started as soon as the scene has
+        /// loaded, with the other parameters as the exercise's.
+        /// </summary>
+        private void LaunchTrainingManagerExercise()
+        {
+            var file = testParameters.FirstOrDefault(p => p.key == "TMFilePath");
+            if (file == null)
+            {
+                return;
+            }
+            _context.SetVariableValue("TMFilePath", file.value);
+            _context.SetVariableValue("ExerciseType", true);
+            _context.ValidateParameters(testParameters.ToDictionary(p => p.key, p => p.value));
+            _trainingManager.LoadExercise(file.value);
         }
     }
 }

@@ -25,6 +25,15 @@ namespace TellaDor.Services
         }
 
         /// <summary>
+        /// The value kept under the name, or the type's default when none is.
+        /// </summary>
+        public T GetVariableValue<T>(string name)
+        {
+            object value;
+            return _variables.TryGetValue(name, out value) ? (T)value : default(T);
+        }
+
+        /// <summary>
         /// Takes the parameters an exercise starts with as the context's original ones; a missing
         /// set counts as empty.
         /// </summary>

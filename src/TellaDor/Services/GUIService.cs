@@ -149,6 +149,11 @@ namespace TellaDor.Services
             (_screen as ICanShowMessages)?.ShowMessage(message);
         }
 
+        public void ShowMessage(string message)
+        {
+            ShowMessage(new IndicationMessageData(message, string.Empty));
+        }
+
         public void HideMessage()
         {
             (_screen as ICanShowMessages)?.HideMessage();

@@ -23,5 +23,7 @@ namespace TellaDor.Services
         /// Keeps a value of the run under a name (for example "TMFilePath").
         /// </summary>
         void SetVariableValue<T>(string name, T value);
+
+        T GetVariableValue<T>(string name);
     }
 }

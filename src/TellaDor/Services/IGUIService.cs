@@ -29,6 +29,8 @@ namespace TellaDor.Services
 
         void ShowMessage(IHUDMessage message);
 
+        void ShowMessage(string message);
+
         void HideMessage();
 
         void SubscribeSceneGUI(ISceneGUIService sceneGUI);

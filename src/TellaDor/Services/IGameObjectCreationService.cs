@@ -10,6 +10,8 @@ namespace TellaDor.Services
     {
         void GetEntity(string entityName, Action<GameObject> onLoad);
 
+        GameObject Create(GameObject prefab);
+
         void Spawn(GameObject prefab, Action<GameObject> onLoad);
 
         void NetCreate(GameObject prefab, Action<GameObject> onNetSpawn);

@@ -30,5 +30,7 @@ namespace TellaDor.Services
         void SubscribeFinalizeInScene(IFinalizeInScene subscriber);
 
         void SubscribeFinalizeInExercise(IFinalizeInExercise subscriber);
+
+        void InvokeReboot();
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using TellaDor.HUD;
@@ -92,6 +93,28 @@ namespace TellaDor.Services.Orchestrator
         {
             Debug.LogError(string.Format("Orchestrator: {0} {1} with error code {2}: {3}", plugin.GetType().Name, error, code, reason));
             Application.Quit(code);
+        }
+
+        /// <summary>
+        /// Runs the reboot of every rebootable plugin to its end, in plugin order.
+        /// </summary>
+        public void InvokeReboot()
+        {
+            foreach (var plugin in _plugins.OfType<IRebootable>())
+            {
+                RunToEnd(plugin.Reboot());
+            }
+        }
+
+        private static void RunToEnd(IEnumerator routine)
+        {
+            while (routine.MoveNext())
+            {
+                if (routine.Current is IEnumerator nested)
+                {
+                    RunToEnd(nested);
+                }
+            }
         }
 
         public void Dispose()

@@ -9,5 +9,11 @@ namespace TellaDor.Services.TrainingManager
         /// Asks the user for a ".tm" file and launches it through the simulator FSM.
         /// </summary>
         void SelectTMFile();
+
+        IExerciseTemplate LoadExercise(string path);
+
+        void SetDisplayObjectives(bool display);
+
+        void Clear();
     }
 }

@@ -44,14 +44,13 @@ namespace TellaDor.Services.TrainingManager
             OnServiceReady?.Invoke(this);
         }
         /// <summary>
-        /// The template name is the last path segment split on '\', with ".tm" removed. For
-        /// example, C:\ex\turn.tm gives "turn". Paths that use '/' keep their directories in the
-        /// name.
+        /// The template name is the last path segment split on '\' or '/', with ".tm" removed. For
+        /// example, C:\ex\turn.tm gives "turn".
         /// </summary>
         public IExerciseTemplate LoadExercise(string path)
         {
             var _template = ExerciseTemplateDB.LoadExerciseTemplateFile(path, true)
-                .GetTemplate(path.Split('\\').Last().Replace(".tm", string.Empty));
+                .GetTemplate(path.Split('\\', '/').Last().Replace(".tm", string.Empty));
             ContextService.CurrentExerciseConfiguration = new ExerciseConfiguration(_template);
             // Every load turns the objectives display back on.
             _displayObjectives = true;

@@ -167,12 +167,12 @@ namespace TellaDor.Services.TrainingManager
         }
 
         /// <summary>
-        /// Returns only the last folder of the exercise file's directory, split on backslashes; for
+        /// Returns only the last folder of the exercise file's directory, split on slashes; for
         /// a path like "C:\\Ex\\Lesson1\\tm.xml" it gives "Lesson1".
         /// </summary>
         public string GetExerciseFolder()
         {
-            return Path.GetDirectoryName(context.GetVariableValue<string>("TMFilePath")).Split('\\').Last();
+            return Path.GetDirectoryName(context.GetVariableValue<string>("TMFilePath")).Split('\\', '/').Last();
         }
 
         public string VideoPathRoot()

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using MojoSharp.Utils;
-using RouteCreator;
 
 namespace TellaDor.Services.TrainingManager
 {
@@ -15,7 +14,6 @@ namespace TellaDor.Services.TrainingManager
     public class TrainingManagerStepManager : MonoBehaviour, ITrainingManagerStepManager
     {
         [Inject] private DiContainer container;
-        [SerializeField] private RouteCreatorManager routeCreatorManager;
         
         private Dictionary<Type, BaseTrainingManagerStep> steps;
         

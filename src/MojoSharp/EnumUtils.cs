@@ -1,0 +1,12 @@
+using System;
+
+namespace MojoSharp
+{
+    public static class EnumUtils
+    {
+        public static T ParseValue<T>(string value) where T : struct
+        {
+            return (T)Enum.Parse(typeof(T), value, true);
+        }
+    }
+}

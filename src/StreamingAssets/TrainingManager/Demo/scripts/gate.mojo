@@ -1,0 +1,9 @@
+// The gate counts once, then the exercise ends.
+Objective.Increase("tm_demo_goal_gate");
+Logger.HideMessage();
+if (Infractions.HasBeenCommitted("WrongGearShift")) {
+    Logger.Log("Gate reached with a wrong gear shift");
+} else {
+    Logger.Log(Operations.Concatenate("Gate reached ", "cleanly"));
+}
+Timer.FinishExercise();

@@ -1,0 +1,12 @@
+namespace TellaDor.Services.TrainingManager
+{
+    /// <summary>
+    /// Runs the set-up steps of a Training Manager exercise.
+    /// </summary>
+    public interface ITrainingManagerStepManager
+    {
+        void Init(IExerciseConfiguration exerciseConfiguration);
+        void FinalizeInScene();
+        T GetStep<T>() where T : BaseTrainingManagerStep;
+    }
+}
