@@ -1,12 +1,13 @@
 using MojoSharp.Machine;
+using MojoSharp.Utils;
 using UnityEngine;
 using Zenject;
 
 namespace MojoSharp
 {
     /// <summary>
-    /// The script machine of the scene: its shared context, and the main-thread work that script
-    /// threads queue, run once a frame.
+    /// The script machine of the scene: its shared context; once a frame it runs the main-thread
+    /// work that script threads queued, then lets the scripts run on.
     /// </summary>
     public class MojoManager : MonoBehaviour
     {
@@ -25,6 +26,7 @@ namespace MojoSharp
         public void Update()
         {
             MainThread.RunPending();
+            ThreadUtils.RunScriptsForFrame();
         }
     }
 }

@@ -57,11 +57,11 @@ namespace MojoSharp.Context
         }
 
         /// <summary>
-        /// The count stays between 0 and the goal; each change is kept with its time.
+        /// Each change is kept with its time.
         /// </summary>
         public void Change(int amount, string time)
         {
-            CurrentValue = System.Math.Max(0, System.Math.Min(GoalValue, CurrentValue + amount));
+            CurrentValue += amount;
             GoalTimes.Add(new GoalTime { Time = time, Type = amount > 0 ? ChangeType.Increase : ChangeType.Decrease });
         }
 

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Reflection;
 using System.Threading;
 using MojoSharp.Compilator;
+using MojoSharp.Utils;
 using UnityEngine;
 using Zenject;
 
@@ -11,8 +12,8 @@ namespace MojoSharp.Machine
 {
     /// <summary>
     /// Runs compiled scripts, each on its own thread with its own stack; a call "Class.Method"
-    /// creates the script class of that name (injected from the container) and runs its method,
-    /// which takes its arguments from the stack and pushes its result.
+    /// creates the script class of that name (injected from the container on the main thread) and
+    /// runs its method, which takes its arguments from the stack and pushes its result.
     /// </summary>
     public class VirtualMachine
     {
@@ -37,6 +38,7 @@ namespace MojoSharp.Machine
         /// </summary>
         public void Run(ByteCode code, Action onFinished)
         {
+            ThreadUtils.ScriptStarted();
             var thread = new Thread(() =>
             {
                 try
@@ -48,6 +50,7 @@ namespace MojoSharp.Machine
                     mainThread.Execute(() => Debug.LogError("Script error: " + e.Message));
                 }
                 mainThread.Execute(onFinished);
+                ThreadUtils.ScriptEnded();
             });
             thread.IsBackground = true;
             thread.Start();
@@ -98,7 +101,13 @@ namespace MojoSharp.Machine
                     throw new InvalidOperationException("Unknown class " + className);
                 }
                 instance = (Class)Activator.CreateInstance(type, this, stack, context, mainThread);
-                container.Inject(instance);
+                bool injected = false;
+                mainThread.Execute(() =>
+                {
+                    container.Inject(instance);
+                    injected = true;
+                });
+                ThreadUtils.WaitUntilTrue(ref injected, DeltaTime);
                 instances[className] = instance;
             }
             return instance;

@@ -1,22 +1,89 @@
 using System.Threading;
+using UnityEngine;
 
 namespace MojoSharp.Utils
 {
     /// <summary>
-    /// Blocking waits for script threads.
+    /// Keeps script threads in step with the frames: a script that waits is blocked until a later
+    /// frame finds its condition met, and each frame the main thread lets every script run until
+    /// it waits again or ends.
     /// </summary>
     public static class ThreadUtils
     {
+        private const int LongestRunMilliseconds = 1000;
+
+        private static readonly object Gate = new object();
+        private static int running;
+        private static int blocked;
+        private static int frame;
+
         public static void Sleep(float seconds)
         {
-            Thread.Sleep((int)(seconds * 1000));
+            float end = Time.time + seconds;
+            lock (Gate)
+            {
+                while (Time.time < end)
+                {
+                    WaitForNextFrame();
+                }
+            }
         }
 
         public static void WaitUntilTrue(ref bool flag, float interval)
         {
-            while (!Volatile.Read(ref flag))
+            lock (Gate)
             {
-                Sleep(interval);
+                while (!Volatile.Read(ref flag))
+                {
+                    WaitForNextFrame();
+                }
+            }
+        }
+
+        private static void WaitForNextFrame()
+        {
+            running--;
+            blocked++;
+            Monitor.PulseAll(Gate);
+            int current = frame;
+            while (frame == current)
+            {
+                Monitor.Wait(Gate);
+            }
+        }
+
+        public static void ScriptStarted()
+        {
+            lock (Gate)
+            {
+                running++;
+            }
+        }
+
+        public static void ScriptEnded()
+        {
+            lock (Gate)
+            {
+                running--;
+                Monitor.PulseAll(Gate);
+            }
+        }
+
+        /// <summary>
+        /// Wakes the waiting scripts and returns when every script waits or has ended, or when one
+        /// has run for too long.
+        /// </summary>
+        public static void RunScriptsForFrame()
+        {
+            lock (Gate)
+            {
+                frame++;
+                running += blocked;
+                blocked = 0;
+                Monitor.PulseAll(Gate);
+                while (running > 0 && Monitor.Wait(Gate, LongestRunMilliseconds))
+                {
+                }
             }
         }
     }

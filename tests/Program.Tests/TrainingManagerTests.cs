@@ -1,0 +1,130 @@
+using System.Collections.Generic;
+using System.IO;
+using MojoSharp.Compilator;
+using MojoSharp.SmartObjects;
+using TellaDor.Services;
+using TellaDor.Services.Orchestrator;
+using TellaDor.Services.TrainingManager;
+using TellaDor.SimulatorModes;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    public class TrainingManagerTests : EngineTest
+    {
+        private static readonly TMGoal Gate = new TMGoal { Alias = "tm_demo_goal_gate" };
+
+        private TrainingManagerSceneService _tm;
+
+        private static string Exercise(string name)
+        {
+            return Path.Combine(Application.streamingAssetsPath, "TrainingManager", name, name + ".tm");
+        }
+
+        /// <summary>
+        /// A copy of the demo exercise under another name, with its gate script replaced.
+        /// </summary>
+        private static string DemoWithGateScript(string name, string gateScript)
+        {
+            var demo = Path.GetDirectoryName(Exercise("Demo"));
+            var folder = Path.Combine(Path.GetDirectoryName(demo), name);
+            Directory.CreateDirectory(Path.Combine(folder, "scripts"));
+            Directory.CreateDirectory(Path.Combine(folder, "locutions"));
+            File.WriteAllText(Path.Combine(folder, name + ".tm"), File.ReadAllText(Exercise("Demo")).Replace("\"Demo\"", "\"" + name + "\""));
+            File.Copy(Path.Combine(demo, "locutions", "Demo_en.loc"), Path.Combine(folder, "locutions", name + "_en.loc"), true);
+            File.Copy(Path.Combine(demo, "scripts", "start.mojo"), Path.Combine(folder, "scripts", "start.mojo"), true);
+            File.WriteAllText(Path.Combine(folder, "scripts", "gate.mojo"), gateScript);
+            return Exercise(name);
+        }
+
+        private void Load(string exercise)
+        {
+            Start(Mode.TrainingManager, "TMFilePath=" + exercise, "SCENARIO=Circuit", "VEHICLE_TYPE=Car");
+            bool loaded = false;
+            Resolve<IOrchestrator>().OnLoadComplete += () => loaded = true;
+            RunUntil(() => loaded);
+            _tm = Resolve<TrainingManagerSceneService>();
+            RunUntil(() => !_tm.SmartExercise.IsRunning("OnStart"));
+        }
+
+        private void Run(string script)
+        {
+            _tm.SmartExercise.AddMethod("Test", new Compiler().Compile(script));
+            _tm.SmartExercise.Execute("Test");
+            RunUntil(() => !_tm.SmartExercise.IsRunning("Test"));
+        }
+
+        private static void Drive(int frames)
+        {
+            Press("Ignition");
+            Set("Clutch", 1f);
+            Press("GearUp");
+            Set("Clutch", 0f);
+            Set("Throttle", 1f, frames);
+        }
+
+        [Fact]
+        public void TheDemoExerciseLoadsItsStepsAndItsGateCountsWhenTheCarDrivesThrough()
+        {
+            Load(Exercise("Demo"));
+            bool ended = false;
+            _tm.OnExerciseEnded += () => ended = true;
+
+            Assert.Equal(new Vector3(0, 1, 20), GameObject.Find("Gate").transform.position);
+            Assert.NotNull(GameObject.Find("Start"));
+            Assert.Equal(0, _tm.GetObjective(Gate).CurrentValue);
+
+            Drive(1);
+            RunUntil(() => ended);
+            Assert.True(_tm.GetObjective(Gate).Accomplished());
+            Assert.Single(_tm.GetObjective(Gate).GoalTimes);
+        }
+
+        [Fact]
+        public void AScriptCallsTheMachineBindingsThatActOnTheProgram()
+        {
+            Load(Exercise("Demo"));
+            var messages = new List<string>();
+            Application.logMessageReceived += (message, stack, type) => messages.Add(message);
+
+            Run("Trigger.Enable(\"Gate\", false);\n" +
+                "Objective.Increase(\"tm_demo_goal_gate\");\n" +
+                "Objective.Increase(\"tm_demo_goal_gate\");\n" +
+                "Objective.Decrease(\"tm_demo_goal_gate\");\n" +
+                "Logger.ShowMessage(Operations.Concatenate(\"Clamped \", Operations.Clamp(12, 0, 10)));");
+
+            Assert.False(GameObject.Find("Gate") != null);
+            Assert.Equal(1, _tm.GetObjective(Gate).CurrentValue);
+            Assert.Equal(3, _tm.GetObjective(Gate).GoalTimes.Count);
+            Assert.Contains("[Message] Clamped 10", messages);
+        }
+
+        [Fact]
+        public void ConditionsChooseTheirBranchAndUnknownCallsStopTheScript()
+        {
+            Load(Exercise("Demo"));
+            var messages = new List<string>();
+            Application.logMessageReceived += (message, stack, type) => messages.Add(message);
+
+            Run("if (!Infractions.HasBeenCommitted(\"WrongGearShift\")) { Logger.Log(\"clean\"); } else { Logger.Log(\"wrong\"); }\n" +
+                "if (false) { Logger.Log(\"never\"); } else if (true) { Logger.Log(\"second\"); }\n" +
+                "Logger.Nothing();\n" +
+                "Logger.Log(\"after\");");
+
+            Assert.Equal(new[] { "clean", "second", "Script error: Unknown method Logger.Nothing" }, messages.FindAll(m => !m.StartsWith("[")));
+        }
+
+        [Fact]
+        public void AScriptThatDoesNotParseIsReportedAndTheOthersStillRun()
+        {
+            var messages = new List<string>();
+            Application.logMessageReceived += (message, stack, type) => messages.Add(message);
+            Load(DemoWithGateScript("Broken", "Objective.Increase(\"tm_demo_goal_gate\""));
+
+            Assert.Contains("TM exercise parsing error in script OnEnter of Gate.\nScript file name: gate.mojo", messages);
+            Assert.Contains("Exercise started", messages);
+            Assert.Throws<Sprache.ParseException>(() => new Compiler().Compile("Logger.Log(\"x\")"));
+        }
+    }
+}
