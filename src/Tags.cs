@@ -4,4 +4,5 @@ public static class Tags
     public const string Emergency = "Emergency";
     public const string Replay = "Replay";
     public const string DisabledInTM = "DisabledInTM";
+    public const string RestrictedArea = "RestrictedArea";
 }

@@ -10,5 +10,7 @@ namespace VehicleDynamics
         Vector3 Position { get; }
 
         Vector3 Forward { get; }
+
+        Transform Transform { get; }
     }
 }

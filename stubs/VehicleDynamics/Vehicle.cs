@@ -66,6 +66,8 @@ namespace VehicleDynamics
 
         public Vector3 Position => transform.position;
 
+        public Transform Transform => transform;
+
         public Vector3 Forward => transform.forward;
 
         public float TheoricalBrakingDistanceInMeters() => _speed * _speed / (2f * maxDeceleration);

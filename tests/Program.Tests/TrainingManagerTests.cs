@@ -7,6 +7,7 @@ using TellaDor.Services.Orchestrator;
 using TellaDor.Services.TrainingManager;
 using TellaDor.SimulatorModes;
 using UnityEngine;
+using VehicleDynamics;
 using Xunit;
 
 namespace Tests
@@ -65,14 +66,15 @@ namespace Tests
         }
 
         [Fact]
-        public void TheDemoExerciseLoadsItsStepsAndItsGateCountsWhenTheCarDrivesThrough()
+        public void TheDemoExerciseSpawnsTheCarAtItsStartAndItsGateCountsWhenTheCarDrivesThrough()
         {
             Load(Exercise("Demo"));
             bool ended = false;
             _tm.OnExerciseEnded += () => ended = true;
 
-            Assert.Equal(new Vector3(0, 1, 20), GameObject.Find("Gate").transform.position);
-            Assert.NotNull(GameObject.Find("Start"));
+            Assert.Equal(new Vector3(0, 1, 10), GameObject.Find("Gate").transform.position);
+            Assert.Equal(new Vector3(0, 0, -10), GameObject.Find("Start").transform.position);
+            Assert.Equal(new Vector3(0, 0, -10), Resolve<IVehicleService>().MainVehicle.Dynamics.GetInteriorComponent<IVehicleTransform>().Position);
             Assert.Equal(0, _tm.GetObjective(Gate).CurrentValue);
 
             Drive(1);

@@ -11,6 +11,7 @@ using TellaDor.Services.Orchestrator;
 using TellaDor.Services.Orchestrator.Plugins;
 using TellaDor.Services.Statistics;
 using TellaDor.Services.TrainingManager;
+using TellaDor.Signals;
 using TellaDor.SimulatorModes;
 using VehicleDynamics;
 using VehicleFactory;
@@ -36,7 +37,7 @@ namespace TellaDor.Installers
         {
             { Mode.Simulation, new List<Type> { typeof(IDataBusService), typeof(ISceneGUIService), typeof(IVehicleService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IInfractionService), typeof(IStatisticService) } },
             { Mode.Replay, new List<Type> { typeof(IDataBusService), typeof(ISceneGUIService) } },
-            { Mode.TrainingManager, new List<Type> { typeof(IDataBusService), typeof(ISceneGUIService), typeof(IVehicleService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IInfractionService), typeof(IStatisticService), typeof(ITrainingManagerSceneService) } },
+            { Mode.TrainingManager, new List<Type> { typeof(IDataBusService), typeof(ISceneGUIService), typeof(IVehicleService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IInfractionService), typeof(IStatisticService), typeof(ITrainingManagerSceneService), typeof(IVehicleSpawnerService) } },
             { Mode.Debug, new List<Type> { typeof(IDataBusService), typeof(ISceneGUIService), typeof(IVehicleService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IInfractionService), typeof(IStatisticService) } }
         };
 
@@ -70,6 +71,7 @@ namespace TellaDor.Installers
                 Container.Bind<ITMLoaderPlugin>().To<TMLoaderPlugin>().AsSingle();
                 Container.BindInterfacesAndSelfTo<TrainingManagerSceneService>().FromComponentInNewPrefabResource("TrainingManager/TrainingManagerSceneService").AsSingle();
                 Container.Bind<ISpawnPointService>().To<SpawnPointService>().AsSingle();
+                Container.BindInterfacesTo<VehicleSpawnerService>().AsSingle();
                 Container.Bind<JALTALORTimeManager>().FromNewComponentOnNewGameObject().AsSingle();
                 LaunchTrainingManagerExercise();
             }
@@ -108,6 +110,8 @@ namespace TellaDor.Installers
             Container.Bind<ServiceHelper>().AsSingle();
             Container.DeclareSignal<StartSpawnSignal>();
             Container.DeclareSignal<EndSpawnSignal>();
+            Container.DeclareSignal<SpawnRequestedSignalByTransform>();
+            Container.DeclareSignal<SpawnRequestedSignalByVectorQuaternion>();
             Container.BindInterfacesTo<SceneGUIService>().AsSingle();
         }
 

@@ -93,6 +93,11 @@ namespace TellaDor.Services
             ShowPopup(data, DefaultPopupPrefab, null, POPUP_CLOSE_MODE.LAST);
         }
 
+        public void ShowPopup(IPopupData data, string prefabName, POPUP_CLOSE_MODE closeMode)
+        {
+            ShowPopup(data, prefabName, null, closeMode);
+        }
+
         public void ShowPopup(IPopupData data, string prefabName, Func<string, bool> callback, POPUP_CLOSE_MODE closeMode)
         {
             IScreenHasSelectableObject covered = Top as IScreenHasSelectableObject;

@@ -21,6 +21,8 @@ namespace TellaDor.Services
 
         void ShowPopup(IPopupData data, string prefabName, Func<string, bool> callback, POPUP_CLOSE_MODE closeMode);
 
+        void ShowPopup(IPopupData data, string prefabName, POPUP_CLOSE_MODE closeMode);
+
         void CloseLastPopup();
 
         void CloseAllPopups();

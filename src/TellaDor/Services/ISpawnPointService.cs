@@ -7,5 +7,9 @@ namespace TellaDor.Services
     {
         void RegisterTrainingManagerSpawnPoint(global::TrainingManager.TMSpawnPoint spawnPoint);
         SpawnPointDescriptor GetSpawnPointDefault();
+        SpawnPointDescriptor CurrentSpawnPoint { get; }
+        SpawnPointDescriptor NextSpawnPoint();
+        SpawnPointDescriptor GetSpawnPointByIndex(int index);
+        SpawnPointDescriptor NearestSpawnPoint(UnityEngine.Transform transform);
     }
 }

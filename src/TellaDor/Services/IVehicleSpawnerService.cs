@@ -5,8 +5,10 @@ namespace TellaDor.Services
     /// <summary>
     /// Places the user vehicle.
     /// </summary>
-    public interface IVehicleSpawnerService
+    public interface IVehicleSpawnerService : ISceneService
     {
         void RequestSpawnAt(Vector3 position, Quaternion rotation);
+
+        void SpawnToTheNearestPoint();
     }
 }

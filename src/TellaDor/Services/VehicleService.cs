@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using TellaDor.Signals;
 using VehicleDynamics;
 using Zenject;
 
@@ -15,6 +16,8 @@ namespace TellaDor.Services
 
         [Inject] private IContextService _context;
         [Inject] private DiContainer _container;
+        [Inject] private SpawnRequestedSignalByTransform _spawnAtTransform;
+        [Inject] private SpawnRequestedSignalByVectorQuaternion _spawnAtPosition;
 
         private VehicleInstance _vehicle;
         private Action _onVehicleReady;
@@ -42,6 +45,8 @@ namespace TellaDor.Services
             _vehicle = _container.InstantiatePrefabForComponent<VehicleInstance>(prefab);
             Debug.Log(ServiceName + ": main vehicle " + type + " spawned");
             OnCompletedSpawn?.Invoke();
+            _spawnAtTransform.Listen(SpawnAt);
+            _spawnAtPosition.Listen(SpawnAt);
             IsServiceReady = true;
             _onVehicleReady?.Invoke();
             _onVehicleReady = null;
@@ -65,8 +70,25 @@ namespace TellaDor.Services
             IsServiceReady = false;
         }
 
+        private void SpawnAt(Transform spawnPoint)
+        {
+            SpawnAt(spawnPoint.position, spawnPoint.rotation);
+        }
+
+        /// <summary>
+        /// Places the main vehicle where a spawn is requested, as a new spawn.
+        /// </summary>
+        private void SpawnAt(Vector3 position, Quaternion rotation)
+        {
+            _vehicle.transform.SetPositionAndRotation(position, rotation);
+            Debug.Log(ServiceName + ": main vehicle spawned at " + position);
+            OnCompletedSpawn?.Invoke();
+        }
+
         public void FinalizeInScene()
         {
+            _spawnAtTransform.Unlisten(SpawnAt);
+            _spawnAtPosition.Unlisten(SpawnAt);
             if (ObjectUtil.IsNotNull(_vehicle))
             {
                 Destroy(_vehicle.gameObject);

@@ -11,6 +11,7 @@ namespace TellaDor.Services
         private IInputService _inputService;
         private ISpawnPointService _spawnPointService;
         private SpawnRequestedSignalByTransform _spawnRequestedSignalByTransform;
+        private SpawnRequestedSignalByVectorQuaternion _spawnRequestedSignalByVectorQuaternion;
         private IVehicleService _vehicleService;
         private IGUIService _guiService;
 

@@ -14,7 +14,7 @@
       <SpawnPoints>
         <TMSpawnPoint>
           <Name>Start</Name>
-          <Position><x>0</x><y>0</y><z>0</z></Position>
+          <Position><x>0</x><y>0</y><z>-10</z></Position>
           <Angle><x>0</x><y>0</y><z>0</z></Angle>
           <InitialSpawnPoint>true</InitialSpawnPoint>
         </TMSpawnPoint>
@@ -22,7 +22,7 @@
       <Triggers>
         <TMTrigger>
           <Name>Gate</Name>
-          <Position><x>0</x><y>1</y><z>20</z></Position>
+          <Position><x>0</x><y>1</y><z>10</z></Position>
           <Angle><x>0</x><y>0</y><z>0</z></Angle>
           <Size><x>6</x><y>3</y><z>2</z></Size>
           <HaloType>Box</HaloType>
