@@ -39,6 +39,13 @@ namespace Tests
             return Exercise(name);
         }
 
+        private static List<string> Messages()
+        {
+            var messages = new List<string>();
+            Application.logMessageReceived += (message, stack, type) => messages.Add(message);
+            return messages;
+        }
+
         private void Load(string exercise)
         {
             Start(Mode.TrainingManager, "TMFilePath=" + exercise, "SCENARIO=Circuit", "VEHICLE_TYPE=Car");
@@ -87,8 +94,7 @@ namespace Tests
         public void AScriptCallsTheMachineBindingsThatActOnTheProgram()
         {
             Load(Exercise("Demo"));
-            var messages = new List<string>();
-            Application.logMessageReceived += (message, stack, type) => messages.Add(message);
+            var messages = Messages();
 
             Run("Trigger.Enable(\"Gate\", false);\n" +
                 "Objective.Increase(\"tm_demo_goal_gate\");\n" +
@@ -106,8 +112,7 @@ namespace Tests
         public void ConditionsChooseTheirBranchAndUnknownCallsStopTheScript()
         {
             Load(Exercise("Demo"));
-            var messages = new List<string>();
-            Application.logMessageReceived += (message, stack, type) => messages.Add(message);
+            var messages = Messages();
 
             Run("if (!Infractions.HasBeenCommitted(\"WrongGearShift\")) { Logger.Log(\"clean\"); } else { Logger.Log(\"wrong\"); }\n" +
                 "if (false) { Logger.Log(\"never\"); } else if (true) { Logger.Log(\"second\"); }\n" +
@@ -120,8 +125,7 @@ namespace Tests
         [Fact]
         public void AScriptThatDoesNotParseIsReportedAndTheOthersStillRun()
         {
-            var messages = new List<string>();
-            Application.logMessageReceived += (message, stack, type) => messages.Add(message);
+            var messages = Messages();
             Load(DemoWithGateScript("Broken", "Objective.Increase(\"tm_demo_goal_gate\""));
 
             Assert.Contains("TM exercise parsing error in script OnEnter of Gate.\nScript file name: gate.mojo", messages);
