@@ -16,6 +16,11 @@ public class FilteredSignalEdge
     public event Action OnHigh;
 
     public bool RawSignal { get; private set; }
+
+    /// <summary>
+    /// True only after the update that turned the signal high.
+    /// </summary>
+    public bool HighPulse { get; private set; }
     private bool _signal;
 
     public FilteredSignalEdge() : this(0f, 0f)
@@ -33,6 +38,15 @@ public class FilteredSignalEdge
         _timeToLow = timeToLow;
     }
 
+    /// <summary>
+    /// Back to low, as if the raw signal had just turned false.
+    /// </summary>
+    public void Reset()
+    {
+        RawSignal = _signal = HighPulse = false;
+        _changedAt = Time.time;
+    }
+
     public void Update()
     {
         Update(_source());
@@ -40,6 +54,7 @@ public class FilteredSignalEdge
 
     public void Update(bool raw)
     {
+        HighPulse = false;
         if (raw != RawSignal)
         {
             RawSignal = raw;
@@ -48,6 +63,7 @@ public class FilteredSignalEdge
         if (RawSignal != _signal && Time.time - _changedAt >= (RawSignal ? _timeToHigh : _timeToLow))
         {
             _signal = RawSignal;
+            HighPulse = _signal;
             if (_signal)
             {
                 OnHigh?.Invoke();

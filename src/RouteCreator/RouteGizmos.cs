@@ -13,6 +13,9 @@ namespace RouteCreator
 		public bool drawId;
 		public bool drawDirection;
 
+		public Color nodeColor;
+		public Color edgeColor = Color.white;
+
 		public RouteGizmos()
 		{
             nodeSize = 0.5f;

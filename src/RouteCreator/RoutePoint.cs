@@ -16,6 +16,7 @@ namespace RouteCreator
         public int laneId;
         [XmlAttribute("pointId")]
         public int pointId;
+        public Vector3 position;
 
         /// <summary>
         /// The parameterless constructor is required by XmlSerializer for deserialisation.

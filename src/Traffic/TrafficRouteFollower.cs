@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using DynamicTraffic;
 using RouteCreator;
 using Traffic;
 using UnityEngine;
@@ -16,7 +15,7 @@ namespace Traffic
         float maxSpeed;
         Rigidbody rb;
         TSNavigation navigation;
-        private SMKTrafficAI tAi;
+        private JALTALORTrafficAI tAi;
 
         public event Action<TrafficRouteFollower> onRouteCompleted;
 
@@ -35,7 +34,7 @@ namespace Traffic
             rb = GetComponent<Rigidbody>();
 
             path = Parse(route);
-            tAi = GetComponent<SMKTrafficAI>();
+            tAi = GetComponent<JALTALORTrafficAI>();
             tAi.InitializeMe();
             navigation = GetComponent<TSNavigation>();
             navigation.UnreserveAll( true, false );

@@ -13,6 +13,7 @@ namespace TrainingManager
         public List<TMTrigger> Triggers = new List<TMTrigger>();
         public List<TMScript> UserVehicleScripts = new List<TMScript>();
         public List<TMScript> RuntimeScripts = new List<TMScript>();
+        public RouteCreator.Routes Routes = new RouteCreator.Routes();
     }
 
     /// <summary>

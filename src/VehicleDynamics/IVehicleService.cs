@@ -10,6 +10,8 @@ namespace VehicleDynamics
     {
         IVehicleInstance MainVehicle { get; }
 
+        bool IsSpawning { get; }
+
         IStaticInfo StaticInfo { get; }
 
         IVehicleInstance[] Trailers { get; }

@@ -48,15 +48,50 @@ public class TSNavigation : MonoBehaviour
         calculationsEnabled = enable;
     }
 
+    /// <summary>
+    /// One step of a set path: a lane, or the connector to take out of it.
+    /// </summary>
+    public class TSNextLaneSelection
+    {
+        public int lane;
+        public int connector = -1;
+        public bool isConnector;
+
+        public TSNextLaneSelection(int lane)
+        {
+            this.lane = lane;
+        }
+
+        public TSNextLaneSelection(int lane, int connector, bool isConnector)
+        {
+            this.lane = lane;
+            this.connector = connector;
+            this.isConnector = isConnector;
+        }
+    }
+
+    private List<TSNextLaneSelection> _path;
+
+    /// <summary>
+    /// Follows the path from now on: out of each lane by its connector, ending at the path's last
+    /// lane.
+    /// </summary>
+    public void AddNextTrackToPath(List<TSNextLaneSelection> path)
+    {
+        _path = path;
+        AddNextTrackToPath();
+    }
+
     public void AddNextTrackToPath()
     {
         TSLaneConnector[] connectors = lanes[currentLane].connectors;
-        if (connectors.Length == 0)
+        TSNextLaneSelection step = _path?.Find(s => s.isConnector && s.lane == currentLane);
+        if (connectors.Length == 0 || (_path != null && step == null))
         {
             nextLane = -1;
             return;
         }
-        selectedConnector = Random.Range(0, connectors.Length);
+        selectedConnector = step != null ? step.connector : Random.Range(0, connectors.Length);
         lastSelectedConnector = connectors[selectedConnector];
         nextLane = lastSelectedConnector.nextLane;
     }

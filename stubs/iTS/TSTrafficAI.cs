@@ -31,6 +31,20 @@ public class TSTrafficAI : MonoBehaviour
 
     public TSNavigation NavigateToWaypoints => GetComponent<TSNavigation>();
 
+    /// <summary>
+    /// Starts driving at its lane's speed.
+    /// </summary>
+    public void InitializeMe()
+    {
+        fullStop = false;
+        NavigateToWaypoints.GetLaneMaxSpeed();
+    }
+
+    public void Pause()
+    {
+        fullStop = true;
+    }
+
     public virtual void Enable(bool enable)
     {
         enabled = enable;

@@ -76,6 +76,7 @@ namespace Tests
         public void TheDemoExerciseSpawnsTheCarAtItsStartAndItsGateCountsWhenTheCarDrivesThrough()
         {
             Load(Exercise("Demo"));
+            var messages = Messages();
             bool ended = false;
             _tm.OnExerciseEnded += () => ended = true;
 
@@ -88,6 +89,24 @@ namespace Tests
             RunUntil(() => ended);
             Assert.True(_tm.GetObjective(Gate).Accomplished());
             Assert.Single(_tm.GetObjective(Gate).GoalTimes);
+            Assert.Contains("[Locution] Turn right at the next junction", messages);
+        }
+
+        [Fact]
+        public void ACarOffTheRouteForThreeSecondsIsToldAndPutBackAtTheStart()
+        {
+            Load(Exercise("Demo"));
+            var messages = Messages();
+            var car = Resolve<IVehicleService>().MainVehicle.Dynamics.GetInteriorComponent<IVehicleTransform>();
+
+            car.Transform.position = new Vector3(5, 0, 0);
+            EngineLoop.Run(200);
+            Assert.Equal(new Vector3(5, 0, 0), car.Position);
+
+            car.Transform.position = new Vector3(50, 0, 0);
+            RunUntil(() => messages.Contains("[Message] You have left the route: back to the start"), 200);
+            Assert.Equal(new Vector3(50, 0, 0), car.Position);
+            RunUntil(() => car.Position == new Vector3(0, 0, -10), 200);
         }
 
         [Fact]

@@ -14,9 +14,17 @@ namespace TellaDor.Services
             public IEnumerator<float> Enumerator;
             public float ResumeAt;
             public int YieldFrame;
+            public IEnumerator<float> WaitingFor;
         }
 
         private readonly List<Routine> _routines = new List<Routine>();
+        private readonly Stack<Routine> _stepping = new Stack<Routine>();
+
+        public float WaitUntilDone(object owner, IEnumerator<float> coroutine)
+        {
+            _stepping.Peek().WaitingFor = coroutine;
+            return 0f;
+        }
 
         public IEnumerator<float> StartCoroutine(object owner, IEnumerator<float> coroutine)
         {
@@ -47,6 +55,10 @@ namespace TellaDor.Services
         {
             foreach (var routine in _routines.ToArray())
             {
+                if (routine.WaitingFor != null && _routines.Exists(r => r.Enumerator == routine.WaitingFor))
+                {
+                    continue;
+                }
                 if (_routines.Contains(routine) && Time.frameCount > routine.YieldFrame && Time.time >= routine.ResumeAt)
                 {
                     Step(routine);
@@ -56,7 +68,11 @@ namespace TellaDor.Services
 
         private void Step(Routine routine)
         {
-            if (routine.Enumerator.MoveNext())
+            routine.WaitingFor = null;
+            _stepping.Push(routine);
+            bool running = routine.Enumerator.MoveNext();
+            _stepping.Pop();
+            if (running)
             {
                 routine.ResumeAt = routine.Enumerator.Current;
                 routine.YieldFrame = Time.frameCount;

@@ -15,5 +15,10 @@ namespace TellaDor.Services
         void StopCoroutine(object owner, IEnumerator<float> coroutine);
 
         void StopAllCoroutines(object owner);
+
+        /// <summary>
+        /// Yielded by a coroutine, makes it wait until the other coroutine has ended.
+        /// </summary>
+        float WaitUntilDone(object owner, IEnumerator<float> coroutine);
     }
 }

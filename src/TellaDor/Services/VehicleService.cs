@@ -28,6 +28,8 @@ namespace TellaDor.Services
 
         public IVehicleInstance MainVehicle => _vehicle;
 
+        public bool IsSpawning { get; private set; }
+
         public IStaticInfo StaticInfo => _vehicle;
 
         public IVehicleInstance[] Trailers { get; } = new IVehicleInstance[0];
@@ -80,8 +82,10 @@ namespace TellaDor.Services
         /// </summary>
         private void SpawnAt(Vector3 position, Quaternion rotation)
         {
+            IsSpawning = true;
             _vehicle.transform.SetPositionAndRotation(position, rotation);
             Debug.Log(ServiceName + ": main vehicle spawned at " + position);
+            IsSpawning = false;
             OnCompletedSpawn?.Invoke();
         }
 

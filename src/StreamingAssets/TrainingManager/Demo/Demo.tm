@@ -36,6 +36,19 @@
           </Scripts>
         </TMTrigger>
       </Triggers>
+      <Routes>
+        <userVehicle>
+          <info>
+            <name>Demo route</name>
+          </info>
+          <points>
+            <RoutePoint direction="None" laneId="-1" pointId="-1"><position><x>0</x><y>0</y><z>-10</z></position></RoutePoint>
+            <RoutePoint direction="None" laneId="-1" pointId="-1"><position><x>0</x><y>0</y><z>10</z></position></RoutePoint>
+            <RoutePoint direction="Right" laneId="-1" pointId="-1"><position><x>0</x><y>0</y><z>25</z></position></RoutePoint>
+            <RoutePoint direction="None" laneId="-1" pointId="-1"><position><x>200</x><y>0</y><z>25</z></position></RoutePoint>
+          </points>
+        </userVehicle>
+      </Routes>
       <RuntimeScripts>
         <TMScript>
           <FileName>start.mojo</FileName>
