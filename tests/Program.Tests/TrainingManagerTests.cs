@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using MojoSharp.Compilator;
 using MojoSharp.SmartObjects;
 using TellaDor.Services;
@@ -24,15 +25,16 @@ namespace Tests
         }
 
         /// <summary>
-        /// A copy of the demo exercise under another name, with its gate script replaced.
+        /// A copy of the demo exercise under another name, with its gate script replaced and the
+        /// traffic routes given.
         /// </summary>
-        private static string DemoWithGateScript(string name, string gateScript)
+        private static string DemoWithGateScript(string name, string gateScript, string trafficRoutes = "")
         {
             var demo = Path.GetDirectoryName(Exercise("Demo"));
             var folder = Path.Combine(Path.GetDirectoryName(demo), name);
             Directory.CreateDirectory(Path.Combine(folder, "scripts"));
             Directory.CreateDirectory(Path.Combine(folder, "locutions"));
-            File.WriteAllText(Path.Combine(folder, name + ".tm"), File.ReadAllText(Exercise("Demo")).Replace("\"Demo\"", "\"" + name + "\""));
+            File.WriteAllText(Path.Combine(folder, name + ".tm"), File.ReadAllText(Exercise("Demo")).Replace("\"Demo\"", "\"" + name + "\"").Replace("</userVehicle>", "</userVehicle>" + trafficRoutes));
             File.Copy(Path.Combine(demo, "locutions", "Demo_en.loc"), Path.Combine(folder, "locutions", name + "_en.loc"), true);
             File.Copy(Path.Combine(demo, "scripts", "start.mojo"), Path.Combine(folder, "scripts", "start.mojo"), true);
             File.WriteAllText(Path.Combine(folder, "scripts", "gate.mojo"), gateScript);
@@ -119,12 +121,31 @@ namespace Tests
                 "Objective.Increase(\"tm_demo_goal_gate\");\n" +
                 "Objective.Increase(\"tm_demo_goal_gate\");\n" +
                 "Objective.Decrease(\"tm_demo_goal_gate\");\n" +
+                "Traffic.ChangeIntensityPct(50);\n" +
                 "Logger.ShowMessage(Operations.Concatenate(\"Clamped \", Operations.Clamp(12, 0, 10)));");
 
             Assert.False(GameObject.Find("Gate") != null);
             Assert.Equal(1, _tm.GetObjective(Gate).CurrentValue);
             Assert.Equal(3, _tm.GetObjective(Gate).GoalTimes.Count);
             Assert.Contains("[Message] Clamped 10", messages);
+            Assert.Equal(0.5f, Resolve<ITrafficService>().TrafficIntensity);
+        }
+
+        [Fact]
+        public void AScriptPlaysATrafficRouteWhoseCarIsRemovedAtTheRouteEnd()
+        {
+            var lane = new TSLaneInfo();
+            lane.points = Enumerable.Range(0, 11).Select(i => new TSPoints { point = new Vector3(10, 0, 5 * i), distanceToNextPoint = 5 }).ToArray();
+            new GameObject("Lanes").AddComponent<TSMainManager>().lanes = new[] { lane };
+            var points = string.Concat(new[] { 0, 10 }.Select(i => "<RoutePoint direction=\"None\" laneId=\"0\" pointId=\"" + i + "\"><position><x>10</x><y>0</y><z>" + 5 * i + "</z></position></RoutePoint>"));
+            Load(DemoWithGateScript("Traffic", string.Empty, "<traffic><route><info><vehicleType><int>0</int></vehicleType><speed>50</speed><name>Lane</name></info><points>" + points + "</points></route></traffic>"));
+
+            Run("Traffic.StartTrafficRoute(\"Lane\");");
+            RunUntil(() => Object.FindObjectOfType<Traffic.TrafficRouteFollower>() != null);
+            var follower = Object.FindObjectOfType<Traffic.TrafficRouteFollower>();
+            Assert.Equal("Lane", follower.routeName);
+            RunUntil(() => !follower.gameObject.activeSelf);
+            Assert.True(follower == null);
         }
 
         [Fact]
