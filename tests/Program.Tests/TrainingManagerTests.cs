@@ -122,6 +122,7 @@ namespace Tests
                 "Objective.Increase(\"tm_demo_goal_gate\");\n" +
                 "Objective.Decrease(\"tm_demo_goal_gate\");\n" +
                 "Traffic.ChangeIntensityPct(50);\n" +
+                "Locution.Play(\"tm_demo_title\", true);\n" +
                 "Logger.ShowMessage(Operations.Concatenate(\"Clamped \", Operations.Clamp(12, 0, 10)));");
 
             Assert.False(GameObject.Find("Gate") != null);
@@ -129,6 +130,7 @@ namespace Tests
             Assert.Equal(3, _tm.GetObjective(Gate).GoalTimes.Count);
             Assert.Contains("[Message] Clamped 10", messages);
             Assert.Equal(0.5f, Resolve<ITrafficService>().TrafficIntensity);
+            Assert.Contains("[Locution] tm_demo_title", messages);
         }
 
         [Fact]

@@ -41,6 +41,7 @@ namespace MojoSharp.Machine
             ThreadUtils.ScriptStarted();
             var thread = new Thread(() =>
             {
+                ThreadUtils.WaitForTurn();
                 try
                 {
                     Execute(code, new Stack());

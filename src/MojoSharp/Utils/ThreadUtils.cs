@@ -60,6 +60,18 @@ namespace MojoSharp.Utils
             }
         }
 
+        /// <summary>
+        /// A started script waits for the next frame's turn, so scripts only run while the main
+        /// thread waits for them.
+        /// </summary>
+        public static void WaitForTurn()
+        {
+            lock (Gate)
+            {
+                WaitForNextFrame();
+            }
+        }
+
         public static void ScriptEnded()
         {
             lock (Gate)
