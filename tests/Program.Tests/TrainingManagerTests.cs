@@ -1,3 +1,4 @@
+using Func = System.Func<string, string>;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -25,19 +26,19 @@ namespace Tests
         }
 
         /// <summary>
-        /// A copy of the demo exercise under another name, with its gate script replaced and the
-        /// traffic routes given.
+        /// A copy of the demo exercise under another name, its file changed by the edit and its
+        /// gate script replaced when one is given.
         /// </summary>
-        private static string DemoWithGateScript(string name, string gateScript, string trafficRoutes = "")
+        private static string DemoVariant(string name, Func edit, string gateScript = null)
         {
             var demo = Path.GetDirectoryName(Exercise("Demo"));
             var folder = Path.Combine(Path.GetDirectoryName(demo), name);
             Directory.CreateDirectory(Path.Combine(folder, "scripts"));
             Directory.CreateDirectory(Path.Combine(folder, "locutions"));
-            File.WriteAllText(Path.Combine(folder, name + ".tm"), File.ReadAllText(Exercise("Demo")).Replace("\"Demo\"", "\"" + name + "\"").Replace("</userVehicle>", "</userVehicle>" + trafficRoutes));
+            File.WriteAllText(Path.Combine(folder, name + ".tm"), edit(File.ReadAllText(Exercise("Demo")).Replace("\"Demo\"", "\"" + name + "\"")));
             File.Copy(Path.Combine(demo, "locutions", "Demo_en.loc"), Path.Combine(folder, "locutions", name + "_en.loc"), true);
             File.Copy(Path.Combine(demo, "scripts", "start.mojo"), Path.Combine(folder, "scripts", "start.mojo"), true);
-            File.WriteAllText(Path.Combine(folder, "scripts", "gate.mojo"), gateScript);
+            File.WriteAllText(Path.Combine(folder, "scripts", "gate.mojo"), gateScript ?? File.ReadAllText(Path.Combine(demo, "scripts", "gate.mojo")));
             return Exercise(name);
         }
 
@@ -95,6 +96,16 @@ namespace Tests
         }
 
         [Fact]
+        public void WithNoInitialSpawnPointTheCarGoesToTheDefaultOneTheSpawnPointStepRegisteredBefore()
+        {
+            var messages = Messages();
+            Load(DemoVariant("NoInitial", tm => tm.Replace("<InitialSpawnPoint>true", "<InitialSpawnPoint>false")));
+
+            Assert.Contains("Initial spawn point not found. Spawning vehicle to default spawn point.", messages);
+            Assert.Equal(new Vector3(0, 0, -10), Resolve<IVehicleService>().MainVehicle.Dynamics.GetInteriorComponent<IVehicleTransform>().Position);
+        }
+
+        [Fact]
         public void ACarOffTheRouteForThreeSecondsIsToldAndPutBackAtTheStart()
         {
             Load(Exercise("Demo"));
@@ -140,7 +151,7 @@ namespace Tests
             lane.points = Enumerable.Range(0, 11).Select(i => new TSPoints { point = new Vector3(10, 0, 5 * i), distanceToNextPoint = 5 }).ToArray();
             new GameObject("Lanes").AddComponent<TSMainManager>().lanes = new[] { lane };
             var points = string.Concat(new[] { 0, 10 }.Select(i => "<RoutePoint direction=\"None\" laneId=\"0\" pointId=\"" + i + "\"><position><x>10</x><y>0</y><z>" + 5 * i + "</z></position></RoutePoint>"));
-            Load(DemoWithGateScript("Traffic", string.Empty, "<traffic><route><info><vehicleType><int>0</int></vehicleType><speed>50</speed><name>Lane</name></info><points>" + points + "</points></route></traffic>"));
+            Load(DemoVariant("Traffic", tm => tm.Replace("</userVehicle>", "</userVehicle><traffic><route><info><vehicleType><int>0</int></vehicleType><speed>50</speed><name>Lane</name></info><points>" + points + "</points></route></traffic>")));
 
             Run("Traffic.StartTrafficRoute(\"Lane\");");
             RunUntil(() => Object.FindObjectOfType<Traffic.TrafficRouteFollower>() != null);
@@ -168,7 +179,7 @@ namespace Tests
         public void AScriptThatDoesNotParseIsReportedAndTheOthersStillRun()
         {
             var messages = Messages();
-            Load(DemoWithGateScript("Broken", "Objective.Increase(\"tm_demo_goal_gate\""));
+            Load(DemoVariant("Broken", tm => tm, "Objective.Increase(\"tm_demo_goal_gate\""));
 
             Assert.Contains("TM exercise parsing error in script OnEnter of Gate.\nScript file name: gate.mojo", messages);
             Assert.Contains("Exercise started", messages);
