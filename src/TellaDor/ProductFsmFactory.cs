@@ -1,4 +1,5 @@
 using HutongGames.PlayMaker;
+using TellaDor.PlayMaker;
 using TellaDor.PlayMaker.Actions;
 using TellaDor.Services;
 using UnityEngine;
@@ -65,14 +66,8 @@ namespace TellaDor
         {
             GameObject fsmObject = new GameObject(fsm.Name + " FSM");
             Object.DontDestroyOnLoad(fsmObject);
-            foreach (FsmState state in fsm.States)
-            {
-                foreach (FsmStateAction action in state.Actions)
-                {
-                    _container.Inject(action);
-                }
-            }
             fsmObject.AddComponent<PlayMakerFSM>().Fsm = fsm;
+            _container.InjectGameObject(fsmObject.AddComponent<FsmInjector>().gameObject);
             return fsmObject;
         }
     }

@@ -6,6 +6,7 @@ using UnityEngine;
 
 namespace HutongGames.PlayMaker
 {
+    [Serializable]
     public class FsmEvent
     {
         public FsmEvent(string name)
@@ -16,16 +17,25 @@ namespace HutongGames.PlayMaker
         public string Name { get; }
     }
 
+    [Serializable]
     public abstract class NamedVariable
     {
         public string Name { get; set; }
     }
 
+    [Serializable]
+    public class FsmBool : NamedVariable
+    {
+        public bool Value { get; set; }
+    }
+
+    [Serializable]
     public class FsmString : NamedVariable
     {
         public string Value { get; set; }
     }
 
+    [Serializable]
     public class FsmObject : NamedVariable
     {
         public UnityEngine.Object Value { get; set; }
@@ -35,7 +45,9 @@ namespace HutongGames.PlayMaker
     {
         Variable,
         FsmString,
-        FsmObject
+        FsmObject,
+        FsmBool,
+        FsmEvent
     }
 
     [AttributeUsage(AttributeTargets.Field)]
@@ -60,6 +72,18 @@ namespace HutongGames.PlayMaker
         public string Category { get; }
     }
 
+    [AttributeUsage(AttributeTargets.Field)]
+    public sealed class TooltipAttribute : Attribute
+    {
+        public TooltipAttribute(string text)
+        {
+            Text = text;
+        }
+
+        public string Text { get; }
+    }
+
+    [Serializable]
     public abstract class FsmStateAction
     {
         public Fsm Fsm { get; internal set; }
@@ -84,6 +108,7 @@ namespace HutongGames.PlayMaker
         }
     }
 
+    [Serializable]
     public class FsmState
     {
         public FsmState(string name, params FsmStateAction[] actions)
@@ -110,6 +135,7 @@ namespace HutongGames.PlayMaker
     /// Runs one state at a time: an event with a transition from the active state exits it and
     /// enters the target; when every action of a state has finished, FINISHED is sent once.
     /// </summary>
+    [Serializable]
     public class Fsm
     {
         public const string FinishedEvent = "FINISHED";

@@ -156,7 +156,7 @@ namespace UnityEngine
                 }
                 return copy;
             }
-            if (type.IsSerializable && !IsFrameworkType(type))
+            if (IsSerializable(type))
             {
                 object copy = NewInstance(type);
                 map[value] = copy;
@@ -164,6 +164,22 @@ namespace UnityEngine
                 return copy;
             }
             return value;
+        }
+
+        /// <summary>
+        /// A type is cloned by value when it or one of the project's base types is serializable
+        /// (as the subclasses of a serializable base are saved with it).
+        /// </summary>
+        private static bool IsSerializable(Type type)
+        {
+            for (Type t = type; t != null && !IsFrameworkType(t); t = t.BaseType)
+            {
+                if (t.IsSerializable)
+                {
+                    return true;
+                }
+            }
+            return false;
         }
 
         private static bool IsFrameworkType(Type type)

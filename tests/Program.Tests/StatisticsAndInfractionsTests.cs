@@ -28,7 +28,7 @@ namespace Tests
         /// Starts the engine, shifts into first with the clutch down, drives off, shifts into second
         /// without the clutch and brakes hard.
         /// </summary>
-        private static void Drive()
+        internal static void Drive()
         {
             Press("Ignition");
             Set("Clutch", 1f);

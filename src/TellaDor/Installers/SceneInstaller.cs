@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using TellaDor.Configuration;
+using TellaDor.EventLog;
 using TellaDor.HUD;
 using Services;
 using TellaDor.Services;
@@ -28,7 +29,7 @@ namespace TellaDor.Installers
             { Mode.Simulation, OrchestratorPluginsConfigurations.SimulationConfiguration },
             { Mode.Replay, OrchestratorPluginsConfigurations.ReplayConfiguration },
             { Mode.TrainingManager, OrchestratorPluginsConfigurations.TrainingManagerConfiguration },
-            { Mode.Debug, OrchestratorPluginsConfigurations.DebugConfiguration }
+            { Mode.Debug, OrchestratorPluginsConfigurations.DebugConfiguration.Append(typeof(IExerciseInstantiatorPlugin)).ToList() }
         };
 
         private static readonly Dictionary<Mode, List<Type>> ServicesByMode = new Dictionary<Mode, List<Type>>
@@ -93,6 +94,12 @@ namespace TellaDor.Installers
             Container.DeclareSignal<StartSpawnSignal>();
             Container.DeclareSignal<EndSpawnSignal>();
             Container.BindInterfacesTo<SceneGUIService>().AsSingle();
+            Container.BindInterfacesAndSelfTo<SMKTimeManager>().AsSingle();
+            Container.BindInterfacesAndSelfTo<EventHistoryLogger>().AsSingle();
+            Container.BindInterfacesTo<DriverTargetService>().AsSingle();
+            Container.DeclareSignal<ExitGUIControlSignal>();
+            Container.DeclareSignal<ErrorGUIControlSignal>();
+            Container.DeclareSignal<SimClosingNetSessionSignal>();
         }
     }
 }

@@ -24,6 +24,12 @@ namespace TellaDor.Services
             _variables[name] = value;
         }
 
+        public T GetVariableValue<T>(string name)
+        {
+            object value;
+            return _variables.TryGetValue(name, out value) ? (T)value : default(T);
+        }
+
         /// <summary>
         /// Takes the parameters an exercise starts with as the context's original ones; a missing
         /// set counts as empty.

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace TellaDor.Services.TrainingManager
 {
     /// <summary>
@@ -9,5 +11,7 @@ namespace TellaDor.Services.TrainingManager
         /// Asks the user for a ".tm" file and launches it through the simulator FSM.
         /// </summary>
         void SelectTMFile();
+
+        List<TMGoal> GetObjectives();
     }
 }

@@ -1,0 +1,28 @@
+using HutongGames.PlayMaker;
+using TellaDor.PlayMaker;
+using TellaDor.PlayMaker.Actions;
+using UnityEngine;
+
+/// <summary>
+/// The exercise FSM: it waits for the load to complete, times the exercise until escape, the exit
+/// button or an instructor post error, then consolidates the result into the context.
+/// </summary>
+[ResourceAsset("ExerciseFSM")]
+public class ExerciseFsmPrefab : IResourceBuilder
+{
+    public Object Build()
+    {
+        var end = new FsmEvent("END");
+        var fsm = new Fsm("Exercise",
+            new FsmState("WaitForLoad", new StartExerciseAction { startExerciseEvent = new FsmEvent("START") }).To("START", "Exercise"),
+            new FsmState("Exercise", new ExerciseTimeAction(), new WaitForEscapePressedAction { EscapeEndEvent = end }, new WaitForExitButtonAction { ButtonEvent = end })
+                .To(end.Name, "Results").To("gPIError", "Results"),
+            new FsmState("Results", new ConsolidateExerciseResultAction { ResultObject = new FsmObject { Name = "ExerciseResult" } }).To(Fsm.FinishedEvent, "End"),
+            new FsmState("End"));
+        var gameObject = new GameObject("ExerciseFSM");
+        gameObject.AddComponent<PlayMakerFSM>().Fsm = fsm;
+        gameObject.AddComponent<FsmInjector>();
+        gameObject.AddComponent<PIError>();
+        return gameObject;
+    }
+}
