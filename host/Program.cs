@@ -25,6 +25,7 @@ public static class Program
         var config = new List<Param>();
         var input = new Dictionary<int, List<Action>>();
         int frames = 300;
+        bool menu = false;
         for (int i = 0; i < args.Length; i++)
         {
             switch (args[i])
@@ -54,6 +55,9 @@ public static class Program
                     At(input, frame, () => Input.SetKey(key, true));
                     At(input, frame + 1, () => Input.SetKey(key, false));
                     break;
+                case "--menu":
+                    menu = true;
+                    break;
                 case "--vr":
                     UnityEngine.XR.XRDevice.isPresent = true;
                     break;
@@ -78,7 +82,7 @@ public static class Program
             }
         }
 
-        var scene = mode.HasValue ? Start(mode.Value, parameters, config) : StartMenu(config);
+        var scene = mode.HasValue && !menu ? Start(mode.Value, parameters, config) : StartMenu(config, mode ?? Mode.Simulation);
 
         EngineLoop.FrameStarted += () =>
         {
@@ -94,6 +98,10 @@ public static class Program
             UIRenderer.Draw();
         }
         scene.Dispose();
+        foreach (var loaded in UnityEngine.Object.FindObjectsOfType<SceneContext>())
+        {
+            loaded.Dispose();
+        }
         ProjectContext.Instance.Dispose();
         return EngineLoop.ExitCode;
     }
@@ -111,11 +119,12 @@ public static class Program
     }
 
     /// <summary>
-    /// Loads the project context and the menu scene, as the program starts for a user.
+    /// Loads the project context and the menu scene, as the program starts for a user (in the
+    /// Simulation mode unless another is given).
     /// </summary>
-    public static SceneContext StartMenu(List<Param> config = null)
+    public static SceneContext StartMenu(List<Param> config = null, Mode mode = Mode.Simulation)
     {
-        CreateProjectContext(Mode.Simulation, config);
+        CreateProjectContext(mode, config);
         return SceneContext.Create(new GameObject("SceneInstallers").AddComponent<MenuSceneInstaller>());
     }
 

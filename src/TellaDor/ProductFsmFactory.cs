@@ -1,4 +1,5 @@
 using HutongGames.PlayMaker;
+using HutongGames.PlayMaker.Actions;
 using TellaDor.PlayMaker;
 using TellaDor.PlayMaker.Actions;
 using TellaDor.Services;
@@ -39,8 +40,9 @@ namespace TellaDor
 
         /// <summary>
         /// The menus: choose login or demo, log in, then the free practice menu, whose accept asks
-        /// for confirmation in a popup before the simulator loads; in VR the simulator is seen in the
-        /// headset and the monitors go blank.
+        /// for confirmation in a popup (the teaching plan's own one when the exercise is of a
+        /// teaching plan) before the simulator loads the exercise scene; in VR the simulator is seen
+        /// in the headset and the monitors go blank.
         /// </summary>
         private static Fsm LoginFsm()
         {
@@ -49,12 +51,25 @@ namespace TellaDor
                 new FsmState("ChooseLoginOrDemo", Screen("ChooseLoginOrDemoScreen")).To("Login", "Login").To("Demo", "FreePractice"),
                 new FsmState("Login", Screen("LoginScreen")).To("Accept", "FreePractice").To("Back", "ChooseLoginOrDemo"),
                 new FsmState("FreePractice", Screen("FreePracticeScreen")).To(Fsm.FinishedEvent, "FreePracticeMenu"),
-                new FsmState("FreePracticeMenu").To("Accept", "ConfirmExercise").To("Back", "ChooseLoginOrDemo"),
-                new FsmState("ConfirmExercise",
-                    new GUIServiceCreatePopupDataAction { Title = "Locution_StartExercise", Message = "Locution_StartExerciseQuestion", PopupDataContainer = popupData },
-                    new GUIServiceShowPopupAction { PopupData = popupData, PrefabName = GUIService.DefaultPopupPrefab })
-                    .To("ACCEPT", "LoadingSimulator").To("CANCEL", "FreePracticeMenu"),
-                new FsmState("LoadingSimulator", Screen("LoadingSimulatorScreen"), new GUIServiceEnableMonitorsAction { enable = false }));
+                new FsmState("FreePracticeMenu").To("Accept", "SelectConfirm").To("Back", "ChooseLoginOrDemo"),
+                new FsmState("SelectConfirm", new SelectConfirmMenuAction
+                {
+                    IsTeachingPlan = new FsmBool { Name = "IsTeachingPlan" },
+                    ShowFreePracticeScreen = new FsmEvent("FREE_PRACTICE"),
+                    ShowTeachingPlanScreen = new FsmEvent("TEACHING_PLAN")
+                }).To("FREE_PRACTICE", "ConfirmExercise").To("TEACHING_PLAN", "ConfirmTeachingPlan"),
+                Confirm("ConfirmExercise", "Locution_StartExerciseQuestion", popupData),
+                Confirm("ConfirmTeachingPlan", "Locution_StartTeachingPlanQuestion", popupData),
+                new FsmState("LoadingSimulator", Screen("LoadingSimulatorScreen"), new GUIServiceEnableMonitorsAction { enable = false },
+                    new LoadLevel { levelName = new FsmString { Value = "SimulationScene" } }));
+        }
+
+        private static FsmState Confirm(string stateName, string message, FsmObject popupData)
+        {
+            return new FsmState(stateName,
+                new GUIServiceCreatePopupDataAction { Title = "Locution_StartExercise", Message = message, PopupDataContainer = popupData },
+                new GUIServiceShowPopupAction { PopupData = popupData, PrefabName = GUIService.DefaultPopupPrefab })
+                .To("ACCEPT", "LoadingSimulator").To("CANCEL", "FreePracticeMenu");
         }
 
         private static FsmStateAction Screen(string screenName)

@@ -24,6 +24,11 @@ namespace Tests
         /// </summary>
         protected string[] Config = new string[0];
 
+        /// <summary>
+        /// The mode the next menu start runs the exercise scene in.
+        /// </summary>
+        protected Mode MenuMode = Mode.Simulation;
+
         protected EngineTest()
         {
             EngineLoop.Reset();
@@ -37,7 +42,7 @@ namespace Tests
 
         protected SceneContext StartMenu()
         {
-            Scene = global::Program.StartMenu(Params(Config));
+            Scene = global::Program.StartMenu(Params(Config), MenuMode);
             return Scene;
         }
 

@@ -6,18 +6,46 @@ using TellaDor.Services;
 using TellaDor.Services.Infraction;
 using TellaDor.SimulatorModes;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using VehicleDynamics;
+using Zenject;
 using Xunit;
 
 namespace Tests
 {
     public class ExerciseFlowTests : EngineTest
     {
-        private Fsm ExerciseFsm => Object.FindObjectsOfType<PlayMakerFSM>().Single(f => f.FsmName == "Exercise").Fsm;
+        private static Fsm ExerciseFsm => Object.FindObjectsOfType<PlayMakerFSM>().SingleOrDefault(f => f.FsmName == "Exercise")?.Fsm;
+
+        private Fsm LoginFsm => Resolve<ProductFsmFactory>().CreateLoginFsm().GetComponent<PlayMakerFSM>().Fsm;
 
         private void StartExercise(params string[] parameters)
         {
             Start(Mode.Debug, new[] { "SCENARIO=Circuit", "VEHICLE_TYPE=Car" }.Concat(parameters).ToArray());
-            RunUntil(() => Object.FindObjectsOfType<PlayMakerFSM>().Any(f => f.FsmName == "Exercise") && ExerciseFsm.ActiveStateName == "Exercise");
+            RunUntil(() => ExerciseFsm?.ActiveStateName == "Exercise");
+        }
+
+        [Theory]
+        [InlineData(false, "Start the free practice exercise?")]
+        [InlineData(true, "Start the teaching plan exercise?")]
+        public void TheMenuConfirmsTheExerciseByItsKindThenLoadsTheExerciseSceneWithTheChosenParameters(bool teachingPlan, string question)
+        {
+            MenuMode = Mode.Debug;
+            StartMenu();
+            RunUntil(() => GameObject.Find("DemoButton") != null);
+            LoginFsm.States.Single(s => s.Name == "SelectConfirm").Actions.OfType<SelectConfirmMenuAction>().Single().IsTeachingPlan.Value = teachingPlan;
+            EventSystem.current.Click("DemoButton");
+            RunUntil(() => LoginFsm.ActiveStateName == "FreePracticeMenu");
+            EventSystem.current.Click("AcceptButton");
+            RunUntil(() => GameObject.Find("DefaultPopupPrefab") != null);
+            Assert.Contains(question, UIRenderer.Render());
+
+            EventSystem.current.Click("AcceptButton");
+            RunUntil(() => ExerciseFsm?.ActiveStateName == "Exercise");
+            Assert.True(SceneManager.GetSceneByName("Circuit_Core").isLoaded);
+            Assert.NotNull(Object.FindObjectOfType<SceneContext>().Container.Resolve<IVehicleService>().MainVehicle);
         }
 
         [Fact]
