@@ -33,7 +33,7 @@ namespace TellaDor
         {
             if (!_simulatorFsm)
             {
-                _simulatorFsm = Create(new Fsm("Simulator", new FsmState("Idle")));
+                _simulatorFsm = Create(SimulatorFsm(), typeof(PIError));
             }
             return _simulatorFsm;
         }
@@ -64,6 +64,20 @@ namespace TellaDor
                     new LoadLevel { levelName = new FsmString { Value = "SimulationScene" } }));
         }
 
+        /// <summary>
+        /// The simulator: an error of the instructor post is shown in a popup until accepted.
+        /// </summary>
+        private static Fsm SimulatorFsm()
+        {
+            FsmObject popupData = new FsmObject { Name = "PopupData" };
+            return new Fsm("Simulator",
+                new FsmState("Idle").To("gPIError", "PIError"),
+                new FsmState("PIError",
+                    new GUIServiceCreatePopupDataAction { Title = "Locution_PIError", Message = "Locution_PIErrorMessage", PopupDataContainer = popupData },
+                    new GUIServiceShowPopupAction { PopupData = popupData, PrefabName = GUIService.DefaultPopupPrefab })
+                    .To("ACCEPT", "Idle").To("CANCEL", "Idle"));
+        }
+
         private static FsmState Confirm(string stateName, string message, FsmObject popupData)
         {
             return new FsmState(stateName,
@@ -77,11 +91,15 @@ namespace TellaDor
             return new GUIServiceChangeScreenAction { ScreenNameID = screenName, ScreenData = new FsmObject() };
         }
 
-        private GameObject Create(Fsm fsm)
+        private GameObject Create(Fsm fsm, params System.Type[] components)
         {
             GameObject fsmObject = new GameObject(fsm.Name + " FSM");
             Object.DontDestroyOnLoad(fsmObject);
             fsmObject.AddComponent<PlayMakerFSM>().Fsm = fsm;
+            foreach (System.Type component in components)
+            {
+                fsmObject.AddComponent(component);
+            }
             _container.InjectGameObject(fsmObject.AddComponent<FsmInjector>().gameObject);
             return fsmObject;
         }

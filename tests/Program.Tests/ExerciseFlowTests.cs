@@ -72,9 +72,11 @@ namespace Tests
         [Theory]
         [InlineData(true)]
         [InlineData(false)]
-        public void TheExitButtonAndAnInstructorPostErrorEndTheExerciseToo(bool exit)
+        public void TheExitButtonAndAnInstructorPostErrorEndTheExerciseTooAndTheErrorIsShown(bool exit)
         {
             StartExercise();
+            var simulator = Resolve<ProductFsmFactory>().CreateSimulatorFsm().GetComponent<PlayMakerFSM>().Fsm;
+            EngineLoop.Step();
             if (exit)
             {
                 Resolve<ExitGUIControlSignal>().Fire();
@@ -83,8 +85,11 @@ namespace Tests
             {
                 Resolve<ErrorGUIControlSignal>().Fire("lost");
             }
+            EngineLoop.Step();
             Assert.Equal("End", ExerciseFsm.ActiveStateName);
             Assert.NotNull(Resolve<IContextService>().GetVariableValue<ExerciseResult>("ExerciseResults"));
+            Assert.Equal(exit ? "Idle" : "PIError", simulator.ActiveStateName);
+            Assert.Equal(!exit, UIRenderer.Render().Contains("The instructor post reported an error."));
         }
 
         [Theory]

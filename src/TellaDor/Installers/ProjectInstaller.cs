@@ -40,6 +40,9 @@ namespace TellaDor.Installers
             Container.BindInterfacesTo<LocalizationService>().AsSingle();
             Container.Bind<IEventHUB>().To<EventHUB>().AsSingle();
             Container.Bind<ProductFsmFactory>().AsSingle();
+            Container.DeclareSignal<ExitGUIControlSignal>();
+            Container.DeclareSignal<ErrorGUIControlSignal>();
+            Container.DeclareSignal<SimClosingNetSessionSignal>();
             Container.Bind<ITrainingManagerGlobalService>().To<TrainingManagerGlobalService>().AsSingle();
             Container.Bind<IGlobalSceneryService>().To<GlobalSceneryService>().AsSingle();
             Container.BindInterfacesTo<BundleService>().AsSingle();

@@ -97,9 +97,6 @@ namespace TellaDor.Installers
             Container.BindInterfacesAndSelfTo<SMKTimeManager>().AsSingle();
             Container.BindInterfacesAndSelfTo<EventHistoryLogger>().AsSingle();
             Container.BindInterfacesTo<DriverTargetService>().AsSingle();
-            Container.DeclareSignal<ExitGUIControlSignal>();
-            Container.DeclareSignal<ErrorGUIControlSignal>();
-            Container.DeclareSignal<SimClosingNetSessionSignal>();
         }
     }
 }
