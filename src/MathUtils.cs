@@ -1,4 +1,4 @@
-public static class MathUtils
+public static partial class MathUtils
 {
     /// <summary>
     /// True when value is a whole multiple of factor; a factor of 0 never divides.

@@ -5,7 +5,7 @@ namespace Perception
     /// <summary>
     /// What the vehicle senses of the objects around it.
     /// </summary>
-    public interface IVehiclePerceptionController
+    public partial interface IVehiclePerceptionController
     {
         event Action OnConeCollision;
     }

@@ -20,10 +20,10 @@ public class RewiredInputManager : IResourceBuilder
     };
 
     /// <summary>
-    /// Actions whose ids the program reads by number: the seat belt and the restore of the
+    /// Actions whose ids the program reads by number: the seat belt, the horn and the restore of the
     /// breakdowns.
     /// </summary>
-    private static readonly Dictionary<int, string> NumberedActions = new Dictionary<int, string> { { 32, "Belt" }, { 198, "Restore" } };
+    private static readonly Dictionary<int, string> NumberedActions = new Dictionary<int, string> { { 32, "Belt" }, { 33, "Horn" }, { 198, "Restore" } };
 
     public Object Build()
     {

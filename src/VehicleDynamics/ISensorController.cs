@@ -2,7 +2,7 @@ using UnityEngine;
 
 namespace VehicleDynamics.Sensor
 {
-    public interface ISensorController
+    public partial interface ISensorController
     {
         /// <summary>
         /// Acceleration in the vehicle's frame, in m/s²: x lateral, z longitudinal.

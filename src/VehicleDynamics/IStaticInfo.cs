@@ -7,7 +7,7 @@ namespace VehicleDynamics
     /// <summary>
     /// What a vehicle type carries besides its dynamics: which statistics and infractions apply.
     /// </summary>
-    public interface IStaticInfo
+    public partial interface IStaticInfo
     {
         StatisticsFilter StatisticsFilter { get; }
 

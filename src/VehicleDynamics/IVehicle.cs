@@ -27,7 +27,7 @@ namespace VehicleDynamics
         float SpeedInMeterPerSecond();
     }
 
-    public interface IEngine
+    public partial interface IEngine
     {
         bool IsWorking();
 

@@ -7,7 +7,8 @@ namespace VehicleDynamics
     {
         Off = -1,
         On = 0,
-        Drive = 1
+        Drive = 1,
+        Ignite = 2
     }
 
     public enum GearboxAutomaticGear
@@ -25,7 +26,7 @@ namespace VehicleDynamics
         FourL
     }
 
-    public interface IIgnitionController
+    public partial interface IIgnitionController
     {
         IgnitionState Status { get; }
     }
@@ -167,7 +168,7 @@ namespace VehicleDynamics
         float LiftInput { get; }
     }
 
-    public interface IFork
+    public partial interface IFork
     {
         /// <summary>
         /// The forks' height above their lowest, in metres.
@@ -175,7 +176,7 @@ namespace VehicleDynamics
         float Height { get; }
     }
 
-    public interface ILifter
+    public partial interface ILifter
     {
         /// <summary>
         /// Mass on the forks, in kg.

@@ -10,7 +10,7 @@ namespace VehicleDynamics
     /// <summary>
     /// The root of a vehicle prefab: its dynamics, its model and the filters of its vehicle type.
     /// </summary>
-    public class VehicleInstance : MonoBehaviour, IVehicleInstance, IStaticInfo
+    public partial class VehicleInstance : MonoBehaviour, IVehicleInstance, IStaticInfo
     {
         public HUDVehicleData hudData;
         public StatisticsFilter statisticsFilter;

@@ -10,7 +10,7 @@ using Zenject;
 
 namespace VehicleDynamics
 {
-    public class Vehicle : VehicleBase, IVehicle, IVehicleRigidbody, IVehicleTransform, IEngine, IGearbox, IVehicleInput, IInclinometer, ISteer, ISensorController,
+    public partial class Vehicle : VehicleBase, IVehicle, IVehicleRigidbody, IVehicleTransform, IEngine, IGearbox, IVehicleInput, IInclinometer, ISteer, ISensorController,
         IIgnitionController, IVehicleBrakes, IWheels, IFuelTank, IBreakdownController
     {
         /// <summary>
@@ -56,7 +56,7 @@ namespace VehicleDynamics
 
         public VehicleBase VehicleBase => this;
 
-        public T GetInteriorComponent<T>() where T : class => this as T;
+        public T GetInteriorComponent<T>() where T : class => this as T ?? GetComponent<T>();
 
         public float SpeedInKilometersPerHour() => Mathf.Abs(_speed) * 3.6f;
 

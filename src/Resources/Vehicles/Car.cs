@@ -29,6 +29,9 @@ public class Car : IResourceBuilder
             InfractionId.WrongGearShift, InfractionId.AggressiveDriving, InfractionId.DirectionChangeOnSlope
         };
         vehicle.hudData = ScriptableObject.CreateInstance<HUDVehicleData>();
+        gameObject.AddComponent<Perception.VehiclePerceptionController>();
+        vehicle.vehicleSounds = ScriptableObject.CreateInstance<VehicleSounds>();
+        vehicle.vehicleSounds.AudioManagers = new[] { Resources.Load<GameObject>("Audio/CarAudioManagers") };
         return gameObject;
     }
 }

@@ -7,7 +7,7 @@ namespace TellaDor.Configuration
     /// The product's description, read from the ProductModel element of the configuration file.
     /// </summary>
     [Serializable]
-    public class ProductModel
+    public partial class ProductModel
     {
         [XmlAttribute]
         public string ProductRoot;

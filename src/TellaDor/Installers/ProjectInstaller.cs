@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using TellaDor.Configuration;
 using TellaDor.Services;
+using TellaDor.Services.Audio;
+using TellaDor.Services.Locutions;
 using TellaDor.Services.TrainingManager;
 using TellaDor.Services.VR;
 using TellaDor.SimulatorModes;
@@ -47,6 +49,9 @@ namespace TellaDor.Installers
             Container.BindInterfacesTo<InputService>().AsSingle();
             Container.Bind<INetworkService>().To<LoopbackNetworkService>().AsSingle();
             Container.Bind<INetworkMessageService>().To<LoopbackNetworkMessageService>().AsSingle();
+            Container.Bind<IGlobalLocutionService>().To<GlobalLocutionService>().AsSingle();
+            Container.BindInterfacesTo<GlobalAudioService>().FromNewComponentOnNewGameObject().AsSingle();
+            Container.BindInterfacesTo<GlobalAudioStarter>().AsSingle();
         }
     }
 }

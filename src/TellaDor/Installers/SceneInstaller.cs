@@ -5,12 +5,14 @@ using TellaDor.Configuration;
 using TellaDor.HUD;
 using Services;
 using TellaDor.Services;
+using TellaDor.Services.Audio;
 using TellaDor.Services.EnvironmentService;
 using TellaDor.Services.Infraction;
 using TellaDor.Services.Orchestrator;
 using TellaDor.Services.Orchestrator.Plugins;
 using TellaDor.Services.Statistics;
 using TellaDor.SimulatorModes;
+using UnityEngine;
 using VehicleDynamics;
 using VehicleFactory;
 using Zenject;
@@ -33,10 +35,10 @@ namespace TellaDor.Installers
 
         private static readonly Dictionary<Mode, List<Type>> ServicesByMode = new Dictionary<Mode, List<Type>>
         {
-            { Mode.Simulation, new List<Type> { typeof(IDataBusService), typeof(ISceneGUIService), typeof(IVehicleService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IInfractionService), typeof(IStatisticService) } },
+            { Mode.Simulation, new List<Type> { typeof(IDataBusService), typeof(ISceneGUIService), typeof(IVehicleService), typeof(ISceneAudioService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IInfractionService), typeof(IStatisticService) } },
             { Mode.Replay, new List<Type> { typeof(IDataBusService), typeof(ISceneGUIService) } },
-            { Mode.TrainingManager, new List<Type> { typeof(IDataBusService), typeof(ISceneGUIService), typeof(IVehicleService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IInfractionService), typeof(IStatisticService) } },
-            { Mode.Debug, new List<Type> { typeof(IDataBusService), typeof(ISceneGUIService), typeof(IVehicleService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IInfractionService), typeof(IStatisticService) } }
+            { Mode.TrainingManager, new List<Type> { typeof(IDataBusService), typeof(ISceneGUIService), typeof(IVehicleService), typeof(ISceneAudioService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IInfractionService), typeof(IStatisticService) } },
+            { Mode.Debug, new List<Type> { typeof(IDataBusService), typeof(ISceneGUIService), typeof(IVehicleService), typeof(ISceneAudioService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IInfractionService), typeof(IStatisticService) } }
         };
 
         public List<Param> testParameters = new List<Param>();
@@ -83,6 +85,8 @@ namespace TellaDor.Installers
                 Container.BindInterfacesTo<VehicleWiperManager>().FromNewComponentOnNewGameObject().AsSingle();
                 Container.Bind<DataBusWriter>().FromNewComponentOnNewGameObject().AsSingle().NonLazy();
             }
+            Container.BindInterfacesTo<SceneAudioService>().FromNewComponentOnNewGameObject().AsSingle();
+            Container.BindIFactory<GameObject[], GameObject, bool>().FromFactory<VehicleSoundsFactory>();
             Container.BindInterfacesTo<GameObjectCreationService>().FromNewComponentOnNewGameObject().AsSingle();
             Container.Bind<IEnvironmentService>().To<EnvironmentService>().AsSingle();
             Container.BindInterfacesTo<TrafficVehicleFactoryService>().FromComponentInNewPrefabResource("Traffic/TrafficVehicleFactoryService").AsSingle();
