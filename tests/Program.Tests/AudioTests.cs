@@ -1,0 +1,113 @@
+using System.Linq;
+using TellaDor.Services;
+using TellaDor.SimulatorModes;
+using UnityEngine;
+using VehicleDynamics;
+using Xunit;
+
+namespace Tests
+{
+    public class AudioTests : EngineTest
+    {
+        private Vehicle _car;
+
+        private void Load()
+        {
+            Start(Mode.Debug, "SCENARIO=Circuit", "VEHICLE_TYPE=Car");
+            bool loaded = false;
+            Resolve<IOrchestrator>().OnLoadComplete += () => loaded = true;
+            RunUntil(() => loaded);
+            _car = (Vehicle)Resolve<IVehicleService>().MainVehicle.Dynamics;
+            Press("Ignition");
+        }
+
+        private static int Count(string audioEvent) => AkSoundEngine.Posted.Count(p => p == audioEvent + "@Car(Clone)");
+
+        private static void ShiftGear(string shift, float clutch)
+        {
+            Set("Clutch", clutch, 3);
+            Press(shift);
+            Set("Clutch", 0f, 3);
+        }
+
+        [Fact]
+        public void TheCarSoundsFromTheStart()
+        {
+            Load();
+            Assert.Contains("Common", AkSoundEngine.LoadedBanks);
+            Assert.Equal(1, Count("Motor_On"));
+
+            ShiftGear("GearUp", 1f);
+            Set("Throttle", 1f, 40);
+            Assert.InRange(AkSoundEngine.GetRTPCValue("Rpm"), 0.2f, 1f);
+            Assert.Equal(_car.Rpm() / _car.maxRpm, AkSoundEngine.GetRTPCValue("Rpm"), 2);
+            Set("Throttle", 0f, 1);
+
+            Set("Horn", 1f);
+            Assert.Equal(1, Count("Horn_On"));
+            Set("Horn", 0f);
+            Assert.Equal(1, Count("Horn_Off"));
+
+            Press("Ignition");
+            Assert.Equal(1, Count("Motor_Off"));
+        }
+
+        [Fact]
+        public void AShiftWithoutTheClutchGrindsAndOneWithItSoundsOnTheRelease()
+        {
+            Load();
+            ShiftGear("GearUp", 0f);
+            Assert.Equal(1, Count("Gear_Grinds"));
+            Assert.Equal(0, Count("Gear"));
+
+            ShiftGear("GearUp", 1f);
+            Assert.Equal(1, Count("Gear_Grinds"));
+            Assert.Equal(1, Count("Gear"));
+        }
+
+        [Fact]
+        public void TheBlinkersTickWhileAnyIsOnAndStopWhenAllAreOff()
+        {
+            Load();
+            Set("LeftBlinker", 1f, 2);
+            Assert.Equal(1, Count("Indicadores_On"));
+            int offs = Count("Indicadores_Off");
+
+            Set("Warning", 1f, 2);
+            Set("LeftBlinker", 0f, 2);
+            Assert.Equal(1, Count("Indicadores_On"));
+            Assert.Equal(offs, Count("Indicadores_Off"));
+
+            Set("Warning", 0f, 2);
+            Assert.Equal(offs + 1, Count("Indicadores_Off"));
+        }
+
+        [Fact]
+        public void TheParkingSensorBeepsFasterAsTheObstacleBehindNears()
+        {
+            Load();
+            var obstacle = new GameObject("Wall").AddComponent<BoxCollider>();
+            obstacle.size = new Vector3(4f, 2f, 0.2f);
+            obstacle.transform.position = _car.transform.position - _car.transform.forward * 2f;
+            EngineLoop.Run(2);
+            Assert.False(AkSoundEngine.IsPlaying("Sensor_Park_On"));
+
+            ShiftGear("GearDown", 1f);
+            Assert.True(AkSoundEngine.IsPlaying("Sensor_Park_On"));
+            float near = AkSoundEngine.GetRTPCValue("Distance");
+            Assert.InRange(near, 0.3f, 0.4f);
+
+            obstacle.transform.position = _car.transform.position - _car.transform.forward * 2.9f;
+            EngineLoop.Run(2);
+            Assert.InRange(AkSoundEngine.GetRTPCValue("Distance"), 0f, near - 0.2f);
+
+            obstacle.transform.position = _car.transform.position - _car.transform.forward * 4f;
+            EngineLoop.Run(2);
+            Assert.False(AkSoundEngine.IsPlaying("Sensor_Park_On"));
+            Assert.True(AkSoundEngine.IsPlaying("Reverse_On"));
+
+            ShiftGear("GearUp", 1f);
+            Assert.False(AkSoundEngine.IsPlaying("Reverse_On"));
+        }
+    }
+}
