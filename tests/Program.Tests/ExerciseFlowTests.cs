@@ -135,7 +135,7 @@ namespace Tests
             var closing = Resolve<SimClosingNetSessionSignal>();
             var action = new WaitForFSMToEndAction(closing) { TimeEndEvent = new FsmEvent("TIME"), EscapeEndEvent = new FsmEvent("ESCAPE") };
             Scene.Container.Inject(action, trainingManager);
-            var fsm = new Fsm("Wait", new FsmState("Wait", action).To("TIME", "TimeUp").To("ESCAPE", "Escaped"), 
+            var fsm = new Fsm("Wait", new FsmState("Wait", action).To("TIME", "TimeUp").To("ESCAPE", "Escaped"),
                 new FsmState("TimeUp").To("TIME", "Late").To("ESCAPE", "Late"), new FsmState("Escaped").To("TIME", "Late").To("ESCAPE", "Late"), new FsmState("Late"));
             fsm.Start();
 
