@@ -46,7 +46,6 @@ namespace TellaDor
         /// </summary>
         private static Fsm LoginFsm()
         {
-            FsmObject popupData = new FsmObject { Name = "PopupData" };
             return new Fsm("Login",
                 new FsmState("ChooseLoginOrDemo", Screen("ChooseLoginOrDemoScreen")).To("Login", "Login").To("Demo", "FreePractice"),
                 new FsmState("Login", Screen("LoginScreen")).To("Accept", "FreePractice").To("Back", "ChooseLoginOrDemo"),
@@ -58,8 +57,8 @@ namespace TellaDor
                     ShowFreePracticeScreen = new FsmEvent("FREE_PRACTICE"),
                     ShowTeachingPlanScreen = new FsmEvent("TEACHING_PLAN")
                 }).To("FREE_PRACTICE", "ConfirmExercise").To("TEACHING_PLAN", "ConfirmTeachingPlan"),
-                Confirm("ConfirmExercise", "Locution_StartExerciseQuestion", popupData),
-                Confirm("ConfirmTeachingPlan", "Locution_StartTeachingPlanQuestion", popupData),
+                Popup("ConfirmExercise", "Locution_StartExercise", "Locution_StartExerciseQuestion").To("ACCEPT", "LoadingSimulator").To("CANCEL", "FreePracticeMenu"),
+                Popup("ConfirmTeachingPlan", "Locution_StartExercise", "Locution_StartTeachingPlanQuestion").To("ACCEPT", "LoadingSimulator").To("CANCEL", "FreePracticeMenu"),
                 new FsmState("LoadingSimulator", Screen("LoadingSimulatorScreen"), new GUIServiceEnableMonitorsAction { enable = false },
                     new LoadLevel { levelName = new FsmString { Value = "SimulationScene" } }));
         }
@@ -69,21 +68,17 @@ namespace TellaDor
         /// </summary>
         private static Fsm SimulatorFsm()
         {
-            FsmObject popupData = new FsmObject { Name = "PopupData" };
             return new Fsm("Simulator",
                 new FsmState("Idle").To("gPIError", "PIError"),
-                new FsmState("PIError",
-                    new GUIServiceCreatePopupDataAction { Title = "Locution_PIError", Message = "Locution_PIErrorMessage", PopupDataContainer = popupData },
-                    new GUIServiceShowPopupAction { PopupData = popupData, PrefabName = GUIService.DefaultPopupPrefab })
-                    .To("ACCEPT", "Idle").To("CANCEL", "Idle"));
+                Popup("PIError", "Locution_PIError", "Locution_PIErrorMessage").To("ACCEPT", "Idle").To("CANCEL", "Idle"));
         }
 
-        private static FsmState Confirm(string stateName, string message, FsmObject popupData)
+        private static FsmState Popup(string stateName, string title, string message)
         {
+            FsmObject popupData = new FsmObject { Name = "PopupData" };
             return new FsmState(stateName,
-                new GUIServiceCreatePopupDataAction { Title = "Locution_StartExercise", Message = message, PopupDataContainer = popupData },
-                new GUIServiceShowPopupAction { PopupData = popupData, PrefabName = GUIService.DefaultPopupPrefab })
-                .To("ACCEPT", "LoadingSimulator").To("CANCEL", "FreePracticeMenu");
+                new GUIServiceCreatePopupDataAction { Title = title, Message = message, PopupDataContainer = popupData },
+                new GUIServiceShowPopupAction { PopupData = popupData, PrefabName = GUIService.DefaultPopupPrefab });
         }
 
         private static FsmStateAction Screen(string screenName)
