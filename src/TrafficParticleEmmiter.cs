@@ -138,7 +138,7 @@ public class TrafficParticleEmmiter : MonoBehaviour, IInitializeInScene, IFinali
     void OnEnvironmentConfiguration(IEnvironmentConfiguration environmentConfiguration)
     {        
         // Dust only on dry days; any other combination also shuts emission off right away.
-        if (environmentConfiguration.CurrentDaytime == Daytime.Day && environmentConfiguration.CurrentWeather == Weather.Dry)
+        if (environmentConfiguration.CurrentDaytime == EnvironmentParams.TDaytime.DAY && environmentConfiguration.CurrentWeather == EnvironmentParams.TWeather.SUNNY)
         {
             _emissionAuthorized = true;
         }

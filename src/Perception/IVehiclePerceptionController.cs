@@ -8,5 +8,7 @@ namespace Perception
     public interface IVehiclePerceptionController
     {
         event Action OnConeCollision;
+
+        bool IsRoofed { get; }
     }
 }

@@ -26,6 +26,11 @@ namespace HutongGames.PlayMaker
         public string Value { get; set; }
     }
 
+    public class FsmBool : NamedVariable
+    {
+        public bool Value { get; set; }
+    }
+
     public class FsmObject : NamedVariable
     {
         public UnityEngine.Object Value { get; set; }
@@ -47,6 +52,13 @@ namespace HutongGames.PlayMaker
         }
 
         public UIHint Hint { get; }
+    }
+
+    public sealed class TooltipAttribute : Attribute
+    {
+        public TooltipAttribute(string text)
+        {
+        }
     }
 
     [AttributeUsage(AttributeTargets.Class)]

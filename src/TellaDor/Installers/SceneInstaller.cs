@@ -33,10 +33,17 @@ namespace TellaDor.Installers
 
         private static readonly Dictionary<Mode, List<Type>> ServicesByMode = new Dictionary<Mode, List<Type>>
         {
-            { Mode.Simulation, new List<Type> { typeof(IDataBusService), typeof(ISceneGUIService), typeof(IVehicleService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IInfractionService), typeof(IStatisticService) } },
+            { Mode.Simulation, new List<Type> { typeof(IDataBusService), typeof(ISceneGUIService), typeof(IEnvironmentService), typeof(IVehicleService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IInfractionService), typeof(IStatisticService) } },
             { Mode.Replay, new List<Type> { typeof(IDataBusService), typeof(ISceneGUIService) } },
-            { Mode.TrainingManager, new List<Type> { typeof(IDataBusService), typeof(ISceneGUIService), typeof(IVehicleService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IInfractionService), typeof(IStatisticService) } },
-            { Mode.Debug, new List<Type> { typeof(IDataBusService), typeof(ISceneGUIService), typeof(IVehicleService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IInfractionService), typeof(IStatisticService) } }
+            { Mode.TrainingManager, new List<Type> { typeof(IDataBusService), typeof(ISceneGUIService), typeof(IEnvironmentService), typeof(IVehicleService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IInfractionService), typeof(IStatisticService) } },
+            { Mode.Debug, new List<Type> { typeof(IDataBusService), typeof(ISceneGUIService), typeof(IEnvironmentService), typeof(IVehicleService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IInfractionService), typeof(IStatisticService) } }
+        };
+
+        private static readonly Type[] EnvironmentModifiersManagers =
+        {
+            typeof(SunnyManager), typeof(CloudyManager), typeof(AquaplaningManager), typeof(DegradedAsphaltManager), typeof(FogManager),
+            typeof(HailManager), typeof(IcyManager), typeof(OilManager), typeof(RainyManager), typeof(SnowManager), typeof(WindManager),
+            typeof(DaytimeManager), typeof(IcyAdherenceManager)
         };
 
         public List<Param> testParameters = new List<Param>();
@@ -84,7 +91,11 @@ namespace TellaDor.Installers
                 Container.Bind<DataBusWriter>().FromNewComponentOnNewGameObject().AsSingle().NonLazy();
             }
             Container.BindInterfacesTo<GameObjectCreationService>().FromNewComponentOnNewGameObject().AsSingle();
-            Container.Bind<IEnvironmentService>().To<EnvironmentService>().AsSingle();
+            Container.BindInterfacesTo<EnvironmentService>().AsSingle();
+            foreach (var manager in EnvironmentModifiersManagers)
+            {
+                Container.Bind<IModifiersManager>().To(manager).AsSingle().WhenInjectedInto<IEnvironmentService>();
+            }
             Container.BindInterfacesTo<TrafficVehicleFactoryService>().FromComponentInNewPrefabResource("Traffic/TrafficVehicleFactoryService").AsSingle();
             Container.BindFactory<EncapsulateColliderUtility, TrafficService.ColliderFactory>().FromNewComponentOnNewGameObject();
             Container.BindFactory<JALTALORTrafficPlayerFinder, TrafficService.PlayerFinderFactory>().FromComponentInNewPrefabResource("Traffic/PlayerFinder");

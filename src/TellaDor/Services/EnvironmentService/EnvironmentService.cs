@@ -1,23 +1,166 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
+using TellaDor.Exceptions;
+using UnityEngine;
+using Zenject;
 
 namespace TellaDor.Services.EnvironmentService
 {
     /// <summary>
-    /// Holds the exercise's environment: a dry day; nothing changes it yet.
+    /// The intensities each weather can have; the first is the one taken when another is asked.
     /// </summary>
-    public class EnvironmentService : IEnvironmentService
+    public static class EnvironmentConditions
+    {
+        private static readonly List<EnvironmentParams.TIntensity> NoIntensity = new List<EnvironmentParams.TIntensity> { EnvironmentParams.TIntensity.NONE };
+
+        private static readonly List<EnvironmentParams.TIntensity> Intensities = new List<EnvironmentParams.TIntensity>
+        {
+            EnvironmentParams.TIntensity.LOW, EnvironmentParams.TIntensity.MODERATE, EnvironmentParams.TIntensity.HIGH
+        };
+
+        public static readonly Dictionary<EnvironmentParams.TWeather, List<EnvironmentParams.TIntensity>> IntensityDefault =
+            new Dictionary<EnvironmentParams.TWeather, List<EnvironmentParams.TIntensity>>
+            {
+                { EnvironmentParams.TWeather.SUNNY, NoIntensity },
+                { EnvironmentParams.TWeather.CLOUDY, NoIntensity },
+                { EnvironmentParams.TWeather.RAINY, Intensities },
+                { EnvironmentParams.TWeather.ICY, NoIntensity },
+                { EnvironmentParams.TWeather.HAIL, Intensities },
+                { EnvironmentParams.TWeather.SNOW, Intensities }
+            };
+    }
+
+    /// <summary>
+    /// Takes the weather, daytime and modifier events from the exercise parameters ("DAYTIME",
+    /// "WEATHER", "WEATHER_INTENSITY", "WIND_INTENSITY", "WIND_DIRECTION" and "MODIFIERS", a
+    /// comma-separated list of events) and has its modifier managers apply them; every change
+    /// applies them again and is announced.
+    /// </summary>
+    public class EnvironmentService : AbstractService, IEnvironmentService
     {
         private class Configuration : IEnvironmentConfiguration
         {
-            public Daytime CurrentDaytime => Daytime.Day;
+            public EnvironmentParams.TDaytime CurrentDaytime { get; set; } = EnvironmentParams.TDaytime.DAY;
 
-            public Weather CurrentWeather => Weather.Dry;
+            public EnvironmentParams.TWeather CurrentWeather { get; set; } = EnvironmentParams.TWeather.SUNNY;
+
+            public EnvironmentParams.TIntensity CurrentIntensity { get; set; } = EnvironmentParams.TIntensity.NONE;
+
+            public EnvironmentParams.TDirection CurrentDirectionWind { get; set; } = EnvironmentParams.TDirection.NORTH;
+
+            public EnvironmentParams.TIntensity CurrentIntensityWind { get; set; } = EnvironmentParams.TIntensity.NONE;
+
+            public Dictionary<EnvironmentParams.TModifier, bool> CurrentModifierEventsState { get; } = new Dictionary<EnvironmentParams.TModifier, bool>();
+
+            public IEnumerable<IModifierEnvironment> ModifiersApplied => Applied;
+
+            public List<IModifierEnvironment> Applied { get; } = new List<IModifierEnvironment>();
         }
 
         private readonly Configuration _configuration = new Configuration();
 
+        [Inject]
+        private List<IModifiersManager> _modifiersManagers = default;
+
+        [Inject]
+        private IContextService _contextService = default;
+
+        public EnvironmentService(ServiceHelper serviceHelper) : base(serviceHelper)
+        {
+        }
+
         public IEnvironmentConfiguration EnvironmentConfig => _configuration;
 
         public event Action<IEnvironmentConfiguration> OnEnvConfiguration;
+
+        public override event ServiceReady OnServiceReady;
+
+        public override event ServiceInitializationFailed OnServiceFailed;
+
+        public void InitializeInScene(IExerciseConfiguration exerciseConfiguration)
+        {
+            if (CheckInstance())
+            {
+                OnServiceFailed?.Invoke(this, ServiceId.SmkService, SmkErrors.CommonErrorCodes.ServiceInitializedTwice, string.Format(SERVICE_INITIALIZED_TWICE_ERRMSG, ServiceName));
+                return;
+            }
+            var parameters = _contextService.OriginalExerciseParameteres;
+            _configuration.CurrentDaytime = Read(parameters, "DAYTIME", _configuration.CurrentDaytime);
+            _configuration.CurrentWeather = Read(parameters, "WEATHER", _configuration.CurrentWeather);
+            _configuration.CurrentIntensity = Intensity(_configuration.CurrentWeather, Read(parameters, "WEATHER_INTENSITY", _configuration.CurrentIntensity));
+            _configuration.CurrentIntensityWind = Read(parameters, "WIND_INTENSITY", _configuration.CurrentIntensityWind);
+            _configuration.CurrentDirectionWind = Read(parameters, "WIND_DIRECTION", _configuration.CurrentDirectionWind);
+            if (parameters.TryGetValue("MODIFIERS", out string modifiers))
+            {
+                foreach (var name in modifiers.Split(',', StringSplitOptions.RemoveEmptyEntries))
+                {
+                    _configuration.CurrentModifierEventsState[Parse(name, EnvironmentParams.TModifier.FOG)] = true;
+                }
+            }
+            Apply();
+            IsServiceReady = true;
+            OnServiceReady?.Invoke(this);
+        }
+
+        public void OnExerciseEndInScene()
+        {
+        }
+
+        public void FinalizeInScene()
+        {
+            IsServiceReady = false;
+        }
+
+        public void ChangeDaytime(EnvironmentParams.TDaytime daytime)
+        {
+            _configuration.CurrentDaytime = daytime;
+            Apply();
+        }
+
+        public void ChangeWeather(EnvironmentParams.TWeather weather, EnvironmentParams.TIntensity intensity)
+        {
+            _configuration.CurrentWeather = weather;
+            _configuration.CurrentIntensity = Intensity(weather, intensity);
+            Apply();
+        }
+
+        public void ChangeModifierEvent(EnvironmentParams.TModifier modifier, bool enabled)
+        {
+            _configuration.CurrentModifierEventsState[modifier] = enabled;
+            Apply();
+        }
+
+        /// <summary>
+        /// A weather without intensities takes NONE, one with them its first when asked for another.
+        /// </summary>
+        private static EnvironmentParams.TIntensity Intensity(EnvironmentParams.TWeather weather, EnvironmentParams.TIntensity intensity)
+        {
+            var allowed = EnvironmentConditions.IntensityDefault[weather];
+            return allowed.Contains(intensity) ? intensity : allowed[0];
+        }
+
+        private void Apply()
+        {
+            _configuration.Applied.Clear();
+            _configuration.Applied.AddRange(_modifiersManagers.Where(m => m.IsApplied(_configuration)).Select(m => m.CreateModifier()));
+            Debug.Log($"Environment: {_configuration.CurrentDaytime} {_configuration.CurrentWeather} {_configuration.CurrentIntensity}, modifiers {string.Join(",", _configuration.Applied.Select(m => m.ConfigurationId))}");
+            OnEnvConfiguration?.Invoke(_configuration);
+        }
+
+        private static T Read<T>(Dictionary<string, string> parameters, string key, T value) where T : struct
+        {
+            return parameters.TryGetValue(key, out string text) ? Parse(text, value) : value;
+        }
+
+        private static T Parse<T>(string text, T value) where T : struct
+        {
+            if (Enum.TryParse(text.Trim(), true, out T parsed) && Enum.IsDefined(typeof(T), parsed))
+            {
+                return parsed;
+            }
+            Debug.LogError($"EnvironmentService: unknown {typeof(T).Name} {text}");
+            return value;
+        }
     }
 }

@@ -1,34 +1,38 @@
 using System;
-
-public enum Weather
-{
-    Dry,
-    Rain,
-    Snow
-}
+using System.Collections.Generic;
 
 namespace TellaDor.Services.EnvironmentService
 {
-    public enum Daytime
-    {
-        Day,
-        Night
-    }
-
     public interface IEnvironmentConfiguration
     {
-        Daytime CurrentDaytime { get; }
+        EnvironmentParams.TDaytime CurrentDaytime { get; }
 
-        Weather CurrentWeather { get; }
+        EnvironmentParams.TWeather CurrentWeather { get; }
+
+        EnvironmentParams.TIntensity CurrentIntensity { get; }
+
+        EnvironmentParams.TDirection CurrentDirectionWind { get; }
+
+        EnvironmentParams.TIntensity CurrentIntensityWind { get; }
+
+        Dictionary<EnvironmentParams.TModifier, bool> CurrentModifierEventsState { get; }
+
+        IEnumerable<IModifierEnvironment> ModifiersApplied { get; }
     }
 
     /// <summary>
-    /// The exercise's weather and daytime, and when they change.
+    /// The exercise's weather, daytime and modifiers, and when they change.
     /// </summary>
-    public interface IEnvironmentService
+    public interface IEnvironmentService : ISceneService
     {
         IEnvironmentConfiguration EnvironmentConfig { get; }
 
         event Action<IEnvironmentConfiguration> OnEnvConfiguration;
+
+        void ChangeDaytime(EnvironmentParams.TDaytime daytime);
+
+        void ChangeWeather(EnvironmentParams.TWeather weather, EnvironmentParams.TIntensity intensity);
+
+        void ChangeModifierEvent(EnvironmentParams.TModifier modifier, bool enabled);
     }
 }
