@@ -20,10 +20,12 @@ public class RewiredInputManager : IResourceBuilder
     };
 
     /// <summary>
-    /// Actions whose ids the program reads by number: the seat belt and the restore of the
-    /// breakdowns.
+    /// Actions whose ids the program reads by number: the seat belt, the restore of the
+    /// breakdowns and the camera views.
     /// </summary>
-    private static readonly Dictionary<int, string> NumberedActions = new Dictionary<int, string> { { 32, "Belt" }, { 198, "Restore" } };
+    private static readonly Dictionary<int, string> NumberedActions = new Dictionary<int, string> { { 32, "Belt" }, { 198, "Restore" },
+        { 100, "CameraDriving" }, { 101, "CameraExternal" }, { 102, "CameraTraffic" }, { 103, "CameraScene" }, { 104, "CameraCinematic" },
+        { 105, "CameraConfiguration" } };
 
     public Object Build()
     {

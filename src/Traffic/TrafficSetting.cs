@@ -4,7 +4,7 @@ using UnityEngine;
 /// <summary>
 /// Traffic spawner settings of a scenery.
 /// </summary>
-public class TrafficSetting : ScriptableObject
+public class TrafficSetting : TellaDor.Services.SceneryService.ScenerySetting
 {
     public int totalAmountOfCars;
     public int amount;

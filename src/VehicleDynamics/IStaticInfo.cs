@@ -1,4 +1,5 @@
 using TellaDor.HUD;
+using TellaDor.Services.AWSCamera;
 using TellaDor.Services.Infraction;
 using TellaDor.Services.Statistics;
 
@@ -14,5 +15,9 @@ namespace VehicleDynamics
         InfractionFilter InfractionFilter { get; }
 
         HUDVehicleData HudData { get; }
+
+        VehicleCameraSettings CameraSettings { get; }
+
+        bool IsBus();
     }
 }

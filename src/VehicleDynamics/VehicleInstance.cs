@@ -1,5 +1,6 @@
 using Perception;
 using TellaDor.HUD;
+using TellaDor.Services.AWSCamera;
 using TellaDor.Services.Infraction;
 using TellaDor.Services.Statistics;
 using UnityEngine;
@@ -15,6 +16,8 @@ namespace VehicleDynamics
         public HUDVehicleData hudData;
         public StatisticsFilter statisticsFilter;
         public InfractionFilter infractionFilter;
+        public VehicleCameraSettings cameraSettings;
+        public bool isBus;
 
         public string Id => name;
 
@@ -29,6 +32,10 @@ namespace VehicleDynamics
         public StatisticsFilter StatisticsFilter => statisticsFilter;
 
         public InfractionFilter InfractionFilter => infractionFilter;
+
+        public VehicleCameraSettings CameraSettings => cameraSettings;
+
+        public bool IsBus() => isBus;
 
         public IBreakdownController BreakdownController => GetComponent<IBreakdownController>();
 

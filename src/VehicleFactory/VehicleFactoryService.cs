@@ -11,6 +11,8 @@ namespace VehicleFactory
     {
         IVehicleFactory MotorVehicleFactory { get; }
 
+        IVehicleFactory UserVehicleFactory { get; }
+
         IVehicleFactory[] TrailerFactories { get; }
     }
 
@@ -20,11 +22,16 @@ namespace VehicleFactory
         /// A new copy of the vehicle's lights, or null when it has none.
         /// </summary>
         VehicleLightsDescriptor InstantiateLights();
+
+        /// <summary>
+        /// A new copy of the vehicle's external camera pivots.
+        /// </summary>
+        GameObject IntantiateExternalCameraPivots();
     }
 
     /// <summary>
     /// The factories of the main vehicle named by VEHICLE_TYPE, whose lights are the prefab
-    /// "Vehicles/&lt;VEHICLE_TYPE&gt;Lights", and of its trailers.
+    /// "Vehicles/&lt;VEHICLE_TYPE&gt;Lights", its external camera pivots "Vehicles/&lt;VEHICLE_TYPE&gt;ExternalCameras", and of its trailers.
     /// </summary>
     public class VehicleFactoryService : IVehicleFactoryService, IVehicleFactory
     {
@@ -32,13 +39,26 @@ namespace VehicleFactory
 
         public IVehicleFactory MotorVehicleFactory => this;
 
+        public IVehicleFactory UserVehicleFactory => this;
+
         public IVehicleFactory[] TrailerFactories { get; } = new IVehicleFactory[0];
 
         public VehicleLightsDescriptor InstantiateLights()
         {
+            var lights = Instantiate("Lights");
+            return ObjectUtil.IsNull(lights) ? null : lights.GetComponent<VehicleLightsDescriptor>();
+        }
+
+        public GameObject IntantiateExternalCameraPivots()
+        {
+            return Instantiate("ExternalCameras");
+        }
+
+        private GameObject Instantiate(string part)
+        {
             _context.ModifiedExerciseParameteres.TryGetValue(VehicleService.VehicleTypeParam, out var type);
-            var prefab = Resources.Load<GameObject>("Vehicles/" + type + "Lights");
-            return ObjectUtil.IsNull(prefab) ? null : Object.Instantiate(prefab).GetComponent<VehicleLightsDescriptor>();
+            var prefab = Resources.Load<GameObject>("Vehicles/" + type + part);
+            return ObjectUtil.IsNull(prefab) ? null : Object.Instantiate(prefab);
         }
     }
 }

@@ -22,6 +22,8 @@ namespace UnityEngine.Networking
         public bool sceneObject;
         public NetworkConnection clientAuthorityOwner;
 
+        public bool hasAuthority { get; set; }
+
         public bool AssignClientAuthority(NetworkConnection conn)
         {
             clientAuthorityOwner = conn;

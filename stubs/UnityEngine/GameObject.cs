@@ -123,6 +123,40 @@ namespace UnityEngine
             Lifecycle.Refresh(this);
         }
 
+        /// <summary>
+        /// As the serializer does, a serialized field of a [Serializable] class type is never null.
+        /// </summary>
+        private static void CreateSerializedObjects(Component component)
+        {
+            Type type = component.GetType();
+            if (!s_SerializedObjectFields.TryGetValue(type, out List<FieldInfo> fields))
+            {
+                fields = new List<FieldInfo>();
+                for (Type t = type; t != null && t != typeof(Component); t = t.BaseType)
+                {
+                    foreach (FieldInfo field in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    {
+                        Type ft = field.FieldType;
+                        if ((field.IsPublic || field.IsDefined(typeof(SerializeField), true)) && ft.IsClass && !ft.IsAbstract && ft.IsDefined(typeof(SerializableAttribute), false)
+                            && ft.Assembly == typeof(GameObject).Assembly && !typeof(Object).IsAssignableFrom(ft) && !ft.IsGenericType && ft.GetConstructor(Type.EmptyTypes) != null)
+                        {
+                            fields.Add(field);
+                        }
+                    }
+                }
+                s_SerializedObjectFields[type] = fields;
+            }
+            foreach (FieldInfo field in fields)
+            {
+                if (field.GetValue(component) == null)
+                {
+                    field.SetValue(component, Activator.CreateInstance(field.FieldType));
+                }
+            }
+        }
+
+        private static readonly Dictionary<Type, List<FieldInfo>> s_SerializedObjectFields = new Dictionary<Type, List<FieldInfo>>();
+
         internal Component CreateComponent(Type type)
         {
             GameObject previous = s_Attaching;
@@ -136,6 +170,7 @@ namespace UnityEngine
             {
                 s_Attaching = previous;
             }
+            CreateSerializedObjects(c);
             c.m_GameObject = this;
             m_Components.Add(c);
             return c;

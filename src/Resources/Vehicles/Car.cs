@@ -29,6 +29,8 @@ public class Car : IResourceBuilder
             InfractionId.WrongGearShift, InfractionId.AggressiveDriving, InfractionId.DirectionChangeOnSlope
         };
         vehicle.hudData = ScriptableObject.CreateInstance<HUDVehicleData>();
+        gameObject.AddComponent<UnityEngine.Networking.NetworkIdentity>();
+        CarExternalCameras.AddPivot(gameObject, "Driver", TellaDor.Services.AWSCamera.PIVOT_TYPE.DRIVING, new Vector3(-0.35f, 1.2f, 0.1f));
         return gameObject;
     }
 }

@@ -1,8 +1,10 @@
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using System.IO;
 using System.Xml.Linq;
 using System.Xml.Serialization;
+using TellaDor.Services.SceneryService;
 using UnityEngine;
 using Zenject;
 
@@ -12,7 +14,7 @@ namespace TellaDor.Configuration
     /// The product configuration: the values of Configuration.xml in the streaming assets, with the
     /// "overrideParams" list applied over them.
     /// </summary>
-    public class GlobalConfiguration : IConfiguration, IInitializable
+    public class GlobalConfiguration : IConfiguration, IConfigurationWritable, IInitializable
     {
         public const string FileName = "Configuration.xml";
 
@@ -20,6 +22,8 @@ namespace TellaDor.Configuration
         private List<Param> _overrideParams;
 
         private readonly Dictionary<string, string> _values = new Dictionary<string, string>();
+
+        private readonly Dictionary<IConfigurationSettingsWritter, IConfigurationSettings> _written = new Dictionary<IConfigurationSettingsWritter, IConfigurationSettings>();
 
         public ProductModel ProductModel { get; private set; }
 
@@ -71,9 +75,20 @@ namespace TellaDor.Configuration
         /// <summary>
         /// The setting asset named after its type, e.g. "Settings/TrafficSetting".
         /// </summary>
+        /// <summary>
+        /// The setting a scene wrote, else the asset "Settings/&lt;type&gt;".
+        /// </summary>
         public T GetSetting<T>() where T : Object
         {
-            return Resources.Load<T>("Settings/" + typeof(T).Name);
+            return _written.Values.Select(settings => settings.GetSetting(typeof(T))).OfType<T>().FirstOrDefault()
+                ?? Resources.Load<T>("Settings/" + typeof(T).Name);
+        }
+
+        public string Country => _values.TryGetValue("Country", out string country) ? country : string.Empty;
+
+        public void Write(IConfigurationSettingsWritter writer, IConfigurationSettings settings)
+        {
+            _written[writer] = settings;
         }
 
         public int GetIntValue(string key)

@@ -1,5 +1,13 @@
 namespace TellaDor.Configuration
 {
+    /// <summary>
+    /// Takes the settings a writer chose, in place of the configuration's own.
+    /// </summary>
+    public interface IConfigurationWritable
+    {
+        void Write(TellaDor.Services.SceneryService.IConfigurationSettingsWritter writer, TellaDor.Services.SceneryService.IConfigurationSettings settings);
+    }
+
     public interface IConfiguration
     {
         ProductModel ProductModel { get; }
@@ -20,5 +28,10 @@ namespace TellaDor.Configuration
         ConfigurationParam[] FreePracticeParameters { get; }
 
         T GetSetting<T>() where T : UnityEngine.Object;
+
+        /// <summary>
+        /// The country the product is localized for ("Country"), empty when none.
+        /// </summary>
+        string Country { get; }
     }
 }

@@ -31,6 +31,25 @@ namespace TellaDor.Exceptions
         public const int SmkService = 1;
     }
 
+    /// <summary>
+    /// The parts of the program an error comes from.
+    /// </summary>
+    public static class SMKErrorCategory
+    {
+        public const int Core = 1;
+        public const int Services = 2;
+    }
+
+    /// <summary>
+    /// The steps of a service an error happens in.
+    /// </summary>
+    public static class SubServices
+    {
+        public const int Initialization = 1;
+        public const int Exercise = 2;
+        public const int Camera = 3;
+    }
+
     public static class SmkErrors
     {
         public static class CommonErrorCodes

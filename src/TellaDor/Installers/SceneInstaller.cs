@@ -5,9 +5,11 @@ using TellaDor.Configuration;
 using TellaDor.HUD;
 using Services;
 using TellaDor.Services;
+using TellaDor.Services.AWSCamera;
 using TellaDor.Services.EnvironmentService;
 using TellaDor.Services.Infraction;
 using TellaDor.Services.Orchestrator;
+using TellaDor.Services.SceneryService;
 using TellaDor.Services.Orchestrator.Plugins;
 using TellaDor.Services.Statistics;
 using TellaDor.SimulatorModes;
@@ -33,10 +35,10 @@ namespace TellaDor.Installers
 
         private static readonly Dictionary<Mode, List<Type>> ServicesByMode = new Dictionary<Mode, List<Type>>
         {
-            { Mode.Simulation, new List<Type> { typeof(IDataBusService), typeof(ISceneGUIService), typeof(IEnvironmentService), typeof(IVehicleService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IInfractionService), typeof(IStatisticService) } },
+            { Mode.Simulation, new List<Type> { typeof(ISceneryService), typeof(IDataBusService), typeof(ISceneGUIService), typeof(IEnvironmentService), typeof(IVehicleService), typeof(IAWSCameraService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IInfractionService), typeof(IStatisticService) } },
             { Mode.Replay, new List<Type> { typeof(IDataBusService), typeof(ISceneGUIService) } },
-            { Mode.TrainingManager, new List<Type> { typeof(IDataBusService), typeof(ISceneGUIService), typeof(IEnvironmentService), typeof(IVehicleService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IInfractionService), typeof(IStatisticService) } },
-            { Mode.Debug, new List<Type> { typeof(IDataBusService), typeof(ISceneGUIService), typeof(IEnvironmentService), typeof(IVehicleService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IInfractionService), typeof(IStatisticService) } }
+            { Mode.TrainingManager, new List<Type> { typeof(ISceneryService), typeof(IDataBusService), typeof(ISceneGUIService), typeof(IEnvironmentService), typeof(IVehicleService), typeof(IAWSCameraService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IInfractionService), typeof(IStatisticService) } },
+            { Mode.Debug, new List<Type> { typeof(ISceneryService), typeof(IDataBusService), typeof(ISceneGUIService), typeof(IEnvironmentService), typeof(IVehicleService), typeof(IAWSCameraService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IInfractionService), typeof(IStatisticService) } }
         };
 
         private static readonly Type[] EnvironmentModifiersManagers =
@@ -90,7 +92,17 @@ namespace TellaDor.Installers
                 Container.BindInterfacesTo<VehicleWiperManager>().FromNewComponentOnNewGameObject().AsSingle();
                 Container.Bind<DataBusWriter>().FromNewComponentOnNewGameObject().AsSingle().NonLazy();
             }
+            var cameraSettings = UnityEngine.Resources.Load<VehicleCameraSettings>("Settings/VehicleCameraSettings");
+            Container.BindInstance(cameraSettings.CameraSettings.ToArray());
+            Container.BindInstance(cameraSettings.BehaviourData.ToArray());
+            Container.BindInstance(new UnityEngine.RenderTexture(640, 360, 24)).WithId("passengerCamera");
+            Container.Bind<IAWSCameraSystem>().To<AWSCameraSystem>().AsSingle();
+            Container.Bind<PivotHandler>().AsSingle();
+            Container.Bind<ISpecialScreenService>().To<SpecialScreenService>().AsSingle();
+            Container.BindInterfacesTo<AWSCameraService>().FromComponentInNewPrefabResource("Cameras/AWSCameraService").AsSingle();
             Container.BindInterfacesTo<GameObjectCreationService>().FromNewComponentOnNewGameObject().AsSingle();
+            Container.BindInstance(UnityEngine.ScriptableObject.CreateInstance<ScenesDataSetting>());
+            Container.BindInterfacesTo<SceneryService>().AsSingle();
             Container.BindInterfacesTo<EnvironmentService>().AsSingle();
             foreach (var manager in EnvironmentModifiersManagers)
             {

@@ -1,14 +1,38 @@
+using Perception;
+using TellaDor.Services.AWSCamera;
 using UnityEngine;
 
 namespace TellaDor.Services
 {
-    public interface IAWSCameraService
+    /// <summary>
+    /// The driving camera on the user vehicle, its views and effects.
+    /// </summary>
+    public interface IAWSCameraService : ISceneService
     {
+        Transform MainCamera { get; }
+
         ILogicCamera MainLogicCamera { get; }
+
+        event CameraPivotChanged OnCameraPivotChanged;
+
+        event CeilingChanged OnCeilingChanged;
+
+        void EnableCameras(bool enable);
+
+        void EnableCamerasWithLayer(bool enable, string layer);
     }
 
     public interface ILogicCamera
     {
+        ICameraPerceptionController PerceptionController { get; }
+
+        void ApplyBreathalyerLevel(BreathalyzerLevel level);
+
+        void ApplyTirednessLevel(TirednessLevel level);
+
+        void ApplyNextBreathalyerLevel(bool nextLevel);
+
+        void ApplyNextTirednessLevel(bool nextLevel);
     }
 
     /// <summary>

@@ -18,6 +18,11 @@ namespace TellaDor.SimulatorModes
         bool IsSimulationMode();
 
         bool IsReplayMode();
+
+        /// <summary>
+        /// True on the instructor's station; the modes here all run the simulator's seat.
+        /// </summary>
+        bool IsInstructorMode();
     }
 
     public class SimulatorModeService : ISimulatorModes
@@ -32,5 +37,7 @@ namespace TellaDor.SimulatorModes
         public bool IsSimulationMode() => Mode == Mode.Simulation || Mode == Mode.Debug;
 
         public bool IsReplayMode() => Mode == Mode.Replay;
+
+        public bool IsInstructorMode() => false;
     }
 }

@@ -62,6 +62,10 @@ namespace TellaDor.Services.AWSCamera
     [System.Serializable]
     public partial class PivotTypeIsUsed
     {
+        public Vector3 positionOffset;
+        public Vector3 rotationOffset;
+        public Vector3 positionOffsetVR;
+        public Vector3 rotationOffsetVR;
         public PIVOT_TYPE pivotType = PIVOT_TYPE.DRIVING;
         public bool IsActive;
         public bool OverrideVr;

@@ -9,7 +9,8 @@ public enum NetMessageType
     TRAFFICLIGHT_REQUEST,
     SPAWN_REQUEST,
     SPAWN_RESPONSE,
-    DESTROY_REQUEST
+    DESTROY_REQUEST,
+    VEHICLE_CAMERA_PIVOTS
 }
 
 /// <summary>
@@ -29,6 +30,11 @@ public interface INetworkMessageService
     void UnRegisterClientMessageHandler(NetworkMessageID id);
 
     void RegisterServerMessageHandler(NetMessageType type, Action<NetworkMessage> handler);
+
+    /// <summary>
+    /// The server relays the messages of this type to every client but the sender.
+    /// </summary>
+    void RegisterServerBroadcastOthers<T>(NetMessageType type) where T : BaseNetMessage, new();
 
     void ClientSendMessageToServer(NetMessageType type, BaseNetMessage message = null);
 

@@ -42,6 +42,21 @@ public class LoopbackNetworkMessageService : INetworkMessageService
         _serverHandlers[type] = handler;
     }
 
+    public void RegisterServerBroadcastOthers<T>(NetMessageType type) where T : BaseNetMessage, new()
+    {
+        RegisterServerMessageHandler(type, message =>
+        {
+            T read = message.ReadMessage<T>();
+            foreach (NetworkConnection connection in NetworkServer.connections.ToArray())
+            {
+                if (connection != message.conn)
+                {
+                    ServerSendMessageToClient(connection, type, read);
+                }
+            }
+        });
+    }
+
     public void ClientSendMessageToServer(NetMessageType type, BaseNetMessage message = null)
     {
         if (_serverHandlers.TryGetValue(type, out Action<NetworkMessage> handler))

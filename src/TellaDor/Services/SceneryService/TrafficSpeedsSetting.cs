@@ -7,7 +7,7 @@ namespace TellaDor.Services.SceneryService
     /// <summary>
     /// Localized lane speeds: a lane whose max speed is an id here drives at the paired speed.
     /// </summary>
-    public class TrafficSpeedsSetting : ScriptableObject
+    public class TrafficSpeedsSetting : ScenerySetting
     {
         [Serializable]
         public class LaneSpeed

@@ -1,0 +1,102 @@
+using Perception;
+using TellaDor.Services.AWSCamera;
+using UnityEngine;
+
+namespace TellaDor.Services
+{
+    public enum TCameraState
+    {
+        DRIVING,
+        EXTERNAL,
+        CINEMATIC,
+        SCENE,
+        TRAFFIC
+    }
+
+    public enum APPLY_ON_CAMERA
+    {
+        PI_CAMERA,
+        PO_CAMERA,
+        BOTH
+    }
+
+    /// <summary>
+    /// The camera input actions' ids in the input map.
+    /// </summary>
+    public static class ButtonCode
+    {
+        public const int CAM_BTN_DRIVING = 100;
+        public const int CAM_BTN_EXTERNAL = 101;
+        public const int CAM_BTN_TRAFFIC = 102;
+        public const int CAM_BTN_ENVIRONMENT = 103;
+        public const int CAM_BTN_CINEMATIC = 104;
+        public const int OPEN_CAMERA_CONFIG = 105;
+        public const int GLASSES_CHANGE_CAM_1 = 106;
+        public const int GLASSES_CHANGE_CAM_2 = 107;
+        public const int GLASSES_CHANGE_CAM_3 = 108;
+        public const int GLASSES_CHANGE_CAM_4 = 109;
+        public const int GLASSES_CHANGE_CAM_5 = 110;
+        public const int GLASSES_CHANGE_CAM_6 = 111;
+        public const int GLASSES_CHANGE_CAM_7 = 112;
+        public const int GLASSES_CHANGE_CAM_8 = 113;
+    }
+
+    /// <summary>
+    /// A view of the scene: one camera per screen under one transform placed on a pivot, its
+    /// setting and behaviour, and the drunk and tired driver effects it renders with.
+    /// </summary>
+    public class LogicCamera : MonoBehaviour, ILogicCamera
+    {
+        public LogicCameraSetting Setting { get; set; }
+
+        public Pivot Pivot { get; set; }
+
+        public TCameraState State { get; set; }
+
+        public CAMERA_BEHAVIOUR Behaviour { get; set; }
+
+        public BreathalyzerLevel BreathalyzerLevel { get; private set; }
+
+        public TirednessLevel TirednessLevel { get; private set; }
+
+        public ICameraPerceptionController PerceptionController => GetComponent<ICameraPerceptionController>();
+
+        public void EnableInstancedCamerasWithLayer(bool enable, string layer)
+        {
+            int layerIndex = LayerMask.NameToLayer(layer);
+            foreach (var screen in GetComponentsInChildren<Camera>(true))
+            {
+                if (screen.gameObject.layer == layerIndex)
+                {
+                    screen.enabled = enable;
+                }
+            }
+        }
+
+        public void ApplyBreathalyerLevel(BreathalyzerLevel level)
+        {
+            BreathalyzerLevel = level;
+        }
+
+        public void ApplyTirednessLevel(TirednessLevel level)
+        {
+            TirednessLevel = level;
+        }
+
+        public void ApplyNextBreathalyerLevel(bool nextLevel)
+        {
+            if (nextLevel && BreathalyzerLevel < BreathalyzerLevel.HIGH)
+            {
+                BreathalyzerLevel++;
+            }
+        }
+
+        public void ApplyNextTirednessLevel(bool nextLevel)
+        {
+            if (nextLevel && TirednessLevel < TirednessLevel.HIGH)
+            {
+                TirednessLevel++;
+            }
+        }
+    }
+}

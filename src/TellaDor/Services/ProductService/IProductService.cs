@@ -1,0 +1,13 @@
+namespace TellaDor.Services.ProductService
+{
+    /// <summary>
+    /// The product the simulator runs as.
+    /// </summary>
+    public interface IProductService
+    {
+    }
+
+    public class ProductService : IProductService
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace TellaDor.Services.SceneryService
+{
+    /// <summary>
+    /// The scenery's vegetation.
+    /// </summary>
+    public class VegetationSetting : ScenerySetting
+    {
+    }
+}
