@@ -1,4 +1,5 @@
 using System;
+using Perception.Sensor;
 using UnityEngine;
 using VehicleDynamics;
 
@@ -6,12 +7,14 @@ namespace Perception
 {
     /// <summary>
     /// The vehicle's sensors. The parking sensor works while the running engine is in reverse and
-    /// measures, up to its range, the distance from the vehicle to the nearest collider behind it.
+    /// measures, up to its range, the distance from the vehicle to the nearest collider behind it;
+    /// the ceiling sensor tells whether the vehicle is under a roof.
     /// </summary>
     public class VehiclePerceptionController : MonoBehaviour, IVehiclePerceptionController
     {
         public float parkingSensorRange = 5f;
 
+        private readonly CeilingSensor _ceilingSensor = new CeilingSensor();
         private IEngine _engine;
         private IGearbox _gearbox;
 
@@ -23,15 +26,19 @@ namespace Perception
 
         public bool IsParkingSensorActivated { get; private set; }
 
+        public bool IsRoofed => _ceilingSensor.IsIn;
+
         private void Start()
         {
             _engine = GetComponent<IEngine>();
             _gearbox = GetComponent<IGearbox>();
             DistanceDetectedInParkingSensor = parkingSensorRange;
+            _ceilingSensor.Init(gameObject, Vector3.zero);
         }
 
         private void Update()
         {
+            _ceilingSensor.Update();
             bool active = _engine != null && _engine.IsWorking() && _gearbox.Gear() < 0;
             DistanceDetectedInParkingSensor = active ? DistanceBehind() : parkingSensorRange;
             if (active != IsParkingSensorActivated)
