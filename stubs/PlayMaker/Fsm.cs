@@ -61,6 +61,13 @@ namespace HutongGames.PlayMaker
         public UIHint Hint { get; }
     }
 
+    public sealed class TooltipAttribute : Attribute
+    {
+        public TooltipAttribute(string text)
+        {
+        }
+    }
+
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class ActionCategoryAttribute : Attribute
     {
@@ -70,17 +77,6 @@ namespace HutongGames.PlayMaker
         }
 
         public string Category { get; }
-    }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class TooltipAttribute : Attribute
-    {
-        public TooltipAttribute(string text)
-        {
-            Text = text;
-        }
-
-        public string Text { get; }
     }
 
     [Serializable]

@@ -32,6 +32,8 @@ public class Car : IResourceBuilder
         gameObject.AddComponent<Perception.VehiclePerceptionController>();
         vehicle.vehicleSounds = ScriptableObject.CreateInstance<VehicleSounds>();
         vehicle.vehicleSounds.AudioManagers = new[] { Resources.Load<GameObject>("Audio/CarAudioManagers") };
+        gameObject.AddComponent<UnityEngine.Networking.NetworkIdentity>();
+        CarExternalCameras.AddPivot(gameObject, "Driver", TellaDor.Services.AWSCamera.PIVOT_TYPE.DRIVING, new Vector3(-0.35f, 1.2f, 0.1f));
         return gameObject;
     }
 }

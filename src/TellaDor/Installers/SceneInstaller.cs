@@ -7,9 +7,11 @@ using TellaDor.HUD;
 using Services;
 using TellaDor.Services;
 using TellaDor.Services.Audio;
+using TellaDor.Services.AWSCamera;
 using TellaDor.Services.EnvironmentService;
 using TellaDor.Services.Infraction;
 using TellaDor.Services.Orchestrator;
+using TellaDor.Services.SceneryService;
 using TellaDor.Services.Orchestrator.Plugins;
 using TellaDor.Services.Statistics;
 using TellaDor.SimulatorModes;
@@ -36,10 +38,17 @@ namespace TellaDor.Installers
 
         private static readonly Dictionary<Mode, List<Type>> ServicesByMode = new Dictionary<Mode, List<Type>>
         {
-            { Mode.Simulation, new List<Type> { typeof(IDataBusService), typeof(ISceneGUIService), typeof(IVehicleService), typeof(ISceneAudioService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IInfractionService), typeof(IStatisticService) } },
+            { Mode.Simulation, new List<Type> { typeof(ISceneryService), typeof(IDataBusService), typeof(ISceneGUIService), typeof(IEnvironmentService), typeof(IVehicleService), typeof(ISceneAudioService), typeof(IAWSCameraService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IInfractionService), typeof(IStatisticService) } },
             { Mode.Replay, new List<Type> { typeof(IDataBusService), typeof(ISceneGUIService) } },
-            { Mode.TrainingManager, new List<Type> { typeof(IDataBusService), typeof(ISceneGUIService), typeof(IVehicleService), typeof(ISceneAudioService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IInfractionService), typeof(IStatisticService) } },
-            { Mode.Debug, new List<Type> { typeof(IDataBusService), typeof(ISceneGUIService), typeof(IVehicleService), typeof(ISceneAudioService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IInfractionService), typeof(IStatisticService) } }
+            { Mode.TrainingManager, new List<Type> { typeof(ISceneryService), typeof(IDataBusService), typeof(ISceneGUIService), typeof(IEnvironmentService), typeof(IVehicleService), typeof(ISceneAudioService), typeof(IAWSCameraService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IInfractionService), typeof(IStatisticService) } },
+            { Mode.Debug, new List<Type> { typeof(ISceneryService), typeof(IDataBusService), typeof(ISceneGUIService), typeof(IEnvironmentService), typeof(IVehicleService), typeof(ISceneAudioService), typeof(IAWSCameraService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IInfractionService), typeof(IStatisticService) } }
+        };
+
+        private static readonly Type[] EnvironmentModifiersManagers =
+        {
+            typeof(SunnyManager), typeof(CloudyManager), typeof(AquaplaningManager), typeof(DegradedAsphaltManager), typeof(FogManager),
+            typeof(HailManager), typeof(IcyManager), typeof(OilManager), typeof(RainyManager), typeof(SnowManager), typeof(WindManager),
+            typeof(DaytimeManager), typeof(IcyAdherenceManager)
         };
 
         public List<Param> testParameters = new List<Param>();
@@ -88,8 +97,22 @@ namespace TellaDor.Installers
             }
             Container.BindInterfacesTo<SceneAudioService>().FromNewComponentOnNewGameObject().AsSingle();
             Container.BindIFactory<GameObject[], GameObject, bool>().FromFactory<VehicleSoundsFactory>();
+            var cameraSettings = UnityEngine.Resources.Load<VehicleCameraSettings>("Settings/VehicleCameraSettings");
+            Container.BindInstance(cameraSettings.CameraSettings.ToArray());
+            Container.BindInstance(cameraSettings.BehaviourData.ToArray());
+            Container.BindInstance(new UnityEngine.RenderTexture(640, 360, 24)).WithId("passengerCamera");
+            Container.Bind<IAWSCameraSystem>().To<AWSCameraSystem>().AsSingle();
+            Container.Bind<PivotHandler>().AsSingle();
+            Container.Bind<ISpecialScreenService>().To<SpecialScreenService>().AsSingle();
+            Container.BindInterfacesTo<AWSCameraService>().FromComponentInNewPrefabResource("Cameras/AWSCameraService").AsSingle();
             Container.BindInterfacesTo<GameObjectCreationService>().FromNewComponentOnNewGameObject().AsSingle();
-            Container.Bind<IEnvironmentService>().To<EnvironmentService>().AsSingle();
+            Container.BindInstance(UnityEngine.ScriptableObject.CreateInstance<ScenesDataSetting>());
+            Container.BindInterfacesTo<SceneryService>().AsSingle();
+            Container.BindInterfacesTo<EnvironmentService>().AsSingle();
+            foreach (var manager in EnvironmentModifiersManagers)
+            {
+                Container.Bind<IModifiersManager>().To(manager).AsSingle().WhenInjectedInto<IEnvironmentService>();
+            }
             Container.BindInterfacesTo<TrafficVehicleFactoryService>().FromComponentInNewPrefabResource("Traffic/TrafficVehicleFactoryService").AsSingle();
             Container.BindFactory<EncapsulateColliderUtility, TrafficService.ColliderFactory>().FromNewComponentOnNewGameObject();
             Container.BindFactory<JALTALORTrafficPlayerFinder, TrafficService.PlayerFinderFactory>().FromComponentInNewPrefabResource("Traffic/PlayerFinder");
