@@ -3,6 +3,11 @@
 /// </summary>
 public static class ObjectExtensions
 {
+    public static bool IsNull(this object obj)
+    {
+        return TellaDor.Services.ObjectUtil.IsNull(obj);
+    }
+
     public static bool IsNotNull(this object obj)
     {
         return TellaDor.Services.ObjectUtil.IsNotNull(obj);

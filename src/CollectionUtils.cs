@@ -1,0 +1,19 @@
+using System.Collections.Generic;
+using System.Linq;
+
+/// <summary>
+/// Helpers over collections.
+/// </summary>
+public static class CollectionUtils
+{
+    /// <summary>
+    /// Sets every key of the dictionary to the value.
+    /// </summary>
+    public static void SetValueToAll<TKey, TValue>(Dictionary<TKey, TValue> dictionary, TValue value)
+    {
+        foreach (var key in dictionary.Keys.ToList())
+        {
+            dictionary[key] = value;
+        }
+    }
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// A component that checks its own set-up.
+/// </summary>
+public interface IValidation
+{
+    ValidationInfo Validate();
+}
