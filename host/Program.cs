@@ -43,6 +43,12 @@ public static class Program
                     float value = float.Parse(args[++i], CultureInfo.InvariantCulture);
                     At(input, axisFrame, () => ReInput.controllers.CustomControllers[0].SetAxisValue(axis, value));
                     break;
+                case "--babel":
+                    int babelFrame = int.Parse(args[++i]);
+                    var signal = (BabelSignal)Enum.Parse(typeof(BabelSignal), args[++i], true);
+                    float signalValue = float.Parse(args[++i], CultureInfo.InvariantCulture);
+                    At(input, babelFrame, () => BabelInput.SetValue(signal, signalValue));
+                    break;
                 case "--click":
                     var name = args[i + 2];
                     At(input, int.Parse(args[++i]), () => EventSystem.current?.Click(name));

@@ -7,4 +7,12 @@ public static class MathUtils
     {
         return factor != 0 && value % factor == 0;
     }
+
+    /// <summary>
+    /// Maps value from the range [fromMin, fromMax] to [toMin, toMax].
+    /// </summary>
+    public static float Scale(float value, float fromMin, float fromMax, float toMin, float toMax)
+    {
+        return toMin + (value - fromMin) * (toMax - toMin) / (fromMax - fromMin);
+    }
 }

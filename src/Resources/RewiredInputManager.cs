@@ -25,6 +25,22 @@ public class RewiredInputManager : IResourceBuilder
     /// </summary>
     private static readonly Dictionary<int, string> NumberedActions = new Dictionary<int, string> { { 32, "Belt" }, { 198, "Restore" } };
 
+    /// <summary>
+    /// The custom controllers by tag, with the elements that drive an action of another name.
+    /// </summary>
+    private static readonly Dictionary<string, Dictionary<string, string>> CustomControllers = new Dictionary<string, Dictionary<string, string>>
+    {
+        { "OnGUI", new Dictionary<string, string>() },
+        { "FalseEvents", new Dictionary<string, string>() },
+        {
+            "Babel", new Dictionary<string, string>
+            {
+                { "Wheel", "Steer" }, { "Key2", "Ignition" }, { "PositionLights", "SideLight" }, { "BeamLights", "DippedBeam" },
+                { "FullBeamLights", "FullBeam" }, { "FrontFogLights", "FrontFog" }, { "BackFogLights", "RearFog" }, { "Wiper1", "Wipers" }
+            }
+        }
+    };
+
     public Object Build()
     {
         var data = ScriptableObject.CreateInstance<InputManagerData>();
@@ -36,6 +52,10 @@ public class RewiredInputManager : IResourceBuilder
         foreach (var action in NumberedActions)
         {
             data.actions.Add(new InputAction { id = action.Key, name = action.Value });
+        }
+        foreach (var controller in CustomControllers)
+        {
+            data.customControllers.Add(new CustomControllerDefinition { tag = controller.Key, elements = controller.Value });
         }
         return data;
     }

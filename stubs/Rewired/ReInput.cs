@@ -62,7 +62,7 @@ namespace Rewired
     /// <summary>
     /// The input manager's data: player names and actions.
     /// </summary>
-    public class InputManagerData : ScriptableObject
+    public partial class InputManagerData : ScriptableObject
     {
         public List<string> players = new List<string>();
         public List<InputAction> actions = new List<InputAction>();
@@ -90,7 +90,7 @@ namespace Rewired
     /// A controller whose values the program sets; element i drives the action whose id is i.
     /// The players read the values as they were at the start of the frame.
     /// </summary>
-    public class CustomController
+    public partial class CustomController
     {
         private readonly Dictionary<int, float> current = new Dictionary<int, float>();
         internal Dictionary<int, float> frame = new Dictionary<int, float>();
@@ -124,7 +124,7 @@ namespace Rewired
         internal void Update() => _custom.ForEach(c => c.Update());
     }
 
-    public class Player
+    public partial class Player
     {
         public readonly int id;
         public readonly string name;

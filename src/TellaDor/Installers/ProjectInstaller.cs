@@ -44,7 +44,12 @@ namespace TellaDor.Installers
             Container.Bind<IGlobalSceneryService>().To<GlobalSceneryService>().AsSingle();
             Container.BindInterfacesTo<BundleService>().AsSingle();
             Container.BindInstance(RewiredInputManager.PlayerName).WithId("InputPlayerName");
-            Container.BindInterfacesTo<InputService>().AsSingle();
+            Container.Bind<ITickable>().To<InputService>().AsSingle();
+            Container.Bind<IInputService>().To<InputService>().AsSingle().WhenInjectedInto<InputServiceDecorator>();
+            Container.BindInterfacesTo<DialFilter>().AsSingle();
+            Container.BindInterfacesAndSelfTo<FalseEventsControllerForRewired>().AsSingle();
+            Container.BindInterfacesAndSelfTo<OnGUIControllerForRewired>().AsSingle();
+            Container.BindInterfacesTo<GlobalBabelControllerForRewired>().AsSingle();
             Container.Bind<INetworkService>().To<LoopbackNetworkService>().AsSingle();
             Container.Bind<INetworkMessageService>().To<LoopbackNetworkMessageService>().AsSingle();
         }

@@ -1,0 +1,100 @@
+// Stand-in for Rewired: tagged custom controllers with named elements, and the player's controller maps.
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Rewired
+{
+    public enum ControllerType
+    {
+        Custom
+    }
+
+    /// <summary>
+    /// A custom controller of the input manager: its tag, and the element names that drive an
+    /// action of another name. Every action is also an element under its own name.
+    /// </summary>
+    public class CustomControllerDefinition
+    {
+        public string tag;
+        public Dictionary<string, string> elements = new Dictionary<string, string>();
+    }
+
+    public partial class InputManagerData
+    {
+        public List<CustomControllerDefinition> customControllers = new List<CustomControllerDefinition>();
+    }
+
+    public partial class CustomController
+    {
+        public int id;
+        public string tag;
+
+        /// <summary>
+        /// Sets the named element; a name that drives no action is ignored.
+        /// </summary>
+        public void SetButtonValue(string name, bool value) => SetAxisValue(name, value ? 1f : 0f);
+
+        public void SetAxisValue(string name, float value)
+        {
+            var definition = ReInput.Data.customControllers.Find(d => d.tag == tag);
+            string actionName;
+            var action = ReInput.mapping.GetAction(definition != null && definition.elements.TryGetValue(name, out actionName) ? actionName : name);
+            if (action != null)
+            {
+                SetAxisValue(action.id, value);
+            }
+        }
+
+        public void SetButtonValueById(int elementId, bool value) => SetButtonValue(elementId, value);
+    }
+
+    public partial class Player
+    {
+        public PlayerControllers controllers => new PlayerControllers();
+    }
+
+    public class PlayerControllers
+    {
+        public readonly PlayerMaps maps = new PlayerMaps();
+
+        /// <summary>
+        /// The custom controller with the tag, added the first time it is asked for; null when the
+        /// input manager defines no such controller.
+        /// </summary>
+        public T GetControllerWithTag<T>(string tag) where T : CustomController
+        {
+            var controllers = ReInput.controllers.CustomControllers;
+            var controller = controllers.FirstOrDefault(c => c.tag == tag);
+            if (controller == null && ReInput.Data.customControllers.Exists(d => d.tag == tag))
+            {
+                controller = new CustomController { id = controllers.Count, tag = tag };
+                controllers.Add(controller);
+            }
+            return controller as T;
+        }
+    }
+
+    public class PlayerMaps
+    {
+        public IEnumerable<ControllerMap> GetAllMaps(ControllerType type)
+        {
+            return ReInput.controllers.CustomControllers.Select(c => new ControllerMap { controllerId = c.id });
+        }
+    }
+
+    /// <summary>
+    /// A controller's map: its element i drives the action whose id is i.
+    /// </summary>
+    public class ControllerMap
+    {
+        public int controllerId;
+
+        public IEnumerable<ActionElementMap> ButtonMaps => ReInput.mapping.Actions.Select(a => new ActionElementMap { actionId = a.id, elementIdentifierId = a.id });
+    }
+
+    public class ActionElementMap
+    {
+        public int actionId;
+        public int elementIdentifierId;
+    }
+}
