@@ -15,4 +15,13 @@ public static class ReflectionUtils
         return typeof(T).GetFields(BindingFlags.Public | BindingFlags.Static)
             .Where(f => f.FieldType == typeof(T)).Select(f => (T)f.GetValue(null)).ToList();
     }
+
+    /// <summary>
+    /// The values of the type's static fields of type T, in declaration order.
+    /// </summary>
+    public static List<T> GetAllStaticFields<T>(System.Type type)
+    {
+        return type.GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static)
+            .Where(f => f.FieldType == typeof(T)).Select(f => (T)f.GetValue(null)).ToList();
+    }
 }

@@ -7,12 +7,13 @@ using TellaDor.Services.Statistics;
 using TellaDor.Services.Telemetry;
 using VehicleDatabase.DataModel;
 using VehicleBuilder;
+using VehicleDynamics;
 
 using UnityEngine;
 
 namespace VehicleDatabase
 {
-	public class UserVehicleHelper : VehicleHelper
+	public class UserVehicleHelper : VehicleHelper, IStaticInfo
 	{
 		public UserVehicle UserVehicle { get; private set; }
 

@@ -10,7 +10,10 @@ namespace VehicleDynamics
     {
         IVehicleInstance MainVehicle { get; }
 
-        IStaticInfo StaticInfo { get; }
+        /// <summary>
+        /// The main vehicle's entry in the vehicle database.
+        /// </summary>
+        VehicleDatabase.UserVehicleHelper StaticInfo { get; }
 
         IVehicleInstance[] Trailers { get; }
 

@@ -1,34 +1,21 @@
 using Perception;
-using TellaDor.HUD;
-using TellaDor.Services.Infraction;
-using TellaDor.Services.Statistics;
 using UnityEngine;
 using VehicleDynamics.Breakdown;
 
 namespace VehicleDynamics
 {
     /// <summary>
-    /// The root of a vehicle prefab: its dynamics, its model and the filters of its vehicle type.
+    /// The root of a vehicle prefab: its dynamics and its model.
     /// </summary>
-    public class VehicleInstance : MonoBehaviour, IVehicleInstance, IStaticInfo
+    public class VehicleInstance : MonoBehaviour, IVehicleInstance
     {
-        public HUDVehicleData hudData;
-        public StatisticsFilter statisticsFilter;
-        public InfractionFilter infractionFilter;
-
         public string Id => name;
 
         public IVehicle Dynamics => GetComponent<IVehicle>();
 
         public GameObject Model3D => gameObject;
 
-        public HUDVehicleData HudData => hudData;
-
         public IVehiclePerceptionController PerceptionController => GetComponent<IVehiclePerceptionController>();
-
-        public StatisticsFilter StatisticsFilter => statisticsFilter;
-
-        public InfractionFilter InfractionFilter => infractionFilter;
 
         public IBreakdownController BreakdownController => GetComponent<IBreakdownController>();
 

@@ -6,8 +6,7 @@ using UnityEngine;
 using VehicleDynamics;
 
 /// <summary>
-/// The car: its dynamics, its body mesh, the time in each gear and the infractions it is checked
-/// for.
+/// The car: its dynamics and its body mesh.
 /// </summary>
 [ResourceAsset("Vehicles/Car")]
 public class Car : IResourceBuilder
@@ -19,17 +18,48 @@ public class Car : IResourceBuilder
         var body = new GameObject("Body");
         body.transform.SetParent(gameObject.transform, false);
         body.AddComponent<VehicleMeshDescriptor>().mainSkinnedMesh = body.AddComponent<SkinnedMeshRenderer>();
-        var vehicle = gameObject.AddComponent<VehicleInstance>();
-        vehicle.statisticsFilter = ProductStatisticsFilter.Create(StatisticId.GearNumberOfChanges, StatisticId.WrongGearShifts,
+        gameObject.AddComponent<VehicleInstance>();
+        return gameObject;
+    }
+}
+
+/// <summary>
+/// The car's statistics: the gear shifts and the time in each gear.
+/// </summary>
+[ResourceAsset("Vehicles/CarStatisticsFilter")]
+public class CarStatisticsFilter : IResourceBuilder
+{
+    public Object Build()
+    {
+        return ProductStatisticsFilter.Create(StatisticId.GearNumberOfChanges, StatisticId.WrongGearShifts,
             StatisticId.GearBack1Time, StatisticId.Gear0Time, StatisticId.Gear1Time, StatisticId.Gear2Time, StatisticId.Gear3Time,
             StatisticId.Gear4Time, StatisticId.Gear5Time);
-        vehicle.infractionFilter = ScriptableObject.CreateInstance<InfractionFilter>();
-        vehicle.infractionFilter.ApplicableInfractions = new List<InfractionId>
+    }
+}
+
+/// <summary>
+/// The infractions the car is checked for.
+/// </summary>
+[ResourceAsset("Vehicles/CarInfractionFilter")]
+public class CarInfractionFilter : IResourceBuilder
+{
+    public Object Build()
+    {
+        var filter = ScriptableObject.CreateInstance<InfractionFilter>();
+        filter.ApplicableInfractions = new List<InfractionId>
         {
             InfractionId.WrongGearShift, InfractionId.AggressiveDriving, InfractionId.DirectionChangeOnSlope
         };
-        vehicle.hudData = ScriptableObject.CreateInstance<HUDVehicleData>();
-        return gameObject;
+        return filter;
+    }
+}
+
+[ResourceAsset("Vehicles/CarHudData")]
+public class CarHudData : IResourceBuilder
+{
+    public Object Build()
+    {
+        return ScriptableObject.CreateInstance<HUDVehicleData>();
     }
 }
 

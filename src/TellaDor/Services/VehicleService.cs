@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using VehicleDatabase;
 using VehicleDynamics;
 using Zenject;
 
@@ -7,7 +8,8 @@ namespace TellaDor.Services
 {
     /// <summary>
     /// Spawns the main vehicle, the prefab "Vehicles/&lt;VEHICLE_TYPE&gt;" named by the exercise
-    /// parameter, when the exercise loads, and tells the subscribers that it is ready.
+    /// parameter, when the exercise loads, and tells the subscribers that it is ready; its static
+    /// info is the vehicle database's user vehicle under the same menu key.
     /// </summary>
     public class VehicleService : MonoService, IVehicleService
     {
@@ -15,8 +17,10 @@ namespace TellaDor.Services
 
         [Inject] private IContextService _context;
         [Inject] private DiContainer _container;
+        [Inject] private IVehicleDatabaseService _vehicleDatabase;
 
         private VehicleInstance _vehicle;
+        private UserVehicleHelper _staticInfo;
         private Action _onVehicleReady;
 
         public override event ServiceReady OnServiceReady;
@@ -25,7 +29,7 @@ namespace TellaDor.Services
 
         public IVehicleInstance MainVehicle => _vehicle;
 
-        public IStaticInfo StaticInfo => _vehicle;
+        public UserVehicleHelper StaticInfo => _staticInfo;
 
         public IVehicleInstance[] Trailers { get; } = new IVehicleInstance[0];
 
@@ -34,7 +38,8 @@ namespace TellaDor.Services
             string type;
             _context.ModifiedExerciseParameteres.TryGetValue(VehicleTypeParam, out type);
             var prefab = string.IsNullOrEmpty(type) ? null : Resources.Load<GameObject>("Vehicles/" + type);
-            if (ObjectUtil.IsNull(prefab))
+            _staticInfo = prefab == null ? null : _vehicleDatabase.GetByMenuKey(type);
+            if (ObjectUtil.IsNull(prefab) || _staticInfo == null)
             {
                 OnServiceFailed?.Invoke(this, (int)ErrorServiceCode.FailedInSetup, SEVERITY.ERROR, string.Format("No vehicle of {0} '{1}'", VehicleTypeParam, type));
                 return;

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace PathFinding
+{
+    /// <summary>
+    /// A path-finding graph stored as an asset.
+    /// </summary>
+    public class GraphAsset : ScriptableObject
+    {
+    }
+}

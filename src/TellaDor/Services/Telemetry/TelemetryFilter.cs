@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace TellaDor.Services.Telemetry
+{
+    /// <summary>
+    /// The telemetry a vehicle type records.
+    /// </summary>
+    public class TelemetryFilter : ScriptableObject
+    {
+    }
+}

@@ -1,0 +1,31 @@
+using UnityEngine;
+
+namespace VehicleBuilder
+{
+    /// <summary>
+    /// A motor vehicle's settings.
+    /// </summary>
+    public class SerializedSettings : ScriptableObject
+    {
+    }
+
+    public class CameraVehicleData : ScriptableObject
+    {
+    }
+
+    public class VehicleCameraSettings : ScriptableObject
+    {
+    }
+
+    public class VehicleAllowedLanes : ScriptableObject
+    {
+    }
+
+    public class VehicleSounds : ScriptableObject
+    {
+    }
+
+    public class CustomServicesDefinition : ScriptableObject
+    {
+    }
+}
