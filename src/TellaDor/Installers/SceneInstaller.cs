@@ -10,6 +10,8 @@ using TellaDor.Services.Infraction;
 using TellaDor.Services.Orchestrator;
 using TellaDor.Services.Orchestrator.Plugins;
 using TellaDor.Services.Statistics;
+using TellaDor.Services.Telemetry;
+using TellaDor.Telemetry;
 using TellaDor.SimulatorModes;
 using VehicleDynamics;
 using VehicleFactory;
@@ -34,7 +36,7 @@ namespace TellaDor.Installers
         private static readonly Dictionary<Mode, List<Type>> ServicesByMode = new Dictionary<Mode, List<Type>>
         {
             { Mode.Simulation, new List<Type> { typeof(IDataBusService), typeof(ISceneGUIService), typeof(IVehicleService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IInfractionService), typeof(IStatisticService) } },
-            { Mode.Replay, new List<Type> { typeof(IDataBusService), typeof(ISceneGUIService) } },
+            { Mode.Replay, new List<Type> { typeof(IDataBusService), typeof(ISceneGUIService), typeof(ITelemetryService) } },
             { Mode.TrainingManager, new List<Type> { typeof(IDataBusService), typeof(ISceneGUIService), typeof(IVehicleService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IInfractionService), typeof(IStatisticService) } },
             { Mode.Debug, new List<Type> { typeof(IDataBusService), typeof(ISceneGUIService), typeof(IVehicleService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IInfractionService), typeof(IStatisticService) } }
         };
@@ -73,6 +75,8 @@ namespace TellaDor.Installers
             {
                 Container.BindInterfacesTo<ReplayDataBusService>().AsSingle();
                 Container.Bind<IInfractionService>().To<DummyInfractionService>().AsSingle();
+                Container.BindInterfacesTo<SceneReplayService>().AsSingle();
+                Container.Bind<ITelemetryService>().To<ReplayTelemetryService>().AsSingle();
             }
             else
             {

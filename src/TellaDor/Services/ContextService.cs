@@ -24,6 +24,16 @@ namespace TellaDor.Services
             _variables[name] = value;
         }
 
+        public T GetVariableValue<T>(string name)
+        {
+            object value;
+            if (!_variables.TryGetValue(name, out value))
+            {
+                throw new KeyNotFoundException(string.Format("No context variable [{0}]", name));
+            }
+            return (T)value;
+        }
+
         /// <summary>
         /// Takes the parameters an exercise starts with as the context's original ones; a missing
         /// set counts as empty.

@@ -13,7 +13,7 @@ namespace TellaDor.Services.Orchestrator
     /// its interface; when the last is in, the exercise is loaded. At the end the exercise and the
     /// scene are finalized and the plugins disposed in reverse order.
     /// </summary>
-    public class GlobalOrchestratorFromList : IOrchestrator, IInitializable, IDisposable
+    public class GlobalOrchestratorFromList : IOrchestrator, IInitializable, IDisposable, TellaDor.Exceptions.IErrorHandler
     {
         [Inject]
         private DiContainer _container;

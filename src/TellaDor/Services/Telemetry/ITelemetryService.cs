@@ -1,0 +1,26 @@
+namespace TellaDor.Services.Telemetry
+{
+    /// <summary>
+    /// The vehicle's telemetry values by id.
+    /// </summary>
+    public interface ITelemetryService : ISceneService
+    {
+        float GetValue(TelemetryId id);
+
+        bool TryGetValue(TelemetryId id, out float value);
+
+        bool ContainsId(TelemetryId id);
+
+        bool ExistsTelemetryInfo();
+    }
+
+    /// <summary>
+    /// Keeps the scene's telemetry service while it runs.
+    /// </summary>
+    public interface IGlobalTelemetryService
+    {
+        void SubscribeTelemetryService(ITelemetryService telemetryService);
+
+        void UnsubscribeTelemetryService();
+    }
+}
