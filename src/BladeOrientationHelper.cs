@@ -4,6 +4,7 @@ public partial class BladeOrientationHelper : MonoBehaviour
 {
     [SerializeField] private Transform rearTransform;
     [SerializeField] private float deadZone;
+    private Vector3 startPos;
 
     /// <summary>
     /// Rest position is captured once, in parent space.

@@ -8,5 +8,10 @@ namespace Perception
     public interface IVehiclePerceptionController
     {
         event Action OnConeCollision;
+
+        /// <summary>
+        /// Raised with true when the vehicle enters an emergency braking area, false when it leaves.
+        /// </summary>
+        event Action<bool> OnEmergencyArea;
     }
 }

@@ -25,6 +25,10 @@ namespace VehicleDynamics
         float SpeedInKilometersPerHour();
 
         float SpeedInMeterPerSecond();
+
+        float Mass { get; }
+
+        void AddRelativeForce(UnityEngine.Vector3 force);
     }
 
     public interface IEngine

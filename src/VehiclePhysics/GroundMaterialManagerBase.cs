@@ -2,6 +2,8 @@ using UnityEngine;
 
 namespace VehiclePhysics {
 	public abstract partial class GroundMaterialManagerBase : MonoBehaviour {
+		public abstract GroundMaterial GetGroundMaterial( VehicleBase vehicle, GroundMaterialHit groundHit );
+
 		public virtual void GetGroundMaterialCached( VehicleBase vehicle, GroundMaterialHit groundHit, ref GroundMaterialHit cachedGroundHit, ref GroundMaterial groundMaterial )
 		{
 			// A new lookup happens only when the physic material differs from the cached hit.

@@ -22,6 +22,7 @@ namespace VehicleDynamics
         /// </summary>
         public float maxAcceleration = 3f;
         public float maxDeceleration = 10f;
+        public float mass = 1500f;
         /// <summary>
         /// Top speed of each gear step, in m/s: gear 2 tops out at twice this.
         /// </summary>
@@ -45,6 +46,7 @@ namespace VehicleDynamics
 
         private int _throttleAction, _brakeAction, _clutchAction, _gearUpAction, _gearDownAction, _ignitionAction, _handBrakeAction;
         private float _throttle, _brake, _clutch, _speed, _distance;
+        private Vector3 _force;
         private int _gear;
         private bool _engineOn, _handBrake, _noFuel;
         private Vector3 _acceleration;
@@ -57,6 +59,14 @@ namespace VehicleDynamics
         public VehicleBase VehicleBase => this;
 
         public T GetInteriorComponent<T>() where T : class => this as T;
+
+        public float Mass => mass;
+
+        /// <summary>
+        /// A force in the vehicle's frame; its forward part speeds the vehicle up or slows it
+        /// down in the next update.
+        /// </summary>
+        public void AddRelativeForce(Vector3 force) => _force += force;
 
         public float SpeedInKilometersPerHour() => Mathf.Abs(_speed) * 3.6f;
 
@@ -205,6 +215,8 @@ namespace VehicleDynamics
             {
                 speed += Mathf.Sign(_gear) * _throttle * maxAcceleration * dt;
             }
+            speed += _force.z / mass * dt;
+            _force = Vector3.zero;
             BurnFuel(dt);
             float braking = (_handBrake ? 1f : _brake) * maxDeceleration * dt;
             speed = Mathf.Abs(speed) <= braking ? 0f : speed - Mathf.Sign(speed) * braking;

@@ -6,7 +6,7 @@ using UnityEngine;
 using VehicleDynamics;
 
 /// <summary>
-/// The car: its dynamics and its body mesh.
+/// The car: its dynamics, its body mesh and the braking of emergency areas.
 /// </summary>
 [ResourceAsset("Vehicles/Car")]
 public class Car : IResourceBuilder
@@ -19,6 +19,7 @@ public class Car : IResourceBuilder
         body.transform.SetParent(gameObject.transform, false);
         body.AddComponent<VehicleMeshDescriptor>().mainSkinnedMesh = body.AddComponent<SkinnedMeshRenderer>();
         gameObject.AddComponent<VehicleInstance>();
+        gameObject.AddComponent<BrakingAreaForce>();
         return gameObject;
     }
 }

@@ -24,5 +24,9 @@ namespace TellaDor.Configuration
         /// <summary>The monitor that shows the HUD when the product has more than one.</summary>
         [XmlAttribute]
         public int ProductHudMonitorIndexScreen;
+
+        /// <summary>Whether the product runs the AGX physics simulation.</summary>
+        [XmlAttribute]
+        public bool EnableAlgoryx;
     }
 }

@@ -51,6 +51,7 @@ namespace TellaDor.Installers
             Container.BindInterfacesAndSelfTo<OnGUIControllerForRewired>().AsSingle();
             Container.BindInterfacesTo<GlobalBabelControllerForRewired>().AsSingle();
             Container.Bind<TellaDor.Services.Telemetry.IGlobalTelemetryService>().To<TellaDor.Services.Telemetry.GlobalTelemetryService>().AsSingle();
+            Container.Bind<ISimFleetService>().To<SimFleetService>().AsSingle();
             Container.Bind<IVehicleDatabaseService>().To<VehicleDatabaseService>().AsSingle();
             Container.Bind<INetworkService>().To<LoopbackNetworkService>().AsSingle();
             Container.Bind<INetworkMessageService>().To<LoopbackNetworkMessageService>().AsSingle();

@@ -9,6 +9,7 @@ using TellaDor.Services.EnvironmentService;
 using TellaDor.Services.Infraction;
 using TellaDor.Services.Orchestrator;
 using TellaDor.Services.Orchestrator.Plugins;
+using TellaDor.Services.Orchestrator.Plugins.AlgorixPlugin;
 using TellaDor.Services.Statistics;
 using TellaDor.Services.Telemetry;
 using TellaDor.Telemetry;
@@ -68,6 +69,7 @@ namespace TellaDor.Installers
             Container.Bind<IServicesLoaderPlugin>().To<ServicesLoaderPlugin>().AsSingle();
             Container.Bind<IExerciseInstantiatorPlugin>().To<ExerciseInstantiatorPlugin>().AsSingle();
             Container.Bind<INetInitializeThirdStepPlugin>().To<NetInitializeThirdStepPlugin>().AsSingle();
+            Container.Bind<IAlgorixEnablerPlugin>().To<AlgoryxSimulationPlugin>().AsSingle();
 
             Container.BindInterfacesTo<VehicleService>().FromNewComponentOnNewGameObject().AsSingle();
             Container.BindInterfacesTo<StatisticsService>().FromNewComponentOnNewGameObject().AsSingle();

@@ -45,6 +45,11 @@ namespace TellaDor.Services
                 return;
             }
             _vehicle = _container.InstantiatePrefabForComponent<VehicleInstance>(prefab);
+            var brakingAreaForce = _vehicle.GetComponentInVehicle<BrakingAreaForce>();
+            if (ObjectUtil.IsNotNull(brakingAreaForce))
+            {
+                brakingAreaForce.Init(_vehicle.PerceptionController, _vehicle.Dynamics);
+            }
             Debug.Log(ServiceName + ": main vehicle " + type + " spawned");
             OnCompletedSpawn?.Invoke();
             IsServiceReady = true;

@@ -1,0 +1,122 @@
+// Stand-in for AGX Dynamics (native API): vectors, rigid bodies, shapes and the wind and water controller, keeping the state set on them.
+namespace agx
+{
+    public struct Vec3
+    {
+        public double x, y, z;
+
+        public Vec3(double x, double y, double z)
+        {
+            this.x = x;
+            this.y = y;
+            this.z = z;
+        }
+    }
+
+    public struct Quat
+    {
+        public double x, y, z, w;
+
+        public Quat(double x, double y, double z, double w)
+        {
+            this.x = x;
+            this.y = y;
+            this.z = z;
+            this.w = w;
+        }
+    }
+
+    /// <summary>
+    /// A body's frame: its position and rotation.
+    /// </summary>
+    public class Frame
+    {
+        public Vec3 Translate;
+        public Quat Rotate = new Quat(0, 0, 0, 1);
+    }
+
+    public class RigidBody
+    {
+        public enum MotionControl
+        {
+            STATIC,
+            KINEMATICS,
+            DYNAMICS
+        }
+
+        private readonly Frame _frame = new Frame();
+        private readonly Frame _cmFrame = new Frame();
+        private MotionControl _motionControl = MotionControl.DYNAMICS;
+
+        public Vec3 Velocity { get; private set; }
+
+        public Frame getFrame() => _frame;
+
+        public Frame getCmFrame() => _cmFrame;
+
+        public void setCmPosition(Vec3 position) => _cmFrame.Translate = position;
+
+        public void setMotionControl(MotionControl motionControl) => _motionControl = motionControl;
+
+        public MotionControl getMotionControl() => _motionControl;
+
+        /// <summary>
+        /// Gives a kinematic body the velocity that takes it to the pose in dt, and the pose it
+        /// has at the end of that step.
+        /// </summary>
+        public void moveTo(Vec3 position, Quat rotation, double dt)
+        {
+            var from = _frame.Translate;
+            Velocity = new Vec3((position.x - from.x) / dt, (position.y - from.y) / dt, (position.z - from.z) / dt);
+            _frame.Translate = position;
+            _frame.Rotate = rotation;
+        }
+    }
+}
+
+namespace agxCollide
+{
+    public class Shape
+    {
+    }
+
+    public class Sphere : Shape
+    {
+        private double _radius;
+
+        public Sphere(double radius)
+        {
+            _radius = radius;
+        }
+
+        public void setRadius(double radius) => _radius = radius;
+
+        public double getRadius() => _radius;
+    }
+
+    public class Geometry
+    {
+        public readonly Shape Shape;
+
+        public Geometry(Shape shape)
+        {
+            Shape = shape;
+        }
+    }
+}
+
+namespace agxModel
+{
+    public class AerodynamicsParameters
+    {
+    }
+
+    public class WindAndWaterController
+    {
+        private readonly System.Collections.Generic.Dictionary<object, bool> _aerodynamics = new System.Collections.Generic.Dictionary<object, bool>();
+
+        public void setEnableAerodynamics(object native, bool enable) => _aerodynamics[native] = enable;
+
+        public bool getEnableAerodynamics(object native) => _aerodynamics.TryGetValue(native, out bool enable) && enable;
+    }
+}
