@@ -35,6 +35,17 @@ namespace Tests
             return Scene;
         }
 
+        /// <summary>
+        /// Starts the mode and runs until the orchestrator's load is complete.
+        /// </summary>
+        protected void StartLoaded(Mode mode, params string[] parameters)
+        {
+            Start(mode, parameters);
+            bool loaded = false;
+            Resolve<TellaDor.Services.IOrchestrator>().OnLoadComplete += () => loaded = true;
+            RunUntil(() => loaded);
+        }
+
         protected SceneContext StartMenu()
         {
             Scene = global::Program.StartMenu(Params(Config));

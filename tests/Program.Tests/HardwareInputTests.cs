@@ -1,6 +1,5 @@
 using Rewired;
 using TellaDor.Services;
-using TellaDor.Services.Orchestrator;
 using TellaDor.SimulatorModes;
 using UnityEngine;
 using VehicleDynamics;
@@ -10,14 +9,6 @@ namespace Tests
 {
     public class HardwareInputTests : EngineTest
     {
-        private void Load()
-        {
-            Start(Mode.Debug, "SCENARIO=Circuit", "VEHICLE_TYPE=Car");
-            bool loaded = false;
-            Resolve<IOrchestrator>().OnLoadComplete += () => loaded = true;
-            RunUntil(() => loaded);
-        }
-
         private static int Id(string action) => ReInput.mapping.GetAction(action).id;
 
         private static void Cockpit(BabelSignal signal, float value, int frames = 1)
@@ -29,7 +20,7 @@ namespace Tests
         [Fact]
         public void TheCarDrivesFromTheCockpit()
         {
-            Load();
+            StartLoaded(Mode.Debug, "SCENARIO=Circuit", "VEHICLE_TYPE=Car");
             var car = (Vehicle)Resolve<IVehicleService>().MainVehicle.Dynamics;
             Cockpit(BabelSignal.Key2, 1);
             Cockpit(BabelSignal.Key2, 0);
@@ -49,7 +40,7 @@ namespace Tests
         [Fact]
         public void AFalseEventIsAOneUpdatePressAndAnOnScreenAxisHolds()
         {
-            Load();
+            StartLoaded(Mode.Debug, "SCENARIO=Circuit", "VEHICLE_TYPE=Car");
             var input = Resolve<IInputService>();
             Resolve<FalseEventsControllerForRewired>().ThrowsAction(Id("Warning"));
             Resolve<FalseEventsControllerForRewired>().ThrowsAction(Id("Warning"));
@@ -67,7 +58,7 @@ namespace Tests
         [Fact]
         public void TheDialAccumulatesItsRateClampedAndOtherAxesPassThrough()
         {
-            Load();
+            StartLoaded(Mode.Debug, "SCENARIO=Circuit", "VEHICLE_TYPE=Car");
             var input = Resolve<IInputService>();
             ReInput.controllers.CustomControllers[0].SetAxisValue(278, 1f);
             Set("Throttle", 0.7f);

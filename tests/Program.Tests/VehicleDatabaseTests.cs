@@ -1,7 +1,6 @@
 using TellaDor;
 using TellaDor.Services;
 using TellaDor.Services.Infraction;
-using TellaDor.Services.Orchestrator;
 using TellaDor.SimulatorModes;
 using VehicleDatabase;
 using VehicleDatabase.DataModel;
@@ -15,10 +14,7 @@ namespace Tests
         [Fact]
         public void TheBusCarriesTheCarsDatabaseEntryAsItsStaticInfo()
         {
-            Start(Mode.Debug, "SCENARIO=Circuit", "VEHICLE_TYPE=Car");
-            bool loaded = false;
-            Resolve<IOrchestrator>().OnLoadComplete += () => loaded = true;
-            RunUntil(() => loaded);
+            StartLoaded(Mode.Debug, "SCENARIO=Circuit", "VEHICLE_TYPE=Car");
 
             var info = Resolve<IDataBusService>().Read<UserVehicleHelper>(DataBusKey.VehicleStaticInfo);
             Assert.Same(Resolve<IVehicleService>().StaticInfo, info);

@@ -5,7 +5,6 @@ using Perception;
 using TellaDor.Configuration;
 using TellaDor.HUD;
 using TellaDor.Services;
-using TellaDor.Services.Orchestrator;
 using TellaDor.Services.Orchestrator.Plugins.AlgorixPlugin;
 using TellaDor.SimulatorModes;
 using UnityEngine;
@@ -40,10 +39,7 @@ namespace Tests
         [Fact]
         public void AnEmergencyAreaBrakesTheCarDespiteTheThrottleUntilItIsLeft()
         {
-            Start(Mode.Debug, "SCENARIO=Circuit", "VEHICLE_TYPE=Car");
-            bool loaded = false;
-            Resolve<IOrchestrator>().OnLoadComplete += () => loaded = true;
-            RunUntil(() => loaded);
+            StartLoaded(Mode.Debug, "SCENARIO=Circuit", "VEHICLE_TYPE=Car");
             var vehicle = Resolve<IVehicleService>().MainVehicle;
             var car = (Vehicle)vehicle.Dynamics;
             var sensor = car.gameObject.AddComponent<AreaSensor>();
