@@ -10,5 +10,10 @@ namespace Perception
         event Action OnConeCollision;
 
         bool IsRoofed { get; }
+
+        /// <summary>
+        /// Raised with true when the vehicle enters an emergency braking area, false when it leaves.
+        /// </summary>
+        event Action<bool> OnEmergencyArea;
     }
 }

@@ -1,23 +1,13 @@
-using TellaDor.HUD;
-using TellaDor.Services.AWSCamera;
-using TellaDor.Services.Infraction;
-using TellaDor.Services.Statistics;
-
 namespace VehicleDynamics
 {
     /// <summary>
-    /// What a vehicle type carries besides its dynamics: which statistics and infractions apply.
+    /// What the vehicle's dynamics know of its type.
     /// </summary>
-    public partial interface IStaticInfo
+    public interface IStaticInfo
     {
-        StatisticsFilter StatisticsFilter { get; }
-
-        InfractionFilter InfractionFilter { get; }
-
-        HUDVehicleData HudData { get; }
-
-        VehicleCameraSettings CameraSettings { get; }
-
-        bool IsBus();
+        /// <summary>
+        /// Top speed, in km/h.
+        /// </summary>
+        float MaxSpeed { get; }
     }
 }
