@@ -1,4 +1,4 @@
-public static class MathUtils
+public static partial class MathUtils
 {
     /// <summary>
     /// True when value is a whole multiple of factor; a factor of 0 never divides.
@@ -6,13 +6,5 @@ public static class MathUtils
     public static bool IsMultipleOf(int value, int factor)
     {
         return factor != 0 && value % factor == 0;
-    }
-
-    /// <summary>
-    /// Maps value from the range [fromMin, fromMax] to [toMin, toMax].
-    /// </summary>
-    public static float Scale(float value, float fromMin, float fromMax, float toMin, float toMax)
-    {
-        return toMin + (value - fromMin) * (toMax - toMin) / (fromMax - fromMin);
     }
 }

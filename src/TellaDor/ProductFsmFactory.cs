@@ -1,4 +1,6 @@
 using HutongGames.PlayMaker;
+using HutongGames.PlayMaker.Actions;
+using TellaDor.PlayMaker;
 using TellaDor.PlayMaker.Actions;
 using TellaDor.Services;
 using UnityEngine;
@@ -31,15 +33,16 @@ namespace TellaDor
         {
             if (!_simulatorFsm)
             {
-                _simulatorFsm = Create(new Fsm("Simulator", new FsmState("Idle")));
+                _simulatorFsm = Create(SimulatorFsm(), typeof(PIError));
             }
             return _simulatorFsm;
         }
 
         /// <summary>
         /// The menus: choose login or demo, log in, then the free practice menu, whose accept asks
-        /// for confirmation in a popup before the simulator loads; in VR the simulator is seen in the
-        /// headset and the monitors go blank.
+        /// for confirmation in a popup (the teaching plan's own one when the exercise is of a
+        /// teaching plan) before the simulator loads the exercise scene; in VR the simulator is seen
+        /// in the headset and the monitors go blank.
         /// </summary>
         private static Fsm LoginFsm()
         {
@@ -48,12 +51,39 @@ namespace TellaDor
                 new FsmState("ChooseLoginOrDemo", Screen("ChooseLoginOrDemoScreen")).To("Login", "Login").To("Demo", "FreePractice"),
                 new FsmState("Login", Screen("LoginScreen")).To("Accept", "FreePractice").To("Back", "ChooseLoginOrDemo"),
                 new FsmState("FreePractice", Screen("FreePracticeScreen")).To(Fsm.FinishedEvent, "FreePracticeMenu"),
-                new FsmState("FreePracticeMenu").To("Accept", "ConfirmExercise").To("Back", "ChooseLoginOrDemo"),
-                new FsmState("ConfirmExercise",
-                    new GUIServiceCreatePopupDataAction { Title = "Locution_StartExercise", Message = "Locution_StartExerciseQuestion", PopupDataContainer = popupData },
+                new FsmState("FreePracticeMenu").To("Accept", "SelectConfirm").To("Back", "ChooseLoginOrDemo"),
+                new FsmState("SelectConfirm", new SelectConfirmMenuAction
+                {
+                    IsTeachingPlan = new FsmBool { Name = "IsTeachingPlan" },
+                    ShowFreePracticeScreen = new FsmEvent("FREE_PRACTICE"),
+                    ShowTeachingPlanScreen = new FsmEvent("TEACHING_PLAN")
+                }).To("FREE_PRACTICE", "ConfirmExercise").To("TEACHING_PLAN", "ConfirmTeachingPlan"),
+                Confirm("ConfirmExercise", "Locution_StartExerciseQuestion", popupData),
+                Confirm("ConfirmTeachingPlan", "Locution_StartTeachingPlanQuestion", popupData),
+                new FsmState("LoadingSimulator", Screen("LoadingSimulatorScreen"), new GUIServiceEnableMonitorsAction { enable = false },
+                    new LoadLevel { levelName = new FsmString { Value = "SimulationScene" } }));
+        }
+
+        /// <summary>
+        /// The simulator: an error of the instructor post is shown in a popup until accepted.
+        /// </summary>
+        private static Fsm SimulatorFsm()
+        {
+            FsmObject popupData = new FsmObject { Name = "PopupData" };
+            return new Fsm("Simulator",
+                new FsmState("Idle").To("gPIError", "PIError"),
+                new FsmState("PIError",
+                    new GUIServiceCreatePopupDataAction { Title = "Locution_PIError", Message = "Locution_PIErrorMessage", PopupDataContainer = popupData },
                     new GUIServiceShowPopupAction { PopupData = popupData, PrefabName = GUIService.DefaultPopupPrefab })
-                    .To("ACCEPT", "LoadingSimulator").To("CANCEL", "FreePracticeMenu"),
-                new FsmState("LoadingSimulator", Screen("LoadingSimulatorScreen"), new GUIServiceEnableMonitorsAction { enable = false }));
+                    .To("ACCEPT", "Idle").To("CANCEL", "Idle"));
+        }
+
+        private static FsmState Confirm(string stateName, string message, FsmObject popupData)
+        {
+            return new FsmState(stateName,
+                new GUIServiceCreatePopupDataAction { Title = "Locution_StartExercise", Message = message, PopupDataContainer = popupData },
+                new GUIServiceShowPopupAction { PopupData = popupData, PrefabName = GUIService.DefaultPopupPrefab })
+                .To("ACCEPT", "LoadingSimulator").To("CANCEL", "FreePracticeMenu");
         }
 
         private static FsmStateAction Screen(string screenName)
@@ -61,18 +91,16 @@ namespace TellaDor
             return new GUIServiceChangeScreenAction { ScreenNameID = screenName, ScreenData = new FsmObject() };
         }
 
-        private GameObject Create(Fsm fsm)
+        private GameObject Create(Fsm fsm, params System.Type[] components)
         {
             GameObject fsmObject = new GameObject(fsm.Name + " FSM");
             Object.DontDestroyOnLoad(fsmObject);
-            foreach (FsmState state in fsm.States)
-            {
-                foreach (FsmStateAction action in state.Actions)
-                {
-                    _container.Inject(action);
-                }
-            }
             fsmObject.AddComponent<PlayMakerFSM>().Fsm = fsm;
+            foreach (System.Type component in components)
+            {
+                fsmObject.AddComponent(component);
+            }
+            _container.InjectGameObject(fsmObject.AddComponent<FsmInjector>().gameObject);
             return fsmObject;
         }
     }

@@ -13,15 +13,7 @@ namespace VehicleBuilder
     {
     }
 
-    public class VehicleCameraSettings : ScriptableObject
-    {
-    }
-
     public class VehicleAllowedLanes : ScriptableObject
-    {
-    }
-
-    public class VehicleSounds : ScriptableObject
     {
     }
 

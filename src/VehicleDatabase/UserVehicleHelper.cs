@@ -7,13 +7,12 @@ using TellaDor.Services.Statistics;
 using TellaDor.Services.Telemetry;
 using VehicleDatabase.DataModel;
 using VehicleBuilder;
-using VehicleDynamics;
 
 using UnityEngine;
 
 namespace VehicleDatabase
 {
-	public class UserVehicleHelper : VehicleHelper, IStaticInfo
+	public class UserVehicleHelper : VehicleHelper
 	{
 		public UserVehicle UserVehicle { get; private set; }
 

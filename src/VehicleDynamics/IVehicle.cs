@@ -31,7 +31,7 @@ namespace VehicleDynamics
         void AddRelativeForce(UnityEngine.Vector3 force);
     }
 
-    public interface IEngine
+    public partial interface IEngine
     {
         bool IsWorking();
 

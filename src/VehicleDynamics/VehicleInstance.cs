@@ -7,7 +7,7 @@ namespace VehicleDynamics
     /// <summary>
     /// The root of a vehicle prefab: its dynamics and its model.
     /// </summary>
-    public class VehicleInstance : MonoBehaviour, IVehicleInstance
+    public partial class VehicleInstance : MonoBehaviour, IVehicleInstance, IStaticInfo
     {
         public string Id => name;
 

@@ -49,15 +49,10 @@ namespace Tests
         }
 
         [Fact]
-        public void WithoutAFileTheServiceIsReadyWithNoTelemetryAndAMissingPathIsReported()
+        public void WithoutAFileTheServiceIsReadyWithNoTelemetry()
         {
-            Start(Mode.Replay, "SCENARIO=Circuit");
-            var telemetry = Resolve<ITelemetryService>();
-            string reason = null;
-            telemetry.OnServiceFailed += (service, group, code, why) => reason = why;
-            telemetry.InitializeInScene(null);
+            var telemetry = Load(Path.Combine(AppContext.BaseDirectory, "Data", "Missing.csv"));
 
-            Assert.Equal("No context variable [TelemetryFilePath]", reason);
             Assert.True(telemetry.IsServiceReady);
             Assert.False(telemetry.ExistsTelemetryInfo());
             Assert.False(telemetry.TryGetValue(TelemetryId.Velocity, out _));

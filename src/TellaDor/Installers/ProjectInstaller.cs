@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using TellaDor.Configuration;
 using TellaDor.Services;
+using TellaDor.Services.Audio;
+using TellaDor.Services.Locutions;
 using TellaDor.Services.TrainingManager;
 using TellaDor.Services.VR;
 using TellaDor.SimulatorModes;
@@ -35,11 +37,16 @@ namespace TellaDor.Installers
             trackedDevices.transform.SetParent(transform, false);
             Container.BindInstance(trackedDevices).WithId("TrackedDevices");
             Container.Bind<IGlobalVRService>().To<GlobalVRService>().AsSingle();
+            Container.Bind<IGlobalCameraService>().To<GlobalCameraService>().AsSingle();
+            Container.Bind<TellaDor.Services.ProductService.IProductService>().To<TellaDor.Services.ProductService.ProductService>().AsSingle();
             Container.Bind<IGUIService>().To<GUIService>().AsSingle();
             Container.BindInstance(DescriptorsToComponents).WithId("descriptorsToComponents");
             Container.BindInterfacesTo<LocalizationService>().AsSingle();
             Container.Bind<IEventHUB>().To<EventHUB>().AsSingle();
             Container.Bind<ProductFsmFactory>().AsSingle();
+            Container.DeclareSignal<ExitGUIControlSignal>();
+            Container.DeclareSignal<ErrorGUIControlSignal>();
+            Container.DeclareSignal<SimClosingNetSessionSignal>();
             Container.Bind<ITrainingManagerGlobalService>().To<TrainingManagerGlobalService>().AsSingle();
             Container.Bind<IGlobalSceneryService>().To<GlobalSceneryService>().AsSingle();
             Container.BindInterfacesTo<BundleService>().AsSingle();
@@ -55,6 +62,9 @@ namespace TellaDor.Installers
             Container.Bind<IVehicleDatabaseService>().To<VehicleDatabaseService>().AsSingle();
             Container.Bind<INetworkService>().To<LoopbackNetworkService>().AsSingle();
             Container.Bind<INetworkMessageService>().To<LoopbackNetworkMessageService>().AsSingle();
+            Container.Bind<IGlobalLocutionService>().To<GlobalLocutionService>().AsSingle();
+            Container.BindInterfacesTo<GlobalAudioService>().FromNewComponentOnNewGameObject().AsSingle();
+            Container.BindInterfacesTo<GlobalAudioStarter>().AsSingle();
         }
     }
 }

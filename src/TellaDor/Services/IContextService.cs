@@ -25,7 +25,7 @@ namespace TellaDor.Services
         void SetVariableValue<T>(string name, T value);
 
         /// <summary>
-        /// The value kept under the name; a name never set is an error.
+        /// The value kept under the name, or the type's default when none is.
         /// </summary>
         T GetVariableValue<T>(string name);
     }
