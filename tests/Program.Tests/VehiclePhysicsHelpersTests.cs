@@ -17,15 +17,18 @@ namespace Tests
 {
     public class VehiclePhysicsHelpersTests : EngineTest
     {
-        private class AreaSensor : MonoBehaviour, IVehiclePerceptionController
+        private class AreaSensor : IVehiclePerceptionController
         {
             public event Action OnConeCollision;
-            public event Action<bool> OnEmergencyArea;
             public event Action<bool> OnParkingSensorActivated;
             public event Action<bool> OnExpansionJointSensorActivated;
-            public float DistanceDetectedInParkingSensor => 0f;
-            public bool IsParkingSensorActivated => false;
+            public event Action<bool> OnEmergencyArea;
+
             public bool IsRoofed => false;
+
+            public float DistanceDetectedInParkingSensor => 0f;
+
+            public bool IsParkingSensorActivated => false;
 
             public void Area(bool inside) => OnEmergencyArea?.Invoke(inside);
         }
@@ -47,7 +50,7 @@ namespace Tests
             StartLoaded(Mode.Debug, "SCENARIO=Circuit", "VEHICLE_TYPE=Car");
             var vehicle = Resolve<IVehicleService>().MainVehicle;
             var car = (Vehicle)vehicle.Dynamics;
-            var sensor = car.gameObject.AddComponent<AreaSensor>();
+            var sensor = new AreaSensor();
             vehicle.GetComponentInVehicle<BrakingAreaForce>().Init(sensor, car);
             Press("Ignition");
             Set("Clutch", 1f, 5);

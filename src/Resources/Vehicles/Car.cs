@@ -6,8 +6,8 @@ using UnityEngine;
 using VehicleDynamics;
 
 /// <summary>
-/// The car: its dynamics, its body mesh, its sensors, its driver's camera pivot and the braking of
-/// emergency areas.
+/// The car: its dynamics, its body mesh, its perception and the braking of emergency areas, its
+/// network identity and the driver's camera pivot.
 /// </summary>
 [ResourceAsset("Vehicles/Car")]
 public class Car : IResourceBuilder
@@ -20,8 +20,8 @@ public class Car : IResourceBuilder
         body.transform.SetParent(gameObject.transform, false);
         body.AddComponent<VehicleMeshDescriptor>().mainSkinnedMesh = body.AddComponent<SkinnedMeshRenderer>();
         gameObject.AddComponent<VehicleInstance>();
-        gameObject.AddComponent<BrakingAreaForce>();
         gameObject.AddComponent<Perception.VehiclePerceptionController>();
+        gameObject.AddComponent<BrakingAreaForce>();
         gameObject.AddComponent<UnityEngine.Networking.NetworkIdentity>();
         CarExternalCameras.AddPivot(gameObject, "Driver", TellaDor.Services.AWSCamera.PIVOT_TYPE.DRIVING, new Vector3(-0.35f, 1.2f, 0.1f));
         return gameObject;
@@ -59,6 +59,15 @@ public class CarInfractionFilter : IResourceBuilder
     }
 }
 
+[ResourceAsset("Vehicles/CarHudData")]
+public class CarHudData : IResourceBuilder
+{
+    public Object Build()
+    {
+        return ScriptableObject.CreateInstance<HUDVehicleData>();
+    }
+}
+
 /// <summary>
 /// The car's sounds: its audio managers.
 /// </summary>
@@ -70,15 +79,6 @@ public class CarSounds : IResourceBuilder
         var sounds = ScriptableObject.CreateInstance<VehicleSounds>();
         sounds.AudioManagers = new[] { Resources.Load<GameObject>("Audio/CarAudioManagers") };
         return sounds;
-    }
-}
-
-[ResourceAsset("Vehicles/CarHudData")]
-public class CarHudData : IResourceBuilder
-{
-    public Object Build()
-    {
-        return ScriptableObject.CreateInstance<HUDVehicleData>();
     }
 }
 

@@ -27,11 +27,7 @@ namespace TellaDor.Services
         public T GetVariableValue<T>(string name)
         {
             object value;
-            if (!_variables.TryGetValue(name, out value))
-            {
-                throw new KeyNotFoundException(string.Format("No context variable [{0}]", name));
-            }
-            return (T)value;
+            return _variables.TryGetValue(name, out value) ? (T)value : default(T);
         }
 
         /// <summary>

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Perception;
 using TellaDor.Configuration;
+using TellaDor.Services.AWSCamera;
 using UnityEngine;
 
 namespace TellaDor.Services.AWSCamera
@@ -257,6 +258,6 @@ namespace TellaDor.Services.AWSCamera
 /// </summary>
 public class VehicleCameraSettings : ScriptableObject
 {
-    public List<TellaDor.Services.AWSCamera.LogicCameraSetting> CameraSettings = new List<TellaDor.Services.AWSCamera.LogicCameraSetting>();
-    public List<TellaDor.Services.AWSCamera.AbstractCameraBehaviourData> BehaviourData = new List<TellaDor.Services.AWSCamera.AbstractCameraBehaviourData>();
+    public List<LogicCameraSetting> CameraSettings = new List<LogicCameraSetting>();
+    public List<AbstractCameraBehaviourData> BehaviourData = new List<AbstractCameraBehaviourData>();
 }
