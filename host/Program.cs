@@ -1,9 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using System.Reflection;
 using Rewired;
 using TellaDor.Configuration;
+using TellaDor.Services;
 using TellaDor.Installers;
 using TellaDor.SimulatorModes;
 using UnityEngine;
@@ -105,6 +107,12 @@ public static class Program
     public static SceneContext Start(Mode mode, List<Param> parameters, List<Param> config = null)
     {
         CreateProjectContext(mode, config);
+        if (mode != Mode.Debug)
+        {
+            var context = ProjectContext.Instance.Container.Resolve<IContextService>();
+            context.ValidateParameters(parameters.ToDictionary(p => p.key, p => p.value));
+            parameters.ForEach(p => context.SetVariableValue(p.key, p.value));
+        }
         var sceneInstaller = new GameObject("SceneInstallers").AddComponent<SceneInstaller>();
         sceneInstaller.testParameters = parameters;
         return SceneContext.Create(sceneInstaller);

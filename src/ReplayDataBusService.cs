@@ -21,7 +21,7 @@ public class ReplayDataBusService : IDataBusService
 
     public void InitializeInScene(IExerciseConfiguration exerciseConfiguration)
     {
-        
+        OnServiceReady?.Invoke(this);
     }
 
     public void FinalizeInScene()

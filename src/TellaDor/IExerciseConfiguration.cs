@@ -5,7 +5,13 @@ namespace TellaDor
 {
     public interface IExerciseConfiguration
     {
-        ExerciseTemplate ExerciseTemplate { get; }
+        ExerciseTemplate ExerciseTemplate { get; set; }
+
+        string Id { get; set; }
+
+        string Title { get; set; }
+
+        string Description { get; set; }
     }
 
     public interface IExerciseTemplate
@@ -39,6 +45,12 @@ namespace TellaDor
             ExerciseTemplate = exerciseTemplate;
         }
 
-        public ExerciseTemplate ExerciseTemplate { get; private set; }
+        public ExerciseTemplate ExerciseTemplate { get; set; }
+
+        public string Id { get; set; }
+
+        public string Title { get; set; }
+
+        public string Description { get; set; }
     }
 }

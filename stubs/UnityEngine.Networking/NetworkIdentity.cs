@@ -50,6 +50,8 @@ namespace UnityEngine.Networking
     public static class ClientScene
     {
         internal static readonly Dictionary<uint, GameObject> objects = new Dictionary<uint, GameObject>();
+        public static bool Ready(NetworkConnection conn) => conn.isReady = true;
+
         public static GameObject FindLocalObject(NetworkInstanceId netId) => objects.TryGetValue(netId.Value, out var go) ? go : null;
     }
 

@@ -45,6 +45,7 @@ namespace UnityEngine.Networking
     public class NetworkConnection
     {
         public bool isConnected = true;
+        public bool isReady;
     }
 
     public class NetworkMessage
@@ -62,6 +63,9 @@ namespace UnityEngine.Networking
 
     public static partial class NetworkServer
     {
-        public static readonly List<NetworkConnection> connections = new List<NetworkConnection>();
+        /// <summary>
+        /// The connections to the server; the first is the host's own local client.
+        /// </summary>
+        public static readonly List<NetworkConnection> connections = new List<NetworkConnection> { new NetworkConnection() };
     }
 }

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using System.IO;
 using System.Xml.Linq;
 using System.Xml.Serialization;
@@ -29,6 +30,8 @@ namespace TellaDor.Configuration
 
         public ConfigurationParam[] FreePracticeParameters { get; private set; }
 
+        public Dictionary<string, ExerciseTemplate> ExerciseTemplatesDB { get; private set; }
+
         public void Initialize()
         {
             var document = XDocument.Load(Path.Combine(Application.streamingAssetsPath, FileName));
@@ -55,6 +58,10 @@ namespace TellaDor.Configuration
             using (var reader = document.Root.Element("FreePracticeParameters").CreateReader())
             {
                 FreePracticeParameters = (ConfigurationParam[])new XmlSerializer(typeof(ConfigurationParam[]), new XmlRootAttribute("FreePracticeParameters")).Deserialize(reader);
+            }
+            using (var reader = document.Root.Element("ExerciseTemplates").CreateReader())
+            {
+                ExerciseTemplatesDB = ((ExerciseTemplateDB)new XmlSerializer(typeof(ExerciseTemplateDB)).Deserialize(reader)).Templates.ToDictionary(t => t.Id);
             }
         }
 

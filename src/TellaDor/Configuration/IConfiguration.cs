@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace TellaDor.Configuration
 {
     public interface IConfiguration
@@ -20,5 +22,10 @@ namespace TellaDor.Configuration
         ConfigurationParam[] FreePracticeParameters { get; }
 
         T GetSetting<T>() where T : UnityEngine.Object;
+
+        /// <summary>
+        /// The product's exercise templates, by id.
+        /// </summary>
+        Dictionary<string, ExerciseTemplate> ExerciseTemplatesDB { get; }
     }
 }

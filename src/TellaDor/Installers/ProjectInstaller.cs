@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using TellaDor.Configuration;
 using TellaDor.Services;
+using TellaDor.Services.Replay;
 using TellaDor.Services.TrainingManager;
 using TellaDor.Services.VR;
 using TellaDor.SimulatorModes;
@@ -45,8 +46,9 @@ namespace TellaDor.Installers
             Container.BindInterfacesTo<BundleService>().AsSingle();
             Container.BindInstance(RewiredInputManager.PlayerName).WithId("InputPlayerName");
             Container.BindInterfacesTo<InputService>().AsSingle();
-            Container.Bind<INetworkService>().To<LoopbackNetworkService>().AsSingle();
+            Container.BindInterfacesTo<LoopbackNetworkService>().AsSingle();
             Container.Bind<INetworkMessageService>().To<LoopbackNetworkMessageService>().AsSingle();
+            Container.Bind<ReplayFileManager>().AsSingle();
         }
     }
 }

@@ -57,6 +57,14 @@ namespace TellaDor.Installers
             {
                 Container.Bind<IExerciseConfigurationPlugin>().To<SceneExerciseConfigurationPlugin>().AsSingle();
             }
+            else if (mode == Mode.Simulation)
+            {
+                Container.Bind<IExerciseConfigurationPlugin>().To<NetExerciseConfigurationPlugin>().AsSingle();
+            }
+            else if (mode == Mode.Replay)
+            {
+                Container.Bind<IExerciseConfigurationPlugin>().To<ReplayExerciseConfigurationPlugin>().AsSingle();
+            }
             else
             {
                 Container.Bind<IExerciseConfigurationPlugin>().To<SimExerciseConfigurationPlugin>().AsSingle();
@@ -65,6 +73,8 @@ namespace TellaDor.Installers
             Container.Bind<ISceneInjectPlugin>().To<SceneInjectPlugin>().AsSingle();
             Container.Bind<IServicesLoaderPlugin>().To<ServicesLoaderPlugin>().AsSingle();
             Container.Bind<IExerciseInstantiatorPlugin>().To<ExerciseInstantiatorPlugin>().AsSingle();
+            Container.Bind<INetInitializeFirstStepPlugin>().To<NetInitializeFirstStepPlugin>().AsSingle();
+            Container.Bind<INetInitializeSecondStepPlugin>().To<NetInitializeSecondStepPlugin>().AsSingle();
             Container.Bind<INetInitializeThirdStepPlugin>().To<NetInitializeThirdStepPlugin>().AsSingle();
 
             Container.BindInterfacesTo<VehicleService>().FromNewComponentOnNewGameObject().AsSingle();

@@ -24,6 +24,11 @@ namespace TellaDor.Services
             _variables[name] = value;
         }
 
+        public T GetVariableValue<T>(string name)
+        {
+            return (T)_variables[name];
+        }
+
         /// <summary>
         /// Takes the parameters an exercise starts with as the context's original ones; a missing
         /// set counts as empty.

@@ -23,5 +23,10 @@ namespace TellaDor.Services
         /// Keeps a value of the run under a name (for example "TMFilePath").
         /// </summary>
         void SetVariableValue<T>(string name, T value);
+
+        /// <summary>
+        /// The value kept under the name; a name never set throws.
+        /// </summary>
+        T GetVariableValue<T>(string name);
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using TellaDor;
 using TellaDor.Services.Network.Messages;
 using UnityEngine.Networking;
@@ -9,7 +10,9 @@ public enum NetMessageType
     TRAFFICLIGHT_REQUEST,
     SPAWN_REQUEST,
     SPAWN_RESPONSE,
-    DESTROY_REQUEST
+    DESTROY_REQUEST,
+    CONFIGURATION,
+    EXERCISE_PARAMETERS
 }
 
 /// <summary>
@@ -35,6 +38,12 @@ public interface INetworkMessageService
     void ServerSendMessageToClient(NetworkConnection connection, NetMessageType type, BaseNetMessage message);
 
     void ClientSendErrorMessage(NetError error);
+
+    /// <summary>
+    /// Calls back with the exercise configuration and parameters the server sends in answer to
+    /// the client's configuration request, at once if they already came.
+    /// </summary>
+    void RequestExerciseConfiguration(Action<IExerciseConfiguration, Dictionary<string, string>> onReceived);
 }
 
 namespace TellaDor

@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 using UnityEngine.Networking;
 
@@ -13,5 +14,17 @@ namespace TellaDor.Services
         bool IsHost();
 
         GameObject GetRegisteredGameObject(NetworkHash128 assetId);
+
+        event Action<NetworkConnection> OnClientConnected;
+
+        /// <summary>
+        /// Spawns the network objects placed in the loaded scenes.
+        /// </summary>
+        void SpawnSceneObjects();
+
+        /// <summary>
+        /// Tells the server that this client has loaded its scenes and takes state updates.
+        /// </summary>
+        void SetClientReady();
     }
 }

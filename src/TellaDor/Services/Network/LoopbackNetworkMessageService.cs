@@ -1,17 +1,23 @@
 using System;
 using System.Collections.Generic;
 using TellaDor;
+using TellaDor.Services;
 using TellaDor.Services.Network.Messages;
 using UnityEngine;
 using UnityEngine.Networking;
+using Zenject;
 
 /// <summary>
 /// Single-seat network: this simulator is its own server and only client. A message is written to
-/// bytes and read back by the handlers registered on the other side.
+/// bytes and read back by the handlers registered on the other side. The server answers a
+/// configuration request with the exercise of the context.
 /// </summary>
 public class LoopbackNetworkMessageService : INetworkMessageService
 {
-    private readonly NetworkConnection _localConnection = new NetworkConnection();
+    [Inject] private IContextService _context;
+    private readonly NetworkConnection _localConnection = NetworkServer.connections[0];
+    private ExerciseParametersNetMessage _exercise;
+    private Action<IExerciseConfiguration, Dictionary<string, string>> _onExerciseReceived;
     private readonly Dictionary<NetMessageType, Func<NetworkReader, BaseNetMessage>> _readers =
         new Dictionary<NetMessageType, Func<NetworkReader, BaseNetMessage>>();
     private readonly List<NetworkMessageID> _clientHandlers = new List<NetworkMessageID>();
@@ -20,7 +26,24 @@ public class LoopbackNetworkMessageService : INetworkMessageService
 
     public LoopbackNetworkMessageService()
     {
-        NetworkServer.connections.Add(_localConnection);
+        RegisterServerMessageHandler(NetMessageType.CONFIGURATION, message => ServerSendMessageToClient(message.conn,
+            NetMessageType.EXERCISE_PARAMETERS, new ExerciseParametersNetMessage(
+                _context.CurrentExerciseConfiguration ?? new ExerciseConfiguration(new ExerciseTemplate()),
+                _context.OriginalExerciseParameteres)));
+        RegisterClientMessageHandler<ExerciseParametersNetMessage>(NetMessageType.EXERCISE_PARAMETERS, message =>
+        {
+            _exercise = (ExerciseParametersNetMessage)message;
+            _onExerciseReceived?.Invoke(_exercise.ExerciseConfiguration, _exercise.ExerciseParameters);
+        });
+    }
+
+    public void RequestExerciseConfiguration(Action<IExerciseConfiguration, Dictionary<string, string>> onReceived)
+    {
+        _onExerciseReceived = onReceived;
+        if (_exercise != null)
+        {
+            onReceived(_exercise.ExerciseConfiguration, _exercise.ExerciseParameters);
+        }
     }
 
     public NetworkMessageID RegisterClientMessageHandler<T>(NetMessageType type, Action<BaseNetMessage> handler)

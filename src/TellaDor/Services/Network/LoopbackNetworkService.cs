@@ -1,19 +1,54 @@
+using System;
+using TellaDor.SimulatorModes;
 using UnityEngine;
 using UnityEngine.Networking;
+using Zenject;
 
 namespace TellaDor.Services
 {
     /// <summary>
-    /// Single-seat session: this simulator hosts itself and no remote peer is connected, so
-    /// network objects are spawned locally; no prefab is registered for network spawning, so a
-    /// spawn request loads its asset.
+    /// Single-seat session: in Simulation mode this simulator hosts the network session and the
+    /// instructor side connects to it in the same run; in the other modes it runs alone and is not
+    /// connected, so network objects are spawned locally. No prefab is registered for network
+    /// spawning, so a spawn request loads its asset.
     /// </summary>
-    public class LoopbackNetworkService : INetworkService
+    public class LoopbackNetworkService : INetworkService, IInitializable
     {
-        public bool IsConnected() => false;
+        [Inject] private ISimulatorModes _simulatorModes;
+        private bool _connected;
+
+        public event Action<NetworkConnection> OnClientConnected;
+
+        public void Initialize()
+        {
+            if (_simulatorModes.Mode != Mode.Simulation)
+            {
+                return;
+            }
+            _connected = true;
+            OnClientConnected?.Invoke(NetworkServer.connections[0]);
+        }
+
+        public bool IsConnected() => _connected;
 
         public bool IsHost() => true;
 
         public GameObject GetRegisteredGameObject(NetworkHash128 assetId) => null;
+
+        public void SpawnSceneObjects()
+        {
+            foreach (NetworkIdentity identity in UnityEngine.Object.FindObjectsOfType<NetworkIdentity>())
+            {
+                if (identity.sceneObject && identity.netId.Value == 0)
+                {
+                    NetworkServer.Spawn(identity.gameObject);
+                }
+            }
+        }
+
+        public void SetClientReady()
+        {
+            ClientScene.Ready(NetworkServer.connections[0]);
+        }
     }
 }
