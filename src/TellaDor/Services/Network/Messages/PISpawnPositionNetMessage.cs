@@ -5,6 +5,9 @@ namespace TellaDor.Services.Network.Messages
 {
     public partial class PISpawnPositionNetMessage : BaseNetMessage
     {
+        public Vector3 position;
+        public Quaternion rotation;
+
         public PISpawnPositionNetMessage()
         { }
 
