@@ -7,6 +7,28 @@ using TellaDor.Graphics;
 
 public partial class CircuitLinePointsSync : NetAuthorityBehaviour
 {
+	/// <summary>
+	/// A run of the line's points and its place among the chunks.
+	/// </summary>
+	public class LineChunk
+	{
+		public int chunkPosition;
+		public Vector3[] points;
+
+		public LineChunk()
+		{
+		}
+
+		public LineChunk(int chunkPosition, Vector3[] points)
+		{
+			this.chunkPosition = chunkPosition;
+			this.points = points;
+		}
+	}
+
+	private LineChunk[] _lineChunks;
+	private Vector3[] _pathPoints;
+
 	[SerializeField] private CircuitLineRendererDescriptor _circuitLineDescriptor;
 
 	private LineRenderer _lineRenderer;

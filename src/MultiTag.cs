@@ -8,6 +8,8 @@ public class MultiTag : MonoBehaviour
 {
     public List<string> tags = new List<string>();
 
+    public List<string> Tags => tags;
+
     public bool ContainsTag(string tag)
     {
         return tags.Contains(tag);

@@ -15,6 +15,11 @@ namespace VehicleDynamics
 
         GameObject Model3D { get; }
 
+        /// <summary>
+        /// Whether the vehicle has its dynamics and can drive.
+        /// </summary>
+        bool IsReady { get; }
+
         IVehiclePerceptionController PerceptionController { get; }
 
         IBreakdownController BreakdownController { get; }

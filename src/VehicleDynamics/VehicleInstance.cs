@@ -22,6 +22,8 @@ namespace VehicleDynamics
 
         public GameObject Model3D => gameObject;
 
+        public bool IsReady => ObjectUtil.IsNotNull(Dynamics);
+
         public HUDVehicleData HudData => hudData;
 
         public IVehiclePerceptionController PerceptionController => GetComponent<IVehiclePerceptionController>();

@@ -12,7 +12,17 @@ namespace UnityEngine.Networking
 
     public struct NetworkInstanceId
     {
+        public static readonly NetworkInstanceId Invalid = new NetworkInstanceId { Value = uint.MaxValue };
+
         public uint Value;
+
+        public static bool operator ==(NetworkInstanceId a, NetworkInstanceId b) => a.Value == b.Value;
+
+        public static bool operator !=(NetworkInstanceId a, NetworkInstanceId b) => a.Value != b.Value;
+
+        public override bool Equals(object obj) => obj is NetworkInstanceId other && other.Value == Value;
+
+        public override int GetHashCode() => Value.GetHashCode();
     }
 
     public class NetworkIdentity : MonoBehaviour
@@ -21,6 +31,7 @@ namespace UnityEngine.Networking
         public NetworkInstanceId netId;
         public bool sceneObject;
         public NetworkConnection clientAuthorityOwner;
+        public bool hasAuthority = true;
 
         public bool AssignClientAuthority(NetworkConnection conn)
         {

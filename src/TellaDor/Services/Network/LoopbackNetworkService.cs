@@ -35,12 +35,17 @@ namespace TellaDor.Services
 
         public GameObject GetRegisteredGameObject(NetworkHash128 assetId) => null;
 
+        /// <summary>
+        /// Each network object of the loaded scenes gets the authority behaviours that fit it and
+        /// is spawned.
+        /// </summary>
         public void SpawnSceneObjects()
         {
             foreach (NetworkIdentity identity in UnityEngine.Object.FindObjectsOfType<NetworkIdentity>())
             {
                 if (identity.sceneObject && identity.netId.Value == 0)
                 {
+                    NetAuthorityBehaviour.AddBehaviours(identity.gameObject);
                     NetworkServer.Spawn(identity.gameObject);
                 }
             }
