@@ -16,6 +16,60 @@ namespace UnityEngine.Networking
                 return identity == null || identity.hasAuthority;
             }
         }
+
+        public bool localPlayerAuthority => GetComponent<NetworkIdentity>()?.localPlayerAuthority ?? false;
+
+        public bool isServer => NetworkServer.active;
+
+        public bool isClient => NetworkClient.active;
+
+        public NetworkInstanceId netId => GetComponent<NetworkIdentity>()?.netId ?? NetworkInstanceId.Invalid;
+
+        /// <summary>
+        /// The state parts changed since the server last sent the object; the server sends it while any is set.
+        /// </summary>
+        public uint syncVarDirtyBits { get; private set; }
+
+        public void SetDirtyBit(uint dirtyBit) => syncVarDirtyBits |= dirtyBit;
+
+        public virtual void OnStartServer()
+        {
+        }
+
+        public virtual void OnStartAuthority()
+        {
+        }
+
+        public virtual bool OnSerialize(NetworkWriter writer, bool initialState) => false;
+
+        public virtual void OnDeserialize(NetworkReader reader, bool initialState)
+        {
+        }
+
+        public virtual int GetNetworkChannel() => Channels.DefaultReliable;
+
+        public virtual float GetNetworkSendInterval() => 0.1f;
+    }
+
+    public static class Channels
+    {
+        public const int DefaultReliable = 0;
+        public const int DefaultUnreliable = 1;
+    }
+
+    public class MsgType
+    {
+        public const short LocalPlayerTransform = 6;
+    }
+
+    public class NetworkClient
+    {
+        public static bool active;
+    }
+
+    [AttributeUsage(AttributeTargets.Method)]
+    public class ClientAttribute : Attribute
+    {
     }
 
     [AttributeUsage(AttributeTargets.Method)]

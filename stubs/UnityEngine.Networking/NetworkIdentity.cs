@@ -32,6 +32,7 @@ namespace UnityEngine.Networking
         public bool sceneObject;
         public NetworkConnection clientAuthorityOwner;
         public bool hasAuthority = true;
+        public bool localPlayerAuthority;
 
         public bool AssignClientAuthority(NetworkConnection conn)
         {
@@ -61,7 +62,16 @@ namespace UnityEngine.Networking
     public static class ClientScene
     {
         internal static readonly Dictionary<uint, GameObject> objects = new Dictionary<uint, GameObject>();
-        public static bool Ready(NetworkConnection conn) => conn.isReady = true;
+        /// <summary>
+        /// The connection this client sends on once it is ready.
+        /// </summary>
+        public static NetworkConnection readyConnection;
+
+        public static bool Ready(NetworkConnection conn)
+        {
+            readyConnection = conn;
+            return conn.isReady = true;
+        }
 
         public static GameObject FindLocalObject(NetworkInstanceId netId) => objects.TryGetValue(netId.Value, out var go) ? go : null;
     }

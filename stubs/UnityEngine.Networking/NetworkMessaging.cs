@@ -28,6 +28,17 @@ namespace UnityEngine.Networking
         public void Write(int value) => _writer.Write(value);
 
         public byte[] ToArray() => _stream.ToArray();
+
+        /// <summary>
+        /// Starts a message of the type afresh; FinishMessage ends it.
+        /// </summary>
+        public void StartMessage(short msgType)
+        {
+            _stream.SetLength(0);
+            _writer.Write(msgType);
+        }
+
+        public void FinishMessage() => _writer.Flush();
     }
 
     public partial class NetworkReader
@@ -46,6 +57,17 @@ namespace UnityEngine.Networking
     {
         public bool isConnected = true;
         public bool isReady;
+
+        /// <summary>
+        /// The messages that arrived on this connection, each a writer's bytes.
+        /// </summary>
+        public readonly List<byte[]> received = new List<byte[]>();
+
+        public bool SendWriter(NetworkWriter writer, int channelId)
+        {
+            received.Add(writer.ToArray());
+            return true;
+        }
     }
 
     public class NetworkMessage
@@ -63,6 +85,12 @@ namespace UnityEngine.Networking
 
     public static partial class NetworkServer
     {
+        /// <summary>
+        /// Whether this peer serves the session, and whether its own client runs in it (a host).
+        /// </summary>
+        public static bool active;
+        public static bool localClientActive;
+
         /// <summary>
         /// The connections to the server; the first is the host's own local client.
         /// </summary>

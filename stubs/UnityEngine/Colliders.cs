@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine: box colliders with their world bounds, and rigidbodies keeping their velocity.
+// Stand-in for UnityEngine: box and wheel colliders with their world bounds, and rigidbodies keeping their motion and mass properties, placed at their transform.
 namespace UnityEngine
 {
     public abstract class Collider : Component
@@ -19,5 +19,28 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public Vector3 velocity;
+        public Vector3 angularVelocity;
+        public float mass = 1f;
+        public float drag;
+        public float angularDrag = 0.05f;
+        public Vector3 inertiaTensor = Vector3.one;
+        public Quaternion inertiaTensorRotation = Quaternion.identity;
+
+        public Vector3 position
+        {
+            get { return transform.position; }
+            set { transform.position = value; }
+        }
+
+        public Quaternion rotation
+        {
+            get { return transform.rotation; }
+            set { transform.rotation = value; }
+        }
+    }
+
+    public class WheelCollider : Collider
+    {
+        public override Bounds bounds => new Bounds(transform.position, Vector3.zero);
     }
 }

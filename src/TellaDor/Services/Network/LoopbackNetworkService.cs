@@ -21,7 +21,9 @@ namespace TellaDor.Services
 
         public void Initialize()
         {
-            if (_simulatorModes.Mode != Mode.Simulation)
+            bool hosting = _simulatorModes.Mode == Mode.Simulation;
+            NetworkServer.active = NetworkServer.localClientActive = NetworkClient.active = hosting;
+            if (!hosting)
             {
                 return;
             }

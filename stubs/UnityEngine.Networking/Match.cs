@@ -1,0 +1,15 @@
+// Stand-in for UnityEngine.Networking (UNet): the matchmaking and network id namespaces.
+namespace UnityEngine.Networking.Match
+{
+    public class MatchInfo
+    {
+    }
+}
+
+namespace UnityEngine.Networking.Types
+{
+    public enum NetworkID : ulong
+    {
+        Invalid = ulong.MaxValue
+    }
+}
