@@ -90,4 +90,13 @@ namespace UnityEngine.Networking
     public class NetworkTransform : NetworkBehaviour
     {
     }
+
+    /// <summary>
+    /// Sends a child's transform through its parent's network object.
+    /// </summary>
+    public class NetworkTransformChild : NetworkBehaviour
+    {
+        public Transform target;
+        public bool syncRotation;
+    }
 }

@@ -1,5 +1,8 @@
+using System;
 using System.IO;
+using System.Linq;
 using TellaDor;
+using TellaDor.Graphics;
 using TellaDor.Services;
 using TellaDor.Services.Network.Messages;
 using TellaDor.Services.Orchestrator;
@@ -8,6 +11,7 @@ using TellaDor.Services.Statistics;
 using TellaDor.SimulatorModes;
 using UnityEngine;
 using UnityEngine.Networking;
+using Unity;
 using Xunit;
 using Zenject;
 
@@ -55,6 +59,117 @@ namespace Tests
             Assert.Throws<FileNotFoundException>(() => Start(Mode.Replay, "ReplayFilePath=/no/such.replay"));
 
             Assert.Equal(5, EngineLoop.ExitCode);
+        }
+    
+        [Fact]
+        public void SceneNetworkObjectsAreSpawnedWithTheAuthorityBehavioursThatFitThem()
+        {
+            Start(Mode.Simulation, "SCENARIO=Circuit", "VEHICLE_TYPE=Car");
+            var pedestrian = SceneObject("Pedestrian");
+            pedestrian.AddComponent<CrossingEntityMovement>();
+            var line = SceneObject("CircuitLine");
+            var renderer = line.AddComponent<LineRenderer>();
+            line.AddComponent<CircuitLineRendererDescriptor>().circuitLineRenderer = renderer;
+            var points = Enumerable.Range(0, 250).Select(i => new Vector3(i, 0, 0)).ToArray();
+            renderer.positionCount = points.Length;
+            renderer.SetPositions(points);
+
+            RunUntil(() => Resolve<IStatisticService>().IsServiceReady);
+            EngineLoop.Run(2);
+
+            Assert.NotNull(pedestrian.GetComponent<CrossingEntitySync>());
+            Assert.Null(pedestrian.GetComponent<CircuitLinePointsSync>());
+            Assert.Null(pedestrian.GetComponent<AttachToVehicleGraphicUnsync>());
+            Assert.NotNull(line.GetComponent<CircuitLinePointsSync>());
+            Assert.Same(line, ClientScene.FindLocalObject(line.GetComponent<NetworkIdentity>().netId));
+            var rebuilt = new Vector3[renderer.positionCount];
+            renderer.GetPositions(rebuilt);
+            Assert.Equal(points, rebuilt);
+        }
+
+        [Fact]
+        public void AMessageCrossesTheLoopbackAsBytesBothWays()
+        {
+            Start(Mode.Simulation, "SCENARIO=Circuit");
+            var service = ProjectContext.Instance.Container.Resolve<INetworkMessageService>();
+            var sent = new PISpawnPositionNetMessage(new Vector3(1, 2, 3), new Quaternion(0, 0.6f, 0, 0.8f));
+            PISpawnPositionNetMessage onClient = null;
+            PISpawnPositionNetMessage onServer = null;
+            service.RegisterServerMessageHandler(NetMessageType.SPAWN_REQUEST, m => onServer = m.ReadMessage<PISpawnPositionNetMessage>());
+            var id = service.RegisterClientMessageHandler<PISpawnPositionNetMessage>(NetMessageType.SPAWN_RESPONSE, m => onClient = (PISpawnPositionNetMessage)m);
+
+            service.ClientSendMessageToServer(NetMessageType.SPAWN_REQUEST, sent);
+            service.ServerSendMessageToClient(NetworkServer.connections[0], NetMessageType.SPAWN_RESPONSE, sent);
+            service.UnRegisterClientMessageHandler(id);
+            service.ServerSendMessageToClient(NetworkServer.connections[0], NetMessageType.SPAWN_RESPONSE, new PISpawnPositionNetMessage());
+
+            Assert.NotSame(sent, onClient);
+            Assert.Equal(sent.position, onClient.position);
+            Assert.Equal(sent.rotation, onClient.rotation);
+            Assert.Equal(sent.position, onServer.position);
+        }
+
+        [Fact]
+        public void SerializationRules()
+        {
+            var writer = new NetworkWriter();
+            GeneratedNetworkCode._WriteLineChunk_CircuitLinePointsSync(writer, new CircuitLinePointsSync.LineChunk(-2, null));
+            writer.WritePackedUInt32(300);
+            new InfractionNetMessage { Data = { infractionId = 70000, categoryId = 3, locution = "Speeding" } }.Serialize(writer);
+            var reader = new NetworkReader(writer.ToArray());
+
+            var chunk = GeneratedNetworkCode._ReadLineChunk_CircuitLinePointsSync(reader);
+            Assert.Equal(-2, chunk.chunkPosition);
+            Assert.Empty(chunk.points);
+            Assert.Equal(300u, reader.ReadPackedUInt32());
+            var infraction = new InfractionNetMessage();
+            infraction.Deserialize(reader);
+            Assert.Equal(70000 - 65536, infraction.Data.infractionId);
+            Assert.Equal("Speeding", infraction.Data.locution);
+
+            var surface = new NetworkWriter();
+            new DefSurfInitialStatusMessage(1, 4, 1000, new float[1000]).Serialize(surface);
+            var truncated = surface.ToArray().Take(100).ToArray();
+            Assert.Throws<IndexOutOfRangeException>(() => new DefSurfInitialStatusMessage().Deserialize(new NetworkReader(truncated)));
+        }
+
+        [Fact]
+        public void ARemoteClientTakesTheServersFullBodyStateAndSkipsAnEmptyDelta()
+        {
+            var server = Body("Server", true);
+            server.GetComponent<Rigidbody>().mass = 1200;
+            server.GetComponent<Rigidbody>().velocity = new Vector3(0, 0, 10);
+            server.transform.position = new Vector3(5, 0, 7);
+            var client = Body("Client", false);
+            var full = new NetworkWriter();
+            var delta = new NetworkWriter();
+            NetworkServer.active = true;
+            server.OnSerialize(full, true);
+            Assert.False(server.OnSerialize(delta, false));
+
+            NetworkServer.active = false;
+            NetworkClient.active = true;
+            client.OnDeserialize(new NetworkReader(full.ToArray()), true);
+            client.OnDeserialize(new NetworkReader(delta.ToArray()), false);
+
+            Assert.Equal(1200, client.rigidbody3D.mass);
+            Assert.Equal(new Vector3(5, 0, 7), client.transform.position);
+            Assert.Equal(new Vector3(0, 0, 10), client.targetSyncVelocity);
+        }
+
+        private static GameObject SceneObject(string name)
+        {
+            var go = new GameObject(name);
+            go.AddComponent<NetworkIdentity>().sceneObject = true;
+            return go;
+        }
+
+        private static VehicleRigidbodySync Body(string name, bool authority)
+        {
+            var go = new GameObject(name);
+            go.AddComponent<NetworkIdentity>().hasAuthority = authority;
+            go.AddComponent<Rigidbody>();
+            return go.AddComponent<VehicleRigidbodySync>();
         }
     }
 }
