@@ -41,6 +41,19 @@ namespace Tests
             return Scene;
         }
 
+        /// <summary>
+        /// A replay file recording an exercise with these parameters ("KEY=VALUE"), at its head.
+        /// </summary>
+        protected static string ReplayFile(params string[] parameters)
+        {
+            string path = System.IO.Path.GetTempFileName();
+            var writer = new UnityEngine.Networking.NetworkWriter();
+            var exercise = new TellaDor.ExerciseConfiguration(new TellaDor.ExerciseTemplate { Id = "FREE_PRACTICE" });
+            new TellaDor.Services.Network.Messages.ExerciseParametersNetMessage(exercise, Params(parameters).ToDictionary(p => p.key, p => p.value)).Serialize(writer);
+            System.IO.File.WriteAllBytes(path, writer.ToArray());
+            return path;
+        }
+
         private static List<Param> Params(string[] pairs)
         {
             return pairs.Select(p => p.Split('=')).Select(p => new Param { key = p[0], value = p[1] }).ToList();

@@ -38,12 +38,8 @@ namespace Tests
         [Fact]
         public void ReplayLoadsTheExerciseRecordedAtTheHeadOfTheFile()
         {
-            string path = Path.GetTempFileName();
-            var writer = new NetworkWriter();
-            var parameters = new System.Collections.Generic.Dictionary<string, string> { { "SCENARIO", "Urban" }, { "VEHICLE_TYPE", "Car" } };
-            new ExerciseParametersNetMessage(new ExerciseConfiguration(new ExerciseTemplate { Id = "FREE_PRACTICE" }), parameters).Serialize(writer);
-            File.WriteAllBytes(path, writer.ToArray());
-            Start(Mode.Replay, "ReplayFilePath=" + path);
+            Start(Mode.Replay, "ReplayFilePath=" + ReplayFile("SCENARIO=Urban", "VEHICLE_TYPE=Car"),
+                "TelemetryFilePath=" + Path.Combine(AppContext.BaseDirectory, "Data", "Telemetry.csv"));
             bool loadComplete = false;
             Resolve<IOrchestrator>().OnLoadComplete += () => loadComplete = true;
 

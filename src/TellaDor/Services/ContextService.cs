@@ -26,7 +26,12 @@ namespace TellaDor.Services
 
         public T GetVariableValue<T>(string name)
         {
-            return (T)_variables[name];
+            object value;
+            if (!_variables.TryGetValue(name, out value))
+            {
+                throw new KeyNotFoundException(string.Format("No context variable [{0}]", name));
+            }
+            return (T)value;
         }
 
         /// <summary>
