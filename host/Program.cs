@@ -6,6 +6,7 @@ using System.Reflection;
 using Rewired;
 using TellaDor.Configuration;
 using TellaDor.Services;
+using TellaDor.Services.Network.Messages;
 using TellaDor.Installers;
 using TellaDor.SimulatorModes;
 using UnityEngine;
@@ -39,6 +40,11 @@ public static class Program
                     bool pressed = args[i] == "--press";
                     int buttonFrame = int.Parse(args[++i]), button = ActionId(args[++i]);
                     At(input, buttonFrame, () => ReInput.controllers.CustomControllers[0].SetButtonValue(button, pressed));
+                    break;
+                case "--pi":
+                    int eventFrame = int.Parse(args[++i]), piAction = ActionId(args[++i]);
+                    At(input, eventFrame, () => ProjectContext.Instance.Container.Resolve<INetworkMessageService>()
+                        .ClientSendMessageToServer(NetMessageType.PI_EVENT, new PIEventNetMessage(piAction)));
                     break;
                 case "--axis":
                     int axisFrame = int.Parse(args[++i]), axis = ActionId(args[++i]);

@@ -32,6 +32,7 @@ public class RewiredInputManager : IResourceBuilder
     {
         { "OnGUI", new Dictionary<string, string>() },
         { "FalseEvents", new Dictionary<string, string>() },
+        { "Net", new Dictionary<string, string>() },
         {
             "Babel", new Dictionary<string, string>
             {

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using Rewired;
 using TellaDor;
 using TellaDor.Graphics;
 using TellaDor.Services;
@@ -81,6 +82,25 @@ namespace Tests
             var rebuilt = new Vector3[renderer.positionCount];
             renderer.GetPositions(rebuilt);
             Assert.Equal(points, rebuilt);
+        }
+
+        [Fact]
+        public void AnInstructorsPIEventPressesTheButtonOnTheNetControllerForOneUpdate()
+        {
+            Start(Mode.Simulation, "SCENARIO=Circuit", "VEHICLE_TYPE=Car");
+            RunUntil(() => Resolve<IStatisticService>().IsServiceReady);
+            var service = ProjectContext.Instance.Container.Resolve<INetworkMessageService>();
+            var player = ReInput.players.GetPlayer(RewiredInputManager.PlayerName);
+            int ignition = ReInput.mapping.GetAction("Ignition").id;
+
+            service.ClientSendMessageToServer(NetMessageType.PI_EVENT, new PIEventNetMessage(999));
+            service.ClientSendMessageToServer(NetMessageType.PI_EVENT, new PIEventNetMessage(ignition));
+            EngineLoop.Run(1);
+            Assert.True(player.GetButton(ignition));
+            EngineLoop.Run(2);
+
+            Assert.False(player.GetButton(ignition));
+            Assert.Equal(VehicleDynamics.IgnitionState.Drive, ((VehicleDynamics.Vehicle)Resolve<VehicleDynamics.IVehicleService>().MainVehicle.Dynamics).Status);
         }
 
         [Fact]

@@ -51,6 +51,7 @@ namespace TellaDor.Installers
             Container.BindInterfacesAndSelfTo<FalseEventsControllerForRewired>().AsSingle();
             Container.BindInterfacesAndSelfTo<OnGUIControllerForRewired>().AsSingle();
             Container.BindInterfacesTo<GlobalBabelControllerForRewired>().AsSingle();
+            Container.BindInterfacesTo<NetControllerForRewired>().AsSingle();
             Container.Bind<TellaDor.Services.Telemetry.IGlobalTelemetryService>().To<TellaDor.Services.Telemetry.GlobalTelemetryService>().AsSingle();
             Container.Bind<IVehicleDatabaseService>().To<VehicleDatabaseService>().AsSingle();
             Container.BindInterfacesTo<LoopbackNetworkService>().AsSingle();

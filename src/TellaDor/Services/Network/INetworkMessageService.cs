@@ -12,7 +12,8 @@ public enum NetMessageType
     SPAWN_RESPONSE,
     DESTROY_REQUEST,
     CONFIGURATION,
-    EXERCISE_PARAMETERS
+    EXERCISE_PARAMETERS,
+    PI_EVENT
 }
 
 /// <summary>
@@ -32,6 +33,13 @@ public interface INetworkMessageService
     void UnRegisterClientMessageHandler(NetworkMessageID id);
 
     void RegisterServerMessageHandler(NetMessageType type, Action<NetworkMessage> handler);
+
+    void UnRegisterServerMessageHandler(NetMessageType type);
+
+    /// <summary>
+    /// The server passes each message of the type that a client sends on to the other clients.
+    /// </summary>
+    void RegisterServerBroadcastOthers<T>(NetMessageType type) where T : BaseNetMessage, new();
 
     void ClientSendMessageToServer(NetMessageType type, BaseNetMessage message = null);
 

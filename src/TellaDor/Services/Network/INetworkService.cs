@@ -17,6 +17,10 @@ namespace TellaDor.Services
 
         event Action<NetworkConnection> OnClientConnected;
 
+        event Action OnHostStarted;
+
+        event Action OnHostStopped;
+
         /// <summary>
         /// Spawns the network objects placed in the loaded scenes.
         /// </summary>

@@ -65,6 +65,19 @@ public class LoopbackNetworkMessageService : INetworkMessageService
         _serverHandlers[type] = handler;
     }
 
+    public void UnRegisterServerMessageHandler(NetMessageType type)
+    {
+        _serverHandlers.Remove(type);
+    }
+
+    /// <summary>
+    /// The other clients of this single seat are the client handlers registered here.
+    /// </summary>
+    public void RegisterServerBroadcastOthers<T>(NetMessageType type) where T : BaseNetMessage, new()
+    {
+        RegisterServerMessageHandler(type, message => ServerSendMessageToClient(message.conn, type, message.ReadMessage<T>()));
+    }
+
     public void ClientSendMessageToServer(NetMessageType type, BaseNetMessage message = null)
     {
         if (_serverHandlers.TryGetValue(type, out Action<NetworkMessage> handler))

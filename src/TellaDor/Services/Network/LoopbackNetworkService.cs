@@ -12,12 +12,16 @@ namespace TellaDor.Services
     /// connected, so network objects are spawned locally. No prefab is registered for network
     /// spawning, so a spawn request loads its asset.
     /// </summary>
-    public class LoopbackNetworkService : INetworkService, IInitializable
+    public class LoopbackNetworkService : INetworkService, IInitializable, IDisposable
     {
         [Inject] private ISimulatorModes _simulatorModes;
         private bool _connected;
 
         public event Action<NetworkConnection> OnClientConnected;
+
+        public event Action OnHostStarted;
+
+        public event Action OnHostStopped;
 
         public void Initialize()
         {
@@ -28,7 +32,18 @@ namespace TellaDor.Services
                 return;
             }
             _connected = true;
+            OnHostStarted?.Invoke();
             OnClientConnected?.Invoke(NetworkServer.connections[0]);
+        }
+
+        public void Dispose()
+        {
+            NetworkServer.active = NetworkServer.localClientActive = NetworkClient.active = false;
+            if (_connected)
+            {
+                _connected = false;
+                OnHostStopped?.Invoke();
+            }
         }
 
         public bool IsConnected() => _connected;
