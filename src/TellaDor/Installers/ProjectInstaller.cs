@@ -53,6 +53,7 @@ namespace TellaDor.Installers
             Container.BindInterfacesTo<GlobalBabelControllerForRewired>().AsSingle();
             Container.BindInterfacesTo<NetControllerForRewired>().AsSingle();
             Container.Bind<TellaDor.Services.Telemetry.IGlobalTelemetryService>().To<TellaDor.Services.Telemetry.GlobalTelemetryService>().AsSingle();
+            Container.Bind<ISimFleetService>().To<SimFleetService>().AsSingle();
             Container.Bind<IVehicleDatabaseService>().To<VehicleDatabaseService>().AsSingle();
             Container.BindInterfacesTo<LoopbackNetworkService>().AsSingle();
             Container.Bind<INetworkMessageService>().To<LoopbackNetworkMessageService>().AsSingle();
