@@ -1,9 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using System.Reflection;
 using Rewired;
 using TellaDor.Configuration;
+using TellaDor.Services;
+using TellaDor.Services.Network.Messages;
 using TellaDor.Installers;
 using TellaDor.SimulatorModes;
 using UnityEngine;
@@ -38,6 +41,11 @@ public static class Program
                     bool pressed = args[i] == "--press";
                     int buttonFrame = int.Parse(args[++i]), button = ActionId(args[++i]);
                     At(input, buttonFrame, () => ReInput.controllers.CustomControllers[0].SetButtonValue(button, pressed));
+                    break;
+                case "--pi":
+                    int eventFrame = int.Parse(args[++i]), piAction = ActionId(args[++i]);
+                    At(input, eventFrame, () => ProjectContext.Instance.Container.Resolve<INetworkMessageService>()
+                        .ClientSendMessageToServer(NetMessageType.PI_EVENT, new PIEventNetMessage(piAction)));
                     break;
                 case "--axis":
                     int axisFrame = int.Parse(args[++i]), axis = ActionId(args[++i]);
@@ -119,6 +127,12 @@ public static class Program
     public static SceneContext Start(Mode mode, List<Param> parameters, List<Param> config = null)
     {
         CreateProjectContext(mode, config);
+        if (mode != Mode.Debug)
+        {
+            var context = ProjectContext.Instance.Container.Resolve<IContextService>();
+            context.ValidateParameters(parameters.ToDictionary(p => p.key, p => p.value));
+            parameters.ForEach(p => context.SetVariableValue(p.key, p.value));
+        }
         var sceneInstaller = new GameObject("SceneInstallers").AddComponent<SceneInstaller>();
         sceneInstaller.testParameters = parameters;
         return SceneContext.Create(sceneInstaller);

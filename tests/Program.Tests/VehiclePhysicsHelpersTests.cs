@@ -74,7 +74,7 @@ namespace Tests
         [InlineData(Mode.Replay)]
         public void AlgoryxSetsUpTheSimulationWhereEnabledTheLicenceRefusedAndLogged(Mode mode)
         {
-            Start(mode, "SCENARIO=Circuit");
+            Start(mode, "SCENARIO=Circuit", "ReplayFilePath=" + ReplayFile("SCENARIO=Circuit"));
             var plugin = Resolve<IAlgorixEnablerPlugin>();
             int initialized = 0;
             plugin.OnPluginInitialized += p => initialized++;

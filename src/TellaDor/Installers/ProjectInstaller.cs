@@ -3,6 +3,7 @@ using TellaDor.Configuration;
 using TellaDor.Services;
 using TellaDor.Services.Audio;
 using TellaDor.Services.Locutions;
+using TellaDor.Services.Replay;
 using TellaDor.Services.TrainingManager;
 using TellaDor.Services.VR;
 using TellaDor.SimulatorModes;
@@ -57,14 +58,16 @@ namespace TellaDor.Installers
             Container.BindInterfacesAndSelfTo<FalseEventsControllerForRewired>().AsSingle();
             Container.BindInterfacesAndSelfTo<OnGUIControllerForRewired>().AsSingle();
             Container.BindInterfacesTo<GlobalBabelControllerForRewired>().AsSingle();
+            Container.BindInterfacesTo<NetControllerForRewired>().AsSingle();
             Container.Bind<TellaDor.Services.Telemetry.IGlobalTelemetryService>().To<TellaDor.Services.Telemetry.GlobalTelemetryService>().AsSingle();
             Container.Bind<ISimFleetService>().To<SimFleetService>().AsSingle();
             Container.Bind<IVehicleDatabaseService>().To<VehicleDatabaseService>().AsSingle();
-            Container.Bind<INetworkService>().To<LoopbackNetworkService>().AsSingle();
+            Container.BindInterfacesTo<LoopbackNetworkService>().AsSingle();
             Container.Bind<INetworkMessageService>().To<LoopbackNetworkMessageService>().AsSingle();
             Container.Bind<IGlobalLocutionService>().To<GlobalLocutionService>().AsSingle();
             Container.BindInterfacesTo<GlobalAudioService>().FromNewComponentOnNewGameObject().AsSingle();
             Container.BindInterfacesTo<GlobalAudioStarter>().AsSingle();
+            Container.Bind<ReplayFileManager>().AsSingle();
         }
     }
 }
