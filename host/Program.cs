@@ -1,9 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using System.Reflection;
 using Rewired;
 using TellaDor.Configuration;
+using TellaDor.Services;
+using TellaDor.Services.Network.Messages;
 using TellaDor.Installers;
 using TellaDor.SimulatorModes;
 using UnityEngine;
@@ -25,6 +28,7 @@ public static class Program
         var config = new List<Param>();
         var input = new Dictionary<int, List<Action>>();
         int frames = 300;
+        bool menu = false;
         for (int i = 0; i < args.Length; i++)
         {
             switch (args[i])
@@ -38,10 +42,21 @@ public static class Program
                     int buttonFrame = int.Parse(args[++i]), button = ActionId(args[++i]);
                     At(input, buttonFrame, () => ReInput.controllers.CustomControllers[0].SetButtonValue(button, pressed));
                     break;
+                case "--pi":
+                    int eventFrame = int.Parse(args[++i]), piAction = ActionId(args[++i]);
+                    At(input, eventFrame, () => ProjectContext.Instance.Container.Resolve<INetworkMessageService>()
+                        .ClientSendMessageToServer(NetMessageType.PI_EVENT, new PIEventNetMessage(piAction)));
+                    break;
                 case "--axis":
                     int axisFrame = int.Parse(args[++i]), axis = ActionId(args[++i]);
                     float value = float.Parse(args[++i], CultureInfo.InvariantCulture);
                     At(input, axisFrame, () => ReInput.controllers.CustomControllers[0].SetAxisValue(axis, value));
+                    break;
+                case "--babel":
+                    int babelFrame = int.Parse(args[++i]);
+                    var signal = (BabelSignal)Enum.Parse(typeof(BabelSignal), args[++i], true);
+                    float signalValue = float.Parse(args[++i], CultureInfo.InvariantCulture);
+                    At(input, babelFrame, () => BabelInput.SetValue(signal, signalValue));
                     break;
                 case "--click":
                     var name = args[i + 2];
@@ -53,6 +68,9 @@ public static class Program
                     var key = (KeyCode)Enum.Parse(typeof(KeyCode), args[++i], true);
                     At(input, frame, () => Input.SetKey(key, true));
                     At(input, frame + 1, () => Input.SetKey(key, false));
+                    break;
+                case "--menu":
+                    menu = true;
                     break;
                 case "--vr":
                     UnityEngine.XR.XRDevice.isPresent = true;
@@ -82,7 +100,7 @@ public static class Program
             }
         }
 
-        var scene = mode.HasValue ? Start(mode.Value, parameters, config) : StartMenu(config);
+        var scene = mode.HasValue && !menu ? Start(mode.Value, parameters, config) : StartMenu(config, mode ?? Mode.Simulation);
 
         EngineLoop.FrameStarted += () =>
         {
@@ -98,6 +116,10 @@ public static class Program
             UIRenderer.Draw();
         }
         scene.Dispose();
+        foreach (var loaded in UnityEngine.Object.FindObjectsOfType<SceneContext>())
+        {
+            loaded.Dispose();
+        }
         ProjectContext.Instance.Dispose();
         return EngineLoop.ExitCode;
     }
@@ -109,17 +131,24 @@ public static class Program
     public static SceneContext Start(Mode mode, List<Param> parameters, List<Param> config = null)
     {
         CreateProjectContext(mode, config);
+        if (mode != Mode.Debug)
+        {
+            var context = ProjectContext.Instance.Container.Resolve<IContextService>();
+            context.ValidateParameters(parameters.ToDictionary(p => p.key, p => p.value));
+            parameters.ForEach(p => context.SetVariableValue(p.key, p.value));
+        }
         var sceneInstaller = new GameObject("SceneInstallers").AddComponent<SceneInstaller>();
         sceneInstaller.testParameters = parameters;
         return SceneContext.Create(sceneInstaller);
     }
 
     /// <summary>
-    /// Loads the project context and the menu scene, as the program starts for a user.
+    /// Loads the project context and the menu scene, as the program starts for a user (in the
+    /// Simulation mode unless another is given).
     /// </summary>
-    public static SceneContext StartMenu(List<Param> config = null)
+    public static SceneContext StartMenu(List<Param> config = null, Mode mode = Mode.Simulation)
     {
-        CreateProjectContext(Mode.Simulation, config);
+        CreateProjectContext(mode, config);
         return SceneContext.Create(new GameObject("SceneInstallers").AddComponent<MenuSceneInstaller>());
     }
 

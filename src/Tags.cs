@@ -5,4 +5,5 @@ public static class Tags
     public const string Replay = "Replay";
     public const string DisabledInTM = "DisabledInTM";
     public const string RestrictedArea = "RestrictedArea";
+    public const string SetParentSync = "SetParentSync";
 }

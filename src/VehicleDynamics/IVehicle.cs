@@ -25,9 +25,13 @@ namespace VehicleDynamics
         float SpeedInKilometersPerHour();
 
         float SpeedInMeterPerSecond();
+
+        float Mass { get; }
+
+        void AddRelativeForce(UnityEngine.Vector3 force);
     }
 
-    public interface IEngine
+    public partial interface IEngine
     {
         bool IsWorking();
 

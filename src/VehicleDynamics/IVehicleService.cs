@@ -12,7 +12,10 @@ namespace VehicleDynamics
 
         bool IsSpawning { get; }
 
-        IStaticInfo StaticInfo { get; }
+        /// <summary>
+        /// The main vehicle's entry in the vehicle database.
+        /// </summary>
+        VehicleDatabase.UserVehicleHelper StaticInfo { get; }
 
         IVehicleInstance[] Trailers { get; }
 

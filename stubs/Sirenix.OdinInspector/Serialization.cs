@@ -1,8 +1,4 @@
-// Stand-in for Sirenix.Serialization: the serialization namespace that scripts import.
+// Stand-in for Sirenix.Serialization: the serialization namespace that scripts import; nothing in it is called.
 namespace Sirenix.Serialization
 {
-    [System.AttributeUsage(System.AttributeTargets.Field | System.AttributeTargets.Property)]
-    public sealed class OdinSerializeAttribute : System.Attribute
-    {
-    }
 }

@@ -24,6 +24,11 @@ namespace Tests
         /// </summary>
         protected string[] Config = new string[0];
 
+        /// <summary>
+        /// The mode the next menu start runs the exercise scene in.
+        /// </summary>
+        protected Mode MenuMode = Mode.Simulation;
+
         protected EngineTest()
         {
             EngineLoop.Reset();
@@ -35,10 +40,34 @@ namespace Tests
             return Scene;
         }
 
+        /// <summary>
+        /// Starts the mode and runs until the orchestrator's load is complete.
+        /// </summary>
+        protected void StartLoaded(Mode mode, params string[] parameters)
+        {
+            Start(mode, parameters);
+            bool loaded = false;
+            Resolve<TellaDor.Services.IOrchestrator>().OnLoadComplete += () => loaded = true;
+            RunUntil(() => loaded);
+        }
+
         protected SceneContext StartMenu()
         {
-            Scene = global::Program.StartMenu(Params(Config));
+            Scene = global::Program.StartMenu(Params(Config), MenuMode);
             return Scene;
+        }
+
+        /// <summary>
+        /// A replay file recording an exercise with these parameters ("KEY=VALUE"), at its head.
+        /// </summary>
+        protected static string ReplayFile(params string[] parameters)
+        {
+            string path = System.IO.Path.GetTempFileName();
+            var writer = new UnityEngine.Networking.NetworkWriter();
+            var exercise = new TellaDor.ExerciseConfiguration(new TellaDor.ExerciseTemplate { Id = "FREE_PRACTICE" });
+            new TellaDor.Services.Network.Messages.ExerciseParametersNetMessage(exercise, Params(parameters).ToDictionary(p => p.key, p => p.value)).Serialize(writer);
+            System.IO.File.WriteAllBytes(path, writer.ToArray());
+            return path;
         }
 
         private static List<Param> Params(string[] pairs)

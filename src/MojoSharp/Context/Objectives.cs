@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Linq;
 
 namespace MojoSharp.Context
 {
@@ -12,7 +11,7 @@ namespace MojoSharp.Context
 
         public void Declare(string alias, int repetitions)
         {
-            objectives[alias] = new Objective(alias, repetitions);
+            objectives[alias] = new Objective { Name = alias, GoalValue = repetitions };
         }
 
         public Objective GetValue(string alias)
@@ -22,52 +21,21 @@ namespace MojoSharp.Context
 
         public void Increase(string alias, string time)
         {
-            GetValue(alias).Change(1, time);
+            Change(GetValue(alias), 1, GoalTimeType.Increase, time);
         }
 
         public void Decrease(string alias, string time)
         {
-            GetValue(alias).Change(-1, time);
-        }
-    }
-
-    public class Objective
-    {
-        public enum ChangeType
-        {
-            Increase,
-            Decrease
-        }
-
-        public class GoalTime
-        {
-            public string Time;
-            public ChangeType Type;
-        }
-
-        public string Name { get; private set; }
-        public int GoalValue { get; private set; }
-        public int CurrentValue { get; private set; }
-        public List<GoalTime> GoalTimes { get; } = new List<GoalTime>();
-
-        public Objective(string name, int goalValue)
-        {
-            Name = name;
-            GoalValue = goalValue;
+            Change(GetValue(alias), -1, GoalTimeType.Decrease, time);
         }
 
         /// <summary>
         /// Each change is kept with its time.
         /// </summary>
-        public void Change(int amount, string time)
+        private static void Change(Objective objective, int amount, GoalTimeType type, string time)
         {
-            CurrentValue += amount;
-            GoalTimes.Add(new GoalTime { Time = time, Type = amount > 0 ? ChangeType.Increase : ChangeType.Decrease });
-        }
-
-        public bool Accomplished()
-        {
-            return CurrentValue >= GoalValue;
+            objective.CurrentValue += amount;
+            objective.GoalTimes.Add(new GoalTime { Time = time, Type = type });
         }
     }
 }

@@ -1,5 +1,15 @@
+using System.Collections.Generic;
+
 namespace TellaDor.Configuration
 {
+    /// <summary>
+    /// Takes the settings a writer chose, in place of the configuration's own.
+    /// </summary>
+    public interface IConfigurationWritable
+    {
+        void Write(TellaDor.Services.SceneryService.IConfigurationSettingsWritter writer, TellaDor.Services.SceneryService.IConfigurationSettings settings);
+    }
+
     public interface IConfiguration
     {
         ProductModel ProductModel { get; }
@@ -25,5 +35,15 @@ namespace TellaDor.Configuration
         ConfigurationParam[] FreePracticeParameters { get; }
 
         T GetSetting<T>() where T : UnityEngine.Object;
+
+        /// <summary>
+        /// The country the product is localized for ("Country"), empty when none.
+        /// </summary>
+        string Country { get; }
+
+        /// <summary>
+        /// The product's exercise templates, by id.
+        /// </summary>
+        Dictionary<string, ExerciseTemplate> ExerciseTemplatesDB { get; }
     }
 }

@@ -7,7 +7,7 @@ namespace TellaDor.Configuration
     /// The product's description, read from the ProductModel element of the configuration file.
     /// </summary>
     [Serializable]
-    public class ProductModel
+    public partial class ProductModel
     {
         [XmlAttribute]
         public string ProductRoot;
@@ -24,5 +24,9 @@ namespace TellaDor.Configuration
         /// <summary>The monitor that shows the HUD when the product has more than one.</summary>
         [XmlAttribute]
         public int ProductHudMonitorIndexScreen;
+
+        /// <summary>Whether the product runs the AGX physics simulation.</summary>
+        [XmlAttribute]
+        public bool EnableAlgoryx;
     }
 }

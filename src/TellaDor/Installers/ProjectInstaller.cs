@@ -1,7 +1,9 @@
 using System.Collections.Generic;
 using TellaDor.Configuration;
 using TellaDor.Services;
+using TellaDor.Services.Audio;
 using TellaDor.Services.Locutions;
+using TellaDor.Services.Replay;
 using TellaDor.Services.TrainingManager;
 using TellaDor.Services.VR;
 using TellaDor.SimulatorModes;
@@ -36,19 +38,36 @@ namespace TellaDor.Installers
             trackedDevices.transform.SetParent(transform, false);
             Container.BindInstance(trackedDevices).WithId("TrackedDevices");
             Container.Bind<IGlobalVRService>().To<GlobalVRService>().AsSingle();
+            Container.Bind<IGlobalCameraService>().To<GlobalCameraService>().AsSingle();
+            Container.Bind<TellaDor.Services.ProductService.IProductService>().To<TellaDor.Services.ProductService.ProductService>().AsSingle();
             Container.Bind<IGUIService>().To<GUIService>().AsSingle();
             Container.BindInstance(DescriptorsToComponents).WithId("descriptorsToComponents");
             Container.BindInterfacesTo<LocalizationService>().AsSingle();
             Container.Bind<IEventHUB>().To<EventHUB>().AsSingle();
             Container.Bind<ProductFsmFactory>().AsSingle();
+            Container.DeclareSignal<ExitGUIControlSignal>();
+            Container.DeclareSignal<ErrorGUIControlSignal>();
+            Container.DeclareSignal<SimClosingNetSessionSignal>();
             Container.Bind<ITrainingManagerGlobalService>().To<TrainingManagerGlobalService>().AsSingle();
             Container.BindInterfacesTo<GlobalLocutionService>().FromNewComponentOnNewGameObject().AsSingle();
             Container.Bind<IGlobalSceneryService>().To<GlobalSceneryService>().AsSingle();
             Container.BindInterfacesTo<BundleService>().AsSingle();
             Container.BindInstance(RewiredInputManager.PlayerName).WithId("InputPlayerName");
-            Container.BindInterfacesTo<InputService>().AsSingle();
-            Container.Bind<INetworkService>().To<LoopbackNetworkService>().AsSingle();
+            Container.Bind<ITickable>().To<InputService>().AsSingle();
+            Container.Bind<IInputService>().To<InputService>().AsSingle().WhenInjectedInto<InputServiceDecorator>();
+            Container.BindInterfacesTo<DialFilter>().AsSingle();
+            Container.BindInterfacesAndSelfTo<FalseEventsControllerForRewired>().AsSingle();
+            Container.BindInterfacesAndSelfTo<OnGUIControllerForRewired>().AsSingle();
+            Container.BindInterfacesTo<GlobalBabelControllerForRewired>().AsSingle();
+            Container.BindInterfacesTo<NetControllerForRewired>().AsSingle();
+            Container.Bind<TellaDor.Services.Telemetry.IGlobalTelemetryService>().To<TellaDor.Services.Telemetry.GlobalTelemetryService>().AsSingle();
+            Container.Bind<ISimFleetService>().To<SimFleetService>().AsSingle();
+            Container.Bind<IVehicleDatabaseService>().To<VehicleDatabaseService>().AsSingle();
+            Container.BindInterfacesTo<LoopbackNetworkService>().AsSingle();
             Container.Bind<INetworkMessageService>().To<LoopbackNetworkMessageService>().AsSingle();
+            Container.BindInterfacesTo<GlobalAudioService>().FromNewComponentOnNewGameObject().AsSingle();
+            Container.BindInterfacesTo<GlobalAudioStarter>().AsSingle();
+            Container.Bind<ReplayFileManager>().AsSingle();
         }
     }
 }

@@ -2,17 +2,25 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using TellaDor.Configuration;
+using TellaDor.EventLog;
 using TellaDor.HUD;
 using Services;
 using TellaDor.Services;
+using TellaDor.Services.Audio;
+using TellaDor.Services.AWSCamera;
 using TellaDor.Services.EnvironmentService;
 using TellaDor.Services.Infraction;
 using TellaDor.Services.Orchestrator;
+using TellaDor.Services.SceneryService;
 using TellaDor.Services.Orchestrator.Plugins;
+using TellaDor.Services.Orchestrator.Plugins.AlgorixPlugin;
 using TellaDor.Services.Statistics;
 using TellaDor.Services.TrainingManager;
 using TellaDor.Signals;
+using TellaDor.Services.Telemetry;
+using TellaDor.Telemetry;
 using TellaDor.SimulatorModes;
+using UnityEngine;
 using VehicleDynamics;
 using VehicleFactory;
 using Zenject;
@@ -30,15 +38,22 @@ namespace TellaDor.Installers
             { Mode.Simulation, OrchestratorPluginsConfigurations.SimulationConfiguration },
             { Mode.Replay, OrchestratorPluginsConfigurations.ReplayConfiguration },
             { Mode.TrainingManager, OrchestratorPluginsConfigurations.TrainingManagerConfiguration },
-            { Mode.Debug, OrchestratorPluginsConfigurations.DebugConfiguration }
+            { Mode.Debug, OrchestratorPluginsConfigurations.DebugConfiguration.Append(typeof(IExerciseInstantiatorPlugin)).ToList() }
         };
 
         private static readonly Dictionary<Mode, List<Type>> ServicesByMode = new Dictionary<Mode, List<Type>>
         {
-            { Mode.Simulation, new List<Type> { typeof(IDataBusService), typeof(ISceneGUIService), typeof(IVehicleService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IInfractionService), typeof(IStatisticService) } },
-            { Mode.Replay, new List<Type> { typeof(IDataBusService), typeof(ISceneGUIService) } },
-            { Mode.TrainingManager, new List<Type> { typeof(IDataBusService), typeof(ISceneGUIService), typeof(IVehicleService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IInfractionService), typeof(IStatisticService), typeof(ITrainingManagerSceneService), typeof(IVehicleSpawnerService) } },
-            { Mode.Debug, new List<Type> { typeof(IDataBusService), typeof(ISceneGUIService), typeof(IVehicleService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IInfractionService), typeof(IStatisticService) } }
+            { Mode.Simulation, new List<Type> { typeof(ISceneryService), typeof(IDataBusService), typeof(ISceneGUIService), typeof(IEnvironmentService), typeof(IVehicleService), typeof(ISceneAudioService), typeof(IAWSCameraService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IInfractionService), typeof(IStatisticService) } },
+            { Mode.Replay, new List<Type> { typeof(IDataBusService), typeof(ISceneGUIService), typeof(ITelemetryService) } },
+            { Mode.TrainingManager, new List<Type> { typeof(ISceneryService), typeof(IDataBusService), typeof(ISceneGUIService), typeof(IEnvironmentService), typeof(IVehicleService), typeof(ISceneAudioService), typeof(IAWSCameraService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IInfractionService), typeof(IStatisticService), typeof(ITrainingManagerSceneService), typeof(IVehicleSpawnerService) } },
+            { Mode.Debug, new List<Type> { typeof(ISceneryService), typeof(IDataBusService), typeof(ISceneGUIService), typeof(IEnvironmentService), typeof(IVehicleService), typeof(ISceneAudioService), typeof(IAWSCameraService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IInfractionService), typeof(IStatisticService) } }
+        };
+
+        private static readonly Type[] EnvironmentModifiersManagers =
+        {
+            typeof(SunnyManager), typeof(CloudyManager), typeof(AquaplaningManager), typeof(DegradedAsphaltManager), typeof(FogManager),
+            typeof(HailManager), typeof(IcyManager), typeof(OilManager), typeof(RainyManager), typeof(SnowManager), typeof(WindManager),
+            typeof(DaytimeManager), typeof(IcyAdherenceManager)
         };
 
         public List<Param> testParameters = new List<Param>();
@@ -65,6 +80,14 @@ namespace TellaDor.Installers
             {
                 Container.Bind<IExerciseConfigurationPlugin>().To<SceneExerciseConfigurationPlugin>().AsSingle();
             }
+            else if (mode == Mode.Simulation)
+            {
+                Container.Bind<IExerciseConfigurationPlugin>().To<NetExerciseConfigurationPlugin>().AsSingle();
+            }
+            else if (mode == Mode.Replay)
+            {
+                Container.Bind<IExerciseConfigurationPlugin>().To<ReplayExerciseConfigurationPlugin>().AsSingle();
+            }
             else if (mode == Mode.TrainingManager)
             {
                 Container.Bind<IExerciseConfigurationPlugin>().To<TrainingManagerExerciseConfigurationPlugin>().AsSingle();
@@ -72,7 +95,6 @@ namespace TellaDor.Installers
                 Container.BindInterfacesAndSelfTo<TrainingManagerSceneService>().FromComponentInNewPrefabResource("TrainingManager/TrainingManagerSceneService").AsSingle();
                 Container.Bind<ISpawnPointService>().To<SpawnPointService>().AsSingle();
                 Container.BindInterfacesTo<VehicleSpawnerService>().AsSingle();
-                Container.Bind<JALTALORTimeManager>().FromNewComponentOnNewGameObject().AsSingle();
                 LaunchTrainingManagerExercise();
             }
             else
@@ -83,7 +105,10 @@ namespace TellaDor.Installers
             Container.Bind<ISceneInjectPlugin>().To<SceneInjectPlugin>().AsSingle();
             Container.Bind<IServicesLoaderPlugin>().To<ServicesLoaderPlugin>().AsSingle();
             Container.Bind<IExerciseInstantiatorPlugin>().To<ExerciseInstantiatorPlugin>().AsSingle();
+            Container.Bind<INetInitializeFirstStepPlugin>().To<NetInitializeFirstStepPlugin>().AsSingle();
+            Container.Bind<INetInitializeSecondStepPlugin>().To<NetInitializeSecondStepPlugin>().AsSingle();
             Container.Bind<INetInitializeThirdStepPlugin>().To<NetInitializeThirdStepPlugin>().AsSingle();
+            Container.Bind<IAlgorixEnablerPlugin>().To<AlgoryxSimulationPlugin>().AsSingle();
 
             Container.BindInterfacesTo<VehicleService>().FromNewComponentOnNewGameObject().AsSingle();
             Container.BindInterfacesTo<StatisticsService>().FromNewComponentOnNewGameObject().AsSingle();
@@ -91,6 +116,8 @@ namespace TellaDor.Installers
             {
                 Container.BindInterfacesTo<ReplayDataBusService>().AsSingle();
                 Container.Bind<IInfractionService>().To<DummyInfractionService>().AsSingle();
+                Container.BindInterfacesTo<SceneReplayService>().AsSingle();
+                Container.BindInterfacesTo<ReplayTelemetryService>().AsSingle();
             }
             else
             {
@@ -101,8 +128,24 @@ namespace TellaDor.Installers
                 Container.BindInterfacesTo<VehicleWiperManager>().FromNewComponentOnNewGameObject().AsSingle();
                 Container.Bind<DataBusWriter>().FromNewComponentOnNewGameObject().AsSingle().NonLazy();
             }
+            Container.BindInterfacesTo<SceneAudioService>().FromNewComponentOnNewGameObject().AsSingle();
+            Container.BindIFactory<GameObject[], GameObject, bool>().FromFactory<VehicleSoundsFactory>();
+            var cameraSettings = UnityEngine.Resources.Load<VehicleCameraSettings>("Settings/VehicleCameraSettings");
+            Container.BindInstance(cameraSettings.CameraSettings.ToArray());
+            Container.BindInstance(cameraSettings.BehaviourData.ToArray());
+            Container.BindInstance(new UnityEngine.RenderTexture(640, 360, 24)).WithId("passengerCamera");
+            Container.Bind<IAWSCameraSystem>().To<AWSCameraSystem>().AsSingle();
+            Container.Bind<PivotHandler>().AsSingle();
+            Container.Bind<ISpecialScreenService>().To<SpecialScreenService>().AsSingle();
+            Container.BindInterfacesTo<AWSCameraService>().FromComponentInNewPrefabResource("Cameras/AWSCameraService").AsSingle();
             Container.BindInterfacesTo<GameObjectCreationService>().FromNewComponentOnNewGameObject().AsSingle();
-            Container.Bind<IEnvironmentService>().To<EnvironmentService>().AsSingle();
+            Container.BindInstance(UnityEngine.ScriptableObject.CreateInstance<ScenesDataSetting>());
+            Container.BindInterfacesTo<SceneryService>().AsSingle();
+            Container.BindInterfacesTo<EnvironmentService>().AsSingle();
+            foreach (var manager in EnvironmentModifiersManagers)
+            {
+                Container.Bind<IModifiersManager>().To(manager).AsSingle().WhenInjectedInto<IEnvironmentService>();
+            }
             Container.BindInterfacesTo<TrafficVehicleFactoryService>().FromComponentInNewPrefabResource("Traffic/TrafficVehicleFactoryService").AsSingle();
             Container.BindFactory<EncapsulateColliderUtility, TrafficService.ColliderFactory>().FromNewComponentOnNewGameObject();
             Container.BindFactory<JALTALORTrafficPlayerFinder, TrafficService.PlayerFinderFactory>().FromComponentInNewPrefabResource("Traffic/PlayerFinder");
@@ -113,6 +156,9 @@ namespace TellaDor.Installers
             Container.DeclareSignal<SpawnRequestedSignalByTransform>();
             Container.DeclareSignal<SpawnRequestedSignalByVectorQuaternion>();
             Container.BindInterfacesTo<SceneGUIService>().AsSingle();
+            Container.BindInterfacesAndSelfTo<SMKTimeManager>().AsSingle();
+            Container.BindInterfacesAndSelfTo<EventHistoryLogger>().AsSingle();
+            Container.BindInterfacesTo<DriverTargetService>().AsSingle();
         }
 
         /// <summary>

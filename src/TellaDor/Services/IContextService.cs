@@ -24,6 +24,9 @@ namespace TellaDor.Services
         /// </summary>
         void SetVariableValue<T>(string name, T value);
 
+        /// <summary>
+        /// The value kept under the name, or the type's default when none is.
+        /// </summary>
         T GetVariableValue<T>(string name);
     }
 }

@@ -1,4 +1,4 @@
-using UnityEngine;
+using System;
 
 namespace TellaDor.Services
 {
@@ -7,6 +7,8 @@ namespace TellaDor.Services
     /// </summary>
     public interface ITrainingManagerSceneService : ISceneService
     {
+        event Action OnExerciseEnded;
+
         MojoSharp.SmartObjects.SmartExercise SmartExercise { get; }
         MojoSharp.SmartObjects.SmartUserVehicle SmartUserVehicle { get; }
         TrainingManagerScenePrefabs Prefabs { get; }

@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using TellaDor.Signals;
+using VehicleDatabase;
 using VehicleDynamics;
 using Zenject;
 
@@ -8,7 +9,8 @@ namespace TellaDor.Services
 {
     /// <summary>
     /// Spawns the main vehicle, the prefab "Vehicles/&lt;VEHICLE_TYPE&gt;" named by the exercise
-    /// parameter, when the exercise loads, and tells the subscribers that it is ready.
+    /// parameter, when the exercise loads, and tells the subscribers that it is ready; its static
+    /// info is the vehicle database's user vehicle under the same menu key.
     /// </summary>
     public class VehicleService : MonoService, IVehicleService
     {
@@ -18,8 +20,10 @@ namespace TellaDor.Services
         [Inject] private DiContainer _container;
         [Inject] private SpawnRequestedSignalByTransform _spawnAtTransform;
         [Inject] private SpawnRequestedSignalByVectorQuaternion _spawnAtPosition;
+        [Inject] private IVehicleDatabaseService _vehicleDatabase;
 
         private VehicleInstance _vehicle;
+        private UserVehicleHelper _staticInfo;
         private Action _onVehicleReady;
 
         public override event ServiceReady OnServiceReady;
@@ -30,7 +34,7 @@ namespace TellaDor.Services
 
         public bool IsSpawning { get; private set; }
 
-        public IStaticInfo StaticInfo => _vehicle;
+        public UserVehicleHelper StaticInfo => _staticInfo;
 
         public IVehicleInstance[] Trailers { get; } = new IVehicleInstance[0];
 
@@ -39,12 +43,18 @@ namespace TellaDor.Services
             string type;
             _context.ModifiedExerciseParameteres.TryGetValue(VehicleTypeParam, out type);
             var prefab = string.IsNullOrEmpty(type) ? null : Resources.Load<GameObject>("Vehicles/" + type);
-            if (ObjectUtil.IsNull(prefab))
+            _staticInfo = prefab == null ? null : _vehicleDatabase.GetByMenuKey(type);
+            if (ObjectUtil.IsNull(prefab) || _staticInfo == null)
             {
                 OnServiceFailed?.Invoke(this, (int)ErrorServiceCode.FailedInSetup, SEVERITY.ERROR, string.Format("No vehicle of {0} '{1}'", VehicleTypeParam, type));
                 return;
             }
             _vehicle = _container.InstantiatePrefabForComponent<VehicleInstance>(prefab);
+            var brakingAreaForce = _vehicle.GetComponentInVehicle<BrakingAreaForce>();
+            if (ObjectUtil.IsNotNull(brakingAreaForce))
+            {
+                brakingAreaForce.Init(_vehicle.PerceptionController, _vehicle.Dynamics);
+            }
             Debug.Log(ServiceName + ": main vehicle " + type + " spawned");
             OnCompletedSpawn?.Invoke();
             _spawnAtTransform.Listen(SpawnAt);

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using TellaDor;
 using TellaDor.Services.Network.Messages;
 using UnityEngine.Networking;
@@ -9,7 +10,11 @@ public enum NetMessageType
     TRAFFICLIGHT_REQUEST,
     SPAWN_REQUEST,
     SPAWN_RESPONSE,
-    DESTROY_REQUEST
+    DESTROY_REQUEST,
+    VEHICLE_CAMERA_PIVOTS,
+    CONFIGURATION,
+    EXERCISE_PARAMETERS,
+    PI_EVENT
 }
 
 /// <summary>
@@ -30,11 +35,24 @@ public interface INetworkMessageService
 
     void RegisterServerMessageHandler(NetMessageType type, Action<NetworkMessage> handler);
 
+    void UnRegisterServerMessageHandler(NetMessageType type);
+
+    /// <summary>
+    /// The server relays the messages of this type to every client but the sender.
+    /// </summary>
+    void RegisterServerBroadcastOthers<T>(NetMessageType type) where T : BaseNetMessage, new();
+
     void ClientSendMessageToServer(NetMessageType type, BaseNetMessage message = null);
 
     void ServerSendMessageToClient(NetworkConnection connection, NetMessageType type, BaseNetMessage message);
 
     void ClientSendErrorMessage(NetError error);
+
+    /// <summary>
+    /// Calls back with the exercise configuration and parameters the server sends in answer to
+    /// the client's configuration request, at once if they already came.
+    /// </summary>
+    void RequestExerciseConfiguration(Action<IExerciseConfiguration, Dictionary<string, string>> onReceived);
 }
 
 namespace TellaDor

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace TellaDor.Services.TrainingManager
 {
     /// <summary>
@@ -15,5 +17,7 @@ namespace TellaDor.Services.TrainingManager
         void SetDisplayObjectives(bool display);
 
         void Clear();
+
+        List<TMGoal> GetObjectives();
     }
 }

@@ -1,0 +1,143 @@
+using System.Linq;
+using HutongGames.PlayMaker;
+using TellaDor;
+using TellaDor.PlayMaker.Actions;
+using TellaDor.Services;
+using TellaDor.Services.Infraction;
+using TellaDor.SimulatorModes;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using VehicleDynamics;
+using Zenject;
+using Xunit;
+
+namespace Tests
+{
+    public class ExerciseFlowTests : EngineTest
+    {
+        private static Fsm ExerciseFsm => Object.FindObjectsOfType<PlayMakerFSM>().SingleOrDefault(f => f.FsmName == "Exercise")?.Fsm;
+
+        private Fsm LoginFsm => Resolve<ProductFsmFactory>().CreateLoginFsm().GetComponent<PlayMakerFSM>().Fsm;
+
+        private void StartExercise(params string[] parameters)
+        {
+            Start(Mode.Debug, new[] { "SCENARIO=Circuit", "VEHICLE_TYPE=Car" }.Concat(parameters).ToArray());
+            RunUntil(() => ExerciseFsm?.ActiveStateName == "Exercise");
+        }
+
+        [Theory]
+        [InlineData(false, "Start the free practice exercise?")]
+        [InlineData(true, "Start the teaching plan exercise?")]
+        public void TheMenuConfirmsTheExerciseByItsKindThenLoadsTheExerciseSceneWithTheChosenParameters(bool teachingPlan, string question)
+        {
+            MenuMode = Mode.Debug;
+            StartMenu();
+            RunUntil(() => GameObject.Find("DemoButton") != null);
+            LoginFsm.States.Single(s => s.Name == "SelectConfirm").Actions.OfType<SelectConfirmMenuAction>().Single().IsTeachingPlan.Value = teachingPlan;
+            EventSystem.current.Click("DemoButton");
+            RunUntil(() => LoginFsm.ActiveStateName == "FreePracticeMenu");
+            EventSystem.current.Click("AcceptButton");
+            RunUntil(() => GameObject.Find("DefaultPopupPrefab") != null);
+            Assert.Contains(question, UIRenderer.Render());
+
+            EventSystem.current.Click("AcceptButton");
+            RunUntil(() => ExerciseFsm?.ActiveStateName == "Exercise");
+            Assert.True(SceneManager.GetSceneByName("Circuit_Core").isLoaded);
+            Assert.NotNull(Object.FindObjectOfType<SceneContext>().Container.Resolve<IVehicleService>().MainVehicle);
+        }
+
+        [Fact]
+        public void AnExerciseRunsFromLoadCompleteToItsResultInTheContextOnEscape()
+        {
+            StartExercise("LICENSE_POINTS=10");
+            StatisticsAndInfractionsTests.Drive();
+            Assert.Equal("Exercise", ExerciseFsm.ActiveStateName);
+
+            Press("Escape");
+
+            Assert.Equal("End", ExerciseFsm.ActiveStateName);
+            var result = Resolve<IContextService>().GetVariableValue<ExerciseResult>("ExerciseResults");
+            Assert.Equal(new[] { InfractionId.WrongGearShift, InfractionId.AggressiveDriving }, result.Infractions.Select(i => i.Id));
+            Assert.Equal(10, result.StartingPoints);
+            Assert.Equal(8, result.EndPoints);
+            Assert.Null(result.Goals);
+            Assert.True(Resolve<SMKTimeManager>().IsInfinite);
+            Scene.Dispose();
+            Scene = null;
+            Assert.Equal("1", result.Statistics["WRONG_GEARSHIFTS"]);
+        }
+
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void TheExitButtonAndAnInstructorPostErrorEndTheExerciseTooAndTheErrorIsShown(bool exit)
+        {
+            StartExercise();
+            var simulator = Resolve<ProductFsmFactory>().CreateSimulatorFsm().GetComponent<PlayMakerFSM>().Fsm;
+            EngineLoop.Step();
+            if (exit)
+            {
+                Resolve<ExitGUIControlSignal>().Fire();
+            }
+            else
+            {
+                Resolve<ErrorGUIControlSignal>().Fire("lost");
+            }
+            EngineLoop.Step();
+            Assert.Equal("End", ExerciseFsm.ActiveStateName);
+            Assert.NotNull(Resolve<IContextService>().GetVariableValue<ExerciseResult>("ExerciseResults"));
+            Assert.Equal(exit ? "Idle" : "PIError", simulator.ActiveStateName);
+            Assert.Equal(!exit, UIRenderer.Render().Contains("The instructor post reported an error."));
+        }
+
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void TheExerciseTimeEndsAtItsLimitUnlessTheExerciseIsLeftBefore(bool escape)
+        {
+            StartExercise("EXERCISE_TIME=0.5");
+            bool completed = false;
+            Resolve<SMKTimeManager>().OnExerciseCompleted += () => completed = true;
+            float start = Time.time;
+            if (escape)
+            {
+                Press("Escape");
+                EngineLoop.Run(60);
+                Assert.False(completed);
+            }
+            else
+            {
+                RunUntil(() => completed);
+                Assert.InRange(Time.time - start, 0.5f, 0.55f);
+            }
+        }
+
+        [Theory]
+        [InlineData("time", "TimeUp")]
+        [InlineData("training manager", "TimeUp")]
+        [InlineData("escape", "Escaped")]
+        [InlineData("session closing", "Escaped")]
+        public void WaitingForTheEndLeavesOnTheFirstOfTimeTrainingManagerEscapeOrSessionClosing(string end, string leftTo)
+        {
+            StartExercise("EXERCISE_TIME=0.5");
+            var trainingManager = new GameObject("TrainingManager").AddComponent<TellaDor.Services.TrainingManager.TrainingManagerSceneService>();
+            var closing = Resolve<SimClosingNetSessionSignal>();
+            var action = new WaitForFSMToEndAction(closing) { TimeEndEvent = new FsmEvent("TIME"), EscapeEndEvent = new FsmEvent("ESCAPE") };
+            Scene.Container.Inject(action, trainingManager);
+            var fsm = new Fsm("Wait", new FsmState("Wait", action).To("TIME", "TimeUp").To("ESCAPE", "Escaped"),
+                new FsmState("TimeUp").To("TIME", "Late").To("ESCAPE", "Late"), new FsmState("Escaped").To("TIME", "Late").To("ESCAPE", "Late"), new FsmState("Late"));
+            fsm.Start();
+
+            System.Action[] ends = { () => RunUntil(() => fsm.ActiveStateName != "Wait"), trainingManager.EndExercise, () => Press("Escape"), closing.Fire };
+            ends[System.Array.IndexOf(new[] { "time", "training manager", "escape", "session closing" }, end)]();
+            Assert.Equal(leftTo, fsm.ActiveStateName);
+
+            trainingManager.EndExercise();
+            closing.Fire();
+            Press("Escape");
+            Assert.Equal(leftTo, fsm.ActiveStateName);
+        }
+    }
+}
