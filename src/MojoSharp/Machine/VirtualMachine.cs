@@ -57,7 +57,7 @@ namespace MojoSharp.Machine
             thread.Start();
         }
 
-        public void Execute(ByteCode code, Stack stack)
+        private void Execute(ByteCode code, Stack stack)
         {
             var instances = new Dictionary<string, Class>();
             var instructions = code.Instructions;
@@ -121,7 +121,7 @@ namespace MojoSharp.Machine
             {
                 throw new InvalidOperationException("Unknown method " + instance.GetType().Name + "." + methodName);
             }
-            method.Invoke(instance, null);
+            method.Invoke(instance, BindingFlags.DoNotWrapExceptions, null, null, null);
         }
     }
 }
