@@ -49,6 +49,14 @@ namespace HutongGames.PlayMaker
         public UIHint Hint { get; }
     }
 
+    [AttributeUsage(AttributeTargets.Field)]
+    public sealed class TooltipAttribute : Attribute
+    {
+        public TooltipAttribute(string text)
+        {
+        }
+    }
+
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class ActionCategoryAttribute : Attribute
     {
@@ -213,6 +221,21 @@ public class PlayMakerFSM : MonoBehaviour
     public Fsm Fsm { get; set; }
 
     public string FsmName => Fsm.Name;
+
+    /// <summary>
+    /// An FSM instantiated by the container gets its actions injected by it.
+    /// </summary>
+    [Zenject.Inject]
+    private void InjectActions(Zenject.DiContainer container)
+    {
+        foreach (FsmState state in Fsm.States)
+        {
+            foreach (FsmStateAction action in state.Actions)
+            {
+                container.Inject(action);
+            }
+        }
+    }
 
     public void SendEvent(string eventName)
     {

@@ -4,9 +4,13 @@ using UnityEngine.UI;
 
 namespace TMPro
 {
-    public class TextMeshProUGUI : Graphic
+    public class TMP_Text : Graphic
     {
         public string text { get; set; } = string.Empty;
+    }
+
+    public class TextMeshProUGUI : TMP_Text
+    {
     }
 
     public class TMP_Dropdown : Selectable

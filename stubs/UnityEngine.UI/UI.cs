@@ -11,6 +11,28 @@ namespace UnityEngine.UI
         public Color color { get; set; } = Color.white;
 
         public Material material { get; set; }
+
+        public CanvasRenderer canvasRenderer { get; } = new CanvasRenderer();
+
+        public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale)
+        {
+            canvasRenderer.SetAlpha(alpha);
+        }
+    }
+
+    public class CanvasRenderer
+    {
+        private float _alpha = 1f;
+
+        public float GetAlpha()
+        {
+            return _alpha;
+        }
+
+        public void SetAlpha(float alpha)
+        {
+            _alpha = alpha;
+        }
     }
 
     public class Text : Graphic
@@ -23,6 +45,8 @@ namespace UnityEngine.UI
     public class Image : Graphic
     {
         public Sprite sprite { get; set; }
+
+        public float fillAmount { get; set; } = 1f;
     }
 
     public struct SpriteState

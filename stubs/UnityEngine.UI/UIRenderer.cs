@@ -52,10 +52,15 @@ namespace UnityEngine.UI
                 return;
             }
             Text line = parent.GetComponent<Text>();
+            TMPro.TMP_Text tmpLine = parent.GetComponent<TMPro.TMP_Text>();
             Image image = parent.GetComponent<Image>();
             if (line != null && line.text.Length > 0)
             {
                 text.AppendLine("  " + line.text);
+            }
+            else if (tmpLine != null && tmpLine.text.Length > 0)
+            {
+                text.AppendLine("  " + System.Text.RegularExpressions.Regex.Replace(tmpLine.text, "<[^>]*>", string.Empty));
             }
             else if (image != null && (image.sprite != null || image.material != null))
             {

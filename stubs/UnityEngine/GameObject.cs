@@ -130,7 +130,10 @@ namespace UnityEngine
             Component c;
             try
             {
-                c = (Component)Activator.CreateInstance(type, true);
+                // The engine creates a script without a parameterless constructor without running one.
+                c = type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+                    ? (Component)Activator.CreateInstance(type, true)
+                    : (Component)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
             }
             finally
             {

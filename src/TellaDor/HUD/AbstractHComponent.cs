@@ -15,6 +15,11 @@ namespace TellaDor.HUD
 
         protected IHScreen _screen;
 
+        protected ILocalizationService Localization
+        {
+            get { return _localization; }
+        }
+
         public virtual void InitializeComponent(IHScreen screen, IHComponentDescriptor descriptor)
         {
             _screen = screen;
@@ -40,6 +45,20 @@ namespace TellaDor.HUD
     /// </summary>
     public abstract class AbstractHComponentDescriptor : MonoBehaviour, IHComponentDescriptor
     {
+        /// <summary>
+        /// A gauge needle: its pivot turns from MinValueRotation at MinValue to MaxValueRotation at
+        /// MaxValue, at Velocity (0 for the handler's own).
+        /// </summary>
+        [System.Serializable]
+        public class Needle
+        {
+            public Transform Pivot;
+            public float Velocity;
+            public float MinValue;
+            public float MaxValue;
+            public float MinValueRotation;
+            public float MaxValueRotation;
+        }
     }
 
     /// <summary>
@@ -47,6 +66,8 @@ namespace TellaDor.HUD
     /// </summary>
     public abstract class AbstractHComponentWithMessagingSupport : AbstractHComponent
     {
+        protected Color iconColor;
+
         public virtual void ShowMessage()
         {
             ShowMessage(string.Empty);

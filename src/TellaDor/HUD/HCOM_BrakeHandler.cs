@@ -1,6 +1,6 @@
 using UnityEngine;
 using Zenject;
-using TellaDor.Services.DriverTargetService;
+using static TellaDor.Services.DriverTargetService;
 using VehicleDynamics;
 
 namespace TellaDor.HUD

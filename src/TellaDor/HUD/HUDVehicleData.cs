@@ -8,5 +8,10 @@ namespace TellaDor.HUD
     public class HUDVehicleData : ScriptableObject
     {
         public int ForkMiniCameraMonitorIndex;
+        public GameObject AdditionalIGPanel;
+        public GameObject InGameScreenVR;
+        public GameObject vehicleDashboard;
+        public GameObject vehicleDashboardVR;
+        public GameObject pivotDashboardVR;
     }
 }

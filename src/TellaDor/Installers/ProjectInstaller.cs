@@ -20,7 +20,15 @@ namespace TellaDor.Installers
         /// </summary>
         private static readonly Dictionary<string, string> DescriptorsToComponents = new Dictionary<string, string>
         {
-            { "TellaDor.HUD.HDES_FreePracticeMenu", "TellaDor.HUD.HCOM_FreePracticeMenu" }
+            { "TellaDor.HUD.HDES_FreePracticeMenu", "TellaDor.HUD.HCOM_FreePracticeMenu" },
+            { "TellaDor.HUD.HDES_IG_Timer", "TellaDor.HUD.HCOM_IG_Timer" },
+            { "TellaDor.HUD.HDES_IG_InfractionsBar", "TellaDor.HUD.HCOM_IG_InfractionsBar" },
+            { "TellaDor.HUD.HDES_IG_MessagePanel", "TellaDor.HUD.HCOM_IG_MessagePanel" },
+            { "TellaDor.HUD.HDES_IG_IndicationsPanel", "TellaDor.HUD.HCOM_IG_IndicationsPanel" },
+            { "TellaDor.HUD.HDES_PedalIndicationPanel", "TellaDor.HUD.HCOM_PedalIndicationPanel" },
+            { "TellaDor.HUD.HDES_AcceleratorDescriptor", "TellaDor.HUD.HCOM_AcceleratorHandler" },
+            { "TellaDor.HUD.HDES_BrakeDescriptor", "TellaDor.HUD.HCOM_BrakeHandler" },
+            { "TellaDor.HUD.HDES_ClutchDescriptor", "TellaDor.HUD.HCOM_ClutchHandler" }
         };
 
         public Mode mode = Mode.Simulation;
@@ -40,6 +48,7 @@ namespace TellaDor.Installers
             Container.BindInterfacesTo<LocalizationService>().AsSingle();
             Container.Bind<IEventHUB>().To<EventHUB>().AsSingle();
             Container.Bind<ProductFsmFactory>().AsSingle();
+            Container.BindInterfacesAndSelfTo<SMKTimeManager>().AsSingle();
             Container.Bind<ITrainingManagerGlobalService>().To<TrainingManagerGlobalService>().AsSingle();
             Container.Bind<IGlobalSceneryService>().To<GlobalSceneryService>().AsSingle();
             Container.BindInterfacesTo<BundleService>().AsSingle();

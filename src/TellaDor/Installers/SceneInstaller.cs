@@ -28,7 +28,7 @@ namespace TellaDor.Installers
             { Mode.Simulation, OrchestratorPluginsConfigurations.SimulationConfiguration },
             { Mode.Replay, OrchestratorPluginsConfigurations.ReplayConfiguration },
             { Mode.TrainingManager, OrchestratorPluginsConfigurations.TrainingManagerConfiguration },
-            { Mode.Debug, OrchestratorPluginsConfigurations.DebugConfiguration }
+            { Mode.Debug, OrchestratorPluginsConfigurations.DebugConfiguration.Append(typeof(IExerciseInstantiatorPlugin)).ToList() }
         };
 
         private static readonly Dictionary<Mode, List<Type>> ServicesByMode = new Dictionary<Mode, List<Type>>
@@ -93,6 +93,7 @@ namespace TellaDor.Installers
             Container.DeclareSignal<StartSpawnSignal>();
             Container.DeclareSignal<EndSpawnSignal>();
             Container.BindInterfacesTo<SceneGUIService>().AsSingle();
+            Container.Bind<IDriverTargetService>().To<DriverTargetService>().AsSingle();
         }
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using Newtonsoft.Json.Linq;
 using TellaDor.HUD;
 using TellaDor.Services.VR;
 using UnityEngine;
@@ -22,6 +23,7 @@ namespace TellaDor.Services
     {
         public const string RootPrefab = "GUI";
         public const string DefaultPopupPrefab = "DefaultPopupPrefab";
+        public const string AnimationsFile = "GUIManagerConfig.json";
 
         [Inject]
         private DiContainer _projectContainer;
@@ -31,6 +33,7 @@ namespace TellaDor.Services
 
         private bool _monitorsEnabled = true;
 
+        private Dictionary<string, AnimDefinition> _animations;
         private ISceneGUIService _sceneGUI;
         private GameObject _root;
         private IHScreen _screen;
@@ -194,6 +197,20 @@ namespace TellaDor.Services
                 canvas.enabled = enable;
             }
             Debug.Log("[GUI] monitors " + (enable ? "on" : "off"));
+        }
+
+        /// <summary>
+        /// The icon animations of the GUI configuration file, by key; null for an unknown key.
+        /// </summary>
+        public IAnimDefinition GetAnimationDefinition(string animKey)
+        {
+            if (_animations == null)
+            {
+                string file = Path.Combine(Application.streamingAssetsPath, AnimationsFile);
+                _animations = JObject.Parse(File.ReadAllText(file))["Animations"].ToObject<Dictionary<string, AnimDefinition>>();
+            }
+            AnimDefinition definition;
+            return _animations.TryGetValue(animKey, out definition) ? definition : null;
         }
 
         private void ShowBackground(int monitor)

@@ -43,5 +43,7 @@ namespace TellaDor.Services
         void EnableMonitors(bool enable);
 
         bool IsVRActive { get; }
+
+        IAnimDefinition GetAnimationDefinition(string animKey);
     }
 }

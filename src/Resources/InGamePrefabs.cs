@@ -1,0 +1,97 @@
+using HutongGames.PlayMaker;
+using TellaDor.PlayMaker.Actions;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace TellaDor.HUD.Prefabs
+{
+    /// <summary>
+    /// The exercise: it starts once the scene has loaded, then times the session and shows the
+    /// in-game screen.
+    /// </summary>
+    [ResourceAsset("ExerciseFSM")]
+    public class ExerciseFsmPrefab : IResourceBuilder
+    {
+        public Object Build()
+        {
+            GameObject root = new GameObject("ExerciseFSM");
+            root.AddComponent<PlayMakerFSM>().Fsm = new Fsm("Exercise",
+                new FsmState("WaitForLoad", new StartExerciseAction { startExerciseEvent = new FsmEvent("START") }).To("START", "Exercise"),
+                new FsmState("Exercise",
+                    new ExerciseTimeAction(),
+                    new GUIServiceChangeScreenAction { ScreenNameID = "InGameScreen", ScreenData = new FsmObject() }));
+            return root;
+        }
+    }
+
+    [ResourceAsset("InGameScreen")]
+    public class InGameScreenPrefab : IResourceBuilder
+    {
+        public Object Build()
+        {
+            HSCR_InGameScreen screen = HudPrefabs.Screen<HSCR_InGameScreen>("InGameScreen");
+            HDES_IG_Timer timer = HudPrefabs.Child(screen, "Timer").AddComponent<HDES_IG_Timer>();
+            timer.TimerText = timer.gameObject.AddComponent<TextMeshProUGUI>();
+
+            HDES_IG_InfractionsBar bar = HudPrefabs.Child(screen, "InfractionsBar").AddComponent<HDES_IG_InfractionsBar>();
+            bar.infractionBars = Bars(bar, "Security");
+            bar.counterInfraction = HudPrefabs.Child(bar, "SecurityCount").AddComponent<Text>();
+            bar.errorBars = Bars(bar, "Efficiency");
+            bar.counterError = HudPrefabs.Child(bar, "EfficiencyCount").AddComponent<Text>();
+
+            HDES_IG_MessagePanel messages = HudPrefabs.Child(screen, "MessagePanel").AddComponent<HDES_IG_MessagePanel>();
+            messages.verticalLayout = HudPrefabs.Child(messages, "Messages").AddComponent<VerticalLayoutGroup>();
+            messages.messagePanelPrefab = Resources.Load<GameObject>("IG_MessagePanelPrefab");
+
+            HDES_IG_IndicationsPanel indications = HudPrefabs.Child(screen, "IndicationsPanel").AddComponent<HDES_IG_IndicationsPanel>();
+            indications.indicationBody = indications.gameObject.AddComponent<CanvasGroup>();
+            indications.indicationImage = HudPrefabs.Child(indications, "Icon").AddComponent<Image>();
+            indications.indicationText = HudPrefabs.Child(indications, "Text").AddComponent<Text>();
+
+            GameObject pedals = HudPrefabs.Child(screen, "PedalIndicationPanel");
+            pedals.AddComponent<HDES_PedalIndicationPanel>();
+            Pedal(pedals.AddComponent<HDES_AcceleratorDescriptor>(), "Accelerator");
+            Pedal(pedals.AddComponent<HDES_BrakeDescriptor>(), "Brake");
+            Pedal(pedals.AddComponent<HDES_ClutchDescriptor>(), "Clutch");
+            return screen.gameObject;
+        }
+
+        private static Image[] Bars(Component parent, string name)
+        {
+            Image[] bars = new Image[4];
+            for (int i = 0; i < bars.Length; i++)
+            {
+                bars[i] = HudPrefabs.Child(parent, name + i).AddComponent<Image>();
+            }
+            return bars;
+        }
+
+        /// <summary>
+        /// A pedal's bar: the fill, and the target band with its two marks inside the bar.
+        /// </summary>
+        private static void Pedal(HDES_PedalDescriptor pedal, string name)
+        {
+            GameObject bar = HudPrefabs.Child(pedal, name);
+            ((RectTransform)bar.transform).sizeDelta = new Vector2(20, 100);
+            pedal.Text = HudPrefabs.Label(bar.transform, "Title", name);
+            pedal.FillImage = HudPrefabs.Child(bar.transform, "Fill").AddComponent<Image>();
+            pedal.TargetTransform = HudPrefabs.Child(bar.transform, "Target").AddComponent<Image>().transform;
+            pedal.UpTargetTransform = (RectTransform)HudPrefabs.Child(pedal.TargetTransform, "Up").transform;
+            pedal.DownTargetTransform = (RectTransform)HudPrefabs.Child(pedal.TargetTransform, "Down").transform;
+        }
+    }
+
+    [ResourceAsset("IG_MessagePanelPrefab")]
+    public class MessagePanelItemPrefab : IResourceBuilder
+    {
+        public Object Build()
+        {
+            GameObject item = new GameObject("Message", typeof(RectTransform), typeof(CanvasGroup));
+            HDES_IG_MessagePanelPrefab descriptor = item.AddComponent<HDES_IG_MessagePanelPrefab>();
+            descriptor.icon = HudPrefabs.Child(descriptor, "Icon").AddComponent<Image>();
+            descriptor.message = HudPrefabs.Child(descriptor, "Text").AddComponent<Text>();
+            return item;
+        }
+    }
+}

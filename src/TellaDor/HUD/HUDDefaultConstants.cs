@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace TellaDor.HUD
+{
+    public static class HUDDefaultConstants
+    {
+        public static readonly Color SecurityColor = new Color(0.9f, 0.2f, 0.2f);
+        public static readonly Color EfficiencyColor = new Color(1f, 0.75f, 0.1f);
+    }
+}

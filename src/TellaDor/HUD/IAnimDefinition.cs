@@ -1,0 +1,28 @@
+namespace TellaDor.HUD
+{
+    /// <summary>
+    /// An icon animation: the sprites named prefix + minValue … prefix + maxValue, shown
+    /// frameSeconds each.
+    /// </summary>
+    public interface IAnimDefinition
+    {
+        string spritePrefix { get; }
+
+        int minValue { get; }
+
+        int maxValue { get; }
+
+        float frameSeconds { get; }
+    }
+
+    public class AnimDefinition : IAnimDefinition
+    {
+        public string spritePrefix { get; set; }
+
+        public int minValue { get; set; }
+
+        public int maxValue { get; set; }
+
+        public float frameSeconds { get; set; }
+    }
+}
