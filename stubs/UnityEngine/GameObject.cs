@@ -123,6 +123,27 @@ namespace UnityEngine
             Lifecycle.Refresh(this);
         }
 
+        /// <summary>
+        /// A script without a parameterless constructor is created as the engine does: only the
+        /// constructors of its bases that have one run.
+        /// </summary>
+        private static Component NewComponent(Type type)
+        {
+            const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+            if (type.GetConstructor(flags, null, Type.EmptyTypes, null) != null)
+            {
+                return (Component)Activator.CreateInstance(type, true);
+            }
+            object component = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
+            Type baseType = type.BaseType;
+            while (baseType.GetConstructor(flags, null, Type.EmptyTypes, null) == null)
+            {
+                baseType = baseType.BaseType;
+            }
+            baseType.GetConstructor(flags, null, Type.EmptyTypes, null).Invoke(component, null);
+            return (Component)component;
+        }
+
         internal Component CreateComponent(Type type)
         {
             GameObject previous = s_Attaching;
@@ -130,10 +151,7 @@ namespace UnityEngine
             Component c;
             try
             {
-                // The engine creates a script without a parameterless constructor without running one.
-                c = type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
-                    ? (Component)Activator.CreateInstance(type, true)
-                    : (Component)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
+                c = NewComponent(type);
             }
             finally
             {

@@ -1,0 +1,90 @@
+using System.Linq;
+using TellaDor.HUD;
+using TellaDor.Services;
+using TellaDor.SimulatorModes;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Tests
+{
+    public class InGameScreenTests : EngineTest
+    {
+        private HSCR_InGameScreen Load(string sessionTime = "90")
+        {
+            Start(Mode.Debug, "SCENARIO=Circuit", "VEHICLE_TYPE=Car", "SESSION_TIME=" + sessionTime);
+            RunUntil(() => Object.FindObjectOfType<HSCR_InGameScreen>() != null);
+            return Object.FindObjectOfType<HSCR_InGameScreen>();
+        }
+
+        private static string Timer(HSCR_InGameScreen screen)
+        {
+            return screen.GetComponentInChildren<HDES_IG_Timer>().TimerText.text.Replace("<mspace=0.35em>", string.Empty).Replace("</mspace>", string.Empty);
+        }
+
+        private static string[] Messages(HSCR_InGameScreen screen)
+        {
+            Transform list = screen.GetComponentInChildren<HDES_IG_MessagePanel>().verticalLayout.transform;
+            return Enumerable.Range(0, list.childCount).Select(list.GetChild).Where(m => m.gameObject.activeSelf)
+                .Select(m => m.GetComponent<HDES_IG_MessagePanelPrefab>().message.text).ToArray();
+        }
+
+        [Fact]
+        public void TheExerciseShowsTheInGameScreenWhoseTimerBarsAndMessagesFollowTheDrive()
+        {
+            HSCR_InGameScreen screen = Load();
+            Assert.Equal("01:30", Timer(screen));
+            HDES_IG_InfractionsBar bar = screen.GetComponentInChildren<HDES_IG_InfractionsBar>();
+            Assert.Equal("x0", bar.counterInfraction.text);
+
+            Press("Ignition");
+            Set("Clutch", 1f);
+            Press("GearUp");
+            Set("Clutch", 0f);
+            Set("Throttle", 1f, 100);
+            Press("GearUp");
+            Set("Throttle", 0f);
+            Set("Brake", 1f, 10);
+
+            Assert.Equal("01:28", Timer(screen));
+            Assert.Equal("x1", bar.counterInfraction.text);
+            Assert.Equal("x1", bar.counterError.text);
+            Assert.Equal(new[] { 1f, 0f, 0f, 0f }, bar.infractionBars.Select(b => b.canvasRenderer.GetAlpha()));
+            Assert.Equal(2, Messages(screen).Length);
+        }
+
+        [Fact]
+        public void TheMessagePanelKeepsTheFourNewestOfFiveInfractionsAndTheyFadeOut()
+        {
+            HSCR_InGameScreen screen = Load();
+            Press("Ignition");
+            for (int i = 0; i < 5; i++)
+            {
+                Press("GearUp");
+            }
+
+            Assert.Equal(4, Messages(screen).Length);
+            Assert.Equal("x5", screen.GetComponentInChildren<HDES_IG_InfractionsBar>().counterError.text);
+            EngineLoop.Run(250);
+            Assert.Empty(Messages(screen));
+        }
+
+        [Fact]
+        public void ThePedalBarsShowWithTheirMessageAndFollowThePedals()
+        {
+            HSCR_InGameScreen screen = Load();
+            GameObject pedals = screen.GetComponentInChildren<HDES_PedalIndicationPanel>(true).gameObject;
+            Assert.False(pedals.activeSelf);
+
+            Resolve<IGUIService>().ShowMessage(new PedalIndicationMessageData());
+            Set("Throttle", 0.5f, 2);
+            Set("Brake", 0.25f, 2);
+
+            Assert.True(pedals.activeSelf);
+            Assert.Equal(0.5f, pedals.GetComponent<HDES_AcceleratorDescriptor>().FillImage.fillAmount);
+            Assert.Equal(0.25f, pedals.GetComponent<HDES_BrakeDescriptor>().FillImage.fillAmount);
+            Assert.False(pedals.GetComponent<HDES_AcceleratorDescriptor>().TargetTransform.gameObject.activeSelf);
+        }
+    }
+}
