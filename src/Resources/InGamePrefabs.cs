@@ -49,6 +49,10 @@ namespace TellaDor.HUD.Prefabs
             indications.indicationImage = HudPrefabs.Child(indications, "Icon").AddComponent<Image>();
             indications.indicationText = HudPrefabs.Child(indications, "Text").AddComponent<Text>();
 
+            HDES_IG_SlopePanel slope = HudPrefabs.Child(screen, "SlopePanel").AddComponent<HDES_IG_SlopePanel>();
+            slope.INFSlope = HudPrefabs.Child(slope, "Grade").AddComponent<Text>().gameObject;
+            slope.SlopeSign = HudPrefabs.Child(slope, "Sign").AddComponent<Image>().gameObject;
+
             GameObject pedals = HudPrefabs.Child(screen, "PedalIndicationPanel");
             pedals.AddComponent<HDES_PedalIndicationPanel>();
             Pedal(pedals.AddComponent<HDES_AcceleratorDescriptor>(), "Accelerator");

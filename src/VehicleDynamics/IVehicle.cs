@@ -73,6 +73,21 @@ namespace VehicleDynamics
         /// Roll in degrees, positive to the right.
         /// </summary>
         float Rolling { get; }
+
+        /// <summary>
+        /// Slope in percent, positive uphill.
+        /// </summary>
+        float Grade { get; }
+    }
+
+    /// <summary>
+    /// Tells when wheels leave the road (with how many are off) and when all are back on it.
+    /// </summary>
+    public interface IOffroad
+    {
+        event System.Action<int> OnOffroad;
+
+        event System.Action OnOnroad;
     }
 
     public interface ISteer

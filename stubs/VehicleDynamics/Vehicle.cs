@@ -127,6 +127,8 @@ namespace VehicleDynamics
 
         public float Rolling => -transform.rotation.eulerAngles.z;
 
+        public float Grade => Mathf.Tan(Pitching * Mathf.Deg2Rad) * 100f;
+
         public Vector3 AccelerationRaw => _acceleration;
 
         private void Start()

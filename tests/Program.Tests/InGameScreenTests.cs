@@ -2,6 +2,7 @@ using System.Linq;
 using TellaDor.HUD;
 using TellaDor.Services;
 using TellaDor.SimulatorModes;
+using VehicleDynamics;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -85,6 +86,29 @@ namespace Tests
             Assert.Equal(0.5f, pedals.GetComponent<HDES_AcceleratorDescriptor>().FillImage.fillAmount);
             Assert.Equal(0.25f, pedals.GetComponent<HDES_BrakeDescriptor>().FillImage.fillAmount);
             Assert.False(pedals.GetComponent<HDES_AcceleratorDescriptor>().TargetTransform.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void TheSlopePanelShowsTheGradeFromThreePercentOnTheRoad()
+        {
+            HSCR_InGameScreen screen = Load();
+            HDES_IG_SlopePanel slope = screen.GetComponentInChildren<HDES_IG_SlopePanel>();
+            Transform car = ((Component)Resolve<IVehicleService>().MainVehicle.Dynamics).transform;
+
+            car.rotation = Quaternion.Euler(-1f, 0f, 0f);
+            EngineLoop.Run(2);
+            Assert.False(slope.INFSlope.activeSelf);
+
+            car.rotation = Quaternion.Euler(-10f, 0f, 0f);
+            EngineLoop.Run(2);
+            Assert.True(slope.INFSlope.activeSelf);
+            Assert.Equal("18%", slope.INFSlope.GetComponent<Text>().text);
+            Assert.Equal(30f, slope.INFSlope.transform.localEulerAngles.z, 3);
+
+            car.rotation = Quaternion.Euler(10f, 0f, 0f);
+            EngineLoop.Run(2);
+            Assert.Equal("18%", slope.INFSlope.GetComponent<Text>().text);
+            Assert.Equal(330f, slope.INFSlope.transform.localEulerAngles.z, 3);
         }
     }
 }
