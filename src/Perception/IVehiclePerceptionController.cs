@@ -5,8 +5,10 @@ namespace Perception
     /// <summary>
     /// What the vehicle senses of the objects around it.
     /// </summary>
-    public interface IVehiclePerceptionController
+    public partial interface IVehiclePerceptionController
     {
         event Action OnConeCollision;
+
+        bool IsRoofed { get; }
     }
 }

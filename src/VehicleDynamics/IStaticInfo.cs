@@ -1,4 +1,5 @@
 using TellaDor.HUD;
+using TellaDor.Services.AWSCamera;
 using TellaDor.Services.Infraction;
 using TellaDor.Services.Statistics;
 
@@ -7,12 +8,16 @@ namespace VehicleDynamics
     /// <summary>
     /// What a vehicle type carries besides its dynamics: which statistics and infractions apply.
     /// </summary>
-    public interface IStaticInfo
+    public partial interface IStaticInfo
     {
         StatisticsFilter StatisticsFilter { get; }
 
         InfractionFilter InfractionFilter { get; }
 
         HUDVehicleData HudData { get; }
+
+        VehicleCameraSettings CameraSettings { get; }
+
+        bool IsBus();
     }
 }

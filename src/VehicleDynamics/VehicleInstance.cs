@@ -1,5 +1,6 @@
 using Perception;
 using TellaDor.HUD;
+using TellaDor.Services.AWSCamera;
 using TellaDor.Services.Infraction;
 using TellaDor.Services.Statistics;
 using UnityEngine;
@@ -10,11 +11,13 @@ namespace VehicleDynamics
     /// <summary>
     /// The root of a vehicle prefab: its dynamics, its model and the filters of its vehicle type.
     /// </summary>
-    public class VehicleInstance : MonoBehaviour, IVehicleInstance, IStaticInfo
+    public partial class VehicleInstance : MonoBehaviour, IVehicleInstance, IStaticInfo
     {
         public HUDVehicleData hudData;
         public StatisticsFilter statisticsFilter;
         public InfractionFilter infractionFilter;
+        public VehicleCameraSettings cameraSettings;
+        public bool isBus;
 
         public string Id => name;
 
@@ -29,6 +32,10 @@ namespace VehicleDynamics
         public StatisticsFilter StatisticsFilter => statisticsFilter;
 
         public InfractionFilter InfractionFilter => infractionFilter;
+
+        public VehicleCameraSettings CameraSettings => cameraSettings;
+
+        public bool IsBus() => isBus;
 
         public IBreakdownController BreakdownController => GetComponent<IBreakdownController>();
 

@@ -26,6 +26,11 @@ namespace HutongGames.PlayMaker
         public string Value { get; set; }
     }
 
+    public class FsmBool : NamedVariable
+    {
+        public bool Value { get; set; }
+    }
+
     public class FsmObject : NamedVariable
     {
         public UnityEngine.Object Value { get; set; }
@@ -49,7 +54,6 @@ namespace HutongGames.PlayMaker
         public UIHint Hint { get; }
     }
 
-    [AttributeUsage(AttributeTargets.Field)]
     public sealed class TooltipAttribute : Attribute
     {
         public TooltipAttribute(string text)

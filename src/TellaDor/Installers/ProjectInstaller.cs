@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using TellaDor.Configuration;
 using TellaDor.Services;
+using TellaDor.Services.Audio;
+using TellaDor.Services.Locutions;
 using TellaDor.Services.TrainingManager;
 using TellaDor.Services.VR;
 using TellaDor.SimulatorModes;
@@ -44,6 +46,8 @@ namespace TellaDor.Installers
             trackedDevices.transform.SetParent(transform, false);
             Container.BindInstance(trackedDevices).WithId("TrackedDevices");
             Container.Bind<IGlobalVRService>().To<GlobalVRService>().AsSingle();
+            Container.Bind<IGlobalCameraService>().To<GlobalCameraService>().AsSingle();
+            Container.Bind<TellaDor.Services.ProductService.IProductService>().To<TellaDor.Services.ProductService.ProductService>().AsSingle();
             Container.Bind<IGUIService>().To<GUIService>().AsSingle();
             Container.BindInstance(DescriptorsToComponents).WithId("descriptorsToComponents");
             Container.BindInterfacesTo<LocalizationService>().AsSingle();
@@ -57,6 +61,9 @@ namespace TellaDor.Installers
             Container.BindInterfacesTo<InputService>().AsSingle();
             Container.Bind<INetworkService>().To<LoopbackNetworkService>().AsSingle();
             Container.Bind<INetworkMessageService>().To<LoopbackNetworkMessageService>().AsSingle();
+            Container.Bind<IGlobalLocutionService>().To<GlobalLocutionService>().AsSingle();
+            Container.BindInterfacesTo<GlobalAudioService>().FromNewComponentOnNewGameObject().AsSingle();
+            Container.BindInterfacesTo<GlobalAudioStarter>().AsSingle();
         }
     }
 }

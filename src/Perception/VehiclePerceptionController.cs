@@ -1,0 +1,71 @@
+using System;
+using Perception.Sensor;
+using UnityEngine;
+using VehicleDynamics;
+
+namespace Perception
+{
+    /// <summary>
+    /// The vehicle's sensors. The parking sensor works while the running engine is in reverse and
+    /// measures, up to its range, the distance from the vehicle to the nearest collider behind it;
+    /// the ceiling sensor tells whether the vehicle is under a roof.
+    /// </summary>
+    public class VehiclePerceptionController : MonoBehaviour, IVehiclePerceptionController
+    {
+        public float parkingSensorRange = 5f;
+
+        private readonly CeilingSensor _ceilingSensor = new CeilingSensor();
+        private IEngine _engine;
+        private IGearbox _gearbox;
+
+        public event Action OnConeCollision;
+        public event Action<bool> OnParkingSensorActivated;
+        public event Action<bool> OnExpansionJointSensorActivated;
+
+        public float DistanceDetectedInParkingSensor { get; private set; }
+
+        public bool IsParkingSensorActivated { get; private set; }
+
+        public bool IsRoofed => _ceilingSensor.IsIn;
+
+        private void Start()
+        {
+            _engine = GetComponent<IEngine>();
+            _gearbox = GetComponent<IGearbox>();
+            DistanceDetectedInParkingSensor = parkingSensorRange;
+            _ceilingSensor.Init(gameObject, Vector3.zero);
+        }
+
+        private void Update()
+        {
+            _ceilingSensor.Update();
+            bool active = _engine != null && _engine.IsWorking() && _gearbox.Gear() < 0;
+            DistanceDetectedInParkingSensor = active ? DistanceBehind() : parkingSensorRange;
+            if (active != IsParkingSensorActivated)
+            {
+                IsParkingSensorActivated = active;
+                OnParkingSensorActivated?.Invoke(active);
+            }
+        }
+
+        private float DistanceBehind()
+        {
+            float nearest = parkingSensorRange;
+            Vector3 position = transform.position;
+            foreach (var collider in FindObjectsOfType<Collider>())
+            {
+                if (!collider.enabled || collider.transform.IsChildOf(transform))
+                {
+                    continue;
+                }
+                var bounds = collider.bounds;
+                Vector3 closest = Vector3.Max(bounds.min, Vector3.Min(bounds.max, position));
+                if (Vector3.Dot(closest - position, transform.forward) < 0f)
+                {
+                    nearest = Mathf.Min(nearest, Vector3.Distance(closest, position));
+                }
+            }
+            return nearest;
+        }
+    }
+}
