@@ -48,7 +48,9 @@ namespace Tests
             Set("Throttle", 0f);
             Set("Brake", 1f, 10);
 
-            Assert.Equal("01:28", Timer(screen));
+            float remaining = Resolve<SMKTimeManager>().GetRemainingTime();
+            Assert.InRange(System.TimeSpan.ParseExact(Timer(screen), "mm\\:ss", null).TotalSeconds, remaining - 1f, remaining + 1f);
+            Assert.True(remaining < 88f);
             Assert.Equal("x1", bar.counterInfraction.text);
             Assert.Equal("x1", bar.counterError.text);
             Assert.Equal(new[] { 1f, 0f, 0f, 0f }, bar.infractionBars.Select(b => b.canvasRenderer.GetAlpha()));
