@@ -49,6 +49,10 @@ namespace TellaDor.HUD.Prefabs
             indications.indicationImage = HudPrefabs.Child(indications, "Icon").AddComponent<Image>();
             indications.indicationText = HudPrefabs.Child(indications, "Text").AddComponent<Text>();
 
+            HDES_IG_WeatherAndTime weather = HudPrefabs.Child(screen, "WeatherAndTime").AddComponent<HDES_IG_WeatherAndTime>();
+            weather.weatherIcon = HudPrefabs.Child(weather, "Weather").AddComponent<Image>();
+            weather.timeIcon = HudPrefabs.Child(weather, "Time").AddComponent<Image>();
+
             HDES_IG_SlopePanel slope = HudPrefabs.Child(screen, "SlopePanel").AddComponent<HDES_IG_SlopePanel>();
             slope.INFSlope = HudPrefabs.Child(slope, "Grade").AddComponent<Text>().gameObject;
             slope.SlopeSign = HudPrefabs.Child(slope, "Sign").AddComponent<Image>().gameObject;

@@ -12,9 +12,9 @@ namespace Tests
 {
     public class InGameScreenTests : EngineTest
     {
-        private HSCR_InGameScreen Load(string sessionTime = "90")
+        private HSCR_InGameScreen Load(params string[] parameters)
         {
-            Start(Mode.Debug, "SCENARIO=Circuit", "VEHICLE_TYPE=Car", "SESSION_TIME=" + sessionTime);
+            Start(Mode.Debug, new[] { "SCENARIO=Circuit", "VEHICLE_TYPE=Car", "SESSION_TIME=90" }.Concat(parameters).ToArray());
             RunUntil(() => Object.FindObjectOfType<HSCR_InGameScreen>() != null);
             return Object.FindObjectOfType<HSCR_InGameScreen>();
         }
@@ -34,8 +34,10 @@ namespace Tests
         [Fact]
         public void TheExerciseShowsTheInGameScreenWhoseTimerBarsAndMessagesFollowTheDrive()
         {
-            HSCR_InGameScreen screen = Load();
+            HSCR_InGameScreen screen = Load("WEATHER=rainy", "DAYTIME=NIGHT");
             Assert.Equal("01:30", Timer(screen));
+            HDES_IG_WeatherAndTime weather = screen.GetComponentInChildren<HDES_IG_WeatherAndTime>();
+            Assert.Equal(("IG_RainIcon", "IG_Hour_4"), (weather.weatherIcon.sprite.name, weather.timeIcon.sprite.name));
             HDES_IG_InfractionsBar bar = screen.GetComponentInChildren<HDES_IG_InfractionsBar>();
             Assert.Equal("x0", bar.counterInfraction.text);
 
