@@ -1,30 +1,9 @@
-using HutongGames.PlayMaker;
-using TellaDor.PlayMaker.Actions;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 
 namespace TellaDor.HUD.Prefabs
 {
-    /// <summary>
-    /// The exercise: it starts once the scene has loaded, then times the session and shows the
-    /// in-game screen.
-    /// </summary>
-    [ResourceAsset("ExerciseFSM")]
-    public class ExerciseFsmPrefab : IResourceBuilder
-    {
-        public Object Build()
-        {
-            GameObject root = new GameObject("ExerciseFSM");
-            root.AddComponent<PlayMakerFSM>().Fsm = new Fsm("Exercise",
-                new FsmState("WaitForLoad", new StartExerciseAction { startExerciseEvent = new FsmEvent("START") }).To("START", "Exercise"),
-                new FsmState("Exercise",
-                    new ExerciseTimeAction(),
-                    new GUIServiceChangeScreenAction { ScreenNameID = "InGameScreen", ScreenData = new FsmObject() }));
-            return root;
-        }
-    }
-
     [ResourceAsset("InGameScreen")]
     public class InGameScreenPrefab : IResourceBuilder
     {

@@ -20,12 +20,12 @@ public class RewiredInputManager : IResourceBuilder
     };
 
     /// <summary>
-    /// Actions whose ids the program reads by number: the seat belt, the horn, the restore of the
-    /// breakdowns and the camera views.
+    /// Actions whose ids the program reads by number: the seat belt, the horn, escape, the restore
+    /// of the breakdowns and the camera views.
     /// </summary>
-    private static readonly Dictionary<int, string> NumberedActions = new Dictionary<int, string> { { 32, "Belt" }, { 33, "Horn" }, { 198, "Restore" },
-        { 100, "CameraDriving" }, { 101, "CameraExternal" }, { 102, "CameraTraffic" }, { 103, "CameraScene" }, { 104, "CameraCinematic" },
-        { 105, "CameraConfiguration" } };
+    private static readonly Dictionary<int, string> NumberedActions = new Dictionary<int, string> { { 32, "Belt" }, { 33, "Horn" }, { 101, "Escape" }, { 198, "Restore" },
+        { 120, "CameraDriving" }, { 121, "CameraExternal" }, { 122, "CameraTraffic" }, { 123, "CameraScene" }, { 124, "CameraCinematic" },
+        { 125, "CameraConfiguration" } };
 
     public Object Build()
     {

@@ -1,4 +1,5 @@
 using System.Linq;
+using TellaDor;
 using TellaDor.HUD;
 using TellaDor.Services;
 using TellaDor.SimulatorModes;

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using TellaDor.Configuration;
+using TellaDor.EventLog;
 using TellaDor.HUD;
 using Services;
 using TellaDor.Services;
@@ -120,7 +121,9 @@ namespace TellaDor.Installers
             Container.DeclareSignal<StartSpawnSignal>();
             Container.DeclareSignal<EndSpawnSignal>();
             Container.BindInterfacesTo<SceneGUIService>().AsSingle();
-            Container.Bind<IDriverTargetService>().To<DriverTargetService>().AsSingle();
+            Container.BindInterfacesAndSelfTo<SMKTimeManager>().AsSingle();
+            Container.BindInterfacesAndSelfTo<EventHistoryLogger>().AsSingle();
+            Container.BindInterfacesTo<DriverTargetService>().AsSingle();
         }
     }
 }
