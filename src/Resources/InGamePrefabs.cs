@@ -1,3 +1,4 @@
+using System.Linq;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -18,6 +19,10 @@ namespace TellaDor.HUD.Prefabs
             bar.counterInfraction = HudPrefabs.Child(bar, "SecurityCount").AddComponent<Text>();
             bar.errorBars = Bars(bar, "Efficiency");
             bar.counterError = HudPrefabs.Child(bar, "EfficiencyCount").AddComponent<Text>();
+
+            HDES_IG_DriverLicensePanel license = HudPrefabs.Child(screen, "DriverLicensePanel").AddComponent<HDES_IG_DriverLicensePanel>();
+            license.licensePoints = HudPrefabs.Child(license, "Points").AddComponent<Text>();
+            license.bars = Bars(license, "Bar").Select(b => b.gameObject).ToList();
 
             HDES_IG_MessagePanel messages = HudPrefabs.Child(screen, "MessagePanel").AddComponent<HDES_IG_MessagePanel>();
             messages.verticalLayout = HudPrefabs.Child(messages, "Messages").AddComponent<VerticalLayoutGroup>();

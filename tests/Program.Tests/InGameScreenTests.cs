@@ -35,7 +35,7 @@ namespace Tests
         [Fact]
         public void TheExerciseShowsTheInGameScreenWhoseTimerBarsAndMessagesFollowTheDrive()
         {
-            HSCR_InGameScreen screen = Load("WEATHER=rainy", "DAYTIME=NIGHT");
+            HSCR_InGameScreen screen = Load("WEATHER=rainy", "DAYTIME=NIGHT", "LICENSE_POINTS=4");
             Assert.Equal("01:30", Timer(screen));
             HDES_IG_WeatherAndTime weather = screen.GetComponentInChildren<HDES_IG_WeatherAndTime>();
             Assert.Equal(("IG_RainIcon", "IG_Hour_4"), (weather.weatherIcon.sprite.name, weather.timeIcon.sprite.name));
@@ -58,6 +58,9 @@ namespace Tests
             Assert.Equal("x1", bar.counterError.text);
             Assert.Equal(new[] { 1f, 0f, 0f, 0f }, bar.infractionBars.Select(b => b.canvasRenderer.GetAlpha()));
             Assert.Equal(2, Messages(screen).Length);
+            HDES_IG_DriverLicensePanel license = screen.GetComponentInChildren<HDES_IG_DriverLicensePanel>();
+            Assert.Equal("002/004", license.licensePoints.text);
+            Assert.Equal(new[] { true, true, false, false }, license.bars.Select(b => b.activeSelf));
         }
 
         [Fact]

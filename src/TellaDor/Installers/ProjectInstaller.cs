@@ -25,6 +25,7 @@ namespace TellaDor.Installers
             { "TellaDor.HUD.HDES_FreePracticeMenu", "TellaDor.HUD.HCOM_FreePracticeMenu" },
             { "TellaDor.HUD.HDES_IG_Timer", "TellaDor.HUD.HCOM_IG_Timer" },
             { "TellaDor.HUD.HDES_IG_InfractionsBar", "TellaDor.HUD.HCOM_IG_InfractionsBar" },
+            { "TellaDor.HUD.HDES_IG_DriverLicensePanel", "TellaDor.HUD.HCOM_IG_DriverLicensePanel" },
             { "TellaDor.HUD.HDES_IG_MessagePanel", "TellaDor.HUD.HCOM_IG_MessagePanel" },
             { "TellaDor.HUD.HDES_IG_IndicationsPanel", "TellaDor.HUD.HCOM_IG_IndicationsPanel" },
             { "TellaDor.HUD.HDES_IG_SlopePanel", "TellaDor.HUD.HCOM_IG_SlopePanel" },
