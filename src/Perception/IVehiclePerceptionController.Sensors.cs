@@ -11,6 +11,18 @@ namespace Perception
 
         bool IsParkingSensorActivated { get; }
 
+        bool IsParkingSensorEnabled { get; }
+
+        /// <summary>
+        /// Whether the active parking sensor detects an obstacle within its range.
+        /// </summary>
+        bool IsEntityInParkingSensor { get; }
+
+        /// <summary>
+        /// The side of the nearest obstacle behind: -1 left, 1 right, 0 both as near.
+        /// </summary>
+        int ParkingSensorDistanceComparer { get; }
+
         event Action<bool> OnParkingSensorActivated;
 
         event Action<bool> OnExpansionJointSensorActivated;

@@ -12,6 +12,8 @@ namespace Perception
     /// </summary>
     public class VehiclePerceptionController : MonoBehaviour, IVehiclePerceptionController
     {
+        public bool parkingSensorEnabled = true;
+
         public float parkingSensorRange = 5f;
 
         private readonly CeilingSensor _ceilingSensor = new CeilingSensor();
@@ -25,6 +27,12 @@ namespace Perception
         public float DistanceDetectedInParkingSensor { get; private set; }
 
         public bool IsParkingSensorActivated { get; private set; }
+
+        public bool IsParkingSensorEnabled => parkingSensorEnabled;
+
+        public bool IsEntityInParkingSensor => IsParkingSensorActivated && DistanceDetectedInParkingSensor < parkingSensorRange;
+
+        public int ParkingSensorDistanceComparer { get; private set; }
 
         public bool IsRoofed => _ceilingSensor.IsIn;
 
@@ -50,7 +58,8 @@ namespace Perception
 
         private float DistanceBehind()
         {
-            float nearest = parkingSensorRange;
+            float left = parkingSensorRange;
+            float right = parkingSensorRange;
             Vector3 position = transform.position;
             foreach (var collider in FindObjectsOfType<Collider>())
             {
@@ -62,10 +71,14 @@ namespace Perception
                 Vector3 closest = Vector3.Max(bounds.min, Vector3.Min(bounds.max, position));
                 if (Vector3.Dot(closest - position, transform.forward) < 0f)
                 {
-                    nearest = Mathf.Min(nearest, Vector3.Distance(closest, position));
+                    float distance = Vector3.Distance(closest, position);
+                    float side = Vector3.Dot(closest - position, transform.right);
+                    left = side <= 0f ? Mathf.Min(left, distance) : left;
+                    right = side >= 0f ? Mathf.Min(right, distance) : right;
                 }
             }
-            return nearest;
+            ParkingSensorDistanceComparer = left < right ? -1 : right < left ? 1 : 0;
+            return Mathf.Min(left, right);
         }
     }
 }

@@ -37,6 +37,14 @@ namespace TellaDor.HUD.Prefabs
             weather.weatherIcon = HudPrefabs.Child(weather, "Weather").AddComponent<Image>();
             weather.timeIcon = HudPrefabs.Child(weather, "Time").AddComponent<Image>();
 
+            HDES_IG_ParkingSensorPanel parking = HudPrefabs.Child(screen, "ParkingSensorPanel").AddComponent<HDES_IG_ParkingSensorPanel>();
+            parking.ParkingSensorPanel = parking.gameObject.AddComponent<CanvasGroup>();
+            parking.ParkingSensorHeader = Sliding(parking, "Header", "sliding_parkingSensor");
+            parking.ParkingSensorBody = Sliding(parking, "Body", "slidingBody_parkingSensor");
+            parking.LeftSensorImage = HudPrefabs.Child(parking.ParkingSensorBody, "Left").AddComponent<Image>();
+            parking.RightSensorImage = HudPrefabs.Child(parking.ParkingSensorBody, "Right").AddComponent<Image>();
+            parking.ParkingSensorText = HudPrefabs.Child(parking.ParkingSensorBody, "Distance").AddComponent<TextMeshProUGUI>();
+
             HDES_IG_SlopePanel slope = HudPrefabs.Child(screen, "SlopePanel").AddComponent<HDES_IG_SlopePanel>();
             slope.INFSlope = HudPrefabs.Child(slope, "Grade").AddComponent<Text>().gameObject;
             slope.SlopeSign = HudPrefabs.Child(slope, "Sign").AddComponent<Image>().gameObject;
@@ -57,6 +65,16 @@ namespace TellaDor.HUD.Prefabs
                 bars[i] = HudPrefabs.Child(parent, name + i).AddComponent<Image>();
             }
             return bars;
+        }
+
+        /// <summary>
+        /// A part that slides in and out with its clip.
+        /// </summary>
+        private static CanvasGroup Sliding(Component parent, string name, string clip)
+        {
+            GameObject part = HudPrefabs.Child(parent, name);
+            part.AddComponent<Animation>()[clip].length = 0.5f;
+            return part.AddComponent<CanvasGroup>();
         }
 
         /// <summary>

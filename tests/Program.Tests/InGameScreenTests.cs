@@ -118,5 +118,33 @@ namespace Tests
             Assert.Equal("18%", slope.INFSlope.GetComponent<Text>().text);
             Assert.Equal(330f, slope.INFSlope.transform.localEulerAngles.z, 3);
         }
+
+        [Fact]
+        public void TheParkingSensorPanelShowsTheNearestSideAndDistanceInReverse()
+        {
+            HSCR_InGameScreen screen = Load();
+            HDES_IG_ParkingSensorPanel panel = screen.GetComponentInChildren<HDES_IG_ParkingSensorPanel>();
+            Transform car = ((Component)Resolve<IVehicleService>().MainVehicle.Dynamics).transform;
+            BoxCollider wall = new GameObject("Wall").AddComponent<BoxCollider>();
+            wall.size = new Vector3(0.5f, 2f, 0.2f);
+            wall.transform.position = car.position - car.forward * 2f - car.right * 1f;
+            Press("Ignition");
+            EngineLoop.Run(2);
+            Assert.Equal(string.Empty, panel.ParkingSensorText.text);
+
+            Set("Clutch", 1f, 3);
+            Press("GearDown");
+            Set("Clutch", 0f, 3);
+            Assert.Equal(("IG_IconParkingSensorOn", "IG_IconParkingSensorOff"), (panel.LeftSensorImage.sprite.name, panel.RightSensorImage.sprite.name));
+            Assert.Equal("<mspace=0.3em>2.0</mspace>", panel.ParkingSensorText.text);
+
+            wall.transform.position = car.position - car.forward * 2f + car.right * 1f;
+            EngineLoop.Run(2);
+            Assert.Equal(("IG_IconParkingSensorOff", "IG_IconParkingSensorOn"), (panel.LeftSensorImage.sprite.name, panel.RightSensorImage.sprite.name));
+
+            wall.transform.position = car.position - car.forward * 8f;
+            EngineLoop.Run(2);
+            Assert.Equal("<mspace=0.3em>-.-</mspace>", panel.ParkingSensorText.text);
+        }
     }
 }

@@ -29,6 +29,7 @@ namespace TellaDor.Installers
             { "TellaDor.HUD.HDES_IG_MessagePanel", "TellaDor.HUD.HCOM_IG_MessagePanel" },
             { "TellaDor.HUD.HDES_IG_IndicationsPanel", "TellaDor.HUD.HCOM_IG_IndicationsPanel" },
             { "TellaDor.HUD.HDES_IG_SlopePanel", "TellaDor.HUD.HCOM_IG_SlopePanel" },
+            { "TellaDor.HUD.HDES_IG_ParkingSensorPanel", "TellaDor.HUD.HCOM_IG_ParkingSensorPanel" },
             { "TellaDor.HUD.HDES_IG_WeatherAndTime", "TellaDor.HUD.HCOM_IG_WeatherAndTime" },
             { "TellaDor.HUD.HDES_PedalIndicationPanel", "TellaDor.HUD.HCOM_PedalIndicationPanel" },
             { "TellaDor.HUD.HDES_AcceleratorDescriptor", "TellaDor.HUD.HCOM_AcceleratorHandler" },
