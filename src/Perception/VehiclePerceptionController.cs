@@ -23,6 +23,7 @@ namespace Perception
         public event Action OnConeCollision;
         public event Action<bool> OnParkingSensorActivated;
         public event Action<bool> OnExpansionJointSensorActivated;
+        public event Action<bool> OnEmergencyArea;
 
         public float DistanceDetectedInParkingSensor { get; private set; }
 

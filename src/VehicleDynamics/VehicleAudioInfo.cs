@@ -1,26 +1,10 @@
 namespace VehicleDynamics
 {
-    public partial interface IStaticInfo
-    {
-        /// <summary>
-        /// Top speed, in km/h.
-        /// </summary>
-        float MaxSpeed { get; }
-
-        /// <summary>
-        /// The vehicle's audio managers and audio pieces, or null when it has no sounds.
-        /// </summary>
-        VehicleSounds VehicleSounds { get; }
-    }
-
     public partial class VehicleInstance
     {
         public float maxSpeed = 120f;
-        public VehicleSounds vehicleSounds;
 
         public float MaxSpeed => maxSpeed;
-
-        public VehicleSounds VehicleSounds => vehicleSounds;
     }
 
     public partial interface IEngine

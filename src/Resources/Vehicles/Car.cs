@@ -6,8 +6,8 @@ using UnityEngine;
 using VehicleDynamics;
 
 /// <summary>
-/// The car: its dynamics, its body mesh, the time in each gear and the infractions it is checked
-/// for.
+/// The car: its dynamics, its body mesh, its sensors, its driver's camera pivot and the braking of
+/// emergency areas.
 /// </summary>
 [ResourceAsset("Vehicles/Car")]
 public class Car : IResourceBuilder
@@ -19,22 +19,66 @@ public class Car : IResourceBuilder
         var body = new GameObject("Body");
         body.transform.SetParent(gameObject.transform, false);
         body.AddComponent<VehicleMeshDescriptor>().mainSkinnedMesh = body.AddComponent<SkinnedMeshRenderer>();
-        var vehicle = gameObject.AddComponent<VehicleInstance>();
-        vehicle.statisticsFilter = ProductStatisticsFilter.Create(StatisticId.GearNumberOfChanges, StatisticId.WrongGearShifts,
-            StatisticId.GearBack1Time, StatisticId.Gear0Time, StatisticId.Gear1Time, StatisticId.Gear2Time, StatisticId.Gear3Time,
-            StatisticId.Gear4Time, StatisticId.Gear5Time);
-        vehicle.infractionFilter = ScriptableObject.CreateInstance<InfractionFilter>();
-        vehicle.infractionFilter.ApplicableInfractions = new List<InfractionId>
-        {
-            InfractionId.WrongGearShift, InfractionId.AggressiveDriving, InfractionId.DirectionChangeOnSlope
-        };
-        vehicle.hudData = ScriptableObject.CreateInstance<HUDVehicleData>();
+        gameObject.AddComponent<VehicleInstance>();
+        gameObject.AddComponent<BrakingAreaForce>();
         gameObject.AddComponent<Perception.VehiclePerceptionController>();
-        vehicle.vehicleSounds = ScriptableObject.CreateInstance<VehicleSounds>();
-        vehicle.vehicleSounds.AudioManagers = new[] { Resources.Load<GameObject>("Audio/CarAudioManagers") };
         gameObject.AddComponent<UnityEngine.Networking.NetworkIdentity>();
         CarExternalCameras.AddPivot(gameObject, "Driver", TellaDor.Services.AWSCamera.PIVOT_TYPE.DRIVING, new Vector3(-0.35f, 1.2f, 0.1f));
         return gameObject;
+    }
+}
+
+/// <summary>
+/// The car's statistics: the gear shifts and the time in each gear.
+/// </summary>
+[ResourceAsset("Vehicles/CarStatisticsFilter")]
+public class CarStatisticsFilter : IResourceBuilder
+{
+    public Object Build()
+    {
+        return ProductStatisticsFilter.Create(StatisticId.GearNumberOfChanges, StatisticId.WrongGearShifts,
+            StatisticId.GearBack1Time, StatisticId.Gear0Time, StatisticId.Gear1Time, StatisticId.Gear2Time, StatisticId.Gear3Time,
+            StatisticId.Gear4Time, StatisticId.Gear5Time);
+    }
+}
+
+/// <summary>
+/// The infractions the car is checked for.
+/// </summary>
+[ResourceAsset("Vehicles/CarInfractionFilter")]
+public class CarInfractionFilter : IResourceBuilder
+{
+    public Object Build()
+    {
+        var filter = ScriptableObject.CreateInstance<InfractionFilter>();
+        filter.ApplicableInfractions = new List<InfractionId>
+        {
+            InfractionId.WrongGearShift, InfractionId.AggressiveDriving, InfractionId.DirectionChangeOnSlope
+        };
+        return filter;
+    }
+}
+
+/// <summary>
+/// The car's sounds: its audio managers.
+/// </summary>
+[ResourceAsset("Vehicles/CarSounds")]
+public class CarSounds : IResourceBuilder
+{
+    public Object Build()
+    {
+        var sounds = ScriptableObject.CreateInstance<VehicleSounds>();
+        sounds.AudioManagers = new[] { Resources.Load<GameObject>("Audio/CarAudioManagers") };
+        return sounds;
+    }
+}
+
+[ResourceAsset("Vehicles/CarHudData")]
+public class CarHudData : IResourceBuilder
+{
+    public Object Build()
+    {
+        return ScriptableObject.CreateInstance<HUDVehicleData>();
     }
 }
 

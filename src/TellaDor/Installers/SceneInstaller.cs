@@ -13,7 +13,10 @@ using TellaDor.Services.Infraction;
 using TellaDor.Services.Orchestrator;
 using TellaDor.Services.SceneryService;
 using TellaDor.Services.Orchestrator.Plugins;
+using TellaDor.Services.Orchestrator.Plugins.AlgorixPlugin;
 using TellaDor.Services.Statistics;
+using TellaDor.Services.Telemetry;
+using TellaDor.Telemetry;
 using TellaDor.SimulatorModes;
 using UnityEngine;
 using VehicleDynamics;
@@ -39,7 +42,7 @@ namespace TellaDor.Installers
         private static readonly Dictionary<Mode, List<Type>> ServicesByMode = new Dictionary<Mode, List<Type>>
         {
             { Mode.Simulation, new List<Type> { typeof(ISceneryService), typeof(IDataBusService), typeof(ISceneGUIService), typeof(IEnvironmentService), typeof(IVehicleService), typeof(ISceneAudioService), typeof(IAWSCameraService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IInfractionService), typeof(IStatisticService) } },
-            { Mode.Replay, new List<Type> { typeof(IDataBusService), typeof(ISceneGUIService) } },
+            { Mode.Replay, new List<Type> { typeof(IDataBusService), typeof(ISceneGUIService), typeof(ITelemetryService) } },
             { Mode.TrainingManager, new List<Type> { typeof(ISceneryService), typeof(IDataBusService), typeof(ISceneGUIService), typeof(IEnvironmentService), typeof(IVehicleService), typeof(ISceneAudioService), typeof(IAWSCameraService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IInfractionService), typeof(IStatisticService) } },
             { Mode.Debug, new List<Type> { typeof(ISceneryService), typeof(IDataBusService), typeof(ISceneGUIService), typeof(IEnvironmentService), typeof(IVehicleService), typeof(ISceneAudioService), typeof(IAWSCameraService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IInfractionService), typeof(IStatisticService) } }
         };
@@ -78,6 +81,7 @@ namespace TellaDor.Installers
             Container.Bind<IServicesLoaderPlugin>().To<ServicesLoaderPlugin>().AsSingle();
             Container.Bind<IExerciseInstantiatorPlugin>().To<ExerciseInstantiatorPlugin>().AsSingle();
             Container.Bind<INetInitializeThirdStepPlugin>().To<NetInitializeThirdStepPlugin>().AsSingle();
+            Container.Bind<IAlgorixEnablerPlugin>().To<AlgoryxSimulationPlugin>().AsSingle();
 
             Container.BindInterfacesTo<VehicleService>().FromNewComponentOnNewGameObject().AsSingle();
             Container.BindInterfacesTo<StatisticsService>().FromNewComponentOnNewGameObject().AsSingle();
@@ -85,6 +89,8 @@ namespace TellaDor.Installers
             {
                 Container.BindInterfacesTo<ReplayDataBusService>().AsSingle();
                 Container.Bind<IInfractionService>().To<DummyInfractionService>().AsSingle();
+                Container.BindInterfacesTo<SceneReplayService>().AsSingle();
+                Container.Bind<ITelemetryService>().To<ReplayTelemetryService>().AsSingle();
             }
             else
             {

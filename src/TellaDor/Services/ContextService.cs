@@ -27,7 +27,11 @@ namespace TellaDor.Services
         public T GetVariableValue<T>(string name)
         {
             object value;
-            return _variables.TryGetValue(name, out value) ? (T)value : default(T);
+            if (!_variables.TryGetValue(name, out value))
+            {
+                throw new KeyNotFoundException(string.Format("No context variable [{0}]", name));
+            }
+            return (T)value;
         }
 
         /// <summary>

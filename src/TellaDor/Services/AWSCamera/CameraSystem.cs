@@ -99,15 +99,6 @@ namespace TellaDor.Services.AWSCamera
     }
 
     /// <summary>
-    /// The camera settings and behaviours of a vehicle, or the scene's defaults.
-    /// </summary>
-    public class VehicleCameraSettings : ScriptableObject
-    {
-        public List<LogicCameraSetting> CameraSettings = new List<LogicCameraSetting>();
-        public List<AbstractCameraBehaviourData> BehaviourData = new List<AbstractCameraBehaviourData>();
-    }
-
-    /// <summary>
     /// Settings the product configuration puts in place of the vehicle's; null keeps the vehicle's.
     /// </summary>
     public class LogicCamerasConfigurableSetting : ScriptableObject
@@ -259,4 +250,13 @@ namespace TellaDor.Services.AWSCamera
             Debug.Log("AWSCameraConfigurator camera configuration open");
         }
     }
+}
+
+/// <summary>
+/// The camera settings and behaviours of a vehicle, or the scene's defaults.
+/// </summary>
+public class VehicleCameraSettings : ScriptableObject
+{
+    public List<TellaDor.Services.AWSCamera.LogicCameraSetting> CameraSettings = new List<TellaDor.Services.AWSCamera.LogicCameraSetting>();
+    public List<TellaDor.Services.AWSCamera.AbstractCameraBehaviourData> BehaviourData = new List<TellaDor.Services.AWSCamera.AbstractCameraBehaviourData>();
 }
