@@ -25,6 +25,9 @@ namespace Tests
             public event Action<bool> OnExpansionJointSensorActivated;
             public float DistanceDetectedInParkingSensor => 0f;
             public bool IsParkingSensorActivated => false;
+            public bool IsParkingSensorEnabled => false;
+            public bool IsEntityInParkingSensor => false;
+            public int ParkingSensorDistanceComparer => 0;
             public bool IsRoofed => false;
 
             public void Area(bool inside) => OnEmergencyArea?.Invoke(inside);
