@@ -7,6 +7,8 @@ namespace VehicleBuilder
     /// </summary>
     public class SerializedSettings : ScriptableObject
     {
+        public Types.SpeedSerializedSettings.Settings SpeedSettings;
+        public Types.RPMSerializedSettings.Settings RPMSettings;
     }
 
     public class CameraVehicleData : ScriptableObject

@@ -78,7 +78,9 @@ public class CarHudData : IResourceBuilder
 {
     public Object Build()
     {
-        return ScriptableObject.CreateInstance<HUDVehicleData>();
+        var hudData = ScriptableObject.CreateInstance<HUDVehicleData>();
+        hudData.AdditionalIGPanel = Resources.Load<GameObject>("CarDashboard");
+        return hudData;
     }
 }
 

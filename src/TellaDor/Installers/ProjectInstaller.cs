@@ -32,6 +32,8 @@ namespace TellaDor.Installers
             { "TellaDor.HUD.HDES_IG_ParkingSensorPanel", "TellaDor.HUD.HCOM_IG_ParkingSensorPanel" },
             { "TellaDor.HUD.HDES_IG_WeatherAndTime", "TellaDor.HUD.HCOM_IG_WeatherAndTime" },
             { "TellaDor.HUD.HDES_PedalIndicationPanel", "TellaDor.HUD.HCOM_PedalIndicationPanel" },
+            { "TellaDor.HUD.HDES_Speedometer", "TellaDor.HUD.HCOM_SpeedometerHandler" },
+            { "TellaDor.HUD.HDES_Tachometer", "TellaDor.HUD.HCOM_TachometerHandler" },
             { "TellaDor.HUD.HDES_AcceleratorDescriptor", "TellaDor.HUD.HCOM_AcceleratorHandler" },
             { "TellaDor.HUD.HDES_BrakeDescriptor", "TellaDor.HUD.HCOM_BrakeHandler" },
             { "TellaDor.HUD.HDES_ClutchDescriptor", "TellaDor.HUD.HCOM_ClutchHandler" }
