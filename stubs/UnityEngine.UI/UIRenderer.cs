@@ -54,11 +54,11 @@ namespace UnityEngine.UI
             Text line = parent.GetComponent<Text>();
             TMPro.TMP_Text tmpLine = parent.GetComponent<TMPro.TMP_Text>();
             Image image = parent.GetComponent<Image>();
-            if (line != null && line.text.Length > 0)
+            if (line != null && !string.IsNullOrEmpty(line.text))
             {
                 text.AppendLine("  " + line.text);
             }
-            else if (tmpLine != null && tmpLine.text.Length > 0)
+            else if (tmpLine != null && !string.IsNullOrEmpty(tmpLine.text))
             {
                 text.AppendLine("  " + System.Text.RegularExpressions.Regex.Replace(tmpLine.text, "<[^>]*>", string.Empty));
             }

@@ -42,14 +42,7 @@ namespace Tests
             HDES_IG_InfractionsBar bar = screen.GetComponentInChildren<HDES_IG_InfractionsBar>();
             Assert.Equal("x0", bar.counterInfraction.text);
 
-            Press("Ignition");
-            Set("Clutch", 1f);
-            Press("GearUp");
-            Set("Clutch", 0f);
-            Set("Throttle", 1f, 100);
-            Press("GearUp");
-            Set("Throttle", 0f);
-            Set("Brake", 1f, 10);
+            StatisticsAndInfractionsTests.Drive();
 
             float remaining = Resolve<SMKTimeManager>().GetRemainingTime();
             Assert.InRange(System.TimeSpan.ParseExact(Timer(screen), "mm\\:ss", null).TotalSeconds, remaining - 1f, remaining + 1f);
