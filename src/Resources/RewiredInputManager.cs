@@ -16,7 +16,7 @@ public class RewiredInputManager : IResourceBuilder
     private static readonly string[] Actions =
     {
         "Steer", "Throttle", "Brake", "Clutch", "GearUp", "GearDown", "Ignition", "Warning", "SideLight", "DippedBeam",
-        "FullBeam", "LeftBlinker", "RightBlinker", "FrontFog", "RearFog", "HandBrake", "Wipers"
+        "FullBeam", "LeftBlinker", "RightBlinker", "FrontFog", "RearFog", "HandBrake", "Wipers", "KeyOn"
     };
 
     /// <summary>
@@ -37,7 +37,7 @@ public class RewiredInputManager : IResourceBuilder
         {
             "Babel", new Dictionary<string, string>
             {
-                { "Wheel", "Steer" }, { "Key2", "Ignition" }, { "PositionLights", "SideLight" }, { "BeamLights", "DippedBeam" },
+                { "Wheel", "Steer" }, { "Key1", "KeyOn" }, { "Key2", "Ignition" }, { "PositionLights", "SideLight" }, { "BeamLights", "DippedBeam" },
                 { "FullBeamLights", "FullBeam" }, { "FrontFogLights", "FrontFog" }, { "BackFogLights", "RearFog" }, { "Wiper1", "Wipers" }
             }
         }

@@ -44,11 +44,11 @@ namespace VehicleDynamics
         [Inject]
         private IInputService _input;
 
-        private int _throttleAction, _brakeAction, _clutchAction, _gearUpAction, _gearDownAction, _ignitionAction, _handBrakeAction;
+        private int _throttleAction, _brakeAction, _clutchAction, _gearUpAction, _gearDownAction, _ignitionAction, _keyOnAction, _handBrakeAction;
         private float _throttle, _brake, _clutch, _speed, _distance;
         private Vector3 _force;
         private int _gear;
-        private bool _engineOn, _handBrake, _noFuel;
+        private bool _engineOn, _keyOn, _handBrake, _noFuel;
         private Vector3 _acceleration;
 
         public event Action<Breakdown.Breakdown> OnBrokendown;
@@ -101,7 +101,7 @@ namespace VehicleDynamics
 
         public GearboxAutomaticGear GetAutomaticMode() => GearboxAutomaticGear.N;
 
-        public IgnitionState Status => _engineOn ? IgnitionState.Drive : IgnitionState.Off;
+        public IgnitionState Status => _engineOn ? IgnitionState.Drive : _keyOn ? IgnitionState.On : IgnitionState.Off;
 
         public float FrontBrake => _brake;
 
@@ -149,10 +149,12 @@ namespace VehicleDynamics
             _gearUpAction = _input.GetActionId("GearUp");
             _gearDownAction = _input.GetActionId("GearDown");
             _ignitionAction = _input.GetActionId("Ignition");
+            _keyOnAction = _input.GetActionId("KeyOn");
             _handBrakeAction = _input.GetActionId("HandBrake");
             _input.SubscribeButtonPressed(OnGearUp, _gearUpAction);
             _input.SubscribeButtonPressed(OnGearDown, _gearDownAction);
             _input.SubscribeButtonPressed(OnIgnition, _ignitionAction);
+            _input.SubscribeButtonPressed(OnKeyOn, _keyOnAction);
             _input.SubscribeButtonPressed(OnHandBrake, _handBrakeAction);
         }
 
@@ -161,6 +163,7 @@ namespace VehicleDynamics
             _input.UnsubscribeButtonPressed(OnGearUp, _gearUpAction);
             _input.UnsubscribeButtonPressed(OnGearDown, _gearDownAction);
             _input.UnsubscribeButtonPressed(OnIgnition, _ignitionAction);
+            _input.UnsubscribeButtonPressed(OnKeyOn, _keyOnAction);
             _input.UnsubscribeButtonPressed(OnHandBrake, _handBrakeAction);
         }
 
@@ -172,6 +175,11 @@ namespace VehicleDynamics
         /// The engine starts only with fuel in the tank.
         /// </summary>
         private void OnIgnition(InputEventData data) => _engineOn = !_engineOn && fuel > 0f;
+
+        /// <summary>
+        /// The key turned to its first position (on, engine off) or back.
+        /// </summary>
+        private void OnKeyOn(InputEventData data) => _keyOn = !_keyOn;
 
         private void OnHandBrake(InputEventData data) => _handBrake = !_handBrake;
 

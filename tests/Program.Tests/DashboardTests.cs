@@ -66,5 +66,25 @@ namespace Tests
             Assert.Equal(1.5f * 30f / 360f, _tachometer._circleRTransform.GetComponent<Image>().fillAmount, 4);
             Assert.Equal(120f + 90f - 30f, _tachometer._circleGTransform.eulerAngles.z, 2);
         }
+
+        [Fact]
+        public void TheLampsLightForTwoSecondsAtKeyOnThenShowTheLights()
+        {
+            Load();
+            HDES_TP_Lights lights = Object.FindObjectOfType<HDES_TP_Lights>();
+            Image[] lamps = { lights.PositionLights, lights.BeamLights, lights.FullBeamLights, lights.LeftBlinker, lights.RightBlinker };
+            Assert.All(lamps, l => Assert.Equal(0f, l.color.a));
+
+            Press("KeyOn");
+            EngineLoop.Run(50);
+            Assert.All(lamps, l => Assert.Equal(1f, l.color.a));
+            EngineLoop.Run(70);
+            Assert.All(lamps, l => Assert.Equal(0f, l.color.a));
+
+            Press("Ignition");
+            Set("DippedBeam", 1f, 2);
+            Assert.Equal(1f, lights.BeamLights.color.a);
+            Assert.Equal(0f, lights.FullBeamLights.color.a);
+        }
     }
 }

@@ -22,7 +22,7 @@ public class CarSerializedSettings : IResourceBuilder
 }
 
 /// <summary>
-/// The car's dashboard panel on the in-game screen.
+/// The car's dashboard panel on the in-game screen: its gauges and its lights' lamps.
 /// </summary>
 [ResourceAsset("CarDashboard")]
 public class CarDashboardPrefab : IResourceBuilder
@@ -38,7 +38,20 @@ public class CarDashboardPrefab : IResourceBuilder
         tachometer._circleGTransform = HudPrefabs.Child(tachometer, "Green").AddComponent<Image>().transform;
         tachometer._circleOTransform = HudPrefabs.Child(tachometer, "Orange").AddComponent<Image>().transform;
         tachometer._circleRTransform = HudPrefabs.Child(tachometer, "Red").AddComponent<Image>().transform;
+        var lights = HudPrefabs.Child(root.transform, "Lights").AddComponent<HDES_TP_Lights>();
+        lights.PositionLights = Lamp(lights, "Position");
+        lights.BeamLights = Lamp(lights, "Beam");
+        lights.FullBeamLights = Lamp(lights, "FullBeam");
+        lights.LeftBlinker = Lamp(lights, "LeftBlinker");
+        lights.RightBlinker = Lamp(lights, "RightBlinker");
         return root;
+    }
+
+    private static Image Lamp(Component panel, string name)
+    {
+        var lamp = HudPrefabs.Child(panel, name).AddComponent<Image>();
+        lamp.sprite = Resources.Load<Sprite>("Dashboard/" + name);
+        return lamp;
     }
 
     private static void Gauge(HDES_Dashboard gauge)

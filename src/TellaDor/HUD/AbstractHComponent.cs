@@ -59,6 +59,17 @@ namespace TellaDor.HUD
             public float MinValueRotation;
             public float MaxValueRotation;
         }
+
+        /// <summary>
+        /// A bar of segments: segment i lights from MinValue + (MaxValue - MinValue) / count * i.
+        /// </summary>
+        [System.Serializable]
+        public class Bar
+        {
+            public float MinValue;
+            public float MaxValue;
+            public UnityEngine.UI.Image[] BarComponents;
+        }
     }
 
     /// <summary>

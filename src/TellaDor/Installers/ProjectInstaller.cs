@@ -34,6 +34,7 @@ namespace TellaDor.Installers
             { "TellaDor.HUD.HDES_PedalIndicationPanel", "TellaDor.HUD.HCOM_PedalIndicationPanel" },
             { "TellaDor.HUD.HDES_Speedometer", "TellaDor.HUD.HCOM_SpeedometerHandler" },
             { "TellaDor.HUD.HDES_Tachometer", "TellaDor.HUD.HCOM_TachometerHandler" },
+            { "TellaDor.HUD.HDES_TP_Lights", "TellaDor.HUD.TPLightsHandler" },
             { "TellaDor.HUD.HDES_AcceleratorDescriptor", "TellaDor.HUD.HCOM_AcceleratorHandler" },
             { "TellaDor.HUD.HDES_BrakeDescriptor", "TellaDor.HUD.HCOM_BrakeHandler" },
             { "TellaDor.HUD.HDES_ClutchDescriptor", "TellaDor.HUD.HCOM_ClutchHandler" }

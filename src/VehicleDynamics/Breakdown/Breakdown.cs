@@ -7,7 +7,8 @@ namespace VehicleDynamics.Breakdown
         EngineFailure,
         Overheating,
         NoFuel,
-        DoorBroken
+        DoorBroken,
+        LightsFailure
     }
 
     /// <summary>
