@@ -21,9 +21,9 @@ namespace Perception
         private IGearbox _gearbox;
 
         public event Action OnConeCollision;
+        public event Action<bool> OnEmergencyArea;
         public event Action<bool> OnParkingSensorActivated;
         public event Action<bool> OnExpansionJointSensorActivated;
-        public event Action<bool> OnEmergencyArea;
 
         public float DistanceDetectedInParkingSensor { get; private set; }
 

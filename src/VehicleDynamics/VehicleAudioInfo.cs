@@ -1,5 +1,16 @@
 namespace VehicleDynamics
 {
+    /// <summary>
+    /// What the vehicle's dynamics know of themselves besides their state.
+    /// </summary>
+    public partial interface IStaticInfo
+    {
+        /// <summary>
+        /// Top speed, in km/h.
+        /// </summary>
+        float MaxSpeed { get; }
+    }
+
     public partial class VehicleInstance
     {
         public float maxSpeed = 120f;

@@ -12,7 +12,17 @@ namespace UnityEngine.Networking
 
     public struct NetworkInstanceId
     {
+        public static readonly NetworkInstanceId Invalid = new NetworkInstanceId { Value = uint.MaxValue };
+
         public uint Value;
+
+        public static bool operator ==(NetworkInstanceId a, NetworkInstanceId b) => a.Value == b.Value;
+
+        public static bool operator !=(NetworkInstanceId a, NetworkInstanceId b) => a.Value != b.Value;
+
+        public override bool Equals(object obj) => obj is NetworkInstanceId other && other.Value == Value;
+
+        public override int GetHashCode() => Value.GetHashCode();
     }
 
     public class NetworkIdentity : MonoBehaviour
@@ -21,8 +31,8 @@ namespace UnityEngine.Networking
         public NetworkInstanceId netId;
         public bool sceneObject;
         public NetworkConnection clientAuthorityOwner;
-
-        public bool hasAuthority { get; set; }
+        public bool hasAuthority = true;
+        public bool localPlayerAuthority;
 
         public bool AssignClientAuthority(NetworkConnection conn)
         {
@@ -52,6 +62,17 @@ namespace UnityEngine.Networking
     public static class ClientScene
     {
         internal static readonly Dictionary<uint, GameObject> objects = new Dictionary<uint, GameObject>();
+        /// <summary>
+        /// The connection this client sends on once it is ready.
+        /// </summary>
+        public static NetworkConnection readyConnection;
+
+        public static bool Ready(NetworkConnection conn)
+        {
+            readyConnection = conn;
+            return conn.isReady = true;
+        }
+
         public static GameObject FindLocalObject(NetworkInstanceId netId) => objects.TryGetValue(netId.Value, out var go) ? go : null;
     }
 

@@ -17,18 +17,24 @@ namespace Tests
 {
     public class VehiclePhysicsHelpersTests : EngineTest
     {
-        private class AreaSensor : MonoBehaviour, IVehiclePerceptionController
+        private class AreaSensor : IVehiclePerceptionController
         {
             public event Action OnConeCollision;
-            public event Action<bool> OnEmergencyArea;
             public event Action<bool> OnParkingSensorActivated;
             public event Action<bool> OnExpansionJointSensorActivated;
-            public float DistanceDetectedInParkingSensor => 0f;
-            public bool IsParkingSensorActivated => false;
-            public bool IsParkingSensorEnabled => false;
-            public bool IsEntityInParkingSensor => false;
-            public int ParkingSensorDistanceComparer => 0;
+            public event Action<bool> OnEmergencyArea;
+
             public bool IsRoofed => false;
+
+            public float DistanceDetectedInParkingSensor => 0f;
+
+            public bool IsParkingSensorActivated => false;
+
+            public bool IsParkingSensorEnabled => false;
+
+            public bool IsEntityInParkingSensor => false;
+
+            public int ParkingSensorDistanceComparer => 0;
 
             public void Area(bool inside) => OnEmergencyArea?.Invoke(inside);
         }
@@ -50,7 +56,7 @@ namespace Tests
             StartLoaded(Mode.Debug, "SCENARIO=Circuit", "VEHICLE_TYPE=Car");
             var vehicle = Resolve<IVehicleService>().MainVehicle;
             var car = (Vehicle)vehicle.Dynamics;
-            var sensor = car.gameObject.AddComponent<AreaSensor>();
+            var sensor = new AreaSensor();
             vehicle.GetComponentInVehicle<BrakingAreaForce>().Init(sensor, car);
             Press("Ignition");
             Set("Clutch", 1f, 5);
@@ -74,7 +80,7 @@ namespace Tests
         [InlineData(Mode.Replay)]
         public void AlgoryxSetsUpTheSimulationWhereEnabledTheLicenceRefusedAndLogged(Mode mode)
         {
-            Start(mode, "SCENARIO=Circuit");
+            Start(mode, "SCENARIO=Circuit", "ReplayFilePath=" + ReplayFile("SCENARIO=Circuit"));
             var plugin = Resolve<IAlgorixEnablerPlugin>();
             int initialized = 0;
             plugin.OnPluginInitialized += p => initialized++;

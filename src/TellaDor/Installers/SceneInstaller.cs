@@ -72,6 +72,14 @@ namespace TellaDor.Installers
             {
                 Container.Bind<IExerciseConfigurationPlugin>().To<SceneExerciseConfigurationPlugin>().AsSingle();
             }
+            else if (mode == Mode.Simulation)
+            {
+                Container.Bind<IExerciseConfigurationPlugin>().To<NetExerciseConfigurationPlugin>().AsSingle();
+            }
+            else if (mode == Mode.Replay)
+            {
+                Container.Bind<IExerciseConfigurationPlugin>().To<ReplayExerciseConfigurationPlugin>().AsSingle();
+            }
             else
             {
                 Container.Bind<IExerciseConfigurationPlugin>().To<SimExerciseConfigurationPlugin>().AsSingle();
@@ -80,6 +88,8 @@ namespace TellaDor.Installers
             Container.Bind<ISceneInjectPlugin>().To<SceneInjectPlugin>().AsSingle();
             Container.Bind<IServicesLoaderPlugin>().To<ServicesLoaderPlugin>().AsSingle();
             Container.Bind<IExerciseInstantiatorPlugin>().To<ExerciseInstantiatorPlugin>().AsSingle();
+            Container.Bind<INetInitializeFirstStepPlugin>().To<NetInitializeFirstStepPlugin>().AsSingle();
+            Container.Bind<INetInitializeSecondStepPlugin>().To<NetInitializeSecondStepPlugin>().AsSingle();
             Container.Bind<INetInitializeThirdStepPlugin>().To<NetInitializeThirdStepPlugin>().AsSingle();
             Container.Bind<IAlgorixEnablerPlugin>().To<AlgoryxSimulationPlugin>().AsSingle();
 
@@ -90,7 +100,7 @@ namespace TellaDor.Installers
                 Container.BindInterfacesTo<ReplayDataBusService>().AsSingle();
                 Container.Bind<IInfractionService>().To<DummyInfractionService>().AsSingle();
                 Container.BindInterfacesTo<SceneReplayService>().AsSingle();
-                Container.Bind<ITelemetryService>().To<ReplayTelemetryService>().AsSingle();
+                Container.BindInterfacesTo<ReplayTelemetryService>().AsSingle();
             }
             else
             {
