@@ -68,7 +68,7 @@ namespace Tests
         }
 
         [Fact]
-        public void TheLampsLightForTwoSecondsAtKeyOnThenShowTheLights()
+        public void TheLampsLightForTwoSecondsAtKeyOnThenShowTheLightsOnTheNightPanel()
         {
             Load();
             HDES_TP_Lights lights = Object.FindObjectOfType<HDES_TP_Lights>();
@@ -85,6 +85,8 @@ namespace Tests
             Set("DippedBeam", 1f, 2);
             Assert.Equal(1f, lights.BeamLights.color.a);
             Assert.Equal(0f, lights.FullBeamLights.color.a);
+            HDES_ControlPanel panel = Object.FindObjectOfType<HDES_ControlPanel>();
+            Assert.Equal((0f, 1f), (panel.DayFullBackground.color.a, panel.NightFullBackground.color.a));
         }
     }
 }

@@ -22,7 +22,8 @@ public class CarSerializedSettings : IResourceBuilder
 }
 
 /// <summary>
-/// The car's dashboard panel on the in-game screen: its gauges and its lights' lamps.
+/// The car's dashboard panel on the in-game screen: its day and night backgrounds, its gauges
+/// and its lights' lamps.
 /// </summary>
 [ResourceAsset("CarDashboard")]
 public class CarDashboardPrefab : IResourceBuilder
@@ -30,6 +31,9 @@ public class CarDashboardPrefab : IResourceBuilder
     public Object Build()
     {
         var root = new GameObject("CarDashboard", typeof(RectTransform));
+        var controlPanel = HudPrefabs.Child(root.transform, "ControlPanel").AddComponent<HDES_ControlPanel>();
+        controlPanel.DayFullBackground = HudPrefabs.Child(controlPanel, "Day").AddComponent<Image>();
+        controlPanel.NightFullBackground = HudPrefabs.Child(controlPanel, "Night").AddComponent<Image>();
         Gauge(HudPrefabs.Child(root.transform, "Speedometer").AddComponent<HDES_Speedometer>());
         var tachometer = HudPrefabs.Child(root.transform, "Tachometer").AddComponent<HDES_Tachometer>();
         Gauge(tachometer);

@@ -36,6 +36,7 @@ namespace TellaDor.Installers
             { "TellaDor.HUD.HDES_Speedometer", "TellaDor.HUD.HCOM_SpeedometerHandler" },
             { "TellaDor.HUD.HDES_Tachometer", "TellaDor.HUD.HCOM_TachometerHandler" },
             { "TellaDor.HUD.HDES_TP_Lights", "TellaDor.HUD.TPLightsHandler" },
+            { "TellaDor.HUD.HDES_ControlPanel", "TellaDor.HUD.HCOM_ControlPanel" },
             { "TellaDor.HUD.HDES_AcceleratorDescriptor", "TellaDor.HUD.HCOM_AcceleratorHandler" },
             { "TellaDor.HUD.HDES_BrakeDescriptor", "TellaDor.HUD.HCOM_BrakeHandler" },
             { "TellaDor.HUD.HDES_ClutchDescriptor", "TellaDor.HUD.HCOM_ClutchHandler" }
