@@ -1,8 +1,12 @@
-// Stand-in for UnityEngine: lights, renderers with their material property blocks, the animator's parameters and physic materials, keeping the state set on them.
+// Stand-in for UnityEngine: lights, wind zones, renderers with their material property blocks, the animator's parameters and physic materials, keeping the state set on them.
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
+    public class WindZone : Component
+    {
+    }
+
     public class Light : Behaviour
     {
     }

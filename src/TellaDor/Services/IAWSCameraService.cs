@@ -26,6 +26,8 @@ namespace TellaDor.Services
     {
         ICameraPerceptionController PerceptionController { get; }
 
+        Camera[] EnvironmentCameras { get; }
+
         void ApplyBreathalyerLevel(BreathalyzerLevel level);
 
         void ApplyTirednessLevel(TirednessLevel level);

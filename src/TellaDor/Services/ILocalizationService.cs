@@ -11,5 +11,10 @@ namespace TellaDor.Services
         /// Adds texts by key, replacing the texts of keys already known.
         /// </summary>
         void AddText(System.Collections.Generic.Dictionary<string, string> texts);
+
+        /// <summary>
+        /// The setting of type T for the product's country, else the default one.
+        /// </summary>
+        T GetSetting<T>() where T : UnityEngine.ScriptableObject;
     }
 }

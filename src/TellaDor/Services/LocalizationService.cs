@@ -7,13 +7,17 @@ using Zenject;
 namespace TellaDor.Services
 {
     /// <summary>
-    /// The locutions of Locutions.xml in the streaming assets, by key.
+    /// The locutions of Locutions.xml in the streaming assets, by key, and the settings of the
+    /// product's country ("Settings/LocalizationDataSetting").
     /// </summary>
     public class LocalizationService : ILocalizationService, IInitializable
     {
         public const string FileName = "Locutions.xml";
 
         private readonly Dictionary<string, string> _texts = new Dictionary<string, string>();
+
+        [Inject]
+        private TellaDor.Configuration.IConfiguration _configuration = default;
 
         public string ServiceName
         {
@@ -42,6 +46,16 @@ namespace TellaDor.Services
             {
                 _texts[text.Key] = text.Value;
             }
+        }
+
+        public T GetSetting<T>() where T : ScriptableObject
+        {
+            var data = Resources.Load<LocalizationDataSetting>("Settings/LocalizationDataSetting");
+            if (!System.Enum.TryParse(_configuration.Country, true, out LocalizationParams.TLocalization country))
+            {
+                country = LocalizationParams.TLocalization.DEFAULT;
+            }
+            return data.GetSetting<T>(country) ?? data.GetSetting<T>(LocalizationParams.TLocalization.DEFAULT);
         }
 
         public string Get(string key)

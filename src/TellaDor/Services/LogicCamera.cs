@@ -61,6 +61,8 @@ namespace TellaDor.Services
 
         public ICameraPerceptionController PerceptionController => GetComponent<ICameraPerceptionController>();
 
+        public Camera[] EnvironmentCameras => GetComponentsInChildren<Camera>(true);
+
         public void EnableInstancedCamerasWithLayer(bool enable, string layer)
         {
             int layerIndex = LayerMask.NameToLayer(layer);

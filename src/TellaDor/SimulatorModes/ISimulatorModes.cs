@@ -19,6 +19,8 @@ namespace TellaDor.SimulatorModes
 
         bool IsReplayMode();
 
+        bool IsTrainingManagerMode();
+
         /// <summary>
         /// True on the instructor's station; the modes here all run the simulator's seat.
         /// </summary>
@@ -37,6 +39,8 @@ namespace TellaDor.SimulatorModes
         public bool IsSimulationMode() => Mode == Mode.Simulation || Mode == Mode.Debug;
 
         public bool IsReplayMode() => Mode == Mode.Replay;
+
+        public bool IsTrainingManagerMode() => Mode == Mode.TrainingManager;
 
         public bool IsInstructorMode() => false;
     }

@@ -31,6 +31,17 @@ namespace TellaDor.Services.EnvironmentService
             HIGH
         }
 
+        /// <summary>
+        /// The kinds of vegetation a country's sceneries grow.
+        /// </summary>
+        public enum TVegetation
+        {
+            TEMPERATE,
+            MEDITERRANEAN,
+            TROPICAL,
+            ARID
+        }
+
         public enum TDirection
         {
             NORTH,

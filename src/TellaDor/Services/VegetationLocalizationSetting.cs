@@ -1,0 +1,25 @@
+using TellaDor.Services.EnvironmentService;
+using UnityEngine;
+
+namespace TellaDor.Services
+{
+    /// <summary>
+    /// The kind of vegetation a country has.
+    /// </summary>
+    public class VegetationLocalizationSetting : ScriptableObject
+    {
+        public EnvironmentParams.TVegetation VegetationType;
+    }
+
+    public interface IVegetationService : ISceneService
+    {
+    }
+
+    /// <summary>
+    /// The instructor's and observer's cameras.
+    /// </summary>
+    public interface IAWSPIPOCameraService
+    {
+        ILogicCamera POLogicCamera { get; }
+    }
+}

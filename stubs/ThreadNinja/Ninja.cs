@@ -1,0 +1,7 @@
+// Stand-in for Thread Ninja: its namespace, for the files that open it.
+namespace CielaSpike
+{
+    public static class Ninja
+    {
+    }
+}
