@@ -23,7 +23,7 @@ namespace TellaDor.Configuration
 
         private readonly Dictionary<string, string> _values = new Dictionary<string, string>();
 
-        private readonly Dictionary<IConfigurationSettingsWritter, IConfigurationSettings> _written = new Dictionary<IConfigurationSettingsWritter, IConfigurationSettings>();
+        private readonly Dictionary<System.Type, IConfigurationSettings> _written = new Dictionary<System.Type, IConfigurationSettings>();
 
         public ProductModel ProductModel { get; private set; }
 
@@ -76,7 +76,8 @@ namespace TellaDor.Configuration
         /// The setting asset named after its type, e.g. "Settings/TrafficSetting".
         /// </summary>
         /// <summary>
-        /// The setting a scene wrote, else the asset "Settings/&lt;type&gt;".
+        /// The setting a scene wrote (the last writing of each writer), else the asset
+        /// "Settings/&lt;type&gt;".
         /// </summary>
         public T GetSetting<T>() where T : Object
         {
@@ -88,7 +89,7 @@ namespace TellaDor.Configuration
 
         public void Write(IConfigurationSettingsWritter writer, IConfigurationSettings settings)
         {
-            _written[writer] = settings;
+            _written[writer.GetType()] = settings;
         }
 
         public int GetIntValue(string key)

@@ -95,7 +95,10 @@ namespace TellaDor.Services.EnvironmentService
             {
                 foreach (var name in modifiers.Split(',', StringSplitOptions.RemoveEmptyEntries))
                 {
-                    _configuration.CurrentModifierEventsState[Parse(name, EnvironmentParams.TModifier.FOG)] = true;
+                    if (TryParse(name, out EnvironmentParams.TModifier modifier))
+                    {
+                        _configuration.CurrentModifierEventsState[modifier] = true;
+                    }
                 }
             }
             Apply();
@@ -150,17 +153,17 @@ namespace TellaDor.Services.EnvironmentService
 
         private static T Read<T>(Dictionary<string, string> parameters, string key, T value) where T : struct
         {
-            return parameters.TryGetValue(key, out string text) ? Parse(text, value) : value;
+            return parameters.TryGetValue(key, out string text) && TryParse(text, out T parsed) ? parsed : value;
         }
 
-        private static T Parse<T>(string text, T value) where T : struct
+        private static bool TryParse<T>(string text, out T value) where T : struct
         {
-            if (Enum.TryParse(text.Trim(), true, out T parsed) && Enum.IsDefined(typeof(T), parsed))
+            if (Enum.TryParse(text.Trim(), true, out value) && Enum.IsDefined(typeof(T), value))
             {
-                return parsed;
+                return true;
             }
             Debug.LogError($"EnvironmentService: unknown {typeof(T).Name} {text}");
-            return value;
+            return false;
         }
     }
 }
