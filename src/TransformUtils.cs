@@ -13,6 +13,30 @@ public static class TransformUtils
     }
 
     /// <summary>
+    /// The first descendant with that name, or null.
+    /// </summary>
+    public static Transform FindChildByName(Transform parent, string name)
+    {
+        foreach (Transform child in parent)
+        {
+            Transform found = child.name == name ? child : FindChildByName(child, name);
+            if (found != null)
+            {
+                return found;
+            }
+        }
+        return null;
+    }
+
+    /// <summary>
+    /// The colliders of the transform and its children that are not triggers.
+    /// </summary>
+    public static Collider[] GetSolidColliders(this Transform transform)
+    {
+        return System.Array.FindAll(transform.GetComponentsInChildren<Collider>(), c => !c.isTrigger);
+    }
+
+    /// <summary>
     /// Puts the transform at its parent's origin, with no rotation and unit scale.
     /// </summary>
     public static void ResetLocalTransform(Transform transform)

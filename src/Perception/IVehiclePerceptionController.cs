@@ -10,5 +10,7 @@ namespace Perception
         event Action OnConeCollision;
 
         bool IsRoofed { get; }
+
+        event Action<bool> OnCeilingChanged;
     }
 }

@@ -9,6 +9,8 @@ namespace VehicleDynamics
 
         IVehicleTransform VehicleTransform { get; }
 
+        VehiclePhysics.VehicleBase VehicleBase { get; }
+
         /// <summary>
         /// The distance the vehicle needs to stop from its speed at full braking, in metres.
         /// </summary>

@@ -4,6 +4,7 @@ namespace UnityEngine
     public abstract class Collider : Component
     {
         public bool enabled = true;
+        public bool isTrigger;
 
         public abstract Bounds bounds { get; }
     }

@@ -1,10 +1,30 @@
-// Stand-in for UnityEngine: a particle system keeping its emission switch and start speed, set through its modules.
+// Stand-in for UnityEngine: a particle system keeping its emission switch, start speed and lifetime, and the colliders of its trigger module, set through its modules.
 namespace UnityEngine
 {
     public class ParticleSystem : Component
     {
         private bool _emissionEnabled = true;
         private float _startSpeed = 5f;
+        private float _startLifetime = 5f;
+        private bool _triggerEnabled;
+        private readonly Component[] _triggerColliders = new Component[6];
+
+        public TriggerModule trigger => new TriggerModule { _system = this };
+
+        public struct TriggerModule
+        {
+            internal ParticleSystem _system;
+
+            public bool enabled
+            {
+                get => _system._triggerEnabled;
+                set => _system._triggerEnabled = value;
+            }
+
+            public void SetCollider(int index, Component collider) => _system._triggerColliders[index] = collider;
+
+            public Component GetCollider(int index) => _system._triggerColliders[index];
+        }
 
         public EmissionModule emission => new EmissionModule { _system = this };
 
@@ -24,6 +44,12 @@ namespace UnityEngine
         public struct MainModule
         {
             internal ParticleSystem _system;
+
+            public MinMaxCurve startLifetime
+            {
+                get => new MinMaxCurve { constant = _system._startLifetime };
+                set => _system._startLifetime = value.constant;
+            }
 
             public MinMaxCurve startSpeed
             {

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine: the XR device, present only when the host or a test says a headset is connected.
+// Stand-in for UnityEngine: the XR device, present only when the host or a test says a headset is connected, and the recentring of its tracking.
 namespace UnityEngine.XR
 {
     public static class XRDevice
@@ -9,5 +9,12 @@ namespace UnityEngine.XR
         }
 
         public static bool isPresent { get; set; }
+    }
+
+    public static class InputTracking
+    {
+        public static int recenterCount { get; private set; }
+
+        public static void Recenter() => recenterCount++;
     }
 }

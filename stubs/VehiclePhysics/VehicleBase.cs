@@ -13,6 +13,8 @@ namespace VehiclePhysics
         }
 
         public int wheelCount = 4;
+
+        public Transform cachedTransform => transform;
     }
 
     public class VPGroundMarksRenderer : MonoBehaviour

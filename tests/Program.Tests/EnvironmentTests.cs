@@ -1,6 +1,8 @@
 using System.Linq;
+using TellaDor.Services;
 using TellaDor.Services.EnvironmentService;
 using TellaDor.SimulatorModes;
+using UnityEngine;
 using Xunit;
 using static TellaDor.Services.EnvironmentService.EnvironmentParams;
 
@@ -20,20 +22,37 @@ namespace Tests
             environment.EnvironmentConfig.ModifiersApplied.Select(m => m.ModifierType).OrderBy(m => m).ToArray();
 
         [Fact]
-        public void WeatherAndDaytimeComeFromTheExerciseAndAModifierChangesThem()
+        public void WeatherAndDaytimeComeFromTheExerciseToTheSkyAndAModifierChangesThem()
         {
-            var environment = StartEnvironment("WEATHER=rainy", "WEATHER_INTENSITY=HIGH", "DAYTIME=NIGHT");
             IEnvironmentConfiguration announced = null;
+            var environment = StartEnvironment("WEATHER=rainy", "WEATHER_INTENSITY=HIGH", "DAYTIME=NIGHT");
             environment.OnEnvConfiguration += c => announced = c;
 
             Assert.Equal((TDaytime.NIGHT, TWeather.RAINY, TIntensity.HIGH),
                 (environment.EnvironmentConfig.CurrentDaytime, environment.EnvironmentConfig.CurrentWeather, environment.EnvironmentConfig.CurrentIntensity));
             Assert.Equal(new[] { TModifiers.RAINY, TModifiers.DAYTIME }, Applied(environment));
+            Assert.Equal(("RAINY HIGH", 23f), (EnviroSkyMgr.instance.currentWeatherPreset.Name, EnviroSky.instance.internalHour));
 
             environment.ChangeModifierEvent(TModifier.FOG, true);
+            environment.ChangeDaytime(TDaytime.DAWN);
 
             Assert.Same(environment.EnvironmentConfig, announced);
             Assert.Contains(announced.ModifiersApplied, m => m is FogModifier);
+            Assert.Equal(7f, EnviroSky.instance.internalHour);
+        }
+
+        [Fact]
+        public void AStormHasNoLightningWhileTheCameraIsUnderACeiling()
+        {
+            var environment = StartEnvironment("WEATHER=HAIL", "WEATHER_INTENSITY=HIGH");
+            var storm = EnviroSkyMgr.instance.currentWeatherPreset;
+            var roof = new GameObject("Roof").AddComponent<BoxCollider>();
+            roof.transform.position = Resolve<IAWSCameraService>().MainCamera.position + new Vector3(0f, 5f, 0f);
+            EngineLoop.Run(2);
+            Assert.False(storm.isLightningStorm);
+
+            environment.ChangeWeather(TWeather.HAIL, TIntensity.LOW);
+            Assert.True(storm.isLightningStorm);
         }
 
         [Fact]

@@ -30,6 +30,7 @@ public class Car : IResourceBuilder
         };
         vehicle.hudData = ScriptableObject.CreateInstance<HUDVehicleData>();
         gameObject.AddComponent<UnityEngine.Networking.NetworkIdentity>();
+        gameObject.AddComponent<Perception.VehiclePerceptionController>();
         CarExternalCameras.AddPivot(gameObject, "Driver", TellaDor.Services.AWSCamera.PIVOT_TYPE.DRIVING, new Vector3(-0.35f, 1.2f, 0.1f));
         return gameObject;
     }

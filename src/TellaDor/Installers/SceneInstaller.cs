@@ -35,10 +35,10 @@ namespace TellaDor.Installers
 
         private static readonly Dictionary<Mode, List<Type>> ServicesByMode = new Dictionary<Mode, List<Type>>
         {
-            { Mode.Simulation, new List<Type> { typeof(ISceneryService), typeof(IDataBusService), typeof(ISceneGUIService), typeof(IEnvironmentService), typeof(IVehicleService), typeof(IAWSCameraService), typeof(IVegetationService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IInfractionService), typeof(IStatisticService) } },
+            { Mode.Simulation, new List<Type> { typeof(ISceneryService), typeof(IDataBusService), typeof(ISceneGUIService), typeof(IVehicleService), typeof(IAWSCameraService), typeof(IEnvironmentService), typeof(IVegetationService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IInfractionService), typeof(IStatisticService) } },
             { Mode.Replay, new List<Type> { typeof(IDataBusService), typeof(ISceneGUIService) } },
-            { Mode.TrainingManager, new List<Type> { typeof(ISceneryService), typeof(IDataBusService), typeof(ISceneGUIService), typeof(IEnvironmentService), typeof(IVehicleService), typeof(IAWSCameraService), typeof(IVegetationService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IInfractionService), typeof(IStatisticService) } },
-            { Mode.Debug, new List<Type> { typeof(ISceneryService), typeof(IDataBusService), typeof(ISceneGUIService), typeof(IEnvironmentService), typeof(IVehicleService), typeof(IAWSCameraService), typeof(IVegetationService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IInfractionService), typeof(IStatisticService) } }
+            { Mode.TrainingManager, new List<Type> { typeof(ISceneryService), typeof(IDataBusService), typeof(ISceneGUIService), typeof(IVehicleService), typeof(IAWSCameraService), typeof(IEnvironmentService), typeof(IVegetationService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IInfractionService), typeof(IStatisticService) } },
+            { Mode.Debug, new List<Type> { typeof(ISceneryService), typeof(IDataBusService), typeof(ISceneGUIService), typeof(IVehicleService), typeof(IAWSCameraService), typeof(IEnvironmentService), typeof(IVegetationService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IInfractionService), typeof(IStatisticService) } }
         };
 
         private static readonly Type[] EnvironmentModifiersManagers =
@@ -106,6 +106,8 @@ namespace TellaDor.Installers
             Container.BindInstance(UnityEngine.ScriptableObject.CreateInstance<ScenesDataSetting>());
             Container.BindInterfacesTo<SceneryService>().AsSingle();
             Container.BindInterfacesTo<EnvironmentService>().AsSingle();
+            Container.Bind<IEnvironmentBridgeManager>().To<EnviroSkyManager>().AsSingle().WhenInjectedInto<IEnvironmentService>();
+            Container.Bind<EnviroSkyMgr>().FromComponentInNewPrefabResource("Environment/EnviroSky").AsSingle().WhenInjectedInto<EnviroSkyManager>();
             foreach (var manager in EnvironmentModifiersManagers)
             {
                 Container.Bind<IModifiersManager>().To(manager).AsSingle().WhenInjectedInto<IEnvironmentService>();

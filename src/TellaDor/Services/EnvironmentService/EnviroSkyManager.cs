@@ -89,11 +89,9 @@ namespace TellaDor.Services.EnvironmentService
             {
                 _enviroSkyMgr.ActivateHDInstance();
             }
-            // Replaces the managers created in the constructor. The camera subscription still
-            // points at the earlier ceiling manager, so the new one does not receive ceiling
-            // changes.
+            // Replaces the modifier manager created in the constructor; the ceiling manager stays
+            // the one the camera reports ceiling changes to.
             _enviroSkyModifierManager = new EnviroSkyModifierManager();
-            _enviroSkyCeilingManager = new EnviroSkyCeilingManager();
             
             if (ObjectUtil.IsNotNull(_coroutineService))
             {

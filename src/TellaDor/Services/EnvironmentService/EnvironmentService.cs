@@ -34,8 +34,9 @@ namespace TellaDor.Services.EnvironmentService
     /// <summary>
     /// Takes the weather, daytime and modifier events from the exercise parameters ("DAYTIME",
     /// "WEATHER", "WEATHER_INTENSITY", "WIND_INTENSITY", "WIND_DIRECTION" and "MODIFIERS", a
-    /// comma-separated list of events) and has its modifier managers apply them; every change
-    /// applies them again and is announced.
+    /// comma-separated list of events) and has its modifier managers apply them, and its bridges
+    /// take them to the scene's systems (the sky) that follow the main vehicle; every change applies
+    /// them again and is announced.
     /// </summary>
     public class EnvironmentService : AbstractService, IEnvironmentService
     {
@@ -65,6 +66,12 @@ namespace TellaDor.Services.EnvironmentService
 
         [Inject]
         private IContextService _contextService = default;
+
+        [InjectOptional]
+        private List<IEnvironmentBridgeManager> _bridges = new List<IEnvironmentBridgeManager>();
+
+        [Inject]
+        private VehicleDynamics.IVehicleService _vehicleService = default;
 
         public EnvironmentService(ServiceHelper serviceHelper) : base(serviceHelper)
         {
@@ -102,6 +109,11 @@ namespace TellaDor.Services.EnvironmentService
                 }
             }
             Apply();
+            foreach (var bridge in _bridges)
+            {
+                bridge.OnBridgeReady += ApplyTo;
+                bridge.Initialize(_vehicleService.MainVehicle.Model3D.transform);
+            }
             IsServiceReady = true;
             OnServiceReady?.Invoke(this);
         }
@@ -113,6 +125,11 @@ namespace TellaDor.Services.EnvironmentService
         public void FinalizeInScene()
         {
             IsServiceReady = false;
+            foreach (var bridge in _bridges)
+            {
+                bridge.OnBridgeReady -= ApplyTo;
+                bridge.Dispose();
+            }
         }
 
         public void ChangeDaytime(EnvironmentParams.TDaytime daytime)
@@ -148,7 +165,14 @@ namespace TellaDor.Services.EnvironmentService
             _configuration.Applied.Clear();
             _configuration.Applied.AddRange(_modifiersManagers.Where(m => m.IsApplied(_configuration)).Select(m => m.CreateModifier()));
             Debug.Log($"Environment: {_configuration.CurrentDaytime} {_configuration.CurrentWeather} {_configuration.CurrentIntensity}, modifiers {string.Join(",", _configuration.Applied.Select(m => m.ConfigurationId))}");
+            _bridges.Where(b => b.IsBridgeReady).ToList().ForEach(ApplyTo);
             OnEnvConfiguration?.Invoke(_configuration);
+        }
+
+        private void ApplyTo(IEnvironmentBridgeManager bridge)
+        {
+            bridge.Apply(_configuration.CurrentDaytime);
+            bridge.Apply(_configuration.CurrentWeather, _configuration.CurrentIntensity);
         }
 
         private static T Read<T>(Dictionary<string, string> parameters, string key, T value) where T : struct
