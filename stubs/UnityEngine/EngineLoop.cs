@@ -119,6 +119,7 @@ namespace UnityEngine
                 try
                 {
                     RunPass(Message.FixedUpdate);
+                    Physics.Simulate();
                     s_FixedCount++;
                     Coroutines.Resume(Coroutine.Wait.FixedUpdate);
                     Raise(FixedStepped);

@@ -81,5 +81,21 @@ namespace Tests
 
             Assert.Equal(new[] { true, false }, ceiling);
         }
+
+        [Fact]
+        public void ATunnelsMouthsSwitchTheShadowsAsTheCameraGoesThrough()
+        {
+            var cameras = StartCamera();
+            RunUntil(() => Resolve<IOrchestrator>().OrchestratorReady);
+            var car = cameras.MainCamera.root;
+            var distances = new List<float>();
+            foreach (var z in new[] { 300f, 350f, 400f })
+            {
+                car.position = new Vector3(0f, 0f, z);
+                EngineLoop.Run(3);
+                distances.Add(QualitySettings.shadowDistance);
+            }
+            Assert.Equal(new[] { 30f, 30f, 150f }, distances);
+        }
     }
 }

@@ -100,3 +100,12 @@ public class EnviroSkyPrefab : IResourceBuilder
         return child;
     }
 }
+
+/// <summary>
+/// Shadows up to 150 m on the open road and 30 m in tunnels.
+/// </summary>
+[ResourceAsset("Settings/ShadowSetting")]
+public class ShadowSettingAsset : IResourceBuilder
+{
+    public Object Build() => ScriptableObject.CreateInstance<TellaDor.Services.EnvironmentService.Shadow.ShadowSetting>();
+}

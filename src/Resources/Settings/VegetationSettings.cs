@@ -64,7 +64,8 @@ public class LocalizationDataSettingAsset : IResourceBuilder
 }
 
 /// <summary>
-/// The circuit's props: its vegetation system, four cells with their baked vegetation.
+/// The circuit's props: its vegetation system, four cells with their baked vegetation, and a
+/// tunnel 300 m ahead of the start whose mouths switch the shadows.
 /// </summary>
 [SceneBuilder("Circuit_Props")]
 public class CircuitPropsScene : ISceneBuilder
@@ -77,5 +78,18 @@ public class CircuitPropsScene : ISceneBuilder
         system.PersistentVegetationStorage = system.gameObject.AddComponent<PersistentVegetationStorage>();
         system.VegetationCellList = Enumerable.Range(0, 4).Select(i => new VegetationCell()).ToList();
         manager.VegetationSystemList.Add(system);
+        TunnelMouth("TunnelEntrance", 300f);
+        TunnelMouth("TunnelExit", 400f);
+    }
+
+    private static void TunnelMouth(string name, float distance)
+    {
+        var mouth = new GameObject(name);
+        mouth.transform.position = new Vector3(0f, 2f, distance);
+        var trigger = mouth.AddComponent<BoxCollider>();
+        trigger.isTrigger = true;
+        trigger.size = new Vector3(12f, 6f, 1f);
+        mouth.AddComponent<MultiTag>().tags.Add(Tags.SceneInjectable);
+        mouth.AddComponent<Perception.ShadowTunnelTrigger>();
     }
 }

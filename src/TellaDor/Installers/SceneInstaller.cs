@@ -106,6 +106,7 @@ namespace TellaDor.Installers
             Container.BindInstance(UnityEngine.ScriptableObject.CreateInstance<ScenesDataSetting>());
             Container.BindInterfacesTo<SceneryService>().AsSingle();
             Container.BindInterfacesTo<EnvironmentService>().AsSingle();
+            Container.Bind<TellaDor.Services.EnvironmentService.Shadow.IShadowManager>().To<TellaDor.Services.EnvironmentService.Shadow.ShadowManager>().AsSingle();
             Container.Bind<IEnvironmentBridgeManager>().To<EnviroSkyManager>().AsSingle().WhenInjectedInto<IEnvironmentService>();
             Container.Bind<EnviroSkyMgr>().FromComponentInNewPrefabResource("Environment/EnviroSky").AsSingle().WhenInjectedInto<EnviroSkyManager>();
             foreach (var manager in EnvironmentModifiersManagers)

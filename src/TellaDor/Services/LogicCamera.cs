@@ -63,6 +63,8 @@ namespace TellaDor.Services
 
         public Camera[] EnvironmentCameras => GetComponentsInChildren<Camera>(true);
 
+        public Collider CameraCollider => GetComponent<Collider>();
+
         public void EnableInstancedCamerasWithLayer(bool enable, string layer)
         {
             int layerIndex = LayerMask.NameToLayer(layer);

@@ -161,6 +161,7 @@ namespace TellaDor.Services.AWSCamera
                 screen.transform.SetParent(camera.transform, false);
                 screen.AddComponent<Camera>();
             }
+            camera.gameObject.AddComponent<BoxCollider>().size = new Vector3(0.3f, 0.3f, 0.3f);
             camera.gameObject.AddComponent<CameraPerceptionController>().Init();
             ChangeRenderMode(camera, setting);
             return camera;
