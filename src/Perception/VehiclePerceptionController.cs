@@ -3,39 +3,67 @@ using System.Collections.Generic;
 using System.Linq;
 using Perception.Sensor;
 using UnityEngine;
+using VehicleDynamics;
 
 namespace Perception
 {
     /// <summary>
-    /// What the vehicle senses: a ceiling over its roof, and the cones ("Cone" tag) its body touches,
-    /// told once as each one is touched.
+    /// The vehicle's sensors. The parking sensor works while the running engine is in reverse and
+    /// measures, up to its range, the distance from the vehicle to the nearest collider behind it;
+    /// the ceiling sensor tells whether the vehicle is under a roof; the cones ("Cone" tag) its body
+    /// touches are told once as each one is touched.
     /// </summary>
-    public class VehiclePerceptionController : BasePerceptionController, IVehiclePerceptionController
+    public class VehiclePerceptionController : MonoBehaviour, IVehiclePerceptionController
     {
         public const string ConeTag = "Cone";
 
-        [SerializeField] private CeilingSensor ceilingSensor;
+        public float parkingSensorRange = 5f;
 
+        private readonly CeilingSensor _ceilingSensor = new CeilingSensor();
+        private IEngine _engine;
+        private IGearbox _gearbox;
         private readonly HashSet<Collider> _touchedCones = new HashSet<Collider>();
 
         public event Action OnConeCollision;
+        public event Action<bool> OnEmergencyArea;
+        public event Action<bool> OnParkingSensorActivated;
+        public event Action<bool> OnExpansionJointSensorActivated;
+
+        public float DistanceDetectedInParkingSensor { get; private set; }
+
+        public bool IsParkingSensorActivated { get; private set; }
+
+        public bool IsRoofed => _ceilingSensor.IsIn;
 
         public event Action<bool> OnCeilingChanged
         {
-            add { ceilingSensor.onCeilingChanged += value; }
-            remove { ceilingSensor.onCeilingChanged -= value; }
+            add { _ceilingSensor.onCeilingChanged += value; }
+            remove { _ceilingSensor.onCeilingChanged -= value; }
         }
 
-        public bool IsRoofed => ceilingSensor.IsIn;
-
-        private void Awake()
+        private void Start()
         {
-            ceilingSensor.Init(gameObject, Vector3.up);
+            _engine = GetComponent<IEngine>();
+            _gearbox = GetComponent<IGearbox>();
+            DistanceDetectedInParkingSensor = parkingSensorRange;
+            _ceilingSensor.Init(gameObject, Vector3.zero);
         }
 
         private void Update()
         {
-            ceilingSensor.Update();
+            _ceilingSensor.Update();
+            DetectCones();
+            bool active = _engine != null && _engine.IsWorking() && _gearbox.Gear() < 0;
+            DistanceDetectedInParkingSensor = active ? DistanceBehind() : parkingSensorRange;
+            if (active != IsParkingSensorActivated)
+            {
+                IsParkingSensorActivated = active;
+                OnParkingSensorActivated?.Invoke(active);
+            }
+        }
+
+        private void DetectCones()
+        {
             var body = transform.GetSolidColliders();
             var touched = FindObjectsOfType<Collider>().Where(c => c.enabled && c.CompareTag(ConeTag) && body.Any(b => b.bounds.Intersects(c.bounds))).ToList();
             if (touched.Any(c => !_touchedCones.Contains(c)))
@@ -44,6 +72,26 @@ namespace Perception
             }
             _touchedCones.Clear();
             _touchedCones.UnionWith(touched);
+        }
+
+        private float DistanceBehind()
+        {
+            float nearest = parkingSensorRange;
+            Vector3 position = transform.position;
+            foreach (var collider in FindObjectsOfType<Collider>())
+            {
+                if (!collider.enabled || collider.transform.IsChildOf(transform))
+                {
+                    continue;
+                }
+                var bounds = collider.bounds;
+                Vector3 closest = Vector3.Max(bounds.min, Vector3.Min(bounds.max, position));
+                if (Vector3.Dot(closest - position, transform.forward) < 0f)
+                {
+                    nearest = Mathf.Min(nearest, Vector3.Distance(closest, position));
+                }
+            }
+            return nearest;
         }
     }
 }

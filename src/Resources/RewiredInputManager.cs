@@ -20,12 +20,29 @@ public class RewiredInputManager : IResourceBuilder
     };
 
     /// <summary>
-    /// Actions whose ids the program reads by number: the seat belt, the restore of the
-    /// breakdowns and the camera views.
+    /// Actions whose ids the program reads by number: the seat belt, the horn, escape, the restore
+    /// of the breakdowns and the camera views.
     /// </summary>
-    private static readonly Dictionary<int, string> NumberedActions = new Dictionary<int, string> { { 32, "Belt" }, { 198, "Restore" },
-        { 100, "CameraDriving" }, { 101, "CameraExternal" }, { 102, "CameraTraffic" }, { 103, "CameraScene" }, { 104, "CameraCinematic" },
-        { 105, "CameraConfiguration" } };
+    private static readonly Dictionary<int, string> NumberedActions = new Dictionary<int, string> { { 32, "Belt" }, { 33, "Horn" }, { 101, "Escape" }, { 198, "Restore" },
+        { 120, "CameraDriving" }, { 121, "CameraExternal" }, { 122, "CameraTraffic" }, { 123, "CameraScene" }, { 124, "CameraCinematic" },
+        { 125, "CameraConfiguration" } };
+
+    /// <summary>
+    /// The custom controllers by tag, with the elements that drive an action of another name.
+    /// </summary>
+    private static readonly Dictionary<string, Dictionary<string, string>> CustomControllers = new Dictionary<string, Dictionary<string, string>>
+    {
+        { "OnGUI", new Dictionary<string, string>() },
+        { "FalseEvents", new Dictionary<string, string>() },
+        { "Net", new Dictionary<string, string>() },
+        {
+            "Babel", new Dictionary<string, string>
+            {
+                { "Wheel", "Steer" }, { "Key2", "Ignition" }, { "PositionLights", "SideLight" }, { "BeamLights", "DippedBeam" },
+                { "FullBeamLights", "FullBeam" }, { "FrontFogLights", "FrontFog" }, { "BackFogLights", "RearFog" }, { "Wiper1", "Wipers" }
+            }
+        }
+    };
 
     public Object Build()
     {
@@ -38,6 +55,10 @@ public class RewiredInputManager : IResourceBuilder
         foreach (var action in NumberedActions)
         {
             data.actions.Add(new InputAction { id = action.Key, name = action.Value });
+        }
+        foreach (var controller in CustomControllers)
+        {
+            data.customControllers.Add(new CustomControllerDefinition { tag = controller.Key, elements = controller.Value });
         }
         return data;
     }

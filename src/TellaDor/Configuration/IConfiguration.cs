@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace TellaDor.Configuration
 {
     /// <summary>
@@ -33,5 +35,10 @@ namespace TellaDor.Configuration
         /// The country the product is localized for ("Country"), empty when none.
         /// </summary>
         string Country { get; }
+
+        /// <summary>
+        /// The product's exercise templates, by id.
+        /// </summary>
+        Dictionary<string, ExerciseTemplate> ExerciseTemplatesDB { get; }
     }
 }

@@ -2,17 +2,23 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using TellaDor.Configuration;
+using TellaDor.EventLog;
 using TellaDor.HUD;
 using Services;
 using TellaDor.Services;
+using TellaDor.Services.Audio;
 using TellaDor.Services.AWSCamera;
 using TellaDor.Services.EnvironmentService;
 using TellaDor.Services.Infraction;
 using TellaDor.Services.Orchestrator;
 using TellaDor.Services.SceneryService;
 using TellaDor.Services.Orchestrator.Plugins;
+using TellaDor.Services.Orchestrator.Plugins.AlgorixPlugin;
 using TellaDor.Services.Statistics;
+using TellaDor.Services.Telemetry;
+using TellaDor.Telemetry;
 using TellaDor.SimulatorModes;
+using UnityEngine;
 using VehicleDynamics;
 using VehicleFactory;
 using Zenject;
@@ -30,15 +36,15 @@ namespace TellaDor.Installers
             { Mode.Simulation, OrchestratorPluginsConfigurations.SimulationConfiguration },
             { Mode.Replay, OrchestratorPluginsConfigurations.ReplayConfiguration },
             { Mode.TrainingManager, OrchestratorPluginsConfigurations.TrainingManagerConfiguration },
-            { Mode.Debug, OrchestratorPluginsConfigurations.DebugConfiguration }
+            { Mode.Debug, OrchestratorPluginsConfigurations.DebugConfiguration.Append(typeof(IExerciseInstantiatorPlugin)).ToList() }
         };
 
         private static readonly Dictionary<Mode, List<Type>> ServicesByMode = new Dictionary<Mode, List<Type>>
         {
-            { Mode.Simulation, new List<Type> { typeof(ISceneryService), typeof(IDataBusService), typeof(ISceneGUIService), typeof(IVehicleService), typeof(IAWSCameraService), typeof(IEnvironmentService), typeof(IVegetationService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IInfractionService), typeof(IStatisticService) } },
-            { Mode.Replay, new List<Type> { typeof(IDataBusService), typeof(ISceneGUIService) } },
-            { Mode.TrainingManager, new List<Type> { typeof(ISceneryService), typeof(IDataBusService), typeof(ISceneGUIService), typeof(IVehicleService), typeof(IAWSCameraService), typeof(IEnvironmentService), typeof(IVegetationService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IInfractionService), typeof(IStatisticService) } },
-            { Mode.Debug, new List<Type> { typeof(ISceneryService), typeof(IDataBusService), typeof(ISceneGUIService), typeof(IVehicleService), typeof(IAWSCameraService), typeof(IEnvironmentService), typeof(IVegetationService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IInfractionService), typeof(IStatisticService) } }
+            { Mode.Simulation, new List<Type> { typeof(ISceneryService), typeof(IDataBusService), typeof(ISceneGUIService), typeof(IVehicleService), typeof(ISceneAudioService), typeof(IAWSCameraService), typeof(IEnvironmentService), typeof(IVegetationService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IInfractionService), typeof(IStatisticService) } },
+            { Mode.Replay, new List<Type> { typeof(IDataBusService), typeof(ISceneGUIService), typeof(ITelemetryService) } },
+            { Mode.TrainingManager, new List<Type> { typeof(ISceneryService), typeof(IDataBusService), typeof(ISceneGUIService), typeof(IVehicleService), typeof(ISceneAudioService), typeof(IAWSCameraService), typeof(IEnvironmentService), typeof(IVegetationService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IInfractionService), typeof(IStatisticService) } },
+            { Mode.Debug, new List<Type> { typeof(ISceneryService), typeof(IDataBusService), typeof(ISceneGUIService), typeof(IVehicleService), typeof(ISceneAudioService), typeof(IAWSCameraService), typeof(IEnvironmentService), typeof(IVegetationService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IInfractionService), typeof(IStatisticService) } }
         };
 
         private static readonly Type[] EnvironmentModifiersManagers =
@@ -66,6 +72,14 @@ namespace TellaDor.Installers
             {
                 Container.Bind<IExerciseConfigurationPlugin>().To<SceneExerciseConfigurationPlugin>().AsSingle();
             }
+            else if (mode == Mode.Simulation)
+            {
+                Container.Bind<IExerciseConfigurationPlugin>().To<NetExerciseConfigurationPlugin>().AsSingle();
+            }
+            else if (mode == Mode.Replay)
+            {
+                Container.Bind<IExerciseConfigurationPlugin>().To<ReplayExerciseConfigurationPlugin>().AsSingle();
+            }
             else
             {
                 Container.Bind<IExerciseConfigurationPlugin>().To<SimExerciseConfigurationPlugin>().AsSingle();
@@ -74,7 +88,10 @@ namespace TellaDor.Installers
             Container.Bind<ISceneInjectPlugin>().To<SceneInjectPlugin>().AsSingle();
             Container.Bind<IServicesLoaderPlugin>().To<ServicesLoaderPlugin>().AsSingle();
             Container.Bind<IExerciseInstantiatorPlugin>().To<ExerciseInstantiatorPlugin>().AsSingle();
+            Container.Bind<INetInitializeFirstStepPlugin>().To<NetInitializeFirstStepPlugin>().AsSingle();
+            Container.Bind<INetInitializeSecondStepPlugin>().To<NetInitializeSecondStepPlugin>().AsSingle();
             Container.Bind<INetInitializeThirdStepPlugin>().To<NetInitializeThirdStepPlugin>().AsSingle();
+            Container.Bind<IAlgorixEnablerPlugin>().To<AlgoryxSimulationPlugin>().AsSingle();
 
             Container.BindInterfacesTo<VehicleService>().FromNewComponentOnNewGameObject().AsSingle();
             Container.BindInterfacesTo<StatisticsService>().FromNewComponentOnNewGameObject().AsSingle();
@@ -82,6 +99,8 @@ namespace TellaDor.Installers
             {
                 Container.BindInterfacesTo<ReplayDataBusService>().AsSingle();
                 Container.Bind<IInfractionService>().To<DummyInfractionService>().AsSingle();
+                Container.BindInterfacesTo<SceneReplayService>().AsSingle();
+                Container.BindInterfacesTo<ReplayTelemetryService>().AsSingle();
             }
             else
             {
@@ -92,6 +111,8 @@ namespace TellaDor.Installers
                 Container.BindInterfacesTo<VehicleWiperManager>().FromNewComponentOnNewGameObject().AsSingle();
                 Container.Bind<DataBusWriter>().FromNewComponentOnNewGameObject().AsSingle().NonLazy();
             }
+            Container.BindInterfacesTo<SceneAudioService>().FromNewComponentOnNewGameObject().AsSingle();
+            Container.BindIFactory<GameObject[], GameObject, bool>().FromFactory<VehicleSoundsFactory>();
             var cameraSettings = UnityEngine.Resources.Load<VehicleCameraSettings>("Settings/VehicleCameraSettings");
             Container.BindInstance(cameraSettings.CameraSettings.ToArray());
             Container.BindInstance(cameraSettings.BehaviourData.ToArray());
@@ -121,6 +142,9 @@ namespace TellaDor.Installers
             Container.DeclareSignal<StartSpawnSignal>();
             Container.DeclareSignal<EndSpawnSignal>();
             Container.BindInterfacesTo<SceneGUIService>().AsSingle();
+            Container.BindInterfacesAndSelfTo<SMKTimeManager>().AsSingle();
+            Container.BindInterfacesAndSelfTo<EventHistoryLogger>().AsSingle();
+            Container.BindInterfacesTo<DriverTargetService>().AsSingle();
         }
     }
 }

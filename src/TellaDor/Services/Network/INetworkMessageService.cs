@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using TellaDor;
 using TellaDor.Services.Network.Messages;
 using UnityEngine.Networking;
@@ -10,7 +11,10 @@ public enum NetMessageType
     SPAWN_REQUEST,
     SPAWN_RESPONSE,
     DESTROY_REQUEST,
-    VEHICLE_CAMERA_PIVOTS
+    VEHICLE_CAMERA_PIVOTS,
+    CONFIGURATION,
+    EXERCISE_PARAMETERS,
+    PI_EVENT
 }
 
 /// <summary>
@@ -31,6 +35,8 @@ public interface INetworkMessageService
 
     void RegisterServerMessageHandler(NetMessageType type, Action<NetworkMessage> handler);
 
+    void UnRegisterServerMessageHandler(NetMessageType type);
+
     /// <summary>
     /// The server relays the messages of this type to every client but the sender.
     /// </summary>
@@ -41,6 +47,12 @@ public interface INetworkMessageService
     void ServerSendMessageToClient(NetworkConnection connection, NetMessageType type, BaseNetMessage message);
 
     void ClientSendErrorMessage(NetError error);
+
+    /// <summary>
+    /// Calls back with the exercise configuration and parameters the server sends in answer to
+    /// the client's configuration request, at once if they already came.
+    /// </summary>
+    void RequestExerciseConfiguration(Action<IExerciseConfiguration, Dictionary<string, string>> onReceived);
 }
 
 namespace TellaDor
