@@ -4,6 +4,7 @@ namespace UnityEngine
     public sealed class Camera : Behaviour
     {
         public float fieldOfView = 60f;
+        public int cullingMask = -1;
 
         public RenderTexture targetTexture { get; set; }
     }

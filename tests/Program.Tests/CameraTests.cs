@@ -97,5 +97,19 @@ namespace Tests
             }
             Assert.Equal(new[] { 30f, 30f, 150f }, distances);
         }
+
+        [Fact]
+        public void TheTreesAreCulledForTheCameraOfEachNewView()
+        {
+            var cameras = StartCamera();
+            RunUntil(() => Resolve<IOrchestrator>().OrchestratorReady);
+            var trees = Object.FindObjectOfType<QP.TreeSystem.TreeSystemController>();
+            RunUntil(() => trees.Cameras.Count > 0, 200);
+            Assert.Equal(cameras.MainLogicCamera.EnvironmentCameras, trees.Cameras);
+
+            Press("CameraExternal");
+            Assert.Empty(trees.Cameras);
+            RunUntil(() => trees.Cameras.Count > 0, 200);
+        }
     }
 }

@@ -10,6 +10,7 @@ using UnityEngine;
 using VehicleDynamics;
 using Zenject;
 using Object = UnityEngine.Object;
+using AWSCamera = TellaDor.Services.AWSCamera;
 
 namespace Legacy.Culling
 {

@@ -121,6 +121,8 @@ namespace TellaDor.Installers
             Container.Bind<PivotHandler>().AsSingle();
             Container.Bind<ISpecialScreenService>().To<SpecialScreenService>().AsSingle();
             Container.Bind<IRearviewService>().To<RearviewService>().AsSingle();
+            Container.Bind<IEnvironmentComponents>().To<EnvironmentComponents>().AsSingle();
+            Container.Bind<Legacy.Culling.CullingManager>().AsSingle().NonLazy();
             Container.BindInterfacesTo<VegetationService>().FromNewComponentOnNewGameObject().AsSingle();
             Container.BindInterfacesTo<AWSCameraService>().FromComponentInNewPrefabResource("Cameras/AWSCameraService").AsSingle();
             Container.BindInterfacesTo<GameObjectCreationService>().FromNewComponentOnNewGameObject().AsSingle();

@@ -28,6 +28,8 @@ namespace TellaDor.Services
 
         Camera[] EnvironmentCameras { get; }
 
+        GameObject CameraGameObject { get; }
+
         void ApplyBreathalyerLevel(BreathalyzerLevel level);
 
         void ApplyTirednessLevel(TirednessLevel level);

@@ -65,6 +65,8 @@ namespace TellaDor.Services
 
         public Collider CameraCollider => GetComponent<Collider>();
 
+        public GameObject CameraGameObject => gameObject;
+
         public void EnableInstancedCamerasWithLayer(bool enable, string layer)
         {
             int layerIndex = LayerMask.NameToLayer(layer);

@@ -20,7 +20,15 @@ namespace TellaDor.Services
 
         public Camera[] GetRearviewCameras()
         {
-            return _vehicleService.MainVehicle.Model3D.GetComponentsInChildren<Camera>(true).Where(c => c.name.Contains("Rearview")).ToArray();
+            return _vehicleService.MainVehicle.Model3D.GetComponentsInChildren<RearviewCameras>(true).Select(r => r.GetComponent<Camera>()).ToArray();
         }
+    }
+
+    /// <summary>
+    /// Marks a rear-view mirror's camera.
+    /// </summary>
+    [RequireComponent(typeof(Camera))]
+    public class RearviewCameras : MonoBehaviour
+    {
     }
 }

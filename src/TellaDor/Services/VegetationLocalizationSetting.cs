@@ -20,6 +20,10 @@ namespace TellaDor.Services
     /// </summary>
     public interface IAWSPIPOCameraService
     {
+        ILogicCamera PICamera { get; }
+
         ILogicCamera POLogicCamera { get; }
+
+        event TellaDor.Services.AWSCamera.CameraPivotChanged OnCameraPivotChanged;
     }
 }
