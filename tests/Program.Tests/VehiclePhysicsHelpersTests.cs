@@ -23,6 +23,7 @@ namespace Tests
             public event Action<bool> OnParkingSensorActivated;
             public event Action<bool> OnExpansionJointSensorActivated;
             public event Action<bool> OnEmergencyArea;
+            public event Action<bool> OnCeilingChanged;
 
             public bool IsRoofed => false;
 

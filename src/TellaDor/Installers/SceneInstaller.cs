@@ -41,10 +41,10 @@ namespace TellaDor.Installers
 
         private static readonly Dictionary<Mode, List<Type>> ServicesByMode = new Dictionary<Mode, List<Type>>
         {
-            { Mode.Simulation, new List<Type> { typeof(ISceneryService), typeof(IDataBusService), typeof(ISceneGUIService), typeof(IEnvironmentService), typeof(IVehicleService), typeof(ISceneAudioService), typeof(IAWSCameraService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IInfractionService), typeof(IStatisticService) } },
+            { Mode.Simulation, new List<Type> { typeof(ISceneryService), typeof(IDataBusService), typeof(ISceneGUIService), typeof(IVehicleService), typeof(ISceneAudioService), typeof(IAWSCameraService), typeof(IEnvironmentService), typeof(IVegetationService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IInfractionService), typeof(IStatisticService) } },
             { Mode.Replay, new List<Type> { typeof(IDataBusService), typeof(ISceneGUIService), typeof(ITelemetryService) } },
-            { Mode.TrainingManager, new List<Type> { typeof(ISceneryService), typeof(IDataBusService), typeof(ISceneGUIService), typeof(IEnvironmentService), typeof(IVehicleService), typeof(ISceneAudioService), typeof(IAWSCameraService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IInfractionService), typeof(IStatisticService) } },
-            { Mode.Debug, new List<Type> { typeof(ISceneryService), typeof(IDataBusService), typeof(ISceneGUIService), typeof(IEnvironmentService), typeof(IVehicleService), typeof(ISceneAudioService), typeof(IAWSCameraService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IInfractionService), typeof(IStatisticService) } }
+            { Mode.TrainingManager, new List<Type> { typeof(ISceneryService), typeof(IDataBusService), typeof(ISceneGUIService), typeof(IVehicleService), typeof(ISceneAudioService), typeof(IAWSCameraService), typeof(IEnvironmentService), typeof(IVegetationService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IInfractionService), typeof(IStatisticService) } },
+            { Mode.Debug, new List<Type> { typeof(ISceneryService), typeof(IDataBusService), typeof(ISceneGUIService), typeof(IVehicleService), typeof(ISceneAudioService), typeof(IAWSCameraService), typeof(IEnvironmentService), typeof(IVegetationService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IInfractionService), typeof(IStatisticService) } }
         };
 
         private static readonly Type[] EnvironmentModifiersManagers =
@@ -120,11 +120,18 @@ namespace TellaDor.Installers
             Container.Bind<IAWSCameraSystem>().To<AWSCameraSystem>().AsSingle();
             Container.Bind<PivotHandler>().AsSingle();
             Container.Bind<ISpecialScreenService>().To<SpecialScreenService>().AsSingle();
+            Container.Bind<IRearviewService>().To<RearviewService>().AsSingle();
+            Container.Bind<IEnvironmentComponents>().To<EnvironmentComponents>().AsSingle();
+            Container.Bind<Legacy.Culling.CullingManager>().AsSingle().NonLazy();
+            Container.BindInterfacesTo<VegetationService>().FromNewComponentOnNewGameObject().AsSingle();
             Container.BindInterfacesTo<AWSCameraService>().FromComponentInNewPrefabResource("Cameras/AWSCameraService").AsSingle();
             Container.BindInterfacesTo<GameObjectCreationService>().FromNewComponentOnNewGameObject().AsSingle();
             Container.BindInstance(UnityEngine.ScriptableObject.CreateInstance<ScenesDataSetting>());
             Container.BindInterfacesTo<SceneryService>().AsSingle();
             Container.BindInterfacesTo<EnvironmentService>().AsSingle();
+            Container.Bind<TellaDor.Services.EnvironmentService.Shadow.IShadowManager>().To<TellaDor.Services.EnvironmentService.Shadow.ShadowManager>().AsSingle();
+            Container.Bind<IEnvironmentBridgeManager>().To<EnviroSkyManager>().AsSingle().WhenInjectedInto<IEnvironmentService>();
+            Container.Bind<EnviroSkyMgr>().FromComponentInNewPrefabResource("Environment/EnviroSky").AsSingle().WhenInjectedInto<EnviroSkyManager>();
             foreach (var manager in EnvironmentModifiersManagers)
             {
                 Container.Bind<IModifiersManager>().To(manager).AsSingle().WhenInjectedInto<IEnvironmentService>();

@@ -26,6 +26,10 @@ namespace TellaDor.Services
     {
         ICameraPerceptionController PerceptionController { get; }
 
+        Camera[] EnvironmentCameras { get; }
+
+        GameObject CameraGameObject { get; }
+
         void ApplyBreathalyerLevel(BreathalyzerLevel level);
 
         void ApplyTirednessLevel(TirednessLevel level);

@@ -34,8 +34,9 @@ namespace TellaDor.Services.EnvironmentService
     /// <summary>
     /// Takes the weather, daytime and modifier events from the exercise parameters ("DAYTIME",
     /// "WEATHER", "WEATHER_INTENSITY", "WIND_INTENSITY", "WIND_DIRECTION" and "MODIFIERS", a
-    /// comma-separated list of events) and has its modifier managers apply them; every change
-    /// applies them again and is announced.
+    /// comma-separated list of events) and has its modifier managers apply them, and its bridges
+    /// take them to the scene's systems (the sky) that follow the main vehicle; every change applies
+    /// them again and is announced.
     /// </summary>
     public class EnvironmentService : AbstractService, IEnvironmentService
     {
@@ -66,6 +67,12 @@ namespace TellaDor.Services.EnvironmentService
         [Inject]
         private IContextService _contextService = default;
 
+        [InjectOptional]
+        private List<IEnvironmentBridgeManager> _bridges = new List<IEnvironmentBridgeManager>();
+
+        [Inject]
+        private VehicleDynamics.IVehicleService _vehicleService = default;
+
         public EnvironmentService(ServiceHelper serviceHelper) : base(serviceHelper)
         {
         }
@@ -95,10 +102,18 @@ namespace TellaDor.Services.EnvironmentService
             {
                 foreach (var name in modifiers.Split(',', StringSplitOptions.RemoveEmptyEntries))
                 {
-                    _configuration.CurrentModifierEventsState[Parse(name, EnvironmentParams.TModifier.FOG)] = true;
+                    if (TryParse(name, out EnvironmentParams.TModifier modifier))
+                    {
+                        _configuration.CurrentModifierEventsState[modifier] = true;
+                    }
                 }
             }
             Apply();
+            foreach (var bridge in _bridges)
+            {
+                bridge.OnBridgeReady += ApplyTo;
+                bridge.Initialize(_vehicleService.MainVehicle.Model3D.transform);
+            }
             IsServiceReady = true;
             OnServiceReady?.Invoke(this);
         }
@@ -110,6 +125,11 @@ namespace TellaDor.Services.EnvironmentService
         public void FinalizeInScene()
         {
             IsServiceReady = false;
+            foreach (var bridge in _bridges)
+            {
+                bridge.OnBridgeReady -= ApplyTo;
+                bridge.Dispose();
+            }
         }
 
         public void ChangeDaytime(EnvironmentParams.TDaytime daytime)
@@ -145,22 +165,29 @@ namespace TellaDor.Services.EnvironmentService
             _configuration.Applied.Clear();
             _configuration.Applied.AddRange(_modifiersManagers.Where(m => m.IsApplied(_configuration)).Select(m => m.CreateModifier()));
             Debug.Log($"Environment: {_configuration.CurrentDaytime} {_configuration.CurrentWeather} {_configuration.CurrentIntensity}, modifiers {string.Join(",", _configuration.Applied.Select(m => m.ConfigurationId))}");
+            _bridges.Where(b => b.IsBridgeReady).ToList().ForEach(ApplyTo);
             OnEnvConfiguration?.Invoke(_configuration);
+        }
+
+        private void ApplyTo(IEnvironmentBridgeManager bridge)
+        {
+            bridge.Apply(_configuration.CurrentDaytime);
+            bridge.Apply(_configuration.CurrentWeather, _configuration.CurrentIntensity);
         }
 
         private static T Read<T>(Dictionary<string, string> parameters, string key, T value) where T : struct
         {
-            return parameters.TryGetValue(key, out string text) ? Parse(text, value) : value;
+            return parameters.TryGetValue(key, out string text) && TryParse(text, out T parsed) ? parsed : value;
         }
 
-        private static T Parse<T>(string text, T value) where T : struct
+        private static bool TryParse<T>(string text, out T value) where T : struct
         {
-            if (Enum.TryParse(text.Trim(), true, out T parsed) && Enum.IsDefined(typeof(T), parsed))
+            if (Enum.TryParse(text.Trim(), true, out value) && Enum.IsDefined(typeof(T), value))
             {
-                return parsed;
+                return true;
             }
             Debug.LogError($"EnvironmentService: unknown {typeof(T).Name} {text}");
-            return value;
+            return false;
         }
     }
 }
