@@ -11,6 +11,8 @@ namespace Perception
 
         bool IsRoofed { get; }
 
+        event Action<bool> OnCeilingChanged;
+
         /// <summary>
         /// Raised with true when the vehicle enters an emergency braking area, false when it leaves.
         /// </summary>

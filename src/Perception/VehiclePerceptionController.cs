@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using Perception.Sensor;
 using UnityEngine;
 using VehicleDynamics;
@@ -8,15 +10,21 @@ namespace Perception
     /// <summary>
     /// The vehicle's sensors. The parking sensor works while the running engine is in reverse and
     /// measures, up to its range, the distance from the vehicle to the nearest collider behind it;
-    /// the ceiling sensor tells whether the vehicle is under a roof.
+    /// the ceiling sensor tells whether the vehicle is under a roof; the cones ("Cone" tag) its body
+    /// touches are told once as each one is touched.
     /// </summary>
     public class VehiclePerceptionController : MonoBehaviour, IVehiclePerceptionController
     {
+        public const string ConeTag = "Cone";
+
+        public bool parkingSensorEnabled = true;
+
         public float parkingSensorRange = 5f;
 
         private readonly CeilingSensor _ceilingSensor = new CeilingSensor();
         private IEngine _engine;
         private IGearbox _gearbox;
+        private readonly HashSet<Collider> _touchedCones = new HashSet<Collider>();
 
         public event Action OnConeCollision;
         public event Action<bool> OnEmergencyArea;
@@ -27,7 +35,19 @@ namespace Perception
 
         public bool IsParkingSensorActivated { get; private set; }
 
+        public bool IsParkingSensorEnabled => parkingSensorEnabled;
+
+        public bool IsEntityInParkingSensor => IsParkingSensorActivated && DistanceDetectedInParkingSensor < parkingSensorRange;
+
+        public int ParkingSensorDistanceComparer { get; private set; }
+
         public bool IsRoofed => _ceilingSensor.IsIn;
+
+        public event Action<bool> OnCeilingChanged
+        {
+            add { _ceilingSensor.onCeilingChanged += value; }
+            remove { _ceilingSensor.onCeilingChanged -= value; }
+        }
 
         private void Start()
         {
@@ -40,6 +60,7 @@ namespace Perception
         private void Update()
         {
             _ceilingSensor.Update();
+            DetectCones();
             bool active = _engine != null && _engine.IsWorking() && _gearbox.Gear() < 0;
             DistanceDetectedInParkingSensor = active ? DistanceBehind() : parkingSensorRange;
             if (active != IsParkingSensorActivated)
@@ -49,9 +70,22 @@ namespace Perception
             }
         }
 
+        private void DetectCones()
+        {
+            var body = transform.GetSolidColliders();
+            var touched = FindObjectsOfType<Collider>().Where(c => c.enabled && c.CompareTag(ConeTag) && body.Any(b => b.bounds.Intersects(c.bounds))).ToList();
+            if (touched.Any(c => !_touchedCones.Contains(c)))
+            {
+                OnConeCollision?.Invoke();
+            }
+            _touchedCones.Clear();
+            _touchedCones.UnionWith(touched);
+        }
+
         private float DistanceBehind()
         {
-            float nearest = parkingSensorRange;
+            float left = parkingSensorRange;
+            float right = parkingSensorRange;
             Vector3 position = transform.position;
             foreach (var collider in FindObjectsOfType<Collider>())
             {
@@ -63,10 +97,14 @@ namespace Perception
                 Vector3 closest = Vector3.Max(bounds.min, Vector3.Min(bounds.max, position));
                 if (Vector3.Dot(closest - position, transform.forward) < 0f)
                 {
-                    nearest = Mathf.Min(nearest, Vector3.Distance(closest, position));
+                    float distance = Vector3.Distance(closest, position);
+                    float side = Vector3.Dot(closest - position, transform.right);
+                    left = side <= 0f ? Mathf.Min(left, distance) : left;
+                    right = side >= 0f ? Mathf.Min(right, distance) : right;
                 }
             }
-            return nearest;
+            ParkingSensorDistanceComparer = left < right ? -1 : right < left ? 1 : 0;
+            return Mathf.Min(left, right);
         }
     }
 }

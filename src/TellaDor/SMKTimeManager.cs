@@ -6,12 +6,12 @@ using Zenject;
 namespace TellaDor
 {
     /// <summary>
-    /// Times the exercise from InitializeExercise to FinalizeExercise; with an "EXERCISE_TIME"
+    /// Times the exercise from InitializeExercise to FinalizeExercise; with an "SESSION_TIME"
     /// parameter (seconds) the exercise completes when that time is up, without one it is infinite.
     /// </summary>
     public class SMKTimeManager : ITickable
     {
-        public const string ExerciseTimeParam = "EXERCISE_TIME";
+        public const string ExerciseTimeParam = "SESSION_TIME";
 
         [Inject]
         private IContextService _context;

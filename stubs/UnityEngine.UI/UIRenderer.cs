@@ -52,10 +52,15 @@ namespace UnityEngine.UI
                 return;
             }
             Text line = parent.GetComponent<Text>();
+            TMPro.TMP_Text tmpLine = parent.GetComponent<TMPro.TMP_Text>();
             Image image = parent.GetComponent<Image>();
-            if (line != null && line.text.Length > 0)
+            if (line != null && !string.IsNullOrEmpty(line.text))
             {
                 text.AppendLine("  " + line.text);
+            }
+            else if (tmpLine != null && !string.IsNullOrEmpty(tmpLine.text))
+            {
+                text.AppendLine("  " + System.Text.RegularExpressions.Regex.Replace(tmpLine.text, "<[^>]*>", string.Empty));
             }
             else if (image != null && (image.sprite != null || image.material != null))
             {

@@ -4,7 +4,6 @@ namespace UnityEngine
     public abstract class Collider : Component
     {
         public bool enabled = true;
-
         public bool isTrigger;
 
         public abstract Bounds bounds { get; }

@@ -119,7 +119,7 @@ namespace UnityEngine
                 try
                 {
                     RunPass(Message.FixedUpdate);
-                    TriggerMessages.Step();
+                    Physics.Simulate();
                     s_FixedCount++;
                     Coroutines.Resume(Coroutine.Wait.FixedUpdate);
                     Raise(FixedStepped);

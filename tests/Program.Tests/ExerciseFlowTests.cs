@@ -97,7 +97,7 @@ namespace Tests
         [InlineData(true)]
         public void TheExerciseTimeEndsAtItsLimitUnlessTheExerciseIsLeftBefore(bool escape)
         {
-            StartExercise("EXERCISE_TIME=0.5");
+            StartExercise("SESSION_TIME=0.5");
             bool completed = false;
             Resolve<SMKTimeManager>().OnExerciseCompleted += () => completed = true;
             float start = Time.time;
@@ -121,7 +121,7 @@ namespace Tests
         [InlineData("session closing", "Escaped")]
         public void WaitingForTheEndLeavesOnTheFirstOfTimeTrainingManagerEscapeOrSessionClosing(string end, string leftTo)
         {
-            StartExercise("EXERCISE_TIME=0.5");
+            StartExercise("SESSION_TIME=0.5");
             var trainingManager = new GameObject("TrainingManager").AddComponent<TellaDor.Services.TrainingManager.TrainingManagerSceneService>();
             var closing = Resolve<SimClosingNetSessionSignal>();
             var action = new WaitForFSMToEndAction(closing) { TimeEndEvent = new FsmEvent("TIME"), EscapeEndEvent = new FsmEvent("ESCAPE") };

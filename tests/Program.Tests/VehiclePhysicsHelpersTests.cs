@@ -23,12 +23,19 @@ namespace Tests
             public event Action<bool> OnParkingSensorActivated;
             public event Action<bool> OnExpansionJointSensorActivated;
             public event Action<bool> OnEmergencyArea;
+            public event Action<bool> OnCeilingChanged;
 
             public bool IsRoofed => false;
 
             public float DistanceDetectedInParkingSensor => 0f;
 
             public bool IsParkingSensorActivated => false;
+
+            public bool IsParkingSensorEnabled => false;
+
+            public bool IsEntityInParkingSensor => false;
+
+            public int ParkingSensorDistanceComparer => 0;
 
             public void Area(bool inside) => OnEmergencyArea?.Invoke(inside);
         }

@@ -23,7 +23,23 @@ namespace TellaDor.Installers
         /// </summary>
         private static readonly Dictionary<string, string> DescriptorsToComponents = new Dictionary<string, string>
         {
-            { "TellaDor.HUD.HDES_FreePracticeMenu", "TellaDor.HUD.HCOM_FreePracticeMenu" }
+            { "TellaDor.HUD.HDES_FreePracticeMenu", "TellaDor.HUD.HCOM_FreePracticeMenu" },
+            { "TellaDor.HUD.HDES_IG_Timer", "TellaDor.HUD.HCOM_IG_Timer" },
+            { "TellaDor.HUD.HDES_IG_InfractionsBar", "TellaDor.HUD.HCOM_IG_InfractionsBar" },
+            { "TellaDor.HUD.HDES_IG_DriverLicensePanel", "TellaDor.HUD.HCOM_IG_DriverLicensePanel" },
+            { "TellaDor.HUD.HDES_IG_MessagePanel", "TellaDor.HUD.HCOM_IG_MessagePanel" },
+            { "TellaDor.HUD.HDES_IG_IndicationsPanel", "TellaDor.HUD.HCOM_IG_IndicationsPanel" },
+            { "TellaDor.HUD.HDES_IG_SlopePanel", "TellaDor.HUD.HCOM_IG_SlopePanel" },
+            { "TellaDor.HUD.HDES_IG_ParkingSensorPanel", "TellaDor.HUD.HCOM_IG_ParkingSensorPanel" },
+            { "TellaDor.HUD.HDES_IG_WeatherAndTime", "TellaDor.HUD.HCOM_IG_WeatherAndTime" },
+            { "TellaDor.HUD.HDES_PedalIndicationPanel", "TellaDor.HUD.HCOM_PedalIndicationPanel" },
+            { "TellaDor.HUD.HDES_Speedometer", "TellaDor.HUD.HCOM_SpeedometerHandler" },
+            { "TellaDor.HUD.HDES_Tachometer", "TellaDor.HUD.HCOM_TachometerHandler" },
+            { "TellaDor.HUD.HDES_TP_Lights", "TellaDor.HUD.TPLightsHandler" },
+            { "TellaDor.HUD.HDES_ControlPanel", "TellaDor.HUD.HCOM_ControlPanel" },
+            { "TellaDor.HUD.HDES_AcceleratorDescriptor", "TellaDor.HUD.HCOM_AcceleratorHandler" },
+            { "TellaDor.HUD.HDES_BrakeDescriptor", "TellaDor.HUD.HCOM_BrakeHandler" },
+            { "TellaDor.HUD.HDES_ClutchDescriptor", "TellaDor.HUD.HCOM_ClutchHandler" }
         };
 
         public Mode mode = Mode.Simulation;

@@ -3,8 +3,12 @@ using Zenject;
 
 namespace TellaDor.Services
 {
+    public delegate void TargetChange(DriverTargetService.TargetKey targetType, ITargetValue targetValue);
+
     public interface IDriverTargetService
     {
+        event TargetChange OnTargetChange;
+
         bool IsServiceReady { get; }
 
         int MaxPoints { get; }
@@ -19,6 +23,17 @@ namespace TellaDor.Services
     public class DriverTargetService : IDriverTargetService, IInitializable, IInitializeInScene
     {
         public const string LicensePointsParam = "LICENSE_POINTS";
+
+        public enum TargetKey
+        {
+            Accelerator,
+            Brake,
+            Clutch,
+            Speedometer,
+            Tachometer
+        }
+
+        public event TargetChange OnTargetChange;
 
         [Inject]
         private IContextService _context;
@@ -50,5 +65,18 @@ namespace TellaDor.Services
                 IsServiceReady = true;
             }
         }
+    }
+
+    public interface ITargetValue
+    {
+    }
+
+    /// <summary>
+    /// A target range: on a pedal the travel from 0 to 1, on a gauge the gauge's units.
+    /// </summary>
+    public class RangeTargetValue : ITargetValue
+    {
+        public float MinValue;
+        public float MaxValue;
     }
 }

@@ -47,5 +47,7 @@ namespace TellaDor.Services
         void EnableMonitors(bool enable);
 
         bool IsVRActive { get; }
+
+        IAnimDefinition GetAnimationDefinition(string animKey);
     }
 }

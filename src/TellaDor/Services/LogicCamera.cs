@@ -61,6 +61,12 @@ namespace TellaDor.Services
 
         public ICameraPerceptionController PerceptionController => GetComponent<ICameraPerceptionController>();
 
+        public Camera[] EnvironmentCameras => GetComponentsInChildren<Camera>(true);
+
+        public Collider CameraCollider => GetComponent<Collider>();
+
+        public GameObject CameraGameObject => gameObject;
+
         public void EnableInstancedCamerasWithLayer(bool enable, string layer)
         {
             int layerIndex = LayerMask.NameToLayer(layer);

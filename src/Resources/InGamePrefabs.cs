@@ -1,0 +1,107 @@
+using System.Linq;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace TellaDor.HUD.Prefabs
+{
+    [ResourceAsset("InGameScreen")]
+    public class InGameScreenPrefab : IResourceBuilder
+    {
+        public Object Build()
+        {
+            HSCR_InGameScreen screen = HudPrefabs.Screen<HSCR_InGameScreen>("InGameScreen");
+            HDES_IG_Timer timer = HudPrefabs.Child(screen, "Timer").AddComponent<HDES_IG_Timer>();
+            timer.TimerText = timer.gameObject.AddComponent<TextMeshProUGUI>();
+
+            HDES_IG_InfractionsBar bar = HudPrefabs.Child(screen, "InfractionsBar").AddComponent<HDES_IG_InfractionsBar>();
+            bar.infractionBars = Bars(bar, "Security");
+            bar.counterInfraction = HudPrefabs.Child(bar, "SecurityCount").AddComponent<Text>();
+            bar.errorBars = Bars(bar, "Efficiency");
+            bar.counterError = HudPrefabs.Child(bar, "EfficiencyCount").AddComponent<Text>();
+
+            HDES_IG_DriverLicensePanel license = HudPrefabs.Child(screen, "DriverLicensePanel").AddComponent<HDES_IG_DriverLicensePanel>();
+            license.licensePoints = HudPrefabs.Child(license, "Points").AddComponent<Text>();
+            license.bars = Bars(license, "Bar").Select(b => b.gameObject).ToList();
+
+            HDES_IG_MessagePanel messages = HudPrefabs.Child(screen, "MessagePanel").AddComponent<HDES_IG_MessagePanel>();
+            messages.verticalLayout = HudPrefabs.Child(messages, "Messages").AddComponent<VerticalLayoutGroup>();
+            messages.messagePanelPrefab = Resources.Load<GameObject>("IG_MessagePanelPrefab");
+
+            HDES_IG_IndicationsPanel indications = HudPrefabs.Child(screen, "IndicationsPanel").AddComponent<HDES_IG_IndicationsPanel>();
+            indications.indicationBody = indications.gameObject.AddComponent<CanvasGroup>();
+            indications.indicationImage = HudPrefabs.Child(indications, "Icon").AddComponent<Image>();
+            indications.indicationText = HudPrefabs.Child(indications, "Text").AddComponent<Text>();
+
+            HDES_IG_WeatherAndTime weather = HudPrefabs.Child(screen, "WeatherAndTime").AddComponent<HDES_IG_WeatherAndTime>();
+            weather.weatherIcon = HudPrefabs.Child(weather, "Weather").AddComponent<Image>();
+            weather.timeIcon = HudPrefabs.Child(weather, "Time").AddComponent<Image>();
+
+            HDES_IG_ParkingSensorPanel parking = HudPrefabs.Child(screen, "ParkingSensorPanel").AddComponent<HDES_IG_ParkingSensorPanel>();
+            parking.ParkingSensorPanel = parking.gameObject.AddComponent<CanvasGroup>();
+            parking.ParkingSensorHeader = Sliding(parking, "Header", "sliding_parkingSensor");
+            parking.ParkingSensorBody = Sliding(parking, "Body", "slidingBody_parkingSensor");
+            parking.LeftSensorImage = HudPrefabs.Child(parking.ParkingSensorBody, "Left").AddComponent<Image>();
+            parking.RightSensorImage = HudPrefabs.Child(parking.ParkingSensorBody, "Right").AddComponent<Image>();
+            parking.ParkingSensorText = HudPrefabs.Child(parking.ParkingSensorBody, "Distance").AddComponent<TextMeshProUGUI>();
+
+            HDES_IG_SlopePanel slope = HudPrefabs.Child(screen, "SlopePanel").AddComponent<HDES_IG_SlopePanel>();
+            slope.INFSlope = HudPrefabs.Child(slope, "Grade").AddComponent<Text>().gameObject;
+            slope.SlopeSign = HudPrefabs.Child(slope, "Sign").AddComponent<Image>().gameObject;
+
+            GameObject pedals = HudPrefabs.Child(screen, "PedalIndicationPanel");
+            pedals.AddComponent<HDES_PedalIndicationPanel>();
+            Pedal(pedals.AddComponent<HDES_AcceleratorDescriptor>(), "Accelerator");
+            Pedal(pedals.AddComponent<HDES_BrakeDescriptor>(), "Brake");
+            Pedal(pedals.AddComponent<HDES_ClutchDescriptor>(), "Clutch");
+            return screen.gameObject;
+        }
+
+        private static Image[] Bars(Component parent, string name)
+        {
+            Image[] bars = new Image[4];
+            for (int i = 0; i < bars.Length; i++)
+            {
+                bars[i] = HudPrefabs.Child(parent, name + i).AddComponent<Image>();
+            }
+            return bars;
+        }
+
+        /// <summary>
+        /// A part that slides in and out with its clip.
+        /// </summary>
+        private static CanvasGroup Sliding(Component parent, string name, string clip)
+        {
+            GameObject part = HudPrefabs.Child(parent, name);
+            part.AddComponent<Animation>()[clip].length = 0.5f;
+            return part.AddComponent<CanvasGroup>();
+        }
+
+        /// <summary>
+        /// A pedal's bar: the fill, and the target band with its two marks inside the bar.
+        /// </summary>
+        private static void Pedal(HDES_PedalDescriptor pedal, string name)
+        {
+            GameObject bar = HudPrefabs.Child(pedal, name);
+            ((RectTransform)bar.transform).sizeDelta = new Vector2(20, 100);
+            pedal.Text = HudPrefabs.Label(bar.transform, "Title", name);
+            pedal.FillImage = HudPrefabs.Child(bar.transform, "Fill").AddComponent<Image>();
+            pedal.TargetTransform = HudPrefabs.Child(bar.transform, "Target").AddComponent<Image>().transform;
+            pedal.UpTargetTransform = (RectTransform)HudPrefabs.Child(pedal.TargetTransform, "Up").transform;
+            pedal.DownTargetTransform = (RectTransform)HudPrefabs.Child(pedal.TargetTransform, "Down").transform;
+        }
+    }
+
+    [ResourceAsset("IG_MessagePanelPrefab")]
+    public class MessagePanelItemPrefab : IResourceBuilder
+    {
+        public Object Build()
+        {
+            GameObject item = new GameObject("Message", typeof(RectTransform), typeof(CanvasGroup));
+            HDES_IG_MessagePanelPrefab descriptor = item.AddComponent<HDES_IG_MessagePanelPrefab>();
+            descriptor.icon = HudPrefabs.Child(descriptor, "Icon").AddComponent<Image>();
+            descriptor.message = HudPrefabs.Child(descriptor, "Text").AddComponent<Text>();
+            return item;
+        }
+    }
+}
