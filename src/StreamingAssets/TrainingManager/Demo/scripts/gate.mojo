@@ -1,4 +1,5 @@
 // The gate counts once, then the exercise ends.
+Trigger.Enable("Gate", false);
 Objective.Increase("tm_demo_goal_gate");
 Logger.HideMessage();
 if (Infractions.HasBeenCommitted("WrongGearShift")) {
