@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using MojoSharp.Utils;
+using RouteCreator;
 
 namespace TellaDor.Services.TrainingManager
 {
