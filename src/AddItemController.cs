@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// The Training Manager editor's menu of items to add, with a button per kind of item.
 /// </summary>
-public class AddItemController : MonoBehaviour
+public class AddItemController : PanelController
 {
     public GameObject PalletButton;
     public GameObject AssetButton;

@@ -14,6 +14,7 @@ public partial class CircuitLineTMStep : BaseTrainingManagerStep
     [Inject] private IGameObjectCreationService _goCreationService;
     [Inject] private DiContainer _container;
     [Inject] private FreeRouteSettings _settings;
+    [Inject] private TmCircuitLineNode.Factory _nodeFactory;
 
     #endregion VARIABLES
 

@@ -21,6 +21,7 @@ public partial class FreeRouteTMStep : BaseTrainingManagerStep
     [Inject] private DiContainer _container;
     [Inject] private FreeRouteSettings _settings;
     [Inject] private IConfiguration Configuration;
+    [Inject] private FreeRouteNode.Factory _nodeFactory;
 
     private bool _startFreeRoutes = false;
 
@@ -91,7 +92,7 @@ public partial class FreeRouteTMStep : BaseTrainingManagerStep
         spawned.transform.position = Vector3.zero;
         // Prepares the spawned asset for simulation mode before it is wrapped as a route
         // character.
-        CreatorTemplates.Instantiate(spawned, SimulatorModes.Mode.Simulation);
+        CreatorTemplates.Instantiate(spawned, TellaDor.SimulatorModes.Mode.Simulation);
         fr._character = new FreeRouteCharacter(spawned.transform, _settings);
         // Colliders and scripts are attached here, so the character must exist before this call.
         setMojoUtils(fr);

@@ -20,6 +20,10 @@ public partial class TMRuntimeDialog : MonoBehaviour
     private string errorTitleText;
     [SerializeField]
     private string savedTitleText;
+    [SerializeField]
+    private Color okColor = Color.green;
+    [SerializeField]
+    private Color errorColor = Color.red;
     [SerializeField] 
     private Sprite okSprite;
     [SerializeField] 
@@ -93,7 +97,7 @@ public partial class TMRuntimeDialog : MonoBehaviour
     private string GetExerciseName()
     {
         // Wraps the localized title in double quotes, e.g. Roundabout becomes "Roundabout".
-        string exerciseName = "\"" + _tmGlobalService.GetLocution(_tmGlobalService.Exercise.Title).Text + "\"";
+        string exerciseName = "\"" + _tmGlobalService.GetLocution(_tmGlobalService.Exercise.Title).text + "\"";
         return  exerciseName;
     }
 

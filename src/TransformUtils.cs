@@ -2,6 +2,11 @@ using UnityEngine;
 
 public static class TransformUtils
 {
+    public static void AddChild(Transform parent, Transform child)
+    {
+        child.SetParent(parent);
+    }
+
     /// <summary>
     /// Parents the child and places it at the parent's origin, with no rotation.
     /// </summary>

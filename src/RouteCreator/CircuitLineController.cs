@@ -58,6 +58,14 @@ namespace RouteCreator
 
         Mesh _mesh;
 
+        public Vector3[] _floorPath;
+
+        [Inject] TmCircuitLineNode.Factory _nodeFactory;
+
+        public class LineControllerFactory : Factory<Vector3, CircuitLineController>
+        {
+        }
+
         // ———————————————— PROPERTIES ————————————————
 
         // the node data is serialized and instantiated by the RouteManager.

@@ -1,4 +1,4 @@
-using FreeRoutesInstaller;
+using static FreeRoutesInstaller;
 using TellaDor;
 using TellaDor.Graphics;
 using TellaDor.SimulatorModes;
@@ -32,6 +32,9 @@ namespace RouteCreator
         GameObject lightsGO;
         FreeRoutesInstaller.FreeRouteSettings _settings;
 
+        Vector3 _characterSpeed;
+        Vector3 _characterAccel;
+        Vector3 _meshExtents;
         bool _isVehicle;
         bool _isBicycle;
         private MaterialPropertyBlock _block;

@@ -62,6 +62,16 @@ namespace RouteCreator
         public bool _isRouteSetFromSerialized;
 
         private Mesh _mesh;
+
+        public Vector3[] _floorPath;
+        [Inject] private FreeRouteNode.Factory _nodeFactory;
+        private Vector3 floorPosition;
+        private Vector3 _lookTarget;
+        private Vector3 _initDir;
+
+        public class FreeRouteFactory : Factory<Vector3, FreeRouteController>
+        {
+        }
         private bool _firstLookAt;
 
 

@@ -61,6 +61,15 @@ namespace RouteCreator
 		private int _nodeId;
 		private int _belongingRouteId;
 		private float _distance;
+		private Vector3 _nodePos;
+		private Vector3 normalDir;
+		private Vector3 forwardDir;
+		private Vector3 _nearestPoint;
+		public Vector3 pixelCoorsMousePosOnClick;
+
+		public class Factory : Factory<Vector3, int, int, FreeRouteNode>
+		{
+		}
 
 		//Events
 		public event OnNodeToRenderPath onNodeToRendererPathEvent;
@@ -393,6 +402,11 @@ namespace RouteCreator
 
 			public TMFRNodeData()
 			{
+			}
+
+			public object Clone()
+			{
+				return MemberwiseClone();
 			}
 
 			public void clone(FreeRouteNode source, Vector3 pos)

@@ -39,11 +39,29 @@ namespace RouteCreator
 		private IVehicleService _vehicleService;
 		private bool _startFreeRoutes = false;
 		public List<FreeRouteController> _freeRoutesList;
-		public OrderedDictionary<string, FreeRouteController> _freeRoutes;
+		public CommonGenius.Collections.OrderedDictionary<string, FreeRouteController> _freeRoutes;
 		public Dictionary<string, TMFreeRouteData> _initSettings;
 		private VehicleMeshDescriptor _vMeshDescriptor;
 		private Transform _userVehicleTransform;
 		private float[] _userVehiclePerimenterAngles ;
+		private Vector3[] _userVehiclePerimenterLocalPoints;
+		private Vector3[][] _frcharacterPerimeterLocalPoints;
+		private UpdatedValues[] _updatedValues;
+
+		/// <summary>
+		/// Per route, the user vehicle's and the route entity's axes, mesh centres and each one's
+		/// centre seen from the other.
+		/// </summary>
+		private struct UpdatedValues
+		{
+			public Vector3 uvForward, uvUp, uvRight, frEForward, frEUp, frERight;
+			public Vector3 userVehicleMeshCentre, frEntityMeshCentre, inverseTransformPointUV, inverseTransformPointFRE;
+
+			public Vector3 inverseTransformPoint(TargetType target)
+			{
+				return target == TargetType.uv ? inverseTransformPointUV : inverseTransformPointFRE;
+			}
+		}
 		private float[][] _frcharacterPerimeterAngles;
 		private  bool[] _isCharacterVehicleType;
 		private float _distanceToUserVehicle;
@@ -103,7 +121,7 @@ namespace RouteCreator
 		}
         private void Start()
         {
-            _freeRoutes = new OrderedDictionary<string,FreeRouteController>();
+            _freeRoutes = new CommonGenius.Collections.OrderedDictionary<string,FreeRouteController>();
 			// Each layer index becomes a single-bit mask so the masks can be ORed together.
 			int aspaltLayermask = 1 << LayerMask.NameToLayer("P_Ground");
 			int sandLayermask 	= 1 << LayerMask.NameToLayer("P_SandTerrain");

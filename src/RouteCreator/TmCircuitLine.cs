@@ -20,7 +20,19 @@ namespace RouteCreator
         public string name { get; set; }
 
         [XmlIgnore]
-        public CircuitLineNodeCustomList<TmCircuitLineNode> nodes;
+        public CircuitLineNodeCustomList<TmCircuitLineNode> nodes = new CircuitLineNodeCustomList<TmCircuitLineNode>();
+
+        public TmCircuitLine()
+        {
+        }
+
+        public TmCircuitLine(Vector3 initPos, int id, int nameId)
+        {
+            this.id = id;
+            name = nameId.ToString();
+            lineColor = Color.white;
+            lineWidth = -1;
+        }
 
         [XmlElement("lineColor")]
         public Color lineColor { get; set; }
@@ -28,7 +40,7 @@ namespace RouteCreator
         [XmlElement("lineWidth")]
         public float lineWidth { get; set; }
 
-        private List<Settings> _nodeSettingsSerializable;
+        private List<Settings> _nodeSettingsSerializable = new List<Settings>();
 
         [XmlArray("circuitLineNodes" )]
         [XmlArrayItem("circuitLineNode", typeof(Settings))]

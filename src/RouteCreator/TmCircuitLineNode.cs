@@ -65,6 +65,14 @@ namespace RouteCreator
 
         private float securityMargin = 1.1f;
 
+        private Vector3 _nearestPoint;
+        private Vector3 mouseWorldPos;
+        public Vector3 pixelCoorsMousePosOnClick;
+
+        public class Factory : Factory<Vector3, int, int, TmCircuitLineNode>
+        {
+        }
+
         /*
             id              -> Node identifier
             nodepos         -> Node position in xyz coordinate system

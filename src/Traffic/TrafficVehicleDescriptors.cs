@@ -27,6 +27,7 @@ public class JALTALORTrafficVehicleGraphicsDescriptor : MonoBehaviour
     public Light DipLight;
     public Transform DipLightPivot;
     public GameObject DipLightClone;
+    public Renderer ChasisRenderer;
 }
 
 /// <summary>
@@ -36,6 +37,19 @@ public class WheelsPivotDescriptor : MonoBehaviour
 {
     public List<Transform> FrontWheels = new List<Transform>();
     public List<Transform> BackWheels = new List<Transform>();
+    public List<VehicleTextureDescriptor.MyList> TransformPivots = new List<VehicleTextureDescriptor.MyList>();
+}
+
+/// <summary>
+/// The textured parts of a vehicle model; each entry names a wheel pivot.
+/// </summary>
+public class VehicleTextureDescriptor : MonoBehaviour
+{
+    [System.Serializable]
+    public class MyList
+    {
+        public Transform TransformPivot;
+    }
 }
 
 /// <summary>

@@ -20,7 +20,7 @@ namespace TrainingManager
 
         [Inject] ITrainingManagerEditorGlobalService tmGlobalService;
 
-        [Inject] ILocalizationService localization;
+        [Inject] ILocalizationService _localization;
 
         private bool _panelAdjusted = false; //We want to adjust the panel position so it fits into the screen. This flag will tell if the panel has been adjusted
 

@@ -45,7 +45,7 @@ namespace TrainingManager
         private GameObject currentRepeatPanel;
         
         private bool _panelAdjusted;
-        [Inject] private ILocalizationService localization;
+        [Inject] private ILocalizationService _localization;
         private RouteCreator.FreeRouteController _underEditionRoute;
 
         public void Validate()

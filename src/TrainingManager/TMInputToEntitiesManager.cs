@@ -14,6 +14,7 @@ namespace TrainingManager
         /// This field is shadowed by a local in RaycastFromMousePosition, so the raycast hits every
         /// layer.
         /// </summary>
+        public event System.Action<Vector3, GameObject, int> OnClick;
         public LayerMask layerMask;
         public float maxDistance = Mathf.Infinity;
 
@@ -128,7 +129,7 @@ namespace TrainingManager
             }
 
         }
-        private bool IsTagged(Collider collider, Tags tag)
+        private bool IsTagged(Collider collider, string tag)
         {
             MultiTag component = collider.gameObject.GetComponent<MultiTag>();
 

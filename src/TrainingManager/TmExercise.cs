@@ -14,6 +14,8 @@ namespace TrainingManager
         public List<TMScript> UserVehicleScripts = new List<TMScript>();
         public List<TMScript> RuntimeScripts = new List<TMScript>();
         public RouteCreator.Routes Routes = new RouteCreator.Routes();
+        public List<RouteCreator.CircuitLineController> CircuitLines = new List<RouteCreator.CircuitLineController>();
+        public List<RouteCreator.FreeRouteController> FreeRoutes = new List<RouteCreator.FreeRouteController>();
     }
 
     /// <summary>
@@ -23,6 +25,21 @@ namespace TrainingManager
     {
         public string FileName;
         public string MethodName;
+        public string Folder;
+    }
+
+    public static class TMScriptListExtensions
+    {
+        /// <summary>
+        /// Adds the script unless one with the same file and method is already listed.
+        /// </summary>
+        public static void AddWithCheck(this List<TMScript> scripts, TMScript script)
+        {
+            if (!scripts.Exists(s => s.FileName == script.FileName && s.MethodName == script.MethodName))
+            {
+                scripts.Add(script);
+            }
+        }
     }
 
     public class TMSpawnPoint

@@ -33,5 +33,7 @@ namespace VehicleDynamics
         /// The first component of that type anywhere in the vehicle, inactive parts included.
         /// </summary>
         T GetComponentInVehicle<T>();
+
+        T[] GetComponentsInVehicle<T>();
     }
 }

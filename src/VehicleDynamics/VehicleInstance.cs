@@ -26,6 +26,11 @@ namespace VehicleDynamics
             child.SetParent(transform, false);
         }
 
+        public T[] GetComponentsInVehicle<T>()
+        {
+            return GetComponentsInChildren<T>(true);
+        }
+
         public T GetComponentInVehicle<T>()
         {
             return GetComponentInChildren<T>(true);

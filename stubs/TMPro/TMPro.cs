@@ -16,11 +16,21 @@ namespace TMPro
     public class TMP_Dropdown : Selectable
     {
         public List<OptionData> options { get; set; } = new List<OptionData>();
+        public int value { get; set; }
 
         [System.Serializable]
         public class OptionData
         {
             public string text;
+
+            public OptionData()
+            {
+            }
+
+            public OptionData(string text)
+            {
+                this.text = text;
+            }
         }
     }
 }

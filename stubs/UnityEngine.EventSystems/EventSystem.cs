@@ -68,6 +68,12 @@ namespace UnityEngine.EventSystems
         }
 
         public InputButton button { get; set; }
+        public RaycastResult pointerPressRaycast { get; set; }
+    }
+
+    public struct RaycastResult
+    {
+        public UnityEngine.Vector3 worldPosition;
     }
 
     public class AxisEventData : BaseEventData
@@ -117,6 +123,11 @@ namespace UnityEngine.EventSystems
         }
 
         public static EventSystem current { get; set; }
+
+        /// <summary>
+        /// The text UI takes no pointer positions, so the pointer is never over one of its objects.
+        /// </summary>
+        public bool IsPointerOverGameObject() => false;
 
         public GameObject currentSelectedGameObject { get; private set; }
 

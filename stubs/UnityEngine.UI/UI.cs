@@ -121,6 +121,7 @@ namespace UnityEngine.UI
         }
 
         public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
+        public Graphic targetGraphic;
 
         public void OnPointerClick(PointerEventData eventData)
         {

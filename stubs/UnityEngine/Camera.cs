@@ -6,6 +6,18 @@ namespace UnityEngine
         public float fieldOfView = 60f;
         public int cullingMask = -1;
 
+        /// <summary>
+        /// The ray from the camera through a screen point, with the field of view and the screen's
+        /// aspect.
+        /// </summary>
+        public Ray ScreenPointToRay(Vector3 position)
+        {
+            float h = Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
+            float x = (2f * position.x / Screen.width - 1f) * h * Screen.width / Screen.height;
+            float y = (2f * position.y / Screen.height - 1f) * h;
+            return new Ray(transform.position, transform.rotation * new Vector3(x, y, 1f));
+        }
+
         public RenderTexture targetTexture { get; set; }
     }
 

@@ -34,6 +34,11 @@ namespace UnityEngine
             return count;
         }
 
+        public void BakeMesh(Mesh mesh, Camera camera, bool useTransform = false)
+        {
+            mesh.vertices = (Vector3[])_positions.Clone();
+        }
+
         public void SetPositions(Vector3[] positions)
         {
             System.Array.Copy(positions, _positions, Mathf.Min(positions.Length, _positions.Length));

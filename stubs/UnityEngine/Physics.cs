@@ -4,7 +4,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public static class Physics
+    public static partial class Physics
     {
         private static HashSet<(Collider, Collider)> s_Overlapping = new HashSet<(Collider, Collider)>();
 

@@ -25,6 +25,10 @@ namespace UnityEngine
         private readonly Dictionary<string, float> _properties = new Dictionary<string, float>();
 
         public Material[] sharedMaterials = new Material[0];
+        public bool enabled = true;
+        public Bounds localBounds = new Bounds(Vector3.zero, Vector3.one);
+
+        public Bounds bounds => new Bounds(transform.TransformPoint(localBounds.center), Vector3.Scale(localBounds.size, transform.lossyScale));
 
         public void GetPropertyBlock(MaterialPropertyBlock block) => block.floats = new Dictionary<string, float>(_properties);
 
@@ -39,11 +43,22 @@ namespace UnityEngine
 
     public class SkinnedMeshRenderer : Renderer
     {
+        public Mesh sharedMesh;
+    }
+
+    public class MeshRenderer : Renderer
+    {
     }
 
     public class Animator : Behaviour
     {
         private readonly Dictionary<string, bool> _bools = new Dictionary<string, bool>();
+        private readonly Dictionary<string, float> _floats = new Dictionary<string, float>();
+
+        public bool applyRootMotion;
+        public float speed = 1f;
+
+        public void SetFloat(string name, float value) => _floats[name] = value;
 
         public void SetBool(string name, bool value) => _bools[name] = value;
 

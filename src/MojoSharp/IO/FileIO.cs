@@ -10,7 +10,17 @@ namespace MojoSharp.IO
     {
         public static string ReadScript(string exerciseFolder, string fileName)
         {
-            return File.ReadAllText(Path.Combine(Application.streamingAssetsPath, "TrainingManager", exerciseFolder, "scripts", fileName));
+            return File.ReadAllText(ScriptPath(exerciseFolder, fileName));
+        }
+
+        public static void WriteScript(string code, string exerciseFolder, string fileName)
+        {
+            File.WriteAllText(ScriptPath(exerciseFolder, fileName), code);
+        }
+
+        private static string ScriptPath(string exerciseFolder, string fileName)
+        {
+            return Path.Combine(Application.streamingAssetsPath, "TrainingManager", exerciseFolder, "scripts", fileName);
         }
     }
 }

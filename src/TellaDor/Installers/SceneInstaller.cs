@@ -95,6 +95,7 @@ namespace TellaDor.Installers
                 Container.BindInterfacesAndSelfTo<TrainingManagerSceneService>().FromComponentInNewPrefabResource("TrainingManager/TrainingManagerSceneService").AsSingle();
                 Container.Bind<ISpawnPointService>().To<SpawnPointService>().AsSingle();
                 Container.BindInterfacesTo<VehicleSpawnerService>().AsSingle();
+                FreeRoutesInstaller.Install(Container);
                 LaunchTrainingManagerExercise();
             }
             else

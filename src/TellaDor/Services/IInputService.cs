@@ -8,6 +8,8 @@ namespace TellaDor.Services
 
         bool GetButton(int actionId);
 
+        bool GetButtonDown(ButtonKey key);
+
         float GetAxis(int actionId);
 
         void SubscribeButtonPressed(Action<InputEventData> callback, int actionId);
@@ -17,6 +19,14 @@ namespace TellaDor.Services
         void SubscribeButtonReleased(Action<InputEventData> callback, int actionId);
 
         void UnsubscribeButtonReleased(Action<InputEventData> callback, int actionId);
+    }
+
+    /// <summary>
+    /// Buttons read by the name of their input action.
+    /// </summary>
+    public enum ButtonKey
+    {
+        RightMouseButton
     }
 
     public class InputEventData

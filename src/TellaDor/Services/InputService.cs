@@ -32,6 +32,8 @@ namespace TellaDor.Services
 
         public bool GetButton(int actionId) => Player.GetButton(actionId);
 
+        public bool GetButtonDown(ButtonKey key) => Player.GetButtonDown(GetActionId(key.ToString()));
+
         public float GetAxis(int actionId) => Player.GetAxis(actionId);
 
         public void SubscribeButtonPressed(Action<InputEventData> callback, int actionId) => Add(_pressed, actionId, callback);

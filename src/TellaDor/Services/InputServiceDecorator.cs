@@ -24,6 +24,8 @@ namespace TellaDor.Services
 
         public virtual bool GetButton(int actionId) => _inputService.GetButton(actionId);
 
+        public virtual bool GetButtonDown(ButtonKey key) => _inputService.GetButtonDown(key);
+
         public virtual float GetAxis(int actionId) => _inputService.GetAxis(actionId);
 
         public void SubscribeButtonPressed(Action<InputEventData> callback, int actionId) => _inputService.SubscribeButtonPressed(callback, actionId);

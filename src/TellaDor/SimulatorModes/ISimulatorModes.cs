@@ -13,12 +13,16 @@ namespace TellaDor.SimulatorModes
         Mode Mode { get; }
 
         /// <summary>
-        /// True where the simulation itself runs (also in Debug).
+        /// True where the simulation itself runs (also in Debug, and when a Training Manager
+        /// exercise is played).
         /// </summary>
         bool IsSimulationMode();
 
         bool IsReplayMode();
 
+        /// <summary>
+        /// True in the Training Manager editor, where exercises are authored.
+        /// </summary>
         bool IsTrainingManagerMode();
 
         /// <summary>
@@ -29,18 +33,21 @@ namespace TellaDor.SimulatorModes
 
     public class SimulatorModeService : ISimulatorModes
     {
-        public SimulatorModeService(Mode mode)
+        private readonly bool _editor;
+
+        public SimulatorModeService(Mode mode, bool editor = false)
         {
             Mode = mode;
+            _editor = editor;
         }
 
         public Mode Mode { get; private set; }
 
-        public bool IsSimulationMode() => Mode == Mode.Simulation || Mode == Mode.Debug;
+        public bool IsSimulationMode() => Mode == Mode.Simulation || Mode == Mode.Debug || (Mode == Mode.TrainingManager && !_editor);
 
         public bool IsReplayMode() => Mode == Mode.Replay;
 
-        public bool IsTrainingManagerMode() => Mode == Mode.TrainingManager;
+        public bool IsTrainingManagerMode() => Mode == Mode.TrainingManager && _editor;
 
         public bool IsInstructorMode() => false;
     }

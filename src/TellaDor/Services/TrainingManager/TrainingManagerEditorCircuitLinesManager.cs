@@ -53,6 +53,8 @@ namespace TellaDor.Services.TrainingManager
         #region privates
         bool _selectedNodeMoving = false;
         bool _isCameraMoving = false;
+        Vector3 _lasCamPos;
+        CircuitLineController.LineControllerFactory _circuitLineFactory;
         bool _createCircuitLineNodeOnclick = false;
         #endregion
 

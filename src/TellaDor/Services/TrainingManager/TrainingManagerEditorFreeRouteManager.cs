@@ -9,7 +9,7 @@ using RouteCreator;
 using UnityEngine;
 using Zenject;
 using TellaDor.Services.TrainingManager.UI;
-using FreeRoutesInstaller;
+using static FreeRoutesInstaller;
 using TrainingManager;
 
 namespace TellaDor.Services.TrainingManager
@@ -60,6 +60,8 @@ namespace TellaDor.Services.TrainingManager
         public Camera _cam;
 
         private bool _isCameraMoving;
+        private Vector3 _lasCamPos;
+        private FreeRouteController.FreeRouteFactory _freeRouteFactory;
         [HideInInspector]
         public Dictionary<int, string> _routeIdsWithMojoScripts;
 

@@ -1,0 +1,77 @@
+using RouteCreator;
+using UnityEngine;
+
+/// <summary>
+/// The line a circuit line is drawn with.
+/// </summary>
+[ResourceAsset("Prefabs/CircuitLineRenderer")]
+public class CircuitLineRendererPrefab : IResourceBuilder
+{
+    public Object Build()
+    {
+        var gameObject = new GameObject("CircuitLineRenderer");
+        var line = gameObject.AddComponent<CircuitLineRenderer>();
+        line._unityEngineLineRender = gameObject.AddComponent<LineRenderer>();
+        line._meshCollider = gameObject.AddComponent<MeshCollider>();
+        return gameObject;
+    }
+}
+
+/// <summary>
+/// A walker a free route carries: its animator, model and synced transform.
+/// </summary>
+[ResourceAsset("Prefabs/FreeRoutePedestrian")]
+public class FreeRoutePedestrianPrefab : IResourceBuilder
+{
+    public Object Build()
+    {
+        return Walker("FreeRoutePedestrian");
+    }
+
+    internal static GameObject Walker(string name)
+    {
+        var gameObject = new GameObject(name);
+        gameObject.AddComponent<Animator>();
+        gameObject.AddComponent<TransformSync>();
+        new GameObject("Model").AddComponent<SkinnedMeshRenderer>().transform.SetParent(gameObject.transform, false);
+        return gameObject;
+    }
+}
+
+[ResourceAsset("Prefabs/FreeRouteWheelChair")]
+public class FreeRouteWheelChairPrefab : IResourceBuilder
+{
+    public Object Build()
+    {
+        return FreeRoutePedestrianPrefab.Walker("FreeRouteWheelChair");
+    }
+}
+
+/// <summary>
+/// A route node with its button above it: the button's image and the collider it is clicked on.
+/// </summary>
+public abstract class RouteNodePrefab<T> : IResourceBuilder where T : MonoBehaviour
+{
+    public Object Build()
+    {
+        var gameObject = new GameObject(typeof(T).Name);
+        var node = gameObject.AddComponent<T>();
+        var button = new GameObject("NodeButton");
+        button.transform.SetParent(gameObject.transform, false);
+        TrafficVehicleFactoryServicePrefab.SetField(node, "_nodeButtonGO", button);
+        TrafficVehicleFactoryServicePrefab.SetField(node, "_button", button.AddComponent<UnityEngine.UI.Button>());
+        TrafficVehicleFactoryServicePrefab.SetField(node, "_targetImage", button.AddComponent<UnityEngine.UI.Image>());
+        TrafficVehicleFactoryServicePrefab.SetField(node, "_nodeButtonCollider", button.AddComponent<BoxCollider>());
+        return gameObject;
+    }
+}
+
+[ResourceAsset("RouteCreator/FreeRouteNode")]
+public class FreeRouteNodePrefab : RouteNodePrefab<FreeRouteNode>
+{
+}
+
+[ResourceAsset("RouteCreator/TmCircuitLineNode")]
+public class TmCircuitLineNodePrefab : RouteNodePrefab<TmCircuitLineNode>
+{
+}

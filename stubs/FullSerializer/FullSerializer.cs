@@ -1,0 +1,4 @@
+// Stand-in for FullSerializer: the namespace the route data imports.
+namespace FullSerializer
+{
+}

@@ -1,0 +1,4 @@
+// Stand-in for Leap Motion: the namespace the circuit line manager imports.
+namespace Leap.Unity
+{
+}

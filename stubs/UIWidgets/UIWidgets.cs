@@ -1,0 +1,4 @@
+// Stand-in for UIWidgets: the namespace the circuit line panel imports.
+namespace UIWidgets
+{
+}

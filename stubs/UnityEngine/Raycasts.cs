@@ -1,0 +1,125 @@
+// Stand-in for UnityEngine: meshes as point sets, mesh, sphere, capsule and terrain colliders, and raycasts against the colliders' world bounds.
+using System.Linq;
+
+namespace UnityEngine
+{
+    public class Mesh
+    {
+        public Vector3[] vertices = new Vector3[0];
+
+        public Bounds bounds
+        {
+            get
+            {
+                var b = new Bounds(vertices.Length > 0 ? vertices[0] : Vector3.zero, Vector3.zero);
+                foreach (var v in vertices)
+                {
+                    b.Encapsulate(v);
+                }
+                return b;
+            }
+        }
+    }
+
+    public class MeshCollider : Collider
+    {
+        public Mesh sharedMesh;
+
+        public override Bounds bounds => sharedMesh == null ? new Bounds(transform.position, Vector3.zero) : sharedMesh.bounds;
+    }
+
+    public class SphereCollider : Collider
+    {
+        public Vector3 center;
+        public float radius = 0.5f;
+
+        public override Bounds bounds => new Bounds(transform.TransformPoint(center), Vector3.one * radius * 2f);
+    }
+
+    public class CapsuleCollider : Collider
+    {
+        public Vector3 center;
+        public float radius = 0.5f;
+        public float height = 2f;
+        public int direction = 1;
+
+        public override Bounds bounds
+        {
+            get
+            {
+                var size = Vector3.one * radius * 2f;
+                size[direction] = Mathf.Max(height, radius * 2f);
+                return new Bounds(transform.TransformPoint(center), size);
+            }
+        }
+    }
+
+    public class TerrainCollider : Collider
+    {
+        public override Bounds bounds => new Bounds(transform.position, new Vector3(100000f, 0f, 100000f));
+    }
+
+    public struct RaycastHit
+    {
+        public Vector3 point;
+        public float distance;
+        public Collider collider;
+
+        public Transform transform => collider == null ? null : collider.transform;
+    }
+
+    public enum QueryTriggerInteraction
+    {
+        UseGlobal,
+        Ignore,
+        Collide
+    }
+
+    public static partial class Physics
+    {
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask, QueryTriggerInteraction queryTriggerInteraction)
+        {
+            return Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask, queryTriggerInteraction != QueryTriggerInteraction.Collide);
+        }
+
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask)
+        {
+            return Raycast(origin, direction, out hitInfo, maxDistance, layerMask, false);
+        }
+
+        /// <summary>
+        /// The nearest enabled collider on a layer of the mask whose world bounds the ray enters
+        /// within maxDistance.
+        /// </summary>
+        private static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask, bool ignoreTriggers)
+        {
+            hitInfo = default;
+            var dir = direction.normalized;
+            bool found = false;
+            foreach (var c in Object.FindObjectsOfType<Collider>().Where(c => c.enabled && !(ignoreTriggers && c.isTrigger) && (layerMask & (1 << c.gameObject.layer)) != 0))
+            {
+                float near = 0f, far = maxDistance;
+                var b = c.bounds;
+                bool miss = false;
+                for (int i = 0; i < 3 && !miss; i++)
+                {
+                    if (Mathf.Abs(dir[i]) < 1e-6f)
+                    {
+                        miss = origin[i] < b.min[i] || origin[i] > b.max[i];
+                        continue;
+                    }
+                    float t1 = (b.min[i] - origin[i]) / dir[i], t2 = (b.max[i] - origin[i]) / dir[i];
+                    near = Mathf.Max(near, Mathf.Min(t1, t2));
+                    far = Mathf.Min(far, Mathf.Max(t1, t2));
+                    miss = near > far;
+                }
+                if (!miss && (!found || near < hitInfo.distance))
+                {
+                    found = true;
+                    hitInfo = new RaycastHit { point = origin + dir * near, distance = near, collider = c };
+                }
+            }
+            return found;
+        }
+    }
+}
