@@ -2,6 +2,8 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using RouteCreator;
+using TellaDor;
+using TellaDor.Services;
 using TellaDor.SimulatorModes;
 using UnityEngine;
 using Xunit;
@@ -10,20 +12,47 @@ namespace Tests
 {
     public class RouteTests : EngineTest
     {
+        private readonly List<string> _messages = new List<string>();
+
         private static string Exercise(string name)
         {
             return Path.Combine(Application.streamingAssetsPath, "TrainingManager", name, name + ".tm");
         }
 
+        /// <summary>
+        /// A copy of the Routes exercise under another name, its file changed by the edit.
+        /// </summary>
+        private static string RoutesVariant(string name, System.Func<string, string> edit)
+        {
+            var routes = Path.GetDirectoryName(Exercise("Routes"));
+            var folder = Path.Combine(Path.GetDirectoryName(routes), name);
+            Directory.CreateDirectory(Path.Combine(folder, "scripts"));
+            Directory.CreateDirectory(Path.Combine(folder, "locutions"));
+            File.WriteAllText(Path.Combine(folder, name + ".tm"), edit(File.ReadAllText(Exercise("Routes")).Replace("\"Routes\"", "\"" + name + "\"")));
+            File.Copy(Path.Combine(routes, "locutions", "Routes_en.loc"), Path.Combine(folder, "locutions", name + "_en.loc"), true);
+            File.Copy(Path.Combine(routes, "scripts", "start.mojo"), Path.Combine(folder, "scripts", "start.mojo"), true);
+            return Exercise(name);
+        }
+
+        private Transform Load(string exercise)
+        {
+            Application.logMessageReceived += (message, stack, type) => _messages.Add(message);
+            Start(Mode.TrainingManager, "TMFilePath=" + exercise, "SCENARIO=Circuit", "VEHICLE_TYPE=Car");
+            RunUntil(() => _messages.Contains("Routes started"));
+            var walker = Resolve<FreeRouteRuntimeManager>()._freeRoutes["Walker"]._character.transform;
+            RunUntil(() => walker.gameObject.activeInHierarchy && walker.position.z > 3f, 1000);
+            return walker;
+        }
+
+        private CircuitLineController Line()
+        {
+            return ((IExerciseConfiguration)Resolve<IContextService>().CurrentExerciseConfiguration).ExerciseTemplate.TrainingManagerExercise.CircuitLines[0];
+        }
+
         [Fact]
         public void TheRoutesExerciseDrawsItsCircuitLineAndItsWalkerFollowsTheFreeRoute()
         {
-            var messages = new List<string>();
-            Application.logMessageReceived += (message, stack, type) => messages.Add(message);
-            Start(Mode.TrainingManager, "TMFilePath=" + Exercise("Routes"), "SCENARIO=Circuit", "VEHICLE_TYPE=Car");
-            RunUntil(() => messages.Contains("Routes started"));
-            var walker = Resolve<FreeRouteRuntimeManager>()._freeRoutes["Walker"]._character.transform;
-            RunUntil(() => walker.gameObject.activeInHierarchy && walker.position.z > 3f, 1000);
+            var walker = Load(Exercise("Routes"));
 
             var line = Object.FindObjectOfType<CircuitLineRenderer>()._unityEngineLineRender;
             var points = new Vector3[line.positionCount];
@@ -33,7 +62,38 @@ namespace Tests
             Assert.Equal(0.2f, line.startWidth);
             Assert.Equal(new Color(1, 1, 0, 1), line.material.color);
             Assert.Equal(5f, walker.position.x, 2);
-            Assert.DoesNotContain(messages, m => m.Contains("Exception"));
+            Assert.DoesNotContain(_messages, m => m.Contains("Exception"));
+        }
+
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void AWalkerStopsAtTheLastNodeUnlessItsRouteLoopsBackToTheFirst(bool loop)
+        {
+            var walker = Load(loop ? RoutesVariant("RoutesLoop", tm => tm.Replace("<loop>false", "<loop>true")) : Exercise("Routes"));
+            var route = Resolve<FreeRouteRuntimeManager>()._freeRoutes["Walker"];
+
+            RunUntil(() => !route.isPlaying || walker.position.z < 1f, 1000);
+            Assert.Equal(loop, route.isPlaying);
+            Assert.Equal(loop ? 0f : 6f, walker.position.z, 0);
+        }
+
+        [Fact]
+        public void ANodeInsertedOnALineTakesTheNextIdAndRemovingItGivesTheIdsBack()
+        {
+            Load(Exercise("Routes"));
+            var line = Line();
+            line.editionStatus = true;
+
+            line.insertNodeInPoint(new Vector3(-3f, 0f, 10f));
+            Assert.Equal(new[] { 0, 1, 2 }, line.lineData.nodes.Select(n => n.id));
+            Assert.Equal(new Vector3(-3f, 0f, 10f), line.lineData.nodes[1].transform.position);
+            Assert.Equal("InsertedNode_1_fromRoute_1", line.lineData.nodes[1].name);
+            Assert.Equal(2, line.lineData.lineRendererPath.Length);
+
+            line.deleteNode(line.lineData.nodes[1]);
+            Assert.Equal(new[] { 0, 1 }, line.lineData.nodes.Select(n => n.id));
+            Assert.Equal("tmFreeRouteNode_1_fromRoute_1", line.lineData.nodes[1].name);
         }
     }
 }

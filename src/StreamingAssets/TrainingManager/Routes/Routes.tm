@@ -24,6 +24,15 @@
             </circuitLineNodes>
             <floorPoints>
               <floorPoint><x>-3</x><y>0</y><z>0</z></floorPoint>
+              <floorPoint><x>-3</x><y>0</y><z>2</z></floorPoint>
+              <floorPoint><x>-3</x><y>0</y><z>4</z></floorPoint>
+              <floorPoint><x>-3</x><y>0</y><z>6</z></floorPoint>
+              <floorPoint><x>-3</x><y>0</y><z>8</z></floorPoint>
+              <floorPoint><x>-3</x><y>0</y><z>10</z></floorPoint>
+              <floorPoint><x>-3</x><y>0</y><z>12</z></floorPoint>
+              <floorPoint><x>-3</x><y>0</y><z>14</z></floorPoint>
+              <floorPoint><x>-3</x><y>0</y><z>16</z></floorPoint>
+              <floorPoint><x>-3</x><y>0</y><z>18</z></floorPoint>
               <floorPoint><x>-3</x><y>0</y><z>20</z></floorPoint>
             </floorPoints>
           </CircuitLineData>
@@ -42,6 +51,15 @@
             </freeRouteNodes>
             <floorPoints>
               <floorPoint><x>5</x><y>0</y><z>0</z></floorPoint>
+              <floorPoint><x>5</x><y>0</y><z>0.6</z></floorPoint>
+              <floorPoint><x>5</x><y>0</y><z>1.2</z></floorPoint>
+              <floorPoint><x>5</x><y>0</y><z>1.8</z></floorPoint>
+              <floorPoint><x>5</x><y>0</y><z>2.4</z></floorPoint>
+              <floorPoint><x>5</x><y>0</y><z>3</z></floorPoint>
+              <floorPoint><x>5</x><y>0</y><z>3.6</z></floorPoint>
+              <floorPoint><x>5</x><y>0</y><z>4.2</z></floorPoint>
+              <floorPoint><x>5</x><y>0</y><z>4.8</z></floorPoint>
+              <floorPoint><x>5</x><y>0</y><z>5.4</z></floorPoint>
               <floorPoint><x>5</x><y>0</y><z>6</z></floorPoint>
             </floorPoints>
           </FreeRouteData>
