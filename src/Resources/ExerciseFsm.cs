@@ -24,6 +24,7 @@ public class ExerciseFsmPrefab : IResourceBuilder
         gameObject.AddComponent<PlayMakerFSM>().Fsm = fsm;
         gameObject.AddComponent<FsmInjector>();
         gameObject.AddComponent<PIError>();
+        InstructorFsm.AddTo(gameObject);
         return gameObject;
     }
 }

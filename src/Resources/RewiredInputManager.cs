@@ -21,11 +21,12 @@ public class RewiredInputManager : IResourceBuilder
 
     /// <summary>
     /// Actions whose ids the program reads by number: the seat belt, the horn, escape, the restore
-    /// of the breakdowns and the camera views.
+    /// of the breakdowns, the camera views and the instructor's traffic intensities.
     /// </summary>
     private static readonly Dictionary<int, string> NumberedActions = new Dictionary<int, string> { { 32, "Belt" }, { 33, "Horn" }, { 101, "Escape" }, { 198, "Restore" },
         { 120, "CameraDriving" }, { 121, "CameraExternal" }, { 122, "CameraTraffic" }, { 123, "CameraScene" }, { 124, "CameraCinematic" },
-        { 125, "CameraConfiguration" } };
+        { 125, "CameraConfiguration" }, { RewiredActions.TrafficNone, "TrafficNone" }, { RewiredActions.TrafficLow, "TrafficLow" },
+        { RewiredActions.TrafficModerate, "TrafficModerate" }, { RewiredActions.TrafficHigh, "TrafficHigh" } };
 
     /// <summary>
     /// The custom controllers by tag, with the elements that drive an action of another name.

@@ -28,5 +28,14 @@ namespace VehicleDynamics
         /// The last vehicle of the combination: the last trailer, or the main vehicle without one.
         /// </summary>
         IVehicleInstance LastVehicle { get; }
+
+        /// <summary>
+        /// The student's vehicle as the instructor's station sees it, with its database entry.
+        /// </summary>
+        IVehicleInstance RemoteMotorVehicle { get; }
+
+        VehicleDatabase.UserVehicleHelper RemoteStaticInfo { get; }
+
+        event Action OnRemoteVehicle;
     }
 }

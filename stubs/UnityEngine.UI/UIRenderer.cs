@@ -48,7 +48,7 @@ namespace UnityEngine.UI
             {
                 bool selected = EventSystem.current != null && EventSystem.current.currentSelectedGameObject == parent.gameObject;
                 string value = selectable is InputField field ? "<" + field.text + ">" : string.Join(" ", parent.GetComponentsInChildren<Text>().Select(t => t.text));
-                text.AppendLine((selected ? "> [" : "  [") + parent.name + "] " + value + (selectable.IsInteractable() ? string.Empty : " (disabled)"));
+                text.AppendLine((selected ? "> [" : "  [") + parent.name + "] " + value + (selectable is Toggle toggle && toggle.isOn ? " (on)" : string.Empty) + (selectable.IsInteractable() ? string.Empty : " (disabled)"));
                 return;
             }
             Text line = parent.GetComponent<Text>();

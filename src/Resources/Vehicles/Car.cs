@@ -66,6 +66,7 @@ public class CarHudData : IResourceBuilder
     {
         var hudData = ScriptableObject.CreateInstance<HUDVehicleData>();
         hudData.AdditionalIGPanel = Resources.Load<GameObject>("CarDashboard");
+        hudData.instructorEventsPanel = Resources.Load<GameObject>("InstructorEventsPanel");
         return hudData;
     }
 }

@@ -1,4 +1,3 @@
-using StandardServer;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -101,7 +100,7 @@ namespace TellaDor.HUD
             if (OnClickPIButton != null)
                 OnClickPIButton.Invoke(GetComponent<Selectable>());
 
-            netService.ClientSendMessageToServer(NetMessageType.PISELECTION, new TellaDor.Services.Network.Messages.PIEventNetMessage(piDescriptor.actionId));
+            netService.ClientSendMessageToServer(NetMessageType.PI_EVENT, new TellaDor.Services.Network.Messages.PIEventNetMessage(piDescriptor.actionId));
 
             // Clears any pending delayed send, so each scheduled send fires at most once.
             CancelScheduledMessage();

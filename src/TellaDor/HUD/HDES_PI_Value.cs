@@ -1,6 +1,5 @@
 using UnityEngine;
 using Rewired;
-using Hs.UI;
 using UnityEngine.UI;
 
 namespace TellaDor.HUD

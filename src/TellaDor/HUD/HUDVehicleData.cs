@@ -9,6 +9,7 @@ namespace TellaDor.HUD
     {
         public int ForkMiniCameraMonitorIndex;
         public GameObject AdditionalIGPanel;
+        public GameObject instructorEventsPanel;
         public GameObject InGameScreenVR;
         public GameObject vehicleDashboard;
         public GameObject vehicleDashboardVR;

@@ -33,6 +33,15 @@ namespace TellaDor.Services
 
         public IVehicleInstance[] Trailers { get; } = new IVehicleInstance[0];
 
+        /// <summary>
+        /// In the single-run loopback the student's vehicle is the main vehicle of this run.
+        /// </summary>
+        public IVehicleInstance RemoteMotorVehicle => IsServiceReady ? _vehicle : null;
+
+        public UserVehicleHelper RemoteStaticInfo => _staticInfo;
+
+        public event Action OnRemoteVehicle;
+
         public void InitializeInScene(IExerciseConfiguration exerciseConfiguration)
         {
             string type;
@@ -56,6 +65,7 @@ namespace TellaDor.Services
             _onVehicleReady?.Invoke();
             _onVehicleReady = null;
             OnServiceReady?.Invoke(this);
+            OnRemoteVehicle?.Invoke();
         }
 
         public void SubscribeVehicleReady(Action callback)

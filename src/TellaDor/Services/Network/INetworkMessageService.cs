@@ -49,6 +49,11 @@ public interface INetworkMessageService
     void ClientSendErrorMessage(NetError error);
 
     /// <summary>
+    /// Raised on the instructor's side when the simulator reports that a change did not go through.
+    /// </summary>
+    event Action<NetError> onNetError;
+
+    /// <summary>
     /// Calls back with the exercise configuration and parameters the server sends in answer to
     /// the client's configuration request, at once if they already came.
     /// </summary>

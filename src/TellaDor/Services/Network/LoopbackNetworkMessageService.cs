@@ -98,9 +98,12 @@ public class LoopbackNetworkMessageService : INetworkMessageService
         }
     }
 
+    public event Action<NetError> onNetError;
+
     public void ClientSendErrorMessage(NetError error)
     {
         Debug.LogWarning("Network error " + error);
+        onNetError?.Invoke(error);
     }
 
     private static byte[] Write(BaseNetMessage message)
