@@ -1,0 +1,76 @@
+using System.Linq;
+using TellaDor.Services;
+using TellaDor.SimulatorModes;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+using Zenject;
+
+namespace Tests
+{
+    public class InstructorPanelTests : EngineTest
+    {
+        [Fact]
+        public void TheInstructorsTrafficChoiceReachesTheSimulatorAndThePanelFollowsIt()
+        {
+            StartInstructorScreen("TRAFFIC_INTENSITY=0.33");
+            Assert.Equal(new[] { "TrafficLow" }, On());
+
+            EventSystem.current.Click("TrafficHigh");
+            RunUntil(() => Resolve<ITrafficService>().TrafficIntensity == 1f);
+            Assert.Equal("1.00", ProjectContext.Instance.Container.Resolve<IContextService>().ModifiedExerciseParameteres["TRAFFIC_INTENSITY"]);
+
+            Resolve<ITrafficService>().TrafficIntensity = 0.66f;
+            Assert.Equal(new[] { "TrafficModerate" }, On());
+
+            PressKey(KeyCode.F2);
+            Assert.NotNull(GameObject.Find("InGameScreen"));
+            Assert.Null(GameObject.Find("InstructorScreen"));
+        }
+
+        [Theory]
+        [InlineData("0.66", "TrafficModerate")]
+        [InlineData("0.5", "TrafficNone")]
+        public void ThePanelStartsFromTheExercisesIntensity(string intensity, string toggle)
+        {
+            StartInstructorScreen("TRAFFIC_INTENSITY=" + intensity);
+
+            Assert.Equal(new[] { toggle }, On());
+        }
+
+        [Fact]
+        public void ALockedIntensityRefusesTheChoiceAndThePanelFallsBackToNone()
+        {
+            StartInstructorScreen("TRAFFIC_INTENSITY=0.33");
+            ((TrafficService)Resolve<ITrafficService>()).TrafficIntensityLocked = true;
+
+            EventSystem.current.Click("TrafficModerate");
+            EngineLoop.Run(5);
+
+            Assert.Equal("0.33", ProjectContext.Instance.Container.Resolve<IContextService>().ModifiedExerciseParameteres["TRAFFIC_INTENSITY"]);
+            Assert.Equal(new[] { "TrafficNone" }, On());
+        }
+
+        private void StartInstructorScreen(string intensity)
+        {
+            StartLoaded(Mode.Simulation, "SCENARIO=Circuit", "VEHICLE_TYPE=Car", "SESSION_TIME=60", intensity);
+            EngineLoop.Run(2);
+            PressKey(KeyCode.F2);
+            Assert.NotNull(GameObject.Find("InstructorScreen"));
+        }
+
+        private static void PressKey(KeyCode key)
+        {
+            Input.SetKey(key, true);
+            EngineLoop.Run(1);
+            Input.SetKey(key, false);
+            EngineLoop.Run(1);
+        }
+
+        private static string[] On()
+        {
+            return Object.FindObjectsOfType<Toggle>().Where(t => t.isOn).Select(t => t.name).ToArray();
+        }
+    }
+}
