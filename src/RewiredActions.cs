@@ -1,5 +1,8 @@
+using TellaDor.Services.EnvironmentService;
+
 /// <summary>
-/// The ids of the input actions that the instructor's panel sends.
+/// The ids of the input actions that the instructor's panel sends; the environment's come one per
+/// value of their choice, from the first id of the kind on.
 /// </summary>
 public static class RewiredActions
 {
@@ -7,4 +10,22 @@ public static class RewiredActions
     public const int TrafficLow = 141;
     public const int TrafficModerate = 142;
     public const int TrafficHigh = 143;
+    public const int Weather = 150;
+    public const int Daytime = 160;
+    public const int Intensity = 170;
+
+    public static int Of(EnvironmentParams.TWeather weather) => Weather + (int)weather;
+
+    public static int Of(EnvironmentParams.TDaytime daytime) => Daytime + (int)daytime;
+
+    public static int Of(EnvironmentParams.TIntensity intensity) => Intensity + (int)intensity;
+
+    /// <summary>
+    /// An environment action's name: its kind and value (WeatherRainy, DaytimeNight, IntensityHigh).
+    /// </summary>
+    public static string Name(string kind, object value)
+    {
+        string name = value.ToString();
+        return kind + name.Substring(0, 1) + name.Substring(1).ToLowerInvariant();
+    }
 }

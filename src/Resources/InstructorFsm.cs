@@ -1,13 +1,16 @@
+using System.Collections.Generic;
+using System.Linq;
 using HutongGames.PlayMaker;
 using HutongGames.PlayMaker.Actions;
 using TellaDor.PlayMaker;
 using TellaDor.PlayMaker.Actions;
+using TellaDor.Services.EnvironmentService;
 using UnityEngine;
 
 /// <summary>
 /// The instructor's side of the exercise in the single-run loopback: F2 turns the monitor from the
 /// student's in-game screen to the instructor screen and back, and the instructor's traffic
-/// intensity actions set the traffic all the exercise long.
+/// intensity and environment actions change the simulator all the exercise long.
 /// </summary>
 public static class InstructorFsm
 {
@@ -21,9 +24,15 @@ public static class InstructorFsm
             new FsmState("Student", new GetKeyDown { key = StationKey, sendEvent = instructor }).To(instructor.Name, "Instructor"),
             new FsmState("Instructor", Screen("InstructorScreen"), new GetKeyDown { key = StationKey, sendEvent = student }).To(student.Name, "BackToStudent"),
             new FsmState("BackToStudent", Screen("InGameScreen"), new GetKeyDown { key = StationKey, sendEvent = instructor }).To(instructor.Name, "Instructor")));
-        Add(exercise, "PIEventsFSM", new Fsm("PIEvents", new FsmState("Listen",
+        var actions = new List<FsmStateAction>
+        {
             Traffic(RewiredActions.TrafficNone, 0f), Traffic(RewiredActions.TrafficLow, 0.33f),
-            Traffic(RewiredActions.TrafficModerate, 0.66f), Traffic(RewiredActions.TrafficHigh, 1f))));
+            Traffic(RewiredActions.TrafficModerate, 0.66f), Traffic(RewiredActions.TrafficHigh, 1f)
+        };
+        actions.AddRange(Values<EnvironmentParams.TWeather>().Select(w => new ChangeEnvironmentAction { ActionId = RewiredActions.Of(w), Weather = w }));
+        actions.AddRange(Values<EnvironmentParams.TDaytime>().Select(d => new ChangeEnvironmentAction { ActionId = RewiredActions.Of(d), Daytime = d }));
+        actions.AddRange(Values<EnvironmentParams.TIntensity>().Select(i => new ChangeEnvironmentAction { ActionId = RewiredActions.Of(i), Intensity = i }));
+        Add(exercise, "PIEventsFSM", new Fsm("PIEvents", new FsmState("Listen", actions.ToArray())));
     }
 
     private static void Add(GameObject exercise, string name, Fsm fsm)
@@ -32,6 +41,11 @@ public static class InstructorFsm
         child.transform.SetParent(exercise.transform, false);
         child.AddComponent<PlayMakerFSM>().Fsm = fsm;
         child.AddComponent<FsmInjector>();
+    }
+
+    private static IEnumerable<T> Values<T>()
+    {
+        return System.Enum.GetValues(typeof(T)).Cast<T>();
     }
 
     private static GUIServiceChangeScreenAction Screen(string name)

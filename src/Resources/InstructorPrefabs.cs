@@ -1,3 +1,4 @@
+using TellaDor.Services.EnvironmentService;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -13,7 +14,8 @@ namespace TellaDor.HUD.Prefabs
     }
 
     /// <summary>
-    /// The instructor's events panel: the traffic intensity toggles, each sending its PI action.
+    /// The instructor's events panel: the traffic intensity and environment toggles, each sending
+    /// its PI action.
     /// </summary>
     [ResourceAsset("InstructorEventsPanel")]
     public class InstructorEventsPanelPrefab : IResourceBuilder
@@ -27,7 +29,37 @@ namespace TellaDor.HUD.Prefabs
             traffic.fewTrafficButton = Toggle(traffic, group, "TrafficLow", RewiredActions.TrafficLow);
             traffic.mediumTrafficButton = Toggle(traffic, group, "TrafficModerate", RewiredActions.TrafficModerate);
             traffic.manyTrafficButton = Toggle(traffic, group, "TrafficHigh", RewiredActions.TrafficHigh);
+
+            HDES_PI_Environment environment = HudPrefabs.Child(panel.transform, "Environment").AddComponent<HDES_PI_Environment>();
+            ToggleGroup weathers = HudPrefabs.Child(environment, "Weather").AddComponent<ToggleGroup>();
+            environment.SunnyButton = Weather(weathers, EnvironmentParams.TWeather.SUNNY);
+            environment.CloudyButton = Weather(weathers, EnvironmentParams.TWeather.CLOUDY);
+            environment.RainyButton = Weather(weathers, EnvironmentParams.TWeather.RAINY);
+            environment.FrozenButton = Weather(weathers, EnvironmentParams.TWeather.ICY);
+            environment.HailButton = Weather(weathers, EnvironmentParams.TWeather.HAIL);
+            environment.SnowButton = Weather(weathers, EnvironmentParams.TWeather.SNOW);
+            ToggleGroup daytimes = HudPrefabs.Child(environment, "Daytime").AddComponent<ToggleGroup>();
+            environment.DawnButton = Toggle(daytimes, daytimes, "DaytimeDawn", RewiredActions.Of(EnvironmentParams.TDaytime.DAWN));
+            environment.DayButton = Toggle(daytimes, daytimes, "DaytimeDay", RewiredActions.Of(EnvironmentParams.TDaytime.DAY));
+            environment.SunsetButton = Toggle(daytimes, daytimes, "DaytimeDusk", RewiredActions.Of(EnvironmentParams.TDaytime.DUSK));
+            environment.NightButton = Toggle(daytimes, daytimes, "DaytimeNight", RewiredActions.Of(EnvironmentParams.TDaytime.NIGHT));
+            GameObject intensities = HudPrefabs.Child(HudPrefabs.Child(HudPrefabs.Child(environment, "Intensity").transform, "Choices").transform, "Row");
+            environment.LowIntensityButton = Toggle(intensities.transform, null, "IntensityLow", RewiredActions.Of(EnvironmentParams.TIntensity.LOW));
+            environment.ModerateIntensityButton = Toggle(intensities.transform, null, "IntensityModerate", RewiredActions.Of(EnvironmentParams.TIntensity.MODERATE));
+            environment.HighIntensityButton = Toggle(intensities.transform, null, "IntensityHigh", RewiredActions.Of(EnvironmentParams.TIntensity.HIGH));
             return panel;
+        }
+
+        /// <summary>
+        /// A weather toggle in a slot of its own, named after the weather (WeatherRainy).
+        /// </summary>
+        private static EnvironmentSelectable Weather(ToggleGroup group, EnvironmentParams.TWeather weather)
+        {
+            string name = RewiredActions.Name("Weather", weather);
+            Toggle toggle = Toggle(HudPrefabs.Child(group, name + "Slot").transform, group, name, RewiredActions.Of(weather));
+            EnvironmentSelectable selectable = toggle.gameObject.AddComponent<EnvironmentSelectable>();
+            selectable.component = toggle;
+            return selectable;
         }
 
         private static Toggle Toggle(Component parent, ToggleGroup group, string name, int actionId)

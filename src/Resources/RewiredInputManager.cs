@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.Linq;
+using TellaDor.Services.EnvironmentService;
 using Rewired;
 using UnityEngine;
 
@@ -29,6 +31,20 @@ public class RewiredInputManager : IResourceBuilder
         { RewiredActions.TrafficModerate, "TrafficModerate" }, { RewiredActions.TrafficHigh, "TrafficHigh" } };
 
     /// <summary>
+    /// The instructor's environment actions.
+    /// </summary>
+    private static IEnumerable<KeyValuePair<int, string>> EnvironmentActions()
+    {
+        return Names<EnvironmentParams.TWeather>("Weather", RewiredActions.Weather).Concat(Names<EnvironmentParams.TDaytime>("Daytime", RewiredActions.Daytime))
+            .Concat(Names<EnvironmentParams.TIntensity>("Intensity", RewiredActions.Intensity));
+    }
+
+    private static IEnumerable<KeyValuePair<int, string>> Names<T>(string kind, int first) where T : System.Enum
+    {
+        return System.Enum.GetValues(typeof(T)).Cast<T>().Select(v => new KeyValuePair<int, string>(first + System.Convert.ToInt32(v), RewiredActions.Name(kind, v)));
+    }
+
+    /// <summary>
     /// The custom controllers by tag, with the elements that drive an action of another name.
     /// </summary>
     private static readonly Dictionary<string, Dictionary<string, string>> CustomControllers = new Dictionary<string, Dictionary<string, string>>
@@ -53,7 +69,7 @@ public class RewiredInputManager : IResourceBuilder
         {
             data.actions.Add(new InputAction { id = i, name = Actions[i] });
         }
-        foreach (var action in NumberedActions)
+        foreach (var action in NumberedActions.Concat(EnvironmentActions()))
         {
             data.actions.Add(new InputAction { id = action.Key, name = action.Value });
         }

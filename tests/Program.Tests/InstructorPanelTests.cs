@@ -1,5 +1,6 @@
 using System.Linq;
 using TellaDor.Services;
+using TellaDor.Services.EnvironmentService;
 using TellaDor.SimulatorModes;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -15,14 +16,14 @@ namespace Tests
         public void TheInstructorsTrafficChoiceReachesTheSimulatorAndThePanelFollowsIt()
         {
             StartInstructorScreen("TRAFFIC_INTENSITY=0.33");
-            Assert.Equal(new[] { "TrafficLow" }, On());
+            Assert.Equal(new[] { "TrafficLow" }, On("Traffic"));
 
             EventSystem.current.Click("TrafficHigh");
             RunUntil(() => Resolve<ITrafficService>().TrafficIntensity == 1f);
             Assert.Equal("1.00", ProjectContext.Instance.Container.Resolve<IContextService>().ModifiedExerciseParameteres["TRAFFIC_INTENSITY"]);
 
             Resolve<ITrafficService>().TrafficIntensity = 0.66f;
-            Assert.Equal(new[] { "TrafficModerate" }, On());
+            Assert.Equal(new[] { "TrafficModerate" }, On("Traffic"));
 
             PressKey(KeyCode.F2);
             Assert.NotNull(GameObject.Find("InGameScreen"));
@@ -36,7 +37,7 @@ namespace Tests
         {
             StartInstructorScreen("TRAFFIC_INTENSITY=" + intensity);
 
-            Assert.Equal(new[] { toggle }, On());
+            Assert.Equal(new[] { toggle }, On("Traffic"));
         }
 
         [Fact]
@@ -49,7 +50,36 @@ namespace Tests
             EngineLoop.Run(5);
 
             Assert.Equal("0.33", ProjectContext.Instance.Container.Resolve<IContextService>().ModifiedExerciseParameteres["TRAFFIC_INTENSITY"]);
-            Assert.Equal(new[] { "TrafficNone" }, On());
+            Assert.Equal(new[] { "TrafficNone" }, On("Traffic"));
+        }
+
+        [Fact]
+        public void TheEnvironmentChoicesChangeTheSimulatorsSkyAndThePanelShowsThem()
+        {
+            StartInstructorScreen("TRAFFIC_INTENSITY=0.00");
+
+            foreach (string choice in new[] { "WeatherSnow", "IntensityHigh", "DaytimeNight" })
+            {
+                EventSystem.current.Click(choice);
+                EngineLoop.Run(3);
+            }
+
+            var environment = Resolve<IEnvironmentService>().EnvironmentConfig;
+            Assert.Equal((EnvironmentParams.TWeather.SNOW, EnvironmentParams.TIntensity.HIGH, EnvironmentParams.TDaytime.NIGHT),
+                (environment.CurrentWeather, environment.CurrentIntensity, environment.CurrentDaytime));
+            Assert.Equal(new[] { "TrafficNone", "WeatherSnow", "DaytimeNight", "IntensityHigh" }, On());
+        }
+
+        [Fact]
+        public void WeathersTheProductDoesNotOfferAreHiddenAndWithoutRainSnowOrHailTheIntensities()
+        {
+            Config = new[] { "Product_Weathers=SUNNY,CLOUDY" };
+            StartInstructorScreen("TRAFFIC_INTENSITY=0.00");
+            EngineLoop.Run(1);
+
+            Assert.NotNull(GameObject.Find("WeatherCloudy"));
+            Assert.Null(GameObject.Find("WeatherRainy"));
+            Assert.Null(GameObject.Find("IntensityLow"));
         }
 
         private void StartInstructorScreen(string intensity)
@@ -68,9 +98,9 @@ namespace Tests
             EngineLoop.Run(1);
         }
 
-        private static string[] On()
+        private static string[] On(string kind = "")
         {
-            return Object.FindObjectsOfType<Toggle>().Where(t => t.isOn).Select(t => t.name).ToArray();
+            return Object.FindObjectsOfType<Toggle>().Where(t => t.isOn && t.name.StartsWith(kind)).Select(t => t.name).ToArray();
         }
     }
 }

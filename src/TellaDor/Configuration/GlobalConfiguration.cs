@@ -93,6 +93,8 @@ namespace TellaDor.Configuration
 
         public string Country => _values.TryGetValue("Country", out string country) ? country : string.Empty;
 
+        public string[] ProductWeathers => GetStrValue("Product_Weathers").Split(',');
+
         public void Write(IConfigurationSettingsWritter writer, IConfigurationSettings settings)
         {
             _written[writer.GetType()] = settings;

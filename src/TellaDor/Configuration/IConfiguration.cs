@@ -37,6 +37,11 @@ namespace TellaDor.Configuration
         string Country { get; }
 
         /// <summary>
+        /// The weathers the product offers, by their TWeather names.
+        /// </summary>
+        string[] ProductWeathers { get; }
+
+        /// <summary>
         /// The product's exercise templates, by id.
         /// </summary>
         Dictionary<string, ExerciseTemplate> ExerciseTemplatesDB { get; }

@@ -12,7 +12,7 @@ namespace TellaDor.HUD
         private HDES_PI_DistanceObstacles distanceObstaclesDescriptor;
 
         [Inject]
-        private TellaDor.Services.INetworkMessageService netMessageService;
+        private INetworkMessageService netMessageService;
         NetworkMessageID networkMessageId;
 
         [Inject]

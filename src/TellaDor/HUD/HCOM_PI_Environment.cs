@@ -16,7 +16,7 @@ namespace TellaDor.HUD
         private TellaDor.Services.EnvironmentService.IEnvironmentService environmentService;
 
         [Inject]
-        private TellaDor.Services.INetworkMessageService networkMessageService;
+        private INetworkMessageService networkMessageService;
 
         [Inject]
         private TellaDor.Configuration.IConfiguration _configutation;

@@ -1,3 +1,5 @@
+using UnityEngine.UI;
+
 namespace TellaDor.HUD
 {
     /// <summary>
@@ -21,6 +23,18 @@ namespace TellaDor.HUD
 
         protected virtual void CheckCategoryAvailability()
         {
+        }
+
+        /// <summary>
+        /// Shows a choice as selected or not without sending it.
+        /// </summary>
+        protected void ToggleVisualActivation(Selectable selectable, bool active)
+        {
+            Toggle toggle = selectable as Toggle;
+            if (toggle != null)
+            {
+                toggle.isOn = active;
+            }
         }
     }
 }

@@ -34,6 +34,7 @@ namespace TellaDor.Installers
             { "TellaDor.HUD.HDES_IG_WeatherAndTime", "TellaDor.HUD.HCOM_IG_WeatherAndTime" },
             { "TellaDor.HUD.HDES_PI_Value", "TellaDor.HUD.HCOM_PI_Value" },
             { "TellaDor.HUD.HDES_PI_TrafficIntensity", "TellaDor.HUD.HCOM_PI_TrafficIntensity" },
+            { "TellaDor.HUD.HDES_PI_Environment", "TellaDor.HUD.HCOM_PI_Environment" },
             { "TellaDor.HUD.HDES_PedalIndicationPanel", "TellaDor.HUD.HCOM_PedalIndicationPanel" },
             { "TellaDor.HUD.HDES_Speedometer", "TellaDor.HUD.HCOM_SpeedometerHandler" },
             { "TellaDor.HUD.HDES_Tachometer", "TellaDor.HUD.HCOM_TachometerHandler" },

@@ -65,6 +65,7 @@ namespace TellaDor
     public enum NetError
     {
         TRAFFIC,
+        ENVIRONMENT,
         TRAFFIC_ENTITIES
     }
 }
