@@ -7,4 +7,12 @@ public static partial class MathUtils
     {
         return factor != 0 && value % factor == 0;
     }
+
+    /// <summary>
+    /// True when the two values are equal but for float rounding.
+    /// </summary>
+    public static bool AreEquals(float a, float b)
+    {
+        return UnityEngine.Mathf.Approximately(a, b);
+    }
 }

@@ -47,7 +47,27 @@ namespace TellaDor.HUD.Prefabs
             environment.LowIntensityButton = Toggle(intensities.transform, null, "IntensityLow", RewiredActions.Of(EnvironmentParams.TIntensity.LOW));
             environment.ModerateIntensityButton = Toggle(intensities.transform, null, "IntensityModerate", RewiredActions.Of(EnvironmentParams.TIntensity.MODERATE));
             environment.HighIntensityButton = Toggle(intensities.transform, null, "IntensityHigh", RewiredActions.Of(EnvironmentParams.TIntensity.HIGH));
+
+            Choices(HudPrefabs.Child(panel.transform, "ObstacleDistance").AddComponent<HDES_PI_DistanceObstacles>(), "DistanceButton", "easy", "difficult", "immediate");
+            Choices(HudPrefabs.Child(panel.transform, "TrafficEvents").AddComponent<HDES_PI_Traffic>(), "Selectable", "Restore", "Accident", "DamagedVehicle",
+                "EmergencyVehicle", "Pedestrian", "Pig", "Dog", "Bike", "Cow", "Horse", "Train", "Overtaking", "TrafficJam");
+            Choices(HudPrefabs.Child(panel.transform, "UserBehavior").AddComponent<HDES_PI_UserBehavior>(), "Selectable", "NoneBreathalyzer", "LowBreathalyzer",
+                "MediumBreathalyzer", "HighBreathalyzer", "NoneTiredness", "MediumTiredness", "HighTiredness");
             return panel;
+        }
+
+        /// <summary>
+        /// Toggles in slots of their own for the descriptor's fields named choice + suffix; the
+        /// simulator side of these choices is not here, so they send nothing.
+        /// </summary>
+        private static void Choices(Component descriptor, string suffix, params string[] choices)
+        {
+            foreach (string choice in choices)
+            {
+                string name = char.ToUpperInvariant(choice[0]) + choice.Substring(1);
+                Toggle toggle = HudPrefabs.Child(HudPrefabs.Child(descriptor, name + "Slot").transform, name).AddComponent<Toggle>();
+                descriptor.GetType().GetField(choice + suffix).SetValue(descriptor, toggle);
+            }
         }
 
         /// <summary>

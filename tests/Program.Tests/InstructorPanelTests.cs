@@ -1,9 +1,12 @@
 using System.Linq;
+using TellaDor.Configuration;
 using TellaDor.Services;
+using TellaDor.Services.Network.Messages;
 using TellaDor.Services.EnvironmentService;
 using TellaDor.SimulatorModes;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.Networking;
 using UnityEngine.UI;
 using Xunit;
 using Zenject;
@@ -67,7 +70,7 @@ namespace Tests
             var environment = Resolve<IEnvironmentService>().EnvironmentConfig;
             Assert.Equal((EnvironmentParams.TWeather.SNOW, EnvironmentParams.TIntensity.HIGH, EnvironmentParams.TDaytime.NIGHT),
                 (environment.CurrentWeather, environment.CurrentIntensity, environment.CurrentDaytime));
-            Assert.Equal(new[] { "TrafficNone", "WeatherSnow", "DaytimeNight", "IntensityHigh" }, On());
+            Assert.Equal(new[] { "TrafficNone", "WeatherSnow", "DaytimeNight", "IntensityHigh", "Difficult" }, On());
         }
 
         [Fact]
@@ -80,6 +83,33 @@ namespace Tests
             Assert.NotNull(GameObject.Find("WeatherCloudy"));
             Assert.Null(GameObject.Find("WeatherRainy"));
             Assert.Null(GameObject.Find("IntensityLow"));
+        }
+
+        [Fact]
+        public void TheObstacleDistanceFollowsTheSimulatorFromTheDifficultOne()
+        {
+            StartInstructorScreen("TRAFFIC_INTENSITY=0.00");
+            Assert.Contains("Difficult", On());
+
+            ProjectContext.Instance.Container.Resolve<INetworkMessageService>().ServerSendMessageToClient(NetworkServer.connections[0],
+                NetMessageType.PI_SPAWNDISTANCE, new CrossingSpawnDistanceNetMessage(100f));
+
+            Assert.Contains("Easy", On());
+            Assert.DoesNotContain("Difficult", On());
+        }
+
+        [Fact]
+        public void TrafficEventsShowWhereTheScenarioHasCrossingEntitiesAndTheTrainOnlyOnRails()
+        {
+            StartLoaded(Mode.Simulation, "SCENARIO=Circuit", "VEHICLE_TYPE=Car", "SESSION_TIME=60");
+            var configuration = ProjectContext.Instance.Container.Resolve<IConfiguration>();
+            configuration.ProductModel.ProductEnableEntitiesCrossing = true;
+            configuration.OriginalSimParametersDB.GetParamByID("SCENARIO").Values.First(v => v.Value == "Circuit").HasCrossingEntities = "1";
+            PressKey(KeyCode.F2);
+
+            Assert.NotNull(GameObject.Find("Pedestrian"));
+            Assert.Null(GameObject.Find("Train"));
+            Assert.Null(GameObject.Find("NoneBreathalyzer"));
         }
 
         private void StartInstructorScreen(string intensity)

@@ -35,5 +35,11 @@ namespace TellaDor.Configuration
 
         [XmlAttribute]
         public string HasTraffic = "0";
+
+        [XmlAttribute]
+        public string HasTrainRail = "0";
+
+        [XmlAttribute]
+        public string HasCrossingEntities = "0";
     }
 }

@@ -1,5 +1,6 @@
 using TellaDor.Services;
 using UnityEngine;
+using UnityEngine.UI;
 using Zenject;
 
 namespace TellaDor.HUD
@@ -37,6 +38,18 @@ namespace TellaDor.HUD
         public virtual void HideComponent()
         {
             HUDTools.SetActive(gameObject, false);
+        }
+
+        /// <summary>
+        /// Shows a choice as selected or not without sending it.
+        /// </summary>
+        protected void ToggleVisualActivation(Selectable selectable, bool active)
+        {
+            Toggle toggle = selectable as Toggle;
+            if (toggle != null)
+            {
+                toggle.isOn = active;
+            }
         }
     }
 

@@ -1,5 +1,3 @@
-using UnityEngine.UI;
-
 namespace TellaDor.HUD
 {
     /// <summary>
@@ -23,18 +21,6 @@ namespace TellaDor.HUD
 
         protected virtual void CheckCategoryAvailability()
         {
-        }
-
-        /// <summary>
-        /// Shows a choice as selected or not without sending it.
-        /// </summary>
-        protected void ToggleVisualActivation(Selectable selectable, bool active)
-        {
-            Toggle toggle = selectable as Toggle;
-            if (toggle != null)
-            {
-                toggle.isOn = active;
-            }
         }
     }
 }

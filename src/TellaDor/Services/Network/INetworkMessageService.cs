@@ -14,7 +14,8 @@ public enum NetMessageType
     VEHICLE_CAMERA_PIVOTS,
     CONFIGURATION,
     EXERCISE_PARAMETERS,
-    PI_EVENT
+    PI_EVENT,
+    PI_SPAWNDISTANCE
 }
 
 /// <summary>
