@@ -83,6 +83,22 @@ namespace TellaDor.HUD
             public float MaxValue;
             public UnityEngine.UI.Image[] BarComponents;
         }
+
+        /// <summary>
+        /// A numeric readout with its units.
+        /// </summary>
+        [System.Serializable]
+        public class UnitsDisplay
+        {
+        }
+
+        /// <summary>
+        /// The images that show one vehicle type.
+        /// </summary>
+        [System.Serializable]
+        public class VehicleGroup
+        {
+        }
     }
 
     /// <summary>

@@ -5,7 +5,6 @@ using UnityEngine.Events;
 using Sirenix.OdinInspector;
 using TellaDor;
 using Zenject;
-using TellaDor.Event;
 using TMPro;
 
 namespace TellaDor.HUD
