@@ -1,7 +1,6 @@
 using TellaDor.Services;
 using VehicleDynamics;
 using Zenject;
-using TellaDor.Services.Passengers;
 
 namespace TellaDor.HUD
 {

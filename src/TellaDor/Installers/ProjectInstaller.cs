@@ -38,6 +38,8 @@ namespace TellaDor.Installers
             { "TellaDor.HUD.HDES_PI_DistanceObstacles", "TellaDor.HUD.HCOM_PI_DistanceObstacles" },
             { "TellaDor.HUD.HDES_PI_Traffic", "TellaDor.HUD.HCOM_PI_Traffic" },
             { "TellaDor.HUD.HDES_PI_UserBehavior", "TellaDor.HUD.HCOM_PI_UserBehavior" },
+            { "TellaDor.HUD.HDES_PI_ChargeLevel", "TellaDor.HUD.HCOM_PI_ChargeLevel" },
+            { "TellaDor.HUD.HDES_PI_ChargeViscosity", "TellaDor.HUD.HCOM_PI_ChargeViscosity" },
             { "TellaDor.HUD.HDES_PedalIndicationPanel", "TellaDor.HUD.HCOM_PedalIndicationPanel" },
             { "TellaDor.HUD.HDES_Speedometer", "TellaDor.HUD.HCOM_SpeedometerHandler" },
             { "TellaDor.HUD.HDES_Tachometer", "TellaDor.HUD.HCOM_TachometerHandler" },
