@@ -1,4 +1,3 @@
-using Michsky.MUIP;
 using System;
 using UnityEngine;
 using Zenject;

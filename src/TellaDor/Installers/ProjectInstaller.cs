@@ -40,6 +40,7 @@ namespace TellaDor.Installers
             { "TellaDor.HUD.HDES_PI_UserBehavior", "TellaDor.HUD.HCOM_PI_UserBehavior" },
             { "TellaDor.HUD.HDES_PI_ChargeLevel", "TellaDor.HUD.HCOM_PI_ChargeLevel" },
             { "TellaDor.HUD.HDES_PI_ChargeViscosity", "TellaDor.HUD.HCOM_PI_ChargeViscosity" },
+            { "TellaDor.HUD.HDES_PI_ChargePosition", "TellaDor.HUD.HCOM_PI_ChargePosition" },
             { "TellaDor.HUD.HDES_PedalIndicationPanel", "TellaDor.HUD.HCOM_PedalIndicationPanel" },
             { "TellaDor.HUD.HDES_Speedometer", "TellaDor.HUD.HCOM_SpeedometerHandler" },
             { "TellaDor.HUD.HDES_Tachometer", "TellaDor.HUD.HCOM_TachometerHandler" },
