@@ -1,6 +1,5 @@
 using System.Linq;
 using TellaDor.Configuration;
-using TellaDor.Configuration.Resources;
 using TellaDor.Services;
 using TellaDor.Services.Audio;
 using TellaDor.Services.VR;

@@ -1,14 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using TellaDor.Configuration.Resources;
 using TellaDor.Services;
 using TellaDor.Services.VR;
 using TellaDor.SimulatorModes;
-using Tools;
 using UnityEngine;
 using VehicleDynamics;
 using Zenject;
+using AWSCamera = TellaDor.Services.AWSCamera;
 using Logger = TellaDor.Tools.Logger;
 using Object = UnityEngine.Object;
 

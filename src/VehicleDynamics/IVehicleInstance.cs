@@ -9,7 +9,10 @@ namespace VehicleDynamics
     /// </summary>
     public interface IVehicleInstance
     {
-        string Id { get; }
+        /// <summary>
+        /// The motor vehicle id of the vehicle database.
+        /// </summary>
+        int Id { get; }
 
         IVehicle Dynamics { get; }
 

@@ -9,7 +9,9 @@ namespace VehicleDynamics
     /// </summary>
     public partial class VehicleInstance : MonoBehaviour, IVehicleInstance, IStaticInfo
     {
-        public string Id => name;
+        public int motorVehicleId;
+
+        public int Id => motorVehicleId;
 
         public IVehicle Dynamics => GetComponent<IVehicle>();
 

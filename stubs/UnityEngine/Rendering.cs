@@ -41,6 +41,8 @@ namespace UnityEngine
     {
         private readonly Dictionary<string, bool> _bools = new Dictionary<string, bool>();
 
+        public float speed { get; set; } = 1f;
+
         public void SetBool(string name, bool value) => _bools[name] = value;
 
         public bool GetBool(string name) => _bools.TryGetValue(name, out var value) && value;

@@ -9,5 +9,26 @@ namespace UnityEngine.XR
         }
 
         public static bool isPresent { get; set; }
+
+        public static TrackingSpaceType trackingSpaceType { get; private set; }
+
+        public static bool SetTrackingSpaceType(TrackingSpaceType type)
+        {
+            trackingSpaceType = type;
+            return isPresent;
+        }
+    }
+
+    public enum TrackingSpaceType
+    {
+        Stationary,
+        RoomScale
+    }
+
+    public static class InputTracking
+    {
+        public static int recenterCount { get; private set; }
+
+        public static void Recenter() => recenterCount++;
     }
 }

@@ -39,7 +39,7 @@ namespace Tests
             Press("GearUp");
             Set("Clutch", 0f);
             Set("Throttle", 1f, 50);
-            Set("DippedBeam", 1f);
+            Set("DippedBeam", 1f, 2);
 
             Assert.Equal(1, _bus.Read<int>(DataBusKey.Gear));
             Assert.Equal(1f, _bus.Read<float>(DataBusKey.GasPedal));
@@ -58,7 +58,7 @@ namespace Tests
             var statistics = _context.CurrentExerciseStatistics;
             Assert.Equal("1", statistics["GEARSHIFTS"]);
             Assert.Equal("1", statistics["CLUTCHES"]);
-            Assert.Equal(1.02f, float.Parse(statistics["GAS_TIME"]), 3);
+            Assert.Equal(1.04f, float.Parse(statistics["GAS_TIME"]), 3);
             Assert.Equal(0.16f, float.Parse(statistics["BRAKE_TIME"]), 3);
         }
         [Fact]

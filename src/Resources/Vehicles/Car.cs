@@ -23,6 +23,9 @@ public class Car : IResourceBuilder
         gameObject.AddComponent<Perception.VehiclePerceptionController>();
         gameObject.AddComponent<BrakingAreaForce>();
         gameObject.AddComponent<UnityEngine.Networking.NetworkIdentity>();
+        var rearView = new GameObject("RearView");
+        rearView.transform.SetParent(gameObject.transform, false);
+        gameObject.AddComponent<InteriorDescriptor>().rearviews = new List<Transform> { rearView.transform };
         CarExternalCameras.AddPivot(gameObject, "Driver", TellaDor.Services.AWSCamera.PIVOT_TYPE.DRIVING, new Vector3(-0.35f, 1.2f, 0.1f));
         return gameObject;
     }

@@ -38,6 +38,7 @@ namespace TellaDor.Installers
             trackedDevices.transform.SetParent(transform, false);
             Container.BindInstance(trackedDevices).WithId("TrackedDevices");
             Container.Bind<IGlobalVRService>().To<GlobalVRService>().AsSingle();
+            Container.BindInterfacesTo<GlobalVRStarter>().AsSingle();
             Container.Bind<IGlobalCameraService>().To<GlobalCameraService>().AsSingle();
             Container.Bind<TellaDor.Services.ProductService.IProductService>().To<TellaDor.Services.ProductService.ProductService>().AsSingle();
             Container.Bind<IGUIService>().To<GUIService>().AsSingle();

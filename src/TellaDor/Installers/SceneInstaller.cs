@@ -16,6 +16,7 @@ using TellaDor.Services.Orchestrator.Plugins;
 using TellaDor.Services.Orchestrator.Plugins.AlgorixPlugin;
 using TellaDor.Services.Statistics;
 using TellaDor.Services.Telemetry;
+using TellaDor.Services.VR;
 using TellaDor.Telemetry;
 using TellaDor.SimulatorModes;
 using UnityEngine;
@@ -41,10 +42,10 @@ namespace TellaDor.Installers
 
         private static readonly Dictionary<Mode, List<Type>> ServicesByMode = new Dictionary<Mode, List<Type>>
         {
-            { Mode.Simulation, new List<Type> { typeof(ISceneryService), typeof(IDataBusService), typeof(ISceneGUIService), typeof(IEnvironmentService), typeof(IVehicleService), typeof(ISceneAudioService), typeof(IAWSCameraService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IInfractionService), typeof(IStatisticService) } },
+            { Mode.Simulation, new List<Type> { typeof(ISceneryService), typeof(IDataBusService), typeof(ISceneGUIService), typeof(IEnvironmentService), typeof(IVehicleService), typeof(ISceneAudioService), typeof(IAWSCameraService), typeof(ISceneVRService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IInfractionService), typeof(IStatisticService) } },
             { Mode.Replay, new List<Type> { typeof(IDataBusService), typeof(ISceneGUIService), typeof(ITelemetryService) } },
-            { Mode.TrainingManager, new List<Type> { typeof(ISceneryService), typeof(IDataBusService), typeof(ISceneGUIService), typeof(IEnvironmentService), typeof(IVehicleService), typeof(ISceneAudioService), typeof(IAWSCameraService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IInfractionService), typeof(IStatisticService) } },
-            { Mode.Debug, new List<Type> { typeof(ISceneryService), typeof(IDataBusService), typeof(ISceneGUIService), typeof(IEnvironmentService), typeof(IVehicleService), typeof(ISceneAudioService), typeof(IAWSCameraService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IInfractionService), typeof(IStatisticService) } }
+            { Mode.TrainingManager, new List<Type> { typeof(ISceneryService), typeof(IDataBusService), typeof(ISceneGUIService), typeof(IEnvironmentService), typeof(IVehicleService), typeof(ISceneAudioService), typeof(IAWSCameraService), typeof(ISceneVRService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IInfractionService), typeof(IStatisticService) } },
+            { Mode.Debug, new List<Type> { typeof(ISceneryService), typeof(IDataBusService), typeof(ISceneGUIService), typeof(IEnvironmentService), typeof(IVehicleService), typeof(ISceneAudioService), typeof(IAWSCameraService), typeof(ISceneVRService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IInfractionService), typeof(IStatisticService) } }
         };
 
         private static readonly Type[] EnvironmentModifiersManagers =
@@ -107,12 +108,12 @@ namespace TellaDor.Installers
                 Container.BindInterfacesTo<LiveDataBusService>().FromNewComponentOnNewGameObject().AsSingle();
                 Container.BindInterfacesTo<InfractionService>().FromNewComponentOnNewGameObject().AsSingle();
                 Container.Bind<IVehicleFactoryService>().To<VehicleFactoryService>().AsSingle();
-                Container.BindInterfacesTo<VehicleLightsController>().FromNewComponentOnNewGameObject().AsSingle().NonLazy();
-                Container.BindInterfacesTo<VehicleWiperManager>().FromNewComponentOnNewGameObject().AsSingle();
                 Container.Bind<DataBusWriter>().FromNewComponentOnNewGameObject().AsSingle().NonLazy();
+                var vehicleInstaller = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load<GameObject>("Vehicles/VehicleAdditionalComponentsInstaller")).GetComponent<VehicleAdditionalComponentsInstaller>();
+                Container.Inject(vehicleInstaller);
+                vehicleInstaller.InstallBindings();
             }
-            Container.BindInterfacesTo<SceneAudioService>().FromNewComponentOnNewGameObject().AsSingle();
-            Container.BindIFactory<GameObject[], GameObject, bool>().FromFactory<VehicleSoundsFactory>();
+            Container.BindInterfacesTo<SceneVRService>().AsSingle();
             var cameraSettings = UnityEngine.Resources.Load<VehicleCameraSettings>("Settings/VehicleCameraSettings");
             Container.BindInstance(cameraSettings.CameraSettings.ToArray());
             Container.BindInstance(cameraSettings.BehaviourData.ToArray());

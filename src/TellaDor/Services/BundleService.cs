@@ -87,6 +87,20 @@ namespace TellaDor.Services
             onLoad(Resources.Load(asset));
         }
 
+        /// <summary>
+        /// Loads every asset of the bundle (the resources under its path) on a later frame.
+        /// </summary>
+        public void LoadAllAssetsFromBundle(string bundle, System.Action<Object[]> onLoad)
+        {
+            _coroutines.StartCoroutine(this, LoadAllOnNextFrame(bundle, onLoad));
+        }
+
+        private IEnumerator<float> LoadAllOnNextFrame(string bundle, System.Action<Object[]> onLoad)
+        {
+            yield return CoroutineUtils.WaitForTheNextFrame();
+            onLoad(Resources.LoadAll(bundle));
+        }
+
         public void UnloadBundles()
         {
             _loadedBundles.Clear();

@@ -21,6 +21,8 @@ namespace TellaDor.Services
 
         void LoadAsset(string asset, System.Action<UnityEngine.Object> onLoad);
 
+        void LoadAllAssetsFromBundle(string bundle, System.Action<UnityEngine.Object[]> onLoad);
+
         void UnloadBundles();
     }
 

@@ -62,13 +62,13 @@ namespace TellaDor.Services
             }
         }
 
-        private static void Raise(Dictionary<int, Action<InputEventData>> subscribers, Func<int, bool> happened)
+        private void Raise(Dictionary<int, Action<InputEventData>> subscribers, Func<int, bool> happened)
         {
             foreach (var pair in new List<KeyValuePair<int, Action<InputEventData>>>(subscribers))
             {
                 if (pair.Value != null && happened(pair.Key))
                 {
-                    pair.Value(new InputEventData(pair.Key));
+                    pair.Value(new InputEventData(pair.Key, Player.GetAxis(pair.Key), Player.GetButton(pair.Key)));
                 }
             }
         }

@@ -23,6 +23,8 @@ namespace TellaDor.SimulatorModes
         /// True on the instructor's station; the modes here all run the simulator's seat.
         /// </summary>
         bool IsInstructorMode();
+
+        bool IsTrainingManagerMode();
     }
 
     public class SimulatorModeService : ISimulatorModes
@@ -39,5 +41,7 @@ namespace TellaDor.SimulatorModes
         public bool IsReplayMode() => Mode == Mode.Replay;
 
         public bool IsInstructorMode() => false;
+
+        public bool IsTrainingManagerMode() => Mode == Mode.TrainingManager;
     }
 }

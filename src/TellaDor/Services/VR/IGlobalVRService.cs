@@ -5,6 +5,16 @@ namespace TellaDor.Services.VR
     /// </summary>
     public interface IGlobalVRService : IService
     {
+        void GlobalInitialization();
+
         bool IsVR();
+
+        bool UsesLeapMotion();
+
+        void SetDebugCenter(UnityEngine.Transform parent);
+
+        void LoadCalibration();
+
+        void LoadCalibration(string vehicle);
     }
 }

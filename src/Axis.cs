@@ -1,0 +1,9 @@
+/// <summary>
+/// A local axis of a transform.
+/// </summary>
+public enum Axis
+{
+    X,
+    Y,
+    Z
+}

@@ -1,0 +1,63 @@
+using VehicleDynamics;
+using TellaDor.Services.VR;
+using TellaDor.SimulatorModes;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.XR;
+using Xunit;
+
+namespace Tests
+{
+    public class VehicleInteriorAndVRTests : EngineTest
+    {
+        private Transform RearView()
+        {
+            StartLoaded(Mode.Debug, "SCENARIO=Circuit", "VEHICLE_TYPE=Car");
+            EngineLoop.Run(2);
+            return Resolve<IVehicleService>().MainVehicle.GetComponentInVehicle<InteriorDescriptor>().rearviews[0];
+        }
+
+        [Fact]
+        public void TheInteriorFollowsTheCameraView()
+        {
+            var rearView = RearView();
+            Assert.Equal(new Vector3(0f, 1.45f, 0.6f), rearView.localPosition);
+            Assert.Equal(0f, rearView.localEulerAngles.z, 3);
+
+            Press("CameraExternal");
+            Assert.Equal(90f, rearView.localEulerAngles.z, 3);
+
+            Press("CameraDriving");
+            Assert.Equal(0f, rearView.localEulerAngles.z, 3);
+        }
+
+        [Fact]
+        public void InVRTheInteriorStaysWhereItIs()
+        {
+            XRDevice.isPresent = true;
+            var rearView = RearView();
+            Press("CameraExternal");
+            Assert.Equal(Vector3.zero, rearView.localPosition);
+            Assert.Equal(0f, rearView.localEulerAngles.z, 3);
+        }
+
+        [Fact]
+        public void WithAutocalibrationTheVRServiceWaitsForThePopupAndThenRecentresTheHead()
+        {
+            XRDevice.isPresent = true;
+            Config = new[] { "Configuration_Autocalibrate_VR=1" };
+            Start(Mode.Debug, "SCENARIO=Circuit", "VEHICLE_TYPE=Car");
+            RunUntil(() => GameObject.Find("AcceptButton") != null);
+            var vr = Resolve<ISceneVRService>();
+            EngineLoop.Run(5);
+            Assert.False(vr.IsServiceReady);
+            Assert.Equal(0, InputTracking.recenterCount);
+
+            EventSystem.current.Click("AcceptButton");
+            EngineLoop.Run(1);
+            Assert.True(vr.IsServiceReady);
+            Assert.Equal(1, InputTracking.recenterCount);
+            Assert.Equal(TrackingSpaceType.Stationary, XRDevice.trackingSpaceType);
+        }
+    }
+}
