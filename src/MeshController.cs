@@ -54,6 +54,12 @@ public partial class MeshController : MonoBehaviour {
     private Mesh lowResMeshCol;
     private MeshCollider coll;
     [NonSerialized]
+    public Vector3[] vertices;
+    private Vector3[] normals;
+    private Vector3[] Seamsvertices;
+    private Color[] VertexModColor;
+    private Color[] auxVertexModColor;
+    [NonSerialized]
     public float ColorModFactor;
 
     

@@ -4,4 +4,5 @@ public static class Tags
     public const string Emergency = "Emergency";
     public const string Replay = "Replay";
     public const string SetParentSync = "SetParentSync";
+    public const string DynamicSceneElement = "DynamicSceneElement";
 }

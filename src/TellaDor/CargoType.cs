@@ -5,5 +5,7 @@ namespace TellaDor
     /// </summary>
     public enum CargoType
     {
+        Sand,
+        Rocks
     }
 }

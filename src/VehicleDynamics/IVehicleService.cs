@@ -15,6 +15,11 @@ namespace VehicleDynamics
         /// </summary>
         VehicleDatabase.UserVehicleHelper StaticInfo { get; }
 
+        /// <summary>
+        /// The database entry of the vehicle the simulator drives, as a remote station sees it.
+        /// </summary>
+        VehicleDatabase.UserVehicleHelper RemoteStaticInfo { get; }
+
         IVehicleInstance[] Trailers { get; }
 
         event Action OnCompletedSpawn;

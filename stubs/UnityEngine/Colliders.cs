@@ -5,6 +5,8 @@ namespace UnityEngine
     {
         public bool enabled = true;
 
+        public PhysicMaterial sharedMaterial;
+
         public abstract Bounds bounds { get; }
     }
 
@@ -21,6 +23,8 @@ namespace UnityEngine
         public Vector3 velocity;
         public Vector3 angularVelocity;
         public float mass = 1f;
+        public bool isKinematic;
+        public RigidbodyInterpolation interpolation;
         public float drag;
         public float angularDrag = 0.05f;
         public Vector3 inertiaTensor = Vector3.one;
@@ -37,6 +41,13 @@ namespace UnityEngine
             get { return transform.rotation; }
             set { transform.rotation = value; }
         }
+    }
+
+    public enum RigidbodyInterpolation
+    {
+        None,
+        Interpolate,
+        Extrapolate
     }
 
     public class WheelCollider : Collider

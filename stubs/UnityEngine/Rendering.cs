@@ -22,6 +22,12 @@ namespace UnityEngine
 
         public Material[] sharedMaterials = new Material[0];
 
+        public Material sharedMaterial
+        {
+            get => sharedMaterials.Length > 0 ? sharedMaterials[0] : null;
+            set => sharedMaterials = new[] { value };
+        }
+
         public void GetPropertyBlock(MaterialPropertyBlock block) => block.floats = new Dictionary<string, float>(_properties);
 
         public void SetPropertyBlock(MaterialPropertyBlock block)

@@ -5,6 +5,7 @@ using TellaDor.Configuration;
 using TellaDor.EventLog;
 using TellaDor.HUD;
 using Services;
+using Assets.tellador.platform.DeformableMeshes;
 using TellaDor.Services;
 using TellaDor.Services.Audio;
 using TellaDor.Services.AWSCamera;
@@ -42,10 +43,10 @@ namespace TellaDor.Installers
 
         private static readonly Dictionary<Mode, List<Type>> ServicesByMode = new Dictionary<Mode, List<Type>>
         {
-            { Mode.Simulation, new List<Type> { typeof(ISceneryService), typeof(IDataBusService), typeof(ISceneGUIService), typeof(IEnvironmentService), typeof(IVehicleService), typeof(ISceneAudioService), typeof(IAWSCameraService), typeof(ISceneVRService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IInfractionService), typeof(IStatisticService) } },
+            { Mode.Simulation, new List<Type> { typeof(ISceneryService), typeof(IDataBusService), typeof(ISceneGUIService), typeof(IEnvironmentService), typeof(IVehicleService), typeof(ISceneAudioService), typeof(IAWSCameraService), typeof(ISceneVRService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IMiningOperationsService), typeof(IInfractionService), typeof(IStatisticService) } },
             { Mode.Replay, new List<Type> { typeof(IDataBusService), typeof(ISceneGUIService), typeof(ITelemetryService) } },
             { Mode.TrainingManager, new List<Type> { typeof(ISceneryService), typeof(IDataBusService), typeof(ISceneGUIService), typeof(IEnvironmentService), typeof(IVehicleService), typeof(ISceneAudioService), typeof(IAWSCameraService), typeof(ISceneVRService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IInfractionService), typeof(IStatisticService) } },
-            { Mode.Debug, new List<Type> { typeof(ISceneryService), typeof(IDataBusService), typeof(ISceneGUIService), typeof(IEnvironmentService), typeof(IVehicleService), typeof(ISceneAudioService), typeof(IAWSCameraService), typeof(ISceneVRService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IInfractionService), typeof(IStatisticService) } }
+            { Mode.Debug, new List<Type> { typeof(ISceneryService), typeof(IDataBusService), typeof(ISceneGUIService), typeof(IEnvironmentService), typeof(IVehicleService), typeof(ISceneAudioService), typeof(IAWSCameraService), typeof(ISceneVRService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IMiningOperationsService), typeof(IInfractionService), typeof(IStatisticService) } }
         };
 
         private static readonly Type[] EnvironmentModifiersManagers =
@@ -114,6 +115,15 @@ namespace TellaDor.Installers
                 vehicleInstaller.InstallBindings();
             }
             Container.BindInterfacesTo<SceneVRService>().AsSingle();
+            if (_simulatorModes.IsSimulationMode())
+            {
+                Container.BindInterfacesTo<MiningOperationsService>().FromComponentInNewPrefabResource("Mining/MiningOperationsService").AsSingle();
+                Container.Bind<DeformableMeshLODFactory>().AsSingle();
+            }
+            else
+            {
+                Container.BindInterfacesTo<FakeMiningOperationService>().AsSingle();
+            }
             var cameraSettings = UnityEngine.Resources.Load<VehicleCameraSettings>("Settings/VehicleCameraSettings");
             Container.BindInstance(cameraSettings.CameraSettings.ToArray());
             Container.BindInstance(cameraSettings.BehaviourData.ToArray());

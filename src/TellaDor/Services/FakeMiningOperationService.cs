@@ -1,5 +1,5 @@
 using TellaDor.Services.Network.Messages;
-using TellaDor.Services.VehicleDynamics;
+using VehicleDynamics;
 using System;
 using UnityEngine;
 using UnityEngine.Networking;

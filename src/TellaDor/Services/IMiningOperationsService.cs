@@ -19,5 +19,9 @@ namespace TellaDor.Services
         float RocksUnloadedOnDumper { get; }
 
         float MaterialUnloadedOnCrusher { get; }
+
+        void UnsubscribeToCargoOperations(UnloadZoneContainer container);
+
+        void Unload(UnityEngine.Vector3 position, float volume, CargoType cargoType);
     }
 }

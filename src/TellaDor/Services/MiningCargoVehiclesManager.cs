@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using TellaDor.Services.VehicleDynamics;
+using VehicleDynamics;
 using UnityEngine;
 
 namespace TellaDor.Services
@@ -11,7 +11,7 @@ namespace TellaDor.Services
     public class MiningCargoVehiclesManager
     {
         private readonly ITrafficService _trafficService;
-        private SMKTrafficSpawner _spawner;
+        private JALTALORTrafficSpawner _spawner;
         private IMiningOperationsService _miningOperationsService;
         private ISceneryCargoManager _sceneryCargoManager;
 

@@ -1,10 +1,9 @@
 using Assets.tellador.platform.DeformableMeshes;
-using AwesomeTechnologies.VegetationSystem;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using TellaDor.Services.Network.Messages;
-using TellaDor.Services.VehicleDynamics;
+using VehicleDynamics;
 using UnityEngine;
 using UnityEngine.Networking;
 using Zenject;

@@ -31,6 +31,8 @@ namespace TellaDor.Services
 
         public UserVehicleHelper StaticInfo => _staticInfo;
 
+        public UserVehicleHelper RemoteStaticInfo => _staticInfo;
+
         public IVehicleInstance[] Trailers { get; } = new IVehicleInstance[0];
 
         public void InitializeInScene(IExerciseConfiguration exerciseConfiguration)

@@ -14,7 +14,10 @@ public enum NetMessageType
     VEHICLE_CAMERA_PIVOTS,
     CONFIGURATION,
     EXERCISE_PARAMETERS,
-    PI_EVENT
+    PI_EVENT,
+    DEFORMABLEMESH_INITIALSTATUS,
+    DEFORMABLEMESH_TILEMODIFIED,
+    UNLOAD_CARGO
 }
 
 /// <summary>
@@ -45,6 +48,8 @@ public interface INetworkMessageService
     void ClientSendMessageToServer(NetMessageType type, BaseNetMessage message = null);
 
     void ServerSendMessageToClient(NetworkConnection connection, NetMessageType type, BaseNetMessage message);
+
+    void ServerSendMessageToOthers(NetMessageType type, BaseNetMessage message);
 
     void ClientSendErrorMessage(NetError error);
 

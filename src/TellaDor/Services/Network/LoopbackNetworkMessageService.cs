@@ -98,6 +98,14 @@ public class LoopbackNetworkMessageService : INetworkMessageService
         }
     }
 
+    /// <summary>
+    /// The others of this single seat are its client handlers.
+    /// </summary>
+    public void ServerSendMessageToOthers(NetMessageType type, BaseNetMessage message)
+    {
+        ServerSendMessageToClient(_localConnection, type, message);
+    }
+
     public void ClientSendErrorMessage(NetError error)
     {
         Debug.LogWarning("Network error " + error);

@@ -1,0 +1,61 @@
+using System.Collections.Generic;
+using System.Linq;
+using TellaDor;
+using TellaDor.Services;
+using TellaDor.Services.Network.Messages;
+using TellaDor.SimulatorModes;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    public class MiningTests : EngineTest
+    {
+        private MiningOperationsService Load()
+        {
+            StartLoaded(Mode.Debug, "SCENARIO=Quarry", "VEHICLE_TYPE=Car");
+            return (MiningOperationsService)Resolve<IMiningOperationsService>();
+        }
+
+        [Fact]
+        public void CargoUnloadedInTheUnloadZoneRaisesTheTerrainOfItsTiles()
+        {
+            var mining = Load();
+            var modified = new List<int>();
+            mining.TileModified += (sender, e) => modified.Add(e.TileIndex);
+
+            Resolve<INetworkMessageService>().ClientSendMessageToServer(NetMessageType.UNLOAD_CARGO, new UnloadCargoNetMessage(2f, CargoType.Sand));
+            EngineLoop.Run(15);
+
+            var zone = mining.DeformableMeshController.DeformableMeshZones.Single();
+            Assert.Equal(new[] { 0, 1, 2, 3 }, modified.Distinct().OrderBy(i => i));
+            Assert.Equal(2f, mining.GetCargoManager().SandUnloadedOnGround);
+            Assert.Equal(2f / 1f, zone.ArrayMesh[0].HighResMesh.vertices.Max(v => v.y), 3);
+            Assert.Equal(mining.GetDeformableMeshesStatus(zone.Id, 0).HeightsArray.Max(), zone.ArrayMesh[0].HighResMesh.vertices.Max(v => v.y), 3);
+        }
+    
+        [Fact]
+        public void OtherStationsGetTheTilesOnlyAfterTheirInitialSnapshot()
+        {
+            var mining = Load();
+            var net = Resolve<INetworkMessageService>();
+            var snapshot = new List<DeformableMeshStatusData>();
+            var live = new List<DeformableMeshStatusData>();
+            net.RegisterClientMessageHandler<DeformableMeshesStatusNetMessage>(NetMessageType.DEFORMABLEMESH_INITIALSTATUS, m => snapshot.Add(((DeformableMeshesStatusNetMessage)m).Data));
+            net.RegisterClientMessageHandler<DeformableMeshesStatusNetMessage>(NetMessageType.DEFORMABLEMESH_TILEMODIFIED, m => live.Add(((DeformableMeshesStatusNetMessage)m).Data));
+            var unload = new UnloadCargoNetMessage(1f, CargoType.Sand);
+
+            net.ClientSendMessageToServer(NetMessageType.UNLOAD_CARGO, unload);
+            net.ClientSendMessageToServer(NetMessageType.DEFORMABLEMESH_INITIALSTATUS, new EmptyNetMessage());
+            Assert.Empty(live);
+            RunUntil(() => snapshot.Count == 4);
+            EngineLoop.Run(30);
+
+            net.ClientSendMessageToServer(NetMessageType.UNLOAD_CARGO, unload);
+            Assert.Equal(new[] { 0, 1, 2, 3 }, snapshot.Select(d => d.TileIndex));
+            Assert.Equal(1f, snapshot[3].HeightsArray.Max(), 3);
+            Assert.Equal(1, live.Select(d => d.ZoneId).Distinct().Single());
+            Assert.Equal(4, live.Select(d => d.TileIndex).Distinct().Count());
+        }
+    }
+}
