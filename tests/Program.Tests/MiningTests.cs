@@ -57,5 +57,20 @@ namespace Tests
             Assert.Equal(1, live.Select(d => d.ZoneId).Distinct().Single());
             Assert.Equal(4, live.Select(d => d.TileIndex).Distinct().Count());
         }
+    
+        [Fact]
+        public void TheDriverInTheCallZoneCallsADumperThatGoesBackToThePoolAtTheUnloadZone()
+        {
+            Load();
+            var dumpers = GameObject.Find("CargoDumpers").transform;
+            Assert.Equal(3, dumpers.childCount);
+
+            EngineLoop.Run(2);
+            var called = dumpers.Cast<Transform>().Where(d => d.gameObject.activeSelf).ToList();
+            Assert.Single(called);
+            RunUntil(() => !called[0].gameObject.activeSelf);
+            Assert.Equal(Resolve<ITrafficService>().TrafficSpawner.unusedCarsPosition, called[0].position);
+            Assert.Equal(3, dumpers.childCount);
+        }
     }
 }

@@ -1,3 +1,4 @@
+using System.Linq;
 using TellaDor.Services;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -18,8 +19,9 @@ public class MiningOperationsServicePrefab : IResourceBuilder
 }
 
 /// <summary>
-/// The quarry scenery's core scene: an empty lane network, a deformable terrain of 2 x 2 tiles of
-/// 10 m and the unload zone over its middle.
+/// The quarry scenery's core scene: a deformable terrain of 2 x 2 tiles of 10 m, the unload zone
+/// over its middle, the dumpers' lane ending there and the zone around the start where the driver
+/// calls a dumper.
 /// </summary>
 [SceneBuilder("Quarry_Core")]
 public class QuarryScene : ISceneBuilder
@@ -29,5 +31,24 @@ public class QuarryScene : ISceneBuilder
         new GameObject("TSMainManager").AddComponent<TSMainManager>();
         new GameObject("SandZone").AddComponent<DeformableMeshZone>().Id = 1;
         new GameObject("UnloadZone").AddComponent<UnloadZoneDescriptor>().transform.position = new Vector3(10f, 0f, 10f);
+        var lane = new TSLaneInfo();
+        lane.points = Enumerable.Range(0, 5).Select(i => new TSPoints { point = new Vector3(30f - 5f * i, 0f, 10f), distanceToNextPoint = 5f }).ToArray();
+        Object.FindObjectOfType<TSMainManager>().lanes = new[] { lane };
+        new GameObject("DumperCallZone").AddComponent<DumperCallZoneDescriptor>();
+    }
+}
+
+/// <summary>
+/// The cargo dumper's model: a blank body with its cargo box.
+/// </summary>
+[ResourceAsset("Prefabs/DumperModel")]
+public class DumperModelPrefab : IResourceBuilder
+{
+    public Object Build()
+    {
+        var gameObject = new GameObject("DumperModel");
+        gameObject.AddComponent<JALTALORTrafficVehicleGraphicsDescriptor>();
+        gameObject.AddComponent<UnloadZoneContainer>();
+        return gameObject;
     }
 }

@@ -19,7 +19,12 @@ public class TrafficVehicleFactoryServicePrefab : IResourceBuilder
         SetField(crv, "_rootPrefab", new VehiclePiece { prefabName = "CRVRoot" });
         SetField(crv, "_physicsPrefab", new VehiclePiece { prefabName = "CRVPhysics" });
         SetField(crv, "_model3DPrefab", new VehiclePiece { prefabName = "CRVModel" });
-        SetField(service, "_trafficvehicles", new List<TrafficVehiclePieceCollection> { crv });
+        var dumper = new TrafficVehiclePieceCollection();
+        SetField(dumper, "_id", TrafficVehicleInfo.Id.Dumper);
+        SetField(dumper, "_rootPrefab", new VehiclePiece { prefabName = "CRVRoot" });
+        SetField(dumper, "_physicsPrefab", new VehiclePiece { prefabName = "CRVPhysics" });
+        SetField(dumper, "_model3DPrefab", new VehiclePiece { prefabName = "DumperModel" });
+        SetField(service, "_trafficvehicles", new List<TrafficVehiclePieceCollection> { crv, dumper });
         return gameObject;
     }
 
