@@ -32,6 +32,16 @@ namespace Tests
         }
 
         [Fact]
+        public void TheHornPadMovesWhileTheHornIsHeld()
+        {
+            var hornPad = RearView().parent.Find("HornPad");
+            Set("Horn", 1f);
+            Assert.Equal(10f, hornPad.localEulerAngles.x, 3);
+            Set("Horn", 0f);
+            Assert.Equal(0f, hornPad.localEulerAngles.x, 3);
+        }
+
+        [Fact]
         public void InVRTheInteriorStaysWhereItIs()
         {
             XRDevice.isPresent = true;

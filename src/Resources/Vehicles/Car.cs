@@ -7,7 +7,8 @@ using VehicleDynamics;
 
 /// <summary>
 /// The car: its dynamics, its body mesh, its perception and the braking of emergency areas, its
-/// network identity and the driver's camera pivot.
+/// network identity, the driver's camera pivot, its rear-view mirror and the horn pad that moves
+/// while the horn is pressed.
 /// </summary>
 [ResourceAsset("Vehicles/Car")]
 public class Car : IResourceBuilder
@@ -26,6 +27,12 @@ public class Car : IResourceBuilder
         var rearView = new GameObject("RearView");
         rearView.transform.SetParent(gameObject.transform, false);
         gameObject.AddComponent<InteriorDescriptor>().rearviews = new List<Transform> { rearView.transform };
+        var hornPad = new GameObject("HornPad").AddComponent<TellaDor.Services.VR.VehicleMovableAxisButton>();
+        hornPad.transform.SetParent(gameObject.transform, false);
+        hornPad.signal = 33;
+        hornPad.pressedPosition = 10f;
+        hornPad.buttonAxis = Axis.X;
+        hornPad.transformToMove = hornPad.transform;
         CarExternalCameras.AddPivot(gameObject, "Driver", TellaDor.Services.AWSCamera.PIVOT_TYPE.DRIVING, new Vector3(-0.35f, 1.2f, 0.1f));
         return gameObject;
     }
