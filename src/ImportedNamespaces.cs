@@ -15,3 +15,7 @@ namespace TellaDor.Services.Audio.Config
 namespace Configuration
 {
 }
+
+namespace TellaDor.FSM.Global
+{
+}

@@ -43,7 +43,7 @@ namespace VehicleDynamics
         bool HandBrake { get; }
     }
 
-    public interface IWheels
+    public partial interface IWheels
     {
         Components.IWheelState[] WheelStates();
     }
@@ -104,7 +104,9 @@ namespace VehicleDynamics
         /// <summary>
         /// Load carried, from 0 (empty) to 1 (full).
         /// </summary>
-        float FillLevel { get; }
+        float FillLevel();
+
+        event System.Action OnLoadChanged;
     }
 
     public interface IDumper
@@ -152,13 +154,13 @@ namespace VehicleDynamics
 
     public interface IStabilizers
     {
-        bool IsMoving { get; }
+        bool IsMoving();
     }
 
     /// <summary>
     /// A blade or ripper's lift command, from -1 (lower) to 1 (raise).
     /// </summary>
-    public interface IMachineryBlade
+    public partial interface IMachineryBlade
     {
         float LiftInput { get; }
     }
@@ -184,7 +186,7 @@ namespace VehicleDynamics
         float MassLoaded { get; }
     }
 
-    public interface IRampControl
+    public partial interface IRampControl
     {
         int Status { get; }
     }

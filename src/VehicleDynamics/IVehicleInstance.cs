@@ -7,7 +7,7 @@ namespace VehicleDynamics
     /// <summary>
     /// A spawned vehicle: its dynamics, its 3D model and its perception of the surroundings.
     /// </summary>
-    public interface IVehicleInstance
+    public partial interface IVehicleInstance
     {
         string Id { get; }
 

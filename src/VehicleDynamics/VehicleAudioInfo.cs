@@ -21,6 +21,11 @@ namespace VehicleDynamics
         public float MaxSpeed => maxSpeed;
 
         public VehicleSounds VehicleSounds => vehicleSounds;
+
+        public T[] GetComponentsInVehicle<T>()
+        {
+            return GetComponentsInChildren<T>(true);
+        }
     }
 
     public partial interface IEngine
@@ -52,6 +57,44 @@ namespace VehicleDynamics
         R,
         PITCH_DOWN,
         PITCH_UP
+    }
+
+    public partial interface IRampControl
+    {
+        bool IsMoving { get; }
+    }
+
+    /// <summary>
+    /// The blade's tilt command, from -1 to 1.
+    /// </summary>
+    public partial interface IMachineryBlade
+    {
+        float TiltInput { get; }
+    }
+
+    /// <summary>
+    /// A wheel's side on its axle: the default (left) or the right one.
+    /// </summary>
+    public enum WheelPosition
+    {
+        Default,
+        Right
+    }
+
+    public partial interface IWheels
+    {
+        /// <summary>
+        /// The index in WheelStates of the wheel on that axle and side.
+        /// </summary>
+        int GetWheelIndex(int axle, WheelPosition position);
+    }
+
+    public partial interface IVehicleInstance
+    {
+        /// <summary>
+        /// Every component of that type in the vehicle, inactive parts included.
+        /// </summary>
+        T[] GetComponentsInVehicle<T>();
     }
 
     public partial interface IFork
@@ -89,5 +132,16 @@ namespace VehicleDynamics.Sensor
     public partial interface ISensorController
     {
         float SpeedInKmPerHour { get; }
+    }
+}
+
+namespace VehicleDynamics.Components
+{
+    public partial interface IWheelState
+    {
+        /// <summary>
+        /// The wheel's spin, in rad/s.
+        /// </summary>
+        float angularVelocity { get; }
     }
 }

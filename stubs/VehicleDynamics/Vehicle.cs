@@ -108,7 +108,7 @@ namespace VehicleDynamics
             var states = new IWheelState[wheelCount];
             for (int i = 0; i < wheelCount; i++)
             {
-                states[i] = new WheelState { groundMaterial = groundMaterial };
+                states[i] = new WheelState { groundMaterial = groundMaterial, angularVelocity = _speed / wheelRadius };
             }
             return states;
         }
@@ -217,6 +217,8 @@ namespace VehicleDynamics
         private class WheelState : IWheelState
         {
             public GroundMaterial groundMaterial { get; set; }
+
+            public float angularVelocity { get; set; }
         }
     }
 }

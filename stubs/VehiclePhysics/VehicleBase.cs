@@ -1,4 +1,4 @@
-// Stand-in for Vehicle Physics Pro: the vehicle base (its data channels and wheel count) and the ground effects a ground material names.
+// Stand-in for Vehicle Physics Pro: the vehicle base (its data channels, wheel count and wheel states) and the ground effects a ground material names.
 using UnityEngine;
 
 namespace VehiclePhysics
@@ -13,6 +13,19 @@ namespace VehiclePhysics
         }
 
         public int wheelCount = 4;
+
+        /// <summary>
+        /// Each wheel's state, as the vehicle fills it every frame.
+        /// </summary>
+        public WheelState[] wheelState = new WheelState[0];
+    }
+
+    public class WheelState
+    {
+        /// <summary>
+        /// The brake's torque on the wheel, in Nm.
+        /// </summary>
+        public float brakeTorque;
     }
 
     public class VPGroundMarksRenderer : MonoBehaviour

@@ -17,7 +17,7 @@ namespace TellaDor.Done
 
     public class CargoWriter : ComponentWriter<ICargo, CargoWriter>
     {
-        public override void Write() => Bus.Write(DataBusKey.CargoFillRate, Component.FillLevel);
+        public override void Write() => Bus.Write(DataBusKey.CargoFillRate, Component.FillLevel());
     }
 
     public class DumperWriter : ComponentWriter<IDumper, DumperWriter>
@@ -45,7 +45,7 @@ namespace TellaDor.Done
 
     public class StabilizersWriter : ComponentWriter<IStabilizers, StabilizersWriter>
     {
-        public override void Write() => Bus.Write(DataBusKey.StabilizersMoving, Component.IsMoving);
+        public override void Write() => Bus.Write(DataBusKey.StabilizersMoving, Component.IsMoving());
     }
 
     public class MachineryBladeWriter : ComponentWriter<IMachineryBlade, MachineryBladeWriter>

@@ -2,7 +2,7 @@ using VehiclePhysics;
 
 namespace VehicleDynamics.Components
 {
-    public interface IWheelState
+    public partial interface IWheelState
     {
         /// <summary>
         /// The ground under the wheel, or null when it touches none.
