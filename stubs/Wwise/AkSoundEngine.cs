@@ -1,4 +1,4 @@
-// Stand-in for Wwise: the sound engine keeps the loaded banks, the events playing per game object, the RTPC values, states and switches, and logs each change in one line; no sound.
+// Stand-in for Wwise: the sound engine keeps the loaded banks, the events playing per game object, the RTPC values (aux sends among them), states and switches, and logs each change in one line; no sound.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -49,7 +49,6 @@ public static class AkSoundEngine
     private static readonly Dictionary<string, float> _rtpc = new Dictionary<string, float>();
     private static readonly Dictionary<string, string> _states = new Dictionary<string, string>();
     private static readonly Dictionary<string, string> _switches = new Dictionary<string, string>();
-    private static readonly Dictionary<string, float> _auxSends = new Dictionary<string, float>();
     private static uint _nextId;
 
     static AkSoundEngine()
@@ -147,12 +146,6 @@ public static class AkSoundEngine
         return AKRESULT.AK_Success;
     }
 
-    public static string GetState(string group)
-    {
-        string state;
-        return _states.TryGetValue(group, out state) ? state : null;
-    }
-
     public static AKRESULT SetSwitch(string group, string state, GameObject gameObject)
     {
         if (Change(_switches, group + "@" + Name(gameObject), state))
@@ -160,12 +153,6 @@ public static class AkSoundEngine
             Debug.Log("Wwise: switch " + group + " = " + state + " on " + Name(gameObject));
         }
         return AKRESULT.AK_Success;
-    }
-
-    public static string GetSwitch(string group, GameObject gameObject)
-    {
-        string state;
-        return _switches.TryGetValue(group + "@" + Name(gameObject), out state) ? state : null;
     }
 
     public static AKRESULT SetRTPCValue(string name, float value) => SetRTPCValue(name, value, null);
@@ -185,11 +172,14 @@ public static class AkSoundEngine
         return _rtpc.TryGetValue(gameObject == null ? name : name + "@" + Name(gameObject), out value) ? value : 0f;
     }
 
+    /// <summary>
+    /// Each send is kept as the object's value of the aux bus's id.
+    /// </summary>
     public static AKRESULT SetGameObjectAuxSendValues(GameObject gameObject, AkAuxSendArray sends, uint count)
     {
         for (int i = 0; i < count && i < sends.Count(); i++)
         {
-            _auxSends[sends.Sends[i].Key + "@" + Name(gameObject)] = sends.Sends[i].Value;
+            SetRTPCValue(sends.Sends[i].Key.ToString(), sends.Sends[i].Value, gameObject);
         }
         return AKRESULT.AK_Success;
     }
@@ -204,7 +194,6 @@ public static class AkSoundEngine
         _rtpc.Clear();
         _states.Clear();
         _switches.Clear();
-        _auxSends.Clear();
         Posted.Clear();
     }
 
