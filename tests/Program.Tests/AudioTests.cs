@@ -50,6 +50,11 @@ namespace Tests
 
             Press("Ignition");
             Assert.Equal(1, Count("Motor_Off"));
+
+            Assert.True(AkSoundEngine.IsPlaying("Movement"));
+            Scene.Dispose();
+            Scene = null;
+            Assert.False(AkSoundEngine.IsPlaying("Movement"));
         }
 
         [Fact]
