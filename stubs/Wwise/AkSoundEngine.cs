@@ -146,6 +146,12 @@ public static class AkSoundEngine
         return AKRESULT.AK_Success;
     }
 
+    public static string GetState(string group)
+    {
+        string state;
+        return _states.TryGetValue(group, out state) ? state : null;
+    }
+
     public static AKRESULT SetSwitch(string group, string state, GameObject gameObject)
     {
         if (Change(_switches, group + "@" + Name(gameObject), state))
@@ -153,6 +159,12 @@ public static class AkSoundEngine
             Debug.Log("Wwise: switch " + group + " = " + state + " on " + Name(gameObject));
         }
         return AKRESULT.AK_Success;
+    }
+
+    public static string GetSwitch(string group, GameObject gameObject)
+    {
+        string state;
+        return _switches.TryGetValue(group + "@" + Name(gameObject), out state) ? state : null;
     }
 
     public static AKRESULT SetRTPCValue(string name, float value) => SetRTPCValue(name, value, null);

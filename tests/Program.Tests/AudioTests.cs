@@ -11,9 +11,9 @@ namespace Tests
     {
         private Vehicle _car;
 
-        private void Load()
+        private void Load(params string[] parameters)
         {
-            Start(Mode.Debug, "SCENARIO=Circuit", "VEHICLE_TYPE=Car");
+            Start(Mode.Debug, new[] { "SCENARIO=Circuit", "VEHICLE_TYPE=Car" }.Concat(parameters).ToArray());
             bool loaded = false;
             Resolve<IOrchestrator>().OnLoadComplete += () => loaded = true;
             RunUntil(() => loaded);
@@ -113,6 +113,28 @@ namespace Tests
 
             ShiftGear("GearUp", 1f);
             Assert.False(AkSoundEngine.IsPlaying("Reverse_On"));
+        }
+
+        [Fact]
+        public void TheRainSoundsUntilARoofCoversTheCar()
+        {
+            Load("WEATHER=RAINY", "WEATHER_INTENSITY=HIGH");
+            var sounds = Object.FindObjectOfType<TellaDor.Services.Audio.Managers.EnvironmentAudioManager>().gameObject;
+            Assert.Equal("Rain_High", AkSoundEngine.GetSwitch("Weather", sounds));
+            Assert.True(AkSoundEngine.IsPlaying("Weather_On"));
+            Assert.Equal("Out", AkSoundEngine.GetState("Tunnel"));
+
+            var roof = new GameObject("Roof").AddComponent<BoxCollider>();
+            roof.size = new Vector3(20f, 1f, 20f);
+            roof.transform.position = _car.transform.position + Vector3.up * 5f;
+            EngineLoop.Run(3);
+            Assert.False(AkSoundEngine.IsPlaying("Weather_On"));
+            Assert.Equal("In", AkSoundEngine.GetState("Tunnel"));
+
+            roof.enabled = false;
+            EngineLoop.Run(3);
+            Assert.True(AkSoundEngine.IsPlaying("Weather_On"));
+            Assert.Equal("Out", AkSoundEngine.GetState("Tunnel"));
         }
     }
 }

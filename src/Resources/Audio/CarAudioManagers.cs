@@ -3,8 +3,8 @@ using TellaDor.Services.Audio.Managers;
 using UnityEngine;
 
 /// <summary>
-/// The car's audio managers: engine, gears, horn, blinkers, parking sensor, belt, breakdowns and
-/// movement.
+/// The car's audio managers: engine, gears, horn, blinkers, parking sensor, belt, breakdowns,
+/// weather and tunnels, camera and movement.
 /// </summary>
 [ResourceAsset("Audio/CarAudioManagers")]
 public class CarAudioManagers : IResourceBuilder
@@ -22,6 +22,8 @@ public class CarAudioManagers : IResourceBuilder
         gameObject.AddComponent<BeltAudioManager>();
         gameObject.AddComponent<ErrorPanelAudioManager>();
         gameObject.AddComponent<ExpansionJointAudioManager>();
+        gameObject.AddComponent<EnvironmentAudioManager>();
+        gameObject.AddComponent<CameraAudioManager>();
         var movement = gameObject.AddComponent<MovementAudioManager>();
         typeof(MovementAudioManager).GetField("type", BindingFlags.Instance | BindingFlags.NonPublic)
             .SetValue(movement, MovementAudioManager.VehicleMovementType.Car);
