@@ -1,5 +1,9 @@
 using System.Collections.Generic;
+using System.Linq;
 
+/// <summary>
+/// Helpers over collections.
+/// </summary>
 public static class CollectionUtils
 {
     /// <summary>
@@ -8,5 +12,16 @@ public static class CollectionUtils
     public static void RemoveAllNulls<T>(List<T> list)
     {
         list.RemoveAll(item => ObjectUtil.IsNull(item));
+    }
+
+    /// <summary>
+    /// Sets every key of the dictionary to the value.
+    /// </summary>
+    public static void SetValueToAll<TKey, TValue>(Dictionary<TKey, TValue> dictionary, TValue value)
+    {
+        foreach (var key in dictionary.Keys.ToList())
+        {
+            dictionary[key] = value;
+        }
     }
 }

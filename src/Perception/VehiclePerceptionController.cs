@@ -19,6 +19,7 @@ namespace Perception
         private IGearbox _gearbox;
 
         public event Action OnConeCollision;
+        public event Action<bool> OnEmergencyArea;
         public event Action<bool> OnParkingSensorActivated;
         public event Action<bool> OnExpansionJointSensorActivated;
 

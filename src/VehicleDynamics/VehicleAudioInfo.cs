@@ -1,26 +1,21 @@
 namespace VehicleDynamics
 {
+    /// <summary>
+    /// What the vehicle's dynamics know of themselves besides their state.
+    /// </summary>
     public partial interface IStaticInfo
     {
         /// <summary>
         /// Top speed, in km/h.
         /// </summary>
         float MaxSpeed { get; }
-
-        /// <summary>
-        /// The vehicle's audio managers and audio pieces, or null when it has no sounds.
-        /// </summary>
-        VehicleSounds VehicleSounds { get; }
     }
 
     public partial class VehicleInstance
     {
         public float maxSpeed = 120f;
-        public VehicleSounds vehicleSounds;
 
         public float MaxSpeed => maxSpeed;
-
-        public VehicleSounds VehicleSounds => vehicleSounds;
 
         public T[] GetComponentsInVehicle<T>()
         {

@@ -51,7 +51,15 @@ namespace TellaDor.Installers
             Container.Bind<IGlobalSceneryService>().To<GlobalSceneryService>().AsSingle();
             Container.BindInterfacesTo<BundleService>().AsSingle();
             Container.BindInstance(RewiredInputManager.PlayerName).WithId("InputPlayerName");
-            Container.BindInterfacesTo<InputService>().AsSingle();
+            Container.Bind<ITickable>().To<InputService>().AsSingle();
+            Container.Bind<IInputService>().To<InputService>().AsSingle().WhenInjectedInto<InputServiceDecorator>();
+            Container.BindInterfacesTo<DialFilter>().AsSingle();
+            Container.BindInterfacesAndSelfTo<FalseEventsControllerForRewired>().AsSingle();
+            Container.BindInterfacesAndSelfTo<OnGUIControllerForRewired>().AsSingle();
+            Container.BindInterfacesTo<GlobalBabelControllerForRewired>().AsSingle();
+            Container.Bind<TellaDor.Services.Telemetry.IGlobalTelemetryService>().To<TellaDor.Services.Telemetry.GlobalTelemetryService>().AsSingle();
+            Container.Bind<ISimFleetService>().To<SimFleetService>().AsSingle();
+            Container.Bind<IVehicleDatabaseService>().To<VehicleDatabaseService>().AsSingle();
             Container.Bind<INetworkService>().To<LoopbackNetworkService>().AsSingle();
             Container.Bind<INetworkMessageService>().To<LoopbackNetworkMessageService>().AsSingle();
             Container.Bind<IGlobalLocutionService>().To<GlobalLocutionService>().AsSingle();

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Perception;
 using TellaDor.Configuration;
+using TellaDor.Services.AWSCamera;
 using UnityEngine;
 
 namespace TellaDor.Services.AWSCamera
@@ -96,15 +97,6 @@ namespace TellaDor.Services.AWSCamera
         {
             return name;
         }
-    }
-
-    /// <summary>
-    /// The camera settings and behaviours of a vehicle, or the scene's defaults.
-    /// </summary>
-    public class VehicleCameraSettings : ScriptableObject
-    {
-        public List<LogicCameraSetting> CameraSettings = new List<LogicCameraSetting>();
-        public List<AbstractCameraBehaviourData> BehaviourData = new List<AbstractCameraBehaviourData>();
     }
 
     /// <summary>
@@ -259,4 +251,13 @@ namespace TellaDor.Services.AWSCamera
             Debug.Log("AWSCameraConfigurator camera configuration open");
         }
     }
+}
+
+/// <summary>
+/// The camera settings and behaviours of a vehicle, or the scene's defaults.
+/// </summary>
+public class VehicleCameraSettings : ScriptableObject
+{
+    public List<LogicCameraSetting> CameraSettings = new List<LogicCameraSetting>();
+    public List<AbstractCameraBehaviourData> BehaviourData = new List<AbstractCameraBehaviourData>();
 }
