@@ -1,5 +1,4 @@
 using System.Linq;
-using TellaDor.Services;
 using TellaDor.SimulatorModes;
 using UnityEngine;
 using VehicleDynamics;
@@ -13,10 +12,7 @@ namespace Tests
 
         private void Load(params string[] parameters)
         {
-            Start(Mode.Debug, new[] { "SCENARIO=Circuit", "VEHICLE_TYPE=Car" }.Concat(parameters).ToArray());
-            bool loaded = false;
-            Resolve<IOrchestrator>().OnLoadComplete += () => loaded = true;
-            RunUntil(() => loaded);
+            StartLoaded(Mode.Debug, new[] { "SCENARIO=Circuit", "VEHICLE_TYPE=Car" }.Concat(parameters).ToArray());
             _car = (Vehicle)Resolve<IVehicleService>().MainVehicle.Dynamics;
             Press("Ignition");
         }
