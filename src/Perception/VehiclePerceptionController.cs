@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using Perception.Sensor;
 using UnityEngine;
 using VehicleDynamics;
@@ -8,15 +10,19 @@ namespace Perception
     /// <summary>
     /// The vehicle's sensors. The parking sensor works while the running engine is in reverse and
     /// measures, up to its range, the distance from the vehicle to the nearest collider behind it;
-    /// the ceiling sensor tells whether the vehicle is under a roof.
+    /// the ceiling sensor tells whether the vehicle is under a roof; the cones ("Cone" tag) its body
+    /// touches are told once as each one is touched.
     /// </summary>
     public class VehiclePerceptionController : MonoBehaviour, IVehiclePerceptionController
     {
+        public const string ConeTag = "Cone";
+
         public float parkingSensorRange = 5f;
 
         private readonly CeilingSensor _ceilingSensor = new CeilingSensor();
         private IEngine _engine;
         private IGearbox _gearbox;
+        private readonly HashSet<Collider> _touchedCones = new HashSet<Collider>();
 
         public event Action OnConeCollision;
         public event Action<bool> OnEmergencyArea;
@@ -29,6 +35,12 @@ namespace Perception
 
         public bool IsRoofed => _ceilingSensor.IsIn;
 
+        public event Action<bool> OnCeilingChanged
+        {
+            add { _ceilingSensor.onCeilingChanged += value; }
+            remove { _ceilingSensor.onCeilingChanged -= value; }
+        }
+
         private void Start()
         {
             _engine = GetComponent<IEngine>();
@@ -40,6 +52,7 @@ namespace Perception
         private void Update()
         {
             _ceilingSensor.Update();
+            DetectCones();
             bool active = _engine != null && _engine.IsWorking() && _gearbox.Gear() < 0;
             DistanceDetectedInParkingSensor = active ? DistanceBehind() : parkingSensorRange;
             if (active != IsParkingSensorActivated)
@@ -47,6 +60,18 @@ namespace Perception
                 IsParkingSensorActivated = active;
                 OnParkingSensorActivated?.Invoke(active);
             }
+        }
+
+        private void DetectCones()
+        {
+            var body = transform.GetSolidColliders();
+            var touched = FindObjectsOfType<Collider>().Where(c => c.enabled && c.CompareTag(ConeTag) && body.Any(b => b.bounds.Intersects(c.bounds))).ToList();
+            if (touched.Any(c => !_touchedCones.Contains(c)))
+            {
+                OnConeCollision?.Invoke();
+            }
+            _touchedCones.Clear();
+            _touchedCones.UnionWith(touched);
         }
 
         private float DistanceBehind()

@@ -15,6 +15,8 @@ namespace VehicleDynamics
 
         public GameObject Model3D => gameObject;
 
+        public bool IsReady => ObjectUtil.IsNotNull(Dynamics);
+
         public IVehiclePerceptionController PerceptionController => GetComponent<IVehiclePerceptionController>();
 
         public IBreakdownController BreakdownController => GetComponent<IBreakdownController>();

@@ -14,6 +14,8 @@ namespace VehiclePhysics
 
         public int wheelCount = 4;
 
+        public Transform cachedTransform => transform;
+
         /// <summary>
         /// Each wheel's state, as the vehicle fills it every frame.
         /// </summary>

@@ -12,7 +12,7 @@ namespace Tests
     {
         private ITelemetryService Load(string filePath)
         {
-            Start(Mode.Replay, "SCENARIO=Circuit");
+            Start(Mode.Replay, "ReplayFilePath=" + ReplayFile("SCENARIO=Circuit"));
             Resolve<IContextService>().SetVariableValue("TelemetryFilePath", filePath);
             ((SceneReplayService)Resolve<ISceneReplayService>()).LastReplayIndex = 30;
             var telemetry = Resolve<ITelemetryService>();

@@ -23,6 +23,7 @@ namespace Tests
             public event Action<bool> OnParkingSensorActivated;
             public event Action<bool> OnExpansionJointSensorActivated;
             public event Action<bool> OnEmergencyArea;
+            public event Action<bool> OnCeilingChanged;
 
             public bool IsRoofed => false;
 
@@ -74,7 +75,7 @@ namespace Tests
         [InlineData(Mode.Replay)]
         public void AlgoryxSetsUpTheSimulationWhereEnabledTheLicenceRefusedAndLogged(Mode mode)
         {
-            Start(mode, "SCENARIO=Circuit");
+            Start(mode, "SCENARIO=Circuit", "ReplayFilePath=" + ReplayFile("SCENARIO=Circuit"));
             var plugin = Resolve<IAlgorixEnablerPlugin>();
             int initialized = 0;
             plugin.OnPluginInitialized += p => initialized++;

@@ -41,10 +41,10 @@ namespace TellaDor.Installers
 
         private static readonly Dictionary<Mode, List<Type>> ServicesByMode = new Dictionary<Mode, List<Type>>
         {
-            { Mode.Simulation, new List<Type> { typeof(ISceneryService), typeof(IDataBusService), typeof(ISceneGUIService), typeof(IEnvironmentService), typeof(IVehicleService), typeof(ISceneAudioService), typeof(IAWSCameraService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IInfractionService), typeof(IStatisticService) } },
+            { Mode.Simulation, new List<Type> { typeof(ISceneryService), typeof(IDataBusService), typeof(ISceneGUIService), typeof(IVehicleService), typeof(ISceneAudioService), typeof(IAWSCameraService), typeof(IEnvironmentService), typeof(IVegetationService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IInfractionService), typeof(IStatisticService) } },
             { Mode.Replay, new List<Type> { typeof(IDataBusService), typeof(ISceneGUIService), typeof(ITelemetryService) } },
-            { Mode.TrainingManager, new List<Type> { typeof(ISceneryService), typeof(IDataBusService), typeof(ISceneGUIService), typeof(IEnvironmentService), typeof(IVehicleService), typeof(ISceneAudioService), typeof(IAWSCameraService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IInfractionService), typeof(IStatisticService) } },
-            { Mode.Debug, new List<Type> { typeof(ISceneryService), typeof(IDataBusService), typeof(ISceneGUIService), typeof(IEnvironmentService), typeof(IVehicleService), typeof(ISceneAudioService), typeof(IAWSCameraService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IInfractionService), typeof(IStatisticService) } }
+            { Mode.TrainingManager, new List<Type> { typeof(ISceneryService), typeof(IDataBusService), typeof(ISceneGUIService), typeof(IVehicleService), typeof(ISceneAudioService), typeof(IAWSCameraService), typeof(IEnvironmentService), typeof(IVegetationService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IInfractionService), typeof(IStatisticService) } },
+            { Mode.Debug, new List<Type> { typeof(ISceneryService), typeof(IDataBusService), typeof(ISceneGUIService), typeof(IVehicleService), typeof(ISceneAudioService), typeof(IAWSCameraService), typeof(IEnvironmentService), typeof(IVegetationService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IInfractionService), typeof(IStatisticService) } }
         };
 
         private static readonly Type[] EnvironmentModifiersManagers =
@@ -72,6 +72,14 @@ namespace TellaDor.Installers
             {
                 Container.Bind<IExerciseConfigurationPlugin>().To<SceneExerciseConfigurationPlugin>().AsSingle();
             }
+            else if (mode == Mode.Simulation)
+            {
+                Container.Bind<IExerciseConfigurationPlugin>().To<NetExerciseConfigurationPlugin>().AsSingle();
+            }
+            else if (mode == Mode.Replay)
+            {
+                Container.Bind<IExerciseConfigurationPlugin>().To<ReplayExerciseConfigurationPlugin>().AsSingle();
+            }
             else
             {
                 Container.Bind<IExerciseConfigurationPlugin>().To<SimExerciseConfigurationPlugin>().AsSingle();
@@ -80,6 +88,8 @@ namespace TellaDor.Installers
             Container.Bind<ISceneInjectPlugin>().To<SceneInjectPlugin>().AsSingle();
             Container.Bind<IServicesLoaderPlugin>().To<ServicesLoaderPlugin>().AsSingle();
             Container.Bind<IExerciseInstantiatorPlugin>().To<ExerciseInstantiatorPlugin>().AsSingle();
+            Container.Bind<INetInitializeFirstStepPlugin>().To<NetInitializeFirstStepPlugin>().AsSingle();
+            Container.Bind<INetInitializeSecondStepPlugin>().To<NetInitializeSecondStepPlugin>().AsSingle();
             Container.Bind<INetInitializeThirdStepPlugin>().To<NetInitializeThirdStepPlugin>().AsSingle();
             Container.Bind<IAlgorixEnablerPlugin>().To<AlgoryxSimulationPlugin>().AsSingle();
 
@@ -90,7 +100,7 @@ namespace TellaDor.Installers
                 Container.BindInterfacesTo<ReplayDataBusService>().AsSingle();
                 Container.Bind<IInfractionService>().To<DummyInfractionService>().AsSingle();
                 Container.BindInterfacesTo<SceneReplayService>().AsSingle();
-                Container.Bind<ITelemetryService>().To<ReplayTelemetryService>().AsSingle();
+                Container.BindInterfacesTo<ReplayTelemetryService>().AsSingle();
             }
             else
             {
@@ -110,11 +120,18 @@ namespace TellaDor.Installers
             Container.Bind<IAWSCameraSystem>().To<AWSCameraSystem>().AsSingle();
             Container.Bind<PivotHandler>().AsSingle();
             Container.Bind<ISpecialScreenService>().To<SpecialScreenService>().AsSingle();
+            Container.Bind<IRearviewService>().To<RearviewService>().AsSingle();
+            Container.Bind<IEnvironmentComponents>().To<EnvironmentComponents>().AsSingle();
+            Container.Bind<Legacy.Culling.CullingManager>().AsSingle().NonLazy();
+            Container.BindInterfacesTo<VegetationService>().FromNewComponentOnNewGameObject().AsSingle();
             Container.BindInterfacesTo<AWSCameraService>().FromComponentInNewPrefabResource("Cameras/AWSCameraService").AsSingle();
             Container.BindInterfacesTo<GameObjectCreationService>().FromNewComponentOnNewGameObject().AsSingle();
             Container.BindInstance(UnityEngine.ScriptableObject.CreateInstance<ScenesDataSetting>());
             Container.BindInterfacesTo<SceneryService>().AsSingle();
             Container.BindInterfacesTo<EnvironmentService>().AsSingle();
+            Container.Bind<TellaDor.Services.EnvironmentService.Shadow.IShadowManager>().To<TellaDor.Services.EnvironmentService.Shadow.ShadowManager>().AsSingle();
+            Container.Bind<IEnvironmentBridgeManager>().To<EnviroSkyManager>().AsSingle().WhenInjectedInto<IEnvironmentService>();
+            Container.Bind<EnviroSkyMgr>().FromComponentInNewPrefabResource("Environment/EnviroSky").AsSingle().WhenInjectedInto<EnviroSkyManager>();
             foreach (var manager in EnvironmentModifiersManagers)
             {
                 Container.Bind<IModifiersManager>().To(manager).AsSingle().WhenInjectedInto<IEnvironmentService>();
