@@ -6,12 +6,12 @@ using Zenject;
 namespace TellaDor
 {
     /// <summary>
-    /// Times the exercise from InitializeExercise to FinalizeExercise; with an "EXERCISE_TIME"
+    /// Times the exercise from InitializeExercise to FinalizeExercise; with an "SESSION_TIME"
     /// parameter (seconds) the exercise completes when that time is up, without one it is infinite.
     /// </summary>
     public class SMKTimeManager : ITickable
     {
-        public const string ExerciseTimeParam = "EXERCISE_TIME";
+        public const string ExerciseTimeParam = "SESSION_TIME";
 
         [Inject]
         private IContextService _context;
@@ -44,6 +44,15 @@ namespace TellaDor
         public float GetRemainingTime()
         {
             return _duration - (Time.time - _startTime);
+        }
+
+        /// <summary>
+        /// The exercise time so far as minutes and seconds, for example "02:05".
+        /// </summary>
+        public string GetFormattedCurrentTime()
+        {
+            int seconds = (int)(Time.time - _startTime);
+            return string.Format("{0:00}:{1:00}", seconds / 60, seconds % 60);
         }
 
         public void Tick()

@@ -9,6 +9,8 @@ namespace VehicleDynamics
 
         IVehicleTransform VehicleTransform { get; }
 
+        VehiclePhysics.VehicleBase VehicleBase { get; }
+
         /// <summary>
         /// The distance the vehicle needs to stop from its speed at full braking, in metres.
         /// </summary>
@@ -77,6 +79,21 @@ namespace VehicleDynamics
         /// Roll in degrees, positive to the right.
         /// </summary>
         float Rolling { get; }
+
+        /// <summary>
+        /// Slope in percent, positive uphill.
+        /// </summary>
+        float Grade { get; }
+    }
+
+    /// <summary>
+    /// Tells when wheels leave the road (with how many are off) and when all are back on it.
+    /// </summary>
+    public interface IOffroad
+    {
+        event System.Action<int> OnOffroad;
+
+        event System.Action OnOnroad;
     }
 
     public interface ISteer

@@ -10,6 +10,8 @@ namespace VehicleDynamics
     {
         IVehicleInstance MainVehicle { get; }
 
+        bool IsSpawning { get; }
+
         /// <summary>
         /// The main vehicle's entry in the vehicle database.
         /// </summary>

@@ -124,6 +124,26 @@ namespace UnityEngine
         }
 
         /// <summary>
+        /// A script without a parameterless constructor is created as the engine does: only the
+        /// constructors of its bases that have one run.
+        /// </summary>
+        private static Component NewComponent(Type type)
+        {
+            const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+            if (type.GetConstructor(flags, null, Type.EmptyTypes, null) != null)
+            {
+                return (Component)Activator.CreateInstance(type, true);
+            }
+            object component = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
+            Type baseType = type.BaseType;
+            while (baseType.GetConstructor(flags, null, Type.EmptyTypes, null) == null)
+            {
+                baseType = baseType.BaseType;
+            }
+            baseType.GetConstructor(flags, null, Type.EmptyTypes, null).Invoke(component, null);
+            return (Component)component;
+        }
+
         /// As the serializer does, a serialized field of a [Serializable] class type is never null.
         /// </summary>
         private static void CreateSerializedObjects(Component component)
@@ -164,7 +184,7 @@ namespace UnityEngine
             Component c;
             try
             {
-                c = (Component)Activator.CreateInstance(type, true);
+                c = NewComponent(type);
             }
             finally
             {

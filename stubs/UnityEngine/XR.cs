@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine: the XR device, present only when the host or a test says a headset is connected.
+// Stand-in for UnityEngine: the XR device, present only when the host or a test says a headset is connected, and the recentring of its tracking.
 namespace UnityEngine.XR
 {
     public static class XRDevice

@@ -1,5 +1,4 @@
 using System.Linq;
-using TellaDor.Services;
 using TellaDor.SimulatorModes;
 using UnityEngine;
 using VehicleDynamics;
@@ -11,12 +10,9 @@ namespace Tests
     {
         private Vehicle _car;
 
-        private void Load()
+        private void Load(params string[] parameters)
         {
-            Start(Mode.Debug, "SCENARIO=Circuit", "VEHICLE_TYPE=Car");
-            bool loaded = false;
-            Resolve<IOrchestrator>().OnLoadComplete += () => loaded = true;
-            RunUntil(() => loaded);
+            StartLoaded(Mode.Debug, new[] { "SCENARIO=Circuit", "VEHICLE_TYPE=Car" }.Concat(parameters).ToArray());
             _car = (Vehicle)Resolve<IVehicleService>().MainVehicle.Dynamics;
             Press("Ignition");
         }
@@ -50,6 +46,11 @@ namespace Tests
 
             Press("Ignition");
             Assert.Equal(1, Count("Motor_Off"));
+
+            Assert.True(AkSoundEngine.IsPlaying("Movement"));
+            Scene.Dispose();
+            Scene = null;
+            Assert.False(AkSoundEngine.IsPlaying("Movement"));
         }
 
         [Fact]
@@ -108,6 +109,28 @@ namespace Tests
 
             ShiftGear("GearUp", 1f);
             Assert.False(AkSoundEngine.IsPlaying("Reverse_On"));
+        }
+
+        [Fact]
+        public void TheRainSoundsUntilARoofCoversTheCar()
+        {
+            Load("WEATHER=RAINY", "WEATHER_INTENSITY=HIGH");
+            var sounds = Object.FindObjectOfType<TellaDor.Services.Audio.Managers.EnvironmentAudioManager>().gameObject;
+            Assert.Equal("Rain_High", AkSoundEngine.GetSwitch("Weather", sounds));
+            Assert.True(AkSoundEngine.IsPlaying("Weather_On"));
+            Assert.Equal("Out", AkSoundEngine.GetState("Tunnel"));
+
+            var roof = new GameObject("Roof").AddComponent<BoxCollider>();
+            roof.size = new Vector3(20f, 1f, 20f);
+            roof.transform.position = _car.transform.position + Vector3.up * 5f;
+            EngineLoop.Run(3);
+            Assert.False(AkSoundEngine.IsPlaying("Weather_On"));
+            Assert.Equal("In", AkSoundEngine.GetState("Tunnel"));
+
+            roof.enabled = false;
+            EngineLoop.Run(3);
+            Assert.True(AkSoundEngine.IsPlaying("Weather_On"));
+            Assert.Equal("Out", AkSoundEngine.GetState("Tunnel"));
         }
     }
 }

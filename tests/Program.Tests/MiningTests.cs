@@ -29,7 +29,7 @@ namespace Tests
 
             var zone = mining.DeformableMeshController.DeformableMeshZones.Single();
             Assert.Equal(new[] { 0, 1, 2, 3 }, modified.Distinct().OrderBy(i => i));
-            Assert.Equal(2f, mining.GetCargoManager().SandUnloadedOnGround);
+            Assert.Equal(2f, Resolve<IDataBusService>().Read<float>(DataBusKey.SandUnloadedOnGround));
             Assert.Equal(2f / 1f, zone.ArrayMesh[0].HighResMesh.vertices.Max(v => v.y), 3);
             Assert.Equal(mining.GetDeformableMeshesStatus(zone.Id, 0).HeightsArray.Max(), zone.ArrayMesh[0].HighResMesh.vertices.Max(v => v.y), 3);
         }

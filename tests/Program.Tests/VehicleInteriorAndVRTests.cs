@@ -59,14 +59,15 @@ namespace Tests
             Start(Mode.Debug, "SCENARIO=Circuit", "VEHICLE_TYPE=Car");
             RunUntil(() => GameObject.Find("AcceptButton") != null);
             var vr = Resolve<ISceneVRService>();
+            int recentred = InputTracking.recenterCount;
             EngineLoop.Run(5);
             Assert.False(vr.IsServiceReady);
-            Assert.Equal(0, InputTracking.recenterCount);
+            Assert.Equal(recentred, InputTracking.recenterCount);
 
             EventSystem.current.Click("AcceptButton");
             EngineLoop.Run(1);
             Assert.True(vr.IsServiceReady);
-            Assert.Equal(1, InputTracking.recenterCount);
+            Assert.Equal(recentred + 1, InputTracking.recenterCount);
             Assert.Equal(TrackingSpaceType.Stationary, XRDevice.trackingSpaceType);
         }
     }

@@ -20,6 +20,7 @@ public class Car : IResourceBuilder
         var body = new GameObject("Body");
         body.transform.SetParent(gameObject.transform, false);
         body.AddComponent<VehicleMeshDescriptor>().mainSkinnedMesh = body.AddComponent<SkinnedMeshRenderer>();
+        body.AddComponent<BoxCollider>().size = new Vector3(1.8f, 1.5f, 4.2f);
         gameObject.AddComponent<VehicleInstance>();
         gameObject.AddComponent<Perception.VehiclePerceptionController>();
         gameObject.AddComponent<BrakingAreaForce>();
@@ -74,7 +75,9 @@ public class CarHudData : IResourceBuilder
 {
     public Object Build()
     {
-        return ScriptableObject.CreateInstance<HUDVehicleData>();
+        var hudData = ScriptableObject.CreateInstance<HUDVehicleData>();
+        hudData.AdditionalIGPanel = Resources.Load<GameObject>("CarDashboard");
+        return hudData;
     }
 }
 

@@ -16,6 +16,8 @@ using TellaDor.Services.SceneryService;
 using TellaDor.Services.Orchestrator.Plugins;
 using TellaDor.Services.Orchestrator.Plugins.AlgorixPlugin;
 using TellaDor.Services.Statistics;
+using TellaDor.Services.TrainingManager;
+using TellaDor.Signals;
 using TellaDor.Services.Telemetry;
 using TellaDor.Services.VR;
 using TellaDor.Telemetry;
@@ -43,10 +45,10 @@ namespace TellaDor.Installers
 
         private static readonly Dictionary<Mode, List<Type>> ServicesByMode = new Dictionary<Mode, List<Type>>
         {
-            { Mode.Simulation, new List<Type> { typeof(ISceneryService), typeof(IDataBusService), typeof(ISceneGUIService), typeof(IEnvironmentService), typeof(IVehicleService), typeof(ISceneAudioService), typeof(IAWSCameraService), typeof(ISceneVRService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IMiningOperationsService), typeof(IInfractionService), typeof(IStatisticService) } },
+            { Mode.Simulation, new List<Type> { typeof(ISceneryService), typeof(IDataBusService), typeof(ISceneGUIService), typeof(IVehicleService), typeof(ISceneAudioService), typeof(IAWSCameraService), typeof(ISceneVRService), typeof(IEnvironmentService), typeof(IVegetationService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IMiningOperationsService), typeof(IInfractionService), typeof(IStatisticService) } },
             { Mode.Replay, new List<Type> { typeof(IDataBusService), typeof(ISceneGUIService), typeof(ITelemetryService) } },
-            { Mode.TrainingManager, new List<Type> { typeof(ISceneryService), typeof(IDataBusService), typeof(ISceneGUIService), typeof(IEnvironmentService), typeof(IVehicleService), typeof(ISceneAudioService), typeof(IAWSCameraService), typeof(ISceneVRService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IInfractionService), typeof(IStatisticService) } },
-            { Mode.Debug, new List<Type> { typeof(ISceneryService), typeof(IDataBusService), typeof(ISceneGUIService), typeof(IEnvironmentService), typeof(IVehicleService), typeof(ISceneAudioService), typeof(IAWSCameraService), typeof(ISceneVRService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IMiningOperationsService), typeof(IInfractionService), typeof(IStatisticService) } }
+            { Mode.TrainingManager, new List<Type> { typeof(ISceneryService), typeof(IDataBusService), typeof(ISceneGUIService), typeof(IVehicleService), typeof(ISceneAudioService), typeof(IAWSCameraService), typeof(ISceneVRService), typeof(IEnvironmentService), typeof(IVegetationService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IInfractionService), typeof(IStatisticService), typeof(ITrainingManagerSceneService), typeof(IVehicleSpawnerService) } },
+            { Mode.Debug, new List<Type> { typeof(ISceneryService), typeof(IDataBusService), typeof(ISceneGUIService), typeof(IVehicleService), typeof(ISceneAudioService), typeof(IAWSCameraService), typeof(ISceneVRService), typeof(IEnvironmentService), typeof(IVegetationService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IMiningOperationsService), typeof(IInfractionService), typeof(IStatisticService) } }
         };
 
         private static readonly Type[] EnvironmentModifiersManagers =
@@ -60,6 +62,12 @@ namespace TellaDor.Installers
 
         [Inject]
         private ISimulatorModes _simulatorModes;
+
+        [Inject]
+        private IContextService _context;
+
+        [Inject]
+        private ITrainingManagerGlobalService _trainingManager;
 
         public override void InstallBindings()
         {
@@ -81,6 +89,15 @@ namespace TellaDor.Installers
             else if (mode == Mode.Replay)
             {
                 Container.Bind<IExerciseConfigurationPlugin>().To<ReplayExerciseConfigurationPlugin>().AsSingle();
+            }
+            else if (mode == Mode.TrainingManager)
+            {
+                Container.Bind<IExerciseConfigurationPlugin>().To<TrainingManagerExerciseConfigurationPlugin>().AsSingle();
+                Container.Bind<ITMLoaderPlugin>().To<TMLoaderPlugin>().AsSingle();
+                Container.BindInterfacesAndSelfTo<TrainingManagerSceneService>().FromComponentInNewPrefabResource("TrainingManager/TrainingManagerSceneService").AsSingle();
+                Container.Bind<ISpawnPointService>().To<SpawnPointService>().AsSingle();
+                Container.BindInterfacesTo<VehicleSpawnerService>().AsSingle();
+                LaunchTrainingManagerExercise();
             }
             else
             {
@@ -131,11 +148,18 @@ namespace TellaDor.Installers
             Container.Bind<IAWSCameraSystem>().To<AWSCameraSystem>().AsSingle();
             Container.Bind<PivotHandler>().AsSingle();
             Container.Bind<ISpecialScreenService>().To<SpecialScreenService>().AsSingle();
+            Container.Bind<IRearviewService>().To<RearviewService>().AsSingle();
+            Container.Bind<IEnvironmentComponents>().To<EnvironmentComponents>().AsSingle();
+            Container.Bind<Legacy.Culling.CullingManager>().AsSingle().NonLazy();
+            Container.BindInterfacesTo<VegetationService>().FromNewComponentOnNewGameObject().AsSingle();
             Container.BindInterfacesTo<AWSCameraService>().FromComponentInNewPrefabResource("Cameras/AWSCameraService").AsSingle();
             Container.BindInterfacesTo<GameObjectCreationService>().FromNewComponentOnNewGameObject().AsSingle();
             Container.BindInstance(UnityEngine.ScriptableObject.CreateInstance<ScenesDataSetting>());
             Container.BindInterfacesTo<SceneryService>().AsSingle();
             Container.BindInterfacesTo<EnvironmentService>().AsSingle();
+            Container.Bind<TellaDor.Services.EnvironmentService.Shadow.IShadowManager>().To<TellaDor.Services.EnvironmentService.Shadow.ShadowManager>().AsSingle();
+            Container.Bind<IEnvironmentBridgeManager>().To<EnviroSkyManager>().AsSingle().WhenInjectedInto<IEnvironmentService>();
+            Container.Bind<EnviroSkyMgr>().FromComponentInNewPrefabResource("Environment/EnviroSky").AsSingle().WhenInjectedInto<EnviroSkyManager>();
             foreach (var manager in EnvironmentModifiersManagers)
             {
                 Container.Bind<IModifiersManager>().To(manager).AsSingle().WhenInjectedInto<IEnvironmentService>();
@@ -147,10 +171,29 @@ namespace TellaDor.Installers
             Container.Bind<ServiceHelper>().AsSingle();
             Container.DeclareSignal<StartSpawnSignal>();
             Container.DeclareSignal<EndSpawnSignal>();
+            Container.DeclareSignal<SpawnRequestedSignalByTransform>();
+            Container.DeclareSignal<SpawnRequestedSignalByVectorQuaternion>();
             Container.BindInterfacesTo<SceneGUIService>().AsSingle();
             Container.BindInterfacesAndSelfTo<SMKTimeManager>().AsSingle();
             Container.BindInterfacesAndSelfTo<EventHistoryLogger>().AsSingle();
             Container.BindInterfacesTo<DriverTargetService>().AsSingle();
+        }
+
+        /// <summary>
+        /// The exercise file given as "TMFilePath" is loaded and started as soon as the scene has
+        /// loaded, with the other parameters as the exercise's.
+        /// </summary>
+        private void LaunchTrainingManagerExercise()
+        {
+            var file = testParameters.FirstOrDefault(p => p.key == "TMFilePath");
+            if (file == null)
+            {
+                return;
+            }
+            _context.SetVariableValue("TMFilePath", file.value);
+            _context.SetVariableValue("ExerciseType", true);
+            _context.ValidateParameters(testParameters.ToDictionary(p => p.key, p => p.value));
+            _trainingManager.LoadExercise(file.value);
         }
     }
 }

@@ -21,6 +21,8 @@ namespace TellaDor.Services
 
         void ShowPopup(IPopupData data, string prefabName, Func<string, bool> callback, POPUP_CLOSE_MODE closeMode);
 
+        void ShowPopup(IPopupData data, string prefabName, POPUP_CLOSE_MODE closeMode);
+
         void CloseLastPopup();
 
         void CloseAllPopups();
@@ -28,6 +30,8 @@ namespace TellaDor.Services
         void EvaluatePopupSignal(string signal);
 
         void ShowMessage(IHUDMessage message);
+
+        void ShowMessage(string message);
 
         void HideMessage();
 
@@ -43,5 +47,7 @@ namespace TellaDor.Services
         void EnableMonitors(bool enable);
 
         bool IsVRActive { get; }
+
+        IAnimDefinition GetAnimationDefinition(string animKey);
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using TellaDor.Signals;
 using VehicleDatabase;
 using VehicleDynamics;
 using Zenject;
@@ -17,6 +18,8 @@ namespace TellaDor.Services
 
         [Inject] private IContextService _context;
         [Inject] private DiContainer _container;
+        [Inject] private SpawnRequestedSignalByTransform _spawnAtTransform;
+        [Inject] private SpawnRequestedSignalByVectorQuaternion _spawnAtPosition;
         [Inject] private IVehicleDatabaseService _vehicleDatabase;
 
         private VehicleInstance _vehicle;
@@ -28,6 +31,8 @@ namespace TellaDor.Services
         public event Action OnCompletedSpawn;
 
         public IVehicleInstance MainVehicle => _vehicle;
+
+        public bool IsSpawning { get; private set; }
 
         public UserVehicleHelper StaticInfo => _staticInfo;
 
@@ -54,6 +59,8 @@ namespace TellaDor.Services
             }
             Debug.Log(ServiceName + ": main vehicle " + type + " spawned");
             OnCompletedSpawn?.Invoke();
+            _spawnAtTransform.Listen(SpawnAt);
+            _spawnAtPosition.Listen(SpawnAt);
             IsServiceReady = true;
             _onVehicleReady?.Invoke();
             _onVehicleReady = null;
@@ -77,8 +84,27 @@ namespace TellaDor.Services
             IsServiceReady = false;
         }
 
+        private void SpawnAt(Transform spawnPoint)
+        {
+            SpawnAt(spawnPoint.position, spawnPoint.rotation);
+        }
+
+        /// <summary>
+        /// Places the main vehicle where a spawn is requested, as a new spawn.
+        /// </summary>
+        private void SpawnAt(Vector3 position, Quaternion rotation)
+        {
+            IsSpawning = true;
+            _vehicle.transform.SetPositionAndRotation(position, rotation);
+            Debug.Log(ServiceName + ": main vehicle spawned at " + position);
+            IsSpawning = false;
+            OnCompletedSpawn?.Invoke();
+        }
+
         public void FinalizeInScene()
         {
+            _spawnAtTransform.Unlisten(SpawnAt);
+            _spawnAtPosition.Unlisten(SpawnAt);
             if (ObjectUtil.IsNotNull(_vehicle))
             {
                 Destroy(_vehicle.gameObject);

@@ -19,12 +19,12 @@ namespace TellaDor.SimulatorModes
 
         bool IsReplayMode();
 
+        bool IsTrainingManagerMode();
+
         /// <summary>
         /// True on the instructor's station; the modes here all run the simulator's seat.
         /// </summary>
         bool IsInstructorMode();
-
-        bool IsTrainingManagerMode();
     }
 
     public class SimulatorModeService : ISimulatorModes
@@ -40,8 +40,8 @@ namespace TellaDor.SimulatorModes
 
         public bool IsReplayMode() => Mode == Mode.Replay;
 
-        public bool IsInstructorMode() => false;
-
         public bool IsTrainingManagerMode() => Mode == Mode.TrainingManager;
+
+        public bool IsInstructorMode() => false;
     }
 }

@@ -3,19 +3,15 @@ using System;
 namespace TellaDor.Services.Locutions
 {
     /// <summary>
-    /// The spoken instructions for the whole run: tells when one starts and ends.
+    /// Speaks the exercise's locutions, one at a time.
     /// </summary>
     public interface IGlobalLocutionService
     {
         event Action OnSpeakStarted;
-
         event Action OnSpeakCompleted;
-    }
 
-    public class GlobalLocutionService : IGlobalLocutionService
-    {
-        public event Action OnSpeakStarted;
-
-        public event Action OnSpeakCompleted;
+        void Speak(string locution);
+        void Stop();
+        void ClearLocutions();
     }
 }

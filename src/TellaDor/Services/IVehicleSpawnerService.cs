@@ -1,0 +1,14 @@
+using UnityEngine;
+
+namespace TellaDor.Services
+{
+    /// <summary>
+    /// Places the user vehicle.
+    /// </summary>
+    public interface IVehicleSpawnerService : ISceneService
+    {
+        void RequestSpawnAt(Vector3 position, Quaternion rotation);
+
+        void SpawnToTheNearestPoint();
+    }
+}

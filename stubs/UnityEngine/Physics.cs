@@ -1,0 +1,56 @@
+// Stand-in for UnityEngine: the physics step's triggers; a trigger collider that starts or stops overlapping another collider sends OnTriggerEnter or OnTriggerExit to both objects' behaviours.
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public static class Physics
+    {
+        private static HashSet<(Collider, Collider)> s_Overlapping = new HashSet<(Collider, Collider)>();
+
+        internal static void Simulate()
+        {
+            var colliders = Object.FindObjectsOfType<Collider>().Where(c => c.enabled).ToList();
+            if (!colliders.Any(c => c.isTrigger))
+            {
+                s_Overlapping.Clear();
+                return;
+            }
+            var overlapping = new HashSet<(Collider, Collider)>();
+            foreach (var trigger in colliders.Where(c => c.isTrigger))
+            {
+                foreach (var other in colliders.Where(c => c != trigger && c.bounds.Intersects(trigger.bounds)))
+                {
+                    overlapping.Add((trigger, other));
+                    if (!s_Overlapping.Contains((trigger, other)))
+                    {
+                        Send(trigger, "OnTriggerEnter", other);
+                        Send(other, "OnTriggerEnter", trigger);
+                    }
+                }
+            }
+            foreach (var (trigger, other) in s_Overlapping.Where(pair => !overlapping.Contains(pair)))
+            {
+                Send(trigger, "OnTriggerExit", other);
+                Send(other, "OnTriggerExit", trigger);
+            }
+            s_Overlapping = overlapping;
+        }
+
+        private static void Send(Collider target, string message, Collider other)
+        {
+            if (target == null || !target.gameObject.activeInHierarchy)
+            {
+                return;
+            }
+            foreach (var behaviour in target.GetComponents<MonoBehaviour>())
+            {
+                var method = Lifecycle.FindMethod(behaviour.GetType(), message, 1);
+                if (method != null && behaviour.enabled)
+                {
+                    Lifecycle.Invoke(behaviour, method, new object[] { other });
+                }
+            }
+        }
+    }
+}
