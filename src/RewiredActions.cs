@@ -1,8 +1,9 @@
 using TellaDor.Services.EnvironmentService;
 
 /// <summary>
-/// The ids of the input actions that the instructor's panel sends; the environment's come one per
-/// value of their choice, from the first id of the kind on.
+/// The input actions a behaviour's action id is chosen from; here the ids of those that the
+/// instructor's panel sends, the environment's one per value of their choice, from the first id of
+/// the kind on.
 /// </summary>
 public static class RewiredActions
 {

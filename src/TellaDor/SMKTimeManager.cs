@@ -46,6 +46,15 @@ namespace TellaDor
             return _duration - (Time.time - _startTime);
         }
 
+        /// <summary>
+        /// The exercise time so far as minutes and seconds, for example "02:05".
+        /// </summary>
+        public string GetFormattedCurrentTime()
+        {
+            int seconds = (int)(Time.time - _startTime);
+            return string.Format("{0:00}:{1:00}", seconds / 60, seconds % 60);
+        }
+
         public void Tick()
         {
             if (_running && !IsInfinite && GetRemainingTime() <= 0)

@@ -10,10 +10,17 @@ namespace VehicleDynamics
     {
         IVehicleInstance MainVehicle { get; }
 
+        bool IsSpawning { get; }
+
         /// <summary>
         /// The main vehicle's entry in the vehicle database.
         /// </summary>
         VehicleDatabase.UserVehicleHelper StaticInfo { get; }
+
+        /// <summary>
+        /// The database entry of the vehicle the simulator drives, as a remote station sees it.
+        /// </summary>
+        VehicleDatabase.UserVehicleHelper RemoteStaticInfo { get; }
 
         IVehicleInstance[] Trailers { get; }
 
@@ -30,11 +37,9 @@ namespace VehicleDynamics
         IVehicleInstance LastVehicle { get; }
 
         /// <summary>
-        /// The student's vehicle as the instructor's station sees it, with its database entry.
+        /// The student's vehicle as the instructor's station sees it.
         /// </summary>
         IVehicleInstance RemoteMotorVehicle { get; }
-
-        VehicleDatabase.UserVehicleHelper RemoteStaticInfo { get; }
 
         event Action OnRemoteVehicle;
     }

@@ -1,4 +1,4 @@
-// Stand-in for Rewired: the inspector attribute that picks an action id from a constants class.
+// Stand-in for Rewired: the inspector attribute that lists a class's action id constants.
 using System;
 
 namespace Rewired
@@ -11,6 +11,6 @@ namespace Rewired
             Type = type;
         }
 
-        public Type Type { get; private set; }
+        public Type Type { get; }
     }
 }

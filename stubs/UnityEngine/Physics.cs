@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine: the physics step's triggers; a trigger collider that starts to overlap another collider sends OnTriggerEnter to both objects' behaviours.
+// Stand-in for UnityEngine: the physics step's triggers; a trigger collider that starts or stops overlapping another collider sends OnTriggerEnter or OnTriggerExit to both objects' behaviours.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -24,15 +24,20 @@ namespace UnityEngine
                     overlapping.Add((trigger, other));
                     if (!s_Overlapping.Contains((trigger, other)))
                     {
-                        SendTriggerEnter(trigger, other);
-                        SendTriggerEnter(other, trigger);
+                        Send(trigger, "OnTriggerEnter", other);
+                        Send(other, "OnTriggerEnter", trigger);
                     }
                 }
+            }
+            foreach (var (trigger, other) in s_Overlapping.Where(pair => !overlapping.Contains(pair)))
+            {
+                Send(trigger, "OnTriggerExit", other);
+                Send(other, "OnTriggerExit", trigger);
             }
             s_Overlapping = overlapping;
         }
 
-        private static void SendTriggerEnter(Collider target, Collider other)
+        private static void Send(Collider target, string message, Collider other)
         {
             if (target == null || !target.gameObject.activeInHierarchy)
             {
@@ -40,7 +45,7 @@ namespace UnityEngine
             }
             foreach (var behaviour in target.GetComponents<MonoBehaviour>())
             {
-                var method = Lifecycle.FindMethod(behaviour.GetType(), "OnTriggerEnter", 1);
+                var method = Lifecycle.FindMethod(behaviour.GetType(), message, 1);
                 if (method != null && behaviour.enabled)
                 {
                     Lifecycle.Invoke(behaviour, method, new object[] { other });

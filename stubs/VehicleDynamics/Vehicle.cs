@@ -76,6 +76,8 @@ namespace VehicleDynamics
 
         public Vector3 Position => transform.position;
 
+        public Transform Transform => transform;
+
         public Vector3 Forward => transform.forward;
 
         public float TheoricalBrakingDistanceInMeters() => _speed * _speed / (2f * maxDeceleration);
@@ -118,7 +120,7 @@ namespace VehicleDynamics
             var states = new IWheelState[wheelCount];
             for (int i = 0; i < wheelCount; i++)
             {
-                states[i] = new WheelState { groundMaterial = groundMaterial };
+                states[i] = new WheelState { groundMaterial = groundMaterial, angularVelocity = _speed / wheelRadius };
             }
             return states;
         }
@@ -239,6 +241,8 @@ namespace VehicleDynamics
         private class WheelState : IWheelState
         {
             public GroundMaterial groundMaterial { get; set; }
+
+            public float angularVelocity { get; set; }
         }
     }
 }

@@ -114,15 +114,6 @@ namespace Tests
             }
         }
 
-        private class TrainingManagerScene : ITrainingManagerSceneService
-        {
-            public event System.Action OnExerciseEnded;
-
-            public void End() => OnExerciseEnded?.Invoke();
-
-            public MojoSharp.Context.Objective GetObjective(TMGoal goal) => null;
-        }
-
         [Theory]
         [InlineData("time", "TimeUp")]
         [InlineData("training manager", "TimeUp")]
@@ -131,7 +122,7 @@ namespace Tests
         public void WaitingForTheEndLeavesOnTheFirstOfTimeTrainingManagerEscapeOrSessionClosing(string end, string leftTo)
         {
             StartExercise("SESSION_TIME=0.5");
-            var trainingManager = new TrainingManagerScene();
+            var trainingManager = new GameObject("TrainingManager").AddComponent<TellaDor.Services.TrainingManager.TrainingManagerSceneService>();
             var closing = Resolve<SimClosingNetSessionSignal>();
             var action = new WaitForFSMToEndAction(closing) { TimeEndEvent = new FsmEvent("TIME"), EscapeEndEvent = new FsmEvent("ESCAPE") };
             Scene.Container.Inject(action, trainingManager);
@@ -139,11 +130,11 @@ namespace Tests
                 new FsmState("TimeUp").To("TIME", "Late").To("ESCAPE", "Late"), new FsmState("Escaped").To("TIME", "Late").To("ESCAPE", "Late"), new FsmState("Late"));
             fsm.Start();
 
-            System.Action[] ends = { () => RunUntil(() => fsm.ActiveStateName != "Wait"), trainingManager.End, () => Press("Escape"), closing.Fire };
+            System.Action[] ends = { () => RunUntil(() => fsm.ActiveStateName != "Wait"), trainingManager.EndExercise, () => Press("Escape"), closing.Fire };
             ends[System.Array.IndexOf(new[] { "time", "training manager", "escape", "session closing" }, end)]();
             Assert.Equal(leftTo, fsm.ActiveStateName);
 
-            trainingManager.End();
+            trainingManager.EndExercise();
             closing.Fire();
             Press("Escape");
             Assert.Equal(leftTo, fsm.ActiveStateName);

@@ -7,7 +7,7 @@ namespace MojoSharp.Machine
 {
     public class Objective : Class
     {
-        [Inject] private JALTALORTimeManager timeManager;
+        [Inject] private TellaDor.SMKTimeManager timeManager;
 
         /// <summary>
         /// Optional injection: when no service is bound, tmService is null and ShowPanel has

@@ -19,14 +19,19 @@ public class TrafficVehicleFactoryServicePrefab : IResourceBuilder
         SetField(crv, "_rootPrefab", new VehiclePiece { prefabName = "CRVRoot" });
         SetField(crv, "_physicsPrefab", new VehiclePiece { prefabName = "CRVPhysics" });
         SetField(crv, "_model3DPrefab", new VehiclePiece { prefabName = "CRVModel" });
-        SetField(service, "_trafficvehicles", new List<TrafficVehiclePieceCollection> { crv });
+        var dumper = new TrafficVehiclePieceCollection();
+        SetField(dumper, "_id", TrafficVehicleInfo.Id.Dumper);
+        SetField(dumper, "_rootPrefab", new VehiclePiece { prefabName = "CRVRoot" });
+        SetField(dumper, "_physicsPrefab", new VehiclePiece { prefabName = "CRVPhysics" });
+        SetField(dumper, "_model3DPrefab", new VehiclePiece { prefabName = "DumperModel" });
+        SetField(service, "_trafficvehicles", new List<TrafficVehiclePieceCollection> { crv, dumper });
         return gameObject;
     }
 
     /// <summary>
     /// Sets a serialized field as the saved prefab holds it.
     /// </summary>
-    private static void SetField(object target, string field, object value)
+    internal static void SetField(object target, string field, object value)
     {
         target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
     }

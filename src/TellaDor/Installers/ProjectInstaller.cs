@@ -63,6 +63,7 @@ namespace TellaDor.Installers
             trackedDevices.transform.SetParent(transform, false);
             Container.BindInstance(trackedDevices).WithId("TrackedDevices");
             Container.Bind<IGlobalVRService>().To<GlobalVRService>().AsSingle();
+            Container.BindInterfacesTo<GlobalVRStarter>().AsSingle();
             Container.Bind<IGlobalCameraService>().To<GlobalCameraService>().AsSingle();
             Container.Bind<TellaDor.Services.ProductService.IProductService>().To<TellaDor.Services.ProductService.ProductService>().AsSingle();
             Container.Bind<IGUIService>().To<GUIService>().AsSingle();
@@ -74,6 +75,7 @@ namespace TellaDor.Installers
             Container.DeclareSignal<ErrorGUIControlSignal>();
             Container.DeclareSignal<SimClosingNetSessionSignal>();
             Container.Bind<ITrainingManagerGlobalService>().To<TrainingManagerGlobalService>().AsSingle();
+            Container.BindInterfacesTo<GlobalLocutionService>().FromNewComponentOnNewGameObject().AsSingle();
             Container.Bind<IGlobalSceneryService>().To<GlobalSceneryService>().AsSingle();
             Container.BindInterfacesTo<BundleService>().AsSingle();
             Container.BindInstance(RewiredInputManager.PlayerName).WithId("InputPlayerName");
@@ -89,7 +91,6 @@ namespace TellaDor.Installers
             Container.Bind<IVehicleDatabaseService>().To<VehicleDatabaseService>().AsSingle();
             Container.BindInterfacesTo<LoopbackNetworkService>().AsSingle();
             Container.Bind<INetworkMessageService>().To<LoopbackNetworkMessageService>().AsSingle();
-            Container.Bind<IGlobalLocutionService>().To<GlobalLocutionService>().AsSingle();
             Container.BindInterfacesTo<GlobalAudioService>().FromNewComponentOnNewGameObject().AsSingle();
             Container.BindInterfacesTo<GlobalAudioStarter>().AsSingle();
             Container.Bind<ReplayFileManager>().AsSingle();

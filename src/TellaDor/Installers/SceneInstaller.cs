@@ -5,6 +5,7 @@ using TellaDor.Configuration;
 using TellaDor.EventLog;
 using TellaDor.HUD;
 using Services;
+using Assets.tellador.platform.DeformableMeshes;
 using TellaDor.Services;
 using TellaDor.Services.Audio;
 using TellaDor.Services.AWSCamera;
@@ -15,7 +16,10 @@ using TellaDor.Services.SceneryService;
 using TellaDor.Services.Orchestrator.Plugins;
 using TellaDor.Services.Orchestrator.Plugins.AlgorixPlugin;
 using TellaDor.Services.Statistics;
+using TellaDor.Services.TrainingManager;
+using TellaDor.Signals;
 using TellaDor.Services.Telemetry;
+using TellaDor.Services.VR;
 using TellaDor.Telemetry;
 using TellaDor.SimulatorModes;
 using UnityEngine;
@@ -41,10 +45,10 @@ namespace TellaDor.Installers
 
         private static readonly Dictionary<Mode, List<Type>> ServicesByMode = new Dictionary<Mode, List<Type>>
         {
-            { Mode.Simulation, new List<Type> { typeof(ISceneryService), typeof(IDataBusService), typeof(ISceneGUIService), typeof(IVehicleService), typeof(ISceneAudioService), typeof(IAWSCameraService), typeof(IEnvironmentService), typeof(IVegetationService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IInfractionService), typeof(IStatisticService) } },
+            { Mode.Simulation, new List<Type> { typeof(ISceneryService), typeof(IDataBusService), typeof(ISceneGUIService), typeof(IVehicleService), typeof(ISceneAudioService), typeof(IAWSCameraService), typeof(ISceneVRService), typeof(IEnvironmentService), typeof(IVegetationService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IMiningOperationsService), typeof(IInfractionService), typeof(IStatisticService) } },
             { Mode.Replay, new List<Type> { typeof(IDataBusService), typeof(ISceneGUIService), typeof(ITelemetryService) } },
-            { Mode.TrainingManager, new List<Type> { typeof(ISceneryService), typeof(IDataBusService), typeof(ISceneGUIService), typeof(IVehicleService), typeof(ISceneAudioService), typeof(IAWSCameraService), typeof(IEnvironmentService), typeof(IVegetationService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IInfractionService), typeof(IStatisticService) } },
-            { Mode.Debug, new List<Type> { typeof(ISceneryService), typeof(IDataBusService), typeof(ISceneGUIService), typeof(IVehicleService), typeof(ISceneAudioService), typeof(IAWSCameraService), typeof(IEnvironmentService), typeof(IVegetationService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IInfractionService), typeof(IStatisticService) } }
+            { Mode.TrainingManager, new List<Type> { typeof(ISceneryService), typeof(IDataBusService), typeof(ISceneGUIService), typeof(IVehicleService), typeof(ISceneAudioService), typeof(IAWSCameraService), typeof(ISceneVRService), typeof(IEnvironmentService), typeof(IVegetationService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IInfractionService), typeof(IStatisticService), typeof(ITrainingManagerSceneService), typeof(IVehicleSpawnerService) } },
+            { Mode.Debug, new List<Type> { typeof(ISceneryService), typeof(IDataBusService), typeof(ISceneGUIService), typeof(IVehicleService), typeof(ISceneAudioService), typeof(IAWSCameraService), typeof(ISceneVRService), typeof(IEnvironmentService), typeof(IVegetationService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IMiningOperationsService), typeof(IInfractionService), typeof(IStatisticService) } }
         };
 
         private static readonly Type[] EnvironmentModifiersManagers =
@@ -58,6 +62,12 @@ namespace TellaDor.Installers
 
         [Inject]
         private ISimulatorModes _simulatorModes;
+
+        [Inject]
+        private IContextService _context;
+
+        [Inject]
+        private ITrainingManagerGlobalService _trainingManager;
 
         public override void InstallBindings()
         {
@@ -79,6 +89,15 @@ namespace TellaDor.Installers
             else if (mode == Mode.Replay)
             {
                 Container.Bind<IExerciseConfigurationPlugin>().To<ReplayExerciseConfigurationPlugin>().AsSingle();
+            }
+            else if (mode == Mode.TrainingManager)
+            {
+                Container.Bind<IExerciseConfigurationPlugin>().To<TrainingManagerExerciseConfigurationPlugin>().AsSingle();
+                Container.Bind<ITMLoaderPlugin>().To<TMLoaderPlugin>().AsSingle();
+                Container.BindInterfacesAndSelfTo<TrainingManagerSceneService>().FromComponentInNewPrefabResource("TrainingManager/TrainingManagerSceneService").AsSingle();
+                Container.Bind<ISpawnPointService>().To<SpawnPointService>().AsSingle();
+                Container.BindInterfacesTo<VehicleSpawnerService>().AsSingle();
+                LaunchTrainingManagerExercise();
             }
             else
             {
@@ -107,12 +126,21 @@ namespace TellaDor.Installers
                 Container.BindInterfacesTo<LiveDataBusService>().FromNewComponentOnNewGameObject().AsSingle();
                 Container.BindInterfacesTo<InfractionService>().FromNewComponentOnNewGameObject().AsSingle();
                 Container.Bind<IVehicleFactoryService>().To<VehicleFactoryService>().AsSingle();
-                Container.BindInterfacesTo<VehicleLightsController>().FromNewComponentOnNewGameObject().AsSingle().NonLazy();
-                Container.BindInterfacesTo<VehicleWiperManager>().FromNewComponentOnNewGameObject().AsSingle();
                 Container.Bind<DataBusWriter>().FromNewComponentOnNewGameObject().AsSingle().NonLazy();
+                var vehicleInstaller = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load<GameObject>("Vehicles/VehicleAdditionalComponentsInstaller")).GetComponent<VehicleAdditionalComponentsInstaller>();
+                Container.Inject(vehicleInstaller);
+                vehicleInstaller.InstallBindings();
             }
-            Container.BindInterfacesTo<SceneAudioService>().FromNewComponentOnNewGameObject().AsSingle();
-            Container.BindIFactory<GameObject[], GameObject, bool>().FromFactory<VehicleSoundsFactory>();
+            Container.BindInterfacesTo<SceneVRService>().AsSingle();
+            if (_simulatorModes.IsSimulationMode())
+            {
+                Container.BindInterfacesTo<MiningOperationsService>().FromComponentInNewPrefabResource("Mining/MiningOperationsService").AsSingle();
+                Container.Bind<DeformableMeshLODFactory>().AsSingle();
+            }
+            else
+            {
+                Container.BindInterfacesTo<FakeMiningOperationService>().AsSingle();
+            }
             var cameraSettings = UnityEngine.Resources.Load<VehicleCameraSettings>("Settings/VehicleCameraSettings");
             Container.BindInstance(cameraSettings.CameraSettings.ToArray());
             Container.BindInstance(cameraSettings.BehaviourData.ToArray());
@@ -143,10 +171,29 @@ namespace TellaDor.Installers
             Container.Bind<ServiceHelper>().AsSingle();
             Container.DeclareSignal<StartSpawnSignal>();
             Container.DeclareSignal<EndSpawnSignal>();
+            Container.DeclareSignal<SpawnRequestedSignalByTransform>();
+            Container.DeclareSignal<SpawnRequestedSignalByVectorQuaternion>();
             Container.BindInterfacesTo<SceneGUIService>().AsSingle();
             Container.BindInterfacesAndSelfTo<SMKTimeManager>().AsSingle();
             Container.BindInterfacesAndSelfTo<EventHistoryLogger>().AsSingle();
             Container.BindInterfacesTo<DriverTargetService>().AsSingle();
+        }
+
+        /// <summary>
+        /// The exercise file given as "TMFilePath" is loaded and started as soon as the scene has
+        /// loaded, with the other parameters as the exercise's.
+        /// </summary>
+        private void LaunchTrainingManagerExercise()
+        {
+            var file = testParameters.FirstOrDefault(p => p.key == "TMFilePath");
+            if (file == null)
+            {
+                return;
+            }
+            _context.SetVariableValue("TMFilePath", file.value);
+            _context.SetVariableValue("ExerciseType", true);
+            _context.ValidateParameters(testParameters.ToDictionary(p => p.key, p => p.value));
+            _trainingManager.LoadExercise(file.value);
         }
     }
 }

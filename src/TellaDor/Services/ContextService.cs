@@ -24,6 +24,9 @@ namespace TellaDor.Services
             _variables[name] = value;
         }
 
+        /// <summary>
+        /// The value kept under the name, or the type's default when none is.
+        /// </summary>
         public T GetVariableValue<T>(string name)
         {
             object value;

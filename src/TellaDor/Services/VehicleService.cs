@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using TellaDor.Signals;
 using VehicleDatabase;
 using VehicleDynamics;
 using Zenject;
@@ -17,6 +18,8 @@ namespace TellaDor.Services
 
         [Inject] private IContextService _context;
         [Inject] private DiContainer _container;
+        [Inject] private SpawnRequestedSignalByTransform _spawnAtTransform;
+        [Inject] private SpawnRequestedSignalByVectorQuaternion _spawnAtPosition;
         [Inject] private IVehicleDatabaseService _vehicleDatabase;
 
         private VehicleInstance _vehicle;
@@ -29,7 +32,11 @@ namespace TellaDor.Services
 
         public IVehicleInstance MainVehicle => _vehicle;
 
+        public bool IsSpawning { get; private set; }
+
         public UserVehicleHelper StaticInfo => _staticInfo;
+
+        public UserVehicleHelper RemoteStaticInfo => _staticInfo;
 
         public IVehicleInstance[] Trailers { get; } = new IVehicleInstance[0];
 
@@ -37,8 +44,6 @@ namespace TellaDor.Services
         /// In the single-run loopback the student's vehicle is the main vehicle of this run.
         /// </summary>
         public IVehicleInstance RemoteMotorVehicle => IsServiceReady ? _vehicle : null;
-
-        public UserVehicleHelper RemoteStaticInfo => _staticInfo;
 
         public event Action OnRemoteVehicle;
 
@@ -61,6 +66,8 @@ namespace TellaDor.Services
             }
             Debug.Log(ServiceName + ": main vehicle " + type + " spawned");
             OnCompletedSpawn?.Invoke();
+            _spawnAtTransform.Listen(SpawnAt);
+            _spawnAtPosition.Listen(SpawnAt);
             IsServiceReady = true;
             _onVehicleReady?.Invoke();
             _onVehicleReady = null;
@@ -85,8 +92,27 @@ namespace TellaDor.Services
             IsServiceReady = false;
         }
 
+        private void SpawnAt(Transform spawnPoint)
+        {
+            SpawnAt(spawnPoint.position, spawnPoint.rotation);
+        }
+
+        /// <summary>
+        /// Places the main vehicle where a spawn is requested, as a new spawn.
+        /// </summary>
+        private void SpawnAt(Vector3 position, Quaternion rotation)
+        {
+            IsSpawning = true;
+            _vehicle.transform.SetPositionAndRotation(position, rotation);
+            Debug.Log(ServiceName + ": main vehicle spawned at " + position);
+            IsSpawning = false;
+            OnCompletedSpawn?.Invoke();
+        }
+
         public void FinalizeInScene()
         {
+            _spawnAtTransform.Unlisten(SpawnAt);
+            _spawnAtPosition.Unlisten(SpawnAt);
             if (ObjectUtil.IsNotNull(_vehicle))
             {
                 Destroy(_vehicle.gameObject);

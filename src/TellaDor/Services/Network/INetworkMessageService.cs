@@ -15,6 +15,9 @@ public enum NetMessageType
     CONFIGURATION,
     EXERCISE_PARAMETERS,
     PI_EVENT,
+    DEFORMABLEMESH_INITIALSTATUS,
+    DEFORMABLEMESH_TILEMODIFIED,
+    UNLOAD_CARGO,
     PI_SPAWNDISTANCE
 }
 
@@ -46,6 +49,8 @@ public interface INetworkMessageService
     void ClientSendMessageToServer(NetMessageType type, BaseNetMessage message = null);
 
     void ServerSendMessageToClient(NetworkConnection connection, NetMessageType type, BaseNetMessage message);
+
+    void ServerSendMessageToOthers(NetMessageType type, BaseNetMessage message);
 
     void ClientSendErrorMessage(NetError error);
 

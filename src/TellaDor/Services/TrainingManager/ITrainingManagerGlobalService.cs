@@ -12,6 +12,12 @@ namespace TellaDor.Services.TrainingManager
         /// </summary>
         void SelectTMFile();
 
+        IExerciseTemplate LoadExercise(string path);
+
+        void SetDisplayObjectives(bool display);
+
+        void Clear();
+
         List<TMGoal> GetObjectives();
     }
 }

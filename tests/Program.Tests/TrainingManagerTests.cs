@@ -1,0 +1,189 @@
+using Func = System.Func<string, string>;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using MojoSharp.Compilator;
+using MojoSharp.SmartObjects;
+using TellaDor.Services;
+using TellaDor.Services.Orchestrator;
+using TellaDor.Services.TrainingManager;
+using TellaDor.SimulatorModes;
+using UnityEngine;
+using VehicleDynamics;
+using Xunit;
+
+namespace Tests
+{
+    public class TrainingManagerTests : EngineTest
+    {
+        private static readonly TMGoal Gate = new TMGoal { Alias = "tm_demo_goal_gate" };
+
+        private TrainingManagerSceneService _tm;
+
+        private static string Exercise(string name)
+        {
+            return Path.Combine(Application.streamingAssetsPath, "TrainingManager", name, name + ".tm");
+        }
+
+        /// <summary>
+        /// A copy of the demo exercise under another name, its file changed by the edit and its
+        /// gate script replaced when one is given.
+        /// </summary>
+        private static string DemoVariant(string name, Func edit, string gateScript = null)
+        {
+            var demo = Path.GetDirectoryName(Exercise("Demo"));
+            var folder = Path.Combine(Path.GetDirectoryName(demo), name);
+            Directory.CreateDirectory(Path.Combine(folder, "scripts"));
+            Directory.CreateDirectory(Path.Combine(folder, "locutions"));
+            File.WriteAllText(Path.Combine(folder, name + ".tm"), edit(File.ReadAllText(Exercise("Demo")).Replace("\"Demo\"", "\"" + name + "\"")));
+            File.Copy(Path.Combine(demo, "locutions", "Demo_en.loc"), Path.Combine(folder, "locutions", name + "_en.loc"), true);
+            File.Copy(Path.Combine(demo, "scripts", "start.mojo"), Path.Combine(folder, "scripts", "start.mojo"), true);
+            File.WriteAllText(Path.Combine(folder, "scripts", "gate.mojo"), gateScript ?? File.ReadAllText(Path.Combine(demo, "scripts", "gate.mojo")));
+            return Exercise(name);
+        }
+
+        private static List<string> Messages()
+        {
+            var messages = new List<string>();
+            Application.logMessageReceived += (message, stack, type) => messages.Add(message);
+            return messages;
+        }
+
+        private void Load(string exercise)
+        {
+            Start(Mode.TrainingManager, "TMFilePath=" + exercise, "SCENARIO=Circuit", "VEHICLE_TYPE=Car");
+            bool loaded = false;
+            Resolve<IOrchestrator>().OnLoadComplete += () => loaded = true;
+            RunUntil(() => loaded);
+            _tm = Resolve<TrainingManagerSceneService>();
+            RunUntil(() => !_tm.SmartExercise.IsRunning("OnStart"));
+        }
+
+        private void Run(string script)
+        {
+            _tm.SmartExercise.AddMethod("Test", new Compiler().Compile(script));
+            _tm.SmartExercise.Execute("Test");
+            RunUntil(() => !_tm.SmartExercise.IsRunning("Test"));
+        }
+
+        private static void Drive(int frames)
+        {
+            Press("Ignition");
+            Set("Clutch", 1f);
+            Press("GearUp");
+            Set("Clutch", 0f);
+            Set("Throttle", 1f, frames);
+        }
+
+        [Fact]
+        public void TheDemoExerciseSpawnsTheCarAtItsStartAndItsGateCountsWhenTheCarDrivesThrough()
+        {
+            Load(Exercise("Demo"));
+            var messages = Messages();
+            bool ended = false;
+            _tm.OnExerciseEnded += () => ended = true;
+
+            Assert.Equal(new Vector3(0, 1, 10), GameObject.Find("Gate").transform.position);
+            Assert.Equal(new Vector3(0, 0, -10), GameObject.Find("Start").transform.position);
+            Assert.Equal(new Vector3(0, 0, -10), Resolve<IVehicleService>().MainVehicle.Dynamics.GetInteriorComponent<IVehicleTransform>().Position);
+            Assert.Equal(0, _tm.GetObjective(Gate).CurrentValue);
+
+            Drive(1);
+            RunUntil(() => ended);
+            Assert.True(_tm.GetObjective(Gate).Accomplished());
+            Assert.Single(_tm.GetObjective(Gate).GoalTimes);
+            Assert.Contains("[Locution] Turn right at the next junction", messages);
+        }
+
+        [Fact]
+        public void WithNoInitialSpawnPointTheCarGoesToTheDefaultOneTheSpawnPointStepRegisteredBefore()
+        {
+            var messages = Messages();
+            Load(DemoVariant("NoInitial", tm => tm.Replace("<InitialSpawnPoint>true", "<InitialSpawnPoint>false")));
+
+            Assert.Contains("Initial spawn point not found. Spawning vehicle to default spawn point.", messages);
+            Assert.Equal(new Vector3(0, 0, -10), Resolve<IVehicleService>().MainVehicle.Dynamics.GetInteriorComponent<IVehicleTransform>().Position);
+        }
+
+        [Fact]
+        public void ACarOffTheRouteForThreeSecondsIsToldAndPutBackAtTheStart()
+        {
+            Load(Exercise("Demo"));
+            var messages = Messages();
+            var car = Resolve<IVehicleService>().MainVehicle.Dynamics.GetInteriorComponent<IVehicleTransform>();
+
+            car.Transform.position = new Vector3(5, 0, 0);
+            EngineLoop.Run(200);
+            Assert.Equal(new Vector3(5, 0, 0), car.Position);
+
+            car.Transform.position = new Vector3(50, 0, 0);
+            RunUntil(() => messages.Contains("[Message] You have left the route: back to the start"), 200);
+            Assert.Equal(new Vector3(50, 0, 0), car.Position);
+            RunUntil(() => car.Position == new Vector3(0, 0, -10), 200);
+        }
+
+        [Fact]
+        public void AScriptCallsTheMachineBindingsThatActOnTheProgram()
+        {
+            Load(Exercise("Demo"));
+            var messages = Messages();
+
+            Run("Trigger.Enable(\"Gate\", false);\n" +
+                "Objective.Increase(\"tm_demo_goal_gate\");\n" +
+                "Objective.Increase(\"tm_demo_goal_gate\");\n" +
+                "Objective.Decrease(\"tm_demo_goal_gate\");\n" +
+                "Traffic.ChangeIntensityPct(50);\n" +
+                "Locution.Play(\"tm_demo_title\", true);\n" +
+                "Logger.ShowMessage(Operations.Concatenate(\"Clamped \", Operations.Clamp(12, 0, 10)));");
+
+            Assert.False(GameObject.Find("Gate") != null);
+            Assert.Equal(1, _tm.GetObjective(Gate).CurrentValue);
+            Assert.Equal(3, _tm.GetObjective(Gate).GoalTimes.Count);
+            Assert.Contains("[Message] Clamped 10", messages);
+            Assert.Equal(0.5f, Resolve<ITrafficService>().TrafficIntensity);
+            Assert.Contains("[Locution] tm_demo_title", messages);
+        }
+
+        [Fact]
+        public void AScriptPlaysATrafficRouteWhoseCarIsRemovedAtTheRouteEnd()
+        {
+            var lane = new TSLaneInfo();
+            lane.points = Enumerable.Range(0, 11).Select(i => new TSPoints { point = new Vector3(10, 0, 5 * i), distanceToNextPoint = 5 }).ToArray();
+            new GameObject("Lanes").AddComponent<TSMainManager>().lanes = new[] { lane };
+            var points = string.Concat(new[] { 0, 10 }.Select(i => "<RoutePoint direction=\"None\" laneId=\"0\" pointId=\"" + i + "\"><position><x>10</x><y>0</y><z>" + 5 * i + "</z></position></RoutePoint>"));
+            Load(DemoVariant("Traffic", tm => tm.Replace("</userVehicle>", "</userVehicle><traffic><route><info><vehicleType><int>0</int></vehicleType><speed>50</speed><name>Lane</name></info><points>" + points + "</points></route></traffic>")));
+
+            Run("Traffic.StartTrafficRoute(\"Lane\");");
+            RunUntil(() => Object.FindObjectOfType<Traffic.TrafficRouteFollower>() != null);
+            var follower = Object.FindObjectOfType<Traffic.TrafficRouteFollower>();
+            Assert.Equal("Lane", follower.routeName);
+            RunUntil(() => !follower.gameObject.activeSelf);
+            Assert.True(follower == null);
+        }
+
+        [Fact]
+        public void ConditionsChooseTheirBranchAndUnknownCallsStopTheScript()
+        {
+            Load(Exercise("Demo"));
+            var messages = Messages();
+
+            Run("if (!Infractions.HasBeenCommitted(\"WrongGearShift\")) { Logger.Log(\"clean\"); } else { Logger.Log(\"wrong\"); }\n" +
+                "if (false) { Logger.Log(\"never\"); } else if (true) { Logger.Log(\"second\"); }\n" +
+                "Logger.Nothing();\n" +
+                "Logger.Log(\"after\");");
+
+            Assert.Equal(new[] { "clean", "second", "Script error: Unknown method Logger.Nothing" }, messages.FindAll(m => !m.StartsWith("[")));
+        }
+
+        [Fact]
+        public void AScriptThatDoesNotParseIsReportedAndTheOthersStillRun()
+        {
+            var messages = Messages();
+            Load(DemoVariant("Broken", tm => tm, "Objective.Increase(\"tm_demo_goal_gate\""));
+
+            Assert.Contains("TM exercise parsing error in script OnEnter of Gate.\nScript file name: gate.mojo", messages);
+            Assert.Contains("Exercise started", messages);
+            Assert.Throws<Sprache.ParseException>(() => new Compiler().Compile("Logger.Log(\"x\")"));
+        }
+    }
+}
