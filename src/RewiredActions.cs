@@ -1,8 +1,9 @@
+using TellaDor.Services.AWSCamera;
 using TellaDor.Services.EnvironmentService;
 
 /// <summary>
 /// The input actions a behaviour's action id is chosen from; here the ids of those that the
-/// instructor's panel sends, the environment's one per value of their choice, from the first id of
+/// instructor's panel sends, the environment's and the user behaviour's one per value of their choice, from the first id of
 /// the kind on.
 /// </summary>
 public static class RewiredActions
@@ -14,12 +15,18 @@ public static class RewiredActions
     public const int Weather = 150;
     public const int Daytime = 160;
     public const int Intensity = 170;
+    public const int Breathalyzer = 180;
+    public const int Tiredness = 190;
 
     public static int Of(EnvironmentParams.TWeather weather) => Weather + (int)weather;
 
     public static int Of(EnvironmentParams.TDaytime daytime) => Daytime + (int)daytime;
 
     public static int Of(EnvironmentParams.TIntensity intensity) => Intensity + (int)intensity;
+
+    public static int Of(BreathalyzerLevel level) => Breathalyzer + (int)level;
+
+    public static int Of(TirednessLevel level) => Tiredness + (int)level;
 
     /// <summary>
     /// An environment action's name: its kind and value (WeatherRainy, DaytimeNight, IntensityHigh).

@@ -4,13 +4,14 @@ using HutongGames.PlayMaker;
 using HutongGames.PlayMaker.Actions;
 using TellaDor.PlayMaker;
 using TellaDor.PlayMaker.Actions;
+using TellaDor.Services.AWSCamera;
 using TellaDor.Services.EnvironmentService;
 using UnityEngine;
 
 /// <summary>
 /// The instructor's side of the exercise in the single-run loopback: F2 turns the monitor from the
 /// student's in-game screen to the instructor screen and back, and the instructor's traffic
-/// intensity and environment actions change the simulator all the exercise long.
+/// intensity, environment and user behaviour actions change the simulator all the exercise long.
 /// </summary>
 public static class InstructorFsm
 {
@@ -32,6 +33,8 @@ public static class InstructorFsm
         actions.AddRange(Values<EnvironmentParams.TWeather>().Select(w => new ChangeEnvironmentAction { ActionId = RewiredActions.Of(w), Weather = w }));
         actions.AddRange(Values<EnvironmentParams.TDaytime>().Select(d => new ChangeEnvironmentAction { ActionId = RewiredActions.Of(d), Daytime = d }));
         actions.AddRange(Values<EnvironmentParams.TIntensity>().Select(i => new ChangeEnvironmentAction { ActionId = RewiredActions.Of(i), Intensity = i }));
+        actions.AddRange(Values<BreathalyzerLevel>().Select(b => new SetUserBehaviorAction { ActionId = RewiredActions.Of(b), Breathalyzer = b }));
+        actions.AddRange(Values<TirednessLevel>().Select(t => new SetUserBehaviorAction { ActionId = RewiredActions.Of(t), Tiredness = t }));
         Add(exercise, "PIEventsFSM", new Fsm("PIEvents", new FsmState("Listen", actions.ToArray())));
     }
 

@@ -1,3 +1,4 @@
+using TellaDor.Services.AWSCamera;
 using TellaDor.Services.EnvironmentService;
 using UnityEngine;
 using UnityEngine.UI;
@@ -14,8 +15,8 @@ namespace TellaDor.HUD.Prefabs
     }
 
     /// <summary>
-    /// The instructor's events panel: the traffic intensity and environment toggles, each sending
-    /// its PI action.
+    /// The instructor's events panel: the traffic intensity, environment and user behaviour toggles,
+    /// each sending its PI action, the obstacle distance and the traffic events.
     /// </summary>
     [ResourceAsset("InstructorEventsPanel")]
     public class InstructorEventsPanelPrefab : IResourceBuilder
@@ -51,8 +52,16 @@ namespace TellaDor.HUD.Prefabs
             Choices(HudPrefabs.Child(panel.transform, "ObstacleDistance").AddComponent<HDES_PI_DistanceObstacles>(), "DistanceButton", "easy", "difficult", "immediate");
             Choices(HudPrefabs.Child(panel.transform, "TrafficEvents").AddComponent<HDES_PI_Traffic>(), "Selectable", "Restore", "Accident", "DamagedVehicle",
                 "EmergencyVehicle", "Pedestrian", "Pig", "Dog", "Bike", "Cow", "Horse", "Train", "Overtaking", "TrafficJam");
-            Choices(HudPrefabs.Child(panel.transform, "UserBehavior").AddComponent<HDES_PI_UserBehavior>(), "Selectable", "NoneBreathalyzer", "LowBreathalyzer",
-                "MediumBreathalyzer", "HighBreathalyzer", "NoneTiredness", "MediumTiredness", "HighTiredness");
+            HDES_PI_UserBehavior behavior = HudPrefabs.Child(panel.transform, "UserBehavior").AddComponent<HDES_PI_UserBehavior>();
+            ToggleGroup breathalyzer = HudPrefabs.Child(behavior, "Breathalyzer").AddComponent<ToggleGroup>();
+            behavior.NoneBreathalyzerSelectable = Toggle(breathalyzer, breathalyzer, "NoneBreathalyzer", RewiredActions.Of(BreathalyzerLevel.NONE));
+            behavior.LowBreathalyzerSelectable = Toggle(breathalyzer, breathalyzer, "LowBreathalyzer", RewiredActions.Of(BreathalyzerLevel.LOW));
+            behavior.MediumBreathalyzerSelectable = Toggle(breathalyzer, breathalyzer, "MediumBreathalyzer", RewiredActions.Of(BreathalyzerLevel.MEDIUM));
+            behavior.HighBreathalyzerSelectable = Toggle(breathalyzer, breathalyzer, "HighBreathalyzer", RewiredActions.Of(BreathalyzerLevel.HIGH));
+            ToggleGroup tiredness = HudPrefabs.Child(behavior, "Tiredness").AddComponent<ToggleGroup>();
+            behavior.NoneTirednessSelectable = Toggle(tiredness, tiredness, "NoneTiredness", RewiredActions.Of(TirednessLevel.NONE));
+            behavior.MediumTirednessSelectable = Toggle(tiredness, tiredness, "MediumTiredness", RewiredActions.Of(TirednessLevel.MEDIUM));
+            behavior.HighTirednessSelectable = Toggle(tiredness, tiredness, "HighTiredness", RewiredActions.Of(TirednessLevel.HIGH));
             return panel;
         }
 

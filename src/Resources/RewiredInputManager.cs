@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using TellaDor.Services.AWSCamera;
 using TellaDor.Services.EnvironmentService;
 using Rewired;
 using UnityEngine;
@@ -31,12 +32,13 @@ public class RewiredInputManager : IResourceBuilder
         { RewiredActions.TrafficModerate, "TrafficModerate" }, { RewiredActions.TrafficHigh, "TrafficHigh" } };
 
     /// <summary>
-    /// The instructor's environment actions.
+    /// The instructor's environment and user behaviour actions.
     /// </summary>
     private static IEnumerable<KeyValuePair<int, string>> EnvironmentActions()
     {
         return Names<EnvironmentParams.TWeather>("Weather", RewiredActions.Weather).Concat(Names<EnvironmentParams.TDaytime>("Daytime", RewiredActions.Daytime))
-            .Concat(Names<EnvironmentParams.TIntensity>("Intensity", RewiredActions.Intensity));
+            .Concat(Names<EnvironmentParams.TIntensity>("Intensity", RewiredActions.Intensity))
+            .Concat(Names<BreathalyzerLevel>("Breathalyzer", RewiredActions.Breathalyzer)).Concat(Names<TirednessLevel>("Tiredness", RewiredActions.Tiredness));
     }
 
     private static IEnumerable<KeyValuePair<int, string>> Names<T>(string kind, int first) where T : System.Enum

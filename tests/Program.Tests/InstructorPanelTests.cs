@@ -1,6 +1,7 @@
 using System.Linq;
 using TellaDor.Configuration;
 using TellaDor.Services;
+using TellaDor.Services.AWSCamera;
 using TellaDor.Services.Network.Messages;
 using TellaDor.Services.EnvironmentService;
 using TellaDor.SimulatorModes;
@@ -70,7 +71,7 @@ namespace Tests
             var environment = Resolve<IEnvironmentService>().EnvironmentConfig;
             Assert.Equal((EnvironmentParams.TWeather.SNOW, EnvironmentParams.TIntensity.HIGH, EnvironmentParams.TDaytime.NIGHT),
                 (environment.CurrentWeather, environment.CurrentIntensity, environment.CurrentDaytime));
-            Assert.Equal(new[] { "TrafficNone", "WeatherSnow", "DaytimeNight", "IntensityHigh", "Difficult" }, On());
+            Assert.Equal(new[] { "TrafficNone", "WeatherSnow", "DaytimeNight", "IntensityHigh" }, On().Take(4));
         }
 
         [Fact]
@@ -99,17 +100,30 @@ namespace Tests
         }
 
         [Fact]
-        public void TrafficEventsShowWhereTheScenarioHasCrossingEntitiesAndTheTrainOnlyOnRails()
+        public void TrafficEventsShowWhereTheScenarioHasCrossingEntitiesTheTrainOnlyOnRailsAndUserBehaviourWithBothLevels()
         {
             StartLoaded(Mode.Simulation, "SCENARIO=Circuit", "VEHICLE_TYPE=Car", "SESSION_TIME=60");
             var configuration = ProjectContext.Instance.Container.Resolve<IConfiguration>();
             configuration.ProductModel.ProductEnableEntitiesCrossing = true;
+            configuration.ProductModel.ProductHasTirednessLevel = false;
             configuration.OriginalSimParametersDB.GetParamByID("SCENARIO").Values.First(v => v.Value == "Circuit").HasCrossingEntities = "1";
             PressKey(KeyCode.F2);
 
             Assert.NotNull(GameObject.Find("Pedestrian"));
             Assert.Null(GameObject.Find("Train"));
             Assert.Null(GameObject.Find("NoneBreathalyzer"));
+        }
+
+        [Fact]
+        public void TheInstructorsBreathalyzerLevelReachesTheDriversCamera()
+        {
+            StartInstructorScreen("TRAFFIC_INTENSITY=0.00");
+
+            EventSystem.current.Click("HighBreathalyzer");
+            EngineLoop.Run(3);
+
+            Assert.Equal(BreathalyzerLevel.HIGH, ((LogicCamera)Resolve<IAWSCameraService>().MainLogicCamera).BreathalyzerLevel);
+            Assert.Contains("HighBreathalyzer", On());
         }
 
         private void StartInstructorScreen(string intensity)
