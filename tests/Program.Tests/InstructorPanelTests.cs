@@ -75,18 +75,6 @@ namespace Tests
         }
 
         [Fact]
-        public void WeathersTheProductDoesNotOfferAreHiddenAndWithoutRainSnowOrHailTheIntensities()
-        {
-            Config = new[] { "Product_Weathers=SUNNY,CLOUDY" };
-            StartInstructorScreen("TRAFFIC_INTENSITY=0.00");
-            EngineLoop.Run(1);
-
-            Assert.NotNull(GameObject.Find("WeatherCloudy"));
-            Assert.Null(GameObject.Find("WeatherRainy"));
-            Assert.Null(GameObject.Find("IntensityLow"));
-        }
-
-        [Fact]
         public void TheObstacleDistanceFollowsTheSimulatorFromTheDifficultOne()
         {
             StartInstructorScreen("TRAFFIC_INTENSITY=0.00");
@@ -100,8 +88,9 @@ namespace Tests
         }
 
         [Fact]
-        public void TrafficEventsShowWhereTheScenarioHasCrossingEntitiesTheTrainOnlyOnRailsAndUserBehaviourWithBothLevels()
+        public void OnlyTheChoicesTheProductAndScenarioOfferAreShown()
         {
+            Config = new[] { "Product_Weathers=SUNNY,CLOUDY" };
             StartLoaded(Mode.Simulation, "SCENARIO=Circuit", "VEHICLE_TYPE=Car", "SESSION_TIME=60");
             var configuration = ProjectContext.Instance.Container.Resolve<IConfiguration>();
             configuration.ProductModel.ProductEnableEntitiesCrossing = true;
@@ -112,6 +101,9 @@ namespace Tests
             Assert.NotNull(GameObject.Find("Pedestrian"));
             Assert.Null(GameObject.Find("Train"));
             Assert.Null(GameObject.Find("NoneBreathalyzer"));
+            Assert.NotNull(GameObject.Find("WeatherCloudy"));
+            Assert.Null(GameObject.Find("WeatherRainy"));
+            Assert.Null(GameObject.Find("IntensityLow"));
         }
 
         [Fact]
