@@ -1,4 +1,7 @@
 using System.Collections.Generic;
+using System.Linq;
+using TellaDor.Services.AWSCamera;
+using TellaDor.Services.EnvironmentService;
 using Rewired;
 using UnityEngine;
 
@@ -21,11 +24,27 @@ public class RewiredInputManager : IResourceBuilder
 
     /// <summary>
     /// Actions whose ids the program reads by number: the seat belt, the horn, escape, the restore
-    /// of the breakdowns and the camera views.
+    /// of the breakdowns, the camera views and the instructor's traffic intensities.
     /// </summary>
     private static readonly Dictionary<int, string> NumberedActions = new Dictionary<int, string> { { 32, "Belt" }, { 33, "Horn" }, { 101, "Escape" }, { 198, "Restore" },
         { 120, "CameraDriving" }, { 121, "CameraExternal" }, { 122, "CameraTraffic" }, { 123, "CameraScene" }, { 124, "CameraCinematic" },
-        { 125, "CameraConfiguration" } };
+        { 125, "CameraConfiguration" }, { RewiredActions.TrafficNone, "TrafficNone" }, { RewiredActions.TrafficLow, "TrafficLow" },
+        { RewiredActions.TrafficModerate, "TrafficModerate" }, { RewiredActions.TrafficHigh, "TrafficHigh" } };
+
+    /// <summary>
+    /// The instructor's environment and user behaviour actions.
+    /// </summary>
+    private static IEnumerable<KeyValuePair<int, string>> EnvironmentActions()
+    {
+        return Names<EnvironmentParams.TWeather>("Weather", RewiredActions.Weather).Concat(Names<EnvironmentParams.TDaytime>("Daytime", RewiredActions.Daytime))
+            .Concat(Names<EnvironmentParams.TIntensity>("Intensity", RewiredActions.Intensity))
+            .Concat(Names<BreathalyzerLevel>("Breathalyzer", RewiredActions.Breathalyzer)).Concat(Names<TirednessLevel>("Tiredness", RewiredActions.Tiredness));
+    }
+
+    private static IEnumerable<KeyValuePair<int, string>> Names<T>(string kind, int first) where T : System.Enum
+    {
+        return System.Enum.GetValues(typeof(T)).Cast<T>().Select(v => new KeyValuePair<int, string>(first + System.Convert.ToInt32(v), RewiredActions.Name(kind, v)));
+    }
 
     /// <summary>
     /// The custom controllers by tag, with the elements that drive an action of another name.
@@ -52,7 +71,7 @@ public class RewiredInputManager : IResourceBuilder
         {
             data.actions.Add(new InputAction { id = i, name = Actions[i] });
         }
-        foreach (var action in NumberedActions)
+        foreach (var action in NumberedActions.Concat(EnvironmentActions()))
         {
             data.actions.Add(new InputAction { id = action.Key, name = action.Value });
         }

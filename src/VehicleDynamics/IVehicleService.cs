@@ -17,6 +17,11 @@ namespace VehicleDynamics
         /// </summary>
         VehicleDatabase.UserVehicleHelper StaticInfo { get; }
 
+        /// <summary>
+        /// The database entry of the vehicle the simulator drives, as a remote station sees it.
+        /// </summary>
+        VehicleDatabase.UserVehicleHelper RemoteStaticInfo { get; }
+
         IVehicleInstance[] Trailers { get; }
 
         event Action OnCompletedSpawn;
@@ -30,5 +35,12 @@ namespace VehicleDynamics
         /// The last vehicle of the combination: the last trailer, or the main vehicle without one.
         /// </summary>
         IVehicleInstance LastVehicle { get; }
+
+        /// <summary>
+        /// The student's vehicle as the instructor's station sees it.
+        /// </summary>
+        IVehicleInstance RemoteMotorVehicle { get; }
+
+        event Action OnRemoteVehicle;
     }
 }

@@ -9,7 +9,9 @@ namespace VehicleDynamics
     /// </summary>
     public partial class VehicleInstance : MonoBehaviour, IVehicleInstance, IStaticInfo
     {
-        public string Id => name;
+        public int motorVehicleId;
+
+        public int Id => motorVehicleId;
 
         public IVehicle Dynamics => GetComponent<IVehicle>();
 
@@ -24,11 +26,6 @@ namespace VehicleDynamics
         public void AddChild(Transform child)
         {
             child.SetParent(transform, false);
-        }
-
-        public T[] GetComponentsInVehicle<T>()
-        {
-            return GetComponentsInChildren<T>(true);
         }
 
         public T GetComponentInVehicle<T>()

@@ -1,33 +1,8 @@
-// Stand-in for UnityEngine: meshes as point sets, mesh, sphere, capsule and terrain colliders, and raycasts against the colliders' world bounds.
+// Stand-in for UnityEngine: sphere, capsule and terrain colliders, and raycasts against the colliders' world bounds.
 using System.Linq;
 
 namespace UnityEngine
 {
-    public class Mesh
-    {
-        public Vector3[] vertices = new Vector3[0];
-
-        public Bounds bounds
-        {
-            get
-            {
-                var b = new Bounds(vertices.Length > 0 ? vertices[0] : Vector3.zero, Vector3.zero);
-                foreach (var v in vertices)
-                {
-                    b.Encapsulate(v);
-                }
-                return b;
-            }
-        }
-    }
-
-    public class MeshCollider : Collider
-    {
-        public Mesh sharedMesh;
-
-        public override Bounds bounds => sharedMesh == null ? new Bounds(transform.position, Vector3.zero) : sharedMesh.bounds;
-    }
-
     public class SphereCollider : Collider
     {
         public Vector3 center;

@@ -30,6 +30,12 @@ namespace UnityEngine
 
         public Bounds bounds => new Bounds(transform.TransformPoint(localBounds.center), Vector3.Scale(localBounds.size, transform.lossyScale));
 
+        public Material sharedMaterial
+        {
+            get => sharedMaterials.Length > 0 ? sharedMaterials[0] : null;
+            set => sharedMaterials = new[] { value };
+        }
+
         public void GetPropertyBlock(MaterialPropertyBlock block) => block.floats = new Dictionary<string, float>(_properties);
 
         public void SetPropertyBlock(MaterialPropertyBlock block)
@@ -46,9 +52,6 @@ namespace UnityEngine
         public Mesh sharedMesh;
     }
 
-    public class MeshRenderer : Renderer
-    {
-    }
 
     public class Animator : Behaviour
     {
@@ -56,9 +59,10 @@ namespace UnityEngine
         private readonly Dictionary<string, float> _floats = new Dictionary<string, float>();
 
         public bool applyRootMotion;
-        public float speed = 1f;
 
         public void SetFloat(string name, float value) => _floats[name] = value;
+
+        public float speed { get; set; } = 1f;
 
         public void SetBool(string name, bool value) => _bools[name] = value;
 

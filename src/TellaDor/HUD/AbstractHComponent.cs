@@ -1,5 +1,6 @@
 using TellaDor.Services;
 using UnityEngine;
+using UnityEngine.UI;
 using Zenject;
 
 namespace TellaDor.HUD
@@ -38,6 +39,18 @@ namespace TellaDor.HUD
         {
             HUDTools.SetActive(gameObject, false);
         }
+
+        /// <summary>
+        /// Shows a choice as selected or not without sending it.
+        /// </summary>
+        protected void ToggleVisualActivation(Selectable selectable, bool active)
+        {
+            Toggle toggle = selectable as Toggle;
+            if (toggle != null)
+            {
+                toggle.isOn = active;
+            }
+        }
     }
 
     /// <summary>
@@ -69,6 +82,22 @@ namespace TellaDor.HUD
             public float MinValue;
             public float MaxValue;
             public UnityEngine.UI.Image[] BarComponents;
+        }
+
+        /// <summary>
+        /// A numeric readout with its units.
+        /// </summary>
+        [System.Serializable]
+        public class UnitsDisplay
+        {
+        }
+
+        /// <summary>
+        /// The images that show one vehicle type.
+        /// </summary>
+        [System.Serializable]
+        public class VehicleGroup
+        {
         }
     }
 

@@ -32,6 +32,15 @@ namespace TellaDor.Installers
             { "TellaDor.HUD.HDES_IG_SlopePanel", "TellaDor.HUD.HCOM_IG_SlopePanel" },
             { "TellaDor.HUD.HDES_IG_ParkingSensorPanel", "TellaDor.HUD.HCOM_IG_ParkingSensorPanel" },
             { "TellaDor.HUD.HDES_IG_WeatherAndTime", "TellaDor.HUD.HCOM_IG_WeatherAndTime" },
+            { "TellaDor.HUD.HDES_PI_Value", "TellaDor.HUD.HCOM_PI_Value" },
+            { "TellaDor.HUD.HDES_PI_TrafficIntensity", "TellaDor.HUD.HCOM_PI_TrafficIntensity" },
+            { "TellaDor.HUD.HDES_PI_Environment", "TellaDor.HUD.HCOM_PI_Environment" },
+            { "TellaDor.HUD.HDES_PI_DistanceObstacles", "TellaDor.HUD.HCOM_PI_DistanceObstacles" },
+            { "TellaDor.HUD.HDES_PI_Traffic", "TellaDor.HUD.HCOM_PI_Traffic" },
+            { "TellaDor.HUD.HDES_PI_UserBehavior", "TellaDor.HUD.HCOM_PI_UserBehavior" },
+            { "TellaDor.HUD.HDES_PI_ChargeLevel", "TellaDor.HUD.HCOM_PI_ChargeLevel" },
+            { "TellaDor.HUD.HDES_PI_ChargeViscosity", "TellaDor.HUD.HCOM_PI_ChargeViscosity" },
+            { "TellaDor.HUD.HDES_PI_ChargePosition", "TellaDor.HUD.HCOM_PI_ChargePosition" },
             { "TellaDor.HUD.HDES_PedalIndicationPanel", "TellaDor.HUD.HCOM_PedalIndicationPanel" },
             { "TellaDor.HUD.HDES_Speedometer", "TellaDor.HUD.HCOM_SpeedometerHandler" },
             { "TellaDor.HUD.HDES_Tachometer", "TellaDor.HUD.HCOM_TachometerHandler" },
@@ -54,6 +63,7 @@ namespace TellaDor.Installers
             trackedDevices.transform.SetParent(transform, false);
             Container.BindInstance(trackedDevices).WithId("TrackedDevices");
             Container.Bind<IGlobalVRService>().To<GlobalVRService>().AsSingle();
+            Container.BindInterfacesTo<GlobalVRStarter>().AsSingle();
             Container.Bind<IGlobalCameraService>().To<GlobalCameraService>().AsSingle();
             Container.Bind<TellaDor.Services.ProductService.IProductService>().To<TellaDor.Services.ProductService.ProductService>().AsSingle();
             Container.Bind<IGUIService>().To<GUIService>().AsSingle();

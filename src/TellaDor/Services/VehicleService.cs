@@ -36,7 +36,16 @@ namespace TellaDor.Services
 
         public UserVehicleHelper StaticInfo => _staticInfo;
 
+        public UserVehicleHelper RemoteStaticInfo => _staticInfo;
+
         public IVehicleInstance[] Trailers { get; } = new IVehicleInstance[0];
+
+        /// <summary>
+        /// In the single-run loopback the student's vehicle is the main vehicle of this run.
+        /// </summary>
+        public IVehicleInstance RemoteMotorVehicle => IsServiceReady ? _vehicle : null;
+
+        public event Action OnRemoteVehicle;
 
         public void InitializeInScene(IExerciseConfiguration exerciseConfiguration)
         {
@@ -63,6 +72,7 @@ namespace TellaDor.Services
             _onVehicleReady?.Invoke();
             _onVehicleReady = null;
             OnServiceReady?.Invoke(this);
+            OnRemoteVehicle?.Invoke();
         }
 
         public void SubscribeVehicleReady(Action callback)

@@ -14,7 +14,11 @@ public enum NetMessageType
     VEHICLE_CAMERA_PIVOTS,
     CONFIGURATION,
     EXERCISE_PARAMETERS,
-    PI_EVENT
+    PI_EVENT,
+    DEFORMABLEMESH_INITIALSTATUS,
+    DEFORMABLEMESH_TILEMODIFIED,
+    UNLOAD_CARGO,
+    PI_SPAWNDISTANCE
 }
 
 /// <summary>
@@ -46,7 +50,14 @@ public interface INetworkMessageService
 
     void ServerSendMessageToClient(NetworkConnection connection, NetMessageType type, BaseNetMessage message);
 
+    void ServerSendMessageToOthers(NetMessageType type, BaseNetMessage message);
+
     void ClientSendErrorMessage(NetError error);
+
+    /// <summary>
+    /// Raised on the instructor's side when the simulator reports that a change did not go through.
+    /// </summary>
+    event Action<NetError> onNetError;
 
     /// <summary>
     /// Calls back with the exercise configuration and parameters the server sends in answer to
@@ -60,6 +71,7 @@ namespace TellaDor
     public enum NetError
     {
         TRAFFIC,
+        ENVIRONMENT,
         TRAFFIC_ENTITIES
     }
 }

@@ -98,9 +98,20 @@ public class LoopbackNetworkMessageService : INetworkMessageService
         }
     }
 
+    public event Action<NetError> onNetError;
+
+    /// <summary>
+    /// The others of this single seat are its client handlers.
+    /// </summary>
+    public void ServerSendMessageToOthers(NetMessageType type, BaseNetMessage message)
+    {
+        ServerSendMessageToClient(_localConnection, type, message);
+    }
+
     public void ClientSendErrorMessage(NetError error)
     {
         Debug.LogWarning("Network error " + error);
+        onNetError?.Invoke(error);
     }
 
     private static byte[] Write(BaseNetMessage message)

@@ -1,0 +1,103 @@
+using TellaDor.Services.AWSCamera;
+using TellaDor.Services.EnvironmentService;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace TellaDor.HUD.Prefabs
+{
+    [ResourceAsset("InstructorScreen")]
+    public class InstructorScreenPrefab : IResourceBuilder
+    {
+        public Object Build()
+        {
+            return HudPrefabs.Screen<HSCR_InstructorScreen>("InstructorScreen").gameObject;
+        }
+    }
+
+    /// <summary>
+    /// The instructor's events panel: the traffic intensity, environment and user behaviour toggles,
+    /// each sending its PI action, the obstacle distance and the traffic events.
+    /// </summary>
+    [ResourceAsset("InstructorEventsPanel")]
+    public class InstructorEventsPanelPrefab : IResourceBuilder
+    {
+        public Object Build()
+        {
+            GameObject panel = new GameObject("InstructorEventsPanel", typeof(RectTransform));
+            HDES_PI_TrafficIntensity traffic = HudPrefabs.Child(panel.transform, "TrafficIntensity").AddComponent<HDES_PI_TrafficIntensity>();
+            ToggleGroup group = traffic.gameObject.AddComponent<ToggleGroup>();
+            traffic.noneTrafficButton = Toggle(traffic, group, "TrafficNone", RewiredActions.TrafficNone);
+            traffic.fewTrafficButton = Toggle(traffic, group, "TrafficLow", RewiredActions.TrafficLow);
+            traffic.mediumTrafficButton = Toggle(traffic, group, "TrafficModerate", RewiredActions.TrafficModerate);
+            traffic.manyTrafficButton = Toggle(traffic, group, "TrafficHigh", RewiredActions.TrafficHigh);
+
+            HDES_PI_Environment environment = HudPrefabs.Child(panel.transform, "Environment").AddComponent<HDES_PI_Environment>();
+            ToggleGroup weathers = HudPrefabs.Child(environment, "Weather").AddComponent<ToggleGroup>();
+            environment.SunnyButton = Weather(weathers, EnvironmentParams.TWeather.SUNNY);
+            environment.CloudyButton = Weather(weathers, EnvironmentParams.TWeather.CLOUDY);
+            environment.RainyButton = Weather(weathers, EnvironmentParams.TWeather.RAINY);
+            environment.FrozenButton = Weather(weathers, EnvironmentParams.TWeather.ICY);
+            environment.HailButton = Weather(weathers, EnvironmentParams.TWeather.HAIL);
+            environment.SnowButton = Weather(weathers, EnvironmentParams.TWeather.SNOW);
+            ToggleGroup daytimes = HudPrefabs.Child(environment, "Daytime").AddComponent<ToggleGroup>();
+            environment.DawnButton = Toggle(daytimes, daytimes, "DaytimeDawn", RewiredActions.Of(EnvironmentParams.TDaytime.DAWN));
+            environment.DayButton = Toggle(daytimes, daytimes, "DaytimeDay", RewiredActions.Of(EnvironmentParams.TDaytime.DAY));
+            environment.SunsetButton = Toggle(daytimes, daytimes, "DaytimeDusk", RewiredActions.Of(EnvironmentParams.TDaytime.DUSK));
+            environment.NightButton = Toggle(daytimes, daytimes, "DaytimeNight", RewiredActions.Of(EnvironmentParams.TDaytime.NIGHT));
+            GameObject intensities = HudPrefabs.Child(HudPrefabs.Child(HudPrefabs.Child(environment, "Intensity").transform, "Choices").transform, "Row");
+            environment.LowIntensityButton = Toggle(intensities.transform, null, "IntensityLow", RewiredActions.Of(EnvironmentParams.TIntensity.LOW));
+            environment.ModerateIntensityButton = Toggle(intensities.transform, null, "IntensityModerate", RewiredActions.Of(EnvironmentParams.TIntensity.MODERATE));
+            environment.HighIntensityButton = Toggle(intensities.transform, null, "IntensityHigh", RewiredActions.Of(EnvironmentParams.TIntensity.HIGH));
+
+            Choices(HudPrefabs.Child(panel.transform, "ObstacleDistance").AddComponent<HDES_PI_DistanceObstacles>(), "DistanceButton", "easy", "difficult", "immediate");
+            Choices(HudPrefabs.Child(panel.transform, "TrafficEvents").AddComponent<HDES_PI_Traffic>(), "Selectable", "Restore", "Accident", "DamagedVehicle",
+                "EmergencyVehicle", "Pedestrian", "Pig", "Dog", "Bike", "Cow", "Horse", "Train", "Overtaking", "TrafficJam");
+            HDES_PI_UserBehavior behavior = HudPrefabs.Child(panel.transform, "UserBehavior").AddComponent<HDES_PI_UserBehavior>();
+            ToggleGroup breathalyzer = HudPrefabs.Child(behavior, "Breathalyzer").AddComponent<ToggleGroup>();
+            behavior.NoneBreathalyzerSelectable = Toggle(breathalyzer, breathalyzer, "NoneBreathalyzer", RewiredActions.Of(BreathalyzerLevel.NONE));
+            behavior.LowBreathalyzerSelectable = Toggle(breathalyzer, breathalyzer, "LowBreathalyzer", RewiredActions.Of(BreathalyzerLevel.LOW));
+            behavior.MediumBreathalyzerSelectable = Toggle(breathalyzer, breathalyzer, "MediumBreathalyzer", RewiredActions.Of(BreathalyzerLevel.MEDIUM));
+            behavior.HighBreathalyzerSelectable = Toggle(breathalyzer, breathalyzer, "HighBreathalyzer", RewiredActions.Of(BreathalyzerLevel.HIGH));
+            ToggleGroup tiredness = HudPrefabs.Child(behavior, "Tiredness").AddComponent<ToggleGroup>();
+            behavior.NoneTirednessSelectable = Toggle(tiredness, tiredness, "NoneTiredness", RewiredActions.Of(TirednessLevel.NONE));
+            behavior.MediumTirednessSelectable = Toggle(tiredness, tiredness, "MediumTiredness", RewiredActions.Of(TirednessLevel.MEDIUM));
+            behavior.HighTirednessSelectable = Toggle(tiredness, tiredness, "HighTiredness", RewiredActions.Of(TirednessLevel.HIGH));
+            return panel;
+        }
+
+        /// <summary>
+        /// Toggles in slots of their own for the descriptor's fields named choice + suffix; the
+        /// simulator side of these choices is not here, so they send nothing.
+        /// </summary>
+        private static void Choices(Component descriptor, string suffix, params string[] choices)
+        {
+            foreach (string choice in choices)
+            {
+                string name = char.ToUpperInvariant(choice[0]) + choice.Substring(1);
+                Toggle toggle = HudPrefabs.Child(HudPrefabs.Child(descriptor, name + "Slot").transform, name).AddComponent<Toggle>();
+                descriptor.GetType().GetField(choice + suffix).SetValue(descriptor, toggle);
+            }
+        }
+
+        /// <summary>
+        /// A weather toggle in a slot of its own, named after the weather (WeatherRainy).
+        /// </summary>
+        private static EnvironmentSelectable Weather(ToggleGroup group, EnvironmentParams.TWeather weather)
+        {
+            string name = RewiredActions.Name("Weather", weather);
+            Toggle toggle = Toggle(HudPrefabs.Child(group, name + "Slot").transform, group, name, RewiredActions.Of(weather));
+            EnvironmentSelectable selectable = toggle.gameObject.AddComponent<EnvironmentSelectable>();
+            selectable.component = toggle;
+            return selectable;
+        }
+
+        private static Toggle Toggle(Component parent, ToggleGroup group, string name, int actionId)
+        {
+            GameObject item = HudPrefabs.Child(parent, name);
+            Toggle toggle = item.AddComponent<Toggle>();
+            toggle.group = group;
+            item.AddComponent<HDES_PI_Value>().actionId = actionId;
+            return toggle;
+        }
+    }
+}

@@ -1,0 +1,142 @@
+using System.Linq;
+using TellaDor.Configuration;
+using TellaDor.Services;
+using TellaDor.Services.AWSCamera;
+using TellaDor.Services.Network.Messages;
+using TellaDor.Services.EnvironmentService;
+using TellaDor.SimulatorModes;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.Networking;
+using UnityEngine.UI;
+using Xunit;
+using Zenject;
+
+namespace Tests
+{
+    public class InstructorPanelTests : EngineTest
+    {
+        [Fact]
+        public void TheInstructorsTrafficChoiceReachesTheSimulatorAndThePanelFollowsIt()
+        {
+            StartInstructorScreen("TRAFFIC_INTENSITY=0.33");
+            Assert.Equal(new[] { "TrafficLow" }, On("Traffic"));
+
+            EventSystem.current.Click("TrafficHigh");
+            RunUntil(() => Resolve<ITrafficService>().TrafficIntensity == 1f);
+            Assert.Equal("1.00", ProjectContext.Instance.Container.Resolve<IContextService>().ModifiedExerciseParameteres["TRAFFIC_INTENSITY"]);
+
+            Resolve<ITrafficService>().TrafficIntensity = 0.66f;
+            Assert.Equal(new[] { "TrafficModerate" }, On("Traffic"));
+
+            PressKey(KeyCode.F2);
+            Assert.NotNull(GameObject.Find("InGameScreen"));
+            Assert.Null(GameObject.Find("InstructorScreen"));
+        }
+
+        [Theory]
+        [InlineData("0.66", "TrafficModerate")]
+        [InlineData("0.5", "TrafficNone")]
+        public void ThePanelStartsFromTheExercisesIntensity(string intensity, string toggle)
+        {
+            StartInstructorScreen("TRAFFIC_INTENSITY=" + intensity);
+
+            Assert.Equal(new[] { toggle }, On("Traffic"));
+        }
+
+        [Fact]
+        public void ALockedIntensityRefusesTheChoiceAndThePanelFallsBackToNone()
+        {
+            StartInstructorScreen("TRAFFIC_INTENSITY=0.33");
+            ((TrafficService)Resolve<ITrafficService>()).TrafficIntensityLocked = true;
+
+            EventSystem.current.Click("TrafficModerate");
+            EngineLoop.Run(5);
+
+            Assert.Equal("0.33", ProjectContext.Instance.Container.Resolve<IContextService>().ModifiedExerciseParameteres["TRAFFIC_INTENSITY"]);
+            Assert.Equal(new[] { "TrafficNone" }, On("Traffic"));
+        }
+
+        [Fact]
+        public void TheEnvironmentChoicesChangeTheSimulatorsSkyAndThePanelShowsThem()
+        {
+            StartInstructorScreen("TRAFFIC_INTENSITY=0.00");
+
+            foreach (string choice in new[] { "WeatherSnow", "IntensityHigh", "DaytimeNight" })
+            {
+                EventSystem.current.Click(choice);
+                EngineLoop.Run(3);
+            }
+
+            var environment = Resolve<IEnvironmentService>().EnvironmentConfig;
+            Assert.Equal((EnvironmentParams.TWeather.SNOW, EnvironmentParams.TIntensity.HIGH, EnvironmentParams.TDaytime.NIGHT),
+                (environment.CurrentWeather, environment.CurrentIntensity, environment.CurrentDaytime));
+            Assert.Equal(new[] { "TrafficNone", "WeatherSnow", "DaytimeNight", "IntensityHigh" }, On().Take(4));
+        }
+
+        [Fact]
+        public void TheObstacleDistanceFollowsTheSimulatorFromTheDifficultOne()
+        {
+            StartInstructorScreen("TRAFFIC_INTENSITY=0.00");
+            Assert.Contains("Difficult", On());
+
+            ProjectContext.Instance.Container.Resolve<INetworkMessageService>().ServerSendMessageToClient(NetworkServer.connections[0],
+                NetMessageType.PI_SPAWNDISTANCE, new CrossingSpawnDistanceNetMessage(100f));
+
+            Assert.Contains("Easy", On());
+            Assert.DoesNotContain("Difficult", On());
+        }
+
+        [Fact]
+        public void OnlyTheChoicesTheProductAndScenarioOfferAreShown()
+        {
+            Config = new[] { "Product_Weathers=SUNNY,CLOUDY" };
+            StartLoaded(Mode.Simulation, "SCENARIO=Circuit", "VEHICLE_TYPE=Car", "SESSION_TIME=60");
+            var configuration = ProjectContext.Instance.Container.Resolve<IConfiguration>();
+            configuration.ProductModel.ProductEnableEntitiesCrossing = true;
+            configuration.ProductModel.ProductHasTirednessLevel = false;
+            configuration.OriginalSimParametersDB.GetParamByID("SCENARIO").Values.First(v => v.Value == "Circuit").HasCrossingEntities = "1";
+            PressKey(KeyCode.F2);
+
+            Assert.NotNull(GameObject.Find("Pedestrian"));
+            Assert.Null(GameObject.Find("Train"));
+            Assert.Null(GameObject.Find("NoneBreathalyzer"));
+            Assert.NotNull(GameObject.Find("WeatherCloudy"));
+            Assert.Null(GameObject.Find("WeatherRainy"));
+            Assert.Null(GameObject.Find("IntensityLow"));
+        }
+
+        [Fact]
+        public void TheInstructorsBreathalyzerLevelReachesTheDriversCamera()
+        {
+            StartInstructorScreen("TRAFFIC_INTENSITY=0.00");
+
+            EventSystem.current.Click("HighBreathalyzer");
+            EngineLoop.Run(3);
+
+            Assert.Equal(BreathalyzerLevel.HIGH, ((LogicCamera)Resolve<IAWSCameraService>().MainLogicCamera).BreathalyzerLevel);
+            Assert.Contains("HighBreathalyzer", On());
+        }
+
+        private void StartInstructorScreen(string intensity)
+        {
+            StartLoaded(Mode.Simulation, "SCENARIO=Circuit", "VEHICLE_TYPE=Car", "SESSION_TIME=60", intensity);
+            EngineLoop.Run(2);
+            PressKey(KeyCode.F2);
+            Assert.NotNull(GameObject.Find("InstructorScreen"));
+        }
+
+        private static void PressKey(KeyCode key)
+        {
+            Input.SetKey(key, true);
+            EngineLoop.Run(1);
+            Input.SetKey(key, false);
+            EngineLoop.Run(1);
+        }
+
+        private static string[] On(string kind = "")
+        {
+            return Object.FindObjectsOfType<Toggle>().Where(t => t.isOn && t.name.StartsWith(kind)).Select(t => t.name).ToArray();
+        }
+    }
+}
