@@ -17,6 +17,32 @@ namespace Tests
     /// </summary>
     public abstract class EngineTest : IDisposable
     {
+        /// <summary>
+        /// The file of a Training Manager exercise in the streaming assets.
+        /// </summary>
+        protected static string TMExercise(string name)
+        {
+            return System.IO.Path.Combine(Application.streamingAssetsPath, "TrainingManager", name, name + ".tm");
+        }
+
+        /// <summary>
+        /// A copy of a Training Manager exercise under another name, its scripts and locutions
+        /// with it and its file changed by the edit.
+        /// </summary>
+        protected static string TMExerciseVariant(string source, string name, Func<string, string> edit)
+        {
+            var from = System.IO.Path.GetDirectoryName(TMExercise(source));
+            var folder = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(from), name);
+            foreach (var file in System.IO.Directory.GetFiles(from, "*", System.IO.SearchOption.AllDirectories).Where(f => !f.EndsWith(".tm")))
+            {
+                var target = System.IO.Path.Combine(folder, System.IO.Path.GetRelativePath(from, file).Replace(source + "_", name + "_"));
+                System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(target));
+                System.IO.File.Copy(file, target, true);
+            }
+            System.IO.File.WriteAllText(TMExercise(name), edit(System.IO.File.ReadAllText(TMExercise(source)).Replace("\"" + source + "\"", "\"" + name + "\"")));
+            return TMExercise(name);
+        }
+
         protected SceneContext Scene;
 
         /// <summary>

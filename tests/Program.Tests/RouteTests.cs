@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using RouteCreator;
 using TellaDor;
@@ -13,26 +12,6 @@ namespace Tests
     public class RouteTests : EngineTest
     {
         private readonly List<string> _messages = new List<string>();
-
-        private static string Exercise(string name)
-        {
-            return Path.Combine(Application.streamingAssetsPath, "TrainingManager", name, name + ".tm");
-        }
-
-        /// <summary>
-        /// A copy of the Routes exercise under another name, its file changed by the edit.
-        /// </summary>
-        private static string RoutesVariant(string name, System.Func<string, string> edit)
-        {
-            var routes = Path.GetDirectoryName(Exercise("Routes"));
-            var folder = Path.Combine(Path.GetDirectoryName(routes), name);
-            Directory.CreateDirectory(Path.Combine(folder, "scripts"));
-            Directory.CreateDirectory(Path.Combine(folder, "locutions"));
-            File.WriteAllText(Path.Combine(folder, name + ".tm"), edit(File.ReadAllText(Exercise("Routes")).Replace("\"Routes\"", "\"" + name + "\"")));
-            File.Copy(Path.Combine(routes, "locutions", "Routes_en.loc"), Path.Combine(folder, "locutions", name + "_en.loc"), true);
-            File.Copy(Path.Combine(routes, "scripts", "start.mojo"), Path.Combine(folder, "scripts", "start.mojo"), true);
-            return Exercise(name);
-        }
 
         private Transform Load(string exercise)
         {
@@ -52,7 +31,7 @@ namespace Tests
         [Fact]
         public void TheRoutesExerciseDrawsItsCircuitLineAndItsWalkerFollowsTheFreeRoute()
         {
-            var walker = Load(Exercise("Routes"));
+            var walker = Load(TMExercise("Routes"));
 
             var line = Object.FindObjectOfType<CircuitLineRenderer>()._unityEngineLineRender;
             var points = new Vector3[line.positionCount];
@@ -70,7 +49,7 @@ namespace Tests
         [InlineData(true)]
         public void AWalkerStopsAtTheLastNodeUnlessItsRouteLoopsBackToTheFirst(bool loop)
         {
-            var walker = Load(loop ? RoutesVariant("RoutesLoop", tm => tm.Replace("<loop>false", "<loop>true")) : Exercise("Routes"));
+            var walker = Load(loop ? TMExerciseVariant("Routes", "RoutesLoop", tm => tm.Replace("<loop>false", "<loop>true")) : TMExercise("Routes"));
             var route = Resolve<FreeRouteRuntimeManager>()._freeRoutes["Walker"];
 
             RunUntil(() => !route.isPlaying || walker.position.z < 1f, 1000);
@@ -81,7 +60,7 @@ namespace Tests
         [Fact]
         public void ANodeInsertedOnALineTakesTheNextIdAndRemovingItGivesTheIdsBack()
         {
-            Load(Exercise("Routes"));
+            Load(TMExercise("Routes"));
             var line = Line();
             line.editionStatus = true;
 

@@ -22,7 +22,7 @@ namespace Tests
 
         private static string Exercise(string name)
         {
-            return Path.Combine(Application.streamingAssetsPath, "TrainingManager", name, name + ".tm");
+            return TMExercise(name);
         }
 
         /// <summary>
@@ -31,15 +31,12 @@ namespace Tests
         /// </summary>
         private static string DemoVariant(string name, Func edit, string gateScript = null)
         {
-            var demo = Path.GetDirectoryName(Exercise("Demo"));
-            var folder = Path.Combine(Path.GetDirectoryName(demo), name);
-            Directory.CreateDirectory(Path.Combine(folder, "scripts"));
-            Directory.CreateDirectory(Path.Combine(folder, "locutions"));
-            File.WriteAllText(Path.Combine(folder, name + ".tm"), edit(File.ReadAllText(Exercise("Demo")).Replace("\"Demo\"", "\"" + name + "\"")));
-            File.Copy(Path.Combine(demo, "locutions", "Demo_en.loc"), Path.Combine(folder, "locutions", name + "_en.loc"), true);
-            File.Copy(Path.Combine(demo, "scripts", "start.mojo"), Path.Combine(folder, "scripts", "start.mojo"), true);
-            File.WriteAllText(Path.Combine(folder, "scripts", "gate.mojo"), gateScript ?? File.ReadAllText(Path.Combine(demo, "scripts", "gate.mojo")));
-            return Exercise(name);
+            var exercise = TMExerciseVariant("Demo", name, edit);
+            if (gateScript != null)
+            {
+                File.WriteAllText(Path.Combine(Path.GetDirectoryName(exercise), "scripts", "gate.mojo"), gateScript);
+            }
+            return exercise;
         }
 
         private static List<string> Messages()
