@@ -15,7 +15,7 @@ namespace TellaDor.Services.TrainingManager
         public ExerciseTemplate Exercise { get; set; }
         public string ExercisePath { get; set; }
         public TrainingManagerEditorFreeRouteManager TMFreeRouteManager { get; set; }
-        public List<string> ScriptsToRemove { get; } = new List<string>();
+        private readonly List<string> _scriptsToRemove = new List<string>();
 
         public TMExerciseLocution GetLocution(string key)
         {
@@ -24,7 +24,7 @@ namespace TellaDor.Services.TrainingManager
 
         public void AddScriptToRemove(string fileName)
         {
-            ScriptsToRemove.Add(fileName);
+            _scriptsToRemove.Add(fileName);
         }
     }
 }
