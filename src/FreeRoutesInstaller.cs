@@ -39,6 +39,5 @@ public class FreeRoutesInstaller
         container.Bind<NodeSprites>().AsSingle();
         container.BindFactory<FreeRouteNode, FreeRouteNode.Factory>().FromComponentInNewPrefabResource("RouteCreator/FreeRouteNode");
         container.Bind<FreeRouteRuntimeManager>().FromNewComponentOnNewGameObject().AsSingle();
-        CircuitLinesInstaller.Install(container);
     }
 }

@@ -98,6 +98,7 @@ namespace TellaDor.Installers
                 Container.Bind<ISpawnPointService>().To<SpawnPointService>().AsSingle();
                 Container.BindInterfacesTo<VehicleSpawnerService>().AsSingle();
                 FreeRoutesInstaller.Install(Container);
+                CircuitLinesInstaller.Install(Container);
                 LaunchTrainingManagerExercise();
             }
             else
