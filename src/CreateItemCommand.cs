@@ -12,6 +12,7 @@ public partial class CreateItemCommand : ITMCommand
 
     private readonly GameObject basePrefab;
     private readonly TMItemType type;
+    private readonly Vector3 position;
     private ITrainingManagerEditorSceneService tmSceneService;
     private ItemController itemController;
 

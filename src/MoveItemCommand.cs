@@ -6,6 +6,8 @@ public partial class MoveItemCommand : ITMCommand
 {
     private GameObject targetObject;
     private ItemController itemController = null;
+    private readonly Vector3 originalPosition;
+    private readonly Vector3 newPosition;
 
     /// <summary>
     /// Both positions are captured by the caller, so Execute and Undo set absolute values and can

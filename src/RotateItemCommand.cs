@@ -5,6 +5,8 @@ public partial class RotateItemCommand : ITMCommand
 {
     private GameObject targetObject;
     private ItemController itemController = null;
+    private readonly Quaternion originalRotation;
+    private readonly Quaternion newRotation;
 
     /// <summary>
     /// Rotations are absolute world rotations captured by the caller, so Undo restores exactly.

@@ -5,6 +5,8 @@ public partial class ScaleItemCommand : ITMCommand
 {
     private GameObject targetObject;
     private ItemController itemController;
+    private readonly Vector3 originalScale;
+    private readonly Vector3 newScale;
 
     /// <summary>
     /// Searches parents first, since the scaled object may be a child of the item; children are the

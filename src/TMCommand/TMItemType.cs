@@ -1,0 +1,14 @@
+namespace TMCommand
+{
+    /// <summary>
+    /// The kinds of item the Training Manager editor places.
+    /// </summary>
+    public enum TMItemType
+    {
+        SpawnPoint,
+        Trigger,
+        Pallet,
+        Asset,
+        LogSimAsset
+    }
+}
