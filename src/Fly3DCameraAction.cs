@@ -23,6 +23,7 @@ public partial class Fly3DCameraAction : FsmStateAction
     private Transform _cachedTransform;
     private float _mRotH = 0.0f;
     private float _mRotV = 0.0f;
+    private Vector3 _mPos;
     private Camera2DModeSignal _camera2DModeSignal;
     private IInputService _inputService;
 

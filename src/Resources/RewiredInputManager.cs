@@ -25,7 +25,8 @@ public class RewiredInputManager : IResourceBuilder
     /// </summary>
     private static readonly Dictionary<int, string> NumberedActions = new Dictionary<int, string> { { 32, "Belt" }, { 33, "Horn" }, { 101, "Escape" }, { 198, "Restore" },
         { 120, "CameraDriving" }, { 121, "CameraExternal" }, { 122, "CameraTraffic" }, { 123, "CameraScene" }, { 124, "CameraCinematic" },
-        { 125, "CameraConfiguration" } };
+        { 125, "CameraConfiguration" }, { 370, "Horizontal" }, { 371, "Vertical" }, { 372, "Horizontal2" }, { 373, "Vertical2" },
+        { 374, "RightMouse" }, { 375, "Shift" } };
 
     /// <summary>
     /// The custom controllers by tag, with the elements that drive an action of another name.

@@ -30,6 +30,17 @@ namespace HutongGames.PlayMaker
     }
 
     [Serializable]
+    public class FsmFloat : NamedVariable
+    {
+        public float Value { get; set; }
+
+        public static implicit operator FsmFloat(float value)
+        {
+            return new FsmFloat { Value = value };
+        }
+    }
+
+    [Serializable]
     public class FsmString : NamedVariable
     {
         public string Value { get; set; }
@@ -84,7 +95,13 @@ namespace HutongGames.PlayMaker
     {
         public Fsm Fsm { get; internal set; }
 
+        public GameObject Owner => Fsm.Owner;
+
         public bool Finished { get; internal set; }
+
+        public virtual void Awake()
+        {
+        }
 
         public virtual void OnEnter()
         {
@@ -151,6 +168,8 @@ namespace HutongGames.PlayMaker
         }
 
         public string Name { get; }
+
+        public GameObject Owner { get; internal set; }
 
         public FsmState[] States { get; }
 
@@ -243,6 +262,14 @@ public class PlayMakerFSM : MonoBehaviour
 
     private void Start()
     {
+        Fsm.Owner = gameObject;
+        foreach (FsmState state in Fsm.States)
+        {
+            foreach (FsmStateAction action in state.Actions)
+            {
+                action.Awake();
+            }
+        }
         Fsm.Start();
     }
 

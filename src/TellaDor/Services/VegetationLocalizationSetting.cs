@@ -13,6 +13,9 @@ namespace TellaDor.Services
 
     public interface IVegetationService : ISceneService
     {
+        void AddCamera(Camera camera);
+
+        void RemoveCamera(Camera camera);
     }
 
     /// <summary>
