@@ -1,4 +1,4 @@
-// Stand-in for TMPro: TextMeshPro labels and dropdowns, holding their text and options.
+// Stand-in for TMPro: TextMeshPro labels, input fields and dropdowns, holding their text and options.
 using System.Collections.Generic;
 using UnityEngine.UI;
 
@@ -10,6 +10,13 @@ namespace TMPro
     }
 
     public class TextMeshProUGUI : TMP_Text
+    {
+    }
+
+    /// <summary>
+    /// A TextMeshPro input field: typed text as the UI input field takes it.
+    /// </summary>
+    public class TMP_InputField : InputField
     {
     }
 
