@@ -28,6 +28,7 @@ public partial class Fly2DCameraAction : FsmStateAction
     private float _valueFromSlider = 0.5f;
     private bool _enableMovement = true;
     private TMRuntimeMenu runtimeMenu;
+    private Vector3 _mPos;
 
     private FsmFloat distanceBetweenRays = 300;
     private float minCamSens;

@@ -28,6 +28,10 @@ public partial class TMRuntimeDialog : MonoBehaviour
     private Sprite savedOkSprite;
     [SerializeField] 
     private Sprite savedErrorSprite;
+    [SerializeField]
+    private Color okColor = Color.green;
+    [SerializeField]
+    private Color errorColor = Color.red;
 
     private ITrainingManagerEditorGlobalService _tmGlobalService;
     private ILocalizationService _localization;

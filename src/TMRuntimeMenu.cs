@@ -79,6 +79,8 @@ public partial class TMRuntimeMenu : MonoBehaviour, IPointerClickHandler
 
     public event System.Action CameraToDefault = delegate { };
 
+    public Vector3 defaultCameraPosition;
+
     private bool itemPanelOpen;
 
     public bool ItemPanelOpen

@@ -17,6 +17,8 @@ namespace TrainingManager
         public LayerMask layerMask;
         public float maxDistance = Mathf.Infinity;
 
+        public event System.Action<Vector3, GameObject, int> OnClick;
+
         [Inject] private IInputService inputService;
 
         [Inject] private IAWSCameraService cameraService;

@@ -83,6 +83,9 @@ namespace TellaDor.Services.TrainingManager
         ObjectTransformGizmo objectMoveGizmo, objectRotationGizmo, objectScaleGizmo;
         GameObject gizmoTargetObject;
         bool gizmoShowing = false;
+        Vector3 moveGizmoOriginalValues;
+        Quaternion rotationGizmoOriginalValues;
+        Vector3 scaleGizmoOriginalValues;
         public bool GizmoShowing
         {
             get
