@@ -6,4 +6,5 @@ public static class Tags
     public const string DisabledInTM = "DisabledInTM";
     public const string RestrictedArea = "RestrictedArea";
     public const string SetParentSync = "SetParentSync";
+    public const string DynamicSceneElement = "DynamicSceneElement";
 }

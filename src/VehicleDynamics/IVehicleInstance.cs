@@ -7,9 +7,12 @@ namespace VehicleDynamics
     /// <summary>
     /// A spawned vehicle: its dynamics, its 3D model and its perception of the surroundings.
     /// </summary>
-    public interface IVehicleInstance
+    public partial interface IVehicleInstance
     {
-        string Id { get; }
+        /// <summary>
+        /// The motor vehicle id of the vehicle database.
+        /// </summary>
+        int Id { get; }
 
         IVehicle Dynamics { get; }
 

@@ -26,6 +26,12 @@ namespace UnityEngine
 
         public Material[] sharedMaterials = new Material[0];
 
+        public Material sharedMaterial
+        {
+            get => sharedMaterials.Length > 0 ? sharedMaterials[0] : null;
+            set => sharedMaterials = new[] { value };
+        }
+
         public void GetPropertyBlock(MaterialPropertyBlock block) => block.floats = new Dictionary<string, float>(_properties);
 
         public void SetPropertyBlock(MaterialPropertyBlock block)
@@ -44,6 +50,8 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         private readonly Dictionary<string, bool> _bools = new Dictionary<string, bool>();
+
+        public float speed { get; set; } = 1f;
 
         public void SetBool(string name, bool value) => _bools[name] = value;
 

@@ -1,4 +1,4 @@
-// Stand-in for Wwise: the sound engine keeps the loaded banks, the events playing per game object, the RTPC values, states and switches, and logs each change in one line; no sound.
+// Stand-in for Wwise: the sound engine keeps the loaded banks, the events playing per game object, the RTPC values (aux sends among them), states and switches, and logs each change in one line; no sound.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -49,7 +49,6 @@ public static class AkSoundEngine
     private static readonly Dictionary<string, float> _rtpc = new Dictionary<string, float>();
     private static readonly Dictionary<string, string> _states = new Dictionary<string, string>();
     private static readonly Dictionary<string, string> _switches = new Dictionary<string, string>();
-    private static readonly Dictionary<string, float> _auxSends = new Dictionary<string, float>();
     private static uint _nextId;
 
     static AkSoundEngine()
@@ -185,11 +184,14 @@ public static class AkSoundEngine
         return _rtpc.TryGetValue(gameObject == null ? name : name + "@" + Name(gameObject), out value) ? value : 0f;
     }
 
+    /// <summary>
+    /// Each send is kept as the object's value of the aux bus's id.
+    /// </summary>
     public static AKRESULT SetGameObjectAuxSendValues(GameObject gameObject, AkAuxSendArray sends, uint count)
     {
         for (int i = 0; i < count && i < sends.Count(); i++)
         {
-            _auxSends[sends.Sends[i].Key + "@" + Name(gameObject)] = sends.Sends[i].Value;
+            SetRTPCValue(sends.Sends[i].Key.ToString(), sends.Sends[i].Value, gameObject);
         }
         return AKRESULT.AK_Success;
     }
@@ -204,7 +206,6 @@ public static class AkSoundEngine
         _rtpc.Clear();
         _states.Clear();
         _switches.Clear();
-        _auxSends.Clear();
         Posted.Clear();
     }
 

@@ -5,6 +5,7 @@ using TellaDor.Configuration;
 using TellaDor.EventLog;
 using TellaDor.HUD;
 using Services;
+using Assets.tellador.platform.DeformableMeshes;
 using TellaDor.Services;
 using TellaDor.Services.Audio;
 using TellaDor.Services.AWSCamera;
@@ -18,6 +19,7 @@ using TellaDor.Services.Statistics;
 using TellaDor.Services.TrainingManager;
 using TellaDor.Signals;
 using TellaDor.Services.Telemetry;
+using TellaDor.Services.VR;
 using TellaDor.Telemetry;
 using TellaDor.SimulatorModes;
 using UnityEngine;
@@ -43,10 +45,10 @@ namespace TellaDor.Installers
 
         private static readonly Dictionary<Mode, List<Type>> ServicesByMode = new Dictionary<Mode, List<Type>>
         {
-            { Mode.Simulation, new List<Type> { typeof(ISceneryService), typeof(IDataBusService), typeof(ISceneGUIService), typeof(IVehicleService), typeof(ISceneAudioService), typeof(IAWSCameraService), typeof(IEnvironmentService), typeof(IVegetationService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IInfractionService), typeof(IStatisticService) } },
+            { Mode.Simulation, new List<Type> { typeof(ISceneryService), typeof(IDataBusService), typeof(ISceneGUIService), typeof(IVehicleService), typeof(ISceneAudioService), typeof(IAWSCameraService), typeof(ISceneVRService), typeof(IEnvironmentService), typeof(IVegetationService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IMiningOperationsService), typeof(IInfractionService), typeof(IStatisticService) } },
             { Mode.Replay, new List<Type> { typeof(IDataBusService), typeof(ISceneGUIService), typeof(ITelemetryService) } },
-            { Mode.TrainingManager, new List<Type> { typeof(ISceneryService), typeof(IDataBusService), typeof(ISceneGUIService), typeof(IVehicleService), typeof(ISceneAudioService), typeof(IAWSCameraService), typeof(IEnvironmentService), typeof(IVegetationService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IInfractionService), typeof(IStatisticService), typeof(ITrainingManagerSceneService), typeof(IVehicleSpawnerService) } },
-            { Mode.Debug, new List<Type> { typeof(ISceneryService), typeof(IDataBusService), typeof(ISceneGUIService), typeof(IVehicleService), typeof(ISceneAudioService), typeof(IAWSCameraService), typeof(IEnvironmentService), typeof(IVegetationService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IInfractionService), typeof(IStatisticService) } }
+            { Mode.TrainingManager, new List<Type> { typeof(ISceneryService), typeof(IDataBusService), typeof(ISceneGUIService), typeof(IVehicleService), typeof(ISceneAudioService), typeof(IAWSCameraService), typeof(ISceneVRService), typeof(IEnvironmentService), typeof(IVegetationService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IInfractionService), typeof(IStatisticService), typeof(ITrainingManagerSceneService), typeof(IVehicleSpawnerService) } },
+            { Mode.Debug, new List<Type> { typeof(ISceneryService), typeof(IDataBusService), typeof(ISceneGUIService), typeof(IVehicleService), typeof(ISceneAudioService), typeof(IAWSCameraService), typeof(ISceneVRService), typeof(IEnvironmentService), typeof(IVegetationService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IMiningOperationsService), typeof(IInfractionService), typeof(IStatisticService) } }
         };
 
         private static readonly Type[] EnvironmentModifiersManagers =
@@ -124,12 +126,21 @@ namespace TellaDor.Installers
                 Container.BindInterfacesTo<LiveDataBusService>().FromNewComponentOnNewGameObject().AsSingle();
                 Container.BindInterfacesTo<InfractionService>().FromNewComponentOnNewGameObject().AsSingle();
                 Container.Bind<IVehicleFactoryService>().To<VehicleFactoryService>().AsSingle();
-                Container.BindInterfacesTo<VehicleLightsController>().FromNewComponentOnNewGameObject().AsSingle().NonLazy();
-                Container.BindInterfacesTo<VehicleWiperManager>().FromNewComponentOnNewGameObject().AsSingle();
                 Container.Bind<DataBusWriter>().FromNewComponentOnNewGameObject().AsSingle().NonLazy();
+                var vehicleInstaller = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load<GameObject>("Vehicles/VehicleAdditionalComponentsInstaller")).GetComponent<VehicleAdditionalComponentsInstaller>();
+                Container.Inject(vehicleInstaller);
+                vehicleInstaller.InstallBindings();
             }
-            Container.BindInterfacesTo<SceneAudioService>().FromNewComponentOnNewGameObject().AsSingle();
-            Container.BindIFactory<GameObject[], GameObject, bool>().FromFactory<VehicleSoundsFactory>();
+            Container.BindInterfacesTo<SceneVRService>().AsSingle();
+            if (_simulatorModes.IsSimulationMode())
+            {
+                Container.BindInterfacesTo<MiningOperationsService>().FromComponentInNewPrefabResource("Mining/MiningOperationsService").AsSingle();
+                Container.Bind<DeformableMeshLODFactory>().AsSingle();
+            }
+            else
+            {
+                Container.BindInterfacesTo<FakeMiningOperationService>().AsSingle();
+            }
             var cameraSettings = UnityEngine.Resources.Load<VehicleCameraSettings>("Settings/VehicleCameraSettings");
             Container.BindInstance(cameraSettings.CameraSettings.ToArray());
             Container.BindInstance(cameraSettings.BehaviourData.ToArray());
