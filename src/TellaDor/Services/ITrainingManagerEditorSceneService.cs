@@ -4,13 +4,10 @@ using UnityEngine;
 namespace TellaDor.Services
 {
     /// <summary>
-    /// The Training Manager editor's scene: items placed, edited and undone.
+    /// The Training Manager editor's scene, where items are placed.
     /// </summary>
     public interface ITrainingManagerEditorSceneService : ISceneService
     {
         GameObject CreateItem(GameObject prefab, TMItemType type, Vector3 ground, Quaternion q);
-        void Execute(ITMCommand command);
-        void Undo();
-        void Redo();
     }
 }
