@@ -1,18 +1,9 @@
-using UnityEngine;
-
 namespace TellaDor.Services
 {
     /// <summary>
-    /// The Training Manager editor's camera: its view mode, position, layers and vegetation.
+    /// The Training Manager editor's camera service, as the editor's other services know it.
     /// </summary>
     public interface ITmEditorCameraService
     {
-        Camera GetCamera();
-
-        void ChangeCameraMode(TmCameraModes cameraMode);
-
-        void UpdateCameraPosition(Vector3 position);
-
-        void ToggleVegetation();
     }
 }
