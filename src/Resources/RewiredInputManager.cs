@@ -29,7 +29,8 @@ public class RewiredInputManager : IResourceBuilder
     private static readonly Dictionary<int, string> NumberedActions = new Dictionary<int, string> { { 32, "Belt" }, { 33, "Horn" }, { 101, "Escape" }, { 198, "Restore" },
         { 120, "CameraDriving" }, { 121, "CameraExternal" }, { 122, "CameraTraffic" }, { 123, "CameraScene" }, { 124, "CameraCinematic" },
         { 125, "CameraConfiguration" }, { RewiredActions.TrafficNone, "TrafficNone" }, { RewiredActions.TrafficLow, "TrafficLow" },
-        { RewiredActions.TrafficModerate, "TrafficModerate" }, { RewiredActions.TrafficHigh, "TrafficHigh" } };
+        { RewiredActions.TrafficModerate, "TrafficModerate" }, { RewiredActions.TrafficHigh, "TrafficHigh" },
+        { 370, "Horizontal" }, { 371, "Vertical" }, { 372, "Horizontal2" }, { 373, "Vertical2" }, { 374, "RightMouse" }, { 375, "Shift" } };
 
     /// <summary>
     /// The instructor's environment and user behaviour actions.

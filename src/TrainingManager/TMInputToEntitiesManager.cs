@@ -14,9 +14,10 @@ namespace TrainingManager
         /// This field is shadowed by a local in RaycastFromMousePosition, so the raycast hits every
         /// layer.
         /// </summary>
-        public event System.Action<Vector3, GameObject, int> OnClick;
         public LayerMask layerMask;
         public float maxDistance = Mathf.Infinity;
+
+        public event System.Action<Vector3, GameObject, int> OnClick;
 
         [Inject] private IInputService inputService;
 

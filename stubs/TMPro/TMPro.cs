@@ -1,4 +1,4 @@
-// Stand-in for TMPro: TextMeshPro labels and dropdowns, holding their text and options.
+// Stand-in for TMPro: TextMeshPro labels, input fields and dropdowns, holding their text and options.
 using System.Collections.Generic;
 using UnityEngine.UI;
 
@@ -13,6 +13,9 @@ namespace TMPro
     {
     }
 
+    /// <summary>
+    /// A TextMeshPro input field: typed text as the UI input field takes it.
+    /// </summary>
     public class TMP_Dropdown : Selectable
     {
         public List<OptionData> options { get; set; } = new List<OptionData>();
