@@ -1,7 +1,9 @@
 using System.Linq;
+using TellaDor.SimulatorModes;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
+using Zenject;
 
 namespace TellaDor.HUD.Prefabs
 {
@@ -49,12 +51,31 @@ namespace TellaDor.HUD.Prefabs
             slope.INFSlope = HudPrefabs.Child(slope, "Grade").AddComponent<Text>().gameObject;
             slope.SlopeSign = HudPrefabs.Child(slope, "Sign").AddComponent<Image>().gameObject;
 
+            if (ProjectContext.Instance.Container.Resolve<ISimulatorModes>().Mode == Mode.TrainingManager)
+            {
+                Goals(screen);
+            }
+
             GameObject pedals = HudPrefabs.Child(screen, "PedalIndicationPanel");
             pedals.AddComponent<HDES_PedalIndicationPanel>();
             Pedal(pedals.AddComponent<HDES_AcceleratorDescriptor>(), "Accelerator");
             Pedal(pedals.AddComponent<HDES_BrakeDescriptor>(), "Brake");
             Pedal(pedals.AddComponent<HDES_ClutchDescriptor>(), "Clutch");
             return screen.gameObject;
+        }
+
+        /// <summary>
+        /// The goals of a Training Manager exercise: a row per goal slot with its name, count and check.
+        /// </summary>
+        private static void Goals(Component screen)
+        {
+            HDES_IG_GoalsPanel goals = HudPrefabs.Child(screen, "GoalsPanel").AddComponent<HDES_IG_GoalsPanel>();
+            goals.panel = HudPrefabs.Child(goals, "Goals");
+            for (int i = 0; i < HDES_IG_GoalsPanel.MaxObjectives; i++)
+            {
+                GameObject row = HudPrefabs.Child(goals.panel.transform, "Goal" + i);
+                goals.goals.Add(new UIGoal { root = row, goalName = HudPrefabs.Child(row.transform, "Name").AddComponent<Text>(), goalValue = HudPrefabs.Child(row.transform, "Value").AddComponent<Text>(), check = HudPrefabs.Child(row.transform, "Check").AddComponent<Image>() });
+            }
         }
 
         private static Image[] Bars(Component parent, string name)

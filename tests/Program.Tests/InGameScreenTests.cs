@@ -41,6 +41,7 @@ namespace Tests
             Assert.Equal(("IG_RainIcon", "IG_Hour_4"), (weather.weatherIcon.sprite.name, weather.timeIcon.sprite.name));
             HDES_IG_InfractionsBar bar = screen.GetComponentInChildren<HDES_IG_InfractionsBar>();
             Assert.Equal("x0", bar.counterInfraction.text);
+            Assert.Null(screen.GetComponentInChildren<HDES_IG_GoalsPanel>(true));
 
             StatisticsAndInfractionsTests.Drive();
 
@@ -138,6 +139,21 @@ namespace Tests
             wall.transform.position = car.position - car.forward * 8f;
             EngineLoop.Run(2);
             Assert.Equal("<mspace=0.3em>-.-</mspace>", panel.ParkingSensorText.text);
+        }
+
+        [Fact]
+        public void TheGoalsPanelShowsTheTrainingGoalsAndTicksTheDemoGateWhenTheCarDrivesThrough()
+        {
+            Start(Mode.TrainingManager, "TMFilePath=" + TMExercise("Demo"), "SCENARIO=Circuit", "VEHICLE_TYPE=Car", "SESSION_TIME=90");
+            RunUntil(() => Object.FindObjectOfType<HDES_IG_GoalsPanel>() != null);
+            HDES_IG_GoalsPanel goals = Object.FindObjectOfType<HDES_IG_GoalsPanel>();
+            EngineLoop.Run(2);
+            Assert.Equal(new[] { true, false }, goals.goals.Take(2).Select(g => g.root.activeSelf));
+            Assert.Equal(("Gate reached", "00/01", false), (goals.goals[0].goalName.text, goals.goals[0].goalValue.text, goals.goals[0].check.gameObject.activeSelf));
+
+            TrainingManagerTests.Drive(1);
+            RunUntil(() => goals.goals[0].goalValue.text == "01/01");
+            Assert.True(goals.goals[0].check.gameObject.activeSelf);
         }
     }
 }

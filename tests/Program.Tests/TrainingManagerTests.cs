@@ -48,7 +48,7 @@ namespace Tests
 
         private void Load(string exercise)
         {
-            Start(Mode.TrainingManager, "TMFilePath=" + exercise, "SCENARIO=Circuit", "VEHICLE_TYPE=Car");
+            Start(Mode.TrainingManager, "TMFilePath=" + exercise, "SCENARIO=Circuit", "VEHICLE_TYPE=Car", "SESSION_TIME=90");
             bool loaded = false;
             Resolve<IOrchestrator>().OnLoadComplete += () => loaded = true;
             RunUntil(() => loaded);
@@ -63,7 +63,7 @@ namespace Tests
             RunUntil(() => !_tm.SmartExercise.IsRunning("Test"));
         }
 
-        private static void Drive(int frames)
+        internal static void Drive(int frames)
         {
             Press("Ignition");
             Set("Clutch", 1f);

@@ -39,7 +39,7 @@ namespace TellaDor.Installers
         {
             { Mode.Simulation, OrchestratorPluginsConfigurations.SimulationConfiguration },
             { Mode.Replay, OrchestratorPluginsConfigurations.ReplayConfiguration },
-            { Mode.TrainingManager, OrchestratorPluginsConfigurations.TrainingManagerConfiguration },
+            { Mode.TrainingManager, OrchestratorPluginsConfigurations.TrainingManagerConfiguration.Append(typeof(IExerciseInstantiatorPlugin)).ToList() },
             { Mode.Debug, OrchestratorPluginsConfigurations.DebugConfiguration.Append(typeof(IExerciseInstantiatorPlugin)).ToList() }
         };
 

@@ -14,6 +14,8 @@ namespace TellaDor.Services.TrainingManager
 
         IExerciseTemplate LoadExercise(string path);
 
+        bool GetDisplayObjectives();
+
         void SetDisplayObjectives(bool display);
 
         void Clear();
