@@ -15,6 +15,27 @@ namespace TellaDor.HUD.Prefabs
     }
 
     /// <summary>
+    /// The instructor's readout of the student's vehicle: gears, speed and hand brake.
+    /// </summary>
+    public static class InstructorPanelPrefab
+    {
+        public static void AddTo(GameObject parent)
+        {
+            HDES_IG_InstructorPanel panel = HudPrefabs.Child(parent.transform, "InstructorPanel").AddComponent<HDES_IG_InstructorPanel>();
+            panel.gears = Gear(panel, "AutomaticGear");
+            panel.littleGear = Gear(panel, "Gear");
+            panel.velocity = new AbstractHComponentDescriptor.UnitsDisplay { ValueText = HudPrefabs.Child(panel, "Velocity").AddComponent<Text>() };
+            panel.handBrake = HudPrefabs.Child(panel, "HandBrake").AddComponent<Image>();
+        }
+
+        private static AbstractHComponentDescriptor.LedGearTMPText Gear(Component parent, string name)
+        {
+            GameObject gear = HudPrefabs.Child(parent, name);
+            return new AbstractHComponentDescriptor.LedGearTMPText { Gear = gear.AddComponent<TMPro.TextMeshProUGUI>(), ShortGearArrow = HudPrefabs.Child(gear.transform, "Short").AddComponent<Image>(), LongGearArrow = HudPrefabs.Child(gear.transform, "Long").AddComponent<Image>() };
+        }
+    }
+
+    /// <summary>
     /// The instructor's events panel: the traffic intensity, environment and user behaviour toggles,
     /// each sending its PI action, the obstacle distance and the traffic events.
     /// </summary>
@@ -24,6 +45,7 @@ namespace TellaDor.HUD.Prefabs
         public Object Build()
         {
             GameObject panel = new GameObject("InstructorEventsPanel", typeof(RectTransform));
+            InstructorPanelPrefab.AddTo(panel);
             HDES_PI_TrafficIntensity traffic = HudPrefabs.Child(panel.transform, "TrafficIntensity").AddComponent<HDES_PI_TrafficIntensity>();
             ToggleGroup group = traffic.gameObject.AddComponent<ToggleGroup>();
             traffic.noneTrafficButton = Toggle(traffic, group, "TrafficNone", RewiredActions.TrafficNone);

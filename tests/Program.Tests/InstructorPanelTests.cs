@@ -1,5 +1,6 @@
 using System.Linq;
 using TellaDor.Configuration;
+using TellaDor.HUD;
 using TellaDor.Services;
 using TellaDor.Services.AWSCamera;
 using TellaDor.Services.Network.Messages;
@@ -116,6 +117,19 @@ namespace Tests
 
             Assert.Equal(BreathalyzerLevel.HIGH, ((LogicCamera)Resolve<IAWSCameraService>().MainLogicCamera).BreathalyzerLevel);
             Assert.Contains("HighBreathalyzer", On());
+        }
+
+        [Fact]
+        public void TheInstructorPanelShowsTheGearSpeedAndHandBrakeOnlyWhileTheEngineRuns()
+        {
+            StartInstructorScreen("TRAFFIC_INTENSITY=0.33");
+            HDES_IG_InstructorPanel panel = GameObject.Find("InstructorScreen").GetComponentInChildren<HDES_IG_InstructorPanel>();
+            Assert.Equal((string.Empty, string.Empty, false), (panel.littleGear.Gear.text, panel.velocity.ValueText.text, panel.handBrake.gameObject.activeSelf));
+
+            TrainingManagerTests.Drive(60);
+
+            Assert.Equal(("1", "N", false), (panel.littleGear.Gear.text, panel.gears.Gear.text, panel.littleGear.ShortGearArrow.gameObject.activeSelf));
+            Assert.Matches("^<mspace=0.47em>[1-9][0-9]*</mspace>$", panel.velocity.ValueText.text);
         }
 
         private void StartInstructorScreen(string intensity)

@@ -90,6 +90,18 @@ namespace TellaDor.HUD
         [System.Serializable]
         public class UnitsDisplay
         {
+            public UnityEngine.UI.Text ValueText;
+        }
+
+        /// <summary>
+        /// A gear readout with the arrows of the short and long half of a split gearbox.
+        /// </summary>
+        [System.Serializable]
+        public class LedGearTMPText
+        {
+            public TMPro.TMP_Text Gear;
+            public UnityEngine.UI.Image ShortGearArrow;
+            public UnityEngine.UI.Image LongGearArrow;
         }
 
         /// <summary>

@@ -1,4 +1,4 @@
-using TellaDor.VehicleDatabase;
+using VehicleDatabase;
 using System;
 using UnityEngine;
 using Zenject;

@@ -8,6 +8,10 @@ namespace TellaDor.HUD
     public class HUDVehicleData : ScriptableObject
     {
         public int ForkMiniCameraMonitorIndex;
+        /// <summary>
+        /// Gearbox positions per shown gear (2 on a split gearbox: a short and a long half).
+        /// </summary>
+        public int multiplier = 1;
         public GameObject AdditionalIGPanel;
         public GameObject instructorEventsPanel;
         public GameObject InGameScreenVR;
