@@ -5,6 +5,7 @@ using Rewired;
 using TellaDor;
 using TellaDor.Graphics;
 using TellaDor.Services;
+using TellaDor.Services.EnvironmentService;
 using TellaDor.Services.Network.Messages;
 using TellaDor.Services.Orchestrator;
 using TellaDor.Services.Orchestrator.Plugins;
@@ -147,6 +148,38 @@ namespace Tests
             new DefSurfInitialStatusMessage(1, 4, 1000, new float[1000]).Serialize(surface);
             var truncated = surface.ToArray().Take(100).ToArray();
             Assert.Throws<IndexOutOfRangeException>(() => new DefSurfInitialStatusMessage().Deserialize(new NetworkReader(truncated)));
+        }
+
+        [Fact]
+        public void TheEnvironmentTravelsAsItsValuesAndEachModifierAsItsKindAndName()
+        {
+            Start(Mode.Debug, "SCENARIO=Circuit", "VEHICLE_TYPE=Car", "WEATHER=RAINY", "WEATHER_INTENSITY=HIGH", "DAYTIME=NIGHT", "MODIFIERS=AQUAPLANING", "WIND_INTENSITY=LOW", "WIND_DIRECTION=EAST");
+            var environment = Resolve<IEnvironmentService>();
+            RunUntil(() => environment.IsServiceReady);
+            var writer = new NetworkWriter();
+            new EnvironmentConfigurationNetMessage(environment.EnvironmentConfig).Serialize(writer);
+            new ChangeEnvironmentWeatherNetMessage(EnvironmentParams.TWeather.SNOW).Serialize(writer);
+            foreach (var modifier in environment.EnvironmentConfig.ModifiersApplied)
+            {
+                new ChangeEnvironmentModifierNetMessage(modifier).Serialize(writer);
+            }
+            var reader = new NetworkReader(writer.ToArray());
+
+            var configuration = new EnvironmentConfigurationNetMessage();
+            configuration.Deserialize(reader);
+            Assert.Equal((EnvironmentParams.TDaytime.NIGHT, EnvironmentParams.TWeather.RAINY, EnvironmentParams.TIntensity.HIGH, EnvironmentParams.TDirection.EAST, EnvironmentParams.TIntensity.LOW),
+                (configuration.Daytime, configuration.Weather, configuration.Intensity, configuration.DirectionWind, configuration.IntensityWind));
+            Assert.True(configuration.CurrentModifierEventsState[EnvironmentParams.TModifier.AQUAPLANING]);
+            var weather = new ChangeEnvironmentWeatherNetMessage();
+            weather.Deserialize(reader);
+            Assert.Equal(EnvironmentParams.TWeather.SNOW, weather.modifierType);
+            var modifiers = environment.EnvironmentConfig.ModifiersApplied.Select(m =>
+            {
+                var message = new ChangeEnvironmentModifierNetMessage(EnvironmentUtils.ModifierType.Invalid, null);
+                message.Deserialize(reader);
+                return message.type + ":" + message.id;
+            });
+            Assert.Equal(new[] { "Event:AQUAPLANING", "Weather:RAINY", "Invalid:", "Invalid:" }, modifiers.ToArray());
         }
 
         [Fact]
