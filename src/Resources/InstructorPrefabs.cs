@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using TellaDor.Services.AWSCamera;
 using TellaDor.Services.EnvironmentService;
 using UnityEngine;
@@ -16,7 +17,7 @@ namespace TellaDor.HUD.Prefabs
 
     /// <summary>
     /// The instructor's events panel: the traffic intensity, environment and user behaviour toggles,
-    /// each sending its PI action, the obstacle distance and the traffic events.
+    /// each sending its PI action, the obstacle distance, the traffic events and the spawn points.
     /// </summary>
     [ResourceAsset("InstructorEventsPanel")]
     public class InstructorEventsPanelPrefab : IResourceBuilder
@@ -62,7 +63,22 @@ namespace TellaDor.HUD.Prefabs
             behavior.NoneTirednessSelectable = Toggle(tiredness, tiredness, "NoneTiredness", RewiredActions.Of(TirednessLevel.NONE));
             behavior.MediumTirednessSelectable = Toggle(tiredness, tiredness, "MediumTiredness", RewiredActions.Of(TirednessLevel.MEDIUM));
             behavior.HighTirednessSelectable = Toggle(tiredness, tiredness, "HighTiredness", RewiredActions.Of(TirednessLevel.HIGH));
+            HDES_PI_Spawn spawn = HudPrefabs.Child(panel.transform, "Spawn").AddComponent<HDES_PI_Spawn>();
+            ToggleGroup spawns = spawn.gameObject.AddComponent<ToggleGroup>();
+            spawn.SpawnButtons = new List<Selectable> { SpawnPoint(spawns, 1), SpawnPoint(spawns, 2) };
             return panel;
+        }
+
+        /// <summary>
+        /// A spawn point toggle in a slot of its own, named after its number (SpawnPoint2).
+        /// </summary>
+        private static Selectable SpawnPoint(ToggleGroup group, int index)
+        {
+            GameObject item = HudPrefabs.Child(HudPrefabs.Child(group, "SpawnPoint" + index + "Slot").transform, "SpawnPoint" + index);
+            Toggle toggle = item.AddComponent<Toggle>();
+            toggle.group = group;
+            item.AddComponent<HDES_PI_SpawnValue>().SpawnPointIndex = index;
+            return toggle;
         }
 
         /// <summary>

@@ -1,4 +1,5 @@
 using System.Linq;
+using TellaDor;
 using TellaDor.Configuration;
 using TellaDor.Services;
 using TellaDor.Services.AWSCamera;
@@ -9,6 +10,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.Networking;
 using UnityEngine.UI;
+using VehicleDynamics;
 using Xunit;
 using Zenject;
 
@@ -104,6 +106,22 @@ namespace Tests
             Assert.NotNull(GameObject.Find("WeatherCloudy"));
             Assert.Null(GameObject.Find("WeatherRainy"));
             Assert.Null(GameObject.Find("IntensityLow"));
+        }
+
+        [Fact]
+        public void TheInstructorsSpawnPointMovesTheCarThereAndARejectedSpawnRestoresThePreviousChoice()
+        {
+            StartInstructorScreen("TRAFFIC_INTENSITY=0.00");
+
+            EventSystem.current.Click("SpawnPoint2");
+            EngineLoop.Run(2);
+            Assert.Equal(new Vector3(0, 0, 50), ((VehicleInstance)Resolve<IVehicleService>().MainVehicle).transform.position);
+            EventSystem.current.Click("SpawnPoint1");
+            EngineLoop.Run(2);
+            Assert.Equal(new[] { "SpawnPoint1" }, On("Spawn"));
+
+            ProjectContext.Instance.Container.Resolve<INetworkMessageService>().ClientSendErrorMessage(NetError.SPAWN);
+            Assert.Equal(new[] { "SpawnPoint2" }, On("Spawn"));
         }
 
         [Fact]

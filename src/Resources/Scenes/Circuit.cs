@@ -1,8 +1,10 @@
+using TellaDor.Services;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
 /// <summary>
-/// The circuit scenery's core scene: its lane network has no lanes.
+/// The circuit scenery's core scene: its lane network has no lanes; two spawn points, the first at
+/// the origin.
 /// </summary>
 [SceneBuilder("Circuit_Core")]
 public class CircuitScene : ISceneBuilder
@@ -10,5 +12,7 @@ public class CircuitScene : ISceneBuilder
     public void Build(Scene scene)
     {
         new GameObject("TSMainManager").AddComponent<TSMainManager>();
+        new GameObject("SpawnPoint1").AddComponent<SpawnPointDescriptor>();
+        new GameObject("SpawnPoint2").AddComponent<SpawnPointDescriptor>().transform.position = new Vector3(0, 0, 50);
     }
 }

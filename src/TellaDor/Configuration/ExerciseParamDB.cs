@@ -41,5 +41,9 @@ namespace TellaDor.Configuration
 
         [XmlAttribute]
         public string HasCrossingEntities = "0";
+
+        /// <summary>The scenario the value belongs to, for values that differ per scenario.</summary>
+        [XmlAttribute]
+        public string Reference;
     }
 }

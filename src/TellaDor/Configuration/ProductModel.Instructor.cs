@@ -16,5 +16,8 @@ namespace TellaDor.Configuration
 
         [XmlAttribute]
         public bool ProductHasTirednessLevel;
+
+        [XmlAttribute]
+        public bool InstructorPositioningAvailable;
     }
 }

@@ -45,7 +45,7 @@ namespace TellaDor.Installers
 
         private static readonly Dictionary<Mode, List<Type>> ServicesByMode = new Dictionary<Mode, List<Type>>
         {
-            { Mode.Simulation, new List<Type> { typeof(ISceneryService), typeof(IDataBusService), typeof(ISceneGUIService), typeof(IVehicleService), typeof(ISceneAudioService), typeof(IAWSCameraService), typeof(ISceneVRService), typeof(IEnvironmentService), typeof(IVegetationService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IMiningOperationsService), typeof(IInfractionService), typeof(IStatisticService) } },
+            { Mode.Simulation, new List<Type> { typeof(ISceneryService), typeof(IDataBusService), typeof(ISceneGUIService), typeof(IVehicleService), typeof(ISceneAudioService), typeof(IAWSCameraService), typeof(ISceneVRService), typeof(IEnvironmentService), typeof(IVegetationService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IMiningOperationsService), typeof(IInfractionService), typeof(IStatisticService), typeof(IVehicleSpawnerService) } },
             { Mode.Replay, new List<Type> { typeof(IDataBusService), typeof(ISceneGUIService), typeof(ITelemetryService) } },
             { Mode.TrainingManager, new List<Type> { typeof(ISceneryService), typeof(IDataBusService), typeof(ISceneGUIService), typeof(IVehicleService), typeof(ISceneAudioService), typeof(IAWSCameraService), typeof(ISceneVRService), typeof(IEnvironmentService), typeof(IVegetationService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IInfractionService), typeof(IStatisticService), typeof(ITrainingManagerSceneService), typeof(IVehicleSpawnerService) } },
             { Mode.Debug, new List<Type> { typeof(ISceneryService), typeof(IDataBusService), typeof(ISceneGUIService), typeof(IVehicleService), typeof(ISceneAudioService), typeof(IAWSCameraService), typeof(ISceneVRService), typeof(IEnvironmentService), typeof(IVegetationService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IMiningOperationsService), typeof(IInfractionService), typeof(IStatisticService) } }
@@ -77,6 +77,11 @@ namespace TellaDor.Installers
             Container.BindInstance(testParameters.ToDictionary(p => p.key, p => p.value)).WithId("testParameters");
             Container.Bind<IHUDMessage>().FromInstance(new IndicationMessageData(string.Empty, string.Empty)).AsSingle();
             Container.BindInterfacesTo<GlobalOrchestratorFromList>().AsSingle();
+            if (ServicesByMode[mode].Contains(typeof(IVehicleSpawnerService)))
+            {
+                Container.Bind<ISpawnPointService>().To<SpawnPointService>().AsSingle();
+                Container.BindInterfacesTo<VehicleSpawnerService>().AsSingle();
+            }
 
             if (mode == Mode.Debug)
             {
@@ -95,8 +100,6 @@ namespace TellaDor.Installers
                 Container.Bind<IExerciseConfigurationPlugin>().To<TrainingManagerExerciseConfigurationPlugin>().AsSingle();
                 Container.Bind<ITMLoaderPlugin>().To<TMLoaderPlugin>().AsSingle();
                 Container.BindInterfacesAndSelfTo<TrainingManagerSceneService>().FromComponentInNewPrefabResource("TrainingManager/TrainingManagerSceneService").AsSingle();
-                Container.Bind<ISpawnPointService>().To<SpawnPointService>().AsSingle();
-                Container.BindInterfacesTo<VehicleSpawnerService>().AsSingle();
                 FreeRoutesInstaller.Install(Container);
                 CircuitLinesInstaller.Install(Container);
                 LaunchTrainingManagerExercise();

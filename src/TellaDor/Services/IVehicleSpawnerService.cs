@@ -9,6 +9,8 @@ namespace TellaDor.Services
     {
         void RequestSpawnAt(Vector3 position, Quaternion rotation);
 
+        void RequestSpawnAt(int index);
+
         void SpawnToTheNearestPoint();
     }
 }

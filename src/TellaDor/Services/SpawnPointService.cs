@@ -5,7 +5,7 @@ using UnityEngine;
 namespace TellaDor.Services
 {
     /// <summary>
-    /// The scene's spawn points followed by those an exercise registers; the current one starts at
+    /// The spawn points an exercise registers followed by the scene's; the current one starts at
     /// the first and moves on to the next in turn.
     /// </summary>
     public class SpawnPointService : ISpawnPointService
@@ -15,7 +15,7 @@ namespace TellaDor.Services
 
         private List<SpawnPointDescriptor> All
         {
-            get { return Object.FindObjectsOfType<SpawnPointDescriptor>().Except(registered).Concat(registered).ToList(); }
+            get { return registered.Concat(Object.FindObjectsOfType<SpawnPointDescriptor>().Except(registered)).ToList(); }
         }
 
         public SpawnPointDescriptor CurrentSpawnPoint
@@ -42,9 +42,12 @@ namespace TellaDor.Services
             return CurrentSpawnPoint;
         }
 
+        /// <summary>
+        /// The spawn point numbered from 1, as the SPAWN_POINT parameter numbers them.
+        /// </summary>
         public SpawnPointDescriptor GetSpawnPointByIndex(int index)
         {
-            return All.ElementAtOrDefault(index);
+            return All.ElementAtOrDefault(index - 1);
         }
 
         public SpawnPointDescriptor NearestSpawnPoint(Transform transform)

@@ -72,6 +72,7 @@ namespace TellaDor
     {
         TRAFFIC,
         ENVIRONMENT,
-        TRAFFIC_ENTITIES
+        TRAFFIC_ENTITIES,
+        SPAWN
     }
 }
