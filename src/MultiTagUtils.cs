@@ -2,7 +2,7 @@ using UnityEngine;
 
 public static class MultiTagUtils
 {
-    public static bool HasTag(GameObject gameObject, string tag)
+    public static bool HasTag(this GameObject gameObject, string tag)
     {
         MultiTag multiTag = gameObject.GetComponent<MultiTag>();
         return multiTag != null && multiTag.ContainsTag(tag);
