@@ -94,6 +94,17 @@ namespace TellaDor.HUD
         }
 
         /// <summary>
+        /// A gear readout on a text, with the arrows of the short and long half of a split gearbox.
+        /// </summary>
+        [System.Serializable]
+        public class LedGearText
+        {
+            public UnityEngine.UI.Text Gear;
+            public UnityEngine.UI.Image ShortGearArrow;
+            public UnityEngine.UI.Image LongGearArrow;
+        }
+
+        /// <summary>
         /// A gear readout with the arrows of the short and long half of a split gearbox.
         /// </summary>
         [System.Serializable]
