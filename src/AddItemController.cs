@@ -1,11 +1,29 @@
+using TellaDor.Services;
+using TMCommand;
 using UnityEngine;
 
 /// <summary>
-/// The Training Manager editor's menu of items to add, with a button per kind of item.
+/// The Training Manager editor's menu of items to add where the scene was clicked (this object's
+/// position), with a button per kind of item.
 /// </summary>
 public class AddItemController : PanelController
 {
     public GameObject PalletButton;
     public GameObject AssetButton;
     public GameObject LogSimAssetButton;
+
+    public void SetCanvasCamera(Camera camera)
+    {
+        GetComponent<Canvas>().worldCamera = camera;
+    }
+
+    /// <summary>
+    /// Places an item of the kind (a TMItemType) where the scene was clicked, as an edit that can
+    /// be undone.
+    /// </summary>
+    public void AddItem(int type)
+    {
+        var itemType = (TMItemType)type;
+        _tmSceneService.Execute(new CreateItemCommand(_tmSceneService.GetPrefab(itemType), itemType, transform.position, _tmSceneService));
+    }
 }

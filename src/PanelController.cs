@@ -1,9 +1,11 @@
+using System.Linq;
 using TellaDor.Services;
 using UnityEngine;
 using Zenject;
 
 /// <summary>
-/// An options panel of the Training Manager editor: its rect, shown or hidden with its children.
+/// An options panel of the Training Manager editor: its window (the panel object, this one when
+/// none is set), shown or hidden alone or with the panels inside it.
 /// </summary>
 public class PanelController : MonoBehaviour
 {
@@ -12,23 +14,45 @@ public class PanelController : MonoBehaviour
 
     public GameObject panel;
 
+    private GameObject Window => panel != null ? panel : gameObject;
+
     public Transform GetPanelTransform()
     {
-        return transform;
+        return Window.transform;
     }
 
     public RectTransform GetPanelRectTransform()
     {
-        return transform as RectTransform;
+        return Window.transform as RectTransform;
+    }
+
+    public void EnablePanel(bool enable)
+    {
+        Window.SetActive(enable);
+    }
+
+    public bool PanelEnabled()
+    {
+        return Window.activeInHierarchy;
     }
 
     public void EnablePanelRecursively(bool enable)
     {
-        gameObject.SetActive(enable);
+        foreach (var inner in Window.GetComponentsInChildren<PanelController>(true).Where(p => p != this))
+        {
+            inner.EnablePanel(enable);
+        }
+        EnablePanel(enable);
     }
 
     protected void SetKeyboardMapEnabled(bool enable)
     {
         _inputMapService.SetKeyboardMapEnabled(enable);
+    }
+
+    public void SetInputMapsEnabled(bool enable)
+    {
+        _inputMapService.SetKeyboardMapEnabled(enable);
+        _inputMapService.SetMouseMapEnabled(enable);
     }
 }

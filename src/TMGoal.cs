@@ -6,4 +6,10 @@ public class TMGoal
 {
     public string Alias;
     public int Repetitions;
+
+    /// <summary>
+    /// The goal's text in the language shown.
+    /// </summary>
+    [System.Xml.Serialization.XmlIgnore]
+    public string Text;
 }

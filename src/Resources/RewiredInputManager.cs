@@ -30,7 +30,8 @@ public class RewiredInputManager : IResourceBuilder
         { 120, "CameraDriving" }, { 121, "CameraExternal" }, { 122, "CameraTraffic" }, { 123, "CameraScene" }, { 124, "CameraCinematic" },
         { 125, "CameraConfiguration" }, { RewiredActions.TrafficNone, "TrafficNone" }, { RewiredActions.TrafficLow, "TrafficLow" },
         { RewiredActions.TrafficModerate, "TrafficModerate" }, { RewiredActions.TrafficHigh, "TrafficHigh" },
-        { 370, "Horizontal" }, { 371, "Vertical" }, { 372, "Horizontal2" }, { 373, "Vertical2" }, { 374, "RightMouse" }, { 375, "Shift" } };
+        { 370, "Horizontal" }, { 371, "Vertical" }, { 372, "Horizontal2" }, { 373, "Vertical2" }, { 374, "RightMouse" }, { 375, "Shift" },
+        { 376, "RightMouseButton" }, { ActionsConstants.Undo, "Undo" }, { ActionsConstants.Redo, "Redo" }, { ActionsConstants.EndEdit, "EndEdit" }, { ActionsConstants.CameraToDefault, "CameraToDefault" } };
 
     /// <summary>
     /// The instructor's environment and user behaviour actions.

@@ -46,7 +46,7 @@ namespace RouteCreator
 			route = r;
 		}
 
-		public T Create<T>(Node parent) where T : Node
+		public T Create<T>(Node parent = null) where T : Node
 		{
 			// Throws KeyNotFoundException for a Node type with no matching public field below.
 			var prefab = dictionary[typeof(T)];

@@ -1,5 +1,9 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
+using TellaDor.Services;
 using UnityEngine;
+using Zenject;
 
 namespace RouteCreator
 {
@@ -8,7 +12,11 @@ namespace RouteCreator
 
         [SerializeField] DependencySolver dependencySolver;
 
-        public event Action<Route> onRouteCompleted;
+        [Inject] ITrainingManagerEditorGlobalService globalService;
+
+        public event Action<Route> onUserVehicleRouteCompleted;
+
+        int[] trafficVehicles;
 
         Route route;
 
@@ -25,6 +33,14 @@ namespace RouteCreator
 
             dependencySolver.Initialize(routeEditor);
             dependencySolver.SetRoute(route);
+        }
+
+        /// <summary>
+        /// Edits the user vehicle's route of the exercise open in the editor that holds this manager.
+        /// </summary>
+        public void InitializeInScene()
+        {
+            Initialize(globalService.Exercise.TrainingManagerExercise.Routes.userVehicle, GetComponentInParent<IRouteEditor>());
         }
 
         /// <summary>
@@ -60,7 +76,7 @@ namespace RouteCreator
             }
         }
 
-        public void CreateRoute()
+        public void CreateUserVehicleRoute()
         {
             RemoveRoot();
 
@@ -72,7 +88,17 @@ namespace RouteCreator
             root.Expand(new ExpandStream(-1, -1));
         }
 
-        public void Dispose()
+        /// <summary>
+        /// Builds a new route that the traffic vehicles of these types play.
+        /// </summary>
+        public void CreateTrafficRoute(IEnumerable<VehicleFactory.TrafficVehicleInfo.Id> vehicles)
+        {
+            trafficVehicles = vehicles.Select(v => (int)v).ToArray();
+            dependencySolver.SetRoute(new Route());
+            CreateUserVehicleRoute();
+        }
+
+        public void FinalizeInScene()
         {
             RemoveRoot();
         }
@@ -93,13 +119,21 @@ namespace RouteCreator
 
         void RouteCompletedHandler(Route newRoute)
         {
+            if (trafficVehicles != null)
+            {
+                newRoute.info.vehicleType = trafficVehicles;
+                globalService.Exercise.TrainingManagerExercise.Routes.traffic.Add(newRoute);
+                trafficVehicles = null;
+                dependencySolver.SetRoute(route);
+                return;
+            }
             // With no subscriber the completed route is dropped and the held route stays
             // unchanged.
-            if (onRouteCompleted != null)
+            if (onUserVehicleRouteCompleted != null)
             {
                 route = newRoute;
                 dependencySolver.SetRoute(route);
-                onRouteCompleted.Invoke(newRoute);
+                onUserVehicleRouteCompleted.Invoke(newRoute);
             }
         }
     }

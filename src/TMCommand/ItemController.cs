@@ -5,26 +5,36 @@ using UnityEngine;
 namespace TMCommand
 {
     /// <summary>
-    /// Links an item placed in the editor to its entry in the exercise: the entry follows the
-    /// item's transform and leaves or rejoins the exercise's list with the item.
+    /// The options panel of an item placed in the editor, and the link to its entry in the
+    /// exercise: the entry follows the item's transform and leaves or rejoins the exercise's list
+    /// with the item.
     /// </summary>
-    public class ItemController : MonoBehaviour
+    public class ItemController : PanelController
     {
-        public IList Items;
-        public object Item;
+        private IList _items;
+        private object _item;
+
+        /// <summary>
+        /// Links the item to its entry in the exercise's list.
+        /// </summary>
+        public void SetEntry(IList items, object item)
+        {
+            _items = items;
+            _item = item;
+        }
 
         public void AddItemToXML()
         {
-            if (!Items.Contains(Item))
+            if (!_items.Contains(_item))
             {
-                Items.Add(Item);
+                _items.Add(_item);
             }
             UpdateValues();
         }
 
         public void DeleteItemFromXML()
         {
-            Items.Remove(Item);
+            _items.Remove(_item);
         }
 
         public void MoveItem()
@@ -45,12 +55,12 @@ namespace TMCommand
         public void UpdateValues()
         {
             Transform t = transform;
-            if (Item is TMSpawnPoint spawnPoint)
+            if (_item is TMSpawnPoint spawnPoint)
             {
                 spawnPoint.Position = t.position;
                 spawnPoint.Angle = t.eulerAngles;
             }
-            else if (Item is TMTrigger trigger)
+            else if (_item is TMTrigger trigger)
             {
                 trigger.Position = t.position;
                 trigger.Angle = t.eulerAngles;
@@ -62,6 +72,17 @@ namespace TMCommand
         {
             DeleteItemFromXML();
             Destroy(gameObject);
+        }
+
+        public void ShowMoveGizmo()
+        {
+            _tmSceneService.ShowMoveGizmo(gameObject);
+        }
+
+        public void Delete()
+        {
+            EnablePanel(false);
+            _tmSceneService.Execute(new DeleteItemCommand(gameObject));
         }
     }
 }

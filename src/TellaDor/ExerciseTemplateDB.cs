@@ -37,5 +37,13 @@ namespace TellaDor
         {
             return Templates.FirstOrDefault(t => t.Id == id);
         }
+
+        /// <summary>
+        /// The file's first template.
+        /// </summary>
+        public ExerciseTemplate GetTemplate()
+        {
+            return Templates.FirstOrDefault();
+        }
     }
 }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Xml.Serialization;
 using TrainingManager;
 
@@ -28,6 +29,9 @@ namespace TellaDor
         public string Title;
 
         public string Description;
+
+        [XmlArrayItem("Parameter")]
+        public List<ExerciseTemplateParameter> Parameters = new List<ExerciseTemplateParameter>();
 
         /// <summary>
         /// The Training Manager exercise the template was made with, if any.

@@ -8,6 +8,10 @@ namespace TrainingManager
     /// </summary>
     public class TmExercise
     {
+        /// <summary>
+        /// The product the exercise was made for.
+        /// </summary>
+        public string Product;
         public List<TMGoal> Goals;
         public List<TMSpawnPoint> SpawnPoints = new List<TMSpawnPoint>();
         public List<TMTrigger> Triggers = new List<TMTrigger>();

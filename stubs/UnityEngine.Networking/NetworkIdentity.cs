@@ -33,6 +33,8 @@ namespace UnityEngine.Networking
         public NetworkConnection clientAuthorityOwner;
         public bool hasAuthority = true;
         public bool localPlayerAuthority;
+        public bool isServer => NetworkServer.active;
+        public bool isClient => NetworkClient.active;
 
         public bool AssignClientAuthority(NetworkConnection conn)
         {

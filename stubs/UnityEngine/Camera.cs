@@ -5,6 +5,7 @@ namespace UnityEngine
     {
         public float fieldOfView = 60f;
         public int cullingMask = -1;
+        public float farClipPlane = 1000f;
 
         /// <summary>
         /// The ray from the camera through a screen point, with the field of view and the screen's

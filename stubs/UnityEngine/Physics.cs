@@ -6,6 +6,8 @@ namespace UnityEngine
 {
     public static partial class Physics
     {
+        public static bool queriesHitTriggers { get; set; } = true;
+
         private static HashSet<(Collider, Collider)> s_Overlapping = new HashSet<(Collider, Collider)>();
 
         internal static void Simulate()

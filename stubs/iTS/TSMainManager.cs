@@ -63,9 +63,9 @@ public class TSLaneConnector
 {
     public enum Direction
     {
-        Straight,
         Left,
-        Right
+        Right,
+        Straight
     }
 
     public Direction direction;

@@ -37,6 +37,8 @@ namespace TellaDor.Configuration
 
         public Dictionary<string, ExerciseTemplate> ExerciseTemplatesDB { get; private set; }
 
+        public List<string> ProductExercises => ExerciseTemplatesDB.Keys.ToList();
+
         public void Initialize()
         {
             var document = XDocument.Load(Path.Combine(Application.streamingAssetsPath, FileName));

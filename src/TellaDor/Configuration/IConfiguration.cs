@@ -50,5 +50,10 @@ namespace TellaDor.Configuration
         /// The product's exercise templates, by id.
         /// </summary>
         Dictionary<string, ExerciseTemplate> ExerciseTemplatesDB { get; }
+
+        /// <summary>
+        /// The ids of the product's exercise templates.
+        /// </summary>
+        List<string> ProductExercises { get; }
     }
 }

@@ -12,6 +12,19 @@ namespace TellaDor.Configuration
     {
         [XmlElement("ResultsParam")]
         public List<ResultsParam> Parameters = new List<ResultsParam>();
+
+        public ResultsParam GetParamByID(string key)
+        {
+            return Parameters.Find(p => p.key == key);
+        }
+
+        public static ResultDB LoadConfigFile(string path)
+        {
+            using (var reader = System.Xml.XmlReader.Create(path, new System.Xml.XmlReaderSettings { DtdProcessing = System.Xml.DtdProcessing.Ignore, XmlResolver = null }))
+            {
+                return (ResultDB)new XmlSerializer(typeof(ResultDB), new XmlRootAttribute("ResultsParameters")).Deserialize(reader);
+            }
+        }
     }
 
     [Serializable]
@@ -49,5 +62,13 @@ namespace TellaDor.Configuration
         public string LocutionKey;
 
         public string[] Data;
+
+        /// <summary>
+        /// A copy whose locution is the localized text.
+        /// </summary>
+        public ResultsParamValue CloneLocalized(TellaDor.Services.ILocalizationService localization)
+        {
+            return new ResultsParamValue { ID = ID, LocutionKey = localization.Get(LocutionKey), Data = Data };
+        }
     }
 }

@@ -74,12 +74,7 @@ namespace TellaDor.Services
 
         public void ChangeScreen(string screenName, object screenData)
         {
-            CloseAllPopups();
-            if (ObjectUtil.IsNotNull(_screen))
-            {
-                _screen.HideScreen();
-                Object.Destroy(((Component)_screen).gameObject);
-            }
+            HideAllScreens();
             GameObject screenObject = CreatePrefab(screenName);
             _screen = screenObject.GetComponent<IHScreen>();
             _screen.InitializeScreen();
@@ -124,6 +119,17 @@ namespace TellaDor.Services
             _popups[_popups.Count - 1].Key.Close();
             _popups.RemoveAt(_popups.Count - 1);
             Top?.GoFront();
+        }
+
+        public void HideAllScreens()
+        {
+            CloseAllPopups();
+            if (ObjectUtil.IsNotNull(_screen))
+            {
+                _screen.HideScreen();
+                Object.Destroy(((Component)_screen).gameObject);
+                _screen = null;
+            }
         }
 
         public void CloseAllPopups()

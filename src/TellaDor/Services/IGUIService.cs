@@ -27,6 +27,11 @@ namespace TellaDor.Services
 
         void CloseAllPopups();
 
+        /// <summary>
+        /// Closes the popups and takes the screen shown away.
+        /// </summary>
+        void HideAllScreens();
+
         void EvaluatePopupSignal(string signal);
 
         void ShowMessage(IHUDMessage message);

@@ -10,6 +10,8 @@ namespace TellaDor.Services
 
         bool GetButtonDown(ButtonKey key);
 
+        bool GetButtonDown(int actionId);
+
         float GetAxis(int actionId);
 
         void SubscribeButtonPressed(Action<InputEventData> callback, int actionId);

@@ -1,4 +1,6 @@
+using System;
 using TellaDor.Services.Locutions;
+using TrainingManager;
 
 namespace TellaDor.Services
 {
@@ -9,7 +11,12 @@ namespace TellaDor.Services
     {
         ExerciseTemplate Exercise { get; }
         string ExercisePath { get; }
+        DataSources DataSources { get; }
+        event Action OnLoadExerciseTemplateSuccess;
         void AddScriptToRemove(string fileName);
         TMExerciseLocution GetLocution(string key);
+        void SaveExerciseTemplate();
+        int ValidateExercise();
+        string FirstWrongItem(int errorId);
     }
 }

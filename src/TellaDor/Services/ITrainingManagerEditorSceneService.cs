@@ -1,17 +1,26 @@
+using RouteCreator;
 using TMCommand;
 using UnityEngine;
 
 namespace TellaDor.Services
 {
     /// <summary>
-    /// The Training Manager editor's scene, where items are placed: the item selection, the
-    /// options panel shown for it and the move gizmo.
+    /// The Training Manager editor's scene, where items are placed as edits that can be undone:
+    /// the item selection, the options panel shown for it and the move gizmo.
     /// </summary>
-    public interface ITrainingManagerEditorSceneService : ISceneService
+    public interface ITrainingManagerEditorSceneService : ISceneService, IRouteEditor
     {
         GameObject CreateItem(GameObject prefab, TMItemType type, Vector3 ground, Quaternion q);
 
-        PanelController ItemOptionsPanel { get; set; }
+        GameObject GetPrefab(TMItemType type);
+
+        void Execute(ITMCommand command);
+
+        void Undo();
+
+        void Redo();
+
+        bool GizmoShowing { get; }
 
         bool IsItemSelected();
 

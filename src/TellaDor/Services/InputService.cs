@@ -32,7 +32,9 @@ namespace TellaDor.Services
 
         public bool GetButton(int actionId) => Player.GetButton(actionId);
 
-        public bool GetButtonDown(ButtonKey key) => Player.GetButtonDown(GetActionId(key.ToString()));
+        public bool GetButtonDown(ButtonKey key) => GetButtonDown(GetActionId(key.ToString()));
+
+        public bool GetButtonDown(int actionId) => Player.GetButtonDown(actionId);
 
         public float GetAxis(int actionId) => Player.GetAxis(actionId);
 

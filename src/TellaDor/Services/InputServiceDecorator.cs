@@ -26,6 +26,8 @@ namespace TellaDor.Services
 
         public virtual bool GetButtonDown(ButtonKey key) => _inputService.GetButtonDown(key);
 
+        public virtual bool GetButtonDown(int actionId) => _inputService.GetButtonDown(actionId);
+
         public virtual float GetAxis(int actionId) => _inputService.GetAxis(actionId);
 
         public void SubscribeButtonPressed(Action<InputEventData> callback, int actionId) => _inputService.SubscribeButtonPressed(callback, actionId);

@@ -7,5 +7,6 @@ namespace TellaDor.Services
     /// </summary>
     public class SpawnPointDescriptor : MonoBehaviour
     {
+        public Vector3 CalculatedSpawnPoint => transform.position;
     }
 }

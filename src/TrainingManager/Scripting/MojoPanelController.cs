@@ -27,9 +27,7 @@ namespace TrainingManager.Scripting
         {
             foreach (var script in scripts)
             {
-                var tab = Instantiate(tabPrefab, transform);
-                tab.text = FileIO.ReadScript(System.IO.Path.GetDirectoryName(_tmGlobalService.ExercisePath), script.FileName);
-                _tabs[script.MethodName] = tab;
+                AddTab(script.MethodName).text = FileIO.ReadScript(System.IO.Path.GetDirectoryName(_tmGlobalService.ExercisePath), script.FileName);
             }
         }
 
@@ -51,7 +49,34 @@ namespace TrainingManager.Scripting
 
         public bool IsScriptsCodeOk()
         {
+            ValidateScriptsInTabs();
             return _errors.Count == 0;
+        }
+
+        /// <summary>
+        /// Writes each tab's script into the exercise's scripts folder, as the file the exercise
+        /// names for its method or as METHOD.mojo, and lists it in the exercise.
+        /// </summary>
+        protected void WriteScripts(List<TMScript> scripts)
+        {
+            var folder = System.IO.Path.GetDirectoryName(_tmGlobalService.ExercisePath);
+            foreach (var tab in _tabs)
+            {
+                var script = scripts.Find(s => s.MethodName == tab.Key) ?? new TMScript { FileName = tab.Key + ".mojo", MethodName = tab.Key };
+                FileIO.WriteScript(tab.Value.text, folder, script.FileName);
+                scripts.AddWithCheck(script);
+            }
+        }
+
+        /// <summary>
+        /// A tab for a script of the method, empty until it is typed in.
+        /// </summary>
+        public TMP_InputField AddTab(string methodName)
+        {
+            var tab = Instantiate(tabPrefab, transform);
+            tab.name = methodName;
+            _tabs[methodName] = tab;
+            return tab;
         }
     }
 }

@@ -10,5 +10,11 @@ namespace TellaDor.Services.SceneryService
         public bool SceneryHasLake;
         public Vector3 unusedAssetsPosition;
         public PhysicMaterial[] allowedGrounds = new PhysicMaterial[0];
+
+        /// <summary>
+        /// The lowest and highest heights of the scenery's ground, between which the editor's map
+        /// view zooms.
+        /// </summary>
+        public HeightRange Height = new HeightRange();
     }
 }

@@ -1,30 +1,167 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Xml.Serialization;
+using TellaDor.Configuration;
 using TellaDor.Services.Locutions;
+using TrainingManager;
+using UnityEngine;
 using Zenject;
 
 namespace TellaDor.Services.TrainingManager
 {
     /// <summary>
-    /// Keeps the exercise open in the editor, its path, and the script files to delete when it is
-    /// saved.
+    /// Keeps the exercise open in the editor, its path, its texts and the script files to delete
+    /// when it is saved; validates it and saves it as a template file with its locutions beside it.
     /// </summary>
-    public class TrainingManagerEditorGlobalService : ITrainingManagerEditorGlobalService
+    public class TrainingManagerEditorGlobalService : TrainingManagerGlobalService, ITrainingManagerEditorGlobalService
     {
-        [Inject] private ILocalizationService _localization;
-
         public ExerciseTemplate Exercise { get; set; }
         public string ExercisePath { get; set; }
         public TrainingManagerEditorFreeRouteManager TMFreeRouteManager { get; set; }
+        public ILocalizationService Localization => localizationService;
+        public DataSources DataSources { get; } = new DataSources();
+        public TMSpawnPointsManager TMSpawnPointsManager { get; private set; }
+        public TMGoalsManager TMGoalsManager { get; private set; }
+
+        public event Action OnLoadExerciseTemplateSuccess;
+
         private readonly List<string> _scriptsToRemove = new List<string>();
+        private TMExerciseLocutions _locutions = new TMExerciseLocutions();
+
+        [Inject]
+        private void Construct()
+        {
+            DataSources.Initialize(configuration, localizationService);
+        }
+
+        public static string SystemExercisePath()
+        {
+            return Path.Combine(Application.streamingAssetsPath, "TrainingManager");
+        }
+
+        /// <summary>
+        /// Opens the exercise of the file, or a new one for the scenario when the file does not
+        /// exist yet; the exercise takes the file's name as its id.
+        /// </summary>
+        public void LoadExerciseTemplate(string path)
+        {
+            ExercisePath = path;
+            _locutions = new TMExerciseLocutions();
+            _scriptsToRemove.Clear();
+            if (File.Exists(path))
+            {
+                Exercise = (ExerciseTemplate)LoadExercise(path);
+                _locutions = LoadLocutionsFromFile(CalculateLocutionsFilePath(path));
+            }
+            else
+            {
+                var id = Path.GetFileNameWithoutExtension(path);
+                Exercise = new ExerciseTemplate { Id = id, Scenery = ContextService.GetVariableValue<string>("SCENARIO"), Title = id + "_title", TrainingManagerExercise = new TmExercise() };
+                Exercise.Parameters.Add(new ExerciseTemplateParameter { key = "SCENARIO", value = Exercise.Scenery });
+                ContextService.CurrentExerciseConfiguration = new ExerciseConfiguration(Exercise);
+                AddOrModifyExerciseLocution(Exercise.Title, id, false);
+            }
+            Exercise.TrainingManagerExercise.Goals = Exercise.TrainingManagerExercise.Goals ?? new List<TMGoal>();
+            TMSpawnPointsManager = new TMSpawnPointsManager(Exercise.TrainingManagerExercise.SpawnPoints);
+            TMGoalsManager = new TMGoalsManager(Exercise.TrainingManagerExercise.Goals);
+            OnLoadExerciseTemplateSuccess?.Invoke();
+        }
 
         public TMExerciseLocution GetLocution(string key)
         {
-            return new TMExerciseLocution { key = key, text = _localization.Get(key) };
+            return new TMExerciseLocution { key = key, text = localizationService.Get(key) };
+        }
+
+        /// <summary>
+        /// Sets the text of an exercise locution (a goal's text when it names a goal), adding it
+        /// when the exercise has none of that key.
+        /// </summary>
+        public void AddOrModifyExerciseLocution(string key, string text, bool isGoal)
+        {
+            var locution = _locutions.Locutions.FirstOrDefault(l => l.key == key);
+            if (locution == null)
+            {
+                _locutions.Locutions.Add(new TMExerciseLocution { key = key, text = text });
+            }
+            else
+            {
+                locution.text = text;
+            }
+            localizationService.AddText(new Dictionary<string, string> { { key, text } });
+        }
+
+        public void LocalizeGoals(List<TMGoal> goals)
+        {
+            goals.ForEach(goal => goal.Text = localizationService.Get(goal.Alias));
         }
 
         public void AddScriptToRemove(string fileName)
         {
             _scriptsToRemove.Add(fileName);
+        }
+
+        /// <summary>
+        /// Copies a file the exercise uses into its folder ("images" or "videos"), replacing one of
+        /// the same name when asked to.
+        /// </summary>
+        public void CopyResource(string path, ResourceType type, bool overwrite)
+        {
+            var folder = Path.Combine(Path.GetDirectoryName(ExercisePath), type == ResourceType.Image ? "images" : "videos");
+            Directory.CreateDirectory(folder);
+            File.Copy(path, Path.Combine(folder, Path.GetFileName(path)), overwrite);
+        }
+
+        /// <summary>
+        /// 0 when the exercise can be played, else the id of the first rule it breaks: 16 with no
+        /// spawn point, 19 with a trigger whose script file is missing, 22 with no goal.
+        /// </summary>
+        public int ValidateExercise()
+        {
+            var exercise = Exercise.TrainingManagerExercise;
+            if (exercise.SpawnPoints.Count == 0)
+            {
+                return 16;
+            }
+            if (FirstTriggerWithMissingScript() != null)
+            {
+                return 19;
+            }
+            return exercise.Goals.Count == 0 ? 22 : 0;
+        }
+
+        public string FirstWrongItem(int errorId)
+        {
+            return errorId == 19 ? FirstTriggerWithMissingScript().Name : string.Empty;
+        }
+
+        private TMTrigger FirstTriggerWithMissingScript()
+        {
+            var scripts = Path.Combine(Path.GetDirectoryName(ExercisePath), "scripts");
+            return Exercise.TrainingManagerExercise.Triggers.FirstOrDefault(t => t.Scripts.Any(s => !File.Exists(Path.Combine(scripts, s.FileName))));
+        }
+
+        /// <summary>
+        /// Writes the exercise's template file and its locutions file, and deletes the scripts
+        /// removed from it.
+        /// </summary>
+        public void SaveExerciseTemplate()
+        {
+            var folder = Path.GetDirectoryName(ExercisePath);
+            Directory.CreateDirectory(Path.Combine(folder, "scripts"));
+            Directory.CreateDirectory(Path.Combine(folder, "locutions"));
+            using (var writer = new StreamWriter(ExercisePath))
+            {
+                new XmlSerializer(typeof(ExerciseTemplateDB)).Serialize(writer, new ExerciseTemplateDB { Templates = { Exercise } });
+            }
+            using (var writer = new StreamWriter(Path.Combine(folder, "locutions", Exercise.Id + "_en.loc")))
+            {
+                new XmlSerializer(typeof(TMExerciseLocutions), new XmlRootAttribute("TMExerciseLocutions")).Serialize(writer, _locutions);
+            }
+            _scriptsToRemove.ForEach(file => File.Delete(Path.Combine(folder, "scripts", file)));
+            _scriptsToRemove.Clear();
+            Debug.Log("Training Manager: exercise saved to " + ExercisePath);
         }
     }
 }

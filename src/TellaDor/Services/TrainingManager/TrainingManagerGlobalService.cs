@@ -100,7 +100,7 @@ namespace TellaDor.Services.TrainingManager
         /// exercise name followed by anything ending in "loc". For example, turn.tm matches
         /// locutions/turn_en.loc. If the folder is missing, locutionDir is null and this throws.
         /// </summary>
-        private string CalculateLocutionsFilePath(string path)
+        protected static string CalculateLocutionsFilePath(string path)
         {
             var pathDir = Path.GetDirectoryName(path);
             var fileName = Path.GetFileNameWithoutExtension(path);
@@ -116,7 +116,7 @@ namespace TellaDor.Services.TrainingManager
             return string.Empty;
         }
 
-        private static TMExerciseLocutions LoadLocutionsFromFile(string path)
+        protected static TMExerciseLocutions LoadLocutionsFromFile(string path)
         {
             TMExerciseLocutions items = new TMExerciseLocutions();
             var file = new FileStream(path, FileMode.Open);

@@ -1,0 +1,9 @@
+namespace RouteCreator
+{
+    /// <summary>
+    /// The lane a route starts on, from the point chosen on it.
+    /// </summary>
+    public class LaneFromNode : Lane
+    {
+    }
+}

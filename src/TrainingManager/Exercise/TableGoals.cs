@@ -1,0 +1,9 @@
+namespace TrainingManager.Exercise
+{
+    /// <summary>
+    /// The goals table of an exercise page.
+    /// </summary>
+    public static class TableGoals
+    {
+    }
+}
