@@ -28,7 +28,7 @@ public static class Program
         var config = new List<Param>();
         var input = new Dictionary<int, List<Action>>();
         int frames = 300;
-        bool menu = false;
+        bool menu = false, editor = false;
         for (int i = 0; i < args.Length; i++)
         {
             switch (args[i])
@@ -72,6 +72,16 @@ public static class Program
                 case "--menu":
                     menu = true;
                     break;
+                case "--editor":
+                    editor = true;
+                    break;
+                case "--point":
+                    int pointFrame = int.Parse(args[++i]), point = ActionId("RightMouseButton");
+                    var position = new Vector3(float.Parse(args[++i], CultureInfo.InvariantCulture), float.Parse(args[++i], CultureInfo.InvariantCulture), 0f);
+                    At(input, pointFrame, () => Input.SetMousePosition(position));
+                    At(input, pointFrame, () => ReInput.controllers.CustomControllers[0].SetButtonValue(point, true));
+                    At(input, pointFrame + 1, () => ReInput.controllers.CustomControllers[0].SetButtonValue(point, false));
+                    break;
                 case "--vr":
                     UnityEngine.XR.XRDevice.isPresent = true;
                     break;
@@ -100,7 +110,7 @@ public static class Program
             }
         }
 
-        var scene = mode.HasValue && !menu ? Start(mode.Value, parameters, config) : StartMenu(config, mode ?? Mode.Simulation);
+        var scene = mode.HasValue && !menu ? Start(mode.Value, parameters, config, editor) : StartMenu(config, mode ?? Mode.Simulation);
 
         EngineLoop.FrameStarted += () =>
         {
@@ -128,9 +138,9 @@ public static class Program
     /// Loads the project context and the first scene, as the engine does when the program starts;
     /// the configuration overrides are the project context's "overrideParams".
     /// </summary>
-    public static SceneContext Start(Mode mode, List<Param> parameters, List<Param> config = null)
+    public static SceneContext Start(Mode mode, List<Param> parameters, List<Param> config = null, bool editor = false)
     {
-        CreateProjectContext(mode, config);
+        CreateProjectContext(mode, config, editor);
         if (mode != Mode.Debug)
         {
             var context = ProjectContext.Instance.Container.Resolve<IContextService>();
@@ -152,12 +162,13 @@ public static class Program
         return SceneContext.Create(new GameObject("SceneInstallers").AddComponent<MenuSceneInstaller>());
     }
 
-    private static void CreateProjectContext(Mode mode, List<Param> config)
+    private static void CreateProjectContext(Mode mode, List<Param> config, bool editor = false)
     {
         var projectObject = new GameObject("ProjectInstallers");
         UnityEngine.Object.DontDestroyOnLoad(projectObject);
         var projectInstaller = projectObject.AddComponent<ProjectInstaller>();
         projectInstaller.mode = mode;
+        projectInstaller.editor = editor;
         var overrides = projectObject.AddComponent<OverrideConfigParams>();
         typeof(OverrideConfigParams).GetField("overrideParams", BindingFlags.NonPublic | BindingFlags.Instance)
             .SetValue(overrides, config ?? new List<Param>());

@@ -57,9 +57,14 @@ namespace TellaDor.Installers
 
         public Mode mode = Mode.Simulation;
 
+        /// <summary>
+        /// In the TrainingManager mode, the Training Manager editor rather than the exercise.
+        /// </summary>
+        public bool editor;
+
         public override void InstallBindings()
         {
-            Container.Bind<ISimulatorModes>().FromInstance(new SimulatorModeService(mode)).AsSingle();
+            Container.Bind<ISimulatorModes>().FromInstance(new SimulatorModeService(mode, editor)).AsSingle();
             Container.BindInterfacesTo<GlobalConfiguration>().AsSingle();
             Container.Bind<IContextService>().To<ContextService>().AsSingle();
             Container.Bind<ICoroutineService>().To<CoroutineService>().FromNewComponentOnNewGameObject().AsSingle().NonLazy();
@@ -78,7 +83,14 @@ namespace TellaDor.Installers
             Container.DeclareSignal<ExitGUIControlSignal>();
             Container.DeclareSignal<ErrorGUIControlSignal>();
             Container.DeclareSignal<SimClosingNetSessionSignal>();
-            Container.Bind<ITrainingManagerGlobalService>().To<TrainingManagerGlobalService>().AsSingle();
+            if (editor)
+            {
+                Container.BindInterfacesAndSelfTo<TrainingManagerEditorGlobalService>().AsSingle();
+            }
+            else
+            {
+                Container.Bind<ITrainingManagerGlobalService>().To<TrainingManagerGlobalService>().AsSingle();
+            }
             Container.BindInterfacesTo<GlobalLocutionService>().FromNewComponentOnNewGameObject().AsSingle();
             Container.Bind<IGlobalSceneryService>().To<GlobalSceneryService>().AsSingle();
             Container.BindInterfacesTo<BundleService>().AsSingle();

@@ -72,8 +72,9 @@ namespace TellaDor.Installers
         public override void InstallBindings()
         {
             var mode = _simulatorModes.Mode;
-            Container.BindInstance(PluginsByMode[mode]).WithId("orchestratorPlugins");
-            Container.BindInstance(ServicesByMode[mode]).WithId("initializationOrder");
+            var editor = _simulatorModes.IsTrainingManagerMode();
+            Container.BindInstance(editor ? TrainingManagerEditorInstaller.Plugins : PluginsByMode[mode]).WithId("orchestratorPlugins");
+            Container.BindInstance(editor ? TrainingManagerEditorInstaller.Services(ServicesByMode[mode]) : ServicesByMode[mode]).WithId("initializationOrder");
             Container.BindInstance(testParameters.ToDictionary(p => p.key, p => p.value)).WithId("testParameters");
             Container.Bind<IHUDMessage>().FromInstance(new IndicationMessageData(string.Empty, string.Empty)).AsSingle();
             Container.BindInterfacesTo<GlobalOrchestratorFromList>().AsSingle();
@@ -99,10 +100,17 @@ namespace TellaDor.Installers
             {
                 Container.Bind<IExerciseConfigurationPlugin>().To<TrainingManagerExerciseConfigurationPlugin>().AsSingle();
                 Container.Bind<ITMLoaderPlugin>().To<TMLoaderPlugin>().AsSingle();
-                Container.BindInterfacesAndSelfTo<TrainingManagerSceneService>().FromComponentInNewPrefabResource("TrainingManager/TrainingManagerSceneService").AsSingle();
                 FreeRoutesInstaller.Install(Container);
                 CircuitLinesInstaller.Install(Container);
-                LaunchTrainingManagerExercise();
+                if (editor)
+                {
+                    TrainingManagerEditorInstaller.Install(Container, testParameters);
+                }
+                else
+                {
+                    Container.BindInterfacesAndSelfTo<TrainingManagerSceneService>().FromComponentInNewPrefabResource("TrainingManager/TrainingManagerSceneService").AsSingle();
+                    LaunchTrainingManagerExercise();
+                }
             }
             else
             {
@@ -157,7 +165,10 @@ namespace TellaDor.Installers
             Container.Bind<IEnvironmentComponents>().To<EnvironmentComponents>().AsSingle();
             Container.Bind<Legacy.Culling.CullingManager>().AsSingle().NonLazy();
             Container.BindInterfacesTo<VegetationService>().FromNewComponentOnNewGameObject().AsSingle();
-            Container.BindInterfacesTo<AWSCameraService>().FromComponentInNewPrefabResource("Cameras/AWSCameraService").AsSingle();
+            if (!editor)
+            {
+                Container.BindInterfacesTo<AWSCameraService>().FromComponentInNewPrefabResource("Cameras/AWSCameraService").AsSingle();
+            }
             Container.BindInterfacesTo<GameObjectCreationService>().FromNewComponentOnNewGameObject().AsSingle();
             Container.BindInstance(UnityEngine.ScriptableObject.CreateInstance<ScenesDataSetting>());
             Container.BindInterfacesTo<SceneryService>().AsSingle();

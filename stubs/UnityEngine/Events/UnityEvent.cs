@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine: UnityEngine.Events (UnityAction delegates and UnityEvent with runtime listeners).
+// Stand-in for UnityEngine: UnityEngine.Events (UnityAction delegates and UnityEvent with runtime listeners and the persistent calls a prefab keeps).
 using System;
 using System.Collections.Generic;
 
@@ -44,7 +44,34 @@ namespace UnityEngine.Events
             m_Listeners.Clear();
         }
 
-        public int GetPersistentEventCount() => 0;
+        [SerializeField]
+        private List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
+
+        /// <summary>
+        /// A call kept with the event, as a prefab keeps it: its target is the clone's in a clone.
+        /// </summary>
+        public void AddPersistentListener(Object target, string methodName, object argument = null)
+        {
+            m_PersistentCalls.Add(new PersistentCall { target = target, methodName = methodName, argument = argument });
+        }
+
+        public int GetPersistentEventCount() => m_PersistentCalls.Count;
+
+        protected void InvokePersistent()
+        {
+            foreach (PersistentCall call in m_PersistentCalls.ToArray())
+            {
+                call.target.GetType().GetMethod(call.methodName).Invoke(call.target, call.argument == null ? new object[0] : new[] { call.argument });
+            }
+        }
+
+        [Serializable]
+        private class PersistentCall
+        {
+            public Object target;
+            public string methodName;
+            public object argument;
+        }
     }
 
     [Serializable]
@@ -54,7 +81,11 @@ namespace UnityEngine.Events
 
         public void RemoveListener(UnityAction call) => RemoveDelegate(call);
 
-        public void Invoke() => InvokeAll(d => ((UnityAction)d)());
+        public void Invoke()
+        {
+            InvokePersistent();
+            InvokeAll(d => ((UnityAction)d)());
+        }
     }
 
     [Serializable]

@@ -1,0 +1,120 @@
+using TellaDor.HUD.Prefabs;
+using TMCommand;
+using TrainingManager;
+using TrainingManager.UI;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// The Training Manager editor's menus: the editor menu (views, undo and redo, scripts, goals,
+/// validation and saving), the add-item menu, the dialog and the goals dialog.
+/// </summary>
+[ResourceAsset("TrainingManager/TrainingManagerEditorMenu")]
+public class TrainingManagerEditorMenuPrefab : IResourceBuilder
+{
+    public Object Build()
+    {
+        var root = new GameObject("TrainingManagerEditorMenu");
+        var menu = root.AddComponent<TMRuntimeMenu>();
+        var configMenu = HudPrefabs.Child(menu, "ConfigMenu").AddComponent<TMConfigMenu>();
+        var dialogManager = HudPrefabs.Child(menu, "DialogManager").AddComponent<TMDialogManager>();
+        var goals = HudPrefabs.Child(menu, "Goals").AddComponent<TMGoalsComponentController>();
+        dialogManager._wizardPagesController = HudPrefabs.Child(menu, "Wizard").AddComponent<WizardPagesController>();
+        dialogManager._globalExerciseParams = HudPrefabs.Child(menu, "ExerciseParams").AddComponent<GlobalExerciseParamsController>();
+
+        var canvas = EditorPrefabs.Canvas(menu, "EditorMenu");
+        menu.canvas = canvas;
+        Serialize(menu, "button2DView", EditorPrefabs.Button(canvas.transform, "View2DButton", "2D", menu, "Use2DCamera"));
+        Serialize(menu, "button3DView", EditorPrefabs.Button(canvas.transform, "View3DButton", "3D", menu, "Use3DCamera"));
+        Serialize(menu, "buttonUndo", EditorPrefabs.Button(canvas.transform, "UndoButton", "Undo", menu, "Undo"));
+        Serialize(menu, "buttonRedo", EditorPrefabs.Button(canvas.transform, "RedoButton", "Redo", menu, "Redo"));
+        var programPanel = ScriptsPanel(canvas, "ProgramPanel");
+        Serialize(menu, "programPanel", programPanel);
+        Serialize(menu, "_tmRuntimeController", ScriptsTabs<MojoRuntimeController>(programPanel, "RuntimeScripts"));
+        Serialize(menu, "_tmUserVehicleController", ScriptsTabs<MojoUserVehicleController>(programPanel, "UserVehicleScripts"));
+        var locutionsPanel = ScriptsPanel(canvas, "LocutionsPanel");
+        Serialize(menu, "locutionsPanel", locutionsPanel);
+        Serialize(menu, "buttonDevelop", EditorPrefabs.Button(canvas.transform, "DevelopButton", "Scripts", menu, "ToggleBlockingPanel", programPanel));
+        Serialize(menu, "buttonLocutions", EditorPrefabs.Button(canvas.transform, "LocutionsButton", "Locutions", menu, "ToggleBlockingPanel", locutionsPanel));
+        EditorPrefabs.Button(canvas.transform, "GoalsButton", "Goals", goals, "ShowGoalsPopup");
+        var validate = EditorPrefabs.Button(canvas.transform, "ValidateButton", "Validate", menu, "ValidateExercise");
+        Serialize(menu, "validationButtonImage", validate.GetComponent<Image>());
+        EditorPrefabs.Button(canvas.transform, "SaveButton", "Save", menu, "SaveExercise");
+        Serialize(menu, "vegetationLayerIcon", EditorPrefabs.Button(canvas.transform, "VegetationButton", "Vegetation", menu, "ToggleVegetation").GetComponent<Image>());
+        Serialize(menu, "buildingsLayerIcon", EditorPrefabs.Button(canvas.transform, "BuildingsButton", "Buildings", menu, "ToggleBuildings").GetComponent<Image>());
+        EditorPrefabs.Button(canvas.transform, "CloseButton", "Close", menu, "ShowClosePopup");
+        goals.TableTmExerciseGoals = HudPrefabs.Child(canvas.transform, "GoalsTable").AddComponent<TableExerciseGoals>();
+
+        AddItemMenu(root);
+        Dialog(root);
+        GoalsDialog(root, dialogManager, goals);
+        return root;
+    }
+
+    private static void Serialize(Object target, string field, object value)
+    {
+        HudPrefabs.Serialized(target, field, value);
+    }
+
+    private static GameObject ScriptsPanel(GameObject canvas, string name)
+    {
+        var panel = HudPrefabs.Child(canvas.transform, name);
+        panel.SetActive(false);
+        return panel;
+    }
+
+    private static T ScriptsTabs<T>(GameObject panel, string name) where T : TrainingManager.Scripting.MojoPanelController
+    {
+        var tabs = HudPrefabs.Child(panel.transform, name).AddComponent<T>();
+        tabs.tabPrefab = new GameObject("ScriptTab").AddComponent<TMPro.TMP_InputField>();
+        return tabs;
+    }
+
+    private static void AddItemMenu(GameObject root)
+    {
+        var canvas = EditorPrefabs.Canvas(root.transform, "AddItemMenu");
+        var addItem = canvas.AddComponent<AddItemController>();
+        addItem.panel = HudPrefabs.Child(canvas.transform, "AddItemPanel");
+        addItem.panel.SetActive(false);
+        EditorPrefabs.Button(addItem.panel.transform, "SpawnPointButton", "Spawn point", addItem, "AddItem", (int)TMItemType.SpawnPoint);
+        EditorPrefabs.Button(addItem.panel.transform, "TriggerButton", "Trigger", addItem, "AddItem", (int)TMItemType.Trigger);
+        addItem.PalletButton = EditorPrefabs.Button(addItem.panel.transform, "PalletButton", "Pallet", addItem, "AddItem", (int)TMItemType.Pallet).gameObject;
+        addItem.AssetButton = EditorPrefabs.Button(addItem.panel.transform, "AssetButton", "Asset", addItem, "AddItem", (int)TMItemType.Asset).gameObject;
+        addItem.LogSimAssetButton = EditorPrefabs.Button(addItem.panel.transform, "LogSimAssetButton", "LogSim asset", addItem, "AddItem", (int)TMItemType.LogSimAsset).gameObject;
+        addItem.LogSimAssetButton.SetActive(false);
+    }
+
+    private static void Dialog(GameObject root)
+    {
+        var canvas = EditorPrefabs.Canvas(root.transform, "TMRuntimeDialog");
+        var dialog = canvas.AddComponent<TMRuntimeDialog>();
+        var popup = HudPrefabs.Child(canvas.transform, "Popup").AddComponent<InfoPopupController>();
+        popup.title = EditorPrefabs.Label(popup, "Title");
+        popup.subtitle = EditorPrefabs.Label(popup, "Subtitle");
+        popup.content = EditorPrefabs.Label(popup, "Content");
+        popup.icon = HudPrefabs.Child(popup, "Icon").AddComponent<Image>();
+        Serialize(dialog, "infoPopupController", popup);
+        Serialize(dialog, "okTitleText", "tm_validation_ok");
+        Serialize(dialog, "errorTitleText", "tm_validation_error");
+        Serialize(dialog, "savedTitleText", "tm_exercise_saved");
+        var options = HudPrefabs.Child(canvas.transform, "Options");
+        Serialize(dialog, "options", options);
+        Serialize(dialog, "confirmButton", EditorPrefabs.Button(options.transform, "ConfirmButton", "Accept", null, null));
+        Serialize(dialog, "cancelButton", EditorPrefabs.Button(options.transform, "CancelDialogButton", "Cancel", null, null));
+        Serialize(dialog, "closeButton", EditorPrefabs.Button(canvas.transform, "CloseDialogButton", "Close", null, null));
+    }
+
+    private static void GoalsDialog(GameObject root, TMDialogManager dialogManager, TMGoalsComponentController goals)
+    {
+        var canvas = EditorPrefabs.Canvas(root.transform, "GoalsDialog", false);
+        dialogManager.GoalsDialogInstance = canvas;
+        goals.GoalsDialog = canvas.AddComponent<GoalsDialog>();
+        goals.GoalsDialog.Goals = HudPrefabs.Child(canvas.transform, "GoalsList").AddComponent<ListViewGoals>();
+        dialogManager.GoalAlias = EditorPrefabs.Field(canvas.transform, "GoalAliasField");
+        dialogManager.GoalText = EditorPrefabs.Field(canvas.transform, "GoalTextField");
+        dialogManager.GoalCount = EditorPrefabs.Field(canvas.transform, "GoalCountField");
+        var store = EditorPrefabs.Button(canvas.transform, "StoreGoalButton", "Accept", dialogManager, "StoreGoal");
+        store.onClick.AddPersistentListener(dialogManager, "CloseGoalsDialog");
+        EditorPrefabs.Button(canvas.transform, "CancelGoalButton", "Cancel", goals, "CancelGoal");
+    }
+}

@@ -1,0 +1,66 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using RouteCreator;
+using TellaDor.Configuration;
+using TellaDor.Services;
+using TellaDor.Services.AWSCamera;
+using TellaDor.Services.Orchestrator.Plugins;
+using TellaDor.Services.TrainingManager;
+using TrainingManager;
+using TrainingManager.Signals;
+using UnityEngine;
+using Zenject;
+
+namespace TellaDor.Installers
+{
+    /// <summary>
+    /// Binds the Training Manager editor's scene: it opens the exercise given as "TMFilePath" (a
+    /// new one when the file does not exist yet) and binds the editor scene service with its
+    /// camera, menus, item and route creators, and the circuit line and free route editors.
+    /// </summary>
+    public static class TrainingManagerEditorInstaller
+    {
+        private const string MenuPrefab = "TrainingManager/TrainingManagerEditorMenu";
+
+        public static readonly List<Type> Plugins = OrchestratorPluginsConfigurations.TrainingManagerConfiguration;
+
+        /// <summary>
+        /// The Training Manager services, with the editor's scene service in place of the one
+        /// that plays the exercise.
+        /// </summary>
+        public static List<Type> Services(List<Type> trainingManagerServices)
+        {
+            return trainingManagerServices.Select(s => s == typeof(ITrainingManagerSceneService) ? typeof(ITrainingManagerEditorSceneService) : s).ToList();
+        }
+
+        public static void Install(DiContainer container, List<Param> parameters)
+        {
+            var file = parameters.FirstOrDefault(p => p.key == "TMFilePath");
+            var path = file != null ? file.value : Path.Combine(TrainingManagerEditorGlobalService.SystemExercisePath(), "NewExercise", "NewExercise.tm");
+            container.Resolve<TrainingManagerEditorGlobalService>().LoadExerciseTemplate(path);
+
+            container.DeclareSignal<Camera2DModeSignal>();
+            container.DeclareSignal<Camera3DModeSignal>();
+            container.DeclareSignal<CameraOrthoModeSignal>();
+            container.DeclareSignal<CameraSliderZoom>();
+            container.DeclareSignal<CameraEnableMovement>();
+            container.BindInterfacesAndSelfTo<TrainingManagerEditorCameraService>().AsSingle();
+            container.BindIFactory<LogicCameraSetting, CamParams, ILogicCamera>().FromComponentInNewPrefabResource("Cameras/TMEditorCamera");
+            container.Bind<IInputMapService>().To<InputMapService>().AsSingle();
+            container.Bind<IRegistryService>().To<RegistryService>().AsSingle();
+            container.BindInterfacesAndSelfTo<TrainingManagerEditorSceneService>().FromComponentInNewPrefabResource("TrainingManager/TrainingManagerEditorSceneService").AsSingle();
+            container.Bind<TMRuntimeMenu>().FromComponentInNewPrefabResource(MenuPrefab).AsSingle();
+            container.Bind<TMRuntimeDialog>().FromComponentInNewPrefabResource(MenuPrefab).AsSingle();
+            container.Bind<TMDialogManager>().FromComponentInNewPrefabResource(MenuPrefab).AsSingle();
+            container.Bind<global::TrainingManager.UI.TMConfigMenu>().FromComponentInNewPrefabResource(MenuPrefab).AsSingle();
+            container.Bind<AddItemController>().FromComponentInNewPrefabResource(MenuPrefab).AsSingle();
+            container.BindInterfacesAndSelfTo<TMInputToEntitiesManager>().FromNewComponentOnNewGameObject().AsSingle();
+            container.BindInterfacesAndSelfTo<TrainingManagerEditorFreeRouteManager>().FromNewComponentOnNewGameObject().AsSingle();
+            container.BindInterfacesAndSelfTo<TrainingManagerEditorCircuitLinesManager>().FromNewComponentOnNewGameObject().AsSingle();
+            container.BindFactory<FreeRouteController, FreeRouteController.FreeRouteFactory>();
+            container.BindFactory<CircuitLineController, CircuitLineController.LineControllerFactory>();
+        }
+    }
+}
