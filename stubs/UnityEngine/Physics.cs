@@ -21,7 +21,7 @@ namespace UnityEngine
             var overlapping = new HashSet<(Collider, Collider)>();
             foreach (var trigger in colliders.Where(c => c.isTrigger))
             {
-                foreach (var other in colliders.Where(c => c != trigger && c.bounds.Intersects(trigger.bounds)))
+                foreach (var other in colliders.Where(c => c != trigger && c.bounds.Intersects(trigger.bounds) && (HasBody(c) || HasBody(trigger))))
                 {
                     overlapping.Add((trigger, other));
                     if (!s_Overlapping.Contains((trigger, other)))
@@ -38,6 +38,11 @@ namespace UnityEngine
             }
             s_Overlapping = overlapping;
         }
+
+        /// <summary>
+        /// Trigger messages pass only where one of the two colliders moves with a rigidbody.
+        /// </summary>
+        private static bool HasBody(Collider collider) => collider.GetComponentInParent<Rigidbody>() != null;
 
         private static void Send(Collider target, string message, Collider other)
         {

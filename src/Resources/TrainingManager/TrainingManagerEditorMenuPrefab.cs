@@ -14,7 +14,7 @@ public class TrainingManagerEditorMenuPrefab : IResourceBuilder
 {
     public Object Build()
     {
-        var root = new GameObject("TrainingManagerEditorMenu");
+        var root = new GameObject("TrainingManagerEditorMenu", typeof(UnityEngine.EventSystems.EventSystem));
         var menu = root.AddComponent<TMRuntimeMenu>();
         var configMenu = HudPrefabs.Child(menu, "ConfigMenu").AddComponent<TMConfigMenu>();
         var dialogManager = HudPrefabs.Child(menu, "DialogManager").AddComponent<TMDialogManager>();
