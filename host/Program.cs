@@ -75,6 +75,9 @@ public static class Program
                 case "--editor":
                     editor = true;
                     break;
+                case "--file":
+                    SFB.StandaloneFileBrowser.ChosenPath = System.IO.Path.GetFullPath(args[++i]);
+                    break;
                 case "--point":
                     int pointFrame = int.Parse(args[++i]), point = ActionId("RightMouseButton");
                     var position = new Vector3(float.Parse(args[++i], CultureInfo.InvariantCulture), float.Parse(args[++i], CultureInfo.InvariantCulture), 0f);

@@ -14,7 +14,9 @@ namespace RouteCreator
         protected IRouteEditor routeEditor;
         protected TSLaneInfo[] lanes;
         private IDependencySolver _dependencySolver;
+        [NonSerialized]
         private readonly List<Node> _children = new List<Node>();
+        [NonSerialized]
         private readonly Dictionary<Node, Action<Upstream>> _upstreamHandlers = new Dictionary<Node, Action<Upstream>>();
 
         public Node Parent { get; private set; }

@@ -28,6 +28,7 @@ namespace TMCommand
             if (!_items.Contains(_item))
             {
                 _items.Add(_item);
+                Debug.Log("Training Manager editor: " + name + " in the exercise");
             }
             UpdateValues();
         }
@@ -35,6 +36,7 @@ namespace TMCommand
         public void DeleteItemFromXML()
         {
             _items.Remove(_item);
+            Debug.Log("Training Manager editor: " + name + " out of the exercise");
         }
 
         public void MoveItem()

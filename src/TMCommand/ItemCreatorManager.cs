@@ -56,8 +56,9 @@ namespace TMCommand
                 items = exercise.Triggers;
             }
             var item = Place(prefab, ground, q, items, entry);
+            item.name = (entry as TMSpawnPoint)?.Name ?? (entry as TMTrigger)?.Name ?? type.ToString();
+            Debug.Log("Training Manager editor: " + item.name + " placed at " + ground);
             item.GetComponent<ItemController>()?.AddItemToXML();
-            Debug.Log("Training Manager editor: " + type + " placed at " + ground);
             return item;
         }
 
@@ -69,11 +70,13 @@ namespace TMCommand
             var exercise = _tmGlobalService.Exercise.TrainingManagerExercise;
             foreach (var spawnPoint in exercise.SpawnPoints)
             {
-                Place(spawnPointPrefab, spawnPoint.Position, Quaternion.Euler(spawnPoint.Angle), exercise.SpawnPoints, spawnPoint);
+                Place(spawnPointPrefab, spawnPoint.Position, Quaternion.Euler(spawnPoint.Angle), exercise.SpawnPoints, spawnPoint).name = spawnPoint.Name;
             }
             foreach (var trigger in exercise.Triggers)
             {
-                Place(triggerPrefab, trigger.Position, Quaternion.Euler(trigger.Angle), exercise.Triggers, trigger).transform.localScale = trigger.Size;
+                var item = Place(triggerPrefab, trigger.Position, Quaternion.Euler(trigger.Angle), exercise.Triggers, trigger);
+                item.name = trigger.Name;
+                item.transform.localScale = trigger.Size;
             }
         }
 

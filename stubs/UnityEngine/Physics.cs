@@ -21,7 +21,7 @@ namespace UnityEngine
             var overlapping = new HashSet<(Collider, Collider)>();
             foreach (var trigger in colliders.Where(c => c.isTrigger))
             {
-                foreach (var other in colliders.Where(c => c != trigger && c.bounds.Intersects(trigger.bounds) && (HasBody(c) || HasBody(trigger))))
+                foreach (var other in colliders.Where(c => c != trigger && c.bounds.Intersects(trigger.bounds) && !Resting(c, trigger)))
                 {
                     overlapping.Add((trigger, other));
                     if (!s_Overlapping.Contains((trigger, other)))
@@ -40,9 +40,12 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Trigger messages pass only where one of the two colliders moves with a rigidbody.
+        /// A static collider and a trigger with no rigidbody between them never meet, as in the engine.
         /// </summary>
-        private static bool HasBody(Collider collider) => collider.GetComponentInParent<Rigidbody>() != null;
+        private static bool Resting(Collider a, Collider b)
+        {
+            return (a.gameObject.isStatic || b.gameObject.isStatic) && a.GetComponentInParent<Rigidbody>() == null && b.GetComponentInParent<Rigidbody>() == null;
+        }
 
         private static void Send(Collider target, string message, Collider other)
         {

@@ -1,74 +1,255 @@
-using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using RouteCreator;
+using TellaDor;
 using TellaDor.Services;
 using TellaDor.Services.Orchestrator;
-using TellaDor.Services.Orchestrator.Plugins;
+using TellaDor.Services.TrainingManager;
 using TellaDor.SimulatorModes;
 using TMCommand;
 using TrainingManager;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Tests
 {
     public class EditorTests : EngineTest
     {
-        private List<TMTrigger> _triggers;
-        private CommandManager _commands;
+        private TrainingManagerEditorGlobalService Editing => Resolve<TrainingManagerEditorGlobalService>();
+
+        private TmExercise Exercise => Editing.Exercise.TrainingManagerExercise;
 
         /// <summary>
-        /// The demo exercise loaded, and an item made for its gate trigger, kept in its trigger list.
+        /// The file of a new exercise, in a folder of its own.
         /// </summary>
-        private GameObject LoadGate()
+        private static string NewFile(string name)
         {
-            Start(Mode.TrainingManager, "TMFilePath=" + Path.Combine(Application.streamingAssetsPath, "TrainingManager", "Demo", "Demo.tm"), "SCENARIO=Circuit", "VEHICLE_TYPE=Car");
+            var folder = Path.Combine(Path.GetTempPath(), "TMEditor", System.Guid.NewGuid().ToString(), name);
+            return Path.Combine(folder, name + ".tm");
+        }
+
+        private void StartEditor(string file)
+        {
+            Editor = true;
+            StartLoaded(Mode.TrainingManager, "TMFilePath=" + file, "SCENARIO=Circuit", "VEHICLE_TYPE=Car");
+        }
+
+        private static void Click(string name)
+        {
+            Assert.True(EventSystem.current.Click(name));
+            EngineLoop.Step();
+        }
+
+        /// <summary>
+        /// A click in the editor's view at the screen point.
+        /// </summary>
+        private static void ClickAt(float x, float y)
+        {
+            Input.SetMousePosition(new Vector3(x, y, 0));
+            Set("RightMouseButton", 1f);
+            Set("RightMouseButton", 0f);
+        }
+
+        private static void Type(string field, string text)
+        {
+            EventSystem.current.Click(field);
+            Input.SetInputString(text);
+            EngineLoop.Step();
+        }
+
+        private static string Shown(string name)
+        {
+            return string.Join(" ", GameObject.Find(name).GetComponentsInChildren<Text>().Select(t => t.text).Concat(GameObject.Find(name).GetComponentsInChildren<TMPro.TMP_Text>().Select(t => t.text)));
+        }
+
+        private GameObject PlaceTrigger()
+        {
+            ClickAt(1200, 540);
+            Click("TriggerButton");
+            return GameObject.Find("Trigger1");
+        }
+
+        [Fact]
+        public void AnItemPlacedWithAClickIsUndoneAndRedoneInTheExercise()
+        {
+            StartEditor(NewFile("Placed"));
+            var item = PlaceTrigger();
+            var trigger = Assert.Single(Exercise.Triggers);
+            Assert.True(trigger.Position.x > 1f);
+            Assert.Equal(item.transform.position, trigger.Position);
+
+            Click("UndoButton");
+            Assert.Empty(Exercise.Triggers);
+            Assert.False(item.activeSelf);
+            Click("RedoButton");
+            Assert.Same(trigger, Assert.Single(Exercise.Triggers));
+            Assert.True(item.activeSelf);
+        }
+
+        [Fact]
+        public void AMovedAndDeletedItemIsUndoneAndRedoneAndANewEditDropsTheUndoneOnes()
+        {
+            StartEditor(NewFile("Edited"));
+            var item = PlaceTrigger();
+            var trigger = Exercise.Triggers[0];
+            var placed = trigger.Position;
+            var editor = Resolve<ITrainingManagerEditorSceneService>();
+
+            editor.Execute(new MoveItemCommand(item, placed, new Vector3(4, 1, 10)));
+            Assert.Equal(new Vector3(4, 1, 10), trigger.Position);
+            editor.Execute(new DeleteItemCommand(item));
+            Assert.Empty(Exercise.Triggers);
+            editor.Undo();
+            Assert.Same(trigger, Assert.Single(Exercise.Triggers));
+            editor.Undo();
+            Assert.Equal(placed, trigger.Position);
+            editor.Redo();
+            Assert.Equal(new Vector3(4, 1, 10), trigger.Position);
+
+            editor.Execute(new ScaleItemCommand(item, item.transform.localScale, new Vector3(2, 2, 2)));
+            editor.Undo();
+            editor.Execute(new RotateItemCommand(item, item.transform.rotation, Quaternion.Euler(0, 90, 0)));
+            editor.Redo();
+            Assert.Equal(new Vector3(1, 1, 1), trigger.Size);
+            Assert.Equal(90f, trigger.Angle.y, 3);
+        }
+
+        [Fact]
+        public void AGoalSetInTheGoalsDialogJoinsTheExerciseAndItsTable()
+        {
+            StartEditor(NewFile("Goals"));
+            Click("GoalsButton");
+            Type("GoalAliasField", "gate_goal");
+            Type("GoalTextField", "Gate reached");
+            Type("GoalCountField", "2");
+            Click("StoreGoalButton");
+
+            var goal = Assert.Single(Exercise.Goals);
+            Assert.Equal(2, goal.Repetitions);
+            Assert.Equal("gate_goal x2", Shown("GoalsTableItem0"));
+            Assert.False(Resolve<TMDialogManager>().GoalsDialogInstance.activeSelf);
+        }
+
+        [Fact]
+        public void TheExerciseIsValidatedAndSavedThenPlayed()
+        {
+            var file = NewFile("Saved");
+            StartEditor(file);
+            Click("ValidateButton");
+            Assert.Contains("The exercise has no spawn point", Shown("TMRuntimeDialog"));
+
+            ClickAt(1200, 540);
+            Click("SpawnPointButton");
+            Click("GoalsButton");
+            Type("GoalAliasField", "saved_goal");
+            Type("GoalTextField", "Gate reached");
+            Type("GoalCountField", "1");
+            Click("StoreGoalButton");
+            Click("SaveButton");
+            Assert.Contains("Exercise saved \"Saved\"", Shown("TMRuntimeDialog"));
+            var spawn = Exercise.SpawnPoints[0].Position;
+
+            Scene.Dispose();
+            EngineLoop.Reset();
+            Editor = false;
+            StartLoaded(Mode.TrainingManager, "TMFilePath=" + file, "SCENARIO=Circuit", "VEHICLE_TYPE=Car", "SESSION_TIME=60");
+            var played = ((IExerciseConfiguration)Resolve<IContextService>().CurrentExerciseConfiguration).ExerciseTemplate.TrainingManagerExercise;
+            Assert.Equal("saved_goal", Assert.Single(played.Goals).Alias);
+            Assert.Equal(spawn, Resolve<VehicleDynamics.IVehicleService>().MainVehicle.Model3D.transform.position);
+        }
+
+        [Fact]
+        public void AnExerciseOfAScenarioTheProductDoesNotOfferIsNotOpened()
+        {
+            var quarry = TMExerciseVariant("Demo", "OpenQuarry", s => s.Replace("<Scenery>Circuit</Scenery>", "<Scenery>Quarry</Scenery><Parameters><Parameter key=\"SCENARIO\" value=\"Quarry\" /></Parameters>"));
+            var circuit = TMExerciseVariant("Demo", "OpenCircuit", s => s.Replace("<Scenery>Circuit</Scenery>", "<Scenery>Circuit</Scenery><Parameters><Parameter key=\"SCENARIO\" value=\"Circuit\" /></Parameters>")
+                .Replace("<TrainingManagerExercise>", "<TrainingManagerExercise><Product>ST</Product>"));
+            StartEditor(NewFile("Open"));
+            try
+            {
+                SFB.StandaloneFileBrowser.ChosenPath = quarry;
+                Resolve<TMDialogManager>().OpenFileList((int)MediaType.Exercise);
+                EngineLoop.Step();
+                Assert.Contains("The exercise's scenario is not offered by this product", Shown("TMRuntimeDialog"));
+                Assert.Equal("Open", Editing.Exercise.Id);
+
+                SFB.StandaloneFileBrowser.ChosenPath = circuit;
+                Resolve<TMDialogManager>().OpenFileList((int)MediaType.Exercise);
+                EngineLoop.Step();
+                Assert.Equal("OpenCircuit", Editing.Exercise.Id);
+                Assert.Equal("tm_demo_goal_gate x1", Shown("GoalsTableItem0"));
+            }
+            finally
+            {
+                SFB.StandaloneFileBrowser.ChosenPath = null;
+            }
+        }
+
+        /// <summary>
+        /// Two lanes: the first three points along z, its connector turning right into the second.
+        /// </summary>
+        private void StartWithLanes()
+        {
+            Editor = true;
+            Start(Mode.TrainingManager, "TMFilePath=" + NewFile("Route"), "SCENARIO=Circuit", "VEHICLE_TYPE=Car");
             bool loaded = false;
             Resolve<IOrchestrator>().OnLoadComplete += () => loaded = true;
+            RunUntil(() => Object.FindObjectOfType<TSMainManager>() != null);
+            var first = new TSLaneInfo { points = Points(new Vector3(0, 0, 0), new Vector3(0, 0, 10), new Vector3(0, 0, 20)) };
+            first.connectors = new[] { new TSLaneConnector { nextLane = 1, direction = TSLaneConnector.Direction.Right, points = Points(new Vector3(0, 0, 20), new Vector3(5, 0, 25)) } };
+            var second = new TSLaneInfo { points = Points(new Vector3(5, 0, 25), new Vector3(15, 0, 25), new Vector3(25, 0, 25)) };
+            Object.FindObjectOfType<TSMainManager>().lanes = new[] { first, second };
             RunUntil(() => loaded);
-            _triggers = Resolve<IExerciseConfigurationPlugin>().ExerciseConfiguration.ExerciseTemplate.TrainingManagerExercise.Triggers;
-            _commands = new GameObject("Commands").AddComponent<CommandManager>();
-            var item = new GameObject("GateItem");
-            var controller = item.AddComponent<ItemController>();
-            controller.Items = _triggers;
-            controller.Item = _triggers[0];
-            item.transform.position = _triggers[0].Position;
-            return item;
+            Resolve<TrainingManagerEditorSceneService>().CreateUserVehicleRoute();
+            EngineLoop.Step();
+        }
+
+        private static TSPoints[] Points(params Vector3[] points)
+        {
+            return points.Select(p => new TSPoints { point = p }).ToArray();
+        }
+
+        private static void ClickLeaf<T>(Vector3 at) where T : Leaf
+        {
+            Object.FindObjectsOfType<T>().Single(l => l.GetType() == typeof(T) && l.transform.position == at).GetComponent<Button>().onClick.Invoke();
+            EngineLoop.Step();
         }
 
         [Fact]
-        public void AMovedAndDeletedItemIsUndoneAndRedoneInTheExercise()
+        public void AUserVehicleRouteIsBuiltFromTheLanesAndStartsTheExercise()
         {
-            var item = LoadGate();
-            var gate = _triggers[0];
+            StartWithLanes();
+            Assert.Equal(6, Object.FindObjectsOfType<AlignLeaf>().Length);
 
-            _commands.Execute(new MoveItemCommand(item, gate.Position, new Vector3(4, 1, 10)));
-            Assert.Equal(new Vector3(4, 1, 10), gate.Position);
-            _commands.Execute(new DeleteItemCommand(item));
-            Assert.Empty(_triggers);
-            Assert.False(item.activeSelf);
+            ClickLeaf<AlignLeaf>(new Vector3(0, 0, 10));
+            ClickLeaf<AlignLeaf>(new Vector3(5, 0, 25));
+            ClickLeaf<Leaf>(new Vector3(25, 0, 25));
+            Click("ConfirmRouteButton");
 
-            _commands.Undo();
-            Assert.Same(gate, Assert.Single(_triggers));
-            _commands.Undo();
-            Assert.Equal(new Vector3(0, 1, 10), gate.Position);
-            _commands.Redo();
-            Assert.Equal(new Vector3(4, 1, 10), gate.Position);
+            var route = Exercise.Routes.userVehicle;
+            Assert.Equal(new[] { new Vector3(0, 0, 10), new Vector3(0, 0, 20), new Vector3(0, 0, 20), new Vector3(5, 0, 25), new Vector3(5, 0, 25), new Vector3(15, 0, 25), new Vector3(25, 0, 25) }, route.Select(p => p.position));
+            Assert.Equal(RoutePoint.Direction.Right, route[2].direction);
+            var spawn = Assert.Single(Exercise.SpawnPoints);
+            Assert.Equal(new Vector3(0, 0, 10), spawn.Position);
+            Assert.True(spawn.InitialSpawnPoint);
+            Assert.Empty(Object.FindObjectsOfType<Leaf>());
         }
 
         [Fact]
-        public void ANewEditDropsTheUndoneOnesAndAnEmptyStackDoesNothing()
+        public void ARouteStartedOnTheLastPointOfALaneGoesOnOnlyByItsConnectors()
         {
-            var item = LoadGate();
-            var gate = _triggers[0];
-            _commands.Undo();
-            _commands.Redo();
+            StartWithLanes();
+            ClickLeaf<AlignLeaf>(new Vector3(0, 0, 20));
 
-            _commands.Execute(new ScaleItemCommand(item, item.transform.localScale, new Vector3(2, 2, 2)));
-            _commands.Undo();
-            _commands.Execute(new RotateItemCommand(item, item.transform.rotation, Quaternion.Euler(0, 90, 0)));
-            _commands.Redo();
-            Assert.Equal(new Vector3(1, 1, 1), gate.Size);
-            Assert.Equal(90f, gate.Angle.y, 3);
+            Assert.Single(Object.FindObjectsOfType<LaneWithOnlyStartNode>());
+            Assert.Equal(new Vector3(5, 0, 25), Assert.Single(Object.FindObjectsOfType<Leaf>()).transform.position);
+            ClickLeaf<AlignLeaf>(new Vector3(5, 0, 25));
+            Assert.Equal(new[] { new Vector3(15, 0, 25), new Vector3(25, 0, 25) }, Object.FindObjectsOfType<Leaf>().Select(l => l.transform.position).OrderBy(p => p.x));
+            ClickLeaf<Leaf>(new Vector3(15, 0, 25));
+            Click("ConfirmRouteButton");
+            Assert.Equal(new[] { new Vector3(0, 0, 20), new Vector3(0, 0, 20), new Vector3(5, 0, 25), new Vector3(5, 0, 25), new Vector3(15, 0, 25) }, Exercise.Routes.userVehicle.Select(p => p.position));
         }
     }
 }

@@ -55,6 +55,11 @@ namespace Tests
         /// </summary>
         protected Mode MenuMode = Mode.Simulation;
 
+        /// <summary>
+        /// Whether the next start in the TrainingManager mode opens the editor.
+        /// </summary>
+        protected bool Editor;
+
         protected EngineTest()
         {
             EngineLoop.Reset();
@@ -62,7 +67,7 @@ namespace Tests
 
         protected SceneContext Start(Mode mode, params string[] parameters)
         {
-            Scene = global::Program.Start(mode, Params(parameters), Params(Config));
+            Scene = global::Program.Start(mode, Params(parameters), Params(Config), Editor);
             return Scene;
         }
 

@@ -14,6 +14,7 @@ public class CircuitScene : ISceneBuilder
         var ground = new GameObject("Ground").AddComponent<BoxCollider>();
         ground.center = new Vector3(0, -0.5f, 0);
         ground.size = new Vector3(1000, 1, 1000);
+        ground.gameObject.isStatic = true;
         new GameObject("TSMainManager").AddComponent<TSMainManager>();
         new GameObject("SpawnPoint1").AddComponent<SpawnPointDescriptor>();
         new GameObject("SpawnPoint2").AddComponent<SpawnPointDescriptor>().transform.position = new Vector3(0, 0, 50);
