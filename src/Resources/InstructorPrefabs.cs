@@ -1,8 +1,12 @@
 using System.Collections.Generic;
+using TellaDor.Networking.Message;
+using TellaDor.Services;
 using TellaDor.Services.AWSCamera;
 using TellaDor.Services.EnvironmentService;
+using TellaDor.SimulatorModes;
 using UnityEngine;
 using UnityEngine.UI;
+using Zenject;
 
 namespace TellaDor.HUD.Prefabs
 {
@@ -38,7 +42,8 @@ namespace TellaDor.HUD.Prefabs
 
     /// <summary>
     /// The instructor's events panel: the traffic intensity, environment and user behaviour toggles,
-    /// each sending its PI action, the obstacle distance, the traffic events and the spawn points.
+    /// each sending its PI action, the obstacle distance, the traffic events, and the spawn points in a
+    /// simulation or the camera buttons in a replay.
     /// </summary>
     [ResourceAsset("InstructorEventsPanel")]
     public class InstructorEventsPanelPrefab : IResourceBuilder
@@ -85,10 +90,41 @@ namespace TellaDor.HUD.Prefabs
             behavior.NoneTirednessSelectable = Toggle(tiredness, tiredness, "NoneTiredness", RewiredActions.Of(TirednessLevel.NONE));
             behavior.MediumTirednessSelectable = Toggle(tiredness, tiredness, "MediumTiredness", RewiredActions.Of(TirednessLevel.MEDIUM));
             behavior.HighTirednessSelectable = Toggle(tiredness, tiredness, "HighTiredness", RewiredActions.Of(TirednessLevel.HIGH));
+            if (ProjectContext.Instance.Container.Resolve<ISimulatorModes>().IsReplayMode())
+            {
+                Cameras(panel);
+                return panel;
+            }
             HDES_PI_Spawn spawn = HudPrefabs.Child(panel.transform, "Spawn").AddComponent<HDES_PI_Spawn>();
             ToggleGroup spawns = spawn.gameObject.AddComponent<ToggleGroup>();
             spawn.SpawnButtons = new List<Selectable> { SpawnPoint(spawns, 1), SpawnPoint(spawns, 2) };
             return panel;
+        }
+
+        /// <summary>
+        /// The instructor's camera buttons, where the instructor's cameras run: the student's
+        /// driving and next external view and a free view, for the instructor's camera, the
+        /// observer's, and the clone toggle that moves both.
+        /// </summary>
+        private static void Cameras(GameObject panel)
+        {
+            Transform cameras = HudPrefabs.Child(panel.transform, "Cameras").transform;
+            CameraButton(cameras, "CameraStudentDriving", CAMERA_TYPES.DRIVING_CAMERA, APPLY_ON_CAMERA.PI_CAMERA);
+            CameraButton(cameras, "CameraStudentExternal", CAMERA_TYPES.EXTERNAL_CAMERA, APPLY_ON_CAMERA.PI_CAMERA);
+            CameraButton(cameras, "CameraFree", CAMERA_TYPES.FREE_CAMERA, APPLY_ON_CAMERA.PI_CAMERA);
+            CameraButton(cameras, "ObserverStudentExternal", CAMERA_TYPES.EXTERNAL_CAMERA, APPLY_ON_CAMERA.PO_CAMERA);
+            CameraButton(cameras, "CameraClone", CAMERA_TYPES.FREE_CAMERA, APPLY_ON_CAMERA.BOTH).IsCloneButton = true;
+        }
+
+        private static HDES_PI_CameraButton CameraButton(Transform parent, string name, CAMERA_TYPES type, APPLY_ON_CAMERA applyOn)
+        {
+            GameObject item = HudPrefabs.Child(parent, name);
+            item.AddComponent<Toggle>();
+            HDES_PI_CameraButton button = item.AddComponent<HDES_PI_CameraButton>();
+            button.CameraButtonType = type;
+            button.ApplyOnCamera = applyOn;
+            button.ShowStudentCamera = true;
+            return button;
         }
 
         /// <summary>

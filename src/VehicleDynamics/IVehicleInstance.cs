@@ -19,6 +19,11 @@ namespace VehicleDynamics
         GameObject Model3D { get; }
 
         /// <summary>
+        /// The vehicle as it is drawn, which the other stations follow.
+        /// </summary>
+        Transform GraphicVehicle { get; }
+
+        /// <summary>
         /// Whether the vehicle has its dynamics and can drive.
         /// </summary>
         bool IsReady { get; }

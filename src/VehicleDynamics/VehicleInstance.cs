@@ -17,6 +17,8 @@ namespace VehicleDynamics
 
         public GameObject Model3D => gameObject;
 
+        public Transform GraphicVehicle => transform;
+
         public bool IsReady => ObjectUtil.IsNotNull(Dynamics);
 
         public IVehiclePerceptionController PerceptionController => GetComponent<IVehiclePerceptionController>();

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using TellaDor.HUD;
+using TellaDor.Services.AWSCamera;
 using TellaDor.Services.Infraction;
 using TellaDor.Services.Statistics;
 using UnityEngine;
@@ -7,7 +8,8 @@ using VehicleDynamics;
 
 /// <summary>
 /// The car: its dynamics, its body mesh, its perception and the braking of emergency areas, its
-/// network identity, the driver's camera pivot, its rear-view mirror and the horn pad that moves
+/// network identity, the driver's camera pivot (with the instructor's wider view from it), the
+/// part the instructor's cameras look at, its rear-view mirror and the horn pad that moves
 /// while the horn is pressed.
 /// </summary>
 [ResourceAsset("Vehicles/Car")]
@@ -36,7 +38,19 @@ public class Car : IResourceBuilder
         hornPad.pressedPosition = 10f;
         hornPad.buttonAxis = Axis.X;
         hornPad.transformToMove = hornPad.transform;
-        CarExternalCameras.AddPivot(gameObject, "Driver", TellaDor.Services.AWSCamera.PIVOT_TYPE.DRIVING, new Vector3(-0.35f, 1.2f, 0.1f));
+        var driver = CarExternalCameras.AddPivot(gameObject, "Driver", PIVOT_TYPE.DRIVING, new Vector3(-0.35f, 1.2f, 0.1f));
+        var instructorSetting = ScriptableObject.CreateInstance<LogicCameraSetting>();
+        instructorSetting.name = "PIDriverCameraSetting";
+        instructorSetting.CameraType = LOGIC_CAMERAS.PI;
+        instructorSetting.fieldOfView = 75f;
+        driver.gameObject.AddComponent<OverridePivotInPI>().Pivots.Add(new OverridePivotInPIType(PIVOT_TYPE.DRIVING)
+        {
+            OverrideCameraBehaviour = CAMERA_BEHAVIOUR.SIM_DRIVER_DETACHED,
+            OverridePICameraSetting = instructorSetting
+        });
+        var instructorPivot = new GameObject("PICameraPivot").AddComponent<PICameraPivotDescritor>();
+        instructorPivot.transform.SetParent(gameObject.transform, false);
+        new GameObject("PICameraTarget").transform.SetParent(instructorPivot.transform, false);
         return gameObject;
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using TellaDor.Networking.Message;
 using TellaDor.Services;
 using UnityEngine;
 using UnityEngine.EventSystems;

@@ -38,7 +38,7 @@ namespace TellaDor.Installers
         private static readonly Dictionary<Mode, List<Type>> PluginsByMode = new Dictionary<Mode, List<Type>>
         {
             { Mode.Simulation, OrchestratorPluginsConfigurations.SimulationConfiguration },
-            { Mode.Replay, OrchestratorPluginsConfigurations.ReplayConfiguration },
+            { Mode.Replay, OrchestratorPluginsConfigurations.ReplayConfiguration.Append(typeof(IExerciseInstantiatorPlugin)).ToList() },
             { Mode.TrainingManager, OrchestratorPluginsConfigurations.TrainingManagerConfiguration.Append(typeof(IExerciseInstantiatorPlugin)).ToList() },
             { Mode.Debug, OrchestratorPluginsConfigurations.DebugConfiguration.Append(typeof(IExerciseInstantiatorPlugin)).ToList() }
         };
@@ -46,7 +46,7 @@ namespace TellaDor.Installers
         private static readonly Dictionary<Mode, List<Type>> ServicesByMode = new Dictionary<Mode, List<Type>>
         {
             { Mode.Simulation, new List<Type> { typeof(ISceneryService), typeof(IDataBusService), typeof(ISceneGUIService), typeof(IVehicleService), typeof(ISceneAudioService), typeof(IAWSCameraService), typeof(ISceneVRService), typeof(IEnvironmentService), typeof(IVegetationService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IMiningOperationsService), typeof(IInfractionService), typeof(IStatisticService), typeof(IVehicleSpawnerService) } },
-            { Mode.Replay, new List<Type> { typeof(IDataBusService), typeof(ISceneGUIService), typeof(ITelemetryService) } },
+            { Mode.Replay, new List<Type> { typeof(IDataBusService), typeof(ISceneGUIService), typeof(IVehicleService), typeof(IAWSCameraService), typeof(ITelemetryService) } },
             { Mode.TrainingManager, new List<Type> { typeof(ISceneryService), typeof(IDataBusService), typeof(ISceneGUIService), typeof(IVehicleService), typeof(ISceneAudioService), typeof(IAWSCameraService), typeof(ISceneVRService), typeof(IEnvironmentService), typeof(IVegetationService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IInfractionService), typeof(IStatisticService), typeof(ITrainingManagerSceneService), typeof(IVehicleSpawnerService) } },
             { Mode.Debug, new List<Type> { typeof(ISceneryService), typeof(IDataBusService), typeof(ISceneGUIService), typeof(IVehicleService), typeof(ISceneAudioService), typeof(IAWSCameraService), typeof(ISceneVRService), typeof(IEnvironmentService), typeof(IVegetationService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IMiningOperationsService), typeof(IInfractionService), typeof(IStatisticService) } }
         };
@@ -119,6 +119,7 @@ namespace TellaDor.Installers
 
             Container.BindInterfacesTo<VehicleService>().FromNewComponentOnNewGameObject().AsSingle();
             Container.BindInterfacesTo<StatisticsService>().FromNewComponentOnNewGameObject().AsSingle();
+            Container.Bind<IVehicleFactoryService>().To<VehicleFactoryService>().AsSingle();
             if (mode == Mode.Replay)
             {
                 Container.BindInterfacesTo<ReplayDataBusService>().AsSingle();
@@ -130,7 +131,6 @@ namespace TellaDor.Installers
             {
                 Container.BindInterfacesTo<LiveDataBusService>().FromNewComponentOnNewGameObject().AsSingle();
                 Container.BindInterfacesTo<InfractionService>().FromNewComponentOnNewGameObject().AsSingle();
-                Container.Bind<IVehicleFactoryService>().To<VehicleFactoryService>().AsSingle();
                 Container.Bind<DataBusWriter>().FromNewComponentOnNewGameObject().AsSingle().NonLazy();
                 var vehicleInstaller = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load<GameObject>("Vehicles/VehicleAdditionalComponentsInstaller")).GetComponent<VehicleAdditionalComponentsInstaller>();
                 Container.Inject(vehicleInstaller);
@@ -157,7 +157,14 @@ namespace TellaDor.Installers
             Container.Bind<IEnvironmentComponents>().To<EnvironmentComponents>().AsSingle();
             Container.Bind<Legacy.Culling.CullingManager>().AsSingle().NonLazy();
             Container.BindInterfacesTo<VegetationService>().FromNewComponentOnNewGameObject().AsSingle();
-            Container.BindInterfacesTo<AWSCameraService>().FromComponentInNewPrefabResource("Cameras/AWSCameraService").AsSingle();
+            if (mode == Mode.Replay)
+            {
+                Container.BindInterfacesTo<AWSPIPOCameraService>().FromNewComponentOnNewGameObject().AsSingle();
+            }
+            else
+            {
+                Container.BindInterfacesTo<AWSCameraService>().FromComponentInNewPrefabResource("Cameras/AWSCameraService").AsSingle();
+            }
             Container.BindInterfacesTo<GameObjectCreationService>().FromNewComponentOnNewGameObject().AsSingle();
             Container.BindInstance(UnityEngine.ScriptableObject.CreateInstance<ScenesDataSetting>());
             Container.BindInterfacesTo<SceneryService>().AsSingle();

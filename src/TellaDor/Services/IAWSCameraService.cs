@@ -30,6 +30,8 @@ namespace TellaDor.Services
 
         GameObject CameraGameObject { get; }
 
+        LogicCameraSetting Setting { get; }
+
         void ApplyBreathalyerLevel(BreathalyzerLevel level);
 
         void ApplyTirednessLevel(TirednessLevel level);

@@ -17,16 +17,4 @@ namespace TellaDor.Services
 
         void RemoveCamera(Camera camera);
     }
-
-    /// <summary>
-    /// The instructor's and observer's cameras.
-    /// </summary>
-    public interface IAWSPIPOCameraService
-    {
-        ILogicCamera PICamera { get; }
-
-        ILogicCamera POLogicCamera { get; }
-
-        event TellaDor.Services.AWSCamera.CameraPivotChanged OnCameraPivotChanged;
-    }
 }

@@ -27,7 +27,11 @@ namespace TellaDor.Services.AWSCamera
         MAIN,
         EXTERNAL,
         VR,
-        OTHER
+        OTHER,
+        PI,
+        PI_EXTERNAL,
+        PO,
+        PO_EXTERNAL
     }
 
     public enum BreathalyzerLevel
@@ -137,6 +141,8 @@ namespace TellaDor.Services.AWSCamera
         void ChangeBehaviour(ILogicCamera camera, ICameraBehaviourData data);
 
         void ChangeRenderMode(ILogicCamera camera, LogicCameraSetting setting);
+
+        void ApplyUsing(ILogicCamera camera, Pivot pivot, CAMERA_BEHAVIOUR behaviour, GameObject target, LogicCameraSetting setting);
     }
 
     /// <summary>
@@ -184,6 +190,21 @@ namespace TellaDor.Services.AWSCamera
             {
                 screen.fieldOfView = setting.fieldOfView;
             }
+        }
+
+        /// <summary>
+        /// Places the camera on the pivot again with another behaviour and, when given, another setting.
+        /// </summary>
+        public void ApplyUsing(ILogicCamera camera, Pivot pivot, CAMERA_BEHAVIOUR behaviour, GameObject target, LogicCameraSetting setting)
+        {
+            var logicCamera = (LogicCamera)camera;
+            logicCamera.Behaviour = behaviour;
+            logicCamera.Pivot = pivot;
+            if (setting != null)
+            {
+                ChangeRenderMode(logicCamera, setting);
+            }
+            Debug.Log($"Camera {logicCamera.name}: {behaviour} on {target.name} with {logicCamera.Setting}");
         }
     }
 
