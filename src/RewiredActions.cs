@@ -3,7 +3,7 @@ using TellaDor.Services.EnvironmentService;
 
 /// <summary>
 /// The input actions a behaviour's action id is chosen from; here the ids of those that the
-/// instructor's panel sends, the environment's and the user behaviour's one per value of their choice, from the first id of
+/// instructor's panel sends, the environment's, the user behaviour's and the breakdowns' one per value of their choice, from the first id of
 /// the kind on.
 /// </summary>
 public static class RewiredActions
@@ -17,6 +17,8 @@ public static class RewiredActions
     public const int Intensity = 170;
     public const int Breathalyzer = 180;
     public const int Tiredness = 190;
+    public const int Restore = 198;
+    public const int Breakdown = 200;
 
     public static int Of(EnvironmentParams.TWeather weather) => Weather + (int)weather;
 
@@ -27,6 +29,8 @@ public static class RewiredActions
     public static int Of(BreathalyzerLevel level) => Breathalyzer + (int)level;
 
     public static int Of(TirednessLevel level) => Tiredness + (int)level;
+
+    public static int Of(VehicleDynamics.Breakdown.Id breakdown) => Breakdown + (int)breakdown;
 
     /// <summary>
     /// An environment action's name: its kind and value (WeatherRainy, DaytimeNight, IntensityHigh).

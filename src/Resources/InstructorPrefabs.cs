@@ -42,7 +42,7 @@ namespace TellaDor.HUD.Prefabs
 
     /// <summary>
     /// The instructor's events panel: the traffic intensity, environment and user behaviour toggles,
-    /// each sending its PI action, the obstacle distance, the traffic events, and the spawn points in a
+    /// each sending its PI action, the obstacle distance, the traffic events, and the failures and spawn points in a
     /// simulation or the camera buttons in a replay.
     /// </summary>
     [ResourceAsset("InstructorEventsPanel")]
@@ -95,10 +95,39 @@ namespace TellaDor.HUD.Prefabs
                 Cameras(panel);
                 return panel;
             }
+            Failures(panel);
             HDES_PI_Spawn spawn = HudPrefabs.Child(panel.transform, "Spawn").AddComponent<HDES_PI_Spawn>();
             ToggleGroup spawns = spawn.gameObject.AddComponent<ToggleGroup>();
             spawn.SpawnButtons = new List<Selectable> { SpawnPoint(spawns, 1), SpawnPoint(spawns, 2) };
             return panel;
+        }
+
+        /// <summary>
+        /// A toggle per breakdown the instructor can trigger (BreakdownEngineFailure…) and the
+        /// restore button, each sending its PI action.
+        /// </summary>
+        private static void Failures(GameObject panel)
+        {
+            HDES_PI_Failure failures = HudPrefabs.Child(panel.transform, "Failures").AddComponent<HDES_PI_Failure>();
+            failures.BreakdownSelectables = new List<BreakdownSelectable>();
+            foreach (VehicleDynamics.Breakdown.Id id in System.Enum.GetValues(typeof(VehicleDynamics.Breakdown.Id)))
+            {
+                if (id != VehicleDynamics.Breakdown.Id.NoFuel)
+                {
+                    failures.BreakdownSelectables.Add(Breakdown(Toggle(failures, null, "Breakdown" + id, RewiredActions.Of(id)), id));
+                }
+            }
+            GameObject restore = HudPrefabs.Child(failures, "BreakdownRestore");
+            restore.AddComponent<HDES_PI_Value>().actionId = RewiredActions.Restore;
+            failures.restoreButton = Breakdown(restore.AddComponent<Button>(), default(VehicleDynamics.Breakdown.Id));
+        }
+
+        private static BreakdownSelectable Breakdown(Selectable selectable, VehicleDynamics.Breakdown.Id id)
+        {
+            BreakdownSelectable breakdown = selectable.gameObject.AddComponent<BreakdownSelectable>();
+            breakdown.breakdown = id;
+            breakdown.component = selectable;
+            return breakdown;
         }
 
         /// <summary>

@@ -26,20 +26,21 @@ public class RewiredInputManager : IResourceBuilder
     /// Actions whose ids the program reads by number: the seat belt, the horn, escape, the restore
     /// of the breakdowns, the camera views and the instructor's traffic intensities.
     /// </summary>
-    private static readonly Dictionary<int, string> NumberedActions = new Dictionary<int, string> { { 32, "Belt" }, { 33, "Horn" }, { 101, "Escape" }, { 198, "Restore" },
+    private static readonly Dictionary<int, string> NumberedActions = new Dictionary<int, string> { { 32, "Belt" }, { 33, "Horn" }, { 101, "Escape" }, { RewiredActions.Restore, "Restore" },
         { 120, "CameraDriving" }, { 121, "CameraExternal" }, { 122, "CameraTraffic" }, { 123, "CameraScene" }, { 124, "CameraCinematic" },
         { 125, "CameraConfiguration" }, { RewiredActions.TrafficNone, "TrafficNone" }, { RewiredActions.TrafficLow, "TrafficLow" },
         { RewiredActions.TrafficModerate, "TrafficModerate" }, { RewiredActions.TrafficHigh, "TrafficHigh" },
         { 370, "Horizontal" }, { 371, "Vertical" }, { 372, "Horizontal2" }, { 373, "Vertical2" }, { 374, "RightMouse" }, { 375, "Shift" } };
 
     /// <summary>
-    /// The instructor's environment and user behaviour actions.
+    /// The instructor's environment, user behaviour and breakdown actions.
     /// </summary>
     private static IEnumerable<KeyValuePair<int, string>> EnvironmentActions()
     {
         return Names<EnvironmentParams.TWeather>("Weather", RewiredActions.Weather).Concat(Names<EnvironmentParams.TDaytime>("Daytime", RewiredActions.Daytime))
             .Concat(Names<EnvironmentParams.TIntensity>("Intensity", RewiredActions.Intensity))
-            .Concat(Names<BreathalyzerLevel>("Breathalyzer", RewiredActions.Breathalyzer)).Concat(Names<TirednessLevel>("Tiredness", RewiredActions.Tiredness));
+            .Concat(Names<BreathalyzerLevel>("Breathalyzer", RewiredActions.Breathalyzer)).Concat(Names<TirednessLevel>("Tiredness", RewiredActions.Tiredness))
+            .Concat(System.Enum.GetValues(typeof(VehicleDynamics.Breakdown.Id)).Cast<VehicleDynamics.Breakdown.Id>().Select(b => new KeyValuePair<int, string>(RewiredActions.Of(b), "Breakdown" + b)));
     }
 
     private static IEnumerable<KeyValuePair<int, string>> Names<T>(string kind, int first) where T : System.Enum

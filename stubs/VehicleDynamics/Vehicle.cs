@@ -1,5 +1,6 @@
 // Stand-in for the vehicle physics: one body whose interior components (ignition, engine, manual gearbox, pedals, brakes, wheels, fuel tank, breakdowns, sensors) hold the state that the input changes, with the simplest rule from pedals and gear to speed and rpm.
 using System;
+using System.Collections.Generic;
 using TellaDor.Services;
 using UnityEngine;
 using VehicleDynamics.Breakdown;
@@ -50,6 +51,9 @@ namespace VehicleDynamics
         private int _gear;
         private bool _engineOn, _keyOn, _handBrake, _noFuel;
         private Vector3 _acceleration;
+        private readonly Dictionary<int, Id> _breakdownActions = new Dictionary<int, Id>();
+        private readonly HashSet<Id> _breakdowns = new HashSet<Id>();
+        private int _restoreAction;
 
         public event Action<Breakdown.Breakdown> OnBrokendown;
         public event Action<Breakdown.Breakdown> OnRepaired;
@@ -158,6 +162,17 @@ namespace VehicleDynamics
             _input.SubscribeButtonPressed(OnIgnition, _ignitionAction);
             _input.SubscribeButtonPressed(OnKeyOn, _keyOnAction);
             _input.SubscribeButtonPressed(OnHandBrake, _handBrakeAction);
+            _restoreAction = _input.GetActionId("Restore");
+            _input.SubscribeButtonPressed(OnRestore, _restoreAction);
+            foreach (Id id in Enum.GetValues(typeof(Id)))
+            {
+                int action = _input.GetActionId("Breakdown" + id);
+                if (id != Id.NoFuel && action >= 0)
+                {
+                    _breakdownActions[action] = id;
+                    _input.SubscribeButtonPressed(OnBreakdown, action);
+                }
+            }
         }
 
         private void OnDestroy()
@@ -167,6 +182,11 @@ namespace VehicleDynamics
             _input.UnsubscribeButtonPressed(OnIgnition, _ignitionAction);
             _input.UnsubscribeButtonPressed(OnKeyOn, _keyOnAction);
             _input.UnsubscribeButtonPressed(OnHandBrake, _handBrakeAction);
+            _input.UnsubscribeButtonPressed(OnRestore, _restoreAction);
+            foreach (int action in _breakdownActions.Keys)
+            {
+                _input.UnsubscribeButtonPressed(OnBreakdown, action);
+            }
         }
 
         private void OnGearUp(InputEventData data) => _gear = Mathf.Min(_gear + 1, maxGear);
@@ -174,9 +194,34 @@ namespace VehicleDynamics
         private void OnGearDown(InputEventData data) => _gear = Mathf.Max(_gear - 1, -1);
 
         /// <summary>
-        /// The engine starts only with fuel in the tank.
+        /// The engine starts only with fuel in the tank and no engine failure.
         /// </summary>
-        private void OnIgnition(InputEventData data) => _engineOn = !_engineOn && fuel > 0f;
+        private void OnIgnition(InputEventData data) => _engineOn = !_engineOn && fuel > 0f && !_breakdowns.Contains(Id.EngineFailure);
+
+        /// <summary>
+        /// A breakdown's action breaks the vehicle down (an engine failure stops the engine).
+        /// </summary>
+        private void OnBreakdown(InputEventData data)
+        {
+            Id id = _breakdownActions[data.GetActionId()];
+            if (_breakdowns.Add(id))
+            {
+                _engineOn &= id != Id.EngineFailure;
+                OnBrokendown?.Invoke(new Breakdown.Breakdown(id, true));
+            }
+        }
+
+        /// <summary>
+        /// The restore action repairs every breakdown its action caused.
+        /// </summary>
+        private void OnRestore(InputEventData data)
+        {
+            foreach (Id id in new List<Id>(_breakdowns))
+            {
+                _breakdowns.Remove(id);
+                OnRepaired?.Invoke(new Breakdown.Breakdown(id, false));
+            }
+        }
 
         /// <summary>
         /// The key turned to its first position (on, engine off) or back.

@@ -1,8 +1,11 @@
+using System.Linq;
 using TellaDor.Services;
 using TellaDor.Services.AWSCamera;
 using TellaDor.SimulatorModes;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using VehicleDynamics;
 using Xunit;
 
 namespace Tests
@@ -14,6 +17,17 @@ namespace Tests
             StartLoaded(Mode.Replay, "ReplayFilePath=" + ReplayFile("SCENARIO=Circuit", "VEHICLE_TYPE=Car", "SESSION_TIME=60"));
             return Resolve<IAWSPIPOCameraService>();
         }
+
+        private void StartInstructorScreen(Mode mode, params string[] parameters)
+        {
+            StartLoaded(mode, parameters);
+            Input.SetKey(KeyCode.F2, true);
+            EngineLoop.Run(1);
+            Input.SetKey(KeyCode.F2, false);
+            EngineLoop.Run(1);
+        }
+
+        private static bool IsOn(string toggle) => GameObject.Find(toggle).GetComponent<Toggle>().isOn;
 
         private static string PivotOf(ILogicCamera camera) => ((LogicCamera)camera).Pivot?.Id;
 
@@ -39,10 +53,8 @@ namespace Tests
         [Fact]
         public void TheCameraButtonsMoveTheInstructorsCameraTheCloneViewMovesBothAndTheObserversButtonEndsIt()
         {
-            var cameras = StartReplay();
-            Input.SetKey(KeyCode.F2, true);
-            EngineLoop.Run(1);
-            Input.SetKey(KeyCode.F2, false);
+            StartInstructorScreen(Mode.Replay, "ReplayFilePath=" + ReplayFile("SCENARIO=Circuit", "VEHICLE_TYPE=Car", "SESSION_TIME=60"));
+            var cameras = Resolve<IAWSPIPOCameraService>();
 
             Click("CameraStudentExternal");
             Assert.Equal("Rear", PivotOf(cameras.PICamera));
@@ -57,7 +69,7 @@ namespace Tests
 
             Click("ObserverStudentExternal");
             Assert.False(cameras.CloneView);
-            Assert.False(GameObject.Find("CameraClone").GetComponent<UnityEngine.UI.Toggle>().isOn);
+            Assert.False(IsOn("CameraClone"));
             Assert.Equal("Rear", PivotOf(cameras.POLogicCamera));
             Assert.Equal("Side", PivotOf(cameras.PICamera));
 
@@ -67,6 +79,27 @@ namespace Tests
 
             Click("CameraStudentDriving");
             Assert.Equal("Driver", PivotOf(cameras.PICamera));
+        }
+    
+        [Fact]
+        public void AFailureTheInstructorTriggersBreaksTheStudentsVehicleDownUntilRestored()
+        {
+            StartInstructorScreen(Mode.Simulation, "SCENARIO=Circuit", "VEHICLE_TYPE=Car", "SESSION_TIME=60");
+            var car = (Vehicle)Resolve<IVehicleService>().MainVehicle.Dynamics;
+            Press("Ignition");
+            Assert.True(car.IsWorking());
+
+            Click("BreakdownEngineFailure");
+            RunUntil(() => IsOn("BreakdownEngineFailure"));
+            Assert.False(car.IsWorking());
+            Press("Ignition");
+            Assert.False(car.IsWorking());
+            Assert.False(IsOn("BreakdownLightsFailure"));
+
+            Click("BreakdownRestore");
+            RunUntil(() => !IsOn("BreakdownEngineFailure"));
+            Press("Ignition");
+            Assert.True(car.IsWorking());
         }
     }
 }

@@ -42,6 +42,7 @@ namespace TellaDor.Installers
             { "TellaDor.HUD.HDES_PI_UserBehavior", "TellaDor.HUD.HCOM_PI_UserBehavior" },
             { "TellaDor.HUD.HDES_PI_Spawn", "TellaDor.HUD.HCOM_PI_Spawn" },
             { "TellaDor.HUD.HDES_PI_CameraButton", "TellaDor.HUD.HCOM_PI_CameraButton" },
+            { "TellaDor.HUD.HDES_PI_Failure", "TellaDor.HUD.HCOM_PI_Failure" },
             { "TellaDor.HUD.HDES_PI_SpawnValue", "TellaDor.HUD.HCOM_PI_SpawnValue" },
             { "TellaDor.HUD.HDES_PI_ChargeLevel", "TellaDor.HUD.HCOM_PI_ChargeLevel" },
             { "TellaDor.HUD.HDES_PI_ChargeViscosity", "TellaDor.HUD.HCOM_PI_ChargeViscosity" },
