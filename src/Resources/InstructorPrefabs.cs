@@ -42,7 +42,8 @@ namespace TellaDor.HUD.Prefabs
 
     /// <summary>
     /// The instructor's events panel: the traffic intensity, environment and user behaviour toggles,
-    /// each sending its PI action, the obstacle distance, the traffic events, and the failures and spawn points in a
+    /// each sending its PI action, the obstacle distance, the traffic events, the vehicle's
+    /// telemetry, and the failures and spawn points in a
     /// simulation or the camera buttons in a replay.
     /// </summary>
     [ResourceAsset("InstructorEventsPanel")]
@@ -90,6 +91,9 @@ namespace TellaDor.HUD.Prefabs
             behavior.NoneTirednessSelectable = Toggle(tiredness, tiredness, "NoneTiredness", RewiredActions.Of(TirednessLevel.NONE));
             behavior.MediumTirednessSelectable = Toggle(tiredness, tiredness, "MediumTiredness", RewiredActions.Of(TirednessLevel.MEDIUM));
             behavior.HighTirednessSelectable = Toggle(tiredness, tiredness, "HighTiredness", RewiredActions.Of(TirednessLevel.HIGH));
+            HDES_PI_Telemetry telemetry = HudPrefabs.Child(panel.transform, "Telemetry").AddComponent<HDES_PI_Telemetry>();
+            telemetry.TelemetryCanvasGroup = HudPrefabs.Child(telemetry, "TelemetryCanvas").AddComponent<CanvasGroup>();
+            HudPrefabs.Child(telemetry.TelemetryCanvasGroup, "NoTelemetry");
             if (ProjectContext.Instance.Container.Resolve<ISimulatorModes>().IsReplayMode())
             {
                 Cameras(panel);

@@ -7,6 +7,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using VehicleDynamics;
 using Xunit;
+using Zenject;
 
 namespace Tests
 {
@@ -100,6 +101,18 @@ namespace Tests
             RunUntil(() => !IsOn("BreakdownEngineFailure"));
             Press("Ignition");
             Assert.True(car.IsWorking());
+        }
+    
+        [Fact]
+        public void TheTelemetryPanelSpawnsTheStudentsVehicleDashboardInARunningSimulation()
+        {
+            StartInstructorScreen(Mode.Simulation, "SCENARIO=Circuit", "VEHICLE_TYPE=Car", "SESSION_TIME=60");
+            var canvas = GameObject.Find("TelemetryCanvas").transform;
+
+            RunUntil(() => canvas.GetComponentInChildren<TellaDor.HUD.HCOM_SpeedometerHandler>() != null);
+            Assert.Null(GameObject.Find("NoTelemetry"));
+            var telemetry = (TellaDor.Services.Telemetry.GlobalTelemetryService)ProjectContext.Instance.Container.Resolve<TellaDor.Services.Telemetry.IGlobalTelemetryService>();
+            Assert.Same(Resolve<IVehicleService>().RemoteStaticInfo.HudData, telemetry.VehicleInfo);
         }
     }
 }

@@ -94,6 +94,7 @@ public class CarHudData : IResourceBuilder
         var hudData = ScriptableObject.CreateInstance<HUDVehicleData>();
         hudData.AdditionalIGPanel = Resources.Load<GameObject>("CarDashboard");
         hudData.instructorEventsPanel = Resources.Load<GameObject>("InstructorEventsPanel");
+        hudData.telemetryPanel = Resources.Load<GameObject>("CarDashboard");
         return hudData;
     }
 }

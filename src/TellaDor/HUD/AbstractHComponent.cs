@@ -16,6 +16,8 @@ namespace TellaDor.HUD
 
         protected IHScreen _screen;
 
+        protected object _screenData;
+
         protected ILocalizationService Localization
         {
             get { return _localization; }
@@ -28,6 +30,7 @@ namespace TellaDor.HUD
 
         public virtual void ShowComponent(object screenData)
         {
+            _screenData = screenData;
         }
 
         public virtual void ShowComponent()

@@ -1,10 +1,10 @@
 using System.Collections.Generic;
 using TellaDor.Services;
+using TellaDor.Services.Orchestrator;
 using TellaDor.SimulatorModes;
 using UnityEngine;
 using Zenject;
 using VehicleDynamics;
-using ObjectUtil = TellaDor.Services.ObjectUtil;
 using TellaDor.ZMS;
 using TellaDor.Services.Replay;
 using TellaDor.Services.Telemetry;

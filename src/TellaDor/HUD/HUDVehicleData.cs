@@ -3,7 +3,8 @@ using UnityEngine;
 namespace TellaDor.HUD
 {
     /// <summary>
-    /// The HUD settings a vehicle type brings: the monitor its fork mini camera shows on.
+    /// The HUD settings a vehicle type brings: the monitor its fork mini camera shows on, its panels
+    /// and the instructor's telemetry panel of it.
     /// </summary>
     public class HUDVehicleData : ScriptableObject
     {
@@ -18,5 +19,6 @@ namespace TellaDor.HUD
         public GameObject vehicleDashboard;
         public GameObject vehicleDashboardVR;
         public GameObject pivotDashboardVR;
+        public GameObject telemetryPanel;
     }
 }

@@ -43,6 +43,7 @@ namespace TellaDor.Installers
             { "TellaDor.HUD.HDES_PI_Spawn", "TellaDor.HUD.HCOM_PI_Spawn" },
             { "TellaDor.HUD.HDES_PI_CameraButton", "TellaDor.HUD.HCOM_PI_CameraButton" },
             { "TellaDor.HUD.HDES_PI_Failure", "TellaDor.HUD.HCOM_PI_Failure" },
+            { "TellaDor.HUD.HDES_PI_Telemetry", "TellaDor.HUD.HCOM_PI_Telemetry" },
             { "TellaDor.HUD.HDES_PI_SpawnValue", "TellaDor.HUD.HCOM_PI_SpawnValue" },
             { "TellaDor.HUD.HDES_PI_ChargeLevel", "TellaDor.HUD.HCOM_PI_ChargeLevel" },
             { "TellaDor.HUD.HDES_PI_ChargeViscosity", "TellaDor.HUD.HCOM_PI_ChargeViscosity" },
@@ -75,7 +76,7 @@ namespace TellaDor.Installers
             Container.Bind<IGUIService>().To<GUIService>().AsSingle();
             Container.BindInstance(DescriptorsToComponents).WithId("descriptorsToComponents");
             Container.BindInterfacesTo<LocalizationService>().AsSingle();
-            Container.Bind<IEventHUB>().To<EventHUB>().AsSingle();
+            Container.BindInterfacesTo<EventHUB>().AsSingle();
             Container.Bind<ProductFsmFactory>().AsSingle();
             Container.DeclareSignal<ExitGUIControlSignal>();
             Container.DeclareSignal<ErrorGUIControlSignal>();

@@ -76,7 +76,7 @@ namespace TellaDor.Installers
             Container.BindInstance(ServicesByMode[mode]).WithId("initializationOrder");
             Container.BindInstance(testParameters.ToDictionary(p => p.key, p => p.value)).WithId("testParameters");
             Container.Bind<IHUDMessage>().FromInstance(new IndicationMessageData(string.Empty, string.Empty)).AsSingle();
-            Container.BindInterfacesTo<GlobalOrchestratorFromList>().AsSingle();
+            Container.BindInterfacesAndSelfTo<GlobalOrchestratorFromList>().AsSingle();
             if (ServicesByMode[mode].Contains(typeof(IVehicleSpawnerService)))
             {
                 Container.Bind<ISpawnPointService>().To<SpawnPointService>().AsSingle();

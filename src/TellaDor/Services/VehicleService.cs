@@ -21,6 +21,8 @@ namespace TellaDor.Services
         [Inject] private SpawnRequestedSignalByTransform _spawnAtTransform;
         [Inject] private SpawnRequestedSignalByVectorQuaternion _spawnAtPosition;
         [Inject] private IVehicleDatabaseService _vehicleDatabase;
+        [Inject] private TellaDor.ZMS.IEventHUB _eventHub;
+        [Inject] private TellaDor.SimulatorModes.ISimulatorModes _simulatorModes;
 
         private VehicleInstance _vehicle;
         private UserVehicleHelper _staticInfo;
@@ -73,6 +75,10 @@ namespace TellaDor.Services
             _onVehicleReady = null;
             OnServiceReady?.Invoke(this);
             OnRemoteVehicle?.Invoke();
+            if (!_simulatorModes.IsReplayMode())
+            {
+                _eventHub.Publish<IVehicleService>(this);
+            }
         }
 
         public void SubscribeVehicleReady(Action callback)

@@ -34,6 +34,13 @@ namespace TellaDor.Services.Orchestrator
 
         public event Action OnLoadComplete;
 
+        /// <summary>
+        /// The simulation begins (load complete) and ends (the scene is left).
+        /// </summary>
+        public event Action OnGoToSimulationEvent;
+
+        public event Action OnBackFromSimulationEvent;
+
         public event Action<string, float> OnLoadProgress;
 
         public void SubscribeInitializeInScene(IInitializeInScene subscriber)
@@ -84,6 +91,7 @@ namespace TellaDor.Services.Orchestrator
             }
             Debug.Log("Orchestrator: load complete");
             OnLoadComplete?.Invoke();
+            OnGoToSimulationEvent?.Invoke();
         }
 
         /// <summary>
@@ -121,6 +129,7 @@ namespace TellaDor.Services.Orchestrator
         {
             if (OrchestratorReady)
             {
+                OnBackFromSimulationEvent?.Invoke();
                 foreach (var subscriber in _finalizeInExercise.Concat(_plugins.OfType<IFinalizeInExercise>()).ToList())
                 {
                     subscriber.FinalizeInExercise();

@@ -1,5 +1,7 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
+using TellaDor.Services.HttpServices;
 using TellaDor.Services.Network.Messages;
 using UnityEngine.Networking;
 
@@ -20,6 +22,18 @@ namespace TellaDor.Services.Replay
         private NetworkReader _reader;
 
         /// <summary>
+        /// The session recorded in the file last read, null before.
+        /// </summary>
+        public SessionInfo Session { get; private set; }
+
+        public event Action OnSessionInfoLoaded;
+
+        public static bool Exists(string filePath)
+        {
+            return !string.IsNullOrEmpty(filePath) && File.Exists(filePath);
+        }
+
+        /// <summary>
         /// Reads the exercise at the head of the file and keeps the file open at the first frame;
         /// false when the file does not exist.
         /// </summary>
@@ -35,7 +49,23 @@ namespace TellaDor.Services.Replay
             exercise.Deserialize(_reader);
             replayExercise.exerciseConfiguration = exercise.ExerciseConfiguration;
             replayExercise.ExerciseParams = exercise.ExerciseParameters;
+            Session = new SessionInfo
+            {
+                SessionId = Path.GetFileNameWithoutExtension(filePath),
+                Date = File.GetLastWriteTime(filePath).ToString("yyyy-MM-dd"),
+                Hour = File.GetLastWriteTime(filePath).ToString("HH:mm"),
+                StudentName = "-",
+                Scenery = ValueOf(exercise.ExerciseParameters, "SCENARIO"),
+                Vehicle = ValueOf(exercise.ExerciseParameters, "VEHICLE_TYPE")
+            };
+            OnSessionInfoLoaded?.Invoke();
             return true;
+        }
+
+        private static string ValueOf(Dictionary<string, string> parameters, string key)
+        {
+            string value;
+            return parameters.TryGetValue(key, out value) ? value : "-";
         }
     }
 }

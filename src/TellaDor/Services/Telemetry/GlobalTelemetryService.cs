@@ -4,6 +4,11 @@ namespace TellaDor.Services.Telemetry
     {
         public ITelemetryService TelemetryService { get; private set; }
 
+        /// <summary>
+        /// The HUD data of the vehicle whose telemetry the instructor's panel shows.
+        /// </summary>
+        public TellaDor.HUD.HUDVehicleData VehicleInfo { get; set; }
+
         public void SubscribeTelemetryService(ITelemetryService telemetryService)
         {
             TelemetryService = telemetryService;
