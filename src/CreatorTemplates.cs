@@ -3,22 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using TellaDor.SimulatorModes;
 using UnityEngine;
-
-public interface IDescriptorCreators
-{
-    void CreateGOs(Mode mode);
-}
-
-/// <summary>
-/// Creates, for one descriptor on a prefab, the objects the descriptor names.
-/// </summary>
-public abstract class DescriptorCreators<TDescriptor, TCreator> where TDescriptor : Component
-{
-    public TDescriptor Descriptor { get; set; }
-
-    public abstract void CreateGOs(Mode mode);
-}
-
 /// <summary>
 /// Runs the creator of every descriptor found in an object's tree.
 /// </summary>

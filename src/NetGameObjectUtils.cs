@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.Networking;
-
 public static class NetGameObjectUtils
 {
     public static bool IsNetGameObject(GameObject go) => go.GetComponent<NetworkIdentity>() != null;
@@ -19,9 +18,4 @@ public static class NetGameObjectUtils
         transformChild.target = child.transform;
         transformChild.syncRotation = syncRotation;
     }
-}
-
-public static class GameObjectUtils
-{
-    public static bool IsReplayObject(GameObject go) => go.CompareTag(Tags.Replay);
 }

@@ -1,5 +1,4 @@
 using System;
-
 /// <summary>
 /// A dial gauge's scale: its top value, the angles of zero and of the top, a text label every
 /// ValueRange and a separator every SeparatorsRange, the label figures divided by TextPercentage,
@@ -17,30 +16,5 @@ public class VehicleSerializedSettings
         public int ValueRange;
         public int SeparatorsRange;
         public int TextPercentage = 1;
-    }
-}
-
-namespace Types
-{
-    public class SpeedSerializedSettings
-    {
-        [Serializable]
-        public class Settings : VehicleSerializedSettings.Settings
-        {
-        }
-    }
-
-    /// <summary>
-    /// The tachometer's scale, with the rpm where its green, orange and red bands begin.
-    /// </summary>
-    public class RPMSerializedSettings
-    {
-        [Serializable]
-        public class Settings : VehicleSerializedSettings.Settings
-        {
-            public float OriginGreenRange;
-            public float OriginOrangeRange;
-            public float OriginRedRange;
-        }
     }
 }

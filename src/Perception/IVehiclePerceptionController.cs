@@ -17,5 +17,28 @@ namespace Perception
         /// Raised with true when the vehicle enters an emergency braking area, false when it leaves.
         /// </summary>
         event Action<bool> OnEmergencyArea;
+
+        /// <summary>
+        /// Distance from the rear to the nearest obstacle behind, in metres.
+        /// </summary>
+        float DistanceDetectedInParkingSensor { get; }
+
+        bool IsParkingSensorActivated { get; }
+
+        bool IsParkingSensorEnabled { get; }
+
+        /// <summary>
+        /// Whether the active parking sensor detects an obstacle within its range.
+        /// </summary>
+        bool IsEntityInParkingSensor { get; }
+
+        /// <summary>
+        /// The side of the nearest obstacle behind: -1 left, 1 right, 0 both as near.
+        /// </summary>
+        int ParkingSensorDistanceComparer { get; }
+
+        event Action<bool> OnParkingSensorActivated;
+
+        event Action<bool> OnExpansionJointSensorActivated;
     }
 }

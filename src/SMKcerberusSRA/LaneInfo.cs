@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 
 namespace SMKcerberusSRA
@@ -14,33 +13,5 @@ namespace SMKcerberusSRA
         public int LaneDirection;
         public List<TSLaneInfo.VehicleType> AllowedVehicleTypes;
         public TSLaneConnector Connector;
-    }
-
-    /// <summary>
-    /// The user reached another lane point; connector indices are -1 off connectors. Direction is 1
-    /// along the lane and -1 against it.
-    /// </summary>
-    public class LaneChangedEventArgs : EventArgs
-    {
-        public int Lane;
-        public int Connector;
-        public int Point;
-        public int PreviousLane;
-        public int PreviousConnector;
-        public int LaneDirection;
-    }
-
-    public class StopConnectorEventArgs : EventArgs
-    {
-        public TSPoints Point;
-    }
-
-    public class TrafficLightEventArgs : EventArgs
-    {
-        public TSTrafficLight TrafficLight;
-    }
-
-    public class YieldConnectorEventArgs : EventArgs
-    {
     }
 }

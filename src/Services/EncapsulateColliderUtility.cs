@@ -25,11 +25,4 @@ namespace Services
             box.size = bounds.size;
         }
     }
-
-    /// <summary>
-    /// Traffic driving over the deformable surface.
-    /// </summary>
-    public class DeformableSurfaceTraffic : MonoBehaviour
-    {
-    }
 }

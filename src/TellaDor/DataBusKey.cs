@@ -1,5 +1,3 @@
-using System.Collections.Generic;
-
 namespace TellaDor
 {
     /// <summary>
@@ -125,31 +123,5 @@ namespace TellaDor
         public static readonly DataBusKey WiperStatus = new DataBusKey("WiperStatus");
         public static readonly DataBusKey Wipers = new DataBusKey("Wipers");
         public static readonly DataBusKey WrongGearShift = new DataBusKey("WrongGearShift");
-    }
-
-    public class DataBusKeyComparer : IEqualityComparer<DataBusKey>
-    {
-        public bool Equals(DataBusKey x, DataBusKey y)
-        {
-            return ReferenceEquals(x, y) || (x != null && y != null && x.key == y.key);
-        }
-
-        public int GetHashCode(DataBusKey obj)
-        {
-            return obj.key.GetHashCode();
-        }
-    }
-
-    public class DataBusObject
-    {
-        public DataBusObject(DataBusKey id, object value)
-        {
-            Id = id;
-            Value = value;
-        }
-
-        public DataBusKey Id { get; private set; }
-
-        public object Value { get; set; }
     }
 }

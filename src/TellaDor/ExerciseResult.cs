@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using TellaDor.EventLog;
 using TellaDor.Services.Infraction;
@@ -19,22 +18,5 @@ namespace TellaDor
         public int RequiredGoals;
         public int StartingPoints;
         public int EndPoints;
-    }
-
-    [Serializable]
-    public class Goal
-    {
-        public string Name;
-        public string Required;
-        public string Achieved;
-        public string GoalRepetitions;
-        public List<RepetitionsTimes> GoalTimes = new List<RepetitionsTimes>();
-    }
-
-    [Serializable]
-    public class RepetitionsTimes
-    {
-        public string Time;
-        public string Type;
     }
 }

@@ -10,16 +10,4 @@ namespace VehicleBuilder
         public Types.SpeedSerializedSettings.Settings SpeedSettings;
         public Types.RPMSerializedSettings.Settings RPMSettings;
     }
-
-    public class CameraVehicleData : ScriptableObject
-    {
-    }
-
-    public class VehicleAllowedLanes : ScriptableObject
-    {
-    }
-
-    public class CustomServicesDefinition : ScriptableObject
-    {
-    }
 }

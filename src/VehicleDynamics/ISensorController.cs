@@ -13,13 +13,7 @@ namespace VehicleDynamics.Sensor
         /// Distance driven since the vehicle was spawned, in km.
         /// </summary>
         float DistanceTraveled { get; }
-    }
 
-    public interface IAccelerometer
-    {
-        /// <summary>
-        /// Mean acceleration of the collisions so far, in m/s².
-        /// </summary>
-        float CollisionAccelerationAverage { get; }
+        float SpeedInKmPerHour { get; }
     }
 }

@@ -36,5 +36,10 @@ namespace VehicleDynamics
         /// The first component of that type anywhere in the vehicle, inactive parts included.
         /// </summary>
         T GetComponentInVehicle<T>();
+
+        /// <summary>
+        /// Every component of that type in the vehicle, inactive parts included.
+        /// </summary>
+        T[] GetComponentsInVehicle<T>();
     }
 }

@@ -32,5 +32,14 @@ namespace VehicleDynamics
         {
             return GetComponentInChildren<T>(true);
         }
+
+        public float maxSpeed = 120f;
+
+        public float MaxSpeed => maxSpeed;
+
+        public T[] GetComponentsInVehicle<T>()
+        {
+            return GetComponentsInChildren<T>(true);
+        }
     }
 }

@@ -5,31 +5,6 @@ using Zenject;
 namespace VehicleFactory
 {
     /// <summary>
-    /// Builds the parts of the exercise's vehicles that are made apart from their model.
-    /// </summary>
-    public interface IVehicleFactoryService
-    {
-        IVehicleFactory MotorVehicleFactory { get; }
-
-        IVehicleFactory UserVehicleFactory { get; }
-
-        IVehicleFactory[] TrailerFactories { get; }
-    }
-
-    public interface IVehicleFactory
-    {
-        /// <summary>
-        /// A new copy of the vehicle's lights, or null when it has none.
-        /// </summary>
-        VehicleLightsDescriptor InstantiateLights();
-
-        /// <summary>
-        /// A new copy of the vehicle's external camera pivots.
-        /// </summary>
-        GameObject IntantiateExternalCameraPivots();
-    }
-
-    /// <summary>
     /// The factories of the main vehicle named by VEHICLE_TYPE, whose lights are the prefab
     /// "Vehicles/&lt;VEHICLE_TYPE&gt;Lights", its external camera pivots "Vehicles/&lt;VEHICLE_TYPE&gt;ExternalCameras", and of its trailers.
     /// </summary>

@@ -3,18 +3,6 @@ using UnityEngine;
 namespace Authoring.Core
 {
     /// <summary>
-    /// The lamps and barrier of a traffic light in the scenery, matched to its logic by ID.
-    /// </summary>
-    public class GraphicTrafficLight : MonoBehaviour
-    {
-        public int ID;
-        public GameObject green;
-        public GameObject yellow;
-        public GameObject red;
-        public GameObject barrier;
-    }
-
-    /// <summary>
     /// Cycles a light green, yellow, red by its times, setting the lanes' light and the lamps; a
     /// disabled light only follows the states it is given.
     /// </summary>
@@ -80,14 +68,5 @@ namespace Authoring.Core
                 _graphic.red.SetActive(lightType == TSTrafficLight.LightType.Red);
             }
         }
-    }
-
-    /// <summary>
-    /// A level crossing of the scenery: the lane its trains run on (-1 for none); its lights are
-    /// its GraphicTrafficLight children.
-    /// </summary>
-    public class LevelCrossingDescriptor : MonoBehaviour
-    {
-        public int lane = -1;
     }
 }

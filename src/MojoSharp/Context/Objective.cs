@@ -1,24 +1,7 @@
-using System;
 using System.Collections.Generic;
 
 namespace MojoSharp.Context
 {
-    public enum GoalTimeType
-    {
-        Increase,
-        Decrease
-    }
-
-    /// <summary>
-    /// The exercise time at which an objective's score changed, and how.
-    /// </summary>
-    [Serializable]
-    public class GoalTime
-    {
-        public string Time;
-        public GoalTimeType Type;
-    }
-
     /// <summary>
     /// An exercise objective: its score against the value that accomplishes it.
     /// </summary>

@@ -1,4 +1,3 @@
-using System;
 using MojoSharp.Utils;
 
 namespace MojoSharp.Machine
@@ -31,28 +30,6 @@ namespace MojoSharp.Machine
             bool done = false;
             MainThread.Execute(() => done = true);
             ThreadUtils.WaitUntilTrue(ref done, DeltaTime);
-        }
-    }
-
-    /// <summary>
-    /// Marks a script-callable method with its return type, parameters and description.
-    /// </summary>
-    [AttributeUsage(AttributeTargets.Method)]
-    public class ClassMethodAttribute : Attribute
-    {
-        public string ReturnType { get; private set; }
-        public string Parameters { get; private set; }
-        public string Description { get; private set; }
-
-        public ClassMethodAttribute(string returnType, string description) : this(returnType, string.Empty, description)
-        {
-        }
-
-        public ClassMethodAttribute(string returnType, string parameters, string description)
-        {
-            ReturnType = returnType;
-            Parameters = parameters;
-            Description = description;
         }
     }
 }

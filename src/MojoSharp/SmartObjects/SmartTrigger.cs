@@ -4,36 +4,6 @@ using UnityEngine;
 namespace MojoSharp.SmartObjects
 {
     /// <summary>
-    /// The exercise itself: "OnStart" runs when it starts, then "OnUpdate" again each time it ends
-    /// while updates are on.
-    /// </summary>
-    public class SmartExercise : SmartObject
-    {
-        public bool ExerciseUpdateExecute { get; set; }
-
-        public void OnStart()
-        {
-            Execute("OnStart");
-            ExerciseUpdateExecute = true;
-        }
-
-        public void Update()
-        {
-            if (ExerciseUpdateExecute)
-            {
-                Execute("OnUpdate");
-            }
-        }
-    }
-
-    /// <summary>
-    /// The user's vehicle, as the object its exercise scripts belong to.
-    /// </summary>
-    public class SmartUserVehicle : SmartObject
-    {
-    }
-
-    /// <summary>
     /// A trigger volume: "OnEnter" and "OnExit" run when the user vehicle enters or leaves it.
     /// </summary>
     public class SmartTrigger : SmartObject

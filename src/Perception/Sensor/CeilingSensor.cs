@@ -4,13 +4,6 @@ using UnityEngine;
 
 namespace Perception.Sensor
 {
-    public abstract class SensorBase
-    {
-        public bool enabled = true;
-
-        public abstract void Update();
-    }
-
     /// <summary>
     /// Inside while a collider of another object lies straight above the sensor within the
     /// distance; tells each change.

@@ -28,14 +28,4 @@ namespace TellaDor.Configuration
         [XmlElement("Value")]
         public ConfigurationParamValue[] Values = new ConfigurationParamValue[0];
     }
-
-    [Serializable]
-    public class ConfigurationParamValue
-    {
-        [XmlAttribute]
-        public string Value;
-
-        [XmlAttribute]
-        public string ShowValueAs;
-    }
 }

@@ -16,34 +16,4 @@ namespace TellaDor.Configuration
 
         public ExerciseParam GetParamByID(string id) => Parameters.First(p => p.key == id);
     }
-
-    [Serializable]
-    public class ExerciseParam
-    {
-        [XmlAttribute]
-        public string key;
-
-        [XmlElement("Value")]
-        public List<ExerciseParamValue> Values = new List<ExerciseParamValue>();
-    }
-
-    [Serializable]
-    public class ExerciseParamValue
-    {
-        [XmlAttribute]
-        public string Value;
-
-        [XmlAttribute]
-        public string HasTraffic = "0";
-
-        [XmlAttribute]
-        public string HasTrainRail = "0";
-
-        [XmlAttribute]
-        public string HasCrossingEntities = "0";
-
-        /// <summary>The scenario the value belongs to, for values that differ per scenario.</summary>
-        [XmlAttribute]
-        public string Reference;
-    }
 }

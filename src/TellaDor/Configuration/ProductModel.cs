@@ -28,5 +28,37 @@ namespace TellaDor.Configuration
         /// <summary>Whether the product runs the AGX physics simulation.</summary>
         [XmlAttribute]
         public bool EnableAlgoryx;
+
+        /// <summary>
+        /// The sound banks loaded for the whole run: the one every product shares and the product's
+        /// own.
+        /// </summary>
+        [XmlAttribute]
+        public string CommonAudiobank;
+
+        [XmlAttribute]
+        public string Audiobank;
+
+        /// <summary>
+        /// Master volume while a locution speaks, and the weather's volume, from 0 to 100.
+        /// </summary>
+        [XmlAttribute]
+        public float VolumeMaster = 100f;
+
+        [XmlAttribute]
+        public float WeatherVolume = 100f;
+
+        /// <summary>Whether pedestrians, animals and other entities may cross the road.</summary>
+        [XmlAttribute]
+        public bool ProductEnableEntitiesCrossing;
+
+        [XmlAttribute]
+        public bool ProductHasBreathalyzerLevel;
+
+        [XmlAttribute]
+        public bool ProductHasTirednessLevel;
+
+        [XmlAttribute]
+        public bool InstructorPositioningAvailable;
     }
 }

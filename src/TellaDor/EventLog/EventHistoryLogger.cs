@@ -6,16 +6,6 @@ using Zenject;
 namespace TellaDor.EventLog
 {
     /// <summary>
-    /// One logged event of the exercise: its name and the exercise time it happened at.
-    /// </summary>
-    [Serializable]
-    public class EventHistory
-    {
-        public string Name;
-        public float Time;
-    }
-
-    /// <summary>
     /// Logs what happens during the exercise: every infraction the infraction service reports,
     /// the exercise events and the breakdowns.
     /// </summary>

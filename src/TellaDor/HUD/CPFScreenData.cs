@@ -1,23 +1,4 @@
-using TellaDor.Services.Orchestrator;
 using UnityEngine;
-
-namespace TellaDor.HUD
-{
-    /// <summary>
-    /// Data for the loading screen: the orchestrator whose progress it shows.
-    /// </summary>
-    public class GlobalOrchestratorScreenData
-    {
-        public GlobalOrchestratorFromList GlobalOrchestrator;
-    }
-
-    /// <summary>
-    /// The monitor settings that the monitor settings popup edits.
-    /// </summary>
-    public class HMonitorSettings : MonoBehaviour
-    {
-    }
-}
 
 namespace TellaDor.HUD.DataObject
 {
@@ -30,24 +11,5 @@ namespace TellaDor.HUD.DataObject
         public string CpfReadFsmEventName;
         public string CpfStringContainer;
         public bool IsStudent;
-    }
-
-    public class EmailScreenData : ScriptableObject
-    {
-        public bool IsStudent;
-    }
-}
-
-namespace TellaDor.Util
-{
-    /// <summary>
-    /// Where a button sits in a group, which picks its sprites.
-    /// </summary>
-    public enum BUTTON_POSITION_SPRITE
-    {
-        ALONE,
-        FIRST,
-        CENTER,
-        LAST
     }
 }

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
 
 namespace TellaDor.HUD
 {
@@ -17,21 +16,5 @@ namespace TellaDor.HUD
         public Transform _separatorsTemplateTransform;
         public Color _labelColorDay = Color.white;
         public Color _labelColorNight = Color.white;
-    }
-
-    public class HDES_Speedometer : HDES_Dashboard
-    {
-    }
-
-    /// <summary>
-    /// A tachometer: its units text and, when it has them, the green, orange and red band arcs.
-    /// </summary>
-    public class HDES_Tachometer : HDES_Dashboard
-    {
-        public Text _unitsText;
-        public bool _hasCircles;
-        public Transform _circleGTransform;
-        public Transform _circleOTransform;
-        public Transform _circleRTransform;
     }
 }

@@ -3,10 +3,6 @@ using UnityEngine;
 
 namespace TellaDor.HUD
 {
-    public enum LoadTypeId
-    {
-    }
-
     /// <summary>
     /// The HUD panels and on-board aids a vehicle type has.
     /// </summary>

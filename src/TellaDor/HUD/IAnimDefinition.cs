@@ -14,15 +14,4 @@ namespace TellaDor.HUD
 
         float frameSeconds { get; }
     }
-
-    public class AnimDefinition : IAnimDefinition
-    {
-        public string spritePrefix { get; set; }
-
-        public int minValue { get; set; }
-
-        public int maxValue { get; set; }
-
-        public float frameSeconds { get; set; }
-    }
 }

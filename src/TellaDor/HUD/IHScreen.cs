@@ -1,5 +1,3 @@
-using UnityEngine;
-
 namespace TellaDor.HUD
 {
     /// <summary>
@@ -18,41 +16,5 @@ namespace TellaDor.HUD
         bool MustShowMonitorBackground();
 
         string GetMaterialBackgroundName();
-    }
-
-    /// <summary>
-    /// Something in the GUI stack: GoBack when another is shown over it, GoFront when it is on top
-    /// again.
-    /// </summary>
-    public interface IStackable
-    {
-        void GoBack();
-
-        void GoFront();
-    }
-
-    public interface IScreenHasSelectableObject
-    {
-        GameObject firstSelectableObject { get; set; }
-
-        GameObject lastSelectedObject { get; set; }
-    }
-
-    public interface ICanShowMessages
-    {
-        void ShowMessage(IHUDMessage message);
-
-        void HideMessage();
-    }
-
-    public interface IHComponent
-    {
-        void ShowComponent();
-
-        void HideComponent();
-    }
-
-    public interface IHComponentDescriptor
-    {
     }
 }

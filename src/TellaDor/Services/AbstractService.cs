@@ -1,5 +1,3 @@
-using System.Collections.Generic;
-
 namespace TellaDor.Services
 {
     /// <summary>
@@ -33,19 +31,6 @@ namespace TellaDor.Services
         protected bool CheckInstance()
         {
             return !_serviceHelper.Register(this);
-        }
-    }
-
-    /// <summary>
-    /// Keeps the services initialized in the scene it is bound to.
-    /// </summary>
-    public class ServiceHelper
-    {
-        private readonly HashSet<IService> _initialized = new HashSet<IService>();
-
-        public bool Register(IService service)
-        {
-            return _initialized.Add(service);
         }
     }
 }

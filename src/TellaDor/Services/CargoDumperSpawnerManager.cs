@@ -47,44 +47,4 @@ namespace TellaDor.Services
             Destroy(this);
         }
     }
-
-    /// <summary>
-    /// A box where the main vehicle calls a cargo dumper, which comes along the lane.
-    /// </summary>
-    public class DumperCallZoneDescriptor : MonoBehaviour
-    {
-        public int laneIndex;
-        public Vector3 size = new Vector3(10f, 5f, 10f);
-
-        public bool Contains(Vector3 position)
-        {
-            return new Bounds(transform.position, size).Contains(position);
-        }
-    }
-
-    /// <summary>
-    /// A scene element the vehicles move: it gets a rigidbody and stays still until the main
-    /// vehicle is near.
-    /// </summary>
-    public class DynamicSceneItem : MonoBehaviour
-    {
-        public float wakeDistance = 5f;
-        private IVehicleService _vehicleService;
-        private Rigidbody _rigidbody;
-
-        public void Init(IVehicleService vehicleService)
-        {
-            _vehicleService = vehicleService;
-            _rigidbody = GetComponent<Rigidbody>() ?? gameObject.AddComponent<Rigidbody>();
-            _rigidbody.isKinematic = true;
-        }
-
-        private void Update()
-        {
-            if (_rigidbody != null && _vehicleService?.MainVehicle != null)
-            {
-                _rigidbody.isKinematic = Vector3.Distance(transform.position, _vehicleService.MainVehicle.Model3D.transform.position) > wakeDistance;
-            }
-        }
-    }
 }

@@ -77,14 +77,4 @@ namespace TellaDor.Services
             DeformableMeshZones.Clear();
         }
     }
-
-    /// <summary>
-    /// The heights of one terrain tile, as sent to the other stations.
-    /// </summary>
-    public class DeformableMeshStatusData
-    {
-        public int ZoneId;
-        public int TileIndex;
-        public float[] HeightsArray;
-    }
 }

@@ -3,19 +3,6 @@ using Zenject;
 
 namespace TellaDor.Services
 {
-    public delegate void TargetChange(DriverTargetService.TargetKey targetType, ITargetValue targetValue);
-
-    public interface IDriverTargetService
-    {
-        event TargetChange OnTargetChange;
-
-        bool IsServiceReady { get; }
-
-        int MaxPoints { get; }
-
-        int CurrentPoints { get; }
-    }
-
     /// <summary>
     /// The driver's licence points: with a "LICENSE_POINTS" exercise parameter the driver starts
     /// the loaded exercise with that many and loses one for each infraction, down to none.
@@ -65,18 +52,5 @@ namespace TellaDor.Services
                 IsServiceReady = true;
             }
         }
-    }
-
-    public interface ITargetValue
-    {
-    }
-
-    /// <summary>
-    /// A target range: on a pedal the travel from 0 to 1, on a gauge the gauge's units.
-    /// </summary>
-    public class RangeTargetValue : ITargetValue
-    {
-        public float MinValue;
-        public float MaxValue;
     }
 }

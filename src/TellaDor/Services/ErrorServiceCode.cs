@@ -9,13 +9,4 @@ namespace TellaDor.Services
         FailedInSetup = 2,
         StasticsSubscriptionFailed = 3
     }
-
-    /// <summary>
-    /// Severity passed as the group code of a service failure.
-    /// </summary>
-    public static class SEVERITY
-    {
-        public const int INFO = 0;
-        public const int ERROR = 2;
-    }
 }

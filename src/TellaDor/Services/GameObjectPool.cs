@@ -3,18 +3,6 @@ using UnityEngine;
 
 namespace TellaDor.Services
 {
-    public interface IAbstractEntityPool<T>
-    {
-        T GetObject(string name);
-
-        void ReleaseObject(T obj);
-    }
-
-    public interface IAbstractEntityFactory
-    {
-        GameObject CreateInstance(string entityName);
-    }
-
     /// <summary>
     /// Inactive objects by prefab name, handed out and taken back.
     /// </summary>

@@ -1,4 +1,3 @@
-using Perception;
 using TellaDor.Services.AWSCamera;
 using UnityEngine;
 
@@ -20,30 +19,5 @@ namespace TellaDor.Services
         void EnableCameras(bool enable);
 
         void EnableCamerasWithLayer(bool enable, string layer);
-    }
-
-    public interface ILogicCamera
-    {
-        ICameraPerceptionController PerceptionController { get; }
-
-        Camera[] EnvironmentCameras { get; }
-
-        GameObject CameraGameObject { get; }
-
-        void ApplyBreathalyerLevel(BreathalyzerLevel level);
-
-        void ApplyTirednessLevel(TirednessLevel level);
-
-        void ApplyNextBreathalyerLevel(bool nextLevel);
-
-        void ApplyNextTirednessLevel(bool nextLevel);
-    }
-
-    /// <summary>
-    /// A logic camera that also drives a headset, with the camera that renders the HUD in VR.
-    /// </summary>
-    public interface IVRLogicCameraExtension
-    {
-        Camera VRHudCamera { get; }
     }
 }

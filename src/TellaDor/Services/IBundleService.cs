@@ -2,13 +2,6 @@ using System.Collections.Generic;
 
 namespace TellaDor.Services
 {
-    public enum LoadFromSource
-    {
-        Bundle
-    }
-
-    public delegate void LoadingBundle(string bundleName);
-
     public interface IBundleService : IService
     {
         event LoadingBundle OnLoadingBundle;
@@ -24,14 +17,5 @@ namespace TellaDor.Services
         void LoadAllAssetsFromBundle(string bundle, System.Action<UnityEngine.Object[]> onLoad);
 
         void UnloadBundles();
-    }
-
-    public interface IGlobalSceneryService
-    {
-        LoadFromSource LoadSceneFrom { get; }
-
-        event System.Action<string> OnSceneryLoaded;
-
-        void LoadSceneAdditive(string scene);
     }
 }

@@ -5,12 +5,6 @@ using UnityEngine.U2D;
 
 namespace TellaDor.Services
 {
-    public enum POPUP_CLOSE_MODE
-    {
-        LAST,
-        ALL
-    }
-
     public interface IGUIService
     {
         void ChangeScreen(string screenName);

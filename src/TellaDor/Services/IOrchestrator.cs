@@ -2,21 +2,6 @@ using System;
 
 namespace TellaDor.Services
 {
-    public interface IInitializeInScene
-    {
-        void InitializeInScene();
-    }
-
-    public interface IFinalizeInScene
-    {
-        void FinalizeInScene();
-    }
-
-    public interface IFinalizeInExercise
-    {
-        void FinalizeInExercise();
-    }
-
     public interface IOrchestrator
     {
         bool OrchestratorReady { get; }

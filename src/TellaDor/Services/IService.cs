@@ -1,9 +1,5 @@
 namespace TellaDor.Services
 {
-    public delegate void ServiceReady(IService service);
-
-    public delegate void ServiceInitializationFailed(IService service, int groupCode, int errorCode, string reason);
-
     public interface IService
     {
         string ServiceName { get; }
@@ -13,14 +9,5 @@ namespace TellaDor.Services
         event ServiceReady OnServiceReady;
 
         event ServiceInitializationFailed OnServiceFailed;
-    }
-
-    public interface ISceneService : IService
-    {
-        void InitializeInScene(IExerciseConfiguration exerciseConfiguration);
-
-        void OnExerciseEndInScene();
-
-        void FinalizeInScene();
     }
 }

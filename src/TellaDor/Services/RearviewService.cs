@@ -5,14 +5,6 @@ using Zenject;
 
 namespace TellaDor.Services
 {
-    /// <summary>
-    /// The cameras of the main vehicle's rear-view mirrors.
-    /// </summary>
-    public interface IRearviewService
-    {
-        Camera[] GetRearviewCameras();
-    }
-
     public class RearviewService : IRearviewService
     {
         [Inject]
@@ -22,13 +14,5 @@ namespace TellaDor.Services
         {
             return _vehicleService.MainVehicle.Model3D.GetComponentsInChildren<RearviewCameras>(true).Select(r => r.GetComponent<Camera>()).ToArray();
         }
-    }
-
-    /// <summary>
-    /// Marks a rear-view mirror's camera.
-    /// </summary>
-    [RequireComponent(typeof(Camera))]
-    public class RearviewCameras : MonoBehaviour
-    {
     }
 }

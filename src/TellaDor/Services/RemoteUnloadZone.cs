@@ -32,11 +32,4 @@ namespace TellaDor.Services
             _netService?.UnRegisterServerMessageHandler(NetMessageType.UNLOAD_CARGO);
         }
     }
-
-    /// <summary>
-    /// Marks where the scenery's unload zone is.
-    /// </summary>
-    public class UnloadZoneDescriptor : MonoBehaviour
-    {
-    }
 }

@@ -5,13 +5,4 @@ namespace TellaDor.Services
     public class StartSpawnSignal : Signal<StartSpawnSignal>
     {
     }
-
-    public class EndSpawnSignal : Signal<EndSpawnSignal>
-    {
-    }
-
-    public enum StringSubstitutionKeys
-    {
-        Remarks
-    }
 }

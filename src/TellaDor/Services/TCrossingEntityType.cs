@@ -1,18 +1,5 @@
 namespace TellaDor.Services
 {
-    public enum TVehicleType
-    {
-        car,
-        emergency
-    }
-
-    public enum TDifficulty
-    {
-        Easy,
-        Medium,
-        Hard
-    }
-
     public enum TCrossingEntityType
     {
         pedestrian,

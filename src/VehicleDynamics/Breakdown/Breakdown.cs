@@ -1,16 +1,5 @@
-using System;
-
 namespace VehicleDynamics.Breakdown
 {
-    public enum Id
-    {
-        EngineFailure,
-        Overheating,
-        NoFuel,
-        DoorBroken,
-        LightsFailure
-    }
-
     /// <summary>
     /// A breakdown that has happened or has been repaired.
     /// </summary>
@@ -25,12 +14,5 @@ namespace VehicleDynamics.Breakdown
         public Id Id { get; private set; }
 
         public bool IsBrokenDown { get; private set; }
-    }
-
-    public interface IBreakdownController
-    {
-        event Action<Breakdown> OnBrokendown;
-
-        event Action<Breakdown> OnRepaired;
     }
 }

@@ -5,8 +5,4 @@ namespace Core.CullingSystem.Behaviours
     public abstract class BaseCullingBehaviour : MonoBehaviour
     {
     }
-
-    public abstract class BaseVolumeBehaviour : MonoBehaviour
-    {
-    }
 }

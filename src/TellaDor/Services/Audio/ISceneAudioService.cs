@@ -9,14 +9,4 @@ namespace TellaDor.Services.Audio
     {
         void RegisterManager(BaseAudioManager manager);
     }
-
-    /// <summary>
-    /// One part of the scene's sound, run by the scene audio service.
-    /// </summary>
-    public interface ISceneAudioManager
-    {
-        void Init();
-
-        void Finish();
-    }
 }

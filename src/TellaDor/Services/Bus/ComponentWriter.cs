@@ -1,16 +1,7 @@
-using System;
 using VehicleDynamics;
 
 namespace TellaDor.Services.Bus
 {
-    /// <summary>
-    /// Publishes a part of the vehicle's state on the data bus each time Write is called.
-    /// </summary>
-    public interface IBusWriter : IDisposable
-    {
-        void Write();
-    }
-
     /// <summary>
     /// A writer of one vehicle component: created only when the vehicle has that component.
     /// </summary>

@@ -1,26 +1,9 @@
 using System;
-using System.Collections.Generic;
 using TellaDor.Configuration;
 using UnityEngine;
 
 namespace TellaDor.Services.EnvironmentService
 {
-    /// <summary>
-    /// Takes the environment to one system of the scene (the sky, ...), once that system is ready.
-    /// </summary>
-    public interface IEnvironmentBridgeManager : IDisposable
-    {
-        bool IsBridgeReady { get; }
-
-        event Action<IEnvironmentBridgeManager> OnBridgeReady;
-
-        void Initialize(Transform transform);
-
-        void Apply(EnvironmentParams.TDaytime daytime);
-
-        void Apply(EnvironmentParams.TWeather weather, EnvironmentParams.TIntensity intensity);
-    }
-
     public abstract class EnvironmentBridgeManager : IEnvironmentBridgeManager
     {
         protected IConfiguration _configuration;
@@ -59,22 +42,5 @@ namespace TellaDor.Services.EnvironmentService
         public virtual void Dispose()
         {
         }
-    }
-
-    /// <summary>
-    /// The hour of each daytime.
-    /// </summary>
-    public class DaytimeModifier : ModifierEnvironment
-    {
-        public class Daytime
-        {
-            public float DaytimeHour;
-        }
-
-        public DaytimeModifier() : base(EnvironmentParams.TModifiers.DAYTIME)
-        {
-        }
-
-        public Dictionary<EnvironmentParams.TDaytime, Daytime> Dictionary { get; } = new Dictionary<EnvironmentParams.TDaytime, Daytime>();
     }
 }

@@ -8,30 +8,6 @@ using Zenject;
 namespace TellaDor.Services.EnvironmentService
 {
     /// <summary>
-    /// The intensities each weather can have; the first is the one taken when another is asked.
-    /// </summary>
-    public static class EnvironmentConditions
-    {
-        private static readonly List<EnvironmentParams.TIntensity> NoIntensity = new List<EnvironmentParams.TIntensity> { EnvironmentParams.TIntensity.NONE };
-
-        private static readonly List<EnvironmentParams.TIntensity> Intensities = new List<EnvironmentParams.TIntensity>
-        {
-            EnvironmentParams.TIntensity.LOW, EnvironmentParams.TIntensity.MODERATE, EnvironmentParams.TIntensity.HIGH
-        };
-
-        public static readonly Dictionary<EnvironmentParams.TWeather, List<EnvironmentParams.TIntensity>> IntensityDefault =
-            new Dictionary<EnvironmentParams.TWeather, List<EnvironmentParams.TIntensity>>
-            {
-                { EnvironmentParams.TWeather.SUNNY, NoIntensity },
-                { EnvironmentParams.TWeather.CLOUDY, NoIntensity },
-                { EnvironmentParams.TWeather.RAINY, Intensities },
-                { EnvironmentParams.TWeather.ICY, NoIntensity },
-                { EnvironmentParams.TWeather.HAIL, Intensities },
-                { EnvironmentParams.TWeather.SNOW, Intensities }
-            };
-    }
-
-    /// <summary>
     /// Takes the weather, daytime and modifier events from the exercise parameters ("DAYTIME",
     /// "WEATHER", "WEATHER_INTENSITY", "WIND_INTENSITY", "WIND_DIRECTION" and "MODIFIERS", a
     /// comma-separated list of events) and has its modifier managers apply them, and its bridges

@@ -1,25 +1,7 @@
 using System;
-using System.Collections.Generic;
 
 namespace TellaDor.Services.EnvironmentService
 {
-    public interface IEnvironmentConfiguration
-    {
-        EnvironmentParams.TDaytime CurrentDaytime { get; }
-
-        EnvironmentParams.TWeather CurrentWeather { get; }
-
-        EnvironmentParams.TIntensity CurrentIntensity { get; }
-
-        EnvironmentParams.TDirection CurrentDirectionWind { get; }
-
-        EnvironmentParams.TIntensity CurrentIntensityWind { get; }
-
-        Dictionary<EnvironmentParams.TModifier, bool> CurrentModifierEventsState { get; }
-
-        IEnumerable<IModifierEnvironment> ModifiersApplied { get; }
-    }
-
     /// <summary>
     /// The exercise's weather, daytime and modifiers, and when they change.
     /// </summary>

@@ -2,13 +2,6 @@ using System;
 
 namespace TellaDor.Services.EnvironmentService
 {
-    public interface IModifierEnvironment
-    {
-        EnvironmentParams.TModifiers ModifierType { get; }
-
-        string ConfigurationId { get; }
-    }
-
     /// <summary>
     /// A modifier applied to the environment, named by its type.
     /// </summary>
@@ -23,19 +16,5 @@ namespace TellaDor.Services.EnvironmentService
         public EnvironmentParams.TModifiers ModifierType { get; }
 
         public string ConfigurationId => ModifierType.ToString();
-    }
-
-    public class FogModifier : ModifierEnvironment
-    {
-        public FogModifier() : base(EnvironmentParams.TModifiers.FOG)
-        {
-        }
-    }
-
-    public class AquaplaningModifier : ModifierEnvironment
-    {
-        public AquaplaningModifier() : base(EnvironmentParams.TModifiers.AQUAPLANING)
-        {
-        }
     }
 }

@@ -17,13 +17,4 @@ namespace TellaDor.Services.Locutions
             return Locutions.ToDictionary(l => l.key, l => l.text);
         }
     }
-
-    public class TMExerciseLocution
-    {
-        [XmlAttribute]
-        public string key;
-
-        [XmlAttribute]
-        public string text;
-    }
 }

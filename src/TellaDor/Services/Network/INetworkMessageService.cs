@@ -3,33 +3,6 @@ using System.Collections.Generic;
 using TellaDor;
 using TellaDor.Services.Network.Messages;
 using UnityEngine.Networking;
-
-public enum NetMessageType
-{
-    TRAFFICLIGHT_INFO,
-    TRAFFICLIGHT_REQUEST,
-    SPAWN_REQUEST,
-    SPAWN_RESPONSE,
-    DESTROY_REQUEST,
-    VEHICLE_CAMERA_PIVOTS,
-    CONFIGURATION,
-    EXERCISE_PARAMETERS,
-    PI_EVENT,
-    DEFORMABLEMESH_INITIALSTATUS,
-    DEFORMABLEMESH_TILEMODIFIED,
-    UNLOAD_CARGO,
-    PI_SPAWNDISTANCE
-}
-
-/// <summary>
-/// A client handler registration, used to remove it.
-/// </summary>
-public class NetworkMessageID
-{
-    public NetMessageType type;
-    public Action<BaseNetMessage> handler;
-}
-
 public interface INetworkMessageService
 {
     NetworkMessageID RegisterClientMessageHandler<T>(NetMessageType type, Action<BaseNetMessage> handler)
@@ -64,15 +37,4 @@ public interface INetworkMessageService
     /// the client's configuration request, at once if they already came.
     /// </summary>
     void RequestExerciseConfiguration(Action<IExerciseConfiguration, Dictionary<string, string>> onReceived);
-}
-
-namespace TellaDor
-{
-    public enum NetError
-    {
-        TRAFFIC,
-        ENVIRONMENT,
-        TRAFFIC_ENTITIES,
-        SPAWN
-    }
 }

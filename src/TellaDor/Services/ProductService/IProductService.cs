@@ -6,8 +6,4 @@ namespace TellaDor.Services.ProductService
     public interface IProductService
     {
     }
-
-    public class ProductService : IProductService
-    {
-    }
 }

@@ -1,16 +1,9 @@
-using System.Collections.Generic;
 using System.IO;
 using TellaDor.Services.Network.Messages;
 using UnityEngine.Networking;
 
 namespace TellaDor.Services.Replay
 {
-    public struct ReplayExercise
-    {
-        public IExerciseConfiguration exerciseConfiguration;
-        public Dictionary<string, string> ExerciseParams;
-    }
-
     /// <summary>
     /// A recorded session: the file begins with its exercise configuration and parameters in their
     /// network form, followed by the recorded frames.

@@ -13,14 +13,4 @@ namespace TellaDor.Services.Telemetry
 
         bool ExistsTelemetryInfo();
     }
-
-    /// <summary>
-    /// Keeps the scene's telemetry service while it runs.
-    /// </summary>
-    public interface IGlobalTelemetryService
-    {
-        void SubscribeTelemetryService(ITelemetryService telemetryService);
-
-        void UnsubscribeTelemetryService();
-    }
 }

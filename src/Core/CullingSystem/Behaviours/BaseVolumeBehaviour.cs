@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace Core.CullingSystem.Behaviours
+{
+    public abstract class BaseVolumeBehaviour : MonoBehaviour
+    {
+    }
+}

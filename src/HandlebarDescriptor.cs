@@ -1,0 +1,7 @@
+using UnityEngine;
+/// <summary>
+/// A motorbike's handlebar, which turns with the steering.
+/// </summary>
+public class HandlebarDescriptor : MonoBehaviour
+{
+}

@@ -1,0 +1,5 @@
+using TellaDor.SimulatorModes;
+public interface IDescriptorCreators
+{
+    void CreateGOs(Mode mode);
+}

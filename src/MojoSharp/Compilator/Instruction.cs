@@ -1,0 +1,11 @@
+namespace MojoSharp.Compilator
+{
+    public class Instruction
+    {
+        public OpCode Code;
+        public object Value;
+        public string ClassName;
+        public string MethodName;
+        public int Target;
+    }
+}

@@ -1,0 +1,8 @@
+namespace MojoSharp.Context
+{
+    public enum GoalTimeType
+    {
+        Increase,
+        Decrease
+    }
+}

@@ -1,0 +1,10 @@
+namespace RouteCreator
+{
+    public enum AssetType
+    {
+        vehicle,
+        pedrestrian,
+        ball,
+        logsimVehicle
+    }
+}

@@ -1,0 +1,6 @@
+namespace RouteCreator
+{
+    public interface ICustomArrayProvidable1 : ICustomArrayProvidable
+    {
+    }
+}

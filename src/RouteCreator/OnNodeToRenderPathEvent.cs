@@ -1,0 +1,4 @@
+namespace RouteCreator
+{
+    public delegate void OnNodeToRenderPathEvent();
+}

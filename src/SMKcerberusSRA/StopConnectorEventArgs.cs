@@ -1,0 +1,9 @@
+using System;
+
+namespace SMKcerberusSRA
+{
+    public class StopConnectorEventArgs : EventArgs
+    {
+        public TSPoints Point;
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace SMKcerberusSRA
+{
+    public class TrafficLightEventArgs : EventArgs
+    {
+        public TSTrafficLight TrafficLight;
+    }
+}

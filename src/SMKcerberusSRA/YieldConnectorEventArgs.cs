@@ -1,0 +1,8 @@
+using System;
+
+namespace SMKcerberusSRA
+{
+    public class YieldConnectorEventArgs : EventArgs
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Services
+{
+    /// <summary>
+    /// Traffic driving over the deformable surface.
+    /// </summary>
+    public class DeformableSurfaceTraffic : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,12 @@
+using System;
+
+namespace Types
+{
+    public class SpeedSerializedSettings
+    {
+        [Serializable]
+        public class Settings : VehicleSerializedSettings.Settings
+        {
+        }
+    }
+}

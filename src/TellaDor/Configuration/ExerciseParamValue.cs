@@ -1,0 +1,25 @@
+using System;
+using System.Xml.Serialization;
+
+namespace TellaDor.Configuration
+{
+    [Serializable]
+    public class ExerciseParamValue
+    {
+        [XmlAttribute]
+        public string Value;
+
+        [XmlAttribute]
+        public string HasTraffic = "0";
+
+        [XmlAttribute]
+        public string HasTrainRail = "0";
+
+        [XmlAttribute]
+        public string HasCrossingEntities = "0";
+
+        /// <summary>The scenario the value belongs to, for values that differ per scenario.</summary>
+        [XmlAttribute]
+        public string Reference;
+    }
+}

@@ -1,0 +1,75 @@
+using UnityEngine;
+
+namespace TellaDor.HUD
+{
+    /// <summary>
+    /// Holds the references of a piece of a screen; the screen adds the handlers mapped to its type.
+    /// </summary>
+    public abstract class AbstractHComponentDescriptor : MonoBehaviour, IHComponentDescriptor
+    {
+        /// <summary>
+        /// A gauge needle: its pivot turns from MinValueRotation at MinValue to MaxValueRotation at
+        /// MaxValue, at Velocity (0 for the handler's own).
+        /// </summary>
+        [System.Serializable]
+        public class Needle
+        {
+            public Transform Pivot;
+            public float Velocity;
+            public float MinValue;
+            public float MaxValue;
+            public float MinValueRotation;
+            public float MaxValueRotation;
+        }
+
+        /// <summary>
+        /// A bar of segments: segment i lights from MinValue + (MaxValue - MinValue) / count * i.
+        /// </summary>
+        [System.Serializable]
+        public class Bar
+        {
+            public float MinValue;
+            public float MaxValue;
+            public UnityEngine.UI.Image[] BarComponents;
+        }
+
+        /// <summary>
+        /// A numeric readout with its units.
+        /// </summary>
+        [System.Serializable]
+        public class UnitsDisplay
+        {
+            public UnityEngine.UI.Text ValueText;
+        }
+
+        /// <summary>
+        /// A gear readout on a text, with the arrows of the short and long half of a split gearbox.
+        /// </summary>
+        [System.Serializable]
+        public class LedGearText
+        {
+            public UnityEngine.UI.Text Gear;
+            public UnityEngine.UI.Image ShortGearArrow;
+            public UnityEngine.UI.Image LongGearArrow;
+        }
+
+        /// <summary>
+        /// A gear readout with the arrows of the short and long half of a split gearbox.
+        /// </summary>
+        [System.Serializable]
+        public class LedGearTMPText
+        {
+            public TMPro.TMP_Text Gear;
+            public UnityEngine.UI.Image ShortGearArrow;
+            public UnityEngine.UI.Image LongGearArrow;
+        }
+
+        /// <summary>
+        /// The images that show one vehicle type.
+        /// </summary>
+        [System.Serializable]
+        public class VehicleGroup
+        {
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace TellaDor.HUD.DataObject
+{
+    public class EmailScreenData : ScriptableObject
+    {
+        public bool IsStudent;
+    }
+}

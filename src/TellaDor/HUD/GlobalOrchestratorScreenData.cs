@@ -1,0 +1,12 @@
+using TellaDor.Services.Orchestrator;
+
+namespace TellaDor.HUD
+{
+    /// <summary>
+    /// Data for the loading screen: the orchestrator whose progress it shows.
+    /// </summary>
+    public class GlobalOrchestratorScreenData
+    {
+        public GlobalOrchestratorFromList GlobalOrchestrator;
+    }
+}

@@ -1,0 +1,9 @@
+namespace TellaDor.HUD
+{
+    public interface ICanShowMessages
+    {
+        void ShowMessage(IHUDMessage message);
+
+        void HideMessage();
+    }
+}

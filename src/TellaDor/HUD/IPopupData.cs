@@ -1,0 +1,9 @@
+namespace TellaDor.HUD
+{
+    public interface IPopupData
+    {
+        string title { get; }
+
+        string message { get; }
+    }
+}

@@ -1,0 +1,10 @@
+namespace TellaDor.HUD
+{
+    public class InfractionMessageData : HUDMessage
+    {
+        public InfractionMessageData(string message)
+        {
+            this.message = message;
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace TellaDor
+{
+    [Serializable]
+    public class RepetitionsTimes
+    {
+        public string Time;
+        public string Type;
+    }
+}

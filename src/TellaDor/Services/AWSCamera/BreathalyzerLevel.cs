@@ -1,0 +1,10 @@
+namespace TellaDor.Services.AWSCamera
+{
+    public enum BreathalyzerLevel
+    {
+        NONE,
+        LOW,
+        MEDIUM,
+        HIGH
+    }
+}

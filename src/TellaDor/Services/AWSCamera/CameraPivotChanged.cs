@@ -1,0 +1,4 @@
+namespace TellaDor.Services.AWSCamera
+{
+    public delegate void CameraPivotChanged(ILogicCamera logicCamera, Pivot pivot, PIVOT_TYPE type);
+}

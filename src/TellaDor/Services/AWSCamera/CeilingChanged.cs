@@ -1,0 +1,4 @@
+namespace TellaDor.Services.AWSCamera
+{
+    public delegate void CeilingChanged(bool isCeiling);
+}

@@ -1,0 +1,10 @@
+namespace TellaDor.Services.AWSCamera
+{
+    public enum LOGIC_CAMERAS
+    {
+        MAIN,
+        EXTERNAL,
+        VR,
+        OTHER
+    }
+}

@@ -1,0 +1,8 @@
+namespace TellaDor.Services.AWSCamera
+{
+    public enum PIVOT_SOURCE
+    {
+        LOCAL,
+        REMOTE
+    }
+}

@@ -1,0 +1,11 @@
+namespace TellaDor.Services.AWSCamera
+{
+    public enum PIVOT_TYPE
+    {
+        DRIVING,
+        EXTERNAL,
+        CINEMATIC,
+        SCENE,
+        TRAFFIC
+    }
+}

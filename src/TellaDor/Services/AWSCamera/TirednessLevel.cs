@@ -1,0 +1,10 @@
+namespace TellaDor.Services.AWSCamera
+{
+    public enum TirednessLevel
+    {
+        NONE,
+        LOW,
+        MEDIUM,
+        HIGH
+    }
+}

@@ -1,0 +1,8 @@
+namespace TellaDor.Services
+{
+    public enum CodeErrorLevel
+    {
+        WARNING = 1,
+        ERROR = 2
+    }
+}

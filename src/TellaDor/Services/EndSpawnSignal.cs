@@ -1,0 +1,8 @@
+using Zenject;
+
+namespace TellaDor.Services
+{
+    public class EndSpawnSignal : Signal<EndSpawnSignal>
+    {
+    }
+}

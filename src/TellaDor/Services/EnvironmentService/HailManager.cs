@@ -1,0 +1,7 @@
+namespace TellaDor.Services.EnvironmentService
+{
+    public class HailManager : WeatherModifiersManager
+    {
+        public HailManager() : base(EnvironmentParams.TModifiers.HAIL, EnvironmentParams.TWeather.HAIL) { }
+    }
+}

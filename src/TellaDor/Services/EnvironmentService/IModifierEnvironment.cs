@@ -1,0 +1,9 @@
+namespace TellaDor.Services.EnvironmentService
+{
+    public interface IModifierEnvironment
+    {
+        EnvironmentParams.TModifiers ModifierType { get; }
+
+        string ConfigurationId { get; }
+    }
+}

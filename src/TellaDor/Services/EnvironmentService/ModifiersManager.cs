@@ -1,0 +1,19 @@
+namespace TellaDor.Services.EnvironmentService
+{
+    public abstract class ModifiersManager : IModifiersManager
+    {
+        protected ModifiersManager(EnvironmentParams.TModifiers modifierType)
+        {
+            ModifierType = modifierType;
+        }
+
+        public EnvironmentParams.TModifiers ModifierType { get; }
+
+        public abstract bool IsApplied(IEnvironmentConfiguration configuration);
+
+        public virtual IModifierEnvironment CreateModifier()
+        {
+            return new ModifierEnvironment(ModifierType);
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace TellaDor.Services
+{
+    public static class ErrorSeverity
+    {
+        public const int Warning = 1;
+    }
+}

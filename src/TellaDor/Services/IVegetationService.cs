@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace TellaDor.Services
+{
+    public interface IVegetationService : ISceneService
+    {
+        void AddCamera(Camera camera);
+
+        void RemoveCamera(Camera camera);
+    }
+}

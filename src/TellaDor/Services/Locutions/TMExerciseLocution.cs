@@ -1,0 +1,13 @@
+using System.Xml.Serialization;
+
+namespace TellaDor.Services.Locutions
+{
+    public class TMExerciseLocution
+    {
+        [XmlAttribute]
+        public string key;
+
+        [XmlAttribute]
+        public string text;
+    }
+}

@@ -1,0 +1,10 @@
+namespace TellaDor
+{
+    public enum NetError
+    {
+        TRAFFIC,
+        ENVIRONMENT,
+        TRAFFIC_ENTITIES,
+        SPAWN
+    }
+}

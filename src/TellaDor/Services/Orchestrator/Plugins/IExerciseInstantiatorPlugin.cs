@@ -1,0 +1,4 @@
+namespace TellaDor.Services.Orchestrator.Plugins
+{
+    public interface IExerciseInstantiatorPlugin : IOrchestratorPlugin { }
+}

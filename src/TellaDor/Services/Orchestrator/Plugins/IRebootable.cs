@@ -1,0 +1,9 @@
+using System.Collections;
+
+namespace TellaDor.Services.Orchestrator.Plugins
+{
+    public interface IRebootable
+    {
+        IEnumerator Reboot();
+    }
+}

@@ -1,0 +1,7 @@
+namespace TellaDor.Services.Orchestrator.Plugins
+{
+    public enum OrchestratorError
+    {
+        LoadFailed
+    }
+}

@@ -1,0 +1,8 @@
+namespace TellaDor.Services
+{
+    public enum POPUP_CLOSE_MODE
+    {
+        LAST,
+        ALL
+    }
+}

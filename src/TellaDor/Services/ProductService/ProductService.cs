@@ -1,0 +1,6 @@
+namespace TellaDor.Services.ProductService
+{
+    public class ProductService : IProductService
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace TellaDor.Services.SceneryService
+{
+    public interface ISettings
+    {
+    }
+}

@@ -1,0 +1,4 @@
+namespace TellaDor.Services
+{
+    public delegate void ServiceInitializationFailed(IService service, int groupCode, int errorCode, string reason);
+}

@@ -1,0 +1,11 @@
+namespace TellaDor.Services
+{
+    public enum TCameraState
+    {
+        DRIVING,
+        EXTERNAL,
+        CINEMATIC,
+        SCENE,
+        TRAFFIC
+    }
+}

@@ -1,0 +1,8 @@
+namespace TellaDor.Services
+{
+    public enum TVehicleType
+    {
+        car,
+        emergency
+    }
+}

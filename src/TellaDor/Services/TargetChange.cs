@@ -1,0 +1,4 @@
+namespace TellaDor.Services
+{
+    public delegate void TargetChange(DriverTargetService.TargetKey targetType, ITargetValue targetValue);
+}

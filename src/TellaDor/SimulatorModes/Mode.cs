@@ -1,0 +1,10 @@
+namespace TellaDor.SimulatorModes
+{
+    public enum Mode
+    {
+        Simulation,
+        Replay,
+        TrainingManager,
+        Debug
+    }
+}

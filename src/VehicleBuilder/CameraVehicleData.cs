@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace VehicleBuilder
+{
+    public class CameraVehicleData : ScriptableObject
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace VehicleBuilder
+{
+    public class VehicleAllowedLanes : ScriptableObject
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace VehicleDatabase.DataModel
+{
+    public class Trailer : Vehicle
+    {
+    }
+}

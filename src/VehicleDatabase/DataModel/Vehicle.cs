@@ -1,0 +1,8 @@
+using VehicleBuilder;
+
+namespace VehicleDatabase.DataModel
+{
+    public class Vehicle : ItemWithVariables
+    {
+    }
+}

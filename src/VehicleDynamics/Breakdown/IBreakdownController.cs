@@ -1,0 +1,11 @@
+using System;
+
+namespace VehicleDynamics.Breakdown
+{
+    public interface IBreakdownController
+    {
+        event Action<Breakdown> OnBrokendown;
+
+        event Action<Breakdown> OnRepaired;
+    }
+}

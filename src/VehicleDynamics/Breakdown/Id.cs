@@ -1,0 +1,11 @@
+namespace VehicleDynamics.Breakdown
+{
+    public enum Id
+    {
+        EngineFailure,
+        Overheating,
+        NoFuel,
+        DoorBroken,
+        LightsFailure
+    }
+}

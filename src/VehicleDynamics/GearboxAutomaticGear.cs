@@ -1,0 +1,10 @@
+namespace VehicleDynamics
+{
+    public enum GearboxAutomaticGear
+    {
+        P,
+        R,
+        N,
+        D
+    }
+}

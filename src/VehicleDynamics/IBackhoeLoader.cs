@@ -1,0 +1,7 @@
+namespace VehicleDynamics
+{
+    public interface IBackhoeLoader
+    {
+        float BucketFill { get; }
+    }
+}

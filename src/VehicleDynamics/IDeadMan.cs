@@ -1,0 +1,7 @@
+namespace VehicleDynamics
+{
+    public interface IDeadMan
+    {
+        float Pedal { get; }
+    }
+}

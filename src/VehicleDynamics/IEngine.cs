@@ -1,0 +1,11 @@
+namespace VehicleDynamics
+{
+    public partial interface IEngine
+    {
+        bool IsWorking();
+
+        float Rpm();
+
+        float MaxRpm { get; }
+    }
+}

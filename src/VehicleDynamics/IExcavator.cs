@@ -1,0 +1,7 @@
+namespace VehicleDynamics
+{
+    public interface IExcavator
+    {
+        float BucketFill { get; }
+    }
+}

@@ -1,0 +1,14 @@
+namespace VehicleDynamics
+{
+    public partial interface IFork
+    {
+        /// <summary>
+        /// The forks' height above their lowest, in metres.
+        /// </summary>
+        float Height { get; }
+
+        bool IsMoving();
+
+        Movement GetMovement();
+    }
+}

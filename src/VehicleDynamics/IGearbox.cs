@@ -1,0 +1,11 @@
+namespace VehicleDynamics
+{
+    public interface IGearbox
+    {
+        int Gear();
+
+        bool IsManual();
+
+        GearboxAutomaticGear GetAutomaticMode();
+    }
+}

@@ -1,0 +1,7 @@
+namespace VehicleDynamics
+{
+    public interface IRabbitTurtleControl
+    {
+        bool IsTurtle { get; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace VehicleDynamics
+{
+    public interface IRabbitTurtleController
+    {
+        bool IsTurtle { get; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace VehicleDynamics
+{
+    public partial interface IRampControl
+    {
+        int Status { get; }
+
+        bool IsMoving { get; }
+    }
+}

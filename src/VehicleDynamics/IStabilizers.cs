@@ -1,0 +1,7 @@
+namespace VehicleDynamics
+{
+    public interface IStabilizers
+    {
+        bool IsMoving();
+    }
+}

@@ -1,0 +1,9 @@
+namespace VehicleDynamics
+{
+    public interface ITransfer
+    {
+        TransferState State { get; }
+
+        bool DifferentialLock { get; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace VehicleDynamics
+{
+    public enum TransferState
+    {
+        TwoH,
+        FourH,
+        FourL
+    }
+}
