@@ -10,11 +10,4 @@ namespace TellaDor.Services
     {
         public EnvironmentParams.TVegetation VegetationType;
     }
-
-    public interface IVegetationService : ISceneService
-    {
-        void AddCamera(Camera camera);
-
-        void RemoveCamera(Camera camera);
-    }
 }

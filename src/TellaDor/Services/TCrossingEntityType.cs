@@ -1,0 +1,14 @@
+namespace TellaDor.Services
+{
+    public enum TCrossingEntityType
+    {
+        pedestrian,
+        animal,
+        bicycle,
+        tornado,
+        dog,
+        horse,
+        cow,
+        pig
+    }
+}
