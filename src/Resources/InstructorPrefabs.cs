@@ -100,6 +100,7 @@ namespace TellaDor.HUD.Prefabs
                 return panel;
             }
             Failures(panel);
+            CamStreamingAndBrowser(panel);
             HDES_PI_Spawn spawn = HudPrefabs.Child(panel.transform, "Spawn").AddComponent<HDES_PI_Spawn>();
             ToggleGroup spawns = spawn.gameObject.AddComponent<ToggleGroup>();
             spawn.SpawnButtons = new List<Selectable> { SpawnPoint(spawns, 1), SpawnPoint(spawns, 2) };
@@ -124,6 +125,22 @@ namespace TellaDor.HUD.Prefabs
             GameObject restore = HudPrefabs.Child(failures, "BreakdownRestore");
             restore.AddComponent<HDES_PI_Value>().actionId = RewiredActions.Restore;
             failures.restoreButton = Breakdown(restore.AddComponent<Button>(), default(VehicleDynamics.Breakdown.Id));
+        }
+
+        /// <summary>
+        /// The station's security camera stream with its on/off button (CameraStream) and
+        /// message, and the button that opens the product's web page (Browser).
+        /// </summary>
+        private static void CamStreamingAndBrowser(GameObject panel)
+        {
+            HDES_PI_CamStreamingAndBrowser streaming = HudPrefabs.Child(panel.transform, "CamStreaming").AddComponent<HDES_PI_CamStreamingAndBrowser>();
+            streaming.PlayVlc = HudPrefabs.Child(streaming, "Video").AddComponent<PlayVLC>();
+            streaming.foscamButtonOff = HudPrefabs.Child(streaming, "CameraStream").AddComponent<Button>();
+            streaming.foscamButtonOn = HudPrefabs.Child(streaming.foscamButtonOff, "On").AddComponent<Image>();
+            streaming.infoGO = HudPrefabs.Child(streaming, "Info");
+            streaming.infoGO.SetActive(false);
+            streaming.infoText = streaming.infoGO.AddComponent<Text>();
+            streaming.BrowserButton = HudPrefabs.Child(streaming, "Browser").AddComponent<Button>();
         }
 
         private static BreakdownSelectable Breakdown(Selectable selectable, VehicleDynamics.Breakdown.Id id)

@@ -74,8 +74,12 @@ namespace UnityEngine
             quitting?.Invoke();
         }
 
+        /// <summary>
+        /// No browser on the console: the host prints the address.
+        /// </summary>
         public static void OpenURL(string url)
         {
+            Console.Out.WriteLine("Browser: " + url);
         }
 
         internal static void RaiseLog(string condition, string stackTrace, LogType type)

@@ -114,5 +114,33 @@ namespace Tests
             var telemetry = (TellaDor.Services.Telemetry.GlobalTelemetryService)ProjectContext.Instance.Container.Resolve<TellaDor.Services.Telemetry.IGlobalTelemetryService>();
             Assert.Same(Resolve<IVehicleService>().RemoteStaticInfo.HudData, telemetry.VehicleInfo);
         }
+    
+        [Fact]
+        public void TheStationsCameraStreamPlaysInTheSimulationItsButtonStopsItAndTheBrowserStopsItToo()
+        {
+            StartInstructorScreen(Mode.Simulation, "SCENARIO=Circuit", "VEHICLE_TYPE=Car", "SESSION_TIME=60");
+            var video = GameObject.Find("Video").GetComponent<PlayVLC>();
+            RunUntil(() => video.Url != null);
+            Assert.Equal("rtsp://instructor:instructor@127.0.0.1:8554/videoSub", video.Url);
+
+            Click("CameraStream");
+            Assert.Null(video.Url);
+            Click("CameraStream");
+            Assert.NotNull(video.Url);
+            Click("Browser");
+            Assert.Null(video.Url);
+        }
+
+        [Fact]
+        public void AStationWithNoCameraShowsItsMessageInsteadOfTheStream()
+        {
+            Config = new[] { "Simulator_Serial_Number=ST-0002" };
+            StartInstructorScreen(Mode.Simulation, "SCENARIO=Circuit", "VEHICLE_TYPE=Car", "SESSION_TIME=60");
+            var info = GameObject.Find("CamStreaming").transform.Find("Info").gameObject;
+            RunUntil(() => info.activeSelf);
+
+            Assert.Null(GameObject.Find("Video").GetComponent<PlayVLC>().Url);
+            Assert.Equal(Resolve<ILocalizationService>().Get("Locution_0859"), info.GetComponent<Text>().text);
+        }
     }
 }

@@ -33,6 +33,8 @@ namespace TellaDor.Configuration
 
         public ExerciseParamDB OriginalSimParametersDB { get; private set; }
 
+        public FoscamConfigDB FoscamConfigurationDB { get; private set; }
+
         public ConfigurationParam[] FreePracticeParameters { get; private set; }
 
         public Dictionary<string, ExerciseTemplate> ExerciseTemplatesDB { get; private set; }
@@ -59,6 +61,13 @@ namespace TellaDor.Configuration
             using (var reader = document.Root.Element("SimParameters").CreateReader())
             {
                 OriginalSimParametersDB = (ExerciseParamDB)new XmlSerializer(typeof(ExerciseParamDB), new XmlRootAttribute("SimParameters")).Deserialize(reader);
+            }
+            if (document.Root.Element("FoscamConfiguration") != null)
+            {
+                using (var reader = document.Root.Element("FoscamConfiguration").CreateReader())
+                {
+                    FoscamConfigurationDB = (FoscamConfigDB)new XmlSerializer(typeof(FoscamConfigDB), new XmlRootAttribute("FoscamConfiguration")).Deserialize(reader);
+                }
             }
             using (var reader = document.Root.Element("FreePracticeParameters").CreateReader())
             {

@@ -22,6 +22,11 @@ namespace TellaDor.Configuration
         ExerciseParamDB OriginalSimParametersDB { get; }
 
         /// <summary>
+        /// The stations' security cameras, null when the product has none.
+        /// </summary>
+        FoscamConfigDB FoscamConfigurationDB { get; }
+
+        /// <summary>
         /// The parameters the free practice menu lets the user choose.
         /// </summary>
         ConfigurationParam[] FreePracticeParameters { get; }

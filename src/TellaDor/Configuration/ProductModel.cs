@@ -21,6 +21,10 @@ namespace TellaDor.Configuration
         [XmlAttribute]
         public string ProductLogoFileName;
 
+        /// <summary>The product's web page, which the instructor's browser button opens.</summary>
+        [XmlAttribute]
+        public string ProductSocratesURL;
+
         /// <summary>The monitor that shows the HUD when the product has more than one.</summary>
         [XmlAttribute]
         public int ProductHudMonitorIndexScreen;

@@ -1,6 +1,7 @@
 using System;
 using TellaDor.Configuration;
 using TellaDor.Services;
+using TellaDor.Services.Orchestrator;
 using TellaDor.SimulatorModes;
 
 namespace TellaDor.HUD

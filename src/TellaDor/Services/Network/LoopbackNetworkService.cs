@@ -10,11 +10,14 @@ namespace TellaDor.Services
     /// Single-seat session: in Simulation mode this simulator hosts the network session and the
     /// instructor side connects to it in the same run; in the other modes it runs alone and is not
     /// connected, so network objects are spawned locally. No prefab is registered for network
-    /// spawning, so a spawn request loads its asset.
+    /// spawning, so a spawn request loads its asset. The instructor side knows this simulator as the
+    /// remote one (its address and serial number).
     /// </summary>
     public class LoopbackNetworkService : INetworkService, IInitializable, IDisposable
     {
         [Inject] private ISimulatorModes _simulatorModes;
+        [Inject] private IContextService _contextService;
+        [Inject] private TellaDor.Configuration.IConfiguration _configuration;
         private bool _connected;
 
         public event Action<NetworkConnection> OnClientConnected;
@@ -32,6 +35,8 @@ namespace TellaDor.Services
                 return;
             }
             _connected = true;
+            _contextService.SetVariableValue("Remote_IP", _configuration.GetStrValue("Network_Address"));
+            _contextService.SetVariableValue("Remote_Serial_Number", _configuration.GetStrValue("Simulator_Serial_Number"));
             OnHostStarted?.Invoke();
             OnClientConnected?.Invoke(NetworkServer.connections[0]);
         }

@@ -14,7 +14,7 @@ namespace TellaDor.Services.Orchestrator
     /// its interface; when the last is in, the exercise is loaded. At the end the exercise and the
     /// scene are finalized and the plugins disposed in reverse order.
     /// </summary>
-    public class GlobalOrchestratorFromList : IOrchestrator, IInitializable, IDisposable, TellaDor.Exceptions.IErrorHandler
+    public class GlobalOrchestratorFromList : IOrchestrator, IInitializable, ITickable, IDisposable, TellaDor.Exceptions.IErrorHandler
     {
         [Inject]
         private DiContainer _container;
@@ -34,10 +34,29 @@ namespace TellaDor.Services.Orchestrator
 
         public event Action OnLoadComplete;
 
+        private event Action _onGoToSimulation;
+        private readonly List<Action> _lateToSimulation = new List<Action>();
+
         /// <summary>
-        /// The simulation begins (load complete) and ends (the scene is left).
+        /// The simulation begins (load complete) and ends (the scene is left); a handler added once
+        /// the simulation runs is called on the next frame.
         /// </summary>
-        public event Action OnGoToSimulationEvent;
+        public event Action OnGoToSimulationEvent
+        {
+            add
+            {
+                _onGoToSimulation += value;
+                if (OrchestratorReady)
+                {
+                    _lateToSimulation.Add(value);
+                }
+            }
+            remove
+            {
+                _onGoToSimulation -= value;
+                _lateToSimulation.Remove(value);
+            }
+        }
 
         public event Action OnBackFromSimulationEvent;
 
@@ -91,7 +110,14 @@ namespace TellaDor.Services.Orchestrator
             }
             Debug.Log("Orchestrator: load complete");
             OnLoadComplete?.Invoke();
-            OnGoToSimulationEvent?.Invoke();
+            _onGoToSimulation?.Invoke();
+        }
+
+        public void Tick()
+        {
+            var late = _lateToSimulation.ToArray();
+            _lateToSimulation.Clear();
+            Array.ForEach(late, handler => handler());
         }
 
         /// <summary>
