@@ -3,7 +3,7 @@ using TellaDor.Services.EnvironmentService;
 
 /// <summary>
 /// The input actions a behaviour's action id is chosen from; here the ids of those that the
-/// instructor's panel sends, the environment's, the user behaviour's and the breakdowns' one per value of their choice, from the first id of
+/// instructor's panel sends, the environment's, the user behaviour's, the breakdowns' and the bus passengers' one per value of their choice, from the first id of
 /// the kind on.
 /// </summary>
 public static class RewiredActions
@@ -19,6 +19,8 @@ public static class RewiredActions
     public const int Tiredness = 190;
     public const int Restore = 198;
     public const int Breakdown = 200;
+    public const int Passengers = 210;
+    public const int ReleasePassengersRequests = Passengers + 4;
 
     public static int Of(EnvironmentParams.TWeather weather) => Weather + (int)weather;
 
@@ -31,6 +33,13 @@ public static class RewiredActions
     public static int Of(TirednessLevel level) => Tiredness + (int)level;
 
     public static int Of(VehicleDynamics.Breakdown.Id breakdown) => Breakdown + (int)breakdown;
+
+    /// <summary>
+    /// A bus passenger's stop request (StopRequestCommon) and boarding request (UploadRequestCommon).
+    /// </summary>
+    public static int StopRequest(TellaDor.Services.Passengers.PassengerType type) => Passengers + (int)type;
+
+    public static int UploadRequest(TellaDor.Services.Passengers.PassengerType type) => Passengers + 2 + (int)type;
 
     /// <summary>
     /// An environment action's name: its kind and value (WeatherRainy, DaytimeNight, IntensityHigh).

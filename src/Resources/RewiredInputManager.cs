@@ -33,13 +33,16 @@ public class RewiredInputManager : IResourceBuilder
         { 370, "Horizontal" }, { 371, "Vertical" }, { 372, "Horizontal2" }, { 373, "Vertical2" }, { 374, "RightMouse" }, { 375, "Shift" } };
 
     /// <summary>
-    /// The instructor's environment, user behaviour and breakdown actions.
+    /// The instructor's environment, user behaviour, bus passenger and breakdown actions.
     /// </summary>
     private static IEnumerable<KeyValuePair<int, string>> EnvironmentActions()
     {
         return Names<EnvironmentParams.TWeather>("Weather", RewiredActions.Weather).Concat(Names<EnvironmentParams.TDaytime>("Daytime", RewiredActions.Daytime))
             .Concat(Names<EnvironmentParams.TIntensity>("Intensity", RewiredActions.Intensity))
             .Concat(Names<BreathalyzerLevel>("Breathalyzer", RewiredActions.Breathalyzer)).Concat(Names<TirednessLevel>("Tiredness", RewiredActions.Tiredness))
+            .Concat(Names<TellaDor.Services.Passengers.PassengerType>("StopRequest", RewiredActions.StopRequest(0)))
+            .Concat(Names<TellaDor.Services.Passengers.PassengerType>("UploadRequest", RewiredActions.UploadRequest(0)))
+            .Append(new KeyValuePair<int, string>(RewiredActions.ReleasePassengersRequests, "ReleasePassengersRequests"))
             .Concat(System.Enum.GetValues(typeof(VehicleDynamics.Breakdown.Id)).Cast<VehicleDynamics.Breakdown.Id>().Select(b => new KeyValuePair<int, string>(RewiredActions.Of(b), "Breakdown" + b)));
     }
 

@@ -142,5 +142,32 @@ namespace Tests
             Assert.Null(GameObject.Find("Video").GetComponent<PlayVLC>().Url);
             Assert.Equal(Resolve<ILocalizationService>().Get("Locution_0859"), info.GetComponent<Text>().text);
         }
+    
+        [Fact]
+        public void ABusPassengersRequestShowsUntilTheBusStopsAndTheReleaseClearsTheOthers()
+        {
+            StartInstructorScreen(Mode.Simulation, "SCENARIO=Circuit", "VEHICLE_TYPE=Bus", "SESSION_TIME=60");
+            var passengers = Resolve<IPassengersService>();
+            Press("Ignition");
+            Set("Clutch", 1f);
+            Press("GearUp");
+            Set("Clutch", 0f);
+            Set("Throttle", 1f, 20);
+
+            Click("StopRequestCommon");
+            Assert.True(IsOn("StopRequestCommon"));
+            Assert.True(passengers.StopRequestedByCommon);
+            Assert.False(GameObject.Find("StopRequestCommon").GetComponent<TellaDor.HUD.HCOM_PI_Value>().enabled);
+
+            Set("Throttle", 0f);
+            Set("Brake", 1f);
+            RunUntil(() => !IsOn("StopRequestCommon"));
+            Assert.False(passengers.StopRequestedByCommon);
+
+            Click("UploadRequestHandicapped");
+            Assert.True(IsOn("UploadRequestHandicapped"));
+            Click("ReleasePassengersRequests");
+            Assert.False(IsOn("UploadRequestHandicapped"));
+        }
     }
 }

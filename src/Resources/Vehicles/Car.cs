@@ -117,6 +117,7 @@ public class CarSounds : IResourceBuilder
 /// The car's lights: one lamp of each kind it has.
 /// </summary>
 [ResourceAsset("Vehicles/CarLights")]
+[ResourceAsset("Vehicles/BusLights")]
 public class CarLights : IResourceBuilder
 {
     public Object Build()

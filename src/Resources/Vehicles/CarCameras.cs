@@ -7,6 +7,7 @@ using UnityEngine.Networking;
 /// The car's external camera pivots: behind and beside the car.
 /// </summary>
 [ResourceAsset("Vehicles/CarExternalCameras")]
+[ResourceAsset("Vehicles/BusExternalCameras")]
 public class CarExternalCameras : IResourceBuilder
 {
     public Object Build()

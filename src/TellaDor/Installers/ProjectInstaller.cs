@@ -44,6 +44,7 @@ namespace TellaDor.Installers
             { "TellaDor.HUD.HDES_PI_CameraButton", "TellaDor.HUD.HCOM_PI_CameraButton" },
             { "TellaDor.HUD.HDES_PI_Failure", "TellaDor.HUD.HCOM_PI_Failure" },
             { "TellaDor.HUD.HDES_PI_Telemetry", "TellaDor.HUD.HCOM_PI_Telemetry" },
+            { "TellaDor.HUD.HDES_PI_Bus", "TellaDor.HUD.HCOM_PI_Bus" },
             { "TellaDor.HUD.HDES_PI_CamStreamingAndBrowser", "TellaDor.HUD.HCOM_PI_CamStreamingAndBrowser" },
             { "TellaDor.HUD.HDES_PI_SpawnValue", "TellaDor.HUD.HCOM_PI_SpawnValue" },
             { "TellaDor.HUD.HDES_PI_ChargeLevel", "TellaDor.HUD.HCOM_PI_ChargeLevel" },

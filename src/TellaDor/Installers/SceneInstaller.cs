@@ -132,6 +132,7 @@ namespace TellaDor.Installers
                 Container.BindInterfacesTo<LiveDataBusService>().FromNewComponentOnNewGameObject().AsSingle();
                 Container.BindInterfacesTo<InfractionService>().FromNewComponentOnNewGameObject().AsSingle();
                 Container.Bind<DataBusWriter>().FromNewComponentOnNewGameObject().AsSingle().NonLazy();
+                Container.BindInterfacesTo<TellaDor.Services.Passengers.PassengersService>().AsSingle();
                 var vehicleInstaller = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load<GameObject>("Vehicles/VehicleAdditionalComponentsInstaller")).GetComponent<VehicleAdditionalComponentsInstaller>();
                 Container.Inject(vehicleInstaller);
                 vehicleInstaller.InstallBindings();
