@@ -100,7 +100,7 @@ public static class Program
             }
         }
 
-        var scene = mode.HasValue && !menu ? Start(mode.Value, parameters, config) : StartMenu(config, mode ?? Mode.Simulation);
+        var scene = mode.HasValue && !menu && mode != Mode.Instructor ? Start(mode.Value, parameters, config) : StartMenu(config, mode ?? Mode.Simulation);
 
         EngineLoop.FrameStarted += () =>
         {

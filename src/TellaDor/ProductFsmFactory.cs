@@ -17,6 +17,9 @@ namespace TellaDor
         [Inject]
         private DiContainer _container;
 
+        [Inject]
+        private TellaDor.SimulatorModes.ISimulatorModes _simulatorModes;
+
         private GameObject _loginFsm;
         private GameObject _simulatorFsm;
 
@@ -33,7 +36,7 @@ namespace TellaDor
         {
             if (!_simulatorFsm)
             {
-                _simulatorFsm = Create(SimulatorFsm(), typeof(PIError));
+                _simulatorFsm = Create(_simulatorModes.IsInstructorMode() ? InstructorStationFsm() : SimulatorFsm(), typeof(PIError));
             }
             return _simulatorFsm;
         }
@@ -71,6 +74,20 @@ namespace TellaDor
             return new Fsm("Simulator",
                 new FsmState("Idle").To("gPIError", "PIError"),
                 Popup("PIError", "Locution_PIError", "Locution_PIErrorMessage").To("ACCEPT", "Idle").To("CANCEL", "Idle"));
+        }
+
+        /// <summary>
+        /// The instructor's station: the sessions the simulators host; joining one keeps the list,
+        /// and a simulator's replays list its recorded sessions, one of which is downloaded and
+        /// opened in the exercise scene.
+        /// </summary>
+        private static Fsm InstructorStationFsm()
+        {
+            return new Fsm("Station",
+                new FsmState("Sessions", Screen("SimulatorSessionsScreen")).To("Join", "Joined").To("Replay", "Replays"),
+                new FsmState("Joined").To("Replay", "Replays"),
+                new FsmState("Replays", Screen("SimulatorReplaysScreen")).To("Connect", "OpenReplay"),
+                new FsmState("OpenReplay", new LoadLevel { levelName = new FsmString { Value = "SimulationScene" } }));
         }
 
         private static FsmState Popup(string stateName, string title, string message)

@@ -62,11 +62,6 @@ namespace UnityEngine.Networking
         public const short LocalPlayerTransform = 6;
     }
 
-    public class NetworkClient
-    {
-        public static bool active;
-    }
-
     [AttributeUsage(AttributeTargets.Method)]
     public class ClientAttribute : Attribute
     {

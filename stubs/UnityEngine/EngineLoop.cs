@@ -57,8 +57,30 @@ namespace UnityEngine
 
         public static void Step() => Step(FrameDeltaTime);
 
+        private static readonly System.Diagnostics.Stopwatch s_Clock = System.Diagnostics.Stopwatch.StartNew();
+        private static double s_NextFrameAt;
+
+        /// <summary>
+        /// With a target frame rate set (Application.targetFrameRate), frames keep to the clock:
+        /// a frame waits for its time.
+        /// </summary>
+        private static void KeepFrameRate()
+        {
+            if (Application.targetFrameRate <= 0)
+            {
+                return;
+            }
+            double now = s_Clock.Elapsed.TotalSeconds;
+            s_NextFrameAt = Math.Max(s_NextFrameAt, now - 1.0) + 1.0 / Application.targetFrameRate;
+            if (s_NextFrameAt > now)
+            {
+                System.Threading.Thread.Sleep(TimeSpan.FromSeconds(s_NextFrameAt - now));
+            }
+        }
+
         public static void Step(float unscaledDeltaTime)
         {
+            KeepFrameRate();
             Time.Advance(unscaledDeltaTime);
             s_Phase = Phase.Frame;
             try

@@ -9,6 +9,12 @@ namespace TellaDor.Configuration
         [XmlAttribute]
         public string Value;
 
+        /// <summary>
+        /// The locution the value is shown with.
+        /// </summary>
+        [XmlAttribute]
+        public string Title;
+
         [XmlAttribute]
         public string HasTraffic = "0";
 

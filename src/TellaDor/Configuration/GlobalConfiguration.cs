@@ -31,7 +31,7 @@ namespace TellaDor.Configuration
 
         public ResultDB ResultsParametersDB { get; private set; }
 
-        public ExerciseParamDB OriginalSimParametersDB { get; private set; }
+        public ParamDB OriginalSimParametersDB { get; private set; }
 
         public FoscamConfigDB FoscamConfigurationDB { get; private set; }
 
@@ -60,7 +60,7 @@ namespace TellaDor.Configuration
             }
             using (var reader = document.Root.Element("SimParameters").CreateReader())
             {
-                OriginalSimParametersDB = (ExerciseParamDB)new XmlSerializer(typeof(ExerciseParamDB), new XmlRootAttribute("SimParameters")).Deserialize(reader);
+                OriginalSimParametersDB = (ParamDB)new XmlSerializer(typeof(ParamDB), new XmlRootAttribute("SimParameters")).Deserialize(reader);
             }
             if (document.Root.Element("FoscamConfiguration") != null)
             {

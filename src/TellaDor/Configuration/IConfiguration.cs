@@ -19,7 +19,7 @@ namespace TellaDor.Configuration
 
         string GetStrValue(string key);
 
-        ExerciseParamDB OriginalSimParametersDB { get; }
+        ParamDB OriginalSimParametersDB { get; }
 
         /// <summary>
         /// The stations' security cameras, null when the product has none.

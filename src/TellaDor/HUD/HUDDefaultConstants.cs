@@ -6,5 +6,9 @@ namespace TellaDor.HUD
     {
         public static readonly Color SecurityColor = new Color(0.9f, 0.2f, 0.2f);
         public static readonly Color EfficiencyColor = new Color(1f, 0.75f, 0.1f);
+        /// <summary>
+        /// The background of every other row of a list.
+        /// </summary>
+        public static readonly Color BackgroundColorRow = new Color(0.9f, 0.9f, 0.9f);
     }
 }

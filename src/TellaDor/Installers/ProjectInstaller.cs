@@ -45,6 +45,7 @@ namespace TellaDor.Installers
             { "TellaDor.HUD.HDES_PI_Failure", "TellaDor.HUD.HCOM_PI_Failure" },
             { "TellaDor.HUD.HDES_PI_Telemetry", "TellaDor.HUD.HCOM_PI_Telemetry" },
             { "TellaDor.HUD.HDES_PI_Bus", "TellaDor.HUD.HCOM_PI_Bus" },
+            { "TellaDor.HUD.HDES_PI_SimulatorList", "TellaDor.HUD.HCOM_PI_SimulatorList" },
             { "TellaDor.HUD.HDES_PI_CamStreamingAndBrowser", "TellaDor.HUD.HCOM_PI_CamStreamingAndBrowser" },
             { "TellaDor.HUD.HDES_PI_SpawnValue", "TellaDor.HUD.HCOM_PI_SpawnValue" },
             { "TellaDor.HUD.HDES_PI_ChargeLevel", "TellaDor.HUD.HCOM_PI_ChargeLevel" },
@@ -99,7 +100,8 @@ namespace TellaDor.Installers
             Container.Bind<ISimFleetService>().To<SimFleetService>().AsSingle();
             Container.Bind<IVehicleDatabaseService>().To<VehicleDatabaseService>().AsSingle();
             Container.BindInterfacesTo<LoopbackNetworkService>().AsSingle();
-            Container.Bind<INetworkMessageService>().To<LoopbackNetworkMessageService>().AsSingle();
+            Container.BindInterfacesAndSelfTo<LoopbackNetworkMessageService>().AsSingle();
+            Container.Bind<TellaDor.Services.RemoteFile.IRemoteFileService>().To<TellaDor.Services.RemoteFile.RemoteFileService>().AsSingle();
             Container.BindInterfacesTo<GlobalAudioService>().FromNewComponentOnNewGameObject().AsSingle();
             Container.BindInterfacesTo<GlobalAudioStarter>().AsSingle();
             Container.Bind<ReplayFileManager>().AsSingle();

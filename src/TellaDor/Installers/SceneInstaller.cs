@@ -71,7 +71,7 @@ namespace TellaDor.Installers
 
         public override void InstallBindings()
         {
-            var mode = _simulatorModes.Mode;
+            var mode = _simulatorModes.IsReplayMode() ? Mode.Replay : _simulatorModes.Mode;
             Container.BindInstance(PluginsByMode[mode]).WithId("orchestratorPlugins");
             Container.BindInstance(ServicesByMode[mode]).WithId("initializationOrder");
             Container.BindInstance(testParameters.ToDictionary(p => p.key, p => p.value)).WithId("testParameters");

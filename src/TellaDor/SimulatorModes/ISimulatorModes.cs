@@ -18,7 +18,7 @@ namespace TellaDor.SimulatorModes
         bool IsTrainingManagerMode();
 
         /// <summary>
-        /// True on the instructor's station; the modes here all run the simulator's seat.
+        /// True on the instructor's station, a start of its own (Instructor).
         /// </summary>
         bool IsInstructorMode();
     }

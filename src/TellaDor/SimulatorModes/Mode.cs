@@ -5,6 +5,7 @@ namespace TellaDor.SimulatorModes
         Simulation,
         Replay,
         TrainingManager,
-        Debug
+        Debug,
+        Instructor
     }
 }

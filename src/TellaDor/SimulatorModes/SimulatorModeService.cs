@@ -14,10 +14,13 @@ namespace TellaDor.SimulatorModes
 
         public bool IsSimulationMode() => Mode == Mode.Simulation || Mode == Mode.Debug || (Mode == Mode.TrainingManager && !_editor);
 
-        public bool IsReplayMode() => Mode == Mode.Replay;
+        /// <summary>
+        /// The instructor's station opens replays of the simulators.
+        /// </summary>
+        public bool IsReplayMode() => Mode == Mode.Replay || Mode == Mode.Instructor;
 
         public bool IsTrainingManagerMode() => Mode == Mode.TrainingManager && _editor;
 
-        public bool IsInstructorMode() => false;
+        public bool IsInstructorMode() => Mode == Mode.Instructor;
     }
 }

@@ -30,5 +30,10 @@ namespace TellaDor.Services
         /// Tells the server that this client has loaded its scenes and takes state updates.
         /// </summary>
         void SetClientReady();
+
+        /// <summary>
+        /// Joins the session of the simulator at that address and network port.
+        /// </summary>
+        void SetSimulationAddress(string address, int port);
     }
 }

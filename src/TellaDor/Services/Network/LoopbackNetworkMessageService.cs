@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using TellaDor;
 using TellaDor.Services;
 using TellaDor.Services.Network.Messages;
@@ -10,7 +11,9 @@ using Zenject;
 /// <summary>
 /// Single-seat network: this simulator is its own server and only client. A message is written to
 /// bytes and read back by the handlers registered on the other side. The server answers a
-/// configuration request with the exercise of the context.
+/// configuration request with the exercise of the context. A simulator can also listen for the
+/// stations of other processes, and an instructor's station join the simulator of another
+/// process: then messages go over the network too.
 /// </summary>
 public class LoopbackNetworkMessageService : INetworkMessageService
 {
@@ -23,6 +26,7 @@ public class LoopbackNetworkMessageService : INetworkMessageService
     private readonly List<NetworkMessageID> _clientHandlers = new List<NetworkMessageID>();
     private readonly Dictionary<NetMessageType, Action<NetworkMessage>> _serverHandlers =
         new Dictionary<NetMessageType, Action<NetworkMessage>>();
+    private NetworkClient _remoteServer;
 
     public LoopbackNetworkMessageService()
     {
@@ -36,6 +40,45 @@ public class LoopbackNetworkMessageService : INetworkMessageService
             _onExerciseReceived?.Invoke(_exercise.ExerciseConfiguration, _exercise.ExerciseParameters);
         });
     }
+
+    /// <summary>
+    /// Takes the messages of the stations that connect from other processes.
+    /// </summary>
+    public bool Listen(string address, int port)
+    {
+        foreach (NetMessageType type in Enum.GetValues(typeof(NetMessageType)))
+        {
+            NetworkServer.RegisterHandler((short)type, message =>
+            {
+                if (_serverHandlers.TryGetValue(type, out Action<NetworkMessage> handler))
+                {
+                    handler(message);
+                }
+            });
+        }
+        return NetworkServer.Listen(address, port);
+    }
+
+    /// <summary>
+    /// Joins the simulator of another process: from then on this side's messages go to it and its
+    /// messages come to this side's handlers.
+    /// </summary>
+    public bool Join(string address, int port)
+    {
+        var client = new NetworkClient();
+        foreach (NetMessageType type in Enum.GetValues(typeof(NetMessageType)))
+        {
+            client.RegisterHandler((short)type, message => ClientReceive(type, message.reader));
+        }
+        if (!client.Connect(address, port))
+        {
+            return false;
+        }
+        _remoteServer = client;
+        return true;
+    }
+
+    public bool JoinedRemoteServer => _remoteServer != null && _remoteServer.isConnected;
 
     public void RequestExerciseConfiguration(Action<IExerciseConfiguration, Dictionary<string, string>> onReceived)
     {
@@ -71,15 +114,26 @@ public class LoopbackNetworkMessageService : INetworkMessageService
     }
 
     /// <summary>
-    /// The other clients of this single seat are the client handlers registered here.
+    /// The other clients of a message are this seat's client handlers and the stations of other
+    /// processes but the sender.
     /// </summary>
     public void RegisterServerBroadcastOthers<T>(NetMessageType type) where T : BaseNetMessage, new()
     {
-        RegisterServerMessageHandler(type, message => ServerSendMessageToClient(message.conn, type, message.ReadMessage<T>()));
+        RegisterServerMessageHandler(type, message =>
+        {
+            T read = message.ReadMessage<T>();
+            ServerSendMessageToClient(_localConnection, type, read);
+            NetworkServer.remoteConnections.Where(c => c != message.conn).ToList().ForEach(c => c.Send((short)type, read));
+        });
     }
 
     public void ClientSendMessageToServer(NetMessageType type, BaseNetMessage message = null)
     {
+        if (JoinedRemoteServer)
+        {
+            _remoteServer.Send((short)type, message);
+            return;
+        }
         if (_serverHandlers.TryGetValue(type, out Action<NetworkMessage> handler))
         {
             handler(new NetworkMessage { conn = _localConnection, reader = new NetworkReader(Write(message)) });
@@ -88,6 +142,11 @@ public class LoopbackNetworkMessageService : INetworkMessageService
 
     public void ServerSendMessageToClient(NetworkConnection connection, NetMessageType type, BaseNetMessage message)
     {
+        if (connection is RemoteNetworkConnection remote)
+        {
+            remote.Send((short)type, message);
+            return;
+        }
         byte[] bytes = Write(message);
         foreach (NetworkMessageID id in _clientHandlers.ToArray())
         {
@@ -98,14 +157,31 @@ public class LoopbackNetworkMessageService : INetworkMessageService
         }
     }
 
+    private void ClientReceive(NetMessageType type, NetworkReader reader)
+    {
+        if (!_readers.ContainsKey(type))
+        {
+            return;
+        }
+        BaseNetMessage message = _readers[type](reader);
+        foreach (NetworkMessageID id in _clientHandlers.ToArray())
+        {
+            if (id.type == type)
+            {
+                id.handler(message);
+            }
+        }
+    }
+
     public event Action<NetError> onNetError;
 
     /// <summary>
-    /// The others of this single seat are its client handlers.
+    /// The others of this seat are its client handlers and the stations of other processes.
     /// </summary>
     public void ServerSendMessageToOthers(NetMessageType type, BaseNetMessage message)
     {
         ServerSendMessageToClient(_localConnection, type, message);
+        NetworkServer.SendToAll((short)type, message);
     }
 
     public void ClientSendErrorMessage(NetError error)

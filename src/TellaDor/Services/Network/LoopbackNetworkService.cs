@@ -18,7 +18,14 @@ namespace TellaDor.Services
         [Inject] private ISimulatorModes _simulatorModes;
         [Inject] private IContextService _contextService;
         [Inject] private TellaDor.Configuration.IConfiguration _configuration;
+        [Inject] private LoopbackNetworkMessageService _messageService;
         private bool _connected;
+        private TellaDor.Services.HttpServices.SimulatorFileServer _fileServer;
+
+        /// <summary>
+        /// A station on the network keeps to the clock.
+        /// </summary>
+        private const int NetworkFrameRate = 50;
 
         public event Action<NetworkConnection> OnClientConnected;
 
@@ -39,10 +46,57 @@ namespace TellaDor.Services
             _contextService.SetVariableValue("Remote_Serial_Number", _configuration.GetStrValue("Simulator_Serial_Number"));
             OnHostStarted?.Invoke();
             OnClientConnected?.Invoke(NetworkServer.connections[0]);
+            OpenToOtherStations();
+        }
+
+        /// <summary>
+        /// With a network port ("Network_Port") the session takes the stations of other processes;
+        /// with a file server port ("FileServer_Port") the file server tells the session and serves
+        /// the replays.
+        /// </summary>
+        private void OpenToOtherStations()
+        {
+            string address = _configuration.GetStrValue("Network_Address");
+            int port = _configuration.GetIntValue("Network_Port");
+            if (port > 0 && _messageService.Listen(address, port))
+            {
+                Application.targetFrameRate = NetworkFrameRate;
+                Debug.Log(string.Format("Network: session of {0} open on {1}:{2}", _configuration.GetStrValue("Simulator_Serial_Number"), address, port));
+            }
+            int fileServerPort = _configuration.GetIntValue("FileServer_Port");
+            if (fileServerPort > 0)
+            {
+                var session = new SimulatorNetSession
+                {
+                    SerialNumber = _configuration.GetStrValue("Simulator_Serial_Number"),
+                    Address = address,
+                    Port = port,
+                    Status = SimulatorStatus.Simulation.ToString()
+                };
+                session.Student.Name = _contextService.GetVariableValue<string>("STUDENT_NAME") ?? "-";
+                _fileServer = new TellaDor.Services.HttpServices.SimulatorFileServer(System.IO.Path.Combine(Application.streamingAssetsPath, "Replays"), session);
+                _fileServer.Start(address, fileServerPort);
+                Application.targetFrameRate = NetworkFrameRate;
+            }
+        }
+
+        public void SetSimulationAddress(string address, int port)
+        {
+            if (!_messageService.Join(address, port))
+            {
+                return;
+            }
+            _connected = true;
+            NetworkClient.active = true;
+            Application.targetFrameRate = NetworkFrameRate;
+            Debug.Log(string.Format("Network: joined the session at {0}:{1}", address, port));
         }
 
         public void Dispose()
         {
+            _fileServer?.Dispose();
+            NetworkServer.Shutdown();
+            NetworkClient.ShutdownAll();
             NetworkServer.active = NetworkServer.localClientActive = NetworkClient.active = false;
             if (_connected)
             {

@@ -9,7 +9,7 @@ namespace TellaDor.Configuration
     /// The simulator's exercise parameters and the values each one may take.
     /// </summary>
     [Serializable]
-    public class ExerciseParamDB
+    public class ParamDB
     {
         [XmlElement("ExerciseParam")]
         public List<ExerciseParam> Parameters = new List<ExerciseParam>();
