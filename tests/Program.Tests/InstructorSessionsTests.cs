@@ -1,0 +1,121 @@
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using TellaDor.Services;
+using TellaDor.Services.HttpServices;
+using TellaDor.Services.Network.Messages;
+using TellaDor.Services.RemoteFile;
+using TellaDor.SimulatorModes;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+using Zenject;
+
+namespace Tests
+{
+    /// <summary>
+    /// The instructor's station on its own start, with a simulator's session hosted on this
+    /// machine (on loopback ports no other test uses).
+    /// </summary>
+    public class InstructorSessionsTests : EngineTest
+    {
+        private static int FreePort()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
+
+        /// <summary>
+        /// A simulator's file server with a Circuit replay in its folder, and the station started
+        /// to ask it.
+        /// </summary>
+        private SimulatorFileServer HostSessionAndStartStation()
+        {
+            int port = FreePort();
+            string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "Replays" + port)).FullName;
+            File.Copy(ReplayFile("SCENARIO=Circuit", "VEHICLE_TYPE=Car", "SESSION_TIME=60"), Path.Combine(folder, "Circuit.replay"), true);
+            var session = new SimulatorNetSession { SerialNumber = "ST-0001", Address = "127.0.0.1", Port = 7777, Status = SimulatorStatus.Simulation.ToString() };
+            session.Student.Name = "ana";
+            var server = new SimulatorFileServer(folder, session);
+            Assert.True(server.Start("127.0.0.1", port));
+            Config = new[] { "FileServer_Port=" + port };
+            MenuMode = Mode.Instructor;
+            StartMenu();
+            return server;
+        }
+
+        private static string Text(string name) => GameObject.Find(name).GetComponent<Text>().text;
+
+        [Fact]
+        public void TheStationListsTheHostedSessionAndASessionThatEndsLeavesTheList()
+        {
+            using (var server = HostSessionAndStartStation())
+            {
+                Assert.True(ProjectContext.Instance.Container.Resolve<ISimulatorModes>().IsInstructorMode());
+                RunUntil(() => GameObject.Find("JoinST-0001") != null);
+                Assert.Equal("ST-0001", Text("SerialNumberST-0001"));
+                Assert.Equal("ana", Text("StudentST-0001"));
+                Assert.Equal("In simulation", Text("StateST-0001"));
+                Assert.True(GameObject.Find("JoinST-0001").GetComponent<Button>().interactable);
+
+                server.Dispose();
+                RunUntil(() => GameObject.Find("JoinST-0001") == null);
+            }
+        }
+
+        [Fact]
+        public void AReplayOfTheSimulatorIsDownloadedAndOpened()
+        {
+            using (HostSessionAndStartStation())
+            {
+                RunUntil(() => GameObject.Find("ReplaysST-0001") != null);
+                EngineLoop.Run(1);
+                EventSystem.current.Click("ReplaysST-0001");
+                RunUntil(() => GameObject.Find("LoadCircuit") != null);
+                Assert.Equal("Circuit", Text("SceneCircuit"));
+                Assert.Equal("Car", Text("VehicleCircuit"));
+
+                EngineLoop.Run(1);
+                EventSystem.current.Click("LoadCircuit");
+                RunUntil(() => GameObject.Find("LogicCamera PI") != null);
+                var context = ProjectContext.Instance.Container.Resolve<IContextService>();
+                Assert.Equal(Path.Combine(RemoteFileService.DownloadsFolder, "Circuit.replay"), context.GetVariableValue<string>("ReplayFilePath"));
+                Assert.True(File.Exists(context.GetVariableValue<string>("ReplayFilePath")));
+                Assert.Equal("Circuit", context.ModifiedExerciseParameteres["SCENARIO"]);
+            }
+        }
+
+        [Fact]
+        public void ADownloadFromAnAddressWithNoServerSavesNothing()
+        {
+            Config = new[] { "FileServer_Port=" + FreePort() };
+            MenuMode = Mode.Instructor;
+            StartMenu();
+            File.Delete(Path.Combine(RemoteFileService.DownloadsFolder, "Missing.replay"));
+
+            var paths = ProjectContext.Instance.Container.Resolve<IRemoteFileService>().DownloadRemoteReplay("127.0.0.1", "Missing");
+
+            Assert.Equal(string.Empty, paths.ReplayPath);
+            Assert.False(File.Exists(Path.Combine(RemoteFileService.DownloadsFolder, "Missing.replay")));
+            Assert.Empty(ProjectContext.Instance.Container.Resolve<IRemoteFileService>().FindSessions());
+        }
+
+        [Fact]
+        public void AStationThatJoinsTheSessionOverTheNetworkSendsPIEventsTheSimulatorApplies()
+        {
+            int port = FreePort();
+            Config = new[] { "Network_Port=" + port };
+            StartLoaded(Mode.Simulation, "SCENARIO=Circuit", "VEHICLE_TYPE=Car", "SESSION_TIME=60");
+            var car = (VehicleDynamics.Vehicle)Resolve<VehicleDynamics.IVehicleService>().MainVehicle.Dynamics;
+
+            Resolve<INetworkService>().SetSimulationAddress("127.0.0.1", port);
+            Assert.True(ProjectContext.Instance.Container.Resolve<LoopbackNetworkMessageService>().JoinedRemoteServer);
+            Resolve<INetworkMessageService>().ClientSendMessageToServer(NetMessageType.PI_EVENT, new PIEventNetMessage(Rewired.ReInput.mapping.GetAction("Ignition").id));
+            RunUntil(() => car.IsWorking(), 100);
+        }
+    }
+}
