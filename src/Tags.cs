@@ -16,6 +16,7 @@ public struct Tags
     public static readonly Tags GateInside = new Tags("GateInside");
     public static readonly Tags GateOutside = new Tags("GateOutside");
     public static readonly Tags Pallet = new Tags("Pallet");
+    public static readonly Tags Cargo = new Tags("Cargo");
 
     private readonly string _name;
 

@@ -176,6 +176,8 @@ namespace VehicleDynamics
         /// The forks' height above their lowest, in metres.
         /// </summary>
         float Height { get; }
+
+        ForkPalletController GetPalletController();
     }
 
     public partial interface ILifter
@@ -184,6 +186,11 @@ namespace VehicleDynamics
         /// Mass on the forks, in kg.
         /// </summary>
         float MassLoaded { get; }
+
+        /// <summary>
+        /// How far the forks are shifted forward, 0 when back.
+        /// </summary>
+        float ForwardShiftValue { get; }
     }
 
     public partial interface IRampControl

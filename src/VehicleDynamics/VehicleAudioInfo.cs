@@ -9,13 +9,21 @@ namespace VehicleDynamics
         /// Top speed, in km/h.
         /// </summary>
         float MaxSpeed { get; }
+
+        /// <summary>
+        /// The acceleration above which driving is aggressive, in m/s²: longitudinal in x, lateral in z.
+        /// </summary>
+        UnityEngine.Vector3 MaxAccelerationInfractionThreshold { get; }
     }
 
     public partial class VehicleInstance
     {
         public float maxSpeed = 120f;
+        public UnityEngine.Vector3 maxAccelerationInfractionThreshold = new UnityEngine.Vector3(3f, 0f, 3f);
 
         public float MaxSpeed => maxSpeed;
+
+        public UnityEngine.Vector3 MaxAccelerationInfractionThreshold => maxAccelerationInfractionThreshold;
 
         public T[] GetComponentsInVehicle<T>()
         {

@@ -1,4 +1,4 @@
-// Stand-in for AGXUnity: script components initialized once, the unique simulation and its licence manager (which always refuses), rigid bodies and the wind and water pieces.
+// Stand-in for AGXUnity: script components initialized once, the unique simulation with its contact listeners and its licence manager (which always refuses), rigid bodies and the wind and water pieces.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -54,6 +54,21 @@ namespace AGXUnity
         public AutoSteppingModes AutoSteppingMode { get; set; } = AutoSteppingModes.FixedUpdate;
 
         public bool ShowGuiOnError { get; set; } = true;
+
+        public ContactEventHandler ContactCallbacks { get; } = new ContactEventHandler();
+    }
+
+    /// <summary>
+    /// The listeners a step of the simulation reports its contacts to; the simulation steps only
+    /// with a licence, so without one they hear nothing.
+    /// </summary>
+    public class ContactEventHandler
+    {
+        private readonly List<System.Action<agxCollide.GeometryContact>> _listeners = new List<System.Action<agxCollide.GeometryContact>>();
+
+        public void OnContact(System.Action<agxCollide.GeometryContact> listener) => _listeners.Add(listener);
+
+        public void Remove(System.Action<agxCollide.GeometryContact> listener) => _listeners.Remove(listener);
     }
 
     /// <summary>

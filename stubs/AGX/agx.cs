@@ -1,4 +1,4 @@
-// Stand-in for AGX Dynamics (native API): vectors, rigid bodies, shapes and the wind and water controller, keeping the state set on them.
+// Stand-in for AGX Dynamics (native API): vectors, rigid bodies, shapes, geometries and their contacts and the wind and water controller, keeping the state set on them.
 namespace agx
 {
     public struct Vec3
@@ -50,6 +50,14 @@ namespace agx
 
         public Vec3 Velocity { get; private set; }
 
+        public Vec3 Force { get; private set; }
+
+        public void setVelocity(Vec3 velocity) => Velocity = velocity;
+
+        public Vec3 getVelocity() => Velocity;
+
+        public void addForce(Vec3 force) => Force = new Vec3(Force.x + force.x, Force.y + force.y, Force.z + force.z);
+
         public Frame getFrame() => _frame;
 
         public Frame getCmFrame() => _cmFrame;
@@ -97,11 +105,37 @@ namespace agxCollide
     public class Geometry
     {
         public readonly Shape Shape;
+        private bool _sensor;
 
         public Geometry(Shape shape)
         {
             Shape = shape;
         }
+
+        public void setSensor(bool sensor) => _sensor = sensor;
+
+        public bool isSensor() => _sensor;
+    }
+
+    public class GeometryPair
+    {
+        public Geometry first;
+        public Geometry second;
+    }
+
+    /// <summary>
+    /// A contact between two geometries, as a step of the simulation finds it.
+    /// </summary>
+    public class GeometryContact
+    {
+        private readonly GeometryPair _pair;
+
+        public GeometryContact(Geometry first, Geometry second)
+        {
+            _pair = new GeometryPair { first = first, second = second };
+        }
+
+        public GeometryPair getGeometryPair() => _pair;
     }
 }
 

@@ -116,6 +116,26 @@ namespace TellaDor.HUD
         }
 
         /// <summary>
+        /// A percent on digits: one text per value (0 to 9) of the units, tens and hundreds.
+        /// </summary>
+        [System.Serializable]
+        public class Percent
+        {
+            public UnityEngine.UI.Text[] NumbersUnit;
+            public UnityEngine.UI.Text[] NumbersTen;
+            public UnityEngine.UI.Text[] NumbersHundred;
+        }
+
+        /// <summary>
+        /// Tons on digits: one text per value (0 to 9) of the units, tens, hundreds and thousands.
+        /// </summary>
+        [System.Serializable]
+        public class TonsCargo : Percent
+        {
+            public UnityEngine.UI.Text[] NumbersUnitThousand;
+        }
+
+        /// <summary>
         /// The images that show one vehicle type.
         /// </summary>
         [System.Serializable]
