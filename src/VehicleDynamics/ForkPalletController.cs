@@ -14,7 +14,7 @@ namespace VehicleDynamics
 
         public event Action OnDamagedLoad;
 
-        private void Awake()
+        private void Start()
         {
             _forks = GetComponent<ILifterAGX>();
             _lifter = GetComponent<ILifter>();
@@ -23,7 +23,10 @@ namespace VehicleDynamics
 
         private void OnDestroy()
         {
-            _forks.OnForkCollision -= OnForkCollision;
+            if (_forks != null)
+            {
+                _forks.OnForkCollision -= OnForkCollision;
+            }
         }
 
         private void OnForkCollision(GameObject other, GeometryContact contact, Tags[] tags)

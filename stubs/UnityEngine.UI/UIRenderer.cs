@@ -54,7 +54,7 @@ namespace UnityEngine.UI
             Text line = parent.GetComponent<Text>();
             TMPro.TMP_Text tmpLine = parent.GetComponent<TMPro.TMP_Text>();
             Image image = parent.GetComponent<Image>();
-            if (line != null && !string.IsNullOrEmpty(line.text))
+            if (line != null && !string.IsNullOrEmpty(line.text) && line.color.a > 0f)
             {
                 text.AppendLine("  " + line.text);
             }

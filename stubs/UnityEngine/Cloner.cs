@@ -123,6 +123,12 @@ namespace UnityEngine
 
         private static object CloneValue(object value, Dictionary<object, object> map)
         {
+            if (value != null && value.GetType().IsValueType && !value.GetType().IsPrimitive && !value.GetType().IsEnum && value.GetType().IsSerializable && !IsFrameworkType(value.GetType()))
+            {
+                object copy = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(value.GetType());
+                CopyFields(value, copy, map);
+                return copy;
+            }
             if (value == null || value is string || value is Delegate || value.GetType().IsValueType)
             {
                 return value is Delegate ? null : value;

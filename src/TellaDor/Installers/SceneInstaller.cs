@@ -37,11 +37,22 @@ namespace TellaDor.Installers
     {
         private static readonly Dictionary<Mode, List<Type>> PluginsByMode = new Dictionary<Mode, List<Type>>
         {
-            { Mode.Simulation, OrchestratorPluginsConfigurations.SimulationConfiguration },
+            { Mode.Simulation, WithAlgoryx(OrchestratorPluginsConfigurations.SimulationConfiguration) },
             { Mode.Replay, OrchestratorPluginsConfigurations.ReplayConfiguration },
-            { Mode.TrainingManager, OrchestratorPluginsConfigurations.TrainingManagerConfiguration.Append(typeof(IExerciseInstantiatorPlugin)).ToList() },
-            { Mode.Debug, OrchestratorPluginsConfigurations.DebugConfiguration.Append(typeof(IExerciseInstantiatorPlugin)).ToList() }
+            { Mode.TrainingManager, WithAlgoryx(OrchestratorPluginsConfigurations.TrainingManagerConfiguration.Append(typeof(IExerciseInstantiatorPlugin))) },
+            { Mode.Debug, WithAlgoryx(OrchestratorPluginsConfigurations.DebugConfiguration.Append(typeof(IExerciseInstantiatorPlugin))) }
         };
+
+        /// <summary>
+        /// The plugins with the Algoryx one before the services, so a machine's AGX parts find the
+        /// simulation; it reports ready at once where the product model leaves Algoryx off.
+        /// </summary>
+        private static List<Type> WithAlgoryx(IEnumerable<Type> plugins)
+        {
+            var list = plugins.ToList();
+            list.Insert(list.IndexOf(typeof(IServicesLoaderPlugin)), typeof(IAlgorixEnablerPlugin));
+            return list;
+        }
 
         private static readonly Dictionary<Mode, List<Type>> ServicesByMode = new Dictionary<Mode, List<Type>>
         {
@@ -116,6 +127,7 @@ namespace TellaDor.Installers
             Container.Bind<INetInitializeSecondStepPlugin>().To<NetInitializeSecondStepPlugin>().AsSingle();
             Container.Bind<INetInitializeThirdStepPlugin>().To<NetInitializeThirdStepPlugin>().AsSingle();
             Container.Bind<IAlgorixEnablerPlugin>().To<AlgoryxSimulationPlugin>().AsSingle();
+            Container.Bind<TellaDor.Services.Algoryx.IAlgoryxCollisionsService>().To<TellaDor.Services.Algoryx.AlgoryxCollisionsService>().AsSingle();
 
             Container.BindInterfacesTo<VehicleService>().FromNewComponentOnNewGameObject().AsSingle();
             Container.BindInterfacesTo<StatisticsService>().FromNewComponentOnNewGameObject().AsSingle();

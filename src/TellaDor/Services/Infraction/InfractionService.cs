@@ -9,7 +9,7 @@ namespace TellaDor.Services.Infraction
 {
     /// <summary>
     /// Creates the detectors that the main vehicle's infraction filter names (the prefabs
-    /// "Infractions/&lt;id&gt;"), counts their events by id and category and tells the subscribers.
+    /// "Infractions/&lt;vehicle&gt;/&lt;id&gt;" of its own, else "Infractions/&lt;id&gt;"), counts their events by id and category and tells the subscribers.
     /// </summary>
     public class InfractionService : MonoService, IInfractionService
     {
@@ -35,7 +35,7 @@ namespace TellaDor.Services.Infraction
             var filter = _vehicleService.StaticInfo.InfractionFilter;
             foreach (var id in filter ? filter.ApplicableInfractions : new List<InfractionId>())
             {
-                var prefab = Resources.Load<GameObject>("Infractions/" + id);
+                var prefab = Resources.Load<GameObject>("Infractions/" + _vehicleService.StaticInfo.MenuKey + "/" + id) ?? Resources.Load<GameObject>("Infractions/" + id);
                 if (ObjectUtil.IsNull(prefab))
                 {
                     Debug.LogWarning(ServiceName + ": no detector for infraction " + id);

@@ -1,0 +1,20 @@
+using UnityEngine;
+using VehicleDynamics;
+using VehiclePhysics.Specialized;
+
+/// <summary>
+/// The backhoe loader: an AGX machine with its bucket and the controls of its arm.
+/// </summary>
+[ResourceAsset("Vehicles/BackhoeLoader")]
+public class BackhoeLoader : MachinePrefab
+{
+    public BackhoeLoader() : base("BackhoeLoader")
+    {
+    }
+
+    protected override void AddParts(GameObject machine)
+    {
+        machine.AddComponent<SandContainer>().capacity = 1f;
+        machine.AddComponent<ExcavatorControl>();
+    }
+}

@@ -1,0 +1,20 @@
+using UnityEngine;
+using VehicleDynamics;
+using VehiclePhysics.Specialized;
+
+/// <summary>
+/// The dumper: an AGX machine with its box and the lever that tips it.
+/// </summary>
+[ResourceAsset("Vehicles/Dumper")]
+public class Dumper : MachinePrefab
+{
+    public Dumper() : base("Dumper")
+    {
+    }
+
+    protected override void AddParts(GameObject machine)
+    {
+        machine.AddComponent<SandContainer>().capacity = 20f;
+        machine.AddComponent<DumperControl>();
+    }
+}

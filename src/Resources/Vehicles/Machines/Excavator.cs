@@ -1,0 +1,20 @@
+using UnityEngine;
+using VehicleDynamics;
+using VehiclePhysics.Specialized;
+
+/// <summary>
+/// The excavator: an AGX machine with its bucket and the controls of its arm and shovel.
+/// </summary>
+[ResourceAsset("Vehicles/Excavator")]
+public class Excavator : MachinePrefab
+{
+    public Excavator() : base("Excavator")
+    {
+    }
+
+    protected override void AddParts(GameObject machine)
+    {
+        machine.AddComponent<SandContainer>().capacity = 1.5f;
+        machine.AddComponent<ExcavatorControl>();
+    }
+}

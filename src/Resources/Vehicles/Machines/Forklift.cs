@@ -1,0 +1,20 @@
+using UnityEngine;
+using VehicleDynamics;
+using VehiclePhysics.Specialized;
+
+/// <summary>
+/// The forklift: an AGX machine with its lifter and the watch of the load on its forks.
+/// </summary>
+[ResourceAsset("Vehicles/Forklift")]
+public class Forklift : MachinePrefab
+{
+    public Forklift() : base("Forklift")
+    {
+    }
+
+    protected override void AddParts(GameObject machine)
+    {
+        machine.AddComponent<AGXLifter>();
+        machine.AddComponent<ForkPalletController>();
+    }
+}

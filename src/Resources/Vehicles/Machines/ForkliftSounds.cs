@@ -1,0 +1,13 @@
+using UnityEngine;
+using TellaDor.Services.Audio.Managers;
+
+/// <summary>
+/// The forklift's sounds.
+/// </summary>
+[ResourceAsset("Vehicles/ForkliftSounds")]
+public class ForkliftSounds : MachineSounds
+{
+    public ForkliftSounds() : base(typeof(AGXVehicleCollisionAudioManager), typeof(AGXForkCollisionAudioManager))
+    {
+    }
+}

@@ -1,0 +1,19 @@
+using UnityEngine;
+using VehicleDynamics;
+using VehiclePhysics.Specialized;
+
+/// <summary>
+/// The wheel loader: an AGX machine with its bucket.
+/// </summary>
+[ResourceAsset("Vehicles/Loader")]
+public class Loader : MachinePrefab
+{
+    public Loader() : base("Loader")
+    {
+    }
+
+    protected override void AddParts(GameObject machine)
+    {
+        machine.AddComponent<SandContainer>().capacity = 3f;
+    }
+}
