@@ -1,0 +1,215 @@
+using System.Linq;
+using agxCollide;
+using TellaDor;
+using TellaDor.Services;
+using TellaDor.Services.Algoryx;
+using TellaDor.Services.Algoryx.Plugins;
+using TellaDor.Services.Infraction;
+using TellaDor.SimulatorModes;
+using UnityEngine;
+using VehicleDynamics;
+using VehicleDynamics.Components;
+using VehiclePhysics.Specialized;
+using Xunit;
+using Sphere = AGXUnity.Collide.Sphere;
+
+namespace Tests
+{
+    /// <summary>
+    /// The AGX machines, begun behind the licence check: the pipeline's Algoryx plugin is refused,
+    /// so each test raises the contacts and states that AGX would report.
+    /// </summary>
+    public class MachinesTests : EngineTest
+    {
+        private readonly System.Collections.Generic.List<string> _logged = new System.Collections.Generic.List<string>();
+        private IVehicleInstance _machine;
+        private AlgoryxVehicleRigidbody _body;
+
+        private void Load(string machine)
+        {
+            Application.logMessageReceived += (message, stack, type) => _logged.Add(type + " " + message);
+            StartLoaded(Mode.Debug, "SCENARIO=Quarry", "VEHICLE_TYPE=" + machine, "SESSION_TIME=60");
+            _machine = Resolve<IVehicleService>().MainVehicle;
+            _body = (AlgoryxVehicleRigidbody)_machine.Dynamics.VehicleRigidbody;
+            EngineLoop.Run(2);
+        }
+
+        private int Count(InfractionId id) => Resolve<IInfractionService>().Count(id);
+
+        private static Geometry Tagged(params string[] tags)
+        {
+            var gameObject = new GameObject(string.Join("", tags));
+            gameObject.AddComponent<MultiTag>().tags.AddRange(tags);
+            return gameObject.AddComponent<Sphere>().GetInitialized<Sphere>().NativeGeometry;
+        }
+
+        private void Touch(Geometry other)
+        {
+            _body.OnContact(new GeometryContact(_body.Body.GetComponent<Sphere>().NativeGeometry, other));
+            EngineLoop.Run(2);
+        }
+
+        private void Drive(float metresPerSecond)
+        {
+            _body.Body.Native.setVelocity(new agx.Vec3(0, 0, metresPerSecond));
+        }
+
+        private static int Posted(string audioEvent, string machine) => AkSoundEngine.Posted.Count(p => p == audioEvent + "@" + machine + "(Clone)");
+
+        [Fact]
+        public void AMachineStartsOnTheRefusedLicenceAndCountsItsCollisionsAndForbiddenEntries()
+        {
+            Load("Loader");
+            Assert.Contains("Error AGX Dynamics: no licence, the licence check refused", _logged);
+            Assert.Equal(0f, _body.SpeedInKilometersPerHour());
+
+            Touch(Tagged("Wall"));
+            Touch(Tagged("Wall"));
+            Assert.Equal(1, Count(InfractionId.Collision));
+
+            Touch(Tagged(Tags.GateInside));
+            Touch(Tagged(Tags.GateOutside));
+            Assert.Equal(0, Count(InfractionId.ForbiddenEntry));
+            EngineLoop.Run(250);
+            Touch(Tagged(Tags.GateOutside));
+            Touch(Tagged(Tags.GateInside));
+            Assert.Equal(1, Count(InfractionId.ForbiddenEntry));
+            Assert.Equal(1, Count(InfractionId.Collision));
+        }
+
+        [Fact]
+        public void ACargoBreaksOnASolidHitAndAHardAccelerationIsAggressive()
+        {
+            Load("Dumper");
+            var cargo = Resolve<IAlgoryxCollisionsService>().GetPlugin<CargoCollisionPlugin>();
+            var rock = Tagged(Tags.Cargo);
+            var sensor = Tagged("Zone");
+            sensor.setSensor(true);
+            cargo.OnContact(new GeometryContact(rock, sensor));
+            EngineLoop.Run(5);
+            Assert.Equal(0, Count(InfractionId.DamagedLoad));
+            cargo.OnContact(new GeometryContact(rock, Tagged("Ground")));
+            EngineLoop.Run(5);
+            Assert.Equal(1, Count(InfractionId.DamagedLoad));
+
+            for (int i = 1; i <= 50; i++)
+            {
+                Drive(0.04f * i);
+                EngineLoop.Run(1);
+            }
+            Assert.Equal(0, Count(InfractionId.AggresiveDrivingAGX));
+            Drive(4f);
+            EngineLoop.Run(5);
+            Assert.Equal(1, Count(InfractionId.AggresiveDrivingAGX));
+        }
+
+        [Fact]
+        public void TheForkliftsLoadRampAndLifterRules()
+        {
+            Load("Forklift");
+            var lifter = _machine.Model3D.GetComponent<AGXLifter>();
+            var machine = (AGXMachine)_machine.Dynamics;
+            Drive(3f);
+            lifter.forwardShift = 0.1f;
+            EngineLoop.Run(60);
+            Assert.Equal(1, Count(InfractionId.DriveWithLifterShifted));
+            lifter.forwardShift = 0f;
+
+            var wall = Tagged("Wall");
+            lifter.ForkContact(AlgoryxGeometry.GameObjectOf(wall), null);
+            EngineLoop.Run(2);
+            Assert.Equal(0, Count(InfractionId.DamagedLoad));
+            lifter.massLoaded = 100f;
+            lifter.ForkContact(AlgoryxGeometry.GameObjectOf(wall), null);
+            lifter.ForkContact(AlgoryxGeometry.GameObjectOf(wall), null);
+            Assert.Equal(1, Count(InfractionId.DamagedLoad));
+
+            _machine.Model3D.transform.rotation = Quaternion.Euler(10f, 0f, 0f);
+            machine.outputRpm = -500f;
+            EngineLoop.Run(60);
+            Assert.Equal(1, Count(InfractionId.ClimbRampBackwards));
+            Assert.Equal(0, Count(InfractionId.DownRampForwards));
+            machine.outputRpm = 500f;
+            EngineLoop.Run(60);
+            Assert.Equal(1, Count(InfractionId.DownRampForwards));
+            lifter.massLoaded = 0f;
+            EngineLoop.Run(60);
+            Assert.Equal(1, Count(InfractionId.DownRampForwards));
+            Assert.Equal(1, Count(InfractionId.ClimbRampBackwards));
+        }
+
+        [Fact]
+        public void TheBucketShovelSandAndForkSoundsFollowTheMachine()
+        {
+            Load("Dumper");
+            var box = _machine.GetComponentInVehicle<SandContainer>();
+            int dropOff = Posted("Drop_Earth_Off", "Dumper");
+            box.Load(5f, TellaDor.CargoType.Rocks);
+            Assert.Equal(dropOff + 1, Posted("Drop_Earth_Off", "Dumper"));
+            box.Unload(5f);
+            Assert.Equal(1, Posted("Drop_Earth_On", "Dumper"));
+            Press("Ignition");
+            _machine.GetComponentInVehicle<DumperControl>().input = 1f;
+            EngineLoop.Run(3);
+            _machine.GetComponentInVehicle<DumperControl>().input = 0f;
+            EngineLoop.Run(3);
+            Assert.Equal(1, Posted("Arm_Pull_On", "Dumper"));
+            Scene.Dispose();
+            EngineLoop.Reset();
+
+            Load("Excavator");
+            Press("Ignition");
+            var controls = _machine.GetComponentInVehicle<ExcavatorControl>();
+            controls.boomInput = -1f;
+            controls.bucketInput = 1f;
+            EngineLoop.Run(3);
+            Assert.Equal(1, Posted("Arm_Push_On", "Excavator"));
+            Assert.Equal(1, Posted("Sholve_On_Pull", "Excavator"));
+            var bucket = _machine.GetComponentInVehicle<SandContainer>();
+            bucket._manipulatorDigg.hasPushedMeshes = true;
+            bucket._manipulatorDigg._containerState = TContainerState.PUSH;
+            EngineLoop.Run(3);
+            Assert.Equal(1, Posted("Sholve_In_On", "Excavator"));
+            Scene.Dispose();
+            EngineLoop.Reset();
+
+            Load("Forklift");
+            var lifter = _machine.Model3D.GetComponent<AGXLifter>();
+            var cone = new GameObject("Cone");
+            cone.AddComponent<MultiTag>().tags.Add(Tags.Cone);
+            lifter.ForkContact(cone, null);
+            lifter.ForkContact(new GameObject("Rack"), null);
+            Assert.Equal(1, AkSoundEngine.Posted.Count(p => p == "Collision_Cone@Cone"));
+            Assert.Equal(0, AkSoundEngine.Posted.Count(p => p == "Hit_Fork@Rack"));
+            var floor = new GameObject("Floor");
+            lifter.ForkOnGround(floor);
+            Drive(1f);
+            EngineLoop.Run(2);
+            Assert.Equal(1, AkSoundEngine.Posted.Count(p => p == "Fork_Slide_On@Floor"));
+        }
+
+        [Fact]
+        public void TheLoadPanelShowsTheLoadersAndTheDumpersLoadAndTons()
+        {
+            Load("Loader");
+            _machine.GetComponentInVehicle<SandContainer>().Load(1.725f, TellaDor.CargoType.Sand);
+            EngineLoop.Run(2);
+            Assert.Equal(new[] { "5", "7" }, Shown("CargoPercent"));
+            Resolve<IDataBusService>().Write(DataBusKey.RocksUnloadedOnGround, 1234.4f);
+            Assert.Equal(new[] { "1", "2", "3", "4" }, Shown("RocksOnGround"));
+            Scene.Dispose();
+            EngineLoop.Reset();
+
+            Load("Dumper");
+            Resolve<IDataBusService>().Write(DataBusKey.MaterialUnloadedOnCrusher, 42f);
+            Assert.Equal(new[] { "4", "2" }, Shown("MaterialOnCrusher"));
+            Assert.Empty(Shown("SandOnDumper"));
+        }
+
+        private static string[] Shown(string readout)
+        {
+            var panel = Object.FindObjectsOfType<TellaDor.HUD.HDES_IG_LoadPanel>().Select(p => p.transform.Find(readout)).FirstOrDefault(t => t != null);
+            return panel == null ? new string[0] : panel.GetComponentsInChildren<UnityEngine.UI.Text>().Where(t => t.color.a > 0f).Select(t => t.text).ToArray();
+        }
+    }
+}
