@@ -16,9 +16,7 @@ public class AlgoryxCargoBrokenPrefab : InfractionPrefab<AlgoryxCargoBrokenInfra
     public override Object Build()
     {
         var gameObject = (GameObject)base.Build();
-        var detector = gameObject.GetComponent<AlgoryxCargoBrokenInfraction>();
-        detector.TagsToCheck = new List<AlgoryxCargoBrokenInfraction.TagInfractionId>();
-        detector.TimeToLowColdDownTime = 1f;
+        gameObject.GetComponent<AlgoryxCargoBrokenInfraction>().TagsToCheck = new List<AlgoryxCargoBrokenInfraction.TagInfractionId>();
         return gameObject;
     }
 }

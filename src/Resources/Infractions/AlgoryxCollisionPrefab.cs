@@ -19,9 +19,7 @@ public class AlgoryxCollisionPrefab : InfractionPrefab<AlgoryxCollisionInfractio
     public override Object Build()
     {
         var gameObject = (GameObject)base.Build();
-        var detector = gameObject.GetComponent<AlgoryxCollisionInfraction>();
-        detector.TagsToCheck = new List<AlgoryxCollisionInfraction.TagInfractionId>();
-        detector.TimeToLowColdDownTime = 1f;
+        gameObject.GetComponent<AlgoryxCollisionInfraction>().TagsToCheck = new List<AlgoryxCollisionInfraction.TagInfractionId>();
         return gameObject;
     }
 }

@@ -15,9 +15,7 @@ public class AlgoryxForbiddenEntryPrefab : InfractionPrefab<AlgoryxForbiddenEntr
     public override Object Build()
     {
         var gameObject = (GameObject)base.Build();
-        var detector = gameObject.GetComponent<AlgoryxForbiddenEntry>();
-        detector.TagsToCheck = new List<AlgoryxForbiddenEntry.TagInfractionId>();
-        detector.TimeToLowColdDownTime = 1f;
+        gameObject.GetComponent<AlgoryxForbiddenEntry>().TagsToCheck = new List<AlgoryxForbiddenEntry.TagInfractionId>();
         return gameObject;
     }
 }

@@ -82,6 +82,7 @@ namespace TellaDor.Services
                 var _unloadcargo = _vehiclePool[0];
                 _trafficService.SpawnTrafficEntity(_unloadcargo, laneindex);
                 _vehiclePool.Remove(_unloadcargo);
+                Debug.Log("MiningCargoVehiclesManager: dumper " + _unloadcargo.name + " called on lane " + laneindex + ", " + _vehiclePool.Count + " left in the pool");
 
                 // Subscribed per spawn and removed when the dead end is reached, so a reused
                 // dumper never gets a second handler.
@@ -99,6 +100,7 @@ namespace TellaDor.Services
         private void CarAiOnDeadEndLaneReached(object sender)
         {
             var carAi = (TSTrafficAI)sender;
+            Debug.Log("MiningCargoVehiclesManager: dumper " + carAi.name + " reached the end of its lane at " + carAi.transform.position + ", back to the pool");
             carAi.fullStop = false;
             carAi.NavigateToWaypoints.UnreserveAll(true, false);
             carAi.Enable(false);
