@@ -66,6 +66,7 @@ namespace Tests
             Touch(Tagged("Wall"));
             Touch(Tagged("Wall"));
             Assert.Equal(1, Count(InfractionId.Collision));
+            Assert.Equal(1, Posted("Collision", "Loader"));
 
             Touch(Tagged(Tags.GateInside));
             Touch(Tagged(Tags.GateOutside));

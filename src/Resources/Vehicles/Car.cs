@@ -17,19 +17,8 @@ public class Car : IResourceBuilder
     {
         var gameObject = new GameObject("Car");
         gameObject.AddComponent<Vehicle>();
-        var body = new GameObject("Body");
-        body.transform.SetParent(gameObject.transform, false);
-        body.AddComponent<VehicleMeshDescriptor>().mainSkinnedMesh = body.AddComponent<SkinnedMeshRenderer>();
-        body.GetComponent<SkinnedMeshRenderer>().sharedMesh = new Mesh { vertices = new[] { new Vector3(-0.9f, -0.75f, -2.1f), new Vector3(0.9f, 0.75f, 2.1f) } };
-        body.GetComponent<SkinnedMeshRenderer>().sharedMesh.RecalculateBounds();
-        body.AddComponent<BoxCollider>().size = new Vector3(1.8f, 1.5f, 4.2f);
-        gameObject.AddComponent<VehicleInstance>();
-        gameObject.AddComponent<Perception.VehiclePerceptionController>();
+        AddBody(gameObject, new Vector3(1.8f, 1.5f, 4.2f));
         gameObject.AddComponent<BrakingAreaForce>();
-        gameObject.AddComponent<UnityEngine.Networking.NetworkIdentity>();
-        var rearView = new GameObject("RearView");
-        rearView.transform.SetParent(gameObject.transform, false);
-        gameObject.AddComponent<InteriorDescriptor>().rearviews = new List<Transform> { rearView.transform };
         var hornPad = new GameObject("HornPad").AddComponent<TellaDor.Services.VR.VehicleMovableAxisButton>();
         hornPad.transform.SetParent(gameObject.transform, false);
         hornPad.signal = 33;
@@ -38,6 +27,26 @@ public class Car : IResourceBuilder
         hornPad.transformToMove = hornPad.transform;
         CarExternalCameras.AddPivot(gameObject, "Driver", TellaDor.Services.AWSCamera.PIVOT_TYPE.DRIVING, new Vector3(-0.35f, 1.2f, 0.1f));
         return gameObject;
+    }
+
+    /// <summary>
+    /// A vehicle's body of that size (its mesh and collider), its instance, perception, network
+    /// identity and rear-view.
+    /// </summary>
+    public static void AddBody(GameObject vehicle, Vector3 size)
+    {
+        var body = new GameObject("Body");
+        body.transform.SetParent(vehicle.transform, false);
+        body.AddComponent<VehicleMeshDescriptor>().mainSkinnedMesh = body.AddComponent<SkinnedMeshRenderer>();
+        body.GetComponent<SkinnedMeshRenderer>().sharedMesh = new Mesh { vertices = new[] { size * -0.5f, size * 0.5f } };
+        body.GetComponent<SkinnedMeshRenderer>().sharedMesh.RecalculateBounds();
+        body.AddComponent<BoxCollider>().size = size;
+        vehicle.AddComponent<VehicleInstance>();
+        vehicle.AddComponent<Perception.VehiclePerceptionController>();
+        vehicle.AddComponent<UnityEngine.Networking.NetworkIdentity>();
+        var rearView = new GameObject("RearView");
+        rearView.transform.SetParent(vehicle.transform, false);
+        vehicle.AddComponent<InteriorDescriptor>().rearviews = new List<Transform> { rearView.transform };
     }
 }
 
