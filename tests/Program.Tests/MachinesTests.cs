@@ -57,7 +57,7 @@ namespace Tests
         private static int Posted(string audioEvent, string machine) => AkSoundEngine.Posted.Count(p => p == audioEvent + "@" + machine + "(Clone)");
 
         [Fact]
-        public void AMachineStartsOnTheRefusedLicenceAndCountsItsCollisionsAndForbiddenEntries()
+        public void AMachineStartsOnTheRefusedLicenceAndCountsItsCollisionsConeCollisionsAndForbiddenEntries()
         {
             Load("Loader");
             Assert.Contains("Error AGX Dynamics: no licence, the licence check refused", _logged);
@@ -75,6 +75,10 @@ namespace Tests
             Touch(Tagged(Tags.GateOutside));
             Touch(Tagged(Tags.GateInside));
             Assert.Equal(1, Count(InfractionId.ForbiddenEntry));
+            Assert.Equal(1, Count(InfractionId.Collision));
+
+            Touch(Tagged(Tags.Cone));
+            Assert.Equal(1, Count(InfractionId.ConeCollision));
             Assert.Equal(1, Count(InfractionId.Collision));
         }
 
