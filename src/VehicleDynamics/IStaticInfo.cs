@@ -9,5 +9,10 @@ namespace VehicleDynamics
         /// Top speed, in km/h.
         /// </summary>
         float MaxSpeed { get; }
+
+        /// <summary>
+        /// The acceleration above which driving is aggressive, in m/s²: longitudinal in x, lateral in z.
+        /// </summary>
+        UnityEngine.Vector3 MaxAccelerationInfractionThreshold { get; }
     }
 }
