@@ -19,6 +19,11 @@ namespace VehicleDynamics
         GameObject Model3D { get; }
 
         /// <summary>
+        /// The vehicle as it is drawn, which the other stations follow.
+        /// </summary>
+        Transform GraphicVehicle { get; }
+
+        /// <summary>
         /// Whether the vehicle has its dynamics and can drive.
         /// </summary>
         bool IsReady { get; }
@@ -36,5 +41,10 @@ namespace VehicleDynamics
         /// The first component of that type anywhere in the vehicle, inactive parts included.
         /// </summary>
         T GetComponentInVehicle<T>();
+
+        /// <summary>
+        /// Every component of that type in the vehicle, inactive parts included.
+        /// </summary>
+        T[] GetComponentsInVehicle<T>();
     }
 }

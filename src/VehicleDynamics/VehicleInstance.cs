@@ -17,6 +17,8 @@ namespace VehicleDynamics
 
         public GameObject Model3D => gameObject;
 
+        public Transform GraphicVehicle => transform;
+
         public bool IsReady => ObjectUtil.IsNotNull(Dynamics);
 
         public IVehiclePerceptionController PerceptionController => GetComponent<IVehiclePerceptionController>();
@@ -31,6 +33,18 @@ namespace VehicleDynamics
         public T GetComponentInVehicle<T>()
         {
             return GetComponentInChildren<T>(true);
+        }
+
+        public float maxSpeed = 120f;
+        public UnityEngine.Vector3 maxAccelerationInfractionThreshold = new UnityEngine.Vector3(3f, 0f, 3f);
+
+        public float MaxSpeed => maxSpeed;
+
+        public UnityEngine.Vector3 MaxAccelerationInfractionThreshold => maxAccelerationInfractionThreshold;
+
+        public T[] GetComponentsInVehicle<T>()
+        {
+            return GetComponentsInChildren<T>(true);
         }
     }
 }

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using TellaDor.HUD;
+using TellaDor.Services.AWSCamera;
 using TellaDor.Services.Infraction;
 using TellaDor.Services.Statistics;
 using UnityEngine;
@@ -7,7 +8,8 @@ using VehicleDynamics;
 
 /// <summary>
 /// The car: its dynamics, its body mesh, its perception and the braking of emergency areas, its
-/// network identity, the driver's camera pivot, its rear-view mirror and the horn pad that moves
+/// network identity, the driver's camera pivot (with the instructor's wider view from it), the
+/// part the instructor's cameras look at, its rear-view mirror and the horn pad that moves
 /// while the horn is pressed.
 /// </summary>
 [ResourceAsset("Vehicles/Car")]
@@ -17,27 +19,48 @@ public class Car : IResourceBuilder
     {
         var gameObject = new GameObject("Car");
         gameObject.AddComponent<Vehicle>();
-        var body = new GameObject("Body");
-        body.transform.SetParent(gameObject.transform, false);
-        body.AddComponent<VehicleMeshDescriptor>().mainSkinnedMesh = body.AddComponent<SkinnedMeshRenderer>();
-        body.GetComponent<SkinnedMeshRenderer>().sharedMesh = new Mesh { vertices = new[] { new Vector3(-0.9f, -0.75f, -2.1f), new Vector3(0.9f, 0.75f, 2.1f) } };
-        body.GetComponent<SkinnedMeshRenderer>().sharedMesh.RecalculateBounds();
-        body.AddComponent<BoxCollider>().size = new Vector3(1.8f, 1.5f, 4.2f);
-        gameObject.AddComponent<VehicleInstance>();
-        gameObject.AddComponent<Perception.VehiclePerceptionController>();
+        AddBody(gameObject, new Vector3(1.8f, 1.5f, 4.2f));
         gameObject.AddComponent<BrakingAreaForce>();
-        gameObject.AddComponent<UnityEngine.Networking.NetworkIdentity>();
-        var rearView = new GameObject("RearView");
-        rearView.transform.SetParent(gameObject.transform, false);
-        gameObject.AddComponent<InteriorDescriptor>().rearviews = new List<Transform> { rearView.transform };
         var hornPad = new GameObject("HornPad").AddComponent<TellaDor.Services.VR.VehicleMovableAxisButton>();
         hornPad.transform.SetParent(gameObject.transform, false);
         hornPad.signal = 33;
         hornPad.pressedPosition = 10f;
         hornPad.buttonAxis = Axis.X;
         hornPad.transformToMove = hornPad.transform;
-        CarExternalCameras.AddPivot(gameObject, "Driver", TellaDor.Services.AWSCamera.PIVOT_TYPE.DRIVING, new Vector3(-0.35f, 1.2f, 0.1f));
+        var driver = CarExternalCameras.AddPivot(gameObject, "Driver", PIVOT_TYPE.DRIVING, new Vector3(-0.35f, 1.2f, 0.1f));
+        var instructorSetting = ScriptableObject.CreateInstance<LogicCameraSetting>();
+        instructorSetting.name = "PIDriverCameraSetting";
+        instructorSetting.CameraType = LOGIC_CAMERAS.PI;
+        instructorSetting.fieldOfView = 75f;
+        driver.gameObject.AddComponent<OverridePivotInPI>().Pivots.Add(new OverridePivotInPIType(PIVOT_TYPE.DRIVING)
+        {
+            OverrideCameraBehaviour = CAMERA_BEHAVIOUR.SIM_DRIVER_DETACHED,
+            OverridePICameraSetting = instructorSetting
+        });
+        var instructorPivot = new GameObject("PICameraPivot").AddComponent<PICameraPivotDescritor>();
+        instructorPivot.transform.SetParent(gameObject.transform, false);
+        new GameObject("PICameraTarget").transform.SetParent(instructorPivot.transform, false);
         return gameObject;
+    }
+
+    /// <summary>
+    /// A vehicle's body of that size (its mesh and collider), its instance, perception, network
+    /// identity and rear-view.
+    /// </summary>
+    public static void AddBody(GameObject vehicle, Vector3 size)
+    {
+        var body = new GameObject("Body");
+        body.transform.SetParent(vehicle.transform, false);
+        body.AddComponent<VehicleMeshDescriptor>().mainSkinnedMesh = body.AddComponent<SkinnedMeshRenderer>();
+        body.GetComponent<SkinnedMeshRenderer>().sharedMesh = new Mesh { vertices = new[] { size * -0.5f, size * 0.5f } };
+        body.GetComponent<SkinnedMeshRenderer>().sharedMesh.RecalculateBounds();
+        body.AddComponent<BoxCollider>().size = size;
+        vehicle.AddComponent<VehicleInstance>();
+        vehicle.AddComponent<Perception.VehiclePerceptionController>();
+        vehicle.AddComponent<UnityEngine.Networking.NetworkIdentity>();
+        var rearView = new GameObject("RearView");
+        rearView.transform.SetParent(vehicle.transform, false);
+        vehicle.AddComponent<InteriorDescriptor>().rearviews = new List<Transform> { rearView.transform };
     }
 }
 
@@ -80,6 +103,7 @@ public class CarHudData : IResourceBuilder
         var hudData = ScriptableObject.CreateInstance<HUDVehicleData>();
         hudData.AdditionalIGPanel = Resources.Load<GameObject>("CarDashboard");
         hudData.instructorEventsPanel = Resources.Load<GameObject>("InstructorEventsPanel");
+        hudData.telemetryPanel = Resources.Load<GameObject>("CarDashboard");
         return hudData;
     }
 }
@@ -102,6 +126,7 @@ public class CarSounds : IResourceBuilder
 /// The car's lights: one lamp of each kind it has.
 /// </summary>
 [ResourceAsset("Vehicles/CarLights")]
+[ResourceAsset("Vehicles/BusLights")]
 public class CarLights : IResourceBuilder
 {
     public Object Build()

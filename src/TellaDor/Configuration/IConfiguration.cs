@@ -2,14 +2,6 @@ using System.Collections.Generic;
 
 namespace TellaDor.Configuration
 {
-    /// <summary>
-    /// Takes the settings a writer chose, in place of the configuration's own.
-    /// </summary>
-    public interface IConfigurationWritable
-    {
-        void Write(TellaDor.Services.SceneryService.IConfigurationSettingsWritter writer, TellaDor.Services.SceneryService.IConfigurationSettings settings);
-    }
-
     public interface IConfiguration
     {
         ProductModel ProductModel { get; }
@@ -27,7 +19,12 @@ namespace TellaDor.Configuration
 
         string GetStrValue(string key);
 
-        ExerciseParamDB OriginalSimParametersDB { get; }
+        ParamDB OriginalSimParametersDB { get; }
+
+        /// <summary>
+        /// The stations' security cameras, null when the product has none.
+        /// </summary>
+        FoscamConfigDB FoscamConfigurationDB { get; }
 
         /// <summary>
         /// The parameters the free practice menu lets the user choose.

@@ -26,49 +26,4 @@ namespace TellaDor.Configuration
             }
         }
     }
-
-    [Serializable]
-    public class ResultsParam
-    {
-        [XmlAttribute]
-        public string key;
-
-        [XmlElement("Value")]
-        public ResultsParamValue[] Values = new ResultsParamValue[0];
-
-        public void ClearValues()
-        {
-            Values = new ResultsParamValue[0];
-        }
-
-        /// <summary>
-        /// Adds a row with its id, its locution and the rest of its fields in order.
-        /// </summary>
-        public void AddValue(string id, string locutionKey, params string[] data)
-        {
-            var values = new List<ResultsParamValue>(Values);
-            values.Add(new ResultsParamValue { ID = id, LocutionKey = locutionKey, Data = data });
-            Values = values.ToArray();
-        }
-    }
-
-    [Serializable]
-    public class ResultsParamValue
-    {
-        [XmlAttribute]
-        public string ID;
-
-        [XmlAttribute]
-        public string LocutionKey;
-
-        public string[] Data;
-
-        /// <summary>
-        /// A copy whose locution is the localized text.
-        /// </summary>
-        public ResultsParamValue CloneLocalized(TellaDor.Services.ILocalizationService localization)
-        {
-            return new ResultsParamValue { ID = ID, LocutionKey = localization.Get(LocutionKey), Data = Data };
-        }
-    }
 }

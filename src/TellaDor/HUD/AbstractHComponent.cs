@@ -16,6 +16,8 @@ namespace TellaDor.HUD
 
         protected IHScreen _screen;
 
+        protected object _screenData;
+
         protected ILocalizationService Localization
         {
             get { return _localization; }
@@ -28,6 +30,7 @@ namespace TellaDor.HUD
 
         public virtual void ShowComponent(object screenData)
         {
+            _screenData = screenData;
         }
 
         public virtual void ShowComponent()
@@ -51,127 +54,5 @@ namespace TellaDor.HUD
                 toggle.isOn = active;
             }
         }
-    }
-
-    /// <summary>
-    /// Holds the references of a piece of a screen; the screen adds the handlers mapped to its type.
-    /// </summary>
-    public abstract class AbstractHComponentDescriptor : MonoBehaviour, IHComponentDescriptor
-    {
-        /// <summary>
-        /// A gauge needle: its pivot turns from MinValueRotation at MinValue to MaxValueRotation at
-        /// MaxValue, at Velocity (0 for the handler's own).
-        /// </summary>
-        [System.Serializable]
-        public class Needle
-        {
-            public Transform Pivot;
-            public float Velocity;
-            public float MinValue;
-            public float MaxValue;
-            public float MinValueRotation;
-            public float MaxValueRotation;
-        }
-
-        /// <summary>
-        /// A bar of segments: segment i lights from MinValue + (MaxValue - MinValue) / count * i.
-        /// </summary>
-        [System.Serializable]
-        public class Bar
-        {
-            public float MinValue;
-            public float MaxValue;
-            public UnityEngine.UI.Image[] BarComponents;
-        }
-
-        /// <summary>
-        /// A numeric readout with its units.
-        /// </summary>
-        [System.Serializable]
-        public class UnitsDisplay
-        {
-            public UnityEngine.UI.Text ValueText;
-        }
-
-        /// <summary>
-        /// A gear readout on a text, with the arrows of the short and long half of a split gearbox.
-        /// </summary>
-        [System.Serializable]
-        public class LedGearText
-        {
-            public UnityEngine.UI.Text Gear;
-            public UnityEngine.UI.Image ShortGearArrow;
-            public UnityEngine.UI.Image LongGearArrow;
-        }
-
-        /// <summary>
-        /// A gear readout with the arrows of the short and long half of a split gearbox.
-        /// </summary>
-        [System.Serializable]
-        public class LedGearTMPText
-        {
-            public TMPro.TMP_Text Gear;
-            public UnityEngine.UI.Image ShortGearArrow;
-            public UnityEngine.UI.Image LongGearArrow;
-        }
-
-        /// <summary>
-        /// The images that show one vehicle type.
-        /// </summary>
-        [System.Serializable]
-        public class VehicleGroup
-        {
-        }
-    }
-
-    /// <summary>
-    /// A component that shows the messages its screen receives; a plain text becomes an indication.
-    /// </summary>
-    public abstract class AbstractHComponentWithMessagingSupport : AbstractHComponent
-    {
-        protected Color iconColor;
-
-        public virtual void ShowMessage()
-        {
-            ShowMessage(string.Empty);
-        }
-
-        public virtual void ShowMessage(string message)
-        {
-            ShowMessage(new IndicationMessageData(message, string.Empty));
-        }
-
-        public virtual void ShowMessage(IHUDMessage message)
-        {
-        }
-
-        public virtual void HideMessage()
-        {
-        }
-
-        public virtual void HideMessage(IHUDMessage message)
-        {
-            HideMessage();
-        }
-    }
-
-    /// <summary>
-    /// A component that takes data from the code that fills it.
-    /// </summary>
-    public abstract class HWidget : AbstractHComponent
-    {
-        protected string logTag
-        {
-            get { return "[" + GetType().Name + "] "; }
-        }
-
-        /// <summary>
-        /// The component that created the widget and fills it.
-        /// </summary>
-        public virtual AbstractHComponent ParentComponent { get; set; }
-
-        public abstract void ApplyData(object data);
-
-        public abstract void RefreshData(object data);
     }
 }
