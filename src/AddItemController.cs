@@ -26,4 +26,22 @@ public class AddItemController : PanelController
         var itemType = (TMItemType)type;
         _tmSceneService.Execute(new CreateItemCommand(_tmSceneService.GetPrefab(itemType), itemType, transform.position, _tmSceneService));
     }
+
+    /// <summary>
+    /// Starts a circuit line where the scene was clicked; the next clicks add its nodes.
+    /// </summary>
+    public void AddCircuitLine()
+    {
+        EnablePanel(false);
+        _tmSceneService.createLine(transform.position);
+    }
+
+    /// <summary>
+    /// Starts a free route where the scene was clicked; the next clicks add its nodes.
+    /// </summary>
+    public void AddFreeRoute()
+    {
+        EnablePanel(false);
+        _tmSceneService.crateFreeRoute(transform.position);
+    }
 }

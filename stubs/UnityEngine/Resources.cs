@@ -246,7 +246,9 @@ namespace UnityEngine
                 }
             }
             result.Sort((a, b) => a.m_InstanceID.CompareTo(b.m_InstanceID));
-            return result.ToArray();
+            Object[] typed = (Object[])Array.CreateInstance(type, result.Count);
+            result.CopyTo(typed);
+            return typed;
         }
 
         public static AsyncOperation UnloadUnusedAssets()

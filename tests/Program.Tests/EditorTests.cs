@@ -161,6 +161,27 @@ namespace Tests
         }
 
         [Fact]
+        public void ACircuitLineAndAFreeRouteDrawnWithClicksAreSavedWithTheExercise()
+        {
+            var file = NewFile("Lines");
+            StartEditor(file);
+            ClickAt(1200, 540);
+            Click("CircuitLineButton");
+            ClickAt(1200, 700);
+            Press("EndEdit");
+            ClickAt(1000, 540);
+            Click("FreeRouteButton");
+            ClickAt(1000, 700);
+            ClickAt(900, 800);
+            Press("EndEdit");
+            Click("SaveButton");
+
+            var saved = ExerciseTemplateDB.LoadExerciseTemplateFile(file, true).GetTemplate().TrainingManagerExercise;
+            Assert.Equal(2, Assert.Single(saved.CircuitLines).lineData.nodeSettingsSerializable.Count);
+            Assert.Equal(3, Assert.Single(saved.FreeRoutes).routeData.nodeSettingsSerializable.Count);
+        }
+
+        [Fact]
         public void AnExerciseOfAScenarioTheProductDoesNotOfferIsNotOpened()
         {
             var quarry = TMExerciseVariant("Demo", "OpenQuarry", s => s.Replace("<Scenery>Circuit</Scenery>", "<Scenery>Quarry</Scenery><Parameters><Parameter key=\"SCENARIO\" value=\"Quarry\" /></Parameters>"));

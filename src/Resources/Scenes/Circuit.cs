@@ -15,6 +15,7 @@ public class CircuitScene : ISceneBuilder
         ground.center = new Vector3(0, -0.5f, 0);
         ground.size = new Vector3(1000, 1, 1000);
         ground.gameObject.isStatic = true;
+        ground.gameObject.layer = LayerMask.NameToLayer("P_Ground");
         new GameObject("TSMainManager").AddComponent<TSMainManager>();
         new GameObject("SpawnPoint1").AddComponent<SpawnPointDescriptor>();
         new GameObject("SpawnPoint2").AddComponent<SpawnPointDescriptor>().transform.position = new Vector3(0, 0, 50);

@@ -82,6 +82,8 @@ public class TrainingManagerEditorMenuPrefab : IResourceBuilder
         addItem.AssetButton = EditorPrefabs.Button(addItem.panel.transform, "AssetButton", "Asset", addItem, "AddItem", (int)TMItemType.Asset).gameObject;
         addItem.LogSimAssetButton = EditorPrefabs.Button(addItem.panel.transform, "LogSimAssetButton", "LogSim asset", addItem, "AddItem", (int)TMItemType.LogSimAsset).gameObject;
         addItem.LogSimAssetButton.SetActive(false);
+        EditorPrefabs.Button(addItem.panel.transform, "CircuitLineButton", "Circuit line", addItem, "AddCircuitLine");
+        EditorPrefabs.Button(addItem.panel.transform, "FreeRouteButton", "Free route", addItem, "AddFreeRoute");
     }
 
     private static void Dialog(GameObject root)

@@ -61,6 +61,9 @@ namespace TellaDor.Installers
             container.BindInterfacesAndSelfTo<TrainingManagerEditorCircuitLinesManager>().FromNewComponentOnNewGameObject().AsSingle();
             container.BindFactory<FreeRouteController, FreeRouteController.FreeRouteFactory>();
             container.BindFactory<CircuitLineController, CircuitLineController.LineControllerFactory>();
+            container.BindFactory<CircuitLineRenderer, CircuitLineRenderer.CircuitLineRendererFactory>().FromComponentInNewPrefabResource("Prefabs/CircuitLineRenderer");
+            container.BindFactory<FreeRouteLineRenderer, FreeRouteLineRenderer.FreeRouteLineRendererFactory>().FromComponentInNewPrefabResource("Prefabs/FreeRouteLineRenderer");
+            container.BindFactory<DistanceToNextNodeCanvas, DistanceToNextNodeCanvas.DistanceToNextNodeCanvasFactory>().FromComponentInNewPrefabResource("RouteCreator/DistanceToNextNodeCanvas");
         }
     }
 }

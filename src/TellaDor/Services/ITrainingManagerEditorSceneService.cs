@@ -16,6 +16,10 @@ namespace TellaDor.Services
 
         void Execute(ITMCommand command);
 
+        void createLine(Vector3 initPos);
+
+        void crateFreeRoute(Vector3 initPos);
+
         void Undo();
 
         void Redo();

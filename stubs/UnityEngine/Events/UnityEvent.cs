@@ -61,7 +61,14 @@ namespace UnityEngine.Events
         {
             foreach (PersistentCall call in m_PersistentCalls.ToArray())
             {
-                call.target.GetType().GetMethod(call.methodName).Invoke(call.target, call.argument == null ? new object[0] : new[] { call.argument });
+                try
+                {
+                    call.target.GetType().GetMethod(call.methodName).Invoke(call.target, call.argument == null ? new object[0] : new[] { call.argument });
+                }
+                catch (System.Reflection.TargetInvocationException e)
+                {
+                    System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+                }
             }
         }
 
