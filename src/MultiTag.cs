@@ -14,4 +14,9 @@ public class MultiTag : MonoBehaviour
     {
         return tags.Contains(tag);
     }
+
+    public void AddTag(string tag)
+    {
+        tags.Add(tag);
+    }
 }

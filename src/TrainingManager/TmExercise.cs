@@ -14,6 +14,7 @@ namespace TrainingManager
         public List<TMGoal> Goals;
         public List<TMSpawnPoint> SpawnPoints = new List<TMSpawnPoint>();
         public List<TMTrigger> Triggers = new List<TMTrigger>();
+        public List<TMPallet> Pallets = new List<TMPallet>();
         public List<TMScript> UserVehicleScripts = new List<TMScript>();
         public List<TMScript> RuntimeScripts = new List<TMScript>();
         public RouteCreator.Routes Routes = new RouteCreator.Routes();

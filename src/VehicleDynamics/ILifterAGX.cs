@@ -20,5 +20,12 @@ namespace VehicleDynamics
         event Action<GameObject> OnForkTouchingGround;
 
         event Action OnForkIsNotTouchingGround;
+
+        /// <summary>
+        /// The forks lift a pallet (given), or set it down.
+        /// </summary>
+        event Action<GameObject> OnPalletLoad;
+
+        event Action<GameObject> OnPalletUnload;
     }
 }

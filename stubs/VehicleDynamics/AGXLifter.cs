@@ -1,4 +1,4 @@
-// Stand-in for the vehicle physics of an AGX forklift's lifter: the load, height, shift and axis commands of its forks as AGX leaves them, and the contacts of the forks that AGX reports.
+// Stand-in for the vehicle physics of an AGX forklift's lifter: the load, height, shift and axis commands of its forks as AGX leaves them, and the contacts of the forks and the pallets loaded that AGX reports.
 using System;
 using agxCollide;
 using TellaDor.Services.Algoryx;
@@ -16,6 +16,8 @@ namespace VehicleDynamics
         public event Action<GameObject, GeometryContact, Tags[]> OnForkCollision;
         public event Action<GameObject> OnForkTouchingGround;
         public event Action OnForkIsNotTouchingGround;
+        public event Action<GameObject> OnPalletLoad;
+        public event Action<GameObject> OnPalletUnload;
 
         public float MassLoaded => massLoaded;
 
@@ -67,5 +69,9 @@ namespace VehicleDynamics
         public void ForkOnGround(GameObject ground) => OnForkTouchingGround?.Invoke(ground);
 
         public void ForkOffGround() => OnForkIsNotTouchingGround?.Invoke();
+
+        public void PalletLoaded(GameObject pallet) => OnPalletLoad?.Invoke(pallet);
+
+        public void PalletUnloaded(GameObject pallet) => OnPalletUnload?.Invoke(pallet);
     }
 }

@@ -182,5 +182,22 @@ namespace Tests
             Assert.Contains("Exercise started", messages);
             Assert.Throws<Sprache.ParseException>(() => new Compiler().Compile("Logger.Log(\"x\")"));
         }
+
+        [Fact]
+        public void AnExercisePalletIsPlacedAsASmartPalletWhoseScriptRunsWhenTheForksLoadIt()
+        {
+            var exercise = DemoVariant("Pallets", tm => tm.Replace("<Triggers>", "<Pallets><TMPallet><Name>P1</Name><Type>0</Type><Position><x>2</x><y>0</y><z>5</z></Position>" +
+                "<Scripts><TMScript><FileName>pallet.mojo</FileName><MethodName>OnLoad</MethodName></TMScript></Scripts></TMPallet></Pallets><Triggers>"));
+            File.WriteAllText(Path.Combine(Path.GetDirectoryName(exercise), "scripts", "pallet.mojo"), "Logger.Log(\"Pallet loaded\");");
+            var messages = Messages();
+            StartLoaded(Mode.TrainingManager, "TMFilePath=" + exercise, "SCENARIO=Circuit", "VEHICLE_TYPE=Forklift", "SESSION_TIME=60");
+            EngineLoop.Run(2);
+
+            var pallet = Resolve<TrainingManagerSceneService>().SceneTMPallets["P1"];
+            Assert.Equal(new Vector3(2, 0, 5), pallet.transform.position);
+            Assert.True(pallet.transform.parent.gameObject.HasTag(Tags.Pallet));
+            Object.FindObjectOfType<AGXLifter>().PalletLoaded(pallet);
+            RunUntil(() => messages.Contains("Pallet loaded"));
+        }
     }
 }
