@@ -6,8 +6,8 @@ namespace TMCommand
 {
     /// <summary>
     /// The options panel of an item placed in the editor, and the link to its entry in the
-    /// exercise: the entry follows the item's transform and leaves or rejoins the exercise's list
-    /// with the item.
+    /// exercise (none for an asset): the entry follows the item's transform and leaves or rejoins
+    /// the exercise's list with the item.
     /// </summary>
     public class ItemController : PanelController
     {
@@ -25,7 +25,7 @@ namespace TMCommand
 
         public void AddItemToXML()
         {
-            if (!_items.Contains(_item))
+            if (_items != null && !_items.Contains(_item))
             {
                 _items.Add(_item);
                 Debug.Log("Training Manager editor: " + name + " in the exercise");
@@ -35,8 +35,11 @@ namespace TMCommand
 
         public void DeleteItemFromXML()
         {
-            _items.Remove(_item);
-            Debug.Log("Training Manager editor: " + name + " out of the exercise");
+            if (_items != null && _items.Contains(_item))
+            {
+                _items.Remove(_item);
+                Debug.Log("Training Manager editor: " + name + " out of the exercise");
+            }
         }
 
         public void MoveItem()

@@ -59,6 +59,7 @@ namespace TMCommand
             item.name = (entry as TMSpawnPoint)?.Name ?? (entry as TMTrigger)?.Name ?? type.ToString();
             Debug.Log("Training Manager editor: " + item.name + " placed at " + ground);
             item.GetComponent<ItemController>()?.AddItemToXML();
+            item.GetComponent<TMSpecialComponents>()?.AddComponents();
             return item;
         }
 
@@ -84,10 +85,7 @@ namespace TMCommand
         {
             var item = _container.InstantiatePrefab(prefab);
             item.transform.SetPositionAndRotation(position, rotation);
-            if (items != null)
-            {
-                item.GetComponent<ItemController>().SetEntry(items, entry);
-            }
+            item.GetComponent<ItemController>().SetEntry(items, entry);
             return item;
         }
     }

@@ -95,6 +95,9 @@ public class TrainingManagerEditorMenuPrefab : IResourceBuilder
         popup.subtitle = EditorPrefabs.Label(popup, "Subtitle");
         popup.content = EditorPrefabs.Label(popup, "Content");
         popup.icon = HudPrefabs.Child(popup, "Icon").AddComponent<Image>();
+        var iconAlpha = popup.icon.gameObject.AddComponent<GraphicAlphaColorCopier>();
+        Serialize(iconAlpha, "fromGraphic", popup.title);
+        Serialize(iconAlpha, "toGraphic", popup.icon);
         Serialize(dialog, "infoPopupController", popup);
         Serialize(dialog, "okTitleText", "tm_validation_ok");
         Serialize(dialog, "errorTitleText", "tm_validation_error");

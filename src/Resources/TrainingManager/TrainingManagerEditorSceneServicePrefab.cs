@@ -50,6 +50,10 @@ public class TrainingManagerEditorSceneServicePrefab : IResourceBuilder
         itemCreator.triggerPrefab.AddComponent<BoxCollider>().isTrigger = true;
         itemCreator.palletPrefab = Item("PalletItem");
         itemCreator.assetPrefab = Item("AssetItem");
+        var special = itemCreator.assetPrefab.AddComponent<TMSpecialComponents>();
+        special.targetRendererObject = new GameObject("Model");
+        special.targetRendererObject.transform.SetParent(itemCreator.assetPrefab.transform, false);
+        special.targetRendererObject.AddComponent<MeshRenderer>();
         return gameObject;
     }
 
