@@ -184,9 +184,8 @@ namespace Tests
         [Fact]
         public void AnExerciseOfAScenarioTheProductDoesNotOfferIsNotOpened()
         {
-            var quarry = TMExerciseVariant("Demo", "OpenQuarry", s => s.Replace("<Scenery>Circuit</Scenery>", "<Scenery>Quarry</Scenery><Parameters><Parameter key=\"SCENARIO\" value=\"Quarry\" /></Parameters>"));
-            var circuit = TMExerciseVariant("Demo", "OpenCircuit", s => s.Replace("<Scenery>Circuit</Scenery>", "<Scenery>Circuit</Scenery><Parameters><Parameter key=\"SCENARIO\" value=\"Circuit\" /></Parameters>")
-                .Replace("<TrainingManagerExercise>", "<TrainingManagerExercise><Product>ST</Product>"));
+            var quarry = TMExerciseVariant("Demo", "OpenQuarry", s => s.Replace("value=\"Circuit\"", "value=\"Quarry\""));
+            var circuit = TMExerciseVariant("Demo", "OpenCircuit", s => s);
             StartEditor(NewFile("Open"));
             try
             {

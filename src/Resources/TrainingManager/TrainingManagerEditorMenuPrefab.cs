@@ -40,6 +40,7 @@ public class TrainingManagerEditorMenuPrefab : IResourceBuilder
         var validate = EditorPrefabs.Button(canvas.transform, "ValidateButton", "Validate", menu, "ValidateExercise");
         Serialize(menu, "validationButtonImage", validate.GetComponent<Image>());
         EditorPrefabs.Button(canvas.transform, "SaveButton", "Save", menu, "SaveExercise");
+        EditorPrefabs.Button(canvas.transform, "OpenButton", "Open", dialogManager, "OpenFileList", (int)MediaType.Exercise);
         Serialize(menu, "vegetationLayerIcon", EditorPrefabs.Button(canvas.transform, "VegetationButton", "Vegetation", menu, "ToggleVegetation").GetComponent<Image>());
         Serialize(menu, "buildingsLayerIcon", EditorPrefabs.Button(canvas.transform, "BuildingsButton", "Buildings", menu, "ToggleBuildings").GetComponent<Image>());
         EditorPrefabs.Button(canvas.transform, "CloseButton", "Close", menu, "ShowClosePopup");

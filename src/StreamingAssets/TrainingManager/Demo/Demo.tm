@@ -4,7 +4,11 @@
     <Scenery>Circuit</Scenery>
     <Title>tm_demo_title</Title>
     <Description>tm_demo_description</Description>
+    <Parameters>
+      <Parameter key="SCENARIO" value="Circuit" />
+    </Parameters>
     <TrainingManagerExercise>
+      <Product>ST</Product>
       <Goals>
         <TMGoal>
           <Alias>tm_demo_goal_gate</Alias>

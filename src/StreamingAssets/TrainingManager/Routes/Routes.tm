@@ -4,7 +4,11 @@
     <Scenery>Circuit</Scenery>
     <Title>tm_routes_title</Title>
     <Description>tm_routes_description</Description>
+    <Parameters>
+      <Parameter key="SCENARIO" value="Circuit" />
+    </Parameters>
     <TrainingManagerExercise>
+      <Product>ST</Product>
       <SpawnPoints>
         <TMSpawnPoint>
           <Name>Start</Name>
