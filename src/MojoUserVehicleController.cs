@@ -1,21 +1,11 @@
-using TellaDor.Services;
+using System.Collections.Generic;
+using TrainingManager;
 using TrainingManager.Scripting;
-using Zenject;
 
 /// <summary>
 /// The editor's panel of the user vehicle's scripts.
 /// </summary>
 public class MojoUserVehicleController : MojoPanelController
 {
-    [Inject] private ITrainingManagerEditorGlobalService _exercise;
-
-    public void Restore()
-    {
-        ReadScripts(_exercise.Exercise.TrainingManagerExercise.UserVehicleScripts);
-    }
-
-    public void SaveScripts()
-    {
-        WriteScripts(_exercise.Exercise.TrainingManagerExercise.UserVehicleScripts);
-    }
+    protected override List<TMScript> ExerciseScripts => _tmGlobalService.Exercise.TrainingManagerExercise.UserVehicleScripts;
 }

@@ -14,7 +14,7 @@ namespace TrainingManager.Scripting
     /// </summary>
     public class MojoPanelController : MonoBehaviour
     {
-        [Inject] private ITrainingManagerEditorGlobalService _tmGlobalService;
+        [Inject] protected ITrainingManagerEditorGlobalService _tmGlobalService;
 
         public TMP_InputField tabPrefab;
 
@@ -51,6 +51,21 @@ namespace TrainingManager.Scripting
         {
             ValidateScriptsInTabs();
             return _errors.Count == 0;
+        }
+
+        /// <summary>
+        /// The exercise's scripts this panel edits, none for a panel of another object's scripts.
+        /// </summary>
+        protected virtual List<TMScript> ExerciseScripts => null;
+
+        public void Restore()
+        {
+            ReadScripts(ExerciseScripts);
+        }
+
+        public void SaveScripts()
+        {
+            WriteScripts(ExerciseScripts);
         }
 
         /// <summary>
