@@ -1,15 +1,16 @@
 using System.Collections;
 using TrainingManager;
 using UnityEngine;
+using UnityEngine.EventSystems;
 
 namespace TMCommand
 {
     /// <summary>
     /// The options panel of an item placed in the editor, and the link to its entry in the
     /// exercise (none for an asset): the entry follows the item's transform and leaves or rejoins
-    /// the exercise's list with the item.
+    /// the exercise's list with the item. A click on the item shows its options.
     /// </summary>
-    public class ItemController : PanelController
+    public class ItemController : PanelController, IPointerClickHandler
     {
         private IList _items;
         private object _item;
@@ -77,6 +78,12 @@ namespace TMCommand
         {
             DeleteItemFromXML();
             Destroy(gameObject);
+        }
+
+        public void OnPointerClick(PointerEventData eventData)
+        {
+            _tmSceneService.ItemOptionsPanel = this;
+            EnablePanel(true);
         }
 
         public void ShowMoveGizmo()

@@ -99,8 +99,10 @@ namespace Tests
 
             editor.Execute(new MoveItemCommand(item, placed, new Vector3(4, 1, 10)));
             Assert.Equal(new Vector3(4, 1, 10), trigger.Position);
-            editor.Execute(new DeleteItemCommand(item));
+            Click("Trigger1");
+            Click("DeleteItemButton");
             Assert.Empty(Exercise.Triggers);
+            Assert.False(item.activeSelf);
             editor.Undo();
             Assert.Same(trigger, Assert.Single(Exercise.Triggers));
             editor.Undo();
