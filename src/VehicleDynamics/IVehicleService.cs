@@ -42,5 +42,10 @@ namespace VehicleDynamics
         IVehicleInstance RemoteMotorVehicle { get; }
 
         event Action OnRemoteVehicle;
+
+        /// <summary>
+        /// True when the transform is part of the remote motor vehicle.
+        /// </summary>
+        bool IsRemoteVehicle(UnityEngine.Transform transform);
     }
 }

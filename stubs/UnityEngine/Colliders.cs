@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine: box and wheel colliders with their world bounds, and rigidbodies keeping their motion and mass properties, placed at their transform.
+// Stand-in for UnityEngine: box and wheel colliders with their world bounds, and rigidbodies keeping their motion and mass properties (a collider's is the nearest in its parents), placed at their transform.
 namespace UnityEngine
 {
     public abstract class Collider : Component
@@ -9,6 +9,8 @@ namespace UnityEngine
         public PhysicMaterial sharedMaterial;
 
         public abstract Bounds bounds { get; }
+
+        public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
     }
 
     public class BoxCollider : Collider

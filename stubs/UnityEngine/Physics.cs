@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine: the physics step's triggers; a trigger collider that starts or stops overlapping another collider sends OnTriggerEnter or OnTriggerExit to both objects' behaviours.
+// Stand-in for UnityEngine: the physics step's contacts; a trigger collider that starts or stops overlapping another collider sends OnTriggerEnter or OnTriggerExit, and two solid colliders of different rigidbodies that start or stop overlapping send OnCollisionEnter or OnCollisionExit, to both objects' behaviours and those of their rigidbodies.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -7,10 +7,17 @@ namespace UnityEngine
     public static partial class Physics
     {
         private static HashSet<(Collider, Collider)> s_Overlapping = new HashSet<(Collider, Collider)>();
+        private static HashSet<(Collider, Collider)> s_Touching = new HashSet<(Collider, Collider)>();
 
         internal static void Simulate()
         {
             var colliders = Object.FindObjectsOfType<Collider>().Where(c => c.enabled).ToList();
+            Triggers(colliders);
+            Collisions(colliders.Where(c => !c.isTrigger).ToList());
+        }
+
+        private static void Triggers(List<Collider> colliders)
+        {
             if (!colliders.Any(c => c.isTrigger))
             {
                 s_Overlapping.Clear();
@@ -37,13 +44,47 @@ namespace UnityEngine
             s_Overlapping = overlapping;
         }
 
-        private static void Send(Collider target, string message, Collider other)
+        private static void Collisions(List<Collider> solids)
+        {
+            var touching = new HashSet<(Collider, Collider)>();
+            for (int i = 0; i < solids.Count; i++)
+            {
+                for (int j = i + 1; j < solids.Count; j++)
+                {
+                    Collider a = solids[i], b = solids[j];
+                    Rigidbody bodyA = a.attachedRigidbody, bodyB = b.attachedRigidbody;
+                    if ((bodyA == null && bodyB == null) || bodyA == bodyB || !a.bounds.Intersects(b.bounds))
+                    {
+                        continue;
+                    }
+                    touching.Add((a, b));
+                    if (!s_Touching.Contains((a, b)))
+                    {
+                        Send(a, "OnCollisionEnter", new Collision(b));
+                        Send(b, "OnCollisionEnter", new Collision(a));
+                    }
+                }
+            }
+            foreach (var (a, b) in s_Touching.Where(pair => !touching.Contains(pair)))
+            {
+                Send(a, "OnCollisionExit", new Collision(b));
+                Send(b, "OnCollisionExit", new Collision(a));
+            }
+            s_Touching = touching;
+        }
+
+        private static void Send(Collider target, string message, object other)
         {
             if (target == null || !target.gameObject.activeInHierarchy)
             {
                 return;
             }
-            foreach (var behaviour in target.GetComponents<MonoBehaviour>())
+            var behaviours = target.GetComponents<MonoBehaviour>().AsEnumerable();
+            if (target.attachedRigidbody != null && target.attachedRigidbody.gameObject != target.gameObject)
+            {
+                behaviours = behaviours.Concat(target.attachedRigidbody.GetComponents<MonoBehaviour>());
+            }
+            foreach (var behaviour in behaviours.ToList())
             {
                 var method = Lifecycle.FindMethod(behaviour.GetType(), message, 1);
                 if (method != null && behaviour.enabled)

@@ -1,4 +1,4 @@
-// Stand-in for the vehicle physics: one body whose interior components (ignition, engine, manual gearbox, pedals, brakes, wheels, fuel tank, breakdowns, sensors) hold the state that the input changes, with the simplest rule from pedals and gear to speed and rpm.
+// Stand-in for the vehicle physics: one body (its contacts raised as collision and trigger events) whose interior components (ignition, engine, manual gearbox, pedals, brakes, wheels, fuel tank, breakdowns, sensors) hold the state that the input changes, with the simplest rule from pedals and gear to speed and rpm.
 using System;
 using TellaDor.Services;
 using UnityEngine;
@@ -53,6 +53,9 @@ namespace VehicleDynamics
 
         public event Action<Breakdown.Breakdown> OnBrokendown;
         public event Action<Breakdown.Breakdown> OnRepaired;
+        public event Action<CollisionData> OnVehicleCollision;
+        public event Action<Collider> OnVehicleRawCollision;
+        public event Action<Collider> OnVehicleTrigger;
 
         public IVehicleRigidbody VehicleRigidbody => this;
 
@@ -168,6 +171,14 @@ namespace VehicleDynamics
             _input.UnsubscribeButtonPressed(OnKeyOn, _keyOnAction);
             _input.UnsubscribeButtonPressed(OnHandBrake, _handBrakeAction);
         }
+
+        private void OnCollisionEnter(Collision collision)
+        {
+            OnVehicleRawCollision?.Invoke(collision.collider);
+            OnVehicleCollision?.Invoke(new CollisionData { LastContactedCollider = collision.collider });
+        }
+
+        private void OnTriggerEnter(Collider other) => OnVehicleTrigger?.Invoke(other);
 
         private void OnGearUp(InputEventData data) => _gear = Mathf.Min(_gear + 1, maxGear);
 

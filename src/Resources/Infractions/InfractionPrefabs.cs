@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using TellaDor.Services.Infraction;
 using UnityEngine;
 
@@ -37,6 +38,43 @@ public class AggressiveDrivingPrefab : InfractionPrefab<AggressiveDriving>
 public class DirectionChangeOnSlopePrefab : InfractionPrefab<DirectionChangeOnSlopeInfraction>
 {
     public DirectionChangeOnSlopePrefab() : base(InfractionId.DirectionChangeOnSlope, Category.Security)
+    {
+    }
+}
+
+/// <summary>
+/// The collisions: a cone's counts as a cone collision, any other as a collision.
+/// </summary>
+[ResourceAsset("Infractions/Collision")]
+public class CollisionPrefab : InfractionPrefab<CollisionInfraction>
+{
+    public CollisionPrefab() : base(InfractionId.Collision, Category.Security)
+    {
+    }
+
+    public override Object Build()
+    {
+        var gameObject = (GameObject)base.Build();
+        gameObject.GetComponent<CollisionInfraction>().TagsToCheck = new List<CollisionInfraction.TagInfractionId>
+        {
+            new CollisionInfraction.TagInfractionId { Tag = Tags.Cone, InfractionId = InfractionId.ConeCollision }
+        };
+        return gameObject;
+    }
+}
+
+[ResourceAsset("Infractions/BrakeOnAquaplaning")]
+public class BrakeOnAquaplaningPrefab : InfractionPrefab<BrakeOnAquaplaningInfraction>
+{
+    public BrakeOnAquaplaningPrefab() : base(InfractionId.BrakeOnAquaplaning, Category.Security)
+    {
+    }
+}
+
+[ResourceAsset("Infractions/BrakeOnIcyTrack")]
+public class BrakeOnIcyTrackPrefab : InfractionPrefab<BrakeOnIcyTrackInfraction>
+{
+    public BrakeOnIcyTrackPrefab() : base(InfractionId.BrakeOnIcyTrack, Category.Security)
     {
     }
 }

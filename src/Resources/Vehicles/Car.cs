@@ -17,6 +17,7 @@ public class Car : IResourceBuilder
     {
         var gameObject = new GameObject("Car");
         gameObject.AddComponent<Vehicle>();
+        gameObject.AddComponent<Rigidbody>().mass = 1500f;
         var body = new GameObject("Body");
         body.transform.SetParent(gameObject.transform, false);
         body.AddComponent<VehicleMeshDescriptor>().mainSkinnedMesh = body.AddComponent<SkinnedMeshRenderer>();
@@ -56,7 +57,8 @@ public class CarStatisticsFilter : IResourceBuilder
 }
 
 /// <summary>
-/// The infractions the car is checked for.
+/// The infractions the car is checked for, among them its collisions and braking hard where the
+/// road holds less: aquaplaning (rain with the AQUAPLANING modifier) and an icy track.
 /// </summary>
 [ResourceAsset("Vehicles/CarInfractionFilter")]
 public class CarInfractionFilter : IResourceBuilder
@@ -66,7 +68,8 @@ public class CarInfractionFilter : IResourceBuilder
         var filter = ScriptableObject.CreateInstance<InfractionFilter>();
         filter.ApplicableInfractions = new List<InfractionId>
         {
-            InfractionId.WrongGearShift, InfractionId.AggressiveDriving, InfractionId.DirectionChangeOnSlope
+            InfractionId.WrongGearShift, InfractionId.AggressiveDriving, InfractionId.DirectionChangeOnSlope, InfractionId.Collision,
+            InfractionId.BrakeOnAquaplaning, InfractionId.BrakeOnIcyTrack
         };
         return filter;
     }

@@ -77,7 +77,7 @@ namespace TellaDor.Installers
             Container.BindInstance(testParameters.ToDictionary(p => p.key, p => p.value)).WithId("testParameters");
             Container.Bind<IHUDMessage>().FromInstance(new IndicationMessageData(string.Empty, string.Empty)).AsSingle();
             Container.BindInterfacesTo<GlobalOrchestratorFromList>().AsSingle();
-            if (ServicesByMode[mode].Contains(typeof(IVehicleSpawnerService)))
+            if (mode != Mode.Replay)
             {
                 Container.Bind<ISpawnPointService>().To<SpawnPointService>().AsSingle();
                 Container.BindInterfacesTo<VehicleSpawnerService>().AsSingle();

@@ -7,6 +7,8 @@ namespace TellaDor.Services
     /// </summary>
     public interface IVehicleSpawnerService : ISceneService
     {
+        void RequestSpawn();
+
         void RequestSpawnAt(Vector3 position, Quaternion rotation);
 
         void RequestSpawnAt(int index);

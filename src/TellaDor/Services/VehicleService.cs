@@ -47,6 +47,11 @@ namespace TellaDor.Services
 
         public event Action OnRemoteVehicle;
 
+        public bool IsRemoteVehicle(Transform transform)
+        {
+            return ObjectUtil.IsNotNull(RemoteMotorVehicle) && transform.IsChildOf(RemoteMotorVehicle.Model3D.transform);
+        }
+
         public void InitializeInScene(IExerciseConfiguration exerciseConfiguration)
         {
             string type;

@@ -6,7 +6,6 @@ using TellaDor.Services.Recording.Storage;
 using TellaDor.Services.SceneryService;
 using TellaDor.Services.VR;
 using TellaDor.SimulatorModes;
-using TellaDor.VehicleDynamics;
 using UnityEngine;
 using VehicleDynamics;
 using Zenject;

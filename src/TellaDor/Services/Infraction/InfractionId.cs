@@ -21,6 +21,6 @@ namespace TellaDor.Services.Infraction
         ParkedInRailway, ClimbRampBackwards, DownRampForwards, StoppedEngineWithElevatedFork,
         StartingEngineWithActivatedTransmission, ForkliftOperationsWithCargo, DirectionChangeOnSlope,
         DirectionChangeWithElevatedForks, DriveWithLifterShifted, ForbiddenEntry, AggresiveDrivingAGX,
-        DrivingWithOverturnRisk
+        DrivingWithOverturnRisk, BrakeOnAquaplaning, BrakeOnIcyTrack
     }
 }
