@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using TellaDor;
 using TellaDor.Services;
 using TellaDor.Services.Infraction;
@@ -14,9 +15,9 @@ namespace Tests
     {
         private IContextService _context;
 
-        private void Load()
+        private void Load(params string[] parameters)
         {
-            Start(Mode.Debug, "SCENARIO=Circuit", "VEHICLE_TYPE=Car");
+            Start(Mode.Debug, parameters.Concat(new[] { "SCENARIO=Circuit", "VEHICLE_TYPE=Car" }).ToArray());
             _context = Resolve<IContextService>();
             var orchestrator = Resolve<IOrchestrator>();
             bool loaded = false;
@@ -61,6 +62,48 @@ namespace Tests
             Assert.Equal(1, infractions.Count(InfractionId.WrongGearShift));
             Assert.Equal(1, infractions.Count(Category.Efficiency));
             Assert.Equal(1, infractions.Count(Category.Security));
+        }
+
+        [Fact]
+        public void ACollisionCountsOnceByTheTagOfWhatTheCarHit()
+        {
+            Load();
+            var infractions = Resolve<IInfractionService>();
+            Transform car = Resolve<VehicleDynamics.IVehicleService>().MainVehicle.Model3D.transform;
+            EngineLoop.Run(5);
+            Assert.Equal(0, infractions.Count(Category.Security));
+
+            car.position = new Vector3(0f, 0f, 58f);
+            EngineLoop.Run(60);
+            Assert.Equal(1, infractions.Count(InfractionId.ConeCollision));
+
+            var wall = new GameObject("Wall");
+            wall.transform.position = new Vector3(0f, 0f, -20f);
+            wall.AddComponent<BoxCollider>();
+            car.position = new Vector3(0f, 0f, -18f);
+            EngineLoop.Run(5);
+            Assert.Equal(1, infractions.Count(InfractionId.Collision));
+            Assert.Equal(2, infractions.Count(Category.Security));
+        }
+
+        [Theory]
+        [InlineData("WEATHER=RAINY,MODIFIERS=AQUAPLANING", InfractionId.BrakeOnAquaplaning, 1)]
+        [InlineData("WEATHER=RAINY", InfractionId.BrakeOnAquaplaning, 0)]
+        [InlineData("WEATHER=ICY", InfractionId.BrakeOnIcyTrack, 1)]
+        [InlineData("WEATHER=SNOW", InfractionId.BrakeOnIcyTrack, 0)]
+        public void BrakingHardAtSpeedCountsOnlyWhereTheRoadHoldsLess(string environment, InfractionId id, int expected)
+        {
+            Load(environment.Split(','));
+            var infractions = Resolve<IInfractionService>();
+            Press("Ignition");
+            Set("Clutch", 1f);
+            Press("GearUp");
+            Set("Clutch", 0f);
+            Set("Throttle", 1f, 150);
+            Set("Throttle", 0f);
+            Set("Brake", 1f, 20);
+
+            Assert.Equal(expected, infractions.Count(id));
         }
 
         [Fact]
