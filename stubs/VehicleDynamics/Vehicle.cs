@@ -37,9 +37,11 @@ namespace VehicleDynamics
         public float fuelCapacity = 50f;
         public float litresPerHourAtMaxRpm = 20f;
         /// <summary>
-        /// The ground under every wheel.
+        /// The ground under every wheel: the ground material manager's for the ground collider
+        /// below the vehicle, once a manager is set and a ground is there.
         /// </summary>
         public GroundMaterial groundMaterial = new GroundMaterial();
+        private GroundMaterialHit _groundHit;
 
         [Inject]
         private IInputService _input;
@@ -247,6 +249,11 @@ namespace VehicleDynamics
             _speed = speed;
             _distance += Mathf.Abs(_speed) * dt / 1000f;
             transform.position += transform.forward * (_speed * dt);
+            if (groundMaterialManager != null && Physics.Raycast(transform.position + Vector3.up, Vector3.down, out RaycastHit hit, 3f, LayerMask.GetMask("P_Ground", "P_GroundTerrain", "P_SandTerrain")))
+            {
+                var groundHit = new GroundMaterialHit { physicMaterial = hit.collider.sharedMaterial };
+                groundMaterialManager.GetGroundMaterialCached(this, groundHit, ref _groundHit, ref groundMaterial);
+            }
         }
 
         private class WheelState : IWheelState

@@ -1,4 +1,4 @@
-// Stand-in for Vehicle Physics Pro: the vehicle base (its data channels, wheel count and wheel states) and the ground effects a ground material names.
+// Stand-in for Vehicle Physics Pro: the vehicle base (its data channels, wheel count, wheel states and ground material manager) and the ground effects a ground material names.
 using UnityEngine;
 
 namespace VehiclePhysics
@@ -20,6 +20,11 @@ namespace VehiclePhysics
         /// Each wheel's state, as the vehicle fills it every frame.
         /// </summary>
         public WheelState[] wheelState = new WheelState[0];
+
+        /// <summary>
+        /// Where the wheels look up the material of the ground they touch.
+        /// </summary>
+        public GroundMaterialManagerBase groundMaterialManager;
     }
 
     public class WheelState

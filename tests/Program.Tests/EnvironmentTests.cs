@@ -42,6 +42,19 @@ namespace Tests
         }
 
         [Fact]
+        public void AScenarioWithADebugEnvironmentGetsTheDebugServiceWhichAppliesNoModifier()
+        {
+            Start(Mode.Simulation, "SCENARIO=Quarry", "VEHICLE_TYPE=Car", "WEATHER=RAINY", "MODIFIERS=AQUAPLANING");
+            var environment = Resolve<IEnvironmentService>();
+            RunUntil(() => environment.IsServiceReady);
+
+            Assert.IsType<DebugEnvironmentService>(environment);
+            Assert.Null(Resolve<IEnvironmentComponents>().DeformableSurfaceEnvironment);
+            Assert.Equal(TWeather.RAINY, environment.EnvironmentConfig.CurrentWeather);
+            Assert.Empty(Applied(environment));
+        }
+
+        [Fact]
         public void AStormHasNoLightningWhileTheCameraIsUnderACeiling()
         {
             var environment = StartEnvironment("WEATHER=HAIL", "WEATHER_INTENSITY=HIGH");

@@ -5,6 +5,7 @@ using Perception;
 using TellaDor.Configuration;
 using TellaDor.HUD;
 using TellaDor.Services;
+using TellaDor.Services.EnvironmentService;
 using TellaDor.Services.Orchestrator.Plugins.AlgorixPlugin;
 using TellaDor.SimulatorModes;
 using UnityEngine;
@@ -38,17 +39,6 @@ namespace Tests
             public int ParkingSensorDistanceComparer => 0;
 
             public void Area(bool inside) => OnEmergencyArea?.Invoke(inside);
-        }
-
-        private class Lookups : GroundMaterialManagerBase
-        {
-            public int count;
-
-            public override GroundMaterial GetGroundMaterial(VehicleBase vehicle, GroundMaterialHit groundHit)
-            {
-                count++;
-                return new GroundMaterial { physicMaterial = groundHit.physicMaterial };
-            }
         }
 
         [Fact]
@@ -128,22 +118,27 @@ namespace Tests
         }
 
         [Fact]
-        public void AGroundMaterialIsLookedUpOnlyWhenTheHitsPhysicMaterialChanges()
+        public void TheWheelsTakeTheGroundOfThePhysicsEnvironmentLookedUpOnlyWhenItsPhysicMaterialChanges()
         {
-            Start(Mode.Debug, "SCENARIO=Circuit");
-            var manager = new GameObject("Ground").AddComponent<Lookups>();
-            var asphalt = new GroundMaterialHit { physicMaterial = new PhysicMaterial() };
-            var grass = new GroundMaterialHit { physicMaterial = new PhysicMaterial() };
-            var cached = new GroundMaterialHit();
-            GroundMaterial material = null;
+            StartLoaded(Mode.Debug, "SCENARIO=Circuit", "VEHICLE_TYPE=Car");
+            var car = (Vehicle)Resolve<IVehicleService>().MainVehicle.Dynamics;
+            var manager = Assert.IsType<ExtendedGroundMaterialManager>(car.groundMaterialManager);
+            var asphalt = new GroundMaterial { physicMaterial = new PhysicMaterial() };
+            var ice = new GroundMaterial { physicMaterial = new PhysicMaterial(), grip = 0.2f };
+            manager.groundMaterials.AddRange(new[] { asphalt, ice });
+            var ground = new GameObject("Ground") { layer = LayerMask.NameToLayer("P_Ground") }.AddComponent<BoxCollider>();
+            ground.transform.position = new Vector3(0f, -1.25f, 0f);
+            ground.size = new Vector3(100f, 1f, 100f);
+            ground.sharedMaterial = asphalt.physicMaterial;
+            EngineLoop.Run(2);
+            Assert.Same(asphalt, car.WheelStates()[0].groundMaterial);
 
-            manager.GetGroundMaterialCached(null, asphalt, ref cached, ref material);
-            manager.GetGroundMaterialCached(null, asphalt, ref cached, ref material);
-            Assert.Equal(1, manager.count);
-            Assert.Same(asphalt.physicMaterial, material.physicMaterial);
-            manager.GetGroundMaterialCached(null, grass, ref cached, ref material);
-            Assert.Equal(2, manager.count);
-            Assert.Same(grass.physicMaterial, material.physicMaterial);
+            manager.groundMaterials.Remove(asphalt);
+            EngineLoop.Run(2);
+            Assert.Same(asphalt, car.WheelStates()[0].groundMaterial);
+            ground.sharedMaterial = ice.physicMaterial;
+            EngineLoop.Run(2);
+            Assert.Same(ice, car.WheelStates()[0].groundMaterial);
         }
     }
 }

@@ -45,5 +45,10 @@ namespace TellaDor.Configuration
         /// <summary>The scenario the value belongs to, for values that differ per scenario.</summary>
         [XmlAttribute]
         public string Reference;
+
+        /// <summary>For a scenario, "0" for the full environment and any other value for the
+        /// debug one; absent, the environment installer's own choice.</summary>
+        [XmlAttribute]
+        public string DebugEnvironment;
     }
 }

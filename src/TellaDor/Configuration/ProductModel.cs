@@ -28,5 +28,10 @@ namespace TellaDor.Configuration
         /// <summary>Whether the product runs the AGX physics simulation.</summary>
         [XmlAttribute]
         public bool EnableAlgoryx;
+
+        /// <summary>Whether the product's scenery has a deformable surface, whose environment the
+        /// environment installer then creates.</summary>
+        [XmlAttribute]
+        public bool HasDeformableSurface;
     }
 }

@@ -51,13 +51,6 @@ namespace TellaDor.Installers
             { Mode.Debug, new List<Type> { typeof(ISceneryService), typeof(IDataBusService), typeof(ISceneGUIService), typeof(IVehicleService), typeof(ISceneAudioService), typeof(IAWSCameraService), typeof(ISceneVRService), typeof(IEnvironmentService), typeof(IVegetationService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IMiningOperationsService), typeof(IInfractionService), typeof(IStatisticService) } }
         };
 
-        private static readonly Type[] EnvironmentModifiersManagers =
-        {
-            typeof(SunnyManager), typeof(CloudyManager), typeof(AquaplaningManager), typeof(DegradedAsphaltManager), typeof(FogManager),
-            typeof(HailManager), typeof(IcyManager), typeof(OilManager), typeof(RainyManager), typeof(SnowManager), typeof(WindManager),
-            typeof(DaytimeManager), typeof(IcyAdherenceManager)
-        };
-
         public List<Param> testParameters = new List<Param>();
 
         [Inject]
@@ -154,21 +147,15 @@ namespace TellaDor.Installers
             Container.Bind<PivotHandler>().AsSingle();
             Container.Bind<ISpecialScreenService>().To<SpecialScreenService>().AsSingle();
             Container.Bind<IRearviewService>().To<RearviewService>().AsSingle();
-            Container.Bind<IEnvironmentComponents>().To<EnvironmentComponents>().AsSingle();
             Container.Bind<Legacy.Culling.CullingManager>().AsSingle().NonLazy();
             Container.BindInterfacesTo<VegetationService>().FromNewComponentOnNewGameObject().AsSingle();
             Container.BindInterfacesTo<AWSCameraService>().FromComponentInNewPrefabResource("Cameras/AWSCameraService").AsSingle();
             Container.BindInterfacesTo<GameObjectCreationService>().FromNewComponentOnNewGameObject().AsSingle();
             Container.BindInstance(UnityEngine.ScriptableObject.CreateInstance<ScenesDataSetting>());
             Container.BindInterfacesTo<SceneryService>().AsSingle();
-            Container.BindInterfacesTo<EnvironmentService>().AsSingle();
-            Container.Bind<TellaDor.Services.EnvironmentService.Shadow.IShadowManager>().To<TellaDor.Services.EnvironmentService.Shadow.ShadowManager>().AsSingle();
-            Container.Bind<IEnvironmentBridgeManager>().To<EnviroSkyManager>().AsSingle().WhenInjectedInto<IEnvironmentService>();
-            Container.Bind<EnviroSkyMgr>().FromComponentInNewPrefabResource("Environment/EnviroSky").AsSingle().WhenInjectedInto<EnviroSkyManager>();
-            foreach (var manager in EnvironmentModifiersManagers)
-            {
-                Container.Bind<IModifiersManager>().To(manager).AsSingle().WhenInjectedInto<IEnvironmentService>();
-            }
+            var environmentInstaller = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load<GameObject>("Environment/EnvironmentInstaller")).GetComponent<EnvironmentInstaller>();
+            Container.Inject(environmentInstaller);
+            environmentInstaller.InstallBindings();
             Container.BindInterfacesTo<TrafficVehicleFactoryService>().FromComponentInNewPrefabResource("Traffic/TrafficVehicleFactoryService").AsSingle();
             Container.BindFactory<EncapsulateColliderUtility, TrafficService.ColliderFactory>().FromNewComponentOnNewGameObject();
             Container.BindFactory<JALTALORTrafficPlayerFinder, TrafficService.PlayerFinderFactory>().FromComponentInNewPrefabResource("Traffic/PlayerFinder");

@@ -50,11 +50,20 @@ namespace TellaDor.Services.EnvironmentService
             OnBridgeReady?.Invoke(this);
         }
 
-        protected abstract void OnSceneryServiceReady(IService service);
+        protected virtual void OnSceneryServiceReady(IService service)
+        {
+        }
 
-        public abstract void Apply(EnvironmentParams.TDaytime daytime);
+        /// <summary>
+        /// A system that does not change with the daytime or the weather keeps these empty.
+        /// </summary>
+        public virtual void Apply(EnvironmentParams.TDaytime daytime)
+        {
+        }
 
-        public abstract void Apply(EnvironmentParams.TWeather weather, EnvironmentParams.TIntensity intensity);
+        public virtual void Apply(EnvironmentParams.TWeather weather, EnvironmentParams.TIntensity intensity)
+        {
+        }
 
         public virtual void Dispose()
         {

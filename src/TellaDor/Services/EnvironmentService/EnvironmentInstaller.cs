@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using TellaDor.Configuration;
 using TellaDor.Services.EnvironmentService;
-using TellaDor.Services.Recording.Storage;
 using TellaDor.Services.SceneryService;
 using TellaDor.Services.VR;
 using TellaDor.SimulatorModes;
@@ -10,7 +9,6 @@ using UnityEngine;
 using VehicleDynamics;
 using Zenject;
 using ZenjectSignalsAndTriggers;
-using Edy3rdPartyStudio.Software.Lib;
 using TellaDor.Services.EnvironmentService.PostProcessing;
 using TellaDor.Services.EnvironmentService.Shadow;
 
@@ -24,6 +22,8 @@ namespace TellaDor.Services.EnvironmentService
         private IConfiguration _configuration;
         [Inject]
         private IContextService _contextService;
+        [Inject]
+        private ISimulatorModes _simulatorModes;
 
         public override void InstallBindings()
         {
@@ -109,7 +109,7 @@ namespace TellaDor.Services.EnvironmentService
         private void InstallEnvironmentService()
         {
             // Training Manager mode uses its own service prefab in place of the regular one.
-            if (SimMode.IsTrainingManagerMode())
+            if (_simulatorModes.IsTrainingManagerMode())
             {
                 Container.BindAllInterfaces<TMEnvironmentService>().To<TMEnvironmentService>()
                     .FromPrefab(tmManagerPrefab).AsSingle();
@@ -158,7 +158,7 @@ namespace TellaDor.Services.EnvironmentService
             BindManagers();
             // Overwrites the inspector flag with the product model's value before the settings are
             // bound.
-            environmentSettings.hasDeformableSurface = Configuration.ProductModel.HasDeformableSurface;
+            environmentSettings.hasDeformableSurface = _configuration.ProductModel.HasDeformableSurface;
             Container.BindInstance(environmentSettings);
         }
 

@@ -38,7 +38,7 @@ namespace TellaDor.Services.EnvironmentService
     /// take them to the scene's systems (the sky) that follow the main vehicle; every change applies
     /// them again and is announced.
     /// </summary>
-    public class EnvironmentService : AbstractService, IEnvironmentService
+    public class EnvironmentService : MonoService, IEnvironmentService
     {
         private class Configuration : IEnvironmentConfiguration
         {
@@ -73,10 +73,6 @@ namespace TellaDor.Services.EnvironmentService
         [Inject]
         private VehicleDynamics.IVehicleService _vehicleService = default;
 
-        public EnvironmentService(ServiceHelper serviceHelper) : base(serviceHelper)
-        {
-        }
-
         public IEnvironmentConfiguration EnvironmentConfig => _configuration;
 
         public event Action<IEnvironmentConfiguration> OnEnvConfiguration;
@@ -89,7 +85,7 @@ namespace TellaDor.Services.EnvironmentService
         {
             if (CheckInstance())
             {
-                OnServiceFailed?.Invoke(this, ServiceId.SmkService, SmkErrors.CommonErrorCodes.ServiceInitializedTwice, string.Format(SERVICE_INITIALIZED_TWICE_ERRMSG, ServiceName));
+                OnServiceFailed?.Invoke(this, ServiceId.SmkService, SmkErrors.CommonErrorCodes.ServiceInitializedTwice, string.Format("Service {0} initialized twice", ServiceName));
                 return;
             }
             var parameters = _contextService.OriginalExerciseParameteres;

@@ -24,12 +24,23 @@ namespace TellaDor.Services.EnvironmentService.Shadow
         void OutOfTunnel();
     }
 
-    public class ShadowManager : IShadowManager
+    /// <summary>
+    /// Also a bridge of the environment, ready at once: the shadows follow the tunnels, not the
+    /// weather or the daytime.
+    /// </summary>
+    public class ShadowManager : EnvironmentBridgeManager, IShadowManager
     {
-        [Inject]
-        private IConfiguration _configuration = default;
-
         private bool _inTunnel;
+
+        public ShadowManager(IConfiguration configuration) : base(configuration)
+        {
+        }
+
+        public override void Initialize(Transform transform)
+        {
+            base.Initialize(transform);
+            SendBridgeReady();
+        }
 
         public void ToggleTunnelDistance()
         {
