@@ -75,6 +75,12 @@ public static class Program
                 case "--vr":
                     UnityEngine.XR.XRDevice.isPresent = true;
                     break;
+                case "--headtracker":
+                    HeadTracker.HeadTrackerDevice.Connected = true;
+                    break;
+                case "--finger":
+                    Fingerprint.FingerprintReader.Finger = args[++i];
+                    break;
                 case "--config":
                     config.Add(ToParam(args[++i]));
                     break;

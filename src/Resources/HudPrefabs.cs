@@ -99,6 +99,7 @@ namespace TellaDor.HUD.Prefabs
             user.AddComponent<InputField>();
             screen.defaultSelectedObjectInScreen = user;
             HudPrefabs.FsmButton(screen, "AcceptButton", "Locution_Accept", "Accept");
+            HudPrefabs.FsmButton(screen, "FingerprintButton", "Locution_Fingerprint", "Fingerprint");
             HudPrefabs.FsmButton(screen, "BackButton", "Locution_Back", "Back");
             return screen.gameObject;
         }

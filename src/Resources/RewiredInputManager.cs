@@ -6,12 +6,14 @@ using Rewired;
 using UnityEngine;
 
 /// <summary>
-/// The Rewired input manager's data: the player and the actions the program reads.
+/// The Rewired input manager's data: the player, the actions the program reads, the custom
+/// controllers, and the keyboard maps (a layout for each keyboard mode, and the instructor's keys) and
+/// the mouse map.
 /// </summary>
 [ResourceAsset(ReInput.InputManagerResource)]
 public class RewiredInputManager : IResourceBuilder
 {
-    public const string PlayerName = "Player0";
+    public const string PlayerName = nameof(TellaDor.Services.PlayerInput.Automotive);
 
     /// <summary>
     /// Each action's id is its place here; the light switches' ids are the ones the lights read.
@@ -80,6 +82,12 @@ public class RewiredInputManager : IResourceBuilder
         {
             data.customControllers.Add(new CustomControllerDefinition { tag = controller.Key, elements = controller.Value });
         }
+        foreach (var layout in System.Enum.GetNames(typeof(TellaDor.Services.KeyboarMode)))
+        {
+            data.controllerMaps.Add(new ControllerMapDefinition { controllerType = ControllerType.Keyboard, categoryName = "Default", layoutName = layout, enabled = layout == nameof(TellaDor.Services.KeyboarMode.Driving) });
+        }
+        data.controllerMaps.Add(new ControllerMapDefinition { controllerType = ControllerType.Keyboard, categoryName = "PI", layoutName = "Default", enabled = true });
+        data.controllerMaps.Add(new ControllerMapDefinition { controllerType = ControllerType.Mouse, categoryName = "Default", layoutName = "Default", enabled = true });
         return data;
     }
 }

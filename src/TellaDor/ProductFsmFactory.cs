@@ -39,7 +39,9 @@ namespace TellaDor
         }
 
         /// <summary>
-        /// The menus: choose login or demo, log in, then the free practice menu, whose accept asks
+        /// The menus: choose login or demo, log in (the keyboard typing while the user's name is
+        /// asked; a fingerprint read logs in too, a failed one asks again), then the free practice
+        /// menu (the keyboard back to driving), whose accept asks
         /// for confirmation in a popup (the teaching plan's own one when the exercise is of a
         /// teaching plan) before the simulator loads the exercise scene; in VR the simulator is seen
         /// in the headset and the monitors go blank.
@@ -48,8 +50,17 @@ namespace TellaDor
         {
             return new Fsm("Login",
                 new FsmState("ChooseLoginOrDemo", Screen("ChooseLoginOrDemoScreen")).To("Login", "Login").To("Demo", "FreePractice"),
-                new FsmState("Login", Screen("LoginScreen")).To("Accept", "FreePractice").To("Back", "ChooseLoginOrDemo"),
-                new FsmState("FreePractice", Screen("FreePracticeScreen")).To(Fsm.FinishedEvent, "FreePracticeMenu"),
+                new FsmState("Login", Screen("LoginScreen"), new SetKeyboardModeAction { KeyboadMode = KeyboarMode.Typing })
+                    .To("Accept", "FreePractice").To("Fingerprint", "ReadFingerprint").To("Back", "ChooseLoginOrDemo"),
+                new FsmState("ReadFingerprint", new ReadFingerprintAction
+                {
+                    EventSuccess = new FsmEvent("Accept"),
+                    EventError = new FsmEvent("Error"),
+                    FingerprintFIR = new FsmString { Name = "FingerprintFIR" },
+                    Fingerprint64WSQ = new FsmString { Name = "Fingerprint64WSQ" },
+                    FingerprintBase64JPG = new FsmString { Name = "FingerprintBase64JPG" }
+                }).To("Accept", "FreePractice").To("Error", "Login"),
+                new FsmState("FreePractice", Screen("FreePracticeScreen"), new SetKeyboardModeAction { KeyboadMode = KeyboarMode.Driving }).To(Fsm.FinishedEvent, "FreePracticeMenu"),
                 new FsmState("FreePracticeMenu").To("Accept", "SelectConfirm").To("Back", "ChooseLoginOrDemo"),
                 new FsmState("SelectConfirm", new SelectConfirmMenuAction
                 {
@@ -64,12 +75,13 @@ namespace TellaDor
         }
 
         /// <summary>
-        /// The simulator: an error of the instructor post is shown in a popup until accepted.
+        /// The simulator: whether the head tracker is ready (EnableHT); an error of the instructor
+        /// post is shown in a popup until accepted.
         /// </summary>
         private static Fsm SimulatorFsm()
         {
             return new Fsm("Simulator",
-                new FsmState("Idle").To("gPIError", "PIError"),
+                new FsmState("Idle", new HeadTrackingAction { EnableHT = new FsmBool { Name = "EnableHT" } }).To("gPIError", "PIError"),
                 Popup("PIError", "Locution_PIError", "Locution_PIErrorMessage").To("ACCEPT", "Idle").To("CANCEL", "Idle"));
         }
 

@@ -1,4 +1,4 @@
-// Stand-in for Rewired: tagged custom controllers with named elements, and the player's controller maps.
+// Stand-in for Rewired: tagged custom controllers with named elements, and the player's controller maps (the custom controllers' and the keyboard and mouse maps of the input manager, by category and layout, enabled or not).
 using System.Collections.Generic;
 using System.Linq;
 
@@ -6,7 +6,21 @@ namespace Rewired
 {
     public enum ControllerType
     {
-        Custom
+        Custom,
+        Keyboard,
+        Mouse
+    }
+
+    /// <summary>
+    /// A keyboard or mouse map of the input manager: its category and layout, and whether a
+    /// player starts with it enabled.
+    /// </summary>
+    public class ControllerMapDefinition
+    {
+        public ControllerType controllerType;
+        public string categoryName;
+        public string layoutName;
+        public bool enabled;
     }
 
     /// <summary>
@@ -22,6 +36,7 @@ namespace Rewired
     public partial class InputManagerData
     {
         public List<CustomControllerDefinition> customControllers = new List<CustomControllerDefinition>();
+        public List<ControllerMapDefinition> controllerMaps = new List<ControllerMapDefinition>();
     }
 
     public partial class CustomController
@@ -50,12 +65,17 @@ namespace Rewired
 
     public partial class Player
     {
-        public PlayerControllers controllers => new PlayerControllers();
+        public PlayerControllers controllers => new PlayerControllers(this);
     }
 
     public class PlayerControllers
     {
-        public readonly PlayerMaps maps = new PlayerMaps();
+        public readonly PlayerMaps maps;
+
+        public PlayerControllers(Player player)
+        {
+            maps = new PlayerMaps(player);
+        }
 
         /// <summary>
         /// The custom controller with the tag, added the first time it is asked for; null when the
@@ -76,9 +96,30 @@ namespace Rewired
 
     public class PlayerMaps
     {
+        private readonly Player _player;
+
+        public PlayerMaps(Player player)
+        {
+            _player = player;
+        }
+
         public IEnumerable<ControllerMap> GetAllMaps(ControllerType type)
         {
+            if (type != ControllerType.Custom)
+            {
+                return _player.State.maps.Where(m => m.controllerType == type);
+            }
             return ReInput.controllers.CustomControllers.Select(c => new ControllerMap { controllerId = c.id });
+        }
+
+        public void SetMapsEnabled(bool state, string categoryName)
+        {
+            _player.State.maps.Where(m => m.categoryName == categoryName).ToList().ForEach(m => m.enabled = state);
+        }
+
+        public void SetAllMapsEnabled(bool state, ControllerType controllerType)
+        {
+            GetAllMaps(controllerType).ToList().ForEach(m => m.enabled = state);
         }
     }
 
@@ -88,6 +129,10 @@ namespace Rewired
     public class ControllerMap
     {
         public int controllerId;
+        public ControllerType controllerType;
+        public string categoryName;
+        public string layoutName;
+        public bool enabled = true;
 
         public IEnumerable<ActionElementMap> ButtonMaps => ReInput.mapping.Actions.Select(a => new ActionElementMap { actionId = a.id, elementIdentifierId = a.id });
     }

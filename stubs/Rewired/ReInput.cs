@@ -1,6 +1,7 @@
-// Stand-in for Rewired: players, actions by id and name, a custom controller holding button and axis values, and the input source update raised once a frame.
+// Stand-in for Rewired: players (playing or not, with their maps), actions by id and name, a custom controller holding button and axis values, and the input source update raised once a frame.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 namespace Rewired
@@ -38,9 +39,12 @@ namespace Rewired
             EngineLoop.FrameStarted += Update;
         }
 
+        internal static readonly Dictionary<int, PlayerState> PlayerStates = new Dictionary<int, PlayerState>();
+
         private static void Reset()
         {
             s_data = null;
+            PlayerStates.Clear();
             InputSourceUpdateEvent = null;
             controllers.Reset();
             EngineLoop.FrameStarted += Update;
@@ -84,6 +88,20 @@ namespace Rewired
             int id = ReInput.Data.players.IndexOf(name);
             return id < 0 ? null : new Player(id, name);
         }
+
+        public IList<Player> Players => ReInput.Data.players.Select(GetPlayer).ToList();
+    }
+
+    /// <summary>
+    /// What a player keeps between calls: whether it is playing, and its keyboard and mouse maps.
+    /// </summary>
+    internal class PlayerState
+    {
+        public bool isPlaying = true;
+        public List<ControllerMap> maps = ReInput.Data.controllerMaps.Select(d => new ControllerMap
+        {
+            controllerType = d.controllerType, categoryName = d.categoryName, layoutName = d.layoutName, enabled = d.enabled
+        }).ToList();
     }
 
     /// <summary>
@@ -133,6 +151,24 @@ namespace Rewired
         {
             this.id = id;
             this.name = name;
+        }
+
+        internal PlayerState State
+        {
+            get
+            {
+                if (!ReInput.PlayerStates.TryGetValue(id, out PlayerState state))
+                {
+                    ReInput.PlayerStates[id] = state = new PlayerState();
+                }
+                return state;
+            }
+        }
+
+        public bool isPlaying
+        {
+            get => State.isPlaying;
+            set => State.isPlaying = value;
         }
 
         public float GetAxis(int actionId) => Value(actionId, false);

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using TellaDor;
 using TellaDor.HUD;
 using TellaDor.Services;
@@ -39,6 +40,59 @@ namespace Tests
             Assert.NotNull(GameObject.Find("Menu").GetComponent<HCOM_FreePracticeMenu>());
             Assert.Equal("AcceptButton", Selected.name);
             Assert.Equal(1, screen.GetComponent<Canvas>().targetDisplay);
+        }
+
+        private T Action<T>(GameObject fsm, string state) where T : HutongGames.PlayMaker.FsmStateAction
+        {
+            return System.Array.Find(fsm.GetComponent<PlayMakerFSM>().Fsm.States, s => s.Name == state).Actions.OfType<T>().Single();
+        }
+
+        [Fact]
+        public void AFingerprintReadLogsInWithItsFormsInTheFsmVariablesAndAFailedOneAsksAgain()
+        {
+            StartMenu();
+            RunUntil(() => GameObject.Find("LoginButton") != null);
+            EventSystem.current.Click("LoginButton");
+            RunUntil(() => GameObject.Find("FingerprintButton") != null);
+            EventSystem.current.Click("FingerprintButton");
+            EngineLoop.Run(2);
+            Assert.Equal("Login", LoginState);
+
+            Fingerprint.FingerprintReader.Finger = "ana";
+            EventSystem.current.Click("FingerprintButton");
+            RunUntil(() => LoginState == "FreePracticeMenu");
+            var read = Action<TellaDor.PlayMaker.Actions.ReadFingerprintAction>(Resolve<ProductFsmFactory>().CreateLoginFsm(), "ReadFingerprint");
+            Assert.Equal(("WSQ:ana", "FIR:ana", "JPG:ana"), (Decode(read.Fingerprint64WSQ.Value), Decode(read.FingerprintFIR.Value), Decode(read.FingerprintBase64JPG.Value)));
+        }
+
+        private static string Decode(string base64) => System.Text.Encoding.UTF8.GetString(System.Convert.FromBase64String(base64));
+
+        [Fact]
+        public void TheKeyboardTypesOnTheLoginScreenAndDrivesAgainFromTheFreePracticeMenu()
+        {
+            System.Func<string> layout = () => Rewired.ReInput.players.GetPlayer(RewiredInputManager.PlayerName).controllers.maps
+                .GetAllMaps(Rewired.ControllerType.Keyboard).Single(m => m.enabled && m.categoryName == "Default").layoutName;
+            StartMenu();
+            RunUntil(() => GameObject.Find("LoginButton") != null);
+            Assert.Equal("Driving", layout());
+            EventSystem.current.Click("LoginButton");
+            RunUntil(() => LoginState == "Login");
+            Assert.Equal("Typing", layout());
+
+            EventSystem.current.Click("AcceptButton");
+            RunUntil(() => LoginState == "FreePracticeMenu");
+            Assert.Equal("Driving", layout());
+        }
+
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void TheSimulatorFsmTellsWhetherTheHeadTrackerIsReady(bool connected)
+        {
+            HeadTracker.HeadTrackerDevice.Connected = connected;
+            StartMenu();
+            EngineLoop.Run(2);
+            Assert.Equal(connected, Action<TellaDor.PlayMaker.Actions.HeadTrackingAction>(Resolve<ProductFsmFactory>().CreateSimulatorFsm(), "Idle").EnableHT.Value);
         }
 
         [Fact]

@@ -98,6 +98,9 @@ namespace TellaDor.Installers
             Container.BindInterfacesTo<GlobalAudioService>().FromNewComponentOnNewGameObject().AsSingle();
             Container.BindInterfacesTo<GlobalAudioStarter>().AsSingle();
             Container.Bind<ReplayFileManager>().AsSingle();
+            Container.Bind<IInputMapService>().To<InputMapService>().AsSingle();
+            Container.Bind<IFingerprintService>().To<FingerprintService>().AsSingle();
+            Container.Bind<IHeadTrackingService>().To<HeadTrackingService>().AsSingle();
         }
     }
 }
