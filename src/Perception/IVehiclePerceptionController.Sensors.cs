@@ -26,5 +26,17 @@ namespace Perception
         event Action<bool> OnParkingSensorActivated;
 
         event Action<bool> OnExpansionJointSensorActivated;
+
+        bool IsBlindSpotSensorEnabled { get; }
+
+        /// <summary>
+        /// Something is beside the vehicle behind the driver, where the mirrors do not show it: on
+        /// either side, on the left or on the right.
+        /// </summary>
+        bool IsEntityInBlindSpot { get; }
+
+        bool IsEntityInBlindSpotOnTheLeft { get; }
+
+        bool IsEntityInBlindSpotOnTheRight { get; }
     }
 }

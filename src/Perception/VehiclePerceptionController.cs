@@ -11,7 +11,8 @@ namespace Perception
     /// The vehicle's sensors. The parking sensor works while the running engine is in reverse and
     /// measures, up to its range, the distance from the vehicle to the nearest collider behind it;
     /// the ceiling sensor tells whether the vehicle is under a roof; the cones ("Cone" tag) its body
-    /// touches are told once as each one is touched.
+    /// touches are told once as each one is touched; the blind-spot sensor finds the colliders
+    /// beside the vehicle, one to four metres to a side and up to eight metres behind the driver.
     /// </summary>
     public class VehiclePerceptionController : MonoBehaviour, IVehiclePerceptionController
     {
@@ -20,6 +21,8 @@ namespace Perception
         public bool parkingSensorEnabled = true;
 
         public float parkingSensorRange = 5f;
+
+        public bool blindSpotSensorEnabled = true;
 
         private readonly CeilingSensor _ceilingSensor = new CeilingSensor();
         private IEngine _engine;
@@ -43,6 +46,14 @@ namespace Perception
 
         public bool IsRoofed => _ceilingSensor.IsIn;
 
+        public bool IsBlindSpotSensorEnabled => blindSpotSensorEnabled;
+
+        public bool IsEntityInBlindSpot => IsEntityInBlindSpotOnTheLeft || IsEntityInBlindSpotOnTheRight;
+
+        public bool IsEntityInBlindSpotOnTheLeft { get; private set; }
+
+        public bool IsEntityInBlindSpotOnTheRight { get; private set; }
+
         public event Action<bool> OnCeilingChanged
         {
             add { _ceilingSensor.onCeilingChanged += value; }
@@ -61,6 +72,7 @@ namespace Perception
         {
             _ceilingSensor.Update();
             DetectCones();
+            DetectBlindSpots();
             bool active = _engine != null && _engine.IsWorking() && _gearbox.Gear() < 0;
             DistanceDetectedInParkingSensor = active ? DistanceBehind() : parkingSensorRange;
             if (active != IsParkingSensorActivated)
@@ -80,6 +92,15 @@ namespace Perception
             }
             _touchedCones.Clear();
             _touchedCones.UnionWith(touched);
+        }
+
+        private void DetectBlindSpots()
+        {
+            var beside = FindObjectsOfType<Collider>().Where(c => c.enabled && !c.transform.IsChildOf(transform))
+                .Select(c => transform.InverseTransformPoint(c.bounds.center))
+                .Where(p => p.z <= 0f && p.z >= -8f && Mathf.Abs(p.x) >= 1f && Mathf.Abs(p.x) <= 4f).ToList();
+            IsEntityInBlindSpotOnTheLeft = beside.Any(p => p.x < 0f);
+            IsEntityInBlindSpotOnTheRight = beside.Any(p => p.x > 0f);
         }
 
         private float DistanceBehind()

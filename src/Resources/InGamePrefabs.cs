@@ -51,6 +51,10 @@ namespace TellaDor.HUD.Prefabs
             slope.INFSlope = HudPrefabs.Child(slope, "Grade").AddComponent<Text>().gameObject;
             slope.SlopeSign = HudPrefabs.Child(slope, "Sign").AddComponent<Image>().gameObject;
 
+            GameObject rearview = HudPrefabs.Child(screen, "RearviewPanel");
+            Rearview(rearview, "LeftRearview", false);
+            Rearview(rearview, "RightRearview", true);
+
             if (ProjectContext.Instance.Container.Resolve<ISimulatorModes>().Mode == Mode.TrainingManager)
             {
                 Goals(screen);
@@ -76,6 +80,18 @@ namespace TellaDor.HUD.Prefabs
                 GameObject row = HudPrefabs.Child(goals.panel.transform, "Goal" + i);
                 goals.goals.Add(new UIGoal { root = row, goalName = HudPrefabs.Child(row.transform, "Name").AddComponent<Text>(), goalValue = HudPrefabs.Child(row.transform, "Value").AddComponent<Text>(), check = HudPrefabs.Child(row.transform, "Check").AddComponent<Image>() });
             }
+        }
+
+        /// <summary>
+        /// A mirror's panel: the blind-spot lamp and the lane image.
+        /// </summary>
+        private static void Rearview(GameObject parent, string name, bool right)
+        {
+            IG_RearviewPanelHandler panel = HudPrefabs.Child(parent.transform, name).AddComponent<IG_RearviewPanelHandler>();
+            panel.isRightRearview = right;
+            panel.BlindSpotImage = HudPrefabs.Child(panel, "BlindSpot").AddComponent<Image>();
+            panel.BlindSpotImage.sprite = Sprite.Create(new Texture2D(1, 1) { name = "IG_BlindSpot" }, new Rect(0, 0, 1, 1), new Vector2(0.5f, 0.5f));
+            panel.LaneImage = HudPrefabs.Child(panel, "Lane").AddComponent<Image>();
         }
 
         private static Image[] Bars(Component parent, string name)

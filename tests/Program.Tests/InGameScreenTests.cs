@@ -58,6 +58,25 @@ namespace Tests
         }
 
         [Fact]
+        public void AMirrorsBlindSpotLampIsGreenOrangeWithSomethingBesideAndRedWithTheBlinkerToThatSide()
+        {
+            HSCR_InGameScreen screen = Load();
+            var panels = screen.GetComponentsInChildren<IG_RearviewPanelHandler>(true);
+            Image left = panels.Single(p => !p.isRightRearview).BlindSpotImage, right = panels.Single(p => p.isRightRearview).BlindSpotImage;
+            Assert.False(left.gameObject.activeSelf);
+            Press("Ignition");
+            EngineLoop.Run(2);
+            Assert.Equal((true, HUDDefaultConstants.GreenColor), (left.gameObject.activeSelf, left.color));
+
+            Transform car = Resolve<IVehicleService>().MainVehicle.Model3D.transform;
+            new GameObject("Beside").AddComponent<BoxCollider>().transform.position = car.position + new Vector3(-2.5f, 0f, -3f);
+            EngineLoop.Run(2);
+            Assert.Equal((HUDDefaultConstants.OrangeColor, HUDDefaultConstants.GreenColor), (left.color, right.color));
+            Set("LeftBlinker", 1f, 3);
+            Assert.Equal((HUDDefaultConstants.RedColor, HUDDefaultConstants.GreenColor), (left.color, right.color));
+        }
+
+        [Fact]
         public void TheMessagePanelKeepsTheFourNewestOfFiveInfractionsAndTheyFadeOut()
         {
             HSCR_InGameScreen screen = Load();

@@ -38,6 +38,14 @@ namespace Tests
 
             public int ParkingSensorDistanceComparer => 0;
 
+            public bool IsBlindSpotSensorEnabled => false;
+
+            public bool IsEntityInBlindSpot => false;
+
+            public bool IsEntityInBlindSpotOnTheLeft => false;
+
+            public bool IsEntityInBlindSpotOnTheRight => false;
+
             public void Area(bool inside) => OnEmergencyArea?.Invoke(inside);
         }
 
