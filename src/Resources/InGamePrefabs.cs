@@ -51,6 +51,15 @@ namespace TellaDor.HUD.Prefabs
             slope.INFSlope = HudPrefabs.Child(slope, "Grade").AddComponent<Text>().gameObject;
             slope.SlopeSign = HudPrefabs.Child(slope, "Sign").AddComponent<Image>().gameObject;
 
+            HDES_IG_MinimapPanel map = HudPrefabs.Child(screen, "MinimapPanel").AddComponent<HDES_IG_MinimapPanel>();
+            map.RootPanel = map.gameObject;
+            map.gameObject.AddComponent<CanvasGroup>();
+            map.Background = HudPrefabs.Child(map, "Background");
+            map.Background.AddComponent<Image>().sprite = Resources.Load<Sprite>("HUD/IG_Minimap");
+            map.DragArea = HudPrefabs.Child(map, "DragArea");
+            map.DragArea.AddComponent<minimap.MinimapDragArea>();
+            map.miniMapCanvas = HudPrefabs.Child(map, "MapCanvas").AddComponent<Canvas>();
+
             GameObject rearview = HudPrefabs.Child(screen, "RearviewPanel");
             Rearview(rearview, "LeftRearview", false);
             Rearview(rearview, "RightRearview", true);
@@ -90,7 +99,7 @@ namespace TellaDor.HUD.Prefabs
             IG_RearviewPanelHandler panel = HudPrefabs.Child(parent.transform, name).AddComponent<IG_RearviewPanelHandler>();
             panel.isRightRearview = right;
             panel.BlindSpotImage = HudPrefabs.Child(panel, "BlindSpot").AddComponent<Image>();
-            panel.BlindSpotImage.sprite = Sprite.Create(new Texture2D(1, 1) { name = "IG_BlindSpot" }, new Rect(0, 0, 1, 1), new Vector2(0.5f, 0.5f));
+            panel.BlindSpotImage.sprite = Resources.Load<Sprite>("HUD/IG_BlindSpot");
             panel.LaneImage = HudPrefabs.Child(panel, "Lane").AddComponent<Image>();
         }
 

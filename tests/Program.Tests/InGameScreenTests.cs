@@ -58,6 +58,21 @@ namespace Tests
         }
 
         [Fact]
+        public void TheMinimapShowsTheVehiclesAndTheConeOnTheScreenWhereTheyAre()
+        {
+            HSCR_InGameScreen screen = Load();
+            var map = Object.FindObjectOfType<minimap.LogicMinimap>();
+            RunUntil(() => map.Items.Any());
+            Assert.Equal(new[] { "MM_Cone", "MM_Instructor", "MM_Player" }, map.Items.Select(i => i.Key.Icon.name).OrderBy(n => n));
+            Assert.All(map.Items, i => Assert.Same(screen.GetComponentInChildren<HDES_IG_MinimapPanel>().Background.transform, i.Value.parent));
+
+            Resolve<IVehicleService>().MainVehicle.Model3D.transform.position = new Vector3(3f, 0f, 20f);
+            EngineLoop.Run(1);
+            Assert.Equal(new Vector2(3f, 20f), map.Items.First(i => i.Key.Icon.name == "MM_Player").Value.anchoredPosition);
+            Assert.Equal(new Vector2(0f, 60f), map.Items.First(i => i.Key.Icon.name == "MM_Cone").Value.anchoredPosition);
+        }
+
+        [Fact]
         public void AMirrorsBlindSpotLampIsGreenOrangeWithSomethingBesideAndRedWithTheBlinkerToThatSide()
         {
             HSCR_InGameScreen screen = Load();

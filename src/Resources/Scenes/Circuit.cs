@@ -4,7 +4,7 @@ using UnityEngine.SceneManagement;
 
 /// <summary>
 /// The circuit scenery's core scene: its lane network has no lanes; two spawn points, the first at
-/// the origin; a traffic cone on the track 60 m ahead of it.
+/// the origin; a traffic cone on the track 60 m ahead of it, shown on the minimap.
 /// </summary>
 [SceneBuilder("Circuit_Core")]
 public class CircuitScene : ISceneBuilder
@@ -18,5 +18,8 @@ public class CircuitScene : ISceneBuilder
         cone.transform.position = new Vector3(0, 0, 60);
         cone.AddComponent<BoxCollider>().size = new Vector3(0.4f, 0.7f, 0.4f);
         cone.AddComponent<MultiTag>().tags.Add(Tags.Cone);
+        var coneItem = MiniMapServicePrefab.Item("MM_Cone");
+        coneItem.Target = cone.transform;
+        cone.AddComponent<PointOfInterestDescriptor>().ItemInfo = coneItem;
     }
 }

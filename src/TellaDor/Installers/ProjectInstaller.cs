@@ -34,6 +34,7 @@ namespace TellaDor.Installers
             { "TellaDor.HUD.HDES_IG_WeatherAndTime", "TellaDor.HUD.HCOM_IG_WeatherAndTime" },
             { "TellaDor.HUD.HDES_IG_GoalsPanel", "TellaDor.HUD.HCOM_IG_GoalsPanel" },
             { "TellaDor.HUD.HDES_IG_InstructorPanel", "TellaDor.HUD.HCOM_IG_InstructorPanel" },
+            { "TellaDor.HUD.HDES_IG_MinimapPanel", "TellaDor.HUD.HCOM_IG_MinimapPanel" },
             { "TellaDor.HUD.HDES_PI_Value", "TellaDor.HUD.HCOM_PI_Value" },
             { "TellaDor.HUD.HDES_PI_TrafficIntensity", "TellaDor.HUD.HCOM_PI_TrafficIntensity" },
             { "TellaDor.HUD.HDES_PI_Environment", "TellaDor.HUD.HCOM_PI_Environment" },

@@ -10,5 +10,9 @@ namespace TellaDor.Services.SceneryService
         public bool SceneryHasLake;
         public Vector3 unusedAssetsPosition;
         public PhysicMaterial[] allowedGrounds = new PhysicMaterial[0];
+        /// <summary>
+        /// The middle of the scenery, over which the minimap is centred.
+        /// </summary>
+        public Vector3 SceneryCentre;
     }
 }
