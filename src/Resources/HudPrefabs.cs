@@ -105,6 +105,38 @@ namespace TellaDor.HUD.Prefabs
         }
     }
 
+    /// <summary>
+    /// The teaching plan: its exercises' list with the exercise parameter summary, a row for each
+    /// parameter, and the accept and back buttons.
+    /// </summary>
+    [ResourceAsset("ExercisesTeachingPlanScreen")]
+    public class ExercisesTeachingPlanScreenPrefab : IResourceBuilder
+    {
+        public Object Build()
+        {
+            HSCR_ConfigurationScreen screen = HudPrefabs.Screen<HSCR_ConfigurationScreen>("ExercisesTeachingPlanScreen");
+            HudPrefabs.Label(screen, "Title", "Locution_TeachingPlan");
+            HDES_ExercisesTeachingPlan plan = HudPrefabs.Child(screen, "TeachingPlan").AddComponent<HDES_ExercisesTeachingPlan>();
+            plan.GridGameObject = HudPrefabs.Child(plan, "Grid").AddComponent<VerticalLayoutGroup>();
+            HDES_ExerciseParameters summary = HudPrefabs.Child(plan.GridGameObject, "ExerciseParameters").AddComponent<HDES_ExerciseParameters>();
+            summary.DescriptionRowHeaderLabel = HudPrefabs.Label(summary, "Header", "Locution_ExerciseParameters");
+            string[] parameters = { "Locution_Scenario", "Locution_Vehicle", "Locution_SessionTime" };
+            summary.DescriptionsRowLabel = new Text[parameters.Length];
+            summary.DescriptionsRowText = new Text[parameters.Length];
+            for (int i = 0; i < parameters.Length; i++)
+            {
+                HDES_InfoParam row = HudPrefabs.Child(summary, "Param" + i).AddComponent<HDES_InfoParam>();
+                row.m_Title = summary.DescriptionsRowLabel[i] = HudPrefabs.Label(row, "Title", parameters[i]);
+                row.m_Icon = HudPrefabs.Child(row, "Icon").AddComponent<Image>();
+                summary.DescriptionsRowText[i] = HudPrefabs.Child(row, "Value").AddComponent<Text>();
+                HudPrefabs.Serialized(row, "m_value", summary.DescriptionsRowText[i]);
+            }
+            screen.defaultSelectedObjectInScreen = HudPrefabs.FsmButton(plan, "AcceptButton", "Locution_Accept", "Accept").gameObject;
+            plan.BackButton = HudPrefabs.FsmButton(plan, "BackButton", "Locution_Back", "Back").GetComponent<Button>();
+            return screen.gameObject;
+        }
+    }
+
     [ResourceAsset("FreePracticeScreen")]
     public class FreePracticeScreenPrefab : IResourceBuilder
     {

@@ -42,8 +42,8 @@ namespace TellaDor
         /// The menus: choose login or demo, log in (the keyboard typing while the user's name is
         /// asked; a fingerprint read logs in too, a failed one asks again), then the free practice
         /// menu (the keyboard back to driving), whose accept asks
-        /// for confirmation in a popup (the teaching plan's own one when the exercise is of a
-        /// teaching plan) before the simulator loads the exercise scene; in VR the simulator is seen
+        /// for confirmation in a popup (for an exercise of a teaching plan, after the teaching
+        /// plan's screen, in the plan's own popup) before the simulator loads the exercise scene; in VR the simulator is seen
         /// in the headset and the monitors go blank.
         /// </summary>
         private static Fsm LoginFsm()
@@ -67,7 +67,8 @@ namespace TellaDor
                     IsTeachingPlan = new FsmBool { Name = "IsTeachingPlan" },
                     ShowFreePracticeScreen = new FsmEvent("FREE_PRACTICE"),
                     ShowTeachingPlanScreen = new FsmEvent("TEACHING_PLAN")
-                }).To("FREE_PRACTICE", "ConfirmExercise").To("TEACHING_PLAN", "ConfirmTeachingPlan"),
+                }).To("FREE_PRACTICE", "ConfirmExercise").To("TEACHING_PLAN", "TeachingPlan"),
+                new FsmState("TeachingPlan", Screen("ExercisesTeachingPlanScreen")).To("Accept", "ConfirmTeachingPlan").To("Back", "FreePractice"),
                 Popup("ConfirmExercise", "Locution_StartExercise", "Locution_StartExerciseQuestion").To("ACCEPT", "LoadingSimulator").To("CANCEL", "FreePracticeMenu"),
                 Popup("ConfirmTeachingPlan", "Locution_StartExercise", "Locution_StartTeachingPlanQuestion").To("ACCEPT", "LoadingSimulator").To("CANCEL", "FreePracticeMenu"),
                 new FsmState("LoadingSimulator", Screen("LoadingSimulatorScreen"), new GUIServiceEnableMonitorsAction { enable = false },

@@ -39,6 +39,11 @@ namespace Tests
             EventSystem.current.Click("DemoButton");
             RunUntil(() => LoginFsm.ActiveStateName == "FreePracticeMenu");
             EventSystem.current.Click("AcceptButton");
+            if (teachingPlan)
+            {
+                RunUntil(() => GameObject.Find("ExercisesTeachingPlanScreen") != null);
+                EventSystem.current.Click("AcceptButton");
+            }
             RunUntil(() => GameObject.Find("DefaultPopupPrefab") != null);
             Assert.Contains(question, UIRenderer.Render());
 

@@ -96,6 +96,21 @@ namespace Tests
         }
 
         [Fact]
+        public void ATeachingPlansExerciseShowsThePlansParametersAndBackLeadsToTheFreePracticeMenu()
+        {
+            OpenFreePractice();
+            GameObject login = Resolve<ProductFsmFactory>().CreateLoginFsm();
+            Action<TellaDor.PlayMaker.Actions.SelectConfirmMenuAction>(login, "SelectConfirm").IsTeachingPlan.Value = true;
+            EventSystem.current.Click("AcceptButton");
+            RunUntil(() => GameObject.Find("ExercisesTeachingPlanScreen") != null);
+            Assert.Equal("Exercise parameters", GameObject.Find("ExerciseParameters").GetComponent<HDES_ExerciseParameters>().DescriptionRowHeaderLabel.text);
+
+            EventSystem.current.Click("BackButton");
+            RunUntil(() => LoginState == "FreePracticeMenu");
+            Assert.NotNull(GameObject.Find("FreePracticeScreen"));
+        }
+
+        [Fact]
         public void APopupIsClosedByItsDialogButtonsSignal()
         {
             OpenFreePractice();
