@@ -34,8 +34,11 @@ namespace VehicleDynamics
         }
 
         public float maxSpeed = 120f;
+        public UnityEngine.Vector3 maxAccelerationInfractionThreshold = new UnityEngine.Vector3(3f, 0f, 3f);
 
         public float MaxSpeed => maxSpeed;
+
+        public UnityEngine.Vector3 MaxAccelerationInfractionThreshold => maxAccelerationInfractionThreshold;
 
         public T[] GetComponentsInVehicle<T>()
         {
