@@ -19,7 +19,12 @@ namespace TellaDor.Configuration
 
         string GetStrValue(string key);
 
-        ExerciseParamDB OriginalSimParametersDB { get; }
+        ParamDB OriginalSimParametersDB { get; }
+
+        /// <summary>
+        /// The stations' security cameras, null when the product has none.
+        /// </summary>
+        FoscamConfigDB FoscamConfigurationDB { get; }
 
         /// <summary>
         /// The parameters the free practice menu lets the user choose.

@@ -43,6 +43,12 @@ namespace TellaDor.Installers
             { "TellaDor.HUD.HDES_PI_Traffic", "TellaDor.HUD.HCOM_PI_Traffic" },
             { "TellaDor.HUD.HDES_PI_UserBehavior", "TellaDor.HUD.HCOM_PI_UserBehavior" },
             { "TellaDor.HUD.HDES_PI_Spawn", "TellaDor.HUD.HCOM_PI_Spawn" },
+            { "TellaDor.HUD.HDES_PI_CameraButton", "TellaDor.HUD.HCOM_PI_CameraButton" },
+            { "TellaDor.HUD.HDES_PI_Failure", "TellaDor.HUD.HCOM_PI_Failure" },
+            { "TellaDor.HUD.HDES_PI_Telemetry", "TellaDor.HUD.HCOM_PI_Telemetry" },
+            { "TellaDor.HUD.HDES_PI_Bus", "TellaDor.HUD.HCOM_PI_Bus" },
+            { "TellaDor.HUD.HDES_PI_SimulatorList", "TellaDor.HUD.HCOM_PI_SimulatorList" },
+            { "TellaDor.HUD.HDES_PI_CamStreamingAndBrowser", "TellaDor.HUD.HCOM_PI_CamStreamingAndBrowser" },
             { "TellaDor.HUD.HDES_PI_SpawnValue", "TellaDor.HUD.HCOM_PI_SpawnValue" },
             { "TellaDor.HUD.HDES_PI_ChargeLevel", "TellaDor.HUD.HCOM_PI_ChargeLevel" },
             { "TellaDor.HUD.HDES_PI_ChargeViscosity", "TellaDor.HUD.HCOM_PI_ChargeViscosity" },
@@ -75,7 +81,7 @@ namespace TellaDor.Installers
             Container.Bind<IGUIService>().To<GUIService>().AsSingle();
             Container.BindInstance(DescriptorsToComponents).WithId("descriptorsToComponents");
             Container.BindInterfacesTo<LocalizationService>().AsSingle();
-            Container.Bind<IEventHUB>().To<EventHUB>().AsSingle();
+            Container.BindInterfacesTo<EventHUB>().AsSingle();
             Container.Bind<ProductFsmFactory>().AsSingle();
             Container.DeclareSignal<ExitGUIControlSignal>();
             Container.DeclareSignal<ErrorGUIControlSignal>();
@@ -96,7 +102,8 @@ namespace TellaDor.Installers
             Container.Bind<ISimFleetService>().To<SimFleetService>().AsSingle();
             Container.Bind<IVehicleDatabaseService>().To<VehicleDatabaseService>().AsSingle();
             Container.BindInterfacesTo<LoopbackNetworkService>().AsSingle();
-            Container.Bind<INetworkMessageService>().To<LoopbackNetworkMessageService>().AsSingle();
+            Container.BindInterfacesAndSelfTo<LoopbackNetworkMessageService>().AsSingle();
+            Container.Bind<TellaDor.Services.RemoteFile.IRemoteFileService>().To<TellaDor.Services.RemoteFile.RemoteFileService>().AsSingle();
             Container.BindInterfacesTo<GlobalAudioService>().FromNewComponentOnNewGameObject().AsSingle();
             Container.BindInterfacesTo<GlobalAudioStarter>().AsSingle();
             Container.Bind<ReplayFileManager>().AsSingle();

@@ -49,5 +49,20 @@ namespace TellaDor.Services.AWSCamera
                 screen.fieldOfView = setting.fieldOfView;
             }
         }
+
+        /// <summary>
+        /// Places the camera on the pivot again with another behaviour and, when given, another setting.
+        /// </summary>
+        public void ApplyUsing(ILogicCamera camera, Pivot pivot, CAMERA_BEHAVIOUR behaviour, GameObject target, LogicCameraSetting setting)
+        {
+            var logicCamera = (LogicCamera)camera;
+            logicCamera.Behaviour = behaviour;
+            logicCamera.Pivot = pivot;
+            if (setting != null)
+            {
+                ChangeRenderMode(logicCamera, setting);
+            }
+            Debug.Log($"Camera {logicCamera.name}: {behaviour} on {target.name} with {logicCamera.Setting}");
+        }
     }
 }

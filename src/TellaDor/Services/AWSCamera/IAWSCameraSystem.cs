@@ -1,3 +1,5 @@
+using UnityEngine;
+
 namespace TellaDor.Services.AWSCamera
 {
     public interface IAWSCameraSystem
@@ -9,5 +11,7 @@ namespace TellaDor.Services.AWSCamera
         void ChangeBehaviour(ILogicCamera camera, ICameraBehaviourData data);
 
         void ChangeRenderMode(ILogicCamera camera, LogicCameraSetting setting);
+
+        void ApplyUsing(ILogicCamera camera, Pivot pivot, CAMERA_BEHAVIOUR behaviour, GameObject target, LogicCameraSetting setting);
     }
 }

@@ -5,6 +5,10 @@ namespace TellaDor.Services.AWSCamera
         MAIN,
         EXTERNAL,
         VR,
-        OTHER
+        OTHER,
+        PI,
+        PI_EXTERNAL,
+        PO,
+        PO_EXTERNAL
     }
 }
