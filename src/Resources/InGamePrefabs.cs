@@ -64,6 +64,11 @@ namespace TellaDor.HUD.Prefabs
             Rearview(rearview, "LeftRearview", false);
             Rearview(rearview, "RightRearview", true);
 
+            if (ProjectContext.Instance.Container.Resolve<ISimulatorModes>().IsReplayMode())
+            {
+                Observer(screen);
+            }
+
             if (ProjectContext.Instance.Container.Resolve<ISimulatorModes>().Mode == Mode.TrainingManager)
             {
                 Goals(screen);
@@ -89,6 +94,40 @@ namespace TellaDor.HUD.Prefabs
                 GameObject row = HudPrefabs.Child(goals.panel.transform, "Goal" + i);
                 goals.goals.Add(new UIGoal { root = row, goalName = HudPrefabs.Child(row.transform, "Name").AddComponent<Text>(), goalValue = HudPrefabs.Child(row.transform, "Value").AddComponent<Text>(), check = HudPrefabs.Child(row.transform, "Check").AddComponent<Image>() });
             }
+        }
+
+        /// <summary>
+        /// The observer's readouts of the replayed telemetry (gear, speed, rpm, retarder) and its
+        /// slope sign, which show in a product with an observer panel.
+        /// </summary>
+        private static void Observer(Component screen)
+        {
+            HDES_IG_ObserverPanel observer = HudPrefabs.Child(screen, "ObserverPanel").AddComponent<HDES_IG_ObserverPanel>();
+            observer.gameObject.AddComponent<CanvasGroup>();
+            observer.gears = GearText(observer, "Gear");
+            observer.littleGear = GearText(observer, "LittleGear");
+            observer.velocity = new AbstractHComponentDescriptor.UnitsDisplay { ValueText = HudPrefabs.Child(observer, "Velocity").AddComponent<Text>() };
+            observer.rpm = new AbstractHComponentDescriptor.UnitsDisplay { ValueText = HudPrefabs.Child(observer, "RPM").AddComponent<Text>() };
+            observer.RetarderCanvas = HudPrefabs.Child(observer, "Retarder").AddComponent<CanvasGroup>();
+            observer.RetarderText = observer.RetarderCanvas.gameObject.AddComponent<Text>();
+
+            HDES_IG_PO_SlopePanel slope = HudPrefabs.Child(screen, "POSlopePanel").AddComponent<HDES_IG_PO_SlopePanel>();
+            slope.gameObject.AddComponent<CanvasGroup>();
+            slope.SlopePanel = HudPrefabs.Child(slope, "Sign");
+            slope.SlopePanel.AddComponent<Image>().sprite = Resources.Load<Sprite>("HUD/IG_PO_Slope");
+            slope.SlopeText = HudPrefabs.Child(slope, "Grade");
+            slope.SlopeText.AddComponent<Text>();
+        }
+
+        private static AbstractHComponentDescriptor.LedGearText GearText(Component parent, string name)
+        {
+            GameObject gear = HudPrefabs.Child(parent, name);
+            return new AbstractHComponentDescriptor.LedGearText
+            {
+                Gear = gear.AddComponent<Text>(),
+                ShortGearArrow = HudPrefabs.Child(gear.transform, "Short").AddComponent<Image>(),
+                LongGearArrow = HudPrefabs.Child(gear.transform, "Long").AddComponent<Image>()
+            };
         }
 
         /// <summary>

@@ -49,6 +49,26 @@ namespace Tests
         }
 
         [Fact]
+        public void TheObserversPanelsOfAReplayFollowItsTelemetryTheSlopeSignFromThreePercent()
+        {
+            Start(Mode.Replay, "ReplayFilePath=" + ReplayFile("SCENARIO=Circuit", "VEHICLE_TYPE=Car", "SESSION_TIME=60"),
+                "TelemetryFilePath=" + Path.Combine(AppContext.BaseDirectory, "Data", "Telemetry.csv"));
+            RunUntil(() => UnityEngine.Object.FindObjectOfType<TellaDor.HUD.HDES_IG_ObserverPanel>() != null && Resolve<ITelemetryService>().IsServiceReady);
+            var observer = UnityEngine.Object.FindObjectOfType<TellaDor.HUD.HDES_IG_ObserverPanel>();
+            var slope = UnityEngine.Object.FindObjectOfType<TellaDor.HUD.HDES_IG_PO_SlopePanel>();
+            ((SceneReplayService)Resolve<ISceneReplayService>()).LastReplayIndex = 30;
+
+            RunToFrame(7);
+            Assert.Equal(("N", "1", "<mspace=0.47em>005</mspace>", "<mspace=0.47em>1150</mspace>"),
+                (observer.gears.Gear.text, observer.littleGear.Gear.text, observer.velocity.ValueText.text, observer.rpm.ValueText.text));
+            Assert.False(slope.SlopeText.activeSelf);
+            RunToFrame(22);
+            Assert.Equal("2", observer.littleGear.Gear.text);
+            Assert.Equal((true, "5%"), (slope.SlopeText.activeSelf, slope.SlopeText.GetComponent<UnityEngine.UI.Text>().text));
+            Assert.Equal(0f, observer.RetarderCanvas.alpha);
+        }
+
+        [Fact]
         public void WithoutAFileTheServiceIsReadyWithNoTelemetry()
         {
             var telemetry = Load(Path.Combine(AppContext.BaseDirectory, "Data", "Missing.csv"));

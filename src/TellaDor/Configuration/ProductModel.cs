@@ -38,6 +38,10 @@ namespace TellaDor.Configuration
         [XmlAttribute]
         public bool HasDeformableSurface;
 
+        /// <summary>Whether the in-game screen of a replay has the observer's panels.</summary>
+        [XmlAttribute]
+        public bool ProductHasObserverPanel;
+
         /// <summary>
         /// The sound banks loaded for the whole run: the one every product shares and the product's
         /// own.

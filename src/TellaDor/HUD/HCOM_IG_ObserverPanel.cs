@@ -1,6 +1,5 @@
 using System;
 using TellaDor.Configuration;
-using TellaDor.Extensions;
 using TellaDor.Services;
 using TellaDor.Services.Telemetry;
 using Sirenix.OdinInspector;

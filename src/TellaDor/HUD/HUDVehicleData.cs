@@ -13,6 +13,10 @@ namespace TellaDor.HUD
         /// Gearbox positions per shown gear (2 on a split gearbox: a short and a long half).
         /// </summary>
         public int multiplier = 1;
+        /// <summary>
+        /// Whether the gearbox's first positions are a low gear, shown as "L".
+        /// </summary>
+        public bool logear;
         public GameObject AdditionalIGPanel;
         public GameObject instructorEventsPanel;
         public GameObject InGameScreenVR;

@@ -35,6 +35,8 @@ namespace TellaDor.Installers
             { "TellaDor.HUD.HDES_IG_GoalsPanel", "TellaDor.HUD.HCOM_IG_GoalsPanel" },
             { "TellaDor.HUD.HDES_IG_InstructorPanel", "TellaDor.HUD.HCOM_IG_InstructorPanel" },
             { "TellaDor.HUD.HDES_IG_MinimapPanel", "TellaDor.HUD.HCOM_IG_MinimapPanel" },
+            { "TellaDor.HUD.HDES_IG_ObserverPanel", "TellaDor.HUD.HCOM_IG_ObserverPanel" },
+            { "TellaDor.HUD.HDES_IG_PO_SlopePanel", "TellaDor.HUD.HCOM_IG_PO_SlopePanel" },
             { "TellaDor.HUD.HDES_IG_LoadPanel", "TellaDor.HUD.HCOM_IG_LoadPanel" },
             { "TellaDor.HUD.HDES_PI_Value", "TellaDor.HUD.HCOM_PI_Value" },
             { "TellaDor.HUD.HDES_PI_TrafficIntensity", "TellaDor.HUD.HCOM_PI_TrafficIntensity" },

@@ -8,5 +8,10 @@ namespace TellaDor.Services.Telemetry
         void SubscribeTelemetryService(ITelemetryService telemetryService);
 
         void UnsubscribeTelemetryService();
+
+        /// <summary>
+        /// The HUD data of the vehicle whose telemetry is shown, or null while none is known.
+        /// </summary>
+        TellaDor.HUD.HUDVehicleData VehicleInfo { get; }
     }
 }
