@@ -1,17 +1,21 @@
+using System.Linq;
 using TellaDor.Services;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
 /// <summary>
-/// The circuit scenery's core scene: its lane network has no lanes; two spawn points, the first at
-/// the origin.
+/// The circuit scenery's core scene: its lane network of one straight lane, 200 m north from the
+/// origin; two spawn points, the first at the origin.
 /// </summary>
 [SceneBuilder("Circuit_Core")]
 public class CircuitScene : ISceneBuilder
 {
     public void Build(Scene scene)
     {
-        new GameObject("TSMainManager").AddComponent<TSMainManager>();
+        new GameObject("TSMainManager").AddComponent<TSMainManager>().lanes = new[]
+        {
+            new TSLaneInfo { points = Enumerable.Range(0, 21).Select(i => new TSPoints { point = new Vector3(4f, 0f, 10f * i), distanceToNextPoint = 10f }).ToArray() }
+        };
         new GameObject("SpawnPoint1").AddComponent<SpawnPointDescriptor>();
         new GameObject("SpawnPoint2").AddComponent<SpawnPointDescriptor>().transform.position = new Vector3(0, 0, 50);
     }

@@ -17,9 +17,8 @@ public class BasicScenerySettingAsset : IResourceBuilder
 }
 
 /// <summary>
-/// The traffic spawner settings: no cars by default, since a scenery without a lane network has
-/// no traffic; cars, when a scenery sets an amount, are all light cars (CRV). The crash and the
-/// broken car are blank placeholders.
+/// The traffic spawner settings: one car, a light car (CRV), so the traffic product creates its
+/// cars and the crossing entities' pool. The crash and the broken car are blank placeholders.
 /// </summary>
 [ResourceAsset("Settings/TrafficSetting")]
 public class TrafficSettingAsset : IResourceBuilder
@@ -27,6 +26,7 @@ public class TrafficSettingAsset : IResourceBuilder
     public Object Build()
     {
         var setting = ScriptableObject.CreateInstance<TrafficSetting>();
+        setting.amount = 1;
         setting.maxDistance = 200f;
         setting.offset = 20f;
         setting.closerRange = 30f;

@@ -763,9 +763,7 @@ namespace TellaDor.Services
             TrafficSpawner.InitializeMe(_trafficVehicles);
             IsServiceReady = true;
             OnServiceReady?.Invoke(this);
-            // The overtaking vehicle waits in the crossing entities' pool, which only traffic
-            // with cars creates.
-            if (IsProductWithTraffic() && ObjectUtil.IsNotNull(entitiesPool))
+            if (IsProductWithTraffic())
             {
                 _trafficVehicleFactoryService.Create(
                     TrafficVehicleInfo.Id.CRV,
@@ -843,6 +841,7 @@ namespace TellaDor.Services
             _playerFinder.ForcedLaneUpdating += OnLaneInfoForcedUpdating;
             _playerReservePoints.StopConnectorFound += OnStopConnectorFound;
             _playerReservePoints.TrafficLightFound += OnTrafficLightFound;
+            OnCompletedVehicleSpawned();
 
             StartCoroutine(FindVehicleBehind());
         }
@@ -1432,13 +1431,6 @@ namespace TellaDor.Services
             {
                 int lane = _playerFinder.laneFound;
                 int point = _playerFinder.pointFound;
-
-                // Off the lane network there is nothing behind to look for.
-                if (lane < 0 || lane >= _tsMainManager.lanes.Length)
-                {
-                    yield return new WaitForSeconds(1f);
-                    continue;
-                }
 
                 TSLaneInfo myLane = _tsMainManager.lanes[lane];
 
