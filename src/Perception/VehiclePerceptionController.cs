@@ -11,11 +11,15 @@ namespace Perception
     /// The vehicle's sensors. The parking sensor works while the running engine is in reverse and
     /// measures, up to its range, the distance from the vehicle to the nearest collider behind it;
     /// the ceiling sensor tells whether the vehicle is under a roof; the cones ("Cone" tag) its body
-    /// touches are told once as each one is touched.
+    /// touches are told once as each one is touched; entering and leaving an emergency area
+    /// ("EmergencyArea" tag) or an expansion joint ("ExpansionJoint" tag) trigger is told as it
+    /// happens.
     /// </summary>
     public class VehiclePerceptionController : MonoBehaviour, IVehiclePerceptionController
     {
         public const string ConeTag = "Cone";
+        public const string EmergencyAreaTag = "EmergencyArea";
+        public const string ExpansionJointTag = "ExpansionJoint";
 
         public bool parkingSensorEnabled = true;
 
@@ -67,6 +71,28 @@ namespace Perception
             {
                 IsParkingSensorActivated = active;
                 OnParkingSensorActivated?.Invoke(active);
+            }
+        }
+
+        private void OnTriggerEnter(Collider other)
+        {
+            OnTriggerContact(other, true);
+        }
+
+        private void OnTriggerExit(Collider other)
+        {
+            OnTriggerContact(other, false);
+        }
+
+        private void OnTriggerContact(Collider other, bool inside)
+        {
+            if (other.CompareTag(EmergencyAreaTag))
+            {
+                OnEmergencyArea?.Invoke(inside);
+            }
+            else if (other.CompareTag(ExpansionJointTag))
+            {
+                OnExpansionJointSensorActivated?.Invoke(inside);
             }
         }
 

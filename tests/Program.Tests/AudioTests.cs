@@ -1,4 +1,5 @@
 using System.Linq;
+using Perception;
 using TellaDor.SimulatorModes;
 using UnityEngine;
 using VehicleDynamics;
@@ -51,6 +52,30 @@ namespace Tests
             Scene.Dispose();
             Scene = null;
             Assert.False(AkSoundEngine.IsPlaying("Movement"));
+        }
+
+        internal static GameObject Trigger(string tag, Vector3 position, float length)
+        {
+            var trigger = new GameObject(tag) { tag = tag };
+            var collider = trigger.AddComponent<BoxCollider>();
+            collider.isTrigger = true;
+            collider.size = new Vector3(4f, 2f, length);
+            trigger.transform.position = position;
+            return trigger;
+        }
+
+        [Fact]
+        public void CrossingAnExpansionJointSoundsAsTheCarGoesOnAndOffIt()
+        {
+            Load();
+            Trigger(VehiclePerceptionController.ExpansionJointTag, _car.transform.position + _car.transform.forward * 4f, 0.3f);
+            ShiftGear("GearUp", 1f);
+            Set("Throttle", 1f);
+            RunUntil(() => AkSoundEngine.Posted.Any(p => p.StartsWith("Joint_In@")));
+            Assert.Equal(0, AkSoundEngine.Posted.Count(p => p.StartsWith("Joint_Out@")));
+
+            RunUntil(() => AkSoundEngine.Posted.Any(p => p.StartsWith("Joint_Out@")));
+            Assert.Equal(1, AkSoundEngine.Posted.Count(p => p.StartsWith("Joint_In@")));
         }
 
         [Fact]

@@ -17,29 +17,6 @@ namespace Tests
 {
     public class VehiclePhysicsHelpersTests : EngineTest
     {
-        private class AreaSensor : IVehiclePerceptionController
-        {
-            public event Action OnConeCollision;
-            public event Action<bool> OnParkingSensorActivated;
-            public event Action<bool> OnExpansionJointSensorActivated;
-            public event Action<bool> OnEmergencyArea;
-            public event Action<bool> OnCeilingChanged;
-
-            public bool IsRoofed => false;
-
-            public float DistanceDetectedInParkingSensor => 0f;
-
-            public bool IsParkingSensorActivated => false;
-
-            public bool IsParkingSensorEnabled => false;
-
-            public bool IsEntityInParkingSensor => false;
-
-            public int ParkingSensorDistanceComparer => 0;
-
-            public void Area(bool inside) => OnEmergencyArea?.Invoke(inside);
-        }
-
         private class Lookups : GroundMaterialManagerBase
         {
             public int count;
@@ -55,10 +32,7 @@ namespace Tests
         public void AnEmergencyAreaBrakesTheCarDespiteTheThrottleUntilItIsLeft()
         {
             StartLoaded(Mode.Debug, "SCENARIO=Circuit", "VEHICLE_TYPE=Car");
-            var vehicle = Resolve<IVehicleService>().MainVehicle;
-            var car = (Vehicle)vehicle.Dynamics;
-            var sensor = new AreaSensor();
-            vehicle.GetComponentInVehicle<BrakingAreaForce>().Init(sensor, car);
+            var car = (Vehicle)Resolve<IVehicleService>().MainVehicle.Dynamics;
             Press("Ignition");
             Set("Clutch", 1f, 5);
             Press("GearUp");
@@ -66,11 +40,11 @@ namespace Tests
             Set("Throttle", 1f, 100);
             Assert.True(car.SpeedInKilometersPerHour() > 15f);
 
-            sensor.Area(true);
-            EngineLoop.Run(50);
+            var area = AudioTests.Trigger(VehiclePerceptionController.EmergencyAreaTag, car.transform.position + car.transform.forward * 17f, 30f);
+            EngineLoop.Run(60);
             Assert.True(car.SpeedInKilometersPerHour() < 2f);
 
-            sensor.Area(false);
+            area.transform.position += Vector3.up * 100f;
             float stopped = car.SpeedInKilometersPerHour();
             EngineLoop.Run(20);
             Assert.True(car.SpeedInKilometersPerHour() > stopped + 3f);

@@ -22,7 +22,7 @@ public class Car : IResourceBuilder
         body.AddComponent<VehicleMeshDescriptor>().mainSkinnedMesh = body.AddComponent<SkinnedMeshRenderer>();
         body.GetComponent<SkinnedMeshRenderer>().sharedMesh = new Mesh { vertices = new[] { new Vector3(-0.9f, -0.75f, -2.1f), new Vector3(0.9f, 0.75f, 2.1f) } };
         body.GetComponent<SkinnedMeshRenderer>().sharedMesh.RecalculateBounds();
-        body.AddComponent<BoxCollider>().size = new Vector3(1.8f, 1.5f, 4.2f);
+        gameObject.AddComponent<BoxCollider>().size = new Vector3(1.8f, 1.5f, 4.2f);
         gameObject.AddComponent<VehicleInstance>();
         gameObject.AddComponent<Perception.VehiclePerceptionController>();
         gameObject.AddComponent<BrakingAreaForce>();
