@@ -19,5 +19,9 @@ namespace TellaDor.Services
         void EnableCameras(bool enable);
 
         void EnableCamerasWithLayer(bool enable, string layer);
+
+        void OnBreathalyerLevel(BreathalyzerLevel level);
+
+        void OnTirednessLevel(TirednessLevel level);
     }
 }

@@ -22,12 +22,12 @@ namespace TellaDor.PlayMaker.Actions
             if (Breathalyzer.HasValue)
             {
                 Debug.Log("[PI] breathalyzer " + Breathalyzer.Value);
-                _cameraService.MainLogicCamera.ApplyBreathalyerLevel(Breathalyzer.Value);
+                _cameraService.OnBreathalyerLevel(Breathalyzer.Value);
             }
             else
             {
                 Debug.Log("[PI] tiredness " + Tiredness.Value);
-                _cameraService.MainLogicCamera.ApplyTirednessLevel(Tiredness.Value);
+                _cameraService.OnTirednessLevel(Tiredness.Value);
             }
         }
     }
