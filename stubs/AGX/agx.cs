@@ -90,8 +90,6 @@ namespace agxCollide
         }
 
         public void setRadius(double radius) => _radius = radius;
-
-        public double getRadius() => _radius;
     }
 
     public class Geometry
@@ -116,7 +114,5 @@ namespace agxModel
         private readonly System.Collections.Generic.Dictionary<object, bool> _aerodynamics = new System.Collections.Generic.Dictionary<object, bool>();
 
         public void setEnableAerodynamics(object native, bool enable) => _aerodynamics[native] = enable;
-
-        public bool getEnableAerodynamics(object native) => _aerodynamics.TryGetValue(native, out bool enable) && enable;
     }
 }

@@ -1,9 +1,6 @@
 // Stand-in for UnityEngine.Networking (UNet): the matchmaking and network id namespaces.
 namespace UnityEngine.Networking.Match
 {
-    public class MatchInfo
-    {
-    }
 }
 
 namespace UnityEngine.Networking.Types

@@ -28,17 +28,9 @@ namespace UnityEngine
 
         public static bool isEditor => false;
 
-        public static bool isFocused => true;
-
-        public static bool isBatchMode => true;
-
         public static string dataPath => Folder("Assets");
 
         public static string streamingAssetsPath => Folder("Assets/StreamingAssets");
-
-        public static string persistentDataPath => Folder("PersistentData");
-
-        public static string temporaryCachePath => Path.Combine(Path.GetTempPath(), productName);
 
         public static RuntimePlatform platform => OperatingSystem.IsWindows() ? RuntimePlatform.WindowsPlayer : OperatingSystem.IsMacOS() ? RuntimePlatform.OSXPlayer : RuntimePlatform.LinuxPlayer;
 
@@ -49,10 +41,6 @@ namespace UnityEngine
         public static string version { get; set; } = "1.0";
 
         public static string productName { get; set; } = "Program";
-
-        public static string companyName { get; set; } = "TellaDor";
-
-        public static string unityVersion => "2018.4.0f1";
 
         public static string RootFolder { get; set; }
 

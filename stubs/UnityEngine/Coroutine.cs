@@ -192,7 +192,6 @@ namespace UnityEngine
             public MonoBehaviour owner;
             public string method;
             public double time;
-            public float repeat;
             public bool cancelled;
         }
 
@@ -203,9 +202,9 @@ namespace UnityEngine
             s_Entries.Clear();
         }
 
-        public static void Add(MonoBehaviour owner, string method, float time, float repeat)
+        public static void Add(MonoBehaviour owner, string method, float time)
         {
-            s_Entries.Add(new Entry { owner = owner, method = method, time = Time.s_Time + Math.Max(0f, time), repeat = repeat });
+            s_Entries.Add(new Entry { owner = owner, method = method, time = Time.s_Time + Math.Max(0f, time) });
         }
 
         public static void Cancel(MonoBehaviour owner, string method)
@@ -237,14 +236,7 @@ namespace UnityEngine
                     e.cancelled = true;
                     continue;
                 }
-                if (e.repeat > 0f)
-                {
-                    e.time += e.repeat;
-                }
-                else
-                {
-                    e.cancelled = true;
-                }
+                e.cancelled = true;
                 MethodInfo m = Lifecycle.FindMethod(e.owner.GetType(), e.method, 0);
                 if (m == null)
                 {

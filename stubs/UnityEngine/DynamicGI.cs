@@ -4,9 +4,5 @@ namespace UnityEngine
     public static class DynamicGI
     {
         public static bool isConverged => true;
-
-        public static void UpdateEnvironment()
-        {
-        }
     }
 }

@@ -162,29 +162,6 @@ namespace UnityEngine
             }
         }
 
-        public static void Shutdown()
-        {
-            foreach (Component c in s_Tracked.ToArray())
-            {
-                if (!c.m_Destroyed && Lifecycle.Has(c, Message.OnApplicationQuit))
-                {
-                    Lifecycle.Send(c, Message.OnApplicationQuit);
-                }
-            }
-            for (int i = SceneManager.sceneCount - 1; i >= 0; i--)
-            {
-                foreach (GameObject root in SceneManager.GetSceneAt(i).GetRootGameObjects())
-                {
-                    Lifecycle.DestroyNow(root);
-                }
-            }
-            Scene dontDestroy = SceneManager.DontDestroyOnLoadScene;
-            foreach (GameObject root in dontDestroy.GetRootGameObjects())
-            {
-                Lifecycle.DestroyNow(root);
-            }
-        }
-
         public static void Reset()
         {
             foreach (Object o in new List<Object>(Object.s_Registry.Values))

@@ -31,10 +31,6 @@ namespace UnityEngine
 
         public static bool mousePresent => true;
 
-        public static bool anyKey => s_Keys.Count > 0 || s_Buttons.Count > 0;
-
-        public static bool anyKeyDown => !s_Keys.IsSubsetOf(s_PreviousKeys) || !s_Buttons.IsSubsetOf(s_PreviousButtons);
-
         public static void SetKey(KeyCode key, bool pressed)
         {
             if (pressed)
@@ -124,13 +120,6 @@ namespace UnityEngine
                 default:
                     return 0f;
             }
-        }
-
-        public static void ResetInputAxes()
-        {
-            s_Axes.Clear();
-            s_Keys.Clear();
-            s_Buttons.Clear();
         }
 
         private static float KeyAxis(KeyCode a, KeyCode b) => s_Keys.Contains(a) || s_Keys.Contains(b) ? 1f : 0f;

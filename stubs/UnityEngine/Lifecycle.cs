@@ -16,8 +16,7 @@ namespace UnityEngine
         Update,
         LateUpdate,
         OnDisable,
-        OnDestroy,
-        OnApplicationQuit
+        OnDestroy
     }
 
     internal static class Lifecycle

@@ -7,8 +7,6 @@ namespace UnityEngine
 {
     public class MonoBehaviour : Behaviour
     {
-        public bool useGUILayout { get; set; } = true;
-
         public Coroutine StartCoroutine(IEnumerator routine)
         {
             if (routine == null)
@@ -40,16 +38,7 @@ namespace UnityEngine
 
         public void StopAllCoroutines() => Coroutines.Stop(this, c => true);
 
-        public void Invoke(string methodName, float time) => Invokes.Add(this, methodName, time, -1f);
-
-        public void InvokeRepeating(string methodName, float time, float repeatRate)
-        {
-            if (repeatRate <= 0.00001f && repeatRate != 0f)
-            {
-                throw new UnityException("Invoke repeat rate has to be larger than 0.00001F");
-            }
-            Invokes.Add(this, methodName, time, repeatRate);
-        }
+        public void Invoke(string methodName, float time) => Invokes.Add(this, methodName, time);
 
         public void CancelInvoke() => Invokes.Cancel(this, null);
 
@@ -58,8 +47,6 @@ namespace UnityEngine
         public bool IsInvoking() => Invokes.IsInvoking(this, null);
 
         public bool IsInvoking(string methodName) => Invokes.IsInvoking(this, methodName);
-
-        public static void print(object message) => Debug.Log(message);
     }
 
     public class UnityException : Exception

@@ -22,8 +22,6 @@ namespace UnityEngine
             }
 
             public void SetCollider(int index, Component collider) => _system._triggerColliders[index] = collider;
-
-            public Component GetCollider(int index) => _system._triggerColliders[index];
         }
 
         public EmissionModule emission => new EmissionModule { _system = this };

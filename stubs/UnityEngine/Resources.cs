@@ -255,23 +255,5 @@ namespace UnityEngine
             op.Complete();
             return op;
         }
-
-        public static void UnloadAsset(Object assetToUnload)
-        {
-            foreach (string key in new List<string>(s_Cache.Keys))
-            {
-                if (ReferenceEquals(s_Cache[key], assetToUnload) && s_Builders != null && s_Builders.ContainsKey(key))
-                {
-                    s_Cache.Remove(key);
-                }
-            }
-            foreach (Type key in new List<Type>(s_Built.Keys))
-            {
-                if (ReferenceEquals(s_Built[key], assetToUnload))
-                {
-                    s_Built.Remove(key);
-                }
-            }
-        }
     }
 }

@@ -11,12 +11,6 @@ namespace UnityEngine.SceneManagement
         Additive = 1
     }
 
-    public enum UnloadSceneOptions
-    {
-        None = 0,
-        UnloadAllEmbeddedSceneObjects = 1
-    }
-
     public interface ISceneBuilder
     {
         void Build(Scene scene);
@@ -67,8 +61,6 @@ namespace UnityEngine.SceneManagement
         public string path => Data == null ? null : "Assets/Scenes/" + Data.name + ".unity";
         public int buildIndex => Data?.buildIndex ?? -1;
         public bool isLoaded => Data != null && Data.isLoaded;
-        public bool isDirty => false;
-        public int rootCount => Data == null ? 0 : Data.m_Roots.Count;
 
         public bool IsValid() => Data != null;
 
@@ -219,24 +211,6 @@ namespace UnityEngine.SceneManagement
                 }
             }
             return -1;
-        }
-
-        public static Scene GetActiveScene() => s_Active == null ? default : new Scene(s_Active.handle);
-
-        public static bool SetActiveScene(Scene scene)
-        {
-            SceneData data = scene.Data;
-            if (data == null || !data.isLoaded || data == s_DontDestroy)
-            {
-                return false;
-            }
-            SceneData previous = s_Active;
-            s_Active = data;
-            if (previous != data)
-            {
-                activeSceneChanged?.Invoke(previous == null ? default : new Scene(previous.handle), scene);
-            }
-            return true;
         }
 
         public static Scene GetSceneAt(int index) => new Scene(s_Loaded[index].handle);

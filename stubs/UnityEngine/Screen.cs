@@ -18,13 +18,6 @@ namespace UnityEngine
 
         public static bool fullScreen { get; set; }
 
-        public static void SetResolution(int width, int height, bool fullscreen)
-        {
-            Screen.width = width;
-            Screen.height = height;
-            fullScreen = fullscreen;
-        }
-
         internal static void Reset()
         {
             width = 1920;

@@ -10,7 +10,6 @@ namespace UnityEngine
         internal static bool s_InFixedStep;
         private static float s_DeltaTime;
         private static float s_UnscaledDeltaTime;
-        private static float s_TimeScale = 1f;
         private static float s_FixedDeltaTime = 0.02f;
         private static float s_MaximumDeltaTime = 1f / 3f;
 
@@ -18,29 +17,13 @@ namespace UnityEngine
 
         public static float deltaTime => s_InFixedStep ? s_FixedDeltaTime : s_DeltaTime;
 
-        public static float unscaledTime => (float)s_UnscaledTime;
-
         public static float unscaledDeltaTime => s_UnscaledDeltaTime;
-
-        public static float fixedTime => (float)s_FixedTime;
-
-        public static float fixedUnscaledDeltaTime => s_FixedDeltaTime;
-
-        public static float smoothDeltaTime => s_DeltaTime;
 
         public static float timeSinceLevelLoad => (float)(s_Time - s_LevelLoadTime);
 
         public static float realtimeSinceStartup => (float)s_UnscaledTime;
 
         public static int frameCount { get; private set; }
-
-        public static bool inFixedTimeStep => s_InFixedStep;
-
-        public static float timeScale
-        {
-            get => s_TimeScale;
-            set => s_TimeScale = value < 0f ? 0f : value;
-        }
 
         public static float fixedDeltaTime
         {
@@ -59,7 +42,7 @@ namespace UnityEngine
             frameCount++;
             s_UnscaledDeltaTime = unscaledDelta;
             s_UnscaledTime += unscaledDelta;
-            s_DeltaTime = Mathf.Min(unscaledDelta, s_MaximumDeltaTime) * s_TimeScale;
+            s_DeltaTime = Mathf.Min(unscaledDelta, s_MaximumDeltaTime);
             s_Time += s_DeltaTime;
         }
 
@@ -77,7 +60,6 @@ namespace UnityEngine
             s_InFixedStep = false;
             s_DeltaTime = 0f;
             s_UnscaledDeltaTime = 0f;
-            s_TimeScale = 1f;
             s_FixedDeltaTime = 0.02f;
             s_MaximumDeltaTime = 1f / 3f;
             frameCount = 0;

@@ -209,12 +209,6 @@ namespace UnityEngine
             this.rotation = rotation;
         }
 
-        public void SetLocalPositionAndRotation(Vector3 localPosition, Quaternion localRotation)
-        {
-            this.localPosition = localPosition;
-            this.localRotation = localRotation;
-        }
-
         public Transform Find(string n)
         {
             Transform t = this;
@@ -252,16 +246,6 @@ namespace UnityEngine
                 }
             }
             return false;
-        }
-
-        public int GetSiblingIndex()
-        {
-            if (m_Parent != null)
-            {
-                return m_Parent.m_Children.IndexOf(this);
-            }
-            SceneData scene = m_GameObject.m_Scene;
-            return scene == null ? 0 : scene.m_Roots.IndexOf(m_GameObject);
         }
 
         public void SetSiblingIndex(int index)

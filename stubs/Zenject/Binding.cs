@@ -11,12 +11,9 @@ namespace Zenject
     {
         New,
         Instance,
-        Resolve,
         Prefab,
         PrefabResource,
         NewGameObject,
-        ComponentOn,
-        Hierarchy,
         Factory
     }
 
@@ -36,7 +33,6 @@ namespace Zenject
         public SourceTypes Source;
         public object Arg;
         public ScopeTypes Scope;
-        public object[] Arguments;
         public bool NonLazy;
         public BindInfo Value;
 
@@ -77,25 +73,16 @@ namespace Zenject
 
         public ConcreteBinder To<TConcrete>() => To(typeof(TConcrete));
         public ConcreteBinder To(Type concrete) => Set(b => b.Concrete = concrete, true);
-        public ConcreteBinder ToSelf() => this;
         public ConcreteBinder FromInstance(object instance) => From(SourceTypes.Instance, instance);
-        public ConcreteBinder FromNew() => From(SourceTypes.New);
-        public ConcreteBinder FromResolve() => From(SourceTypes.Resolve);
         public ConcreteBinder FromPrefab(Object prefab) => From(SourceTypes.Prefab, prefab);
-        public ConcreteBinder FromComponentInNewPrefab(Object prefab) => From(SourceTypes.Prefab, prefab);
-        public ConcreteBinder FromPrefabResource(string path) => From(SourceTypes.PrefabResource, path);
         public ConcreteBinder FromComponentInNewPrefabResource(string path) => From(SourceTypes.PrefabResource, path);
         public ConcreteBinder FromNewComponentOnNewGameObject() => From(SourceTypes.NewGameObject);
-        public ConcreteBinder FromNewComponentOn(GameObject gameObject) => From(SourceTypes.ComponentOn, gameObject);
-        public ConcreteBinder FromComponentInHierarchy() => From(SourceTypes.Hierarchy);
         public ConcreteBinder FromFactory<TFactory>() => From(SourceTypes.Factory, typeof(TFactory));
         public ConcreteBinder AsSingle() => Set(b => b.Scope = ScopeTypes.Single);
         public ConcreteBinder AsCached() => Set(b => b.Scope = ScopeTypes.Cached);
-        public ConcreteBinder AsTransient() => Set(b => b.Scope = ScopeTypes.Transient);
         public ConcreteBinder WithId(object id) => Set(b => b.Id = id);
         public ConcreteBinder WhenInjectedInto<T>() => WhenInjectedInto(typeof(T));
         public ConcreteBinder WhenInjectedInto(params Type[] targets) => Set(b => b.When = targets);
         public ConcreteBinder NonLazy() => Set(b => b.NonLazy = true);
-        public ConcreteBinder WithArguments(params object[] args) => Set(b => b.Arguments = args, true);
     }
 }

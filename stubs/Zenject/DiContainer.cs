@@ -170,10 +170,9 @@ namespace Zenject
             return false;
         }
 
-        private object Provide(BindInfo binding, Type contract, InjectArgs extra)
+        private object Provide(BindInfo binding, Type contract, InjectArgs args)
         {
             var concrete = binding.Concrete ?? contract;
-            var args = binding.Arguments == null ? extra : new InjectArgs(InjectArgs.Of(binding.Arguments).Concat(extra ?? new InjectArgs()));
             if (binding.Source == SourceTypes.Instance)
             {
                 return binding.Arg;
@@ -216,14 +215,8 @@ namespace Zenject
         {
             switch (binding.Source)
             {
-                case SourceTypes.Resolve:
-                    return ResolveId(concrete, null);
                 case SourceTypes.NewGameObject:
                     return AddComponent(concrete, NewGameObject(concrete.Name), args, store);
-                case SourceTypes.ComponentOn:
-                    return AddComponent(concrete, (GameObject)binding.Arg, args, store);
-                case SourceTypes.Hierarchy:
-                    return FindInScene(concrete) ?? throw new ZenjectException($"Unable to find a '{concrete}' in the scene");
                 case SourceTypes.Factory:
                     var factory = Cached((binding, binding.Arg), s => New((Type)binding.Arg, null, s));
                     var values = (args ?? new InjectArgs()).Select(a => a.Value).ToArray();
@@ -312,8 +305,6 @@ namespace Zenject
             }
             return gameObject.GetComponentsInChildren<Component>(true).FirstOrDefault(type.IsInstanceOfType) ?? throw new ZenjectException($"Prefab '{gameObject.name}' has no '{type}' component");
         }
-
-        private static object FindInScene(Type type) => Object.FindObjectsOfType<Component>(true).FirstOrDefault(type.IsInstanceOfType);
 
         private static object Call(Func<object> call)
         {

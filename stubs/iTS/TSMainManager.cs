@@ -72,7 +72,6 @@ public class TSLaneConnector
     public int priority;
     public bool connectorReservedByTrafficLight;
     public bool userForcedStop;
-    public int previousLane;
     public int nextLane;
     public TSPoints[] points = new TSPoints[0];
 }

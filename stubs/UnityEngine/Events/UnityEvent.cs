@@ -43,8 +43,6 @@ namespace UnityEngine.Events
         {
             m_Listeners.Clear();
         }
-
-        public int GetPersistentEventCount() => 0;
     }
 
     [Serializable]
