@@ -4,8 +4,8 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 
 /// <summary>
-/// The circuit scenery's core scene: its lane network of one straight lane, 200 m north from the
-/// origin; two spawn points, the first at the origin.
+/// The circuit scenery's core scene: its lane network of one straight lane, 50 m east of the track
+/// and 200 m long; two spawn points, the first at the origin.
 /// </summary>
 [SceneBuilder("Circuit_Core")]
 public class CircuitScene : ISceneBuilder
@@ -14,7 +14,7 @@ public class CircuitScene : ISceneBuilder
     {
         new GameObject("TSMainManager").AddComponent<TSMainManager>().lanes = new[]
         {
-            new TSLaneInfo { points = Enumerable.Range(0, 21).Select(i => new TSPoints { point = new Vector3(4f, 0f, 10f * i), distanceToNextPoint = 10f }).ToArray() }
+            new TSLaneInfo { points = Enumerable.Range(0, 21).Select(i => new TSPoints { point = new Vector3(50f, 0f, 10f * i), distanceToNextPoint = 10f }).ToArray() }
         };
         new GameObject("SpawnPoint1").AddComponent<SpawnPointDescriptor>();
         new GameObject("SpawnPoint2").AddComponent<SpawnPointDescriptor>().transform.position = new Vector3(0, 0, 50);
