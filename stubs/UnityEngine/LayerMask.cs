@@ -1,5 +1,6 @@
-// Stand-in for UnityEngine: LayerMask, with a fixed table of layer names.
+// Stand-in for UnityEngine: LayerMask, with the built-in layer names and the project's layers of ProjectSettings/Layers.txt ("index name" a line).
 using System;
+using System.IO;
 
 namespace UnityEngine
 {
@@ -13,8 +14,11 @@ namespace UnityEngine
         {
             string[] builtIn = { "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI" };
             Array.Copy(builtIn, s_Names, builtIn.Length);
-            string[] project = { "G_BuildingHigh", "G_BuildingSmall", "G_Vegetation", "P_Ground", "P_GroundTerrain", "P_SandTerrain", "P_Traffic", "P_UserVehicle", "T_UserVehicle" };
-            Array.Copy(project, 0, s_Names, 8, project.Length);
+            foreach (string line in File.ReadAllLines(Path.Combine(Application.dataPath, "..", "ProjectSettings", "Layers.txt")))
+            {
+                string[] layer = line.Split(' ', 2);
+                s_Names[int.Parse(layer[0])] = layer[1];
+            }
         }
 
         public int value
