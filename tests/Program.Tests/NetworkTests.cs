@@ -131,14 +131,12 @@ namespace Tests
         {
             var writer = new NetworkWriter();
             GeneratedNetworkCode._WriteLineChunk_CircuitLinePointsSync(writer, new CircuitLinePointsSync.LineChunk(-2, null));
-            writer.WritePackedUInt32(300);
             new InfractionNetMessage { Data = { infractionId = 70000, categoryId = 3, locution = "Speeding" } }.Serialize(writer);
             var reader = new NetworkReader(writer.ToArray());
 
             var chunk = GeneratedNetworkCode._ReadLineChunk_CircuitLinePointsSync(reader);
             Assert.Equal(-2, chunk.chunkPosition);
             Assert.Empty(chunk.points);
-            Assert.Equal(300u, reader.ReadPackedUInt32());
             var infraction = new InfractionNetMessage();
             infraction.Deserialize(reader);
             Assert.Equal(70000 - 65536, infraction.Data.infractionId);

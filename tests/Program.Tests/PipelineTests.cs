@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Text.RegularExpressions;
 using TellaDor;
 using TellaDor.HUD;
 using TellaDor.Services;
@@ -68,57 +70,17 @@ namespace Tests
         [Fact]
         public void ServicesAreFinalizedInReverseOrder()
         {
-            Start(Mode.Debug, "SCENARIO=Circuit");
-            var finalized = new List<string>();
-            var container = Scene.Container.CreateSubContainer();
-            container.BindInstance(new List<Type> { typeof(IFirstService), typeof(ISecondService) }).WithId("initializationOrder");
-            container.Bind<ISceneService>().FromInstance(new SecondService(finalized));
-            container.Bind<ISceneService>().FromInstance(new FirstService(finalized));
-            var plugin = container.Instantiate<ServicesLoaderPlugin>();
-            bool initialized = false;
-            plugin.OnPluginInitialized += _ => initialized = true;
-            plugin.Initialize(new IndicationMessageData(string.Empty, string.Empty));
-            RunUntil(() => initialized);
+            var log = new List<string>();
+            Application.logMessageReceived += (message, stack, type) => log.Add(message);
+            StartLoaded(Mode.Debug, "SCENARIO=Circuit", "VEHICLE_TYPE=Car");
+            int started = log.Count(m => m.Contains("initialization completed in Scene"));
 
-            plugin.FinalizeInScene();
+            Scene.Dispose();
+            Scene = null;
 
-            Assert.Equal(new[] { "init IFirstService", "init ISecondService", "end ISecondService", "end IFirstService" }, finalized);
-        }
-
-        public interface IFirstService : ISceneService { }
-
-        public interface ISecondService : ISceneService { }
-
-        private class FirstService : RecordingService, IFirstService
-        {
-            public FirstService(List<string> log) : base(log, nameof(IFirstService)) { }
-        }
-
-        private class SecondService : RecordingService, ISecondService
-        {
-            public SecondService(List<string> log) : base(log, nameof(ISecondService)) { }
-        }
-
-        private abstract class RecordingService : ISceneService
-        {
-            private readonly List<string> _log;
-
-            protected RecordingService(List<string> log, string name) { _log = log; ServiceName = name; }
-
-            public string ServiceName { get; }
-            public bool IsServiceReady { get; private set; }
-            public event ServiceReady OnServiceReady;
-            public event ServiceInitializationFailed OnServiceFailed { add { } remove { } }
-
-            public void InitializeInScene(IExerciseConfiguration exerciseConfiguration)
-            {
-                _log.Add("init " + ServiceName);
-                OnServiceReady?.Invoke(this);
-            }
-
-            public void OnExerciseEndInScene() { }
-
-            public void FinalizeInScene() => _log.Add("end " + ServiceName);
+            var finalized = log.Select(m => Regex.Match(m, @"FinalizeInScene: .*\( (\d+) \)$")).Where(m => m.Success).Select(m => int.Parse(m.Groups[1].Value));
+            Assert.True(started > 10);
+            Assert.Equal(Enumerable.Range(0, started).Reverse(), finalized);
         }
     }
 }

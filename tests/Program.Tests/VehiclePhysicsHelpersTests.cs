@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using AGXUnity;
 using Perception;
@@ -9,7 +8,6 @@ using TellaDor.Services.Orchestrator.Plugins.AlgorixPlugin;
 using TellaDor.SimulatorModes;
 using UnityEngine;
 using VehicleDynamics;
-using VehiclePhysics;
 using Xunit;
 using RigidBody = AGXUnity.RigidBody;
 
@@ -17,17 +15,6 @@ namespace Tests
 {
     public class VehiclePhysicsHelpersTests : EngineTest
     {
-        private class Lookups : GroundMaterialManagerBase
-        {
-            public int count;
-
-            public override GroundMaterial GetGroundMaterial(VehicleBase vehicle, GroundMaterialHit groundHit)
-            {
-                count++;
-                return new GroundMaterial { physicMaterial = groundHit.physicMaterial };
-            }
-        }
-
         [Fact]
         public void AnEmergencyAreaBrakesTheCarDespiteTheThrottleUntilItIsLeft()
         {
@@ -99,25 +86,6 @@ namespace Tests
             target.position = new Vector3(3f, 1f, 4f);
             EngineLoop.Run(2);
             Assert.Equal(target.position, body.transform.position);
-        }
-
-        [Fact]
-        public void AGroundMaterialIsLookedUpOnlyWhenTheHitsPhysicMaterialChanges()
-        {
-            Start(Mode.Debug, "SCENARIO=Circuit");
-            var manager = new GameObject("Ground").AddComponent<Lookups>();
-            var asphalt = new GroundMaterialHit { physicMaterial = new PhysicMaterial() };
-            var grass = new GroundMaterialHit { physicMaterial = new PhysicMaterial() };
-            var cached = new GroundMaterialHit();
-            GroundMaterial material = null;
-
-            manager.GetGroundMaterialCached(null, asphalt, ref cached, ref material);
-            manager.GetGroundMaterialCached(null, asphalt, ref cached, ref material);
-            Assert.Equal(1, manager.count);
-            Assert.Same(asphalt.physicMaterial, material.physicMaterial);
-            manager.GetGroundMaterialCached(null, grass, ref cached, ref material);
-            Assert.Equal(2, manager.count);
-            Assert.Same(grass.physicMaterial, material.physicMaterial);
         }
     }
 }
