@@ -54,16 +54,6 @@ namespace Tests
             Assert.False(AkSoundEngine.IsPlaying("Movement"));
         }
 
-        internal static GameObject Trigger(string tag, Vector3 position, float length)
-        {
-            var trigger = new GameObject(tag) { tag = tag };
-            var collider = trigger.AddComponent<BoxCollider>();
-            collider.isTrigger = true;
-            collider.size = new Vector3(4f, 2f, length);
-            trigger.transform.position = position;
-            return trigger;
-        }
-
         [Fact]
         public void CrossingAnExpansionJointSoundsAsTheCarGoesOnAndOffIt()
         {

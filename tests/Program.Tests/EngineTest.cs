@@ -130,6 +130,19 @@ namespace Tests
             Set(action, 0f);
         }
 
+        /// <summary>
+        /// Places a 4 x 2 m trigger of the length given, tagged, at the position.
+        /// </summary>
+        protected static GameObject Trigger(string tag, Vector3 position, float length)
+        {
+            var trigger = new GameObject(tag) { tag = tag };
+            var collider = trigger.AddComponent<BoxCollider>();
+            collider.isTrigger = true;
+            collider.size = new Vector3(4f, 2f, length);
+            trigger.transform.position = position;
+            return trigger;
+        }
+
         public void Dispose()
         {
             Scene?.Dispose();

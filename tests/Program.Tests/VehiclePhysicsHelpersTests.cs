@@ -27,7 +27,7 @@ namespace Tests
             Set("Throttle", 1f, 100);
             Assert.True(car.SpeedInKilometersPerHour() > 15f);
 
-            var area = AudioTests.Trigger(VehiclePerceptionController.EmergencyAreaTag, car.transform.position + car.transform.forward * 17f, 30f);
+            var area = Trigger(VehiclePerceptionController.EmergencyAreaTag, car.transform.position + car.transform.forward * 17f, 30f);
             EngineLoop.Run(60);
             Assert.True(car.SpeedInKilometersPerHour() < 2f);
 
