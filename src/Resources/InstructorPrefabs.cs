@@ -1,8 +1,12 @@
 using System.Collections.Generic;
+using TellaDor.Networking.Message;
+using TellaDor.Services;
 using TellaDor.Services.AWSCamera;
 using TellaDor.Services.EnvironmentService;
+using TellaDor.SimulatorModes;
 using UnityEngine;
 using UnityEngine.UI;
+using Zenject;
 
 namespace TellaDor.HUD.Prefabs
 {
@@ -38,7 +42,9 @@ namespace TellaDor.HUD.Prefabs
 
     /// <summary>
     /// The instructor's events panel: the traffic intensity, environment and user behaviour toggles,
-    /// each sending its PI action, the obstacle distance, the traffic events and the spawn points.
+    /// each sending its PI action, the obstacle distance, the traffic events, the vehicle's
+    /// telemetry, and the failures and spawn points in a
+    /// simulation or the camera buttons in a replay.
     /// </summary>
     [ResourceAsset("InstructorEventsPanel")]
     public class InstructorEventsPanelPrefab : IResourceBuilder
@@ -85,10 +91,90 @@ namespace TellaDor.HUD.Prefabs
             behavior.NoneTirednessSelectable = Toggle(tiredness, tiredness, "NoneTiredness", RewiredActions.Of(TirednessLevel.NONE));
             behavior.MediumTirednessSelectable = Toggle(tiredness, tiredness, "MediumTiredness", RewiredActions.Of(TirednessLevel.MEDIUM));
             behavior.HighTirednessSelectable = Toggle(tiredness, tiredness, "HighTiredness", RewiredActions.Of(TirednessLevel.HIGH));
+            HDES_PI_Telemetry telemetry = HudPrefabs.Child(panel.transform, "Telemetry").AddComponent<HDES_PI_Telemetry>();
+            telemetry.TelemetryCanvasGroup = HudPrefabs.Child(telemetry, "TelemetryCanvas").AddComponent<CanvasGroup>();
+            HudPrefabs.Child(telemetry.TelemetryCanvasGroup, "NoTelemetry");
+            if (ProjectContext.Instance.Container.Resolve<ISimulatorModes>().IsReplayMode())
+            {
+                Cameras(panel);
+                return panel;
+            }
+            Failures(panel);
+            CamStreamingAndBrowser(panel);
             HDES_PI_Spawn spawn = HudPrefabs.Child(panel.transform, "Spawn").AddComponent<HDES_PI_Spawn>();
             ToggleGroup spawns = spawn.gameObject.AddComponent<ToggleGroup>();
             spawn.SpawnButtons = new List<Selectable> { SpawnPoint(spawns, 1), SpawnPoint(spawns, 2) };
             return panel;
+        }
+
+        /// <summary>
+        /// A toggle per breakdown the instructor can trigger (BreakdownEngineFailure…) and the
+        /// restore button, each sending its PI action.
+        /// </summary>
+        private static void Failures(GameObject panel)
+        {
+            HDES_PI_Failure failures = HudPrefabs.Child(panel.transform, "Failures").AddComponent<HDES_PI_Failure>();
+            failures.BreakdownSelectables = new List<BreakdownSelectable>();
+            foreach (VehicleDynamics.Breakdown.Id id in System.Enum.GetValues(typeof(VehicleDynamics.Breakdown.Id)))
+            {
+                if (id != VehicleDynamics.Breakdown.Id.NoFuel)
+                {
+                    failures.BreakdownSelectables.Add(Breakdown(Toggle(failures, null, "Breakdown" + id, RewiredActions.Of(id)), id));
+                }
+            }
+            GameObject restore = HudPrefabs.Child(failures, "BreakdownRestore");
+            restore.AddComponent<HDES_PI_Value>().actionId = RewiredActions.Restore;
+            failures.restoreButton = Breakdown(restore.AddComponent<Button>(), default(VehicleDynamics.Breakdown.Id));
+        }
+
+        /// <summary>
+        /// The station's security camera stream with its on/off button (CameraStream) and
+        /// message, and the button that opens the product's web page (Browser).
+        /// </summary>
+        private static void CamStreamingAndBrowser(GameObject panel)
+        {
+            HDES_PI_CamStreamingAndBrowser streaming = HudPrefabs.Child(panel.transform, "CamStreaming").AddComponent<HDES_PI_CamStreamingAndBrowser>();
+            streaming.PlayVlc = HudPrefabs.Child(streaming, "Video").AddComponent<PlayVLC>();
+            streaming.foscamButtonOff = HudPrefabs.Child(streaming, "CameraStream").AddComponent<Button>();
+            streaming.foscamButtonOn = HudPrefabs.Child(streaming.foscamButtonOff, "On").AddComponent<Image>();
+            streaming.infoGO = HudPrefabs.Child(streaming, "Info");
+            streaming.infoGO.SetActive(false);
+            streaming.infoText = streaming.infoGO.AddComponent<Text>();
+            streaming.BrowserButton = HudPrefabs.Child(streaming, "Browser").AddComponent<Button>();
+        }
+
+        private static BreakdownSelectable Breakdown(Selectable selectable, VehicleDynamics.Breakdown.Id id)
+        {
+            BreakdownSelectable breakdown = selectable.gameObject.AddComponent<BreakdownSelectable>();
+            breakdown.breakdown = id;
+            breakdown.component = selectable;
+            return breakdown;
+        }
+
+        /// <summary>
+        /// The instructor's camera buttons, where the instructor's cameras run: the student's
+        /// driving and next external view and a free view, for the instructor's camera, the
+        /// observer's, and the clone toggle that moves both.
+        /// </summary>
+        private static void Cameras(GameObject panel)
+        {
+            Transform cameras = HudPrefabs.Child(panel.transform, "Cameras").transform;
+            CameraButton(cameras, "CameraStudentDriving", CAMERA_TYPES.DRIVING_CAMERA, APPLY_ON_CAMERA.PI_CAMERA);
+            CameraButton(cameras, "CameraStudentExternal", CAMERA_TYPES.EXTERNAL_CAMERA, APPLY_ON_CAMERA.PI_CAMERA);
+            CameraButton(cameras, "CameraFree", CAMERA_TYPES.FREE_CAMERA, APPLY_ON_CAMERA.PI_CAMERA);
+            CameraButton(cameras, "ObserverStudentExternal", CAMERA_TYPES.EXTERNAL_CAMERA, APPLY_ON_CAMERA.PO_CAMERA);
+            CameraButton(cameras, "CameraClone", CAMERA_TYPES.FREE_CAMERA, APPLY_ON_CAMERA.BOTH).IsCloneButton = true;
+        }
+
+        private static HDES_PI_CameraButton CameraButton(Transform parent, string name, CAMERA_TYPES type, APPLY_ON_CAMERA applyOn)
+        {
+            GameObject item = HudPrefabs.Child(parent, name);
+            item.AddComponent<Toggle>();
+            HDES_PI_CameraButton button = item.AddComponent<HDES_PI_CameraButton>();
+            button.CameraButtonType = type;
+            button.ApplyOnCamera = applyOn;
+            button.ShowStudentCamera = true;
+            return button;
         }
 
         /// <summary>

@@ -7,6 +7,11 @@ namespace VehicleDynamics
         /// </summary>
         float MassLoaded { get; }
 
+        /// <summary>
+        /// How far the forks are shifted forward, 0 when back.
+        /// </summary>
+        float ForwardShiftValue { get; }
+
         bool IsTiltActive { get; }
 
         float NormalizedTiltSpeedCmd { get; }

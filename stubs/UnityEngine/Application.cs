@@ -32,6 +32,8 @@ namespace UnityEngine
 
         public static string streamingAssetsPath => Folder("Assets/StreamingAssets");
 
+        public static string temporaryCachePath => Path.Combine(Path.GetTempPath(), productName);
+
         public static RuntimePlatform platform => OperatingSystem.IsWindows() ? RuntimePlatform.WindowsPlayer : OperatingSystem.IsMacOS() ? RuntimePlatform.OSXPlayer : RuntimePlatform.LinuxPlayer;
 
         public static int targetFrameRate { get; set; } = -1;
@@ -62,8 +64,12 @@ namespace UnityEngine
             quitting?.Invoke();
         }
 
+        /// <summary>
+        /// No browser on the console: the host prints the address.
+        /// </summary>
         public static void OpenURL(string url)
         {
+            Console.Out.WriteLine("Browser: " + url);
         }
 
         internal static void RaiseLog(string condition, string stackTrace, LogType type)

@@ -37,16 +37,27 @@ namespace TellaDor.Installers
     {
         private static readonly Dictionary<Mode, List<Type>> PluginsByMode = new Dictionary<Mode, List<Type>>
         {
-            { Mode.Simulation, OrchestratorPluginsConfigurations.SimulationConfiguration },
-            { Mode.Replay, OrchestratorPluginsConfigurations.ReplayConfiguration },
-            { Mode.TrainingManager, OrchestratorPluginsConfigurations.TrainingManagerConfiguration.Append(typeof(IExerciseInstantiatorPlugin)).ToList() },
-            { Mode.Debug, OrchestratorPluginsConfigurations.DebugConfiguration.Append(typeof(IExerciseInstantiatorPlugin)).ToList() }
+            { Mode.Simulation, WithAlgoryx(OrchestratorPluginsConfigurations.SimulationConfiguration) },
+            { Mode.Replay, OrchestratorPluginsConfigurations.ReplayConfiguration.Append(typeof(IExerciseInstantiatorPlugin)).ToList() },
+            { Mode.TrainingManager, WithAlgoryx(OrchestratorPluginsConfigurations.TrainingManagerConfiguration.Append(typeof(IExerciseInstantiatorPlugin))) },
+            { Mode.Debug, WithAlgoryx(OrchestratorPluginsConfigurations.DebugConfiguration.Append(typeof(IExerciseInstantiatorPlugin))) }
         };
+
+        /// <summary>
+        /// The plugins with the Algoryx one before the services, so a machine's AGX parts find the
+        /// simulation; it reports ready at once where the product model leaves Algoryx off.
+        /// </summary>
+        private static List<Type> WithAlgoryx(IEnumerable<Type> plugins)
+        {
+            var list = plugins.ToList();
+            list.Insert(list.IndexOf(typeof(IServicesLoaderPlugin)), typeof(IAlgorixEnablerPlugin));
+            return list;
+        }
 
         private static readonly Dictionary<Mode, List<Type>> ServicesByMode = new Dictionary<Mode, List<Type>>
         {
             { Mode.Simulation, new List<Type> { typeof(ISceneryService), typeof(IDataBusService), typeof(ISceneGUIService), typeof(IVehicleService), typeof(ISceneAudioService), typeof(IAWSCameraService), typeof(ISceneVRService), typeof(IEnvironmentService), typeof(IVegetationService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IMiningOperationsService), typeof(IInfractionService), typeof(IStatisticService), typeof(IVehicleSpawnerService) } },
-            { Mode.Replay, new List<Type> { typeof(IDataBusService), typeof(ISceneGUIService), typeof(ITelemetryService) } },
+            { Mode.Replay, new List<Type> { typeof(IDataBusService), typeof(ISceneGUIService), typeof(IVehicleService), typeof(IAWSCameraService), typeof(ITelemetryService) } },
             { Mode.TrainingManager, new List<Type> { typeof(ISceneryService), typeof(IDataBusService), typeof(ISceneGUIService), typeof(IVehicleService), typeof(ISceneAudioService), typeof(IAWSCameraService), typeof(ISceneVRService), typeof(IEnvironmentService), typeof(IVegetationService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IInfractionService), typeof(IStatisticService), typeof(ITrainingManagerSceneService), typeof(IVehicleSpawnerService) } },
             { Mode.Debug, new List<Type> { typeof(ISceneryService), typeof(IDataBusService), typeof(ISceneGUIService), typeof(IVehicleService), typeof(ISceneAudioService), typeof(IAWSCameraService), typeof(ISceneVRService), typeof(IEnvironmentService), typeof(IVegetationService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IMiningOperationsService), typeof(IInfractionService), typeof(IStatisticService) } }
         };
@@ -71,12 +82,12 @@ namespace TellaDor.Installers
 
         public override void InstallBindings()
         {
-            var mode = _simulatorModes.Mode;
+            var mode = _simulatorModes.IsReplayMode() ? Mode.Replay : _simulatorModes.Mode;
             Container.BindInstance(PluginsByMode[mode]).WithId("orchestratorPlugins");
             Container.BindInstance(ServicesByMode[mode]).WithId("initializationOrder");
             Container.BindInstance(testParameters.ToDictionary(p => p.key, p => p.value)).WithId("testParameters");
             Container.Bind<IHUDMessage>().FromInstance(new IndicationMessageData(string.Empty, string.Empty)).AsSingle();
-            Container.BindInterfacesTo<GlobalOrchestratorFromList>().AsSingle();
+            Container.BindInterfacesAndSelfTo<GlobalOrchestratorFromList>().AsSingle();
             if (ServicesByMode[mode].Contains(typeof(IVehicleSpawnerService)))
             {
                 Container.Bind<ISpawnPointService>().To<SpawnPointService>().AsSingle();
@@ -116,9 +127,11 @@ namespace TellaDor.Installers
             Container.Bind<INetInitializeSecondStepPlugin>().To<NetInitializeSecondStepPlugin>().AsSingle();
             Container.Bind<INetInitializeThirdStepPlugin>().To<NetInitializeThirdStepPlugin>().AsSingle();
             Container.Bind<IAlgorixEnablerPlugin>().To<AlgoryxSimulationPlugin>().AsSingle();
+            Container.Bind<TellaDor.Services.Algoryx.IAlgoryxCollisionsService>().To<TellaDor.Services.Algoryx.AlgoryxCollisionsService>().AsSingle();
 
             Container.BindInterfacesTo<VehicleService>().FromNewComponentOnNewGameObject().AsSingle();
             Container.BindInterfacesTo<StatisticsService>().FromNewComponentOnNewGameObject().AsSingle();
+            Container.Bind<IVehicleFactoryService>().To<VehicleFactoryService>().AsSingle();
             if (mode == Mode.Replay)
             {
                 Container.BindInterfacesTo<ReplayDataBusService>().AsSingle();
@@ -130,8 +143,8 @@ namespace TellaDor.Installers
             {
                 Container.BindInterfacesTo<LiveDataBusService>().FromNewComponentOnNewGameObject().AsSingle();
                 Container.BindInterfacesTo<InfractionService>().FromNewComponentOnNewGameObject().AsSingle();
-                Container.Bind<IVehicleFactoryService>().To<VehicleFactoryService>().AsSingle();
                 Container.Bind<DataBusWriter>().FromNewComponentOnNewGameObject().AsSingle().NonLazy();
+                Container.BindInterfacesTo<TellaDor.Services.Passengers.PassengersService>().AsSingle();
                 var vehicleInstaller = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load<GameObject>("Vehicles/VehicleAdditionalComponentsInstaller")).GetComponent<VehicleAdditionalComponentsInstaller>();
                 Container.Inject(vehicleInstaller);
                 vehicleInstaller.InstallBindings();
@@ -157,7 +170,14 @@ namespace TellaDor.Installers
             Container.Bind<IEnvironmentComponents>().To<EnvironmentComponents>().AsSingle();
             Container.Bind<Legacy.Culling.CullingManager>().AsSingle().NonLazy();
             Container.BindInterfacesTo<VegetationService>().FromNewComponentOnNewGameObject().AsSingle();
-            Container.BindInterfacesTo<AWSCameraService>().FromComponentInNewPrefabResource("Cameras/AWSCameraService").AsSingle();
+            if (mode == Mode.Replay)
+            {
+                Container.BindInterfacesTo<AWSPIPOCameraService>().FromNewComponentOnNewGameObject().AsSingle();
+            }
+            else
+            {
+                Container.BindInterfacesTo<AWSCameraService>().FromComponentInNewPrefabResource("Cameras/AWSCameraService").AsSingle();
+            }
             Container.BindInterfacesTo<GameObjectCreationService>().FromNewComponentOnNewGameObject().AsSingle();
             Container.BindInstance(UnityEngine.ScriptableObject.CreateInstance<ScenesDataSetting>());
             Container.BindInterfacesTo<SceneryService>().AsSingle();
