@@ -11,12 +11,16 @@ namespace Perception
     /// The vehicle's sensors. The parking sensor works while the running engine is in reverse and
     /// measures, up to its range, the distance from the vehicle to the nearest collider behind it;
     /// the ceiling sensor tells whether the vehicle is under a roof; the cones ("Cone" tag) its body
-    /// touches are told once as each one is touched; the blind-spot sensor finds the colliders
-    /// beside the vehicle, one to four metres to a side and up to eight metres behind the driver.
+    /// touches are told once as each one is touched; entering and leaving an emergency area
+    /// ("EmergencyArea" tag) or an expansion joint ("ExpansionJoint" tag) trigger is told once, as
+    /// the first of the vehicle's colliders enters it and the last leaves it; the blind-spot sensor finds the colliders beside the vehicle, one to four metres to
+    /// a side and up to eight metres behind the driver.
     /// </summary>
     public class VehiclePerceptionController : MonoBehaviour, IVehiclePerceptionController
     {
         public const string ConeTag = "Cone";
+        public const string EmergencyAreaTag = "EmergencyArea";
+        public const string ExpansionJointTag = "ExpansionJoint";
 
         public bool parkingSensorEnabled = true;
 
@@ -28,6 +32,7 @@ namespace Perception
         private IEngine _engine;
         private IGearbox _gearbox;
         private readonly HashSet<Collider> _touchedCones = new HashSet<Collider>();
+        private readonly Dictionary<Collider, int> _triggerContacts = new Dictionary<Collider, int>();
 
         public event Action OnConeCollision;
         public event Action<bool> OnEmergencyArea;
@@ -79,6 +84,34 @@ namespace Perception
             {
                 IsParkingSensorActivated = active;
                 OnParkingSensorActivated?.Invoke(active);
+            }
+        }
+
+        private void OnTriggerEnter(Collider other)
+        {
+            OnTriggerContact(other, true);
+        }
+
+        private void OnTriggerExit(Collider other)
+        {
+            OnTriggerContact(other, false);
+        }
+
+        private void OnTriggerContact(Collider other, bool inside)
+        {
+            _triggerContacts.TryGetValue(other, out int contacts);
+            _triggerContacts[other] = contacts += inside ? 1 : -1;
+            if (contacts != (inside ? 1 : 0))
+            {
+                return;
+            }
+            if (other.CompareTag(EmergencyAreaTag))
+            {
+                OnEmergencyArea?.Invoke(inside);
+            }
+            else if (other.CompareTag(ExpansionJointTag))
+            {
+                OnExpansionJointSensorActivated?.Invoke(inside);
             }
         }
 

@@ -1,4 +1,5 @@
 using System.Linq;
+using Perception;
 using TellaDor.SimulatorModes;
 using UnityEngine;
 using VehicleDynamics;
@@ -51,6 +52,20 @@ namespace Tests
             Scene.Dispose();
             Scene = null;
             Assert.False(AkSoundEngine.IsPlaying("Movement"));
+        }
+
+        [Fact]
+        public void CrossingAnExpansionJointSoundsAsTheCarGoesOnAndOffIt()
+        {
+            Load();
+            Trigger(VehiclePerceptionController.ExpansionJointTag, _car.transform.position + _car.transform.forward * 4f, 0.3f);
+            ShiftGear("GearUp", 1f);
+            Set("Throttle", 1f);
+            RunUntil(() => AkSoundEngine.Posted.Any(p => p.StartsWith("Joint_In@")));
+            Assert.Equal(0, AkSoundEngine.Posted.Count(p => p.StartsWith("Joint_Out@")));
+
+            RunUntil(() => AkSoundEngine.Posted.Any(p => p.StartsWith("Joint_Out@")));
+            Assert.Equal(1, AkSoundEngine.Posted.Count(p => p.StartsWith("Joint_In@")));
         }
 
         [Fact]

@@ -55,7 +55,7 @@ public class Car : IResourceBuilder
         body.AddComponent<VehicleMeshDescriptor>().mainSkinnedMesh = body.AddComponent<SkinnedMeshRenderer>();
         body.GetComponent<SkinnedMeshRenderer>().sharedMesh = new Mesh { vertices = new[] { size * -0.5f, size * 0.5f } };
         body.GetComponent<SkinnedMeshRenderer>().sharedMesh.RecalculateBounds();
-        body.AddComponent<BoxCollider>().size = size;
+        vehicle.AddComponent<BoxCollider>().size = size;
         vehicle.AddComponent<VehicleInstance>();
         vehicle.AddComponent<Perception.VehiclePerceptionController>();
         vehicle.AddComponent<UnityEngine.Networking.NetworkIdentity>();
