@@ -11,20 +11,28 @@ namespace Perception
     /// The vehicle's sensors. The parking sensor works while the running engine is in reverse and
     /// measures, up to its range, the distance from the vehicle to the nearest collider behind it;
     /// the ceiling sensor tells whether the vehicle is under a roof; the cones ("Cone" tag) its body
-    /// touches are told once as each one is touched.
+    /// touches are told once as each one is touched; entering and leaving an emergency area
+    /// ("EmergencyArea" tag) or an expansion joint ("ExpansionJoint" tag) trigger is told once, as
+    /// the first of the vehicle's colliders enters it and the last leaves it; the blind-spot sensor finds the colliders beside the vehicle, one to four metres to
+    /// a side and up to eight metres behind the driver.
     /// </summary>
     public class VehiclePerceptionController : MonoBehaviour, IVehiclePerceptionController
     {
         public const string ConeTag = "Cone";
+        public const string EmergencyAreaTag = "EmergencyArea";
+        public const string ExpansionJointTag = "ExpansionJoint";
 
         public bool parkingSensorEnabled = true;
 
         public float parkingSensorRange = 5f;
 
+        public bool blindSpotSensorEnabled = true;
+
         private readonly CeilingSensor _ceilingSensor = new CeilingSensor();
         private IEngine _engine;
         private IGearbox _gearbox;
         private readonly HashSet<Collider> _touchedCones = new HashSet<Collider>();
+        private readonly Dictionary<Collider, int> _triggerContacts = new Dictionary<Collider, int>();
 
         public event Action OnConeCollision;
         public event Action<bool> OnEmergencyArea;
@@ -42,6 +50,14 @@ namespace Perception
         public int ParkingSensorDistanceComparer { get; private set; }
 
         public bool IsRoofed => _ceilingSensor.IsIn;
+
+        public bool IsBlindSpotSensorEnabled => blindSpotSensorEnabled;
+
+        public bool IsEntityInBlindSpot => IsEntityInBlindSpotOnTheLeft || IsEntityInBlindSpotOnTheRight;
+
+        public bool IsEntityInBlindSpotOnTheLeft { get; private set; }
+
+        public bool IsEntityInBlindSpotOnTheRight { get; private set; }
 
         public event Action<bool> OnCeilingChanged
         {
@@ -61,12 +77,41 @@ namespace Perception
         {
             _ceilingSensor.Update();
             DetectCones();
+            DetectBlindSpots();
             bool active = _engine != null && _engine.IsWorking() && _gearbox.Gear() < 0;
             DistanceDetectedInParkingSensor = active ? DistanceBehind() : parkingSensorRange;
             if (active != IsParkingSensorActivated)
             {
                 IsParkingSensorActivated = active;
                 OnParkingSensorActivated?.Invoke(active);
+            }
+        }
+
+        private void OnTriggerEnter(Collider other)
+        {
+            OnTriggerContact(other, true);
+        }
+
+        private void OnTriggerExit(Collider other)
+        {
+            OnTriggerContact(other, false);
+        }
+
+        private void OnTriggerContact(Collider other, bool inside)
+        {
+            _triggerContacts.TryGetValue(other, out int contacts);
+            _triggerContacts[other] = contacts += inside ? 1 : -1;
+            if (contacts != (inside ? 1 : 0))
+            {
+                return;
+            }
+            if (other.CompareTag(EmergencyAreaTag))
+            {
+                OnEmergencyArea?.Invoke(inside);
+            }
+            else if (other.CompareTag(ExpansionJointTag))
+            {
+                OnExpansionJointSensorActivated?.Invoke(inside);
             }
         }
 
@@ -80,6 +125,15 @@ namespace Perception
             }
             _touchedCones.Clear();
             _touchedCones.UnionWith(touched);
+        }
+
+        private void DetectBlindSpots()
+        {
+            var beside = FindObjectsOfType<Collider>().Where(c => c.enabled && !c.transform.IsChildOf(transform))
+                .Select(c => transform.InverseTransformPoint(c.bounds.center))
+                .Where(p => p.z <= 0f && p.z >= -8f && Mathf.Abs(p.x) >= 1f && Mathf.Abs(p.x) <= 4f).ToList();
+            IsEntityInBlindSpotOnTheLeft = beside.Any(p => p.x < 0f);
+            IsEntityInBlindSpotOnTheRight = beside.Any(p => p.x > 0f);
         }
 
         private float DistanceBehind()

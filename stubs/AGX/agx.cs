@@ -98,8 +98,6 @@ namespace agxCollide
         }
 
         public void setRadius(double radius) => _radius = radius;
-
-        public double getRadius() => _radius;
     }
 
     public class Geometry
@@ -150,7 +148,5 @@ namespace agxModel
         private readonly System.Collections.Generic.Dictionary<object, bool> _aerodynamics = new System.Collections.Generic.Dictionary<object, bool>();
 
         public void setEnableAerodynamics(object native, bool enable) => _aerodynamics[native] = enable;
-
-        public bool getEnableAerodynamics(object native) => _aerodynamics.TryGetValue(native, out bool enable) && enable;
     }
 }

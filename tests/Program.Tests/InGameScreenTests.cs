@@ -58,6 +58,40 @@ namespace Tests
         }
 
         [Fact]
+        public void TheMinimapShowsTheVehiclesAndTheConeOnTheScreenWhereTheyAre()
+        {
+            HSCR_InGameScreen screen = Load();
+            var map = Object.FindObjectOfType<minimap.LogicMinimap>();
+            RunUntil(() => map.Items.Any());
+            Assert.Equal(new[] { "MM_Cone", "MM_Instructor", "MM_Player" }, map.Items.Select(i => i.Key.Icon.name).OrderBy(n => n));
+            Assert.All(map.Items, i => Assert.Same(screen.GetComponentInChildren<HDES_IG_MinimapPanel>().Background.transform, i.Value.parent));
+
+            Resolve<IVehicleService>().MainVehicle.Model3D.transform.position = new Vector3(3f, 0f, 20f);
+            EngineLoop.Run(1);
+            Assert.Equal(new Vector2(3f, 20f), map.Items.First(i => i.Key.Icon.name == "MM_Player").Value.anchoredPosition);
+            Assert.Equal(new Vector2(0f, 60f), map.Items.First(i => i.Key.Icon.name == "MM_Cone").Value.anchoredPosition);
+        }
+
+        [Fact]
+        public void AMirrorsBlindSpotLampIsGreenOrangeWithSomethingBesideAndRedWithTheBlinkerToThatSide()
+        {
+            HSCR_InGameScreen screen = Load();
+            var panels = screen.GetComponentsInChildren<IG_RearviewPanelHandler>(true);
+            Image left = panels.Single(p => !p.isRightRearview).BlindSpotImage, right = panels.Single(p => p.isRightRearview).BlindSpotImage;
+            Assert.False(left.gameObject.activeSelf);
+            Press("Ignition");
+            EngineLoop.Run(2);
+            Assert.Equal((true, HUDDefaultConstants.GreenColor), (left.gameObject.activeSelf, left.color));
+
+            Transform car = Resolve<IVehicleService>().MainVehicle.Model3D.transform;
+            new GameObject("Beside").AddComponent<BoxCollider>().transform.position = car.position + new Vector3(-2.5f, 0f, -3f);
+            EngineLoop.Run(2);
+            Assert.Equal((HUDDefaultConstants.OrangeColor, HUDDefaultConstants.GreenColor), (left.color, right.color));
+            Set("LeftBlinker", 1f, 3);
+            Assert.Equal((HUDDefaultConstants.RedColor, HUDDefaultConstants.GreenColor), (left.color, right.color));
+        }
+
+        [Fact]
         public void TheMessagePanelKeepsTheFourNewestOfFiveInfractionsAndTheyFadeOut()
         {
             HSCR_InGameScreen screen = Load();

@@ -1,10 +1,10 @@
-using System;
 using System.Collections.Generic;
 using AGXUnity;
 using Perception;
 using TellaDor.Configuration;
 using TellaDor.HUD;
 using TellaDor.Services;
+using TellaDor.Services.EnvironmentService;
 using TellaDor.Services.Orchestrator.Plugins.AlgorixPlugin;
 using TellaDor.SimulatorModes;
 using UnityEngine;
@@ -17,48 +17,11 @@ namespace Tests
 {
     public class VehiclePhysicsHelpersTests : EngineTest
     {
-        private class AreaSensor : IVehiclePerceptionController
-        {
-            public event Action OnConeCollision;
-            public event Action<bool> OnParkingSensorActivated;
-            public event Action<bool> OnExpansionJointSensorActivated;
-            public event Action<bool> OnEmergencyArea;
-            public event Action<bool> OnCeilingChanged;
-
-            public bool IsRoofed => false;
-
-            public float DistanceDetectedInParkingSensor => 0f;
-
-            public bool IsParkingSensorActivated => false;
-
-            public bool IsParkingSensorEnabled => false;
-
-            public bool IsEntityInParkingSensor => false;
-
-            public int ParkingSensorDistanceComparer => 0;
-
-            public void Area(bool inside) => OnEmergencyArea?.Invoke(inside);
-        }
-
-        private class Lookups : GroundMaterialManagerBase
-        {
-            public int count;
-
-            public override GroundMaterial GetGroundMaterial(VehicleBase vehicle, GroundMaterialHit groundHit)
-            {
-                count++;
-                return new GroundMaterial { physicMaterial = groundHit.physicMaterial };
-            }
-        }
-
         [Fact]
         public void AnEmergencyAreaBrakesTheCarDespiteTheThrottleUntilItIsLeft()
         {
             StartLoaded(Mode.Debug, "SCENARIO=Circuit", "VEHICLE_TYPE=Car");
-            var vehicle = Resolve<IVehicleService>().MainVehicle;
-            var car = (Vehicle)vehicle.Dynamics;
-            var sensor = new AreaSensor();
-            vehicle.GetComponentInVehicle<BrakingAreaForce>().Init(sensor, car);
+            var car = (Vehicle)Resolve<IVehicleService>().MainVehicle.Dynamics;
             Press("Ignition");
             Set("Clutch", 1f, 5);
             Press("GearUp");
@@ -66,11 +29,11 @@ namespace Tests
             Set("Throttle", 1f, 100);
             Assert.True(car.SpeedInKilometersPerHour() > 15f);
 
-            sensor.Area(true);
-            EngineLoop.Run(50);
+            var area = Trigger(VehiclePerceptionController.EmergencyAreaTag, car.transform.position + car.transform.forward * 17f, 30f);
+            EngineLoop.Run(60);
             Assert.True(car.SpeedInKilometersPerHour() < 2f);
 
-            sensor.Area(false);
+            area.transform.position += Vector3.up * 100f;
             float stopped = car.SpeedInKilometersPerHour();
             EngineLoop.Run(20);
             Assert.True(car.SpeedInKilometersPerHour() > stopped + 3f);
@@ -128,22 +91,25 @@ namespace Tests
         }
 
         [Fact]
-        public void AGroundMaterialIsLookedUpOnlyWhenTheHitsPhysicMaterialChanges()
+        public void TheWheelsTakeTheGroundOfThePhysicsEnvironmentLookedUpOnlyWhenItsPhysicMaterialChanges()
         {
-            Start(Mode.Debug, "SCENARIO=Circuit");
-            var manager = new GameObject("Ground").AddComponent<Lookups>();
-            var asphalt = new GroundMaterialHit { physicMaterial = new PhysicMaterial() };
-            var grass = new GroundMaterialHit { physicMaterial = new PhysicMaterial() };
-            var cached = new GroundMaterialHit();
-            GroundMaterial material = null;
+            StartLoaded(Mode.Debug, "SCENARIO=Circuit", "VEHICLE_TYPE=Car");
+            var car = (Vehicle)Resolve<IVehicleService>().MainVehicle.Dynamics;
+            var manager = Assert.IsType<ExtendedGroundMaterialManager>(car.groundMaterialManager);
+            var asphalt = new GroundMaterial { physicMaterial = new PhysicMaterial() };
+            var ice = new GroundMaterial { physicMaterial = new PhysicMaterial(), grip = 0.2f };
+            manager.groundMaterials.AddRange(new[] { asphalt, ice });
+            var ground = GameObject.Find("Ground").GetComponent<BoxCollider>();
+            ground.sharedMaterial = asphalt.physicMaterial;
+            EngineLoop.Run(2);
+            Assert.Same(asphalt, car.WheelStates()[0].groundMaterial);
 
-            manager.GetGroundMaterialCached(null, asphalt, ref cached, ref material);
-            manager.GetGroundMaterialCached(null, asphalt, ref cached, ref material);
-            Assert.Equal(1, manager.count);
-            Assert.Same(asphalt.physicMaterial, material.physicMaterial);
-            manager.GetGroundMaterialCached(null, grass, ref cached, ref material);
-            Assert.Equal(2, manager.count);
-            Assert.Same(grass.physicMaterial, material.physicMaterial);
+            manager.groundMaterials.Remove(asphalt);
+            EngineLoop.Run(2);
+            Assert.Same(asphalt, car.WheelStates()[0].groundMaterial);
+            ground.sharedMaterial = ice.physicMaterial;
+            EngineLoop.Run(2);
+            Assert.Same(ice, car.WheelStates()[0].groundMaterial);
         }
     }
 }

@@ -19,6 +19,7 @@ public class Car : IResourceBuilder
     {
         var gameObject = new GameObject("Car");
         gameObject.AddComponent<Vehicle>();
+        gameObject.AddComponent<Rigidbody>().mass = 1500f;
         AddBody(gameObject, new Vector3(1.8f, 1.5f, 4.2f));
         gameObject.AddComponent<BrakingAreaForce>();
         var hornPad = new GameObject("HornPad").AddComponent<TellaDor.Services.VR.VehicleMovableAxisButton>();
@@ -54,7 +55,7 @@ public class Car : IResourceBuilder
         body.AddComponent<VehicleMeshDescriptor>().mainSkinnedMesh = body.AddComponent<SkinnedMeshRenderer>();
         body.GetComponent<SkinnedMeshRenderer>().sharedMesh = new Mesh { vertices = new[] { size * -0.5f, size * 0.5f } };
         body.GetComponent<SkinnedMeshRenderer>().sharedMesh.RecalculateBounds();
-        body.AddComponent<BoxCollider>().size = size;
+        vehicle.AddComponent<BoxCollider>().size = size;
         vehicle.AddComponent<VehicleInstance>();
         vehicle.AddComponent<Perception.VehiclePerceptionController>();
         vehicle.AddComponent<UnityEngine.Networking.NetworkIdentity>();
@@ -79,7 +80,8 @@ public class CarStatisticsFilter : IResourceBuilder
 }
 
 /// <summary>
-/// The infractions the car is checked for.
+/// The infractions the car is checked for, among them its collisions and braking hard where the
+/// road holds less: aquaplaning (rain with the AQUAPLANING modifier) and an icy track.
 /// </summary>
 [ResourceAsset("Vehicles/CarInfractionFilter")]
 public class CarInfractionFilter : IResourceBuilder
@@ -89,7 +91,8 @@ public class CarInfractionFilter : IResourceBuilder
         var filter = ScriptableObject.CreateInstance<InfractionFilter>();
         filter.ApplicableInfractions = new List<InfractionId>
         {
-            InfractionId.WrongGearShift, InfractionId.AggressiveDriving, InfractionId.DirectionChangeOnSlope
+            InfractionId.WrongGearShift, InfractionId.AggressiveDriving, InfractionId.DirectionChangeOnSlope, InfractionId.Collision,
+            InfractionId.BrakeOnAquaplaning, InfractionId.BrakeOnIcyTrack
         };
         return filter;
     }

@@ -33,6 +33,15 @@ namespace TellaDor.Configuration
         [XmlAttribute]
         public bool EnableAlgoryx;
 
+        /// <summary>Whether the product's scenery has a deformable surface, whose environment the
+        /// environment installer then creates.</summary>
+        [XmlAttribute]
+        public bool HasDeformableSurface;
+
+        /// <summary>Whether the in-game screen of a replay has the observer's panels.</summary>
+        [XmlAttribute]
+        public bool ProductHasObserverPanel;
+
         /// <summary>
         /// The sound banks loaded for the whole run: the one every product shares and the product's
         /// own.

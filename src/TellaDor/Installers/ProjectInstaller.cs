@@ -34,6 +34,9 @@ namespace TellaDor.Installers
             { "TellaDor.HUD.HDES_IG_WeatherAndTime", "TellaDor.HUD.HCOM_IG_WeatherAndTime" },
             { "TellaDor.HUD.HDES_IG_GoalsPanel", "TellaDor.HUD.HCOM_IG_GoalsPanel" },
             { "TellaDor.HUD.HDES_IG_InstructorPanel", "TellaDor.HUD.HCOM_IG_InstructorPanel" },
+            { "TellaDor.HUD.HDES_IG_MinimapPanel", "TellaDor.HUD.HCOM_IG_MinimapPanel" },
+            { "TellaDor.HUD.HDES_IG_ObserverPanel", "TellaDor.HUD.HCOM_IG_ObserverPanel" },
+            { "TellaDor.HUD.HDES_IG_PO_SlopePanel", "TellaDor.HUD.HCOM_IG_PO_SlopePanel" },
             { "TellaDor.HUD.HDES_IG_LoadPanel", "TellaDor.HUD.HCOM_IG_LoadPanel" },
             { "TellaDor.HUD.HDES_PI_Value", "TellaDor.HUD.HCOM_PI_Value" },
             { "TellaDor.HUD.HDES_PI_TrafficIntensity", "TellaDor.HUD.HCOM_PI_TrafficIntensity" },
@@ -118,6 +121,9 @@ namespace TellaDor.Installers
             Container.BindInterfacesTo<GlobalAudioService>().FromNewComponentOnNewGameObject().AsSingle();
             Container.BindInterfacesTo<GlobalAudioStarter>().AsSingle();
             Container.Bind<ReplayFileManager>().AsSingle();
+            Container.Bind<IInputMapService>().To<InputMapService>().AsSingle();
+            Container.Bind<IFingerprintService>().To<FingerprintService>().AsSingle();
+            Container.Bind<IHeadTrackingService>().To<HeadTrackingService>().AsSingle();
         }
     }
 }

@@ -1,23 +1,42 @@
+using System.Linq;
+using Rewired;
+using UnityEngine;
+
 namespace TellaDor.Services
 {
-    /// <summary>
-    /// Whether the keyboard and mouse input maps are on: the editor turns them off while a panel
-    /// takes the typing and the clicks.
-    /// </summary>
     public class InputMapService : IInputMapService
     {
-        public bool KeyboardMapEnabled { get; private set; } = true;
-
-        public bool MouseMapEnabled { get; private set; } = true;
-
         public void SetKeyboardMapEnabled(bool enabled)
         {
-            KeyboardMapEnabled = enabled;
+            ReInput.players.Players.ToList().ForEach(p => p.controllers.maps.SetAllMapsEnabled(enabled, ControllerType.Keyboard));
         }
 
         public void SetMouseMapEnabled(bool enabled)
         {
-            MouseMapEnabled = enabled;
+            ReInput.players.Players.ToList().ForEach(p => p.controllers.maps.SetAllMapsEnabled(enabled, ControllerType.Mouse));
+        }
+
+        public bool IsPlayerEnabled(string playerName)
+        {
+            Player player = ReInput.players.GetPlayer(playerName);
+            return ObjectUtil.IsNotNull(player) && player.isPlaying;
+        }
+
+        public void SetLayoutEnabled(string layoutName)
+        {
+            foreach (Player player in ReInput.players.Players.Where(p => p.isPlaying))
+            {
+                foreach (ControllerMap map in player.controllers.maps.GetAllMaps(ControllerType.Keyboard))
+                {
+                    map.enabled = map.layoutName == layoutName;
+                }
+            }
+            Debug.Log("InputMapService: keyboard layout " + layoutName);
+        }
+
+        public void SetMapEnabled(string categoryName, bool enabled)
+        {
+            ReInput.players.Players.ToList().ForEach(p => p.controllers.maps.SetMapsEnabled(enabled, categoryName));
         }
     }
 }

@@ -18,6 +18,13 @@ namespace VehicleDynamics.Components
 
         public event Action<GeometryContact, Tags[]> OnAlgoryxCollision;
 
+        /// <summary>
+        /// The contacts of the body's Unity colliders, beside the AGX ones.
+        /// </summary>
+        public event Action<CollisionData> OnVehicleCollision;
+        public event Action<Collider> OnVehicleRawCollision;
+        public event Action<Collider> OnVehicleTrigger;
+
         public float Mass => mass;
 
         /// <summary>
@@ -45,6 +52,14 @@ namespace VehicleDynamics.Components
         {
             Body?.Native?.addForce(transform.TransformDirection(force).ToHandedVec3());
         }
+
+        private void OnCollisionEnter(Collision collision)
+        {
+            OnVehicleRawCollision?.Invoke(collision.collider);
+            OnVehicleCollision?.Invoke(new CollisionData { LastContactedCollider = collision.collider });
+        }
+
+        private void OnTriggerEnter(Collider other) => OnVehicleTrigger?.Invoke(other);
 
         private void Start()
         {

@@ -16,5 +16,10 @@ namespace TellaDor.Services.SceneryService
         /// view zooms.
         /// </summary>
         public HeightRange Height = new HeightRange();
+
+        /// <summary>
+        /// The middle of the scenery, over which the minimap is centred.
+        /// </summary>
+        public Vector3 SceneryCentre;
     }
 }
