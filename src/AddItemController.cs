@@ -37,6 +37,15 @@ public class AddItemController : PanelController
     }
 
     /// <summary>
+    /// Starts the user vehicle's route on the traffic lanes.
+    /// </summary>
+    public void AddUserVehicleRoute()
+    {
+        EnablePanel(false);
+        _tmSceneService.CreateUserVehicleRoute();
+    }
+
+    /// <summary>
     /// Starts a free route where the scene was clicked; the next clicks add its nodes.
     /// </summary>
     public void AddFreeRoute()

@@ -224,8 +224,13 @@ namespace Tests
             var second = new TSLaneInfo { points = Points(new Vector3(5, 0, 25), new Vector3(15, 0, 25), new Vector3(25, 0, 25)) };
             Object.FindObjectOfType<TSMainManager>().lanes = new[] { first, second };
             RunUntil(() => loaded);
-            Resolve<TrainingManagerEditorSceneService>().CreateUserVehicleRoute();
-            EngineLoop.Step();
+        }
+
+        private void StartRoute()
+        {
+            StartWithLanes();
+            ClickAt(1200, 540);
+            Click("UserRouteButton");
         }
 
         private static TSPoints[] Points(params Vector3[] points)
@@ -242,7 +247,7 @@ namespace Tests
         [Fact]
         public void AUserVehicleRouteIsBuiltFromTheLanesAndStartsTheExercise()
         {
-            StartWithLanes();
+            StartRoute();
             Assert.Equal(6, Object.FindObjectsOfType<AlignLeaf>().Length);
 
             ClickLeaf<AlignLeaf>(new Vector3(0, 0, 10));
@@ -262,7 +267,7 @@ namespace Tests
         [Fact]
         public void ARouteStartedOnTheLastPointOfALaneGoesOnOnlyByItsConnectors()
         {
-            StartWithLanes();
+            StartRoute();
             ClickLeaf<AlignLeaf>(new Vector3(0, 0, 20));
 
             Assert.Single(Object.FindObjectsOfType<LaneWithOnlyStartNode>());
@@ -272,6 +277,23 @@ namespace Tests
             ClickLeaf<Leaf>(new Vector3(15, 0, 25));
             Click("ConfirmRouteButton");
             Assert.Equal(new[] { new Vector3(0, 0, 20), new Vector3(0, 0, 20), new Vector3(5, 0, 25), new Vector3(5, 0, 25), new Vector3(15, 0, 25) }, Exercise.Routes.userVehicle.Select(p => p.position));
+        }
+
+        [Fact]
+        public void ATrafficRouteJoinsTheExercisesTrafficForItsVehiclesAndLeavesTheUserVehicleRoute()
+        {
+            StartWithLanes();
+            Resolve<TrainingManagerEditorSceneService>().CreateTrafficRoute(new[] { VehicleFactory.TrafficVehicleInfo.Id.Ambulance });
+            EngineLoop.Run(4);
+            ClickLeaf<AlignLeaf>(new Vector3(5, 0, 25));
+            ClickLeaf<Leaf>(new Vector3(25, 0, 25));
+            Click("ConfirmRouteButton");
+
+            var traffic = Assert.Single(Exercise.Routes.traffic);
+            Assert.Equal(new[] { (int)VehicleFactory.TrafficVehicleInfo.Id.Ambulance }, traffic.info.vehicleType);
+            Assert.Equal(new[] { new Vector3(5, 0, 25), new Vector3(15, 0, 25), new Vector3(25, 0, 25) }, traffic.Select(p => p.position));
+            Assert.False(Exercise.Routes.userVehicle.HasPoints);
+            Assert.Empty(Exercise.SpawnPoints);
         }
     }
 }

@@ -45,6 +45,7 @@ public class TrainingManagerEditorMenuPrefab : IResourceBuilder
         Serialize(menu, "buildingsLayerIcon", EditorPrefabs.Button(canvas.transform, "BuildingsButton", "Buildings", menu, "ToggleBuildings").GetComponent<Image>());
         EditorPrefabs.Button(canvas.transform, "CloseButton", "Close", menu, "ShowClosePopup");
         goals.TableTmExerciseGoals = HudPrefabs.Child(canvas.transform, "GoalsTable").AddComponent<TableExerciseGoals>();
+        HudPrefabs.Child(canvas.transform, "Cursor").AddComponent<CursorController>();
 
         AddItemMenu(root);
         Dialog(root);
@@ -85,6 +86,7 @@ public class TrainingManagerEditorMenuPrefab : IResourceBuilder
         addItem.LogSimAssetButton.SetActive(false);
         EditorPrefabs.Button(addItem.panel.transform, "CircuitLineButton", "Circuit line", addItem, "AddCircuitLine");
         EditorPrefabs.Button(addItem.panel.transform, "FreeRouteButton", "Free route", addItem, "AddFreeRoute");
+        EditorPrefabs.Button(addItem.panel.transform, "UserRouteButton", "User vehicle route", addItem, "AddUserVehicleRoute");
     }
 
     private static void Dialog(GameObject root)

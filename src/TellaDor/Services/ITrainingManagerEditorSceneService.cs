@@ -20,6 +20,8 @@ namespace TellaDor.Services
 
         void crateFreeRoute(Vector3 initPos);
 
+        void CreateUserVehicleRoute();
+
         void Undo();
 
         void Redo();
