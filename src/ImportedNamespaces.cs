@@ -1,5 +1,5 @@
-// Namespaces the audio scripts import with nothing called from them: the utilities they call
-// (MathUtils, the null checks) are global and the configuration is TellaDor.Configuration.
+// Namespaces that scripts import with nothing called from them: the utilities they call
+// (MathUtils, the null checks, the data bus) are global or in TellaDor, the configuration is TellaDor.Configuration.
 namespace CommonUtils
 {
 }
@@ -17,5 +17,33 @@ namespace Configuration
 }
 
 namespace TellaDor.FSM.Global
+{
+}
+
+namespace TellaDor.DataBus
+{
+}
+
+namespace TellaDor.Systems.Datasource
+{
+}
+
+namespace TellaDor.Common.Data
+{
+}
+
+namespace TellaDor.Environment.Weather
+{
+}
+
+namespace TellaDor.Models
+{
+}
+
+namespace Dependencies.Sirenix.OdinInspector
+{
+}
+
+namespace TellaDor.Services.Keyboard
 {
 }

@@ -25,9 +25,21 @@ public class VehicleWiperManager : MonoBehaviour, IVehicleWiperManager
         _input.UnsubscribeButtonPressed(OnWiperPressed, _action);
     }
 
+    public event System.Action<Animator> OnPlayWiper;
+
+    public event System.Action OnStopWiper;
+
     private void OnWiperPressed(InputEventData data)
     {
         _status = (_status + 1) % (speedSteps + 1);
+        if (_status == 1)
+        {
+            OnPlayWiper?.Invoke(GetComponent<Animator>());
+        }
+        else if (_status == 0)
+        {
+            OnStopWiper?.Invoke();
+        }
     }
 
     public int GetWiperStatus()

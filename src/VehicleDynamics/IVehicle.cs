@@ -47,6 +47,16 @@ namespace VehicleDynamics
         bool IsManual();
 
         GearboxAutomaticGear GetAutomaticMode();
+
+        /// <summary>
+        /// A gear change is under way.
+        /// </summary>
+        bool IsShifting();
+
+        /// <summary>
+        /// The automatic gearbox is held in a gear by the driver for a while.
+        /// </summary>
+        bool IsTemporalMode { get; }
     }
 
     /// <summary>

@@ -189,6 +189,11 @@ namespace VehicleDynamics
     public partial interface IRampControl
     {
         int Status { get; }
+
+        /// <summary>
+        /// The ramp could not retract.
+        /// </summary>
+        event System.Action OnRetractingFailed;
     }
 
     /// <summary>

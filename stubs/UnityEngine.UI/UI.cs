@@ -12,6 +12,8 @@ namespace UnityEngine.UI
 
         public Material material { get; set; }
 
+        public RectTransform rectTransform => transform as RectTransform;
+
         public CanvasRenderer canvasRenderer { get; } = new CanvasRenderer();
 
         public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale)

@@ -45,5 +45,9 @@ namespace TellaDor.Configuration
         /// <summary>The scenario the value belongs to, for values that differ per scenario.</summary>
         [XmlAttribute]
         public string Reference;
+
+        /// <summary>The name of the value's icon in the sprite atlases.</summary>
+        [XmlAttribute]
+        public string Icon;
     }
 }

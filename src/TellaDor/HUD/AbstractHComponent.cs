@@ -16,6 +16,11 @@ namespace TellaDor.HUD
 
         protected IHScreen _screen;
 
+        /// <summary>
+        /// The descriptor the component was initialized with.
+        /// </summary>
+        protected IHComponentDescriptor ComponentDescriptor { get; private set; }
+
         protected ILocalizationService Localization
         {
             get { return _localization; }
@@ -24,6 +29,7 @@ namespace TellaDor.HUD
         public virtual void InitializeComponent(IHScreen screen, IHComponentDescriptor descriptor)
         {
             _screen = screen;
+            ComponentDescriptor = descriptor;
         }
 
         public virtual void ShowComponent(object screenData)
@@ -116,11 +122,41 @@ namespace TellaDor.HUD
         }
 
         /// <summary>
+        /// A drum counter of four digits: one lamp per figure 0 to 9 for each digit, and the drums
+        /// of the last three that roll as the value grows.
+        /// </summary>
+        [System.Serializable]
+        public class LedBikeKilometer
+        {
+            public RectTransform UnitSlider;
+            public RectTransform TenSlider;
+            public RectTransform HundredSlider;
+            public UnityEngine.UI.Image[] NumbersUnit;
+            public UnityEngine.UI.Image[] NumbersTen;
+            public UnityEngine.UI.Image[] NumbersHundred;
+            public UnityEngine.UI.Image[] NumbersUnitThousand;
+        }
+
+        /// <summary>
+        /// A drum counter of six digits.
+        /// </summary>
+        [System.Serializable]
+        public class LedExtendedBikeKilometer : LedBikeKilometer
+        {
+            public UnityEngine.UI.Image[] NumbersTenThousand;
+            public UnityEngine.UI.Image[] NumbersHundredThousand;
+        }
+
+        /// <summary>
         /// The images that show one vehicle type.
         /// </summary>
         [System.Serializable]
         public class VehicleGroup
         {
+            public UnityEngine.UI.Image vehicleImage;
+            public UnityEngine.UI.Image FrontWheel;
+            public UnityEngine.UI.Image Ramp;
+            public UnityEngine.UI.Image[] vehicleDoors;
         }
     }
 

@@ -20,7 +20,7 @@ namespace TellaDor.HUD
             _targetKey = DriverTargetService.TargetKey.Tachometer;
 
             base.InitializeComponent(screen, descriptor);
-            _tachometerDescriptor._unitsText.text = $"rpm{Environment.NewLine}x{_dashboardSettings.TextPercentage}";
+            _tachometerDescriptor._unitsText.text = $"rpm{System.Environment.NewLine}x{_dashboardSettings.TextPercentage}";
 
             if(_tachometerDescriptor._hasCircles)
                 CreateRPMLabels();

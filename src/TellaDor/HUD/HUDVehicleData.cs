@@ -12,6 +12,15 @@ namespace TellaDor.HUD
         /// Gearbox positions per shown gear (2 on a split gearbox: a short and a long half).
         /// </summary>
         public int multiplier = 1;
+        /// <summary>
+        /// The gearbox's first two positions are a low range, shown "L".
+        /// </summary>
+        public bool logear;
+        /// <summary>
+        /// The fuel and heat needles stay within their scales.
+        /// </summary>
+        public bool keepGasolineAngleInBounds;
+        public bool keepHeatAngleInBounds;
         public GameObject AdditionalIGPanel;
         public GameObject instructorEventsPanel;
         public GameObject InGameScreenVR;

@@ -4,6 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using TellaDor.Services;
 using VehicleDynamics;
+using Breakdown = VehicleDynamics.Breakdown;
 using Zenject;
 
 namespace TellaDor.HUD
@@ -563,7 +564,7 @@ namespace TellaDor.HUD
 
                 // Each exclusive breakdown records its code even when the cockpit gate blocks
                 // drawing, so a later DisplayIndicators can still restore the correct lamp.
-                if (Breakdown.Id.MisalignedWheel == ((Breakdown.Breakdown)dataBusObject.Value).Id)
+                if (Breakdown.Id.WheelMisalignment == ((Breakdown.Breakdown)dataBusObject.Value).Id)
                 {
                     if (breakDownState) { currentVehicleBreakdown = 0; }
                     else { currentVehicleBreakdown = -1; }

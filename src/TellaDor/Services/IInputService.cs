@@ -2,7 +2,7 @@ using System;
 
 namespace TellaDor.Services
 {
-    public interface IInputService
+    public interface IInputService : IService
     {
         int GetActionId(string action);
 

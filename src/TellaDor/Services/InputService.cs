@@ -24,6 +24,17 @@ namespace TellaDor.Services
         /// <summary>
         /// The id of the named action, or -1 when Rewired has no such action.
         /// </summary>
+        public string ServiceName => "InputService";
+
+        /// <summary>
+        /// Ready from the start: the player is looked up at its first read.
+        /// </summary>
+        public bool IsServiceReady => true;
+
+        public event ServiceReady OnServiceReady;
+
+        public event ServiceInitializationFailed OnServiceFailed;
+
         public int GetActionId(string action)
         {
             var found = ReInput.mapping.GetAction(action);

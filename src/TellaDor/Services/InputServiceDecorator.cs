@@ -20,6 +20,22 @@ namespace TellaDor.Services
         {
         }
 
+        public string ServiceName => _inputService.ServiceName;
+
+        public bool IsServiceReady => _inputService.IsServiceReady;
+
+        public event ServiceReady OnServiceReady
+        {
+            add { _inputService.OnServiceReady += value; }
+            remove { _inputService.OnServiceReady -= value; }
+        }
+
+        public event ServiceInitializationFailed OnServiceFailed
+        {
+            add { _inputService.OnServiceFailed += value; }
+            remove { _inputService.OnServiceFailed -= value; }
+        }
+
         public virtual int GetActionId(string action) => _inputService.GetActionId(action);
 
         public virtual bool GetButton(int actionId) => _inputService.GetButton(actionId);

@@ -8,7 +8,13 @@ namespace VehicleDynamics.Breakdown
         Overheating,
         NoFuel,
         DoorBroken,
-        LightsFailure
+        LightsFailure,
+        WheelMisalignment,
+        Puncture,
+        SuspensionFailure,
+        ClutchBroken,
+        BrakeFailure,
+        SteeringBroken
     }
 
     /// <summary>

@@ -1,0 +1,11 @@
+namespace VehicleDynamics.BrakeAssistantDevice
+{
+    /// <summary>
+    /// Whether the brake assistant is watching the way ahead.
+    /// </summary>
+    public enum Status
+    {
+        ENABLED,
+        DISABLED
+    }
+}
