@@ -19,7 +19,8 @@ public class RewiredInputManager : IResourceBuilder
     private static readonly string[] Actions =
     {
         "Steer", "Throttle", "Brake", "Clutch", "GearUp", "GearDown", "Ignition", "Warning", "SideLight", "DippedBeam",
-        "FullBeam", "LeftBlinker", "RightBlinker", "FrontFog", "RearFog", "HandBrake", "Wipers", "KeyOn"
+        "FullBeam", "LeftBlinker", "RightBlinker", "FrontFog", "RearFog", "HandBrake", "Wipers", "KeyOn",
+        "Retarder", "Transfer", "DifferentialLock"
     };
 
     /// <summary>
@@ -30,7 +31,8 @@ public class RewiredInputManager : IResourceBuilder
         { 120, "CameraDriving" }, { 121, "CameraExternal" }, { 122, "CameraTraffic" }, { 123, "CameraScene" }, { 124, "CameraCinematic" },
         { 125, "CameraConfiguration" }, { RewiredActions.TrafficNone, "TrafficNone" }, { RewiredActions.TrafficLow, "TrafficLow" },
         { RewiredActions.TrafficModerate, "TrafficModerate" }, { RewiredActions.TrafficHigh, "TrafficHigh" },
-        { 370, "Horizontal" }, { 371, "Vertical" }, { 372, "Horizontal2" }, { 373, "Vertical2" }, { 374, "RightMouse" }, { 375, "Shift" } };
+        { 370, "Horizontal" }, { 371, "Vertical" }, { 372, "Horizontal2" }, { 373, "Vertical2" }, { 374, "RightMouse" }, { 375, "Shift" },
+        { 448, "FrontWorkLight" }, { 449, "BackWorkLight" } };
 
     /// <summary>
     /// The instructor's environment and user behaviour actions.

@@ -62,7 +62,7 @@ namespace UnityEngine.UI
             {
                 text.AppendLine("  " + System.Text.RegularExpressions.Regex.Replace(tmpLine.text, "<[^>]*>", string.Empty));
             }
-            else if (image != null && (image.sprite != null || image.material != null))
+            else if (image != null && image.enabled && image.color.a > 0f && (image.sprite != null || image.material != null))
             {
                 text.AppendLine("  (image " + (image.sprite != null ? image.sprite.name : image.material.name) + ")");
             }

@@ -15,14 +15,23 @@ public class Car : IResourceBuilder
 {
     public Object Build()
     {
-        var gameObject = new GameObject("Car");
+        return Create("Car", new Vector3(1.8f, 1.5f, 4.2f), new Vector3(-0.35f, 1.2f, 0.1f));
+    }
+
+    /// <summary>
+    /// A user vehicle built like the car, with a body of the given size and the driver's seat
+    /// at the given place.
+    /// </summary>
+    public static GameObject Create(string name, Vector3 size, Vector3 driverSeat)
+    {
+        var gameObject = new GameObject(name);
         gameObject.AddComponent<Vehicle>();
         var body = new GameObject("Body");
         body.transform.SetParent(gameObject.transform, false);
         body.AddComponent<VehicleMeshDescriptor>().mainSkinnedMesh = body.AddComponent<SkinnedMeshRenderer>();
-        body.GetComponent<SkinnedMeshRenderer>().sharedMesh = new Mesh { vertices = new[] { new Vector3(-0.9f, -0.75f, -2.1f), new Vector3(0.9f, 0.75f, 2.1f) } };
+        body.GetComponent<SkinnedMeshRenderer>().sharedMesh = new Mesh { vertices = new[] { -size / 2f, size / 2f } };
         body.GetComponent<SkinnedMeshRenderer>().sharedMesh.RecalculateBounds();
-        body.AddComponent<BoxCollider>().size = new Vector3(1.8f, 1.5f, 4.2f);
+        body.AddComponent<BoxCollider>().size = size;
         gameObject.AddComponent<VehicleInstance>();
         gameObject.AddComponent<Perception.VehiclePerceptionController>();
         gameObject.AddComponent<BrakingAreaForce>();
@@ -36,7 +45,7 @@ public class Car : IResourceBuilder
         hornPad.pressedPosition = 10f;
         hornPad.buttonAxis = Axis.X;
         hornPad.transformToMove = hornPad.transform;
-        CarExternalCameras.AddPivot(gameObject, "Driver", TellaDor.Services.AWSCamera.PIVOT_TYPE.DRIVING, new Vector3(-0.35f, 1.2f, 0.1f));
+        CarExternalCameras.AddPivot(gameObject, "Driver", TellaDor.Services.AWSCamera.PIVOT_TYPE.DRIVING, driverSeat);
         return gameObject;
     }
 }
@@ -77,8 +86,16 @@ public class CarHudData : IResourceBuilder
 {
     public Object Build()
     {
+        return Create("CarDashboard");
+    }
+
+    /// <summary>
+    /// The HUD data of a vehicle whose dashboard is the named panel on the in-game screen.
+    /// </summary>
+    public static HUDVehicleData Create(string dashboard)
+    {
         var hudData = ScriptableObject.CreateInstance<HUDVehicleData>();
-        hudData.AdditionalIGPanel = Resources.Load<GameObject>("CarDashboard");
+        hudData.AdditionalIGPanel = Resources.Load<GameObject>(dashboard);
         hudData.instructorEventsPanel = Resources.Load<GameObject>("InstructorEventsPanel");
         return hudData;
     }
@@ -124,7 +141,7 @@ public class CarLights : IResourceBuilder
         return gameObject;
     }
 
-    private static Light[] Lamps(GameObject parent, string name)
+    public static Light[] Lamps(GameObject parent, string name)
     {
         var lamp = new GameObject(name);
         lamp.transform.SetParent(parent.transform, false);

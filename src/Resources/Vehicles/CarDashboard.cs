@@ -43,19 +43,12 @@ public class CarDashboardPrefab : IResourceBuilder
         tachometer._circleOTransform = HudPrefabs.Child(tachometer, "Orange").AddComponent<Image>().transform;
         tachometer._circleRTransform = HudPrefabs.Child(tachometer, "Red").AddComponent<Image>().transform;
         var lights = HudPrefabs.Child(root.transform, "Lights").AddComponent<HDES_TP_Lights>();
-        lights.PositionLights = Lamp(lights, "Position");
-        lights.BeamLights = Lamp(lights, "Beam");
-        lights.FullBeamLights = Lamp(lights, "FullBeam");
-        lights.LeftBlinker = Lamp(lights, "LeftBlinker");
-        lights.RightBlinker = Lamp(lights, "RightBlinker");
+        lights.PositionLights = DashboardPanels.Lamp(lights, "Position");
+        lights.BeamLights = DashboardPanels.Lamp(lights, "Beam");
+        lights.FullBeamLights = DashboardPanels.Lamp(lights, "FullBeam");
+        lights.LeftBlinker = DashboardPanels.Lamp(lights, "LeftBlinker");
+        lights.RightBlinker = DashboardPanels.Lamp(lights, "RightBlinker");
         return root;
-    }
-
-    private static Image Lamp(Component panel, string name)
-    {
-        var lamp = HudPrefabs.Child(panel, name).AddComponent<Image>();
-        lamp.sprite = Resources.Load<Sprite>("Dashboard/" + name);
-        return lamp;
     }
 
     private static void Gauge(HDES_Dashboard gauge)

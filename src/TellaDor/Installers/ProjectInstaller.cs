@@ -52,7 +52,31 @@ namespace TellaDor.Installers
             { "TellaDor.HUD.HDES_ControlPanel", "TellaDor.HUD.HCOM_ControlPanel" },
             { "TellaDor.HUD.HDES_AcceleratorDescriptor", "TellaDor.HUD.HCOM_AcceleratorHandler" },
             { "TellaDor.HUD.HDES_BrakeDescriptor", "TellaDor.HUD.HCOM_BrakeHandler" },
-            { "TellaDor.HUD.HDES_ClutchDescriptor", "TellaDor.HUD.HCOM_ClutchHandler" }
+            { "TellaDor.HUD.HDES_ClutchDescriptor", "TellaDor.HUD.HCOM_ClutchHandler" },
+            { "TellaDor.HUD.HDES_TP_Gear", "TellaDor.HUD.TPGearHandler" },
+            { "TellaDor.HUD.HDES_TP_LedRPM", "TellaDor.HUD.TPLedRPMHandler" },
+            { "TellaDor.HUD.HDES_TP_Velocity", "TellaDor.HUD.TPVelocityHandler" },
+            { "TellaDor.HUD.HDES_TP_RPM", "TellaDor.HUD.TPRPMHandler" },
+            { "TellaDor.HUD.HDES_TP_PressionHeatBatteryOthers", "TellaDor.HUD.TPPressionHeatBateryAndOthersHandler" },
+            { "TellaDor.HUD.HDES_TP_RetarderAbsAsrOthers", "TellaDor.HUD.TPRetarderABSAndOthersHandler" },
+            { "TellaDor.HUD.HDES_TP_VehicleType", "TellaDor.HUD.TPVehicleTypeHandler" },
+            { "TellaDor.HUD.HDES_BrakeAssistant", "TellaDor.HUD.HCOM_BrakeAssistantHandler" },
+            { "TellaDor.HUD.HDES_BP_BikeFailures", "TellaDor.HUD.BPBikeFailuresHandler" },
+            { "TellaDor.HUD.HDES_BP_Gasoline", "TellaDor.HUD.BPGasolineHandler" },
+            { "TellaDor.HUD.HDES_BP_Lights", "TellaDor.HUD.BPLightsHandler" },
+            { "TellaDor.HUD.HDES_BP_Odometers", "TellaDor.HUD.BPOdometersBikeHandler" },
+            { "TellaDor.HUD.HDES_BP_RPM", "TellaDor.HUD.BPRPMBikeHandler" },
+            { "TellaDor.HUD.HDES_DP_Failures", "TellaDor.HUD.DPFailuresHandler" },
+            { "TellaDor.HUD.HDES_DP_Indicators", "TellaDor.HUD.DPIndicatorsHandler" },
+            { "TellaDor.HUD.HDES_DP_Lights", "TellaDor.HUD.DPLightsHandler" },
+            { "TellaDor.HUD.HDES_PP_Failures", "TellaDor.HUD.PPFailuresHandler" },
+            { "TellaDor.HUD.HDES_PP_Indicators", "TellaDor.HUD.PPIndicatorsHandler" },
+            { "TellaDor.HUD.HDES_PP_Lights", "TellaDor.HUD.PPLightsHandler" },
+            { "TellaDor.HUD.HDES_IG_InclinometerPanel", "TellaDor.HUD.PPInclinometerHandler" },
+            { "TellaDor.HUD.HDES_BDZP_Lights", "TellaDor.HUD.BDZPLightsHandler" },
+            { "TellaDor.HUD.HDES_LSP_LightIndicators", "TellaDor.HUD.HCOM_LSP_LightIndicators" },
+            { "TellaDor.HUD.HDES_LSP_WaterHeatAndFuel", "TellaDor.HUD.HCOM_LSP_WaterHeatAndFuel" },
+            { "TellaDor.HUD.HDES_LSP_WeatherAndDayTime", "TellaDor.HUD.HCOM_LSP_WeatherAndDayTime" }
         };
 
         public Mode mode = Mode.Simulation;

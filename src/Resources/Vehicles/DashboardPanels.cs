@@ -1,0 +1,94 @@
+using System;
+using System.Reflection;
+using TellaDor.HUD;
+using TellaDor.HUD.Prefabs;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Builds a dashboard's panels: each panel a child holding its descriptor, whose lamps, texts,
+/// needles, bar segments and digit lamps are children named after the descriptor's fields.
+/// </summary>
+public static class DashboardPanels
+{
+    /// <summary>
+    /// A panel whose groups of lamps (bar gauges, figures 0 to 9 of a digit) have the given
+    /// number of lamps.
+    /// </summary>
+    public static T Panel<T>(GameObject root, string name, int segments = 10) where T : AbstractHComponentDescriptor
+    {
+        var panel = HudPrefabs.Child(root.transform, name).AddComponent<T>();
+        Fill(panel, panel, typeof(AbstractHComponentDescriptor), segments);
+        return panel;
+    }
+
+    public static Image Lamp(Component panel, string name)
+    {
+        var lamp = HudPrefabs.Child(panel, name).AddComponent<Image>();
+        lamp.sprite = Resources.Load<Sprite>("Dashboard/" + name);
+        return lamp;
+    }
+
+    /// <summary>
+    /// A needle that turns from minRotation at minValue to maxRotation at maxValue.
+    /// </summary>
+    public static void Scale(AbstractHComponentDescriptor.Needle needle, float minValue, float maxValue, float minRotation, float maxRotation)
+    {
+        needle.MinValue = minValue;
+        needle.MaxValue = maxValue;
+        needle.MinValueRotation = minRotation;
+        needle.MaxValueRotation = maxRotation;
+    }
+
+    public static void Scale(AbstractHComponentDescriptor.Bar bar, float minValue, float maxValue)
+    {
+        bar.MinValue = minValue;
+        bar.MaxValue = maxValue;
+    }
+
+    private static void Fill(object target, Component parent, Type baseType, int segments)
+    {
+        for (Type type = target.GetType(); type != null && type != baseType; type = type.BaseType)
+        {
+            foreach (FieldInfo field in type.GetFields(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly))
+            {
+                object value = Part(field.FieldType, field.Name, parent, field.GetValue(target), segments);
+                if (value != null)
+                {
+                    field.SetValue(target, value);
+                }
+            }
+        }
+    }
+
+    private static object Part(Type type, string name, Component parent, object current, int segments)
+    {
+        if (type == typeof(Image))
+        {
+            return Lamp(parent, name);
+        }
+        if (type == typeof(Text))
+        {
+            return HudPrefabs.Child(parent, name).AddComponent<Text>();
+        }
+        if (type == typeof(RectTransform) || type == typeof(Transform))
+        {
+            return HudPrefabs.Child(parent, name).transform;
+        }
+        if (type == typeof(Image[]))
+        {
+            var group = HudPrefabs.Child(parent, name);
+            var lamps = new Image[segments];
+            for (int i = 0; i < segments; i++)
+            {
+                lamps[i] = Lamp(group.transform, name + i);
+            }
+            return lamps;
+        }
+        if (current != null && type.IsDefined(typeof(SerializableAttribute), false))
+        {
+            Fill(current, HudPrefabs.Child(parent, name).transform, typeof(object), segments);
+        }
+        return null;
+    }
+}
