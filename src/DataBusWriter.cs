@@ -120,6 +120,7 @@ public class DataBusWriter : MonoBehaviour, IInitializeInScene, IFinalizeInScene
         AddWriter(ComponentWriter<IGearbox, GearboxWriter>.Create(bus, vehicleQuery));
         AddWriter(ComponentWriter<IKickstand, KickstandWriter>.Create(bus, vehicleQuery));
         AddWriter(ComponentWriter<IFuelTank, FuelTankWriter>.Create(bus, vehicleQuery));
+        AddWriter(ComponentWriter<IEngineTemperatures, EngineTemperaturesWriter>.Create(bus, vehicleQuery));
         AddWriter(ComponentWriter<IFifthWheel, FifthWheelWriter>.Create(bus, vehicleQuery));
         AddWriter(ComponentWriter<IGearPreselector, GearPreselectorWriter>.Create(bus, vehicleQuery));
         AddWriter(ComponentWriter<IAids, AidsWriter>.Create(bus, vehicleQuery));

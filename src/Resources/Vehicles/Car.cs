@@ -26,6 +26,7 @@ public class Car : IResourceBuilder
     {
         var gameObject = new GameObject(name);
         gameObject.AddComponent<Vehicle>();
+        gameObject.AddComponent<EngineCooling>();
         var body = new GameObject("Body");
         body.transform.SetParent(gameObject.transform, false);
         body.AddComponent<VehicleMeshDescriptor>().mainSkinnedMesh = body.AddComponent<SkinnedMeshRenderer>();

@@ -46,13 +46,18 @@ public static class DashboardPanels
         bar.MaxValue = maxValue;
     }
 
-    private static void Fill(object target, Component parent, Type baseType, int segments)
+    /// <summary>
+    /// The parts of a group (a needle, a bar, a counter) are named after the group, and a bar's
+    /// lamps after the bar alone.
+    /// </summary>
+    private static void Fill(object target, Component parent, Type baseType, int segments, string group = "")
     {
         for (Type type = target.GetType(); type != null && type != baseType; type = type.BaseType)
         {
             foreach (FieldInfo field in type.GetFields(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly))
             {
-                object value = Part(field.FieldType, field.Name, parent, field.GetValue(target), segments);
+                string name = target is AbstractHComponentDescriptor.Bar ? group : group + field.Name;
+                object value = Part(field.FieldType, name, parent, field.GetValue(target), segments);
                 if (value != null)
                 {
                     field.SetValue(target, value);
@@ -87,7 +92,7 @@ public static class DashboardPanels
         }
         if (current != null && type.IsDefined(typeof(SerializableAttribute), false))
         {
-            Fill(current, HudPrefabs.Child(parent, name).transform, typeof(object), segments);
+            Fill(current, HudPrefabs.Child(parent, name).transform, typeof(object), segments, name);
         }
         return null;
     }

@@ -1,0 +1,50 @@
+using TellaDor.HUD;
+using UnityEngine;
+using VehicleDynamics;
+
+/// <summary>
+/// The motorbike: five gears, a light body and a high-revving engine.
+/// </summary>
+[ResourceAsset("Vehicles/Bike")]
+public class Bike : IResourceBuilder
+{
+    public Object Build()
+    {
+        var gameObject = Car.Create("Bike", new Vector3(0.8f, 1.2f, 2.1f), new Vector3(0f, 1.3f, -0.2f));
+        var vehicle = gameObject.GetComponent<Vehicle>();
+        vehicle.mass = 250f;
+        vehicle.maxAcceleration = 4f;
+        vehicle.idleRpm = 1200f;
+        vehicle.maxRpm = 10000f;
+        vehicle.fuel = vehicle.fuelCapacity = 15f;
+        return gameObject;
+    }
+}
+
+[ResourceAsset("Vehicles/BikeHudData")]
+public class BikeHudData : IResourceBuilder
+{
+    public Object Build()
+    {
+        return CarHudData.Create("BikeDashboard");
+    }
+}
+
+/// <summary>
+/// The motorbike's dashboard on the in-game screen: rpm and fuel needles, the gear and the
+/// failure lamps, the lights' lamps and the odometers.
+/// </summary>
+[ResourceAsset("BikeDashboard")]
+public class BikeDashboardPrefab : IResourceBuilder
+{
+    public Object Build()
+    {
+        var root = new GameObject("BikeDashboard", typeof(RectTransform));
+        DashboardPanels.Scale(DashboardPanels.Panel<HDES_BP_RPM>(root, "RPM").RPMNeedle, 0f, 10000f, 120f, -120f);
+        DashboardPanels.Scale(DashboardPanels.Panel<HDES_BP_Gasoline>(root, "Gasoline").FuelNeedle, 0f, 1f, 45f, -45f);
+        DashboardPanels.Panel<HDES_BP_BikeFailures>(root, "Failures");
+        DashboardPanels.Panel<HDES_BP_Lights>(root, "Lights");
+        DashboardPanels.Panel<HDES_BP_Odometers>(root, "Odometers");
+        return root;
+    }
+}

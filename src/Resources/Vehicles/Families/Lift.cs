@@ -1,0 +1,65 @@
+using TellaDor.HUD;
+using UnityEngine;
+using VehicleDynamics;
+
+/// <summary>
+/// The lift: slow, two gears.
+/// </summary>
+[ResourceAsset("Vehicles/Lift")]
+public class Lift : IResourceBuilder
+{
+    public Object Build()
+    {
+        var gameObject = Car.Create("Lift", new Vector3(1.2f, 2.2f, 2.5f), new Vector3(0f, 1.9f, 0f));
+        var vehicle = gameObject.GetComponent<Vehicle>();
+        vehicle.maxGear = 2;
+        vehicle.mass = 3000f;
+        vehicle.maxAcceleration = 1f;
+        vehicle.speedPerGear = 2f;
+        vehicle.maxRpm = 3000f;
+        vehicle.fuel = vehicle.fuelCapacity = 40f;
+        return gameObject;
+    }
+}
+
+/// <summary>
+/// The lift's HUD data: its dashboard on the in-game screen, and the same panel as the lift
+/// dashboard screen's.
+/// </summary>
+[ResourceAsset("Vehicles/LiftHudData")]
+public class LiftHudData : IResourceBuilder
+{
+    public Object Build()
+    {
+        var hudData = CarHudData.Create("LiftDashboard");
+        hudData.vehicleDashboard = hudData.AdditionalIGPanel;
+        return hudData;
+    }
+}
+
+/// <summary>
+/// The lift's dashboard: warning lamps, the water temperature and fuel bars, the weather and
+/// daytime icons.
+/// </summary>
+[ResourceAsset("LiftDashboard")]
+public class LiftDashboardPrefab : IResourceBuilder
+{
+    public Object Build()
+    {
+        var root = new GameObject("LiftDashboard", typeof(RectTransform));
+        DashboardPanels.Panel<HDES_LSP_LightIndicators>(root, "LightIndicators");
+        var waterAndFuel = DashboardPanels.Panel<HDES_LSP_WaterHeatAndFuel>(root, "WaterHeatAndFuel", 2);
+        waterAndFuel.MaxWaterTemperature = 120f;
+        waterAndFuel.WaterWarningTemperature = 100f;
+        waterAndFuel.FuelWarningLevel = 0.15f;
+        var weather = DashboardPanels.Panel<HDES_LSP_WeatherAndDayTime>(root, "WeatherAndDayTime");
+        weather.WeatherImages = Sprites<TellaDor.Services.EnvironmentService.EnvironmentParams.TWeather>("LSP_Weather");
+        weather.DayTimeImages = Sprites<TellaDor.Services.EnvironmentService.EnvironmentParams.TDaytime>("LSP_Daytime");
+        return root;
+    }
+
+    private static Sprite[] Sprites<T>(string prefix) where T : System.Enum
+    {
+        return System.Array.ConvertAll((T[])System.Enum.GetValues(typeof(T)), value => Resources.Load<Sprite>(prefix + value));
+    }
+}
