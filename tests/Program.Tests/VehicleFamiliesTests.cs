@@ -1,0 +1,189 @@
+using System.Linq;
+using TellaDor;
+using TellaDor.HUD;
+using TellaDor.Services;
+using TellaDor.Services.Infraction;
+using TellaDor.SimulatorModes;
+using UnityEngine;
+using UnityEngine.UI;
+using VehicleDynamics.Breakdown;
+using Xunit;
+
+namespace Tests
+{
+    public class VehicleFamiliesTests : EngineTest
+    {
+        private T Load<T>(string vehicle) where T : AbstractHComponentDescriptor
+        {
+            Start(Mode.Debug, "SCENARIO=Circuit", "VEHICLE_TYPE=" + vehicle, "SESSION_TIME=90");
+            RunUntil(() => Object.FindObjectOfType<T>() != null);
+            EngineLoop.Run(5);
+            return Object.FindObjectOfType<T>();
+        }
+
+        private static bool Lit(Image image)
+        {
+            return image.color.a > 0f;
+        }
+
+        private static bool[] Lit(AbstractHComponentDescriptor.Bar bar)
+        {
+            return bar.BarComponents.Select(Lit).ToArray();
+        }
+
+        private static void StartInFirst()
+        {
+            Press("Ignition");
+            Set("Clutch", 1f, 3);
+            Press("GearUp");
+            Set("Clutch", 0f, 3);
+        }
+
+        [Fact]
+        public void TheTrucksGearReadoutFollowsTheGearboxAndItsBrakeAssistantWatchesWhileTheEngineRuns()
+        {
+            HDES_TP_Gear gear = Load<HDES_TP_Gear>("Truck");
+            HDES_BrakeAssistant brakeAssistant = Object.FindObjectOfType<HDES_BrakeAssistant>();
+            Assert.Equal("", gear.BigGears.Gear.text);
+
+            StartInFirst();
+            Assert.Equal(("1", "M"), (gear.BigGears.Gear.text, gear.Mode.text));
+            Assert.Equal(brakeAssistant.GreenColor, brakeAssistant.BrakeAssistant.color);
+            Set("Clutch", 1f, 2);
+            Press("GearUp");
+            Assert.Equal("2", gear.BigGears.Gear.text);
+        }
+
+        [Fact]
+        public void TheBikesGearTextShowsNeutralThenTheGearEngaged()
+        {
+            HDES_BP_BikeFailures failures = Load<HDES_BP_BikeFailures>("Bike");
+            Press("Ignition");
+            EngineLoop.Run(2);
+            Assert.Equal("N", failures.GearsText.text);
+            Assert.True(Lit(failures.Neutral));
+
+            Set("Clutch", 1f, 2);
+            Press("GearUp");
+            Assert.Equal("1", failures.GearsText.text);
+            Assert.False(Lit(failures.Neutral));
+        }
+
+        [Fact]
+        public void TheMiningTrucksRetarderBarFollowsTheRetarderSteps()
+        {
+            HDES_DP_Indicators indicators = Load<HDES_DP_Indicators>("MiningTruck");
+            Press("Ignition");
+            EngineLoop.Run(150);
+            Assert.Equal(new[] { false, false, false, false, false }, Lit(indicators.Retarder));
+
+            Press("Retarder");
+            Press("Retarder");
+            Press("Retarder");
+            Assert.Equal(new[] { true, true, true, false, false }, Lit(indicators.Retarder));
+            Assert.True(Lit(indicators.RetarderIcon));
+        }
+
+        [Fact]
+        public void ThePickupsLampsFollowTheTransferBoxAndTheDifferentialLock()
+        {
+            HDES_PP_Indicators indicators = Load<HDES_PP_Indicators>("Pickup");
+            Press("Ignition");
+            EngineLoop.Run(150);
+            Assert.Equal((true, false, false), (Lit(indicators.Transfer2H), Lit(indicators.Transfer4H), Lit(indicators.Differential)));
+
+            Press("Transfer");
+            Press("DifferentialLock");
+            Assert.Equal((false, true, true), (Lit(indicators.Transfer2H), Lit(indicators.Transfer4H), Lit(indicators.Differential)));
+            Assert.True(Lit(indicators.WheelFL));
+        }
+
+        [Fact]
+        public void TheBulldozersWorkLightLampsFollowItsWorkLights()
+        {
+            HDES_BDZP_Lights lights = Load<HDES_BDZP_Lights>("Bulldozer");
+            Press("Ignition");
+            EngineLoop.Run(150);
+            Assert.Equal((false, false), (Lit(lights.FrontLights), Lit(lights.BackLights)));
+
+            Set("FrontWorkLight", 1f, 3);
+            Assert.Equal((true, false), (Lit(lights.FrontLights), Lit(lights.BackLights)));
+        }
+
+        [Fact]
+        public void TheLiftsParkingBrakeLampAndWaterGaugeFollowTheVehicle()
+        {
+            HDES_LSP_LightIndicators lamps = Load<HDES_LSP_LightIndicators>("Lift");
+            HDES_LSP_WaterHeatAndFuel gauges = Object.FindObjectOfType<HDES_LSP_WaterHeatAndFuel>();
+            Press("Ignition");
+            EngineLoop.Run(5);
+            Assert.False(Lit(lamps.ParkingBreak));
+            float cold = gauges.WaterTemperatureBar.fillAmount;
+
+            Press("HandBrake");
+            Set("Throttle", 1f, 300);
+            Assert.True(Lit(lamps.ParkingBreak));
+            Assert.True(gauges.WaterTemperatureBar.fillAmount < cold);
+        }
+
+        [Fact]
+        public void TheMachinesFailureLampsShowWithTheEngineOffOnlyAtTheKeysFirstPosition()
+        {
+            HDES_DP_Failures failures = Load<HDES_DP_Failures>("MiningTruck");
+            IDataBusService bus = Resolve<IDataBusService>();
+            bus.Write(DataBusKey.BatteryFailure, true);
+            EngineLoop.Run(2);
+            Assert.False(Lit(failures.Battery));
+
+            Press("KeyOn");
+            EngineLoop.Run(150);
+            Assert.True(Lit(failures.Battery));
+            Assert.False(Lit(failures.EngineFailure));
+
+            Press("KeyOn");
+            EngineLoop.Run(2);
+            Assert.False(Lit(failures.Battery));
+        }
+
+        [Fact]
+        public void TheWaterGaugeReadsOverheatedDuringAnOverheatingBreakdown()
+        {
+            HDES_DP_Indicators indicators = Load<HDES_DP_Indicators>("MiningTruck");
+            IDataBusService bus = Resolve<IDataBusService>();
+            Press("Ignition");
+            EngineLoop.Run(150);
+            Assert.Equal(new[] { true, true, true, false, false }, Lit(indicators.WaterTemperatureBar));
+
+            bus.Write(DataBusKey.Breakdown, new Breakdown(Id.Overheating, true));
+            Assert.Equal(new[] { true, true, true, true, true }, Lit(indicators.WaterTemperatureBar));
+            bus.Write(DataBusKey.Breakdown, new Breakdown(Id.NoFuel, true));
+            Assert.Equal(new[] { true, true, true, true, true }, Lit(indicators.WaterTemperatureBar));
+            bus.Write(DataBusKey.Breakdown, new Breakdown(Id.Overheating, false));
+            Assert.Equal(new[] { true, true, true, false, false }, Lit(indicators.WaterTemperatureBar));
+        }
+
+        [Fact]
+        public void TheDifferentialInfractionCountsOnceWhenLockedAbove50KilometresPerHour()
+        {
+            Load<HDES_PP_Indicators>("Pickup");
+            IInfractionService infractions = Resolve<IInfractionService>();
+            IDataBusService bus = Resolve<IDataBusService>();
+            Press("DifferentialLock");
+            StartInFirst();
+            Set("Clutch", 1f, 2);
+            Press("GearUp");
+            Set("Clutch", 0f, 2);
+            Set("Throttle", 1f, 150);
+            Assert.True(bus.Read<float>(DataBusKey.Velocity) < 50f);
+            Assert.Equal(0, infractions.Count(InfractionId.Differential));
+
+            Press("DifferentialLock");
+            RunUntil(() => bus.Read<float>(DataBusKey.Velocity) > 52f);
+            Assert.Equal(0, infractions.Count(InfractionId.Differential));
+
+            Press("DifferentialLock");
+            EngineLoop.Run(50);
+            Assert.Equal(1, infractions.Count(InfractionId.Differential));
+        }
+    }
+}
