@@ -1,6 +1,5 @@
 using TellaDor.HUD;
 using UnityEngine;
-using VehicleDynamics;
 
 /// <summary>
 /// The motorbike: five gears, a light body and a high-revving engine.
@@ -10,14 +9,7 @@ public class Bike : IResourceBuilder
 {
     public Object Build()
     {
-        var gameObject = Car.Create("Bike", new Vector3(0.8f, 1.2f, 2.1f), new Vector3(0f, 1.3f, -0.2f));
-        var vehicle = gameObject.GetComponent<Vehicle>();
-        vehicle.mass = 250f;
-        vehicle.maxAcceleration = 4f;
-        vehicle.idleRpm = 1200f;
-        vehicle.maxRpm = 10000f;
-        vehicle.fuel = vehicle.fuelCapacity = 15f;
-        return gameObject;
+        return FamilyVehicle.Create("Bike", new Vector3(0.8f, 1.2f, 2.1f), new Vector3(0f, 1.3f, -0.2f), 250f, 5, 4f, 8f, 1200f, 10000f, 15f);
     }
 }
 

@@ -1,6 +1,5 @@
 using TellaDor.HUD;
 using UnityEngine;
-using VehicleDynamics;
 
 /// <summary>
 /// The bulldozer: slow, heavy, with front and back work lights.
@@ -10,16 +9,7 @@ public class Bulldozer : IResourceBuilder
 {
     public Object Build()
     {
-        var gameObject = Car.Create("Bulldozer", new Vector3(3.5f, 3.4f, 6f), new Vector3(0f, 2.8f, -0.5f));
-        var vehicle = gameObject.GetComponent<Vehicle>();
-        vehicle.maxGear = 3;
-        vehicle.mass = 20000f;
-        vehicle.maxAcceleration = 0.8f;
-        vehicle.speedPerGear = 1.2f;
-        vehicle.idleRpm = 700f;
-        vehicle.maxRpm = 2000f;
-        vehicle.fuel = vehicle.fuelCapacity = 400f;
-        return gameObject;
+        return FamilyVehicle.Create("Bulldozer", new Vector3(3.5f, 3.4f, 6f), new Vector3(0f, 2.8f, -0.5f), 20000f, 3, 0.8f, 1.2f, 700f, 2000f, 400f);
     }
 }
 

@@ -1,4 +1,26 @@
 using UnityEngine;
+using VehicleDynamics;
+
+/// <summary>
+/// A user vehicle of another family, built like the car with its own body, driver's seat and
+/// engine.
+/// </summary>
+public static class FamilyVehicle
+{
+    public static GameObject Create(string name, Vector3 size, Vector3 driverSeat, float mass, int maxGear, float maxAcceleration, float speedPerGear, float idleRpm, float maxRpm, float fuel)
+    {
+        var gameObject = Car.Create(name, size, driverSeat);
+        var vehicle = gameObject.GetComponent<Vehicle>();
+        vehicle.mass = mass;
+        vehicle.maxGear = maxGear;
+        vehicle.maxAcceleration = maxAcceleration;
+        vehicle.speedPerGear = speedPerGear;
+        vehicle.idleRpm = idleRpm;
+        vehicle.maxRpm = maxRpm;
+        vehicle.fuel = vehicle.fuelCapacity = fuel;
+        return gameObject;
+    }
+}
 
 /// <summary>
 /// The parts the other vehicle families share with the car: its lamps and its external camera

@@ -1,6 +1,5 @@
 using TellaDor.HUD;
 using UnityEngine;
-using VehicleDynamics;
 
 /// <summary>
 /// The lift: slow, two gears.
@@ -10,15 +9,7 @@ public class Lift : IResourceBuilder
 {
     public Object Build()
     {
-        var gameObject = Car.Create("Lift", new Vector3(1.2f, 2.2f, 2.5f), new Vector3(0f, 1.9f, 0f));
-        var vehicle = gameObject.GetComponent<Vehicle>();
-        vehicle.maxGear = 2;
-        vehicle.mass = 3000f;
-        vehicle.maxAcceleration = 1f;
-        vehicle.speedPerGear = 2f;
-        vehicle.maxRpm = 3000f;
-        vehicle.fuel = vehicle.fuelCapacity = 40f;
-        return gameObject;
+        return FamilyVehicle.Create("Lift", new Vector3(1.2f, 2.2f, 2.5f), new Vector3(0f, 1.9f, 0f), 3000f, 2, 1f, 2f, 800f, 3000f, 40f);
     }
 }
 

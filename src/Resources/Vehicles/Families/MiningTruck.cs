@@ -10,15 +10,7 @@ public class MiningTruck : IResourceBuilder
 {
     public Object Build()
     {
-        var gameObject = Car.Create("MiningTruck", new Vector3(6f, 6f, 11f), new Vector3(-1.8f, 4.5f, 3.5f));
-        var vehicle = gameObject.GetComponent<Vehicle>();
-        vehicle.maxGear = 6;
-        vehicle.mass = 40000f;
-        vehicle.maxAcceleration = 1f;
-        vehicle.speedPerGear = 2.5f;
-        vehicle.idleRpm = 700f;
-        vehicle.maxRpm = 2100f;
-        vehicle.fuel = vehicle.fuelCapacity = 1000f;
+        var gameObject = FamilyVehicle.Create("MiningTruck", new Vector3(6f, 6f, 11f), new Vector3(-1.8f, 4.5f, 3.5f), 40000f, 6, 1f, 2.5f, 700f, 2100f, 1000f);
         gameObject.AddComponent<SpeedControlDevice>().forcePerStep = 10000f;
         return gameObject;
     }

@@ -13,8 +13,7 @@ public class Pickup : IResourceBuilder
 {
     public Object Build()
     {
-        var gameObject = Car.Create("Pickup", new Vector3(1.9f, 1.8f, 5.3f), new Vector3(-0.4f, 1.5f, 0.3f));
-        gameObject.GetComponent<Vehicle>().mass = 2200f;
+        var gameObject = FamilyVehicle.Create("Pickup", new Vector3(1.9f, 1.8f, 5.3f), new Vector3(-0.4f, 1.5f, 0.3f), 2200f, 5, 3f, 8f, 800f, 6000f, 80f);
         gameObject.AddComponent<Transfer>();
         gameObject.AddComponent<UserVehiclePickup>().activeInclinometer = true;
         return gameObject;

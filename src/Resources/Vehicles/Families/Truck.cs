@@ -11,15 +11,7 @@ public class Truck : IResourceBuilder
 {
     public Object Build()
     {
-        var gameObject = Car.Create("Truck", new Vector3(2.5f, 3.6f, 9f), new Vector3(-0.6f, 2.5f, 3.8f));
-        var vehicle = gameObject.GetComponent<Vehicle>();
-        vehicle.maxGear = 8;
-        vehicle.mass = 12000f;
-        vehicle.maxAcceleration = 1.5f;
-        vehicle.speedPerGear = 3.5f;
-        vehicle.idleRpm = 600f;
-        vehicle.maxRpm = 2500f;
-        vehicle.fuel = vehicle.fuelCapacity = 300f;
+        var gameObject = FamilyVehicle.Create("Truck", new Vector3(2.5f, 3.6f, 9f), new Vector3(-0.6f, 2.5f, 3.8f), 12000f, 8, 1.5f, 3.5f, 600f, 2500f, 300f);
         gameObject.AddComponent<SpeedControlDevice>();
         gameObject.AddComponent<BrakeAssistant>();
         return gameObject;
