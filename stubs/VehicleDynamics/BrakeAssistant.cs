@@ -59,7 +59,7 @@ namespace VehicleDynamics
         {
             float speed = _body.SpeedInMeterPerSecond();
             RaycastHit hit;
-            if (speed <= 0f || !Physics.Raycast(transform.position + transform.forward * frontOffset, transform.forward, out hit, range, ~0))
+            if (speed <= 0f || !Physics.Raycast(new Ray(transform.position + transform.forward * frontOffset, transform.forward), out hit, range, ~0, QueryTriggerInteraction.Ignore))
             {
                 return Mode.GREEN;
             }

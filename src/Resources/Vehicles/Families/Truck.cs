@@ -13,7 +13,7 @@ public class Truck : IResourceBuilder
     {
         var gameObject = FamilyVehicle.Create("Truck", new Vector3(2.5f, 3.6f, 9f), new Vector3(-0.6f, 2.5f, 3.8f), 12000f, 8, 1.5f, 3.5f, 600f, 2500f, 300f);
         gameObject.AddComponent<SpeedControlDevice>();
-        gameObject.AddComponent<BrakeAssistant>();
+        gameObject.AddComponent<BrakeAssistant>().frontOffset = 4.6f;
         return gameObject;
     }
 }
