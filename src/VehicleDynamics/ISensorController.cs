@@ -14,6 +14,11 @@ namespace VehicleDynamics.Sensor
         /// </summary>
         float DistanceTraveled { get; }
 
+        /// <summary>
+        /// The vehicle's total distance, in kilometres.
+        /// </summary>
+        float Odometer { get; }
+
         float SpeedInKmPerHour { get; }
     }
 }

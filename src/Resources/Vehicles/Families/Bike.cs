@@ -1,15 +1,18 @@
 using TellaDor.HUD;
 using UnityEngine;
+using VehicleDynamics;
 
 /// <summary>
-/// The motorbike: five gears, a light body and a high-revving engine.
+/// The motorbike: five gears, a light body, a high-revving engine and 12345.6 km on its odometer.
 /// </summary>
 [ResourceAsset("Vehicles/Bike")]
 public class Bike : IResourceBuilder
 {
     public Object Build()
     {
-        return FamilyVehicle.Create("Bike", new Vector3(0.8f, 1.2f, 2.1f), new Vector3(0f, 1.3f, -0.2f), 250f, 5, 4f, 8f, 1200f, 10000f, 15f);
+        var gameObject = FamilyVehicle.Create("Bike", new Vector3(0.8f, 1.2f, 2.1f), new Vector3(0f, 1.3f, -0.2f), 250f, 5, 4f, 8f, 1200f, 10000f, 15f);
+        gameObject.GetComponent<Vehicle>().odometerAtStart = 12345.6f;
+        return gameObject;
     }
 }
 
