@@ -7,6 +7,8 @@ namespace VehicleDynamics
         /// </summary>
         float Height { get; }
 
+        ForkPalletController GetPalletController();
+
         bool IsMoving();
 
         Movement GetMovement();

@@ -27,19 +27,8 @@ public class Car : IResourceBuilder
         var gameObject = new GameObject(name);
         gameObject.AddComponent<Vehicle>();
         gameObject.AddComponent<EngineCooling>();
-        var body = new GameObject("Body");
-        body.transform.SetParent(gameObject.transform, false);
-        body.AddComponent<VehicleMeshDescriptor>().mainSkinnedMesh = body.AddComponent<SkinnedMeshRenderer>();
-        body.GetComponent<SkinnedMeshRenderer>().sharedMesh = new Mesh { vertices = new[] { -size / 2f, size / 2f } };
-        body.GetComponent<SkinnedMeshRenderer>().sharedMesh.RecalculateBounds();
-        body.AddComponent<BoxCollider>().size = size;
-        gameObject.AddComponent<VehicleInstance>();
-        gameObject.AddComponent<Perception.VehiclePerceptionController>();
+        AddBody(gameObject, size);
         gameObject.AddComponent<BrakingAreaForce>();
-        gameObject.AddComponent<UnityEngine.Networking.NetworkIdentity>();
-        var rearView = new GameObject("RearView");
-        rearView.transform.SetParent(gameObject.transform, false);
-        gameObject.AddComponent<InteriorDescriptor>().rearviews = new List<Transform> { rearView.transform };
         var hornPad = new GameObject("HornPad").AddComponent<TellaDor.Services.VR.VehicleMovableAxisButton>();
         hornPad.transform.SetParent(gameObject.transform, false);
         hornPad.signal = 33;
@@ -48,6 +37,26 @@ public class Car : IResourceBuilder
         hornPad.transformToMove = hornPad.transform;
         CarExternalCameras.AddPivot(gameObject, "Driver", TellaDor.Services.AWSCamera.PIVOT_TYPE.DRIVING, driverSeat);
         return gameObject;
+    }
+
+    /// <summary>
+    /// A vehicle's body of that size (its mesh and collider), its instance, perception, network
+    /// identity and rear-view.
+    /// </summary>
+    public static void AddBody(GameObject vehicle, Vector3 size)
+    {
+        var body = new GameObject("Body");
+        body.transform.SetParent(vehicle.transform, false);
+        body.AddComponent<VehicleMeshDescriptor>().mainSkinnedMesh = body.AddComponent<SkinnedMeshRenderer>();
+        body.GetComponent<SkinnedMeshRenderer>().sharedMesh = new Mesh { vertices = new[] { size * -0.5f, size * 0.5f } };
+        body.GetComponent<SkinnedMeshRenderer>().sharedMesh.RecalculateBounds();
+        body.AddComponent<BoxCollider>().size = size;
+        vehicle.AddComponent<VehicleInstance>();
+        vehicle.AddComponent<Perception.VehiclePerceptionController>();
+        vehicle.AddComponent<UnityEngine.Networking.NetworkIdentity>();
+        var rearView = new GameObject("RearView");
+        rearView.transform.SetParent(vehicle.transform, false);
+        vehicle.AddComponent<InteriorDescriptor>().rearviews = new List<Transform> { rearView.transform };
     }
 }
 
