@@ -31,7 +31,9 @@ namespace TellaDor.Configuration
 
         public ResultDB ResultsParametersDB { get; private set; }
 
-        public ExerciseParamDB OriginalSimParametersDB { get; private set; }
+        public ParamDB OriginalSimParametersDB { get; private set; }
+
+        public FoscamConfigDB FoscamConfigurationDB { get; private set; }
 
         public ConfigurationParam[] FreePracticeParameters { get; private set; }
 
@@ -58,7 +60,14 @@ namespace TellaDor.Configuration
             }
             using (var reader = document.Root.Element("SimParameters").CreateReader())
             {
-                OriginalSimParametersDB = (ExerciseParamDB)new XmlSerializer(typeof(ExerciseParamDB), new XmlRootAttribute("SimParameters")).Deserialize(reader);
+                OriginalSimParametersDB = (ParamDB)new XmlSerializer(typeof(ParamDB), new XmlRootAttribute("SimParameters")).Deserialize(reader);
+            }
+            if (document.Root.Element("FoscamConfiguration") != null)
+            {
+                using (var reader = document.Root.Element("FoscamConfiguration").CreateReader())
+                {
+                    FoscamConfigurationDB = (FoscamConfigDB)new XmlSerializer(typeof(FoscamConfigDB), new XmlRootAttribute("FoscamConfiguration")).Deserialize(reader);
+                }
             }
             using (var reader = document.Root.Element("FreePracticeParameters").CreateReader())
             {

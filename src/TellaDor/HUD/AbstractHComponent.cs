@@ -16,6 +16,8 @@ namespace TellaDor.HUD
 
         protected IHScreen _screen;
 
+        protected object _screenData;
+
         /// <summary>
         /// The descriptor the component was initialized with.
         /// </summary>
@@ -34,6 +36,7 @@ namespace TellaDor.HUD
 
         public virtual void ShowComponent(object screenData)
         {
+            _screenData = screenData;
         }
 
         public virtual void ShowComponent()

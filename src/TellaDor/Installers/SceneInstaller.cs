@@ -38,7 +38,7 @@ namespace TellaDor.Installers
         private static readonly Dictionary<Mode, List<Type>> PluginsByMode = new Dictionary<Mode, List<Type>>
         {
             { Mode.Simulation, WithAlgoryx(OrchestratorPluginsConfigurations.SimulationConfiguration) },
-            { Mode.Replay, OrchestratorPluginsConfigurations.ReplayConfiguration },
+            { Mode.Replay, OrchestratorPluginsConfigurations.ReplayConfiguration.Append(typeof(IExerciseInstantiatorPlugin)).ToList() },
             { Mode.TrainingManager, WithAlgoryx(OrchestratorPluginsConfigurations.TrainingManagerConfiguration.Append(typeof(IExerciseInstantiatorPlugin))) },
             { Mode.Debug, WithAlgoryx(OrchestratorPluginsConfigurations.DebugConfiguration.Append(typeof(IExerciseInstantiatorPlugin))) }
         };
@@ -57,7 +57,7 @@ namespace TellaDor.Installers
         private static readonly Dictionary<Mode, List<Type>> ServicesByMode = new Dictionary<Mode, List<Type>>
         {
             { Mode.Simulation, new List<Type> { typeof(ISceneryService), typeof(IDataBusService), typeof(ISceneGUIService), typeof(IVehicleService), typeof(ISceneAudioService), typeof(IAWSCameraService), typeof(ISceneVRService), typeof(IEnvironmentService), typeof(IVegetationService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IMiningOperationsService), typeof(IInfractionService), typeof(IStatisticService), typeof(IVehicleSpawnerService) } },
-            { Mode.Replay, new List<Type> { typeof(IDataBusService), typeof(ISceneGUIService), typeof(ITelemetryService) } },
+            { Mode.Replay, new List<Type> { typeof(IDataBusService), typeof(ISceneGUIService), typeof(IVehicleService), typeof(IAWSCameraService), typeof(ITelemetryService) } },
             { Mode.TrainingManager, new List<Type> { typeof(ISceneryService), typeof(IDataBusService), typeof(ISceneGUIService), typeof(IVehicleService), typeof(ISceneAudioService), typeof(IAWSCameraService), typeof(ISceneVRService), typeof(IEnvironmentService), typeof(IVegetationService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IInfractionService), typeof(IStatisticService), typeof(ITrainingManagerSceneService), typeof(IVehicleSpawnerService) } },
             { Mode.Debug, new List<Type> { typeof(ISceneryService), typeof(IDataBusService), typeof(ISceneGUIService), typeof(IVehicleService), typeof(ISceneAudioService), typeof(IAWSCameraService), typeof(ISceneVRService), typeof(IEnvironmentService), typeof(IVegetationService), typeof(IGameObjectCreationService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IMiningOperationsService), typeof(IInfractionService), typeof(IStatisticService) } }
         };
@@ -82,12 +82,12 @@ namespace TellaDor.Installers
 
         public override void InstallBindings()
         {
-            var mode = _simulatorModes.Mode;
+            var mode = _simulatorModes.IsReplayMode() ? Mode.Replay : _simulatorModes.Mode;
             Container.BindInstance(PluginsByMode[mode]).WithId("orchestratorPlugins");
             Container.BindInstance(ServicesByMode[mode]).WithId("initializationOrder");
             Container.BindInstance(testParameters.ToDictionary(p => p.key, p => p.value)).WithId("testParameters");
             Container.Bind<IHUDMessage>().FromInstance(new IndicationMessageData(string.Empty, string.Empty)).AsSingle();
-            Container.BindInterfacesTo<GlobalOrchestratorFromList>().AsSingle();
+            Container.BindInterfacesAndSelfTo<GlobalOrchestratorFromList>().AsSingle();
             if (ServicesByMode[mode].Contains(typeof(IVehicleSpawnerService)))
             {
                 Container.Bind<ISpawnPointService>().To<SpawnPointService>().AsSingle();
@@ -131,6 +131,7 @@ namespace TellaDor.Installers
 
             Container.BindInterfacesTo<VehicleService>().FromNewComponentOnNewGameObject().AsSingle();
             Container.BindInterfacesTo<StatisticsService>().FromNewComponentOnNewGameObject().AsSingle();
+            Container.Bind<IVehicleFactoryService>().To<VehicleFactoryService>().AsSingle();
             if (mode == Mode.Replay)
             {
                 Container.BindInterfacesTo<ReplayDataBusService>().AsSingle();
@@ -142,8 +143,8 @@ namespace TellaDor.Installers
             {
                 Container.BindInterfacesTo<LiveDataBusService>().FromNewComponentOnNewGameObject().AsSingle();
                 Container.BindInterfacesTo<InfractionService>().FromNewComponentOnNewGameObject().AsSingle();
-                Container.Bind<IVehicleFactoryService>().To<VehicleFactoryService>().AsSingle();
                 Container.Bind<DataBusWriter>().FromNewComponentOnNewGameObject().AsSingle().NonLazy();
+                Container.BindInterfacesTo<TellaDor.Services.Passengers.PassengersService>().AsSingle();
                 var vehicleInstaller = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load<GameObject>("Vehicles/VehicleAdditionalComponentsInstaller")).GetComponent<VehicleAdditionalComponentsInstaller>();
                 Container.Inject(vehicleInstaller);
                 vehicleInstaller.InstallBindings();
@@ -169,7 +170,14 @@ namespace TellaDor.Installers
             Container.Bind<IEnvironmentComponents>().To<EnvironmentComponents>().AsSingle();
             Container.Bind<Legacy.Culling.CullingManager>().AsSingle().NonLazy();
             Container.BindInterfacesTo<VegetationService>().FromNewComponentOnNewGameObject().AsSingle();
-            Container.BindInterfacesTo<AWSCameraService>().FromComponentInNewPrefabResource("Cameras/AWSCameraService").AsSingle();
+            if (mode == Mode.Replay)
+            {
+                Container.BindInterfacesTo<AWSPIPOCameraService>().FromNewComponentOnNewGameObject().AsSingle();
+            }
+            else
+            {
+                Container.BindInterfacesTo<AWSCameraService>().FromComponentInNewPrefabResource("Cameras/AWSCameraService").AsSingle();
+            }
             Container.BindInterfacesTo<GameObjectCreationService>().FromNewComponentOnNewGameObject().AsSingle();
             Container.BindInstance(UnityEngine.ScriptableObject.CreateInstance<ScenesDataSetting>());
             Container.BindInterfacesTo<SceneryService>().AsSingle();

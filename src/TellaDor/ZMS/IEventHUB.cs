@@ -9,6 +9,8 @@ namespace TellaDor.ZMS
     {
         void Publish<T>(T message);
 
-        void Subscribe<T>(Action<T> subscriber);
+        Subscription<T> Subscribe<T>(Action<T> subscriber);
+
+        void UnSubscribe<T>(Subscription<T> subscription);
     }
 }
