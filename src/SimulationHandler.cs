@@ -1,6 +1,6 @@
 /// <summary>
-/// The simulation's cockpit state: whether the cockpit is blind (its dashboard drawn by the
-/// screen's panels), and how many blind cockpits are open.
+/// The cockpit state the dashboard panels read before drawing: whether the cockpit is blind, and
+/// how many blind cockpits there are.
 /// </summary>
 public static class SimulationHandler
 {
