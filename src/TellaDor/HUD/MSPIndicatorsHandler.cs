@@ -6,26 +6,10 @@ namespace TellaDor.HUD
     /// Base of the machines' gauge panels: the gauges show while the engine runs, all lit during
     /// the lamp test at the key's first position, and dark with the key out.
     /// </summary>
-    public class MSPIndicatorsHandler : GenericPanelHandler
+    public class MSPIndicatorsHandler : MSPPanelHandler
     {
-        protected int _keyState = -1;
-        protected bool _isInitialAnimation;
-
-        protected override void SubscribeToBus()
-        {
-            base.SubscribeToBus();
-            databus.SubscribeOnChangeValue(DataBusKey.IgnitionKey, OnKeyPosition);
-        }
-
-        protected override void UnsubscribeToBus()
-        {
-            base.UnsubscribeToBus();
-            databus.UnsubscribeOnChangeValue(DataBusKey.IgnitionKey, OnKeyPosition);
-        }
-
         protected override void DisplayIndicators(bool state)
         {
-            _isInitialAnimation = false;
             DisplayIndications(state);
         }
 
@@ -46,16 +30,10 @@ namespace TellaDor.HUD
         /// </summary>
         protected void DrawBarFakeValues(float value, AbstractHComponentDescriptor.Bar bar)
         {
-            if (icb && !_isInitialAnimation)
+            if (IsLive && !_isInitialAnimation)
             {
                 DrawBar(new DataBusObject(null, value), bar);
             }
-        }
-
-        private void OnKeyPosition(DataBusObject dataBusObject)
-        {
-            _keyState = (int)dataBusObject.Value;
-            _isInitialAnimation = _keyState == 0 && !icb;
         }
     }
 }

@@ -8,29 +8,9 @@ namespace TellaDor.HUD
     /// the key is at its first position, and is dark otherwise; the blinkers blink while their
     /// light or the hazard lights are on.
     /// </summary>
-    public class MSPLightsHandler : GenericPanelHandler
+    public class MSPLightsHandler : MSPPanelHandler
     {
         private const float BlinkRate = 0.3f;
-        private const float LampTestSeconds = 2f;
-
-        private float _lampTestEnd = float.MinValue;
-
-        protected bool IsLive
-        {
-            get { return icb || icc == 0; }
-        }
-
-        protected override void SubscribeToBus()
-        {
-            base.SubscribeToBus();
-            databus.SubscribeOnChangeValue(DataBusKey.IgnitionKey, OnKeyPosition);
-        }
-
-        protected override void UnsubscribeToBus()
-        {
-            base.UnsubscribeToBus();
-            databus.UnsubscribeOnChangeValue(DataBusKey.IgnitionKey, OnKeyPosition);
-        }
 
         protected override void ApplyOnPanel(DataBusObject dataBusObject)
         {
@@ -51,7 +31,7 @@ namespace TellaDor.HUD
         /// </summary>
         protected void CheckBlinkers(Image leftBlinker, Image rightBlinker)
         {
-            if (Time.time < _lampTestEnd)
+            if (_isInitialAnimation)
             {
                 return;
             }
@@ -59,14 +39,6 @@ namespace TellaDor.HUD
             bool on = IsLive && Mathf.Repeat(Time.time, 2f * BlinkRate) < BlinkRate;
             SetActive(leftBlinker, on && (warning || TryRead(DataBusKey.LeftBlinkerLights)));
             SetActive(rightBlinker, on && (warning || TryRead(DataBusKey.RightBlinkerLights)));
-        }
-
-        private void OnKeyPosition(DataBusObject dataBusObject)
-        {
-            if ((int)dataBusObject.Value == 0 && !icb)
-            {
-                _lampTestEnd = Time.time + LampTestSeconds;
-            }
         }
     }
 }
