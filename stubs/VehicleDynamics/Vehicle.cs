@@ -1,4 +1,4 @@
-// Stand-in for the vehicle physics: one body whose interior components (ignition, engine, manual gearbox, pedals, brakes, wheels, fuel tank, breakdowns, sensors) hold the state that the input changes, with the simplest rule from pedals and gear to speed and rpm.
+// Stand-in for the vehicle physics: one body (its contacts raised as collision and trigger events) whose interior components (ignition, engine, manual gearbox, pedals, brakes, wheels, fuel tank, breakdowns, sensors) hold the state that the input changes, with the simplest rule from pedals and gear to speed and rpm.
 using System;
 using System.Collections.Generic;
 using TellaDor.Services;
@@ -38,9 +38,11 @@ namespace VehicleDynamics
         public float fuelCapacity = 50f;
         public float litresPerHourAtMaxRpm = 20f;
         /// <summary>
-        /// The ground under every wheel.
+        /// The ground under every wheel: the ground material manager's for the ground collider
+        /// below the vehicle, once a manager is set and a ground is there.
         /// </summary>
         public GroundMaterial groundMaterial = new GroundMaterial();
+        private GroundMaterialHit _groundHit;
 
         [Inject]
         private IInputService _input;
@@ -57,6 +59,9 @@ namespace VehicleDynamics
 
         public event Action<Breakdown.Breakdown> OnBrokendown;
         public event Action<Breakdown.Breakdown> OnRepaired;
+        public event Action<CollisionData> OnVehicleCollision;
+        public event Action<Collider> OnVehicleRawCollision;
+        public event Action<Collider> OnVehicleTrigger;
 
         public IVehicleRigidbody VehicleRigidbody => this;
 
@@ -189,6 +194,14 @@ namespace VehicleDynamics
             }
         }
 
+        private void OnCollisionEnter(Collision collision)
+        {
+            OnVehicleRawCollision?.Invoke(collision.collider);
+            OnVehicleCollision?.Invoke(new CollisionData { LastContactedCollider = collision.collider });
+        }
+
+        private void OnTriggerEnter(Collider other) => OnVehicleTrigger?.Invoke(other);
+
         private void OnGearUp(InputEventData data) => _gear = Mathf.Min(_gear + 1, maxGear);
 
         private void OnGearDown(InputEventData data) => _gear = Mathf.Max(_gear - 1, -1);
@@ -281,6 +294,11 @@ namespace VehicleDynamics
             _speed = speed;
             _distance += Mathf.Abs(_speed) * dt / 1000f;
             transform.position += transform.forward * (_speed * dt);
+            if (groundMaterialManager != null && Physics.Raycast(transform.position + Vector3.up, Vector3.down, out RaycastHit hit, 3f, LayerMask.GetMask("P_Ground", "P_GroundTerrain", "P_SandTerrain")))
+            {
+                var groundHit = new GroundMaterialHit { physicMaterial = hit.collider.sharedMaterial };
+                groundMaterialManager.GetGroundMaterialCached(this, groundHit, ref _groundHit, ref groundMaterial);
+            }
         }
 
         private class WheelState : IWheelState

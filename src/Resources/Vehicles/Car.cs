@@ -28,6 +28,7 @@ public class Car : IResourceBuilder
     {
         var gameObject = new GameObject(name);
         gameObject.AddComponent<Vehicle>();
+        gameObject.AddComponent<Rigidbody>().mass = 1500f;
         gameObject.AddComponent<EngineCooling>();
         AddBody(gameObject, size);
         gameObject.AddComponent<BrakingAreaForce>();
@@ -89,7 +90,8 @@ public class CarStatisticsFilter : IResourceBuilder
 }
 
 /// <summary>
-/// The infractions the car is checked for.
+/// The infractions the car is checked for, among them its collisions and braking hard where the
+/// road holds less: aquaplaning (rain with the AQUAPLANING modifier) and an icy track.
 /// </summary>
 [ResourceAsset("Vehicles/CarInfractionFilter")]
 public class CarInfractionFilter : IResourceBuilder
@@ -99,7 +101,8 @@ public class CarInfractionFilter : IResourceBuilder
         var filter = ScriptableObject.CreateInstance<InfractionFilter>();
         filter.ApplicableInfractions = new List<InfractionId>
         {
-            InfractionId.WrongGearShift, InfractionId.AggressiveDriving, InfractionId.DirectionChangeOnSlope
+            InfractionId.WrongGearShift, InfractionId.AggressiveDriving, InfractionId.DirectionChangeOnSlope, InfractionId.Collision,
+            InfractionId.BrakeOnAquaplaning, InfractionId.BrakeOnIcyTrack
         };
         return filter;
     }

@@ -14,7 +14,7 @@ namespace TellaDor.HUD
         /// </summary>
         public int multiplier = 1;
         /// <summary>
-        /// The gearbox's first two positions are a low range, shown "L".
+        /// Whether the gearbox's first positions are a low gear, shown as "L".
         /// </summary>
         public bool logear;
         /// <summary>

@@ -10,6 +10,7 @@ public static class FamilyVehicle
     public static GameObject Create(string name, Vector3 size, Vector3 driverSeat, float mass, int maxGear, float maxAcceleration, float speedPerGear, float idleRpm, float maxRpm, float fuel)
     {
         var gameObject = Car.Create(name, size, driverSeat);
+        gameObject.GetComponent<Rigidbody>().mass = mass;
         var vehicle = gameObject.GetComponent<Vehicle>();
         vehicle.mass = mass;
         vehicle.maxGear = maxGear;
