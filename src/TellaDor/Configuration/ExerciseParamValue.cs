@@ -28,6 +28,10 @@ namespace TellaDor.Configuration
         [XmlAttribute]
         public string Reference;
 
+        /// <summary>The name of the value's icon in the sprite atlases.</summary>
+        [XmlAttribute]
+        public string Icon;
+
         /// <summary>For a scenario, "0" for the full environment and any other value for the
         /// debug one; absent, the environment installer's own choice.</summary>
         [XmlAttribute]

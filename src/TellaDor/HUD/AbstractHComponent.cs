@@ -18,6 +18,11 @@ namespace TellaDor.HUD
 
         protected object _screenData;
 
+        /// <summary>
+        /// The descriptor the component was initialized with.
+        /// </summary>
+        protected IHComponentDescriptor ComponentDescriptor { get; private set; }
+
         protected ILocalizationService Localization
         {
             get { return _localization; }
@@ -26,6 +31,7 @@ namespace TellaDor.HUD
         public virtual void InitializeComponent(IHScreen screen, IHComponentDescriptor descriptor)
         {
             _screen = screen;
+            ComponentDescriptor = descriptor;
         }
 
         public virtual void ShowComponent(object screenData)

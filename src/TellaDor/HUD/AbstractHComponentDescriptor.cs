@@ -65,6 +65,32 @@ namespace TellaDor.HUD
         }
 
         /// <summary>
+        /// A drum counter of four digits: one lamp per figure 0 to 9 for each digit, and the drums
+        /// of the last three that roll as the value grows.
+        /// </summary>
+        [System.Serializable]
+        public class LedBikeKilometer
+        {
+            public RectTransform UnitSlider;
+            public RectTransform TenSlider;
+            public RectTransform HundredSlider;
+            public UnityEngine.UI.Image[] NumbersUnit;
+            public UnityEngine.UI.Image[] NumbersTen;
+            public UnityEngine.UI.Image[] NumbersHundred;
+            public UnityEngine.UI.Image[] NumbersUnitThousand;
+        }
+
+        /// <summary>
+        /// A drum counter of six digits.
+        /// </summary>
+        [System.Serializable]
+        public class LedExtendedBikeKilometer : LedBikeKilometer
+        {
+            public UnityEngine.UI.Image[] NumbersTenThousand;
+            public UnityEngine.UI.Image[] NumbersHundredThousand;
+        }
+
+        /// <summary>
         /// A percent on digits: one text per value (0 to 9) of the units, tens and hundreds.
         /// </summary>
         [System.Serializable]
@@ -90,6 +116,10 @@ namespace TellaDor.HUD
         [System.Serializable]
         public class VehicleGroup
         {
+            public UnityEngine.UI.Image vehicleImage;
+            public UnityEngine.UI.Image FrontWheel;
+            public UnityEngine.UI.Image Ramp;
+            public UnityEngine.UI.Image[] vehicleDoors;
         }
     }
 }

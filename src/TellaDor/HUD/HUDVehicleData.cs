@@ -17,6 +17,11 @@ namespace TellaDor.HUD
         /// Whether the gearbox's first positions are a low gear, shown as "L".
         /// </summary>
         public bool logear;
+        /// <summary>
+        /// The fuel and heat needles stay within their scales.
+        /// </summary>
+        public bool keepGasolineAngleInBounds;
+        public bool keepHeatAngleInBounds;
         public GameObject AdditionalIGPanel;
         public GameObject instructorEventsPanel;
         public GameObject InGameScreenVR;

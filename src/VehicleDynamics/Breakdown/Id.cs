@@ -6,6 +6,12 @@ namespace VehicleDynamics.Breakdown
         Overheating,
         NoFuel,
         DoorBroken,
-        LightsFailure
+        LightsFailure,
+        WheelMisalignment,
+        Puncture,
+        SuspensionFailure,
+        ClutchBroken,
+        BrakeFailure,
+        SteeringBroken
     }
 }
