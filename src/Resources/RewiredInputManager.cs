@@ -21,7 +21,8 @@ public class RewiredInputManager : IResourceBuilder
     private static readonly string[] Actions =
     {
         "Steer", "Throttle", "Brake", "Clutch", "GearUp", "GearDown", "Ignition", "Warning", "SideLight", "DippedBeam",
-        "FullBeam", "LeftBlinker", "RightBlinker", "FrontFog", "RearFog", "HandBrake", "Wipers", "KeyOn"
+        "FullBeam", "LeftBlinker", "RightBlinker", "FrontFog", "RearFog", "HandBrake", "Wipers", "KeyOn",
+        "Retarder", "Transfer", "DifferentialLock"
     };
 
     /// <summary>
@@ -33,7 +34,8 @@ public class RewiredInputManager : IResourceBuilder
         { 125, "CameraConfiguration" }, { RewiredActions.TrafficNone, "TrafficNone" }, { RewiredActions.TrafficLow, "TrafficLow" },
         { RewiredActions.TrafficModerate, "TrafficModerate" }, { RewiredActions.TrafficHigh, "TrafficHigh" },
         { 370, "Horizontal" }, { 371, "Vertical" }, { 372, "Horizontal2" }, { 373, "Vertical2" }, { 374, "RightMouse" }, { 375, "Shift" },
-        { 376, "RightMouseButton" }, { ActionsConstants.Undo, "Undo" }, { ActionsConstants.Redo, "Redo" }, { ActionsConstants.EndEdit, "EndEdit" }, { ActionsConstants.CameraToDefault, "CameraToDefault" } };
+        { 376, "RightMouseButton" }, { ActionsConstants.Undo, "Undo" }, { ActionsConstants.Redo, "Redo" }, { ActionsConstants.EndEdit, "EndEdit" }, { ActionsConstants.CameraToDefault, "CameraToDefault" },
+        { 448, "FrontWorkLight" }, { 449, "BackWorkLight" } };
 
     /// <summary>
     /// The instructor's environment, user behaviour, bus passenger and breakdown actions.

@@ -5,5 +5,10 @@ namespace VehicleDynamics
         int Status { get; }
 
         bool IsMoving { get; }
+
+        /// <summary>
+        /// The ramp could not retract.
+        /// </summary>
+        event System.Action OnRetractingFailed;
     }
 }

@@ -17,10 +17,20 @@ public class Car : IResourceBuilder
 {
     public Object Build()
     {
-        var gameObject = new GameObject("Car");
+        return Create("Car", new Vector3(1.8f, 1.5f, 4.2f), new Vector3(-0.35f, 1.2f, 0.1f));
+    }
+
+    /// <summary>
+    /// A user vehicle built like the car, with a body of the given size and the driver's seat
+    /// at the given place.
+    /// </summary>
+    public static GameObject Create(string name, Vector3 size, Vector3 driverSeat)
+    {
+        var gameObject = new GameObject(name);
         gameObject.AddComponent<Vehicle>();
         gameObject.AddComponent<Rigidbody>().mass = 1500f;
-        AddBody(gameObject, new Vector3(1.8f, 1.5f, 4.2f));
+        gameObject.AddComponent<EngineCooling>();
+        AddBody(gameObject, size);
         gameObject.AddComponent<BrakingAreaForce>();
         var hornPad = new GameObject("HornPad").AddComponent<TellaDor.Services.VR.VehicleMovableAxisButton>();
         hornPad.transform.SetParent(gameObject.transform, false);
@@ -28,7 +38,7 @@ public class Car : IResourceBuilder
         hornPad.pressedPosition = 10f;
         hornPad.buttonAxis = Axis.X;
         hornPad.transformToMove = hornPad.transform;
-        var driver = CarExternalCameras.AddPivot(gameObject, "Driver", PIVOT_TYPE.DRIVING, new Vector3(-0.35f, 1.2f, 0.1f));
+        var driver = CarExternalCameras.AddPivot(gameObject, "Driver", PIVOT_TYPE.DRIVING, driverSeat);
         var instructorSetting = ScriptableObject.CreateInstance<LogicCameraSetting>();
         instructorSetting.name = "PIDriverCameraSetting";
         instructorSetting.CameraType = LOGIC_CAMERAS.PI;
@@ -103,8 +113,16 @@ public class CarHudData : IResourceBuilder
 {
     public Object Build()
     {
+        return Create("CarDashboard");
+    }
+
+    /// <summary>
+    /// The HUD data of a vehicle whose dashboard is the named panel on the in-game screen.
+    /// </summary>
+    public static HUDVehicleData Create(string dashboard)
+    {
         var hudData = ScriptableObject.CreateInstance<HUDVehicleData>();
-        hudData.AdditionalIGPanel = Resources.Load<GameObject>("CarDashboard");
+        hudData.AdditionalIGPanel = Resources.Load<GameObject>(dashboard);
         hudData.instructorEventsPanel = Resources.Load<GameObject>("InstructorEventsPanel");
         hudData.telemetryPanel = Resources.Load<GameObject>("CarDashboard");
         return hudData;
@@ -152,7 +170,7 @@ public class CarLights : IResourceBuilder
         return gameObject;
     }
 
-    private static Light[] Lamps(GameObject parent, string name)
+    public static Light[] Lamps(GameObject parent, string name)
     {
         var lamp = new GameObject(name);
         lamp.transform.SetParent(parent.transform, false);
