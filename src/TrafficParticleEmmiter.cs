@@ -137,6 +137,9 @@ public class TrafficParticleEmmiter : MonoBehaviour, IInitializeInScene, IFinali
     
     void OnEnvironmentConfiguration(IEnvironmentConfiguration environmentConfiguration)
     {        
+        // A car with no dust cloud has removed this component and has no emission to switch.
+        if (ObjectUtil.IsNull(_dustCloud)) return;
+
         // Dust only on dry days; any other combination also shuts emission off right away.
         if (environmentConfiguration.CurrentDaytime == EnvironmentParams.TDaytime.DAY && environmentConfiguration.CurrentWeather == EnvironmentParams.TWeather.SUNNY)
         {

@@ -1,9 +1,11 @@
 using System.Linq;
 using TellaDor.Services;
+using TellaDor.Services.EnvironmentService;
 using TellaDor.SimulatorModes;
 using UnityEngine;
 using VehicleFactory;
 using Xunit;
+using static TellaDor.Services.EnvironmentService.EnvironmentParams;
 
 namespace Tests
 {
@@ -42,6 +44,17 @@ namespace Tests
             var car = traffic.TrafficSpawner.TrafficCars.First(c => c.gameObject.activeSelf);
             float z = car.transform.position.z;
             RunUntil(() => car.transform.position.z > z + 1, 100);
+        }
+
+        [Fact]
+        public void AWeatherChangeDuringTheExerciseReachesTheTrafficCarsWithoutDust()
+        {
+            StartTraffic("0.5");
+            var environment = Resolve<IEnvironmentService>();
+            RunUntil(() => Resolve<IOrchestrator>().OrchestratorReady);
+
+            environment.ChangeWeather(TWeather.RAINY, TIntensity.LOW);
+            Assert.Equal(TWeather.RAINY, environment.EnvironmentConfig.CurrentWeather);
         }
 
         [Fact]
