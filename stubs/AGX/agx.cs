@@ -50,13 +50,13 @@ namespace agx
 
         public Vec3 Velocity { get; private set; }
 
-        public Vec3 Force { get; private set; }
-
         public void setVelocity(Vec3 velocity) => Velocity = velocity;
 
         public Vec3 getVelocity() => Velocity;
 
-        public void addForce(Vec3 force) => Force = new Vec3(Force.x + force.x, Force.y + force.y, Force.z + force.z);
+        public void addForce(Vec3 force)
+        {
+        }
 
         public Frame getFrame() => _frame;
 

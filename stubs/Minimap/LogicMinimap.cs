@@ -19,13 +19,10 @@ namespace minimap
 
         private readonly List<KeyValuePair<bl_MMItemInfo, RectTransform>> _items = new List<KeyValuePair<bl_MMItemInfo, RectTransform>>();
 
-        public bool IsInitialized { get; private set; }
-
         public IEnumerable<KeyValuePair<bl_MMItemInfo, RectTransform>> Items => _items;
 
         public void Init()
         {
-            IsInitialized = true;
         }
 
         /// <summary>

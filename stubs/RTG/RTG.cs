@@ -20,11 +20,8 @@ namespace RTG
     {
         public Gizmo Gizmo { get; } = new Gizmo();
 
-        public GameObject TargetObject { get; private set; }
-
         public void SetTargetObject(GameObject targetObject)
         {
-            TargetObject = targetObject;
         }
     }
 

@@ -31,7 +31,6 @@ namespace UIWidgets
     public class ListViewItem : MonoBehaviour
     {
         public ListViewBase Owner;
-        public int Index;
     }
 
     /// <summary>
@@ -77,7 +76,6 @@ namespace UIWidgets
                     row.AddComponent<Text>();
                     var item = row.AddComponent<ListViewItem>();
                     item.Owner = this;
-                    item.Index = i;
                     int index = i;
                     row.AddComponent<Button>().onClick.AddListener(() => Select(index));
                     _rows.Add(item);

@@ -5,11 +5,8 @@ namespace UnityEngine
     {
         public WWW(string url)
         {
-            this.url = url;
             bytes = System.IO.File.ReadAllBytes(new System.Uri(url).LocalPath);
         }
-
-        public string url { get; }
 
         public byte[] bytes { get; }
 

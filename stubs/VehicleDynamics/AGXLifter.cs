@@ -68,10 +68,6 @@ namespace VehicleDynamics
 
         public void ForkOnGround(GameObject ground) => OnForkTouchingGround?.Invoke(ground);
 
-        public void ForkOffGround() => OnForkIsNotTouchingGround?.Invoke();
-
         public void PalletLoaded(GameObject pallet) => OnPalletLoad?.Invoke(pallet);
-
-        public void PalletUnloaded(GameObject pallet) => OnPalletUnload?.Invoke(pallet);
     }
 }

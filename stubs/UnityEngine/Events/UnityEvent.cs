@@ -55,8 +55,6 @@ namespace UnityEngine.Events
             m_PersistentCalls.Add(new PersistentCall { target = target, methodName = methodName, argument = argument });
         }
 
-        public int GetPersistentEventCount() => m_PersistentCalls.Count;
-
         protected void InvokePersistent()
         {
             foreach (PersistentCall call in m_PersistentCalls.ToArray())
