@@ -208,8 +208,6 @@ namespace UnityEngine.Networking
 
         public bool isConnected => _connection != null && _connection.isConnected;
 
-        public NetworkConnection connection => _connection;
-
         public void RegisterHandler(short msgType, NetworkMessageDelegate handler)
         {
             _handlers[msgType] = handler;

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine: a contact's other collider, its object and rigidbody.
+// Stand-in for UnityEngine: Collision, a contact's other collider.
 namespace UnityEngine
 {
     /// <summary>
@@ -12,9 +12,5 @@ namespace UnityEngine
         }
 
         public Collider collider { get; }
-
-        public GameObject gameObject => collider.gameObject;
-
-        public Rigidbody rigidbody => collider.attachedRigidbody;
     }
 }
