@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine: the physics step's contacts; a trigger collider that starts or stops overlapping another collider sends OnTriggerEnter or OnTriggerExit, and two solid colliders of different rigidbodies that start or stop overlapping send OnCollisionEnter or OnCollisionExit, to both objects' behaviours and those of their rigidbodies.
+// Stand-in for UnityEngine: the physics step's contacts; a trigger collider that starts or stops overlapping another collider sends OnTriggerEnter or OnTriggerExit, and two solid colliders of different rigidbodies that start overlapping send OnCollisionEnter, to both objects' behaviours and those of their rigidbodies.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -74,11 +74,6 @@ namespace UnityEngine
                         Send(b, "OnCollisionEnter", new Collision(a));
                     }
                 }
-            }
-            foreach (var (a, b) in s_Touching.Where(pair => !touching.Contains(pair)))
-            {
-                Send(a, "OnCollisionExit", new Collision(b));
-                Send(b, "OnCollisionExit", new Collision(a));
             }
             s_Touching = touching;
         }
