@@ -1,4 +1,5 @@
 // Stand-in for UIWidgets: the observable list and the list views the editor's tables show their items in.
+using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -18,6 +19,36 @@ namespace UIWidgets
         public ObservableList(IEnumerable<T> items, bool observeItems = true) : base(items)
         {
         }
+
+        /// <summary>
+        /// Raised when an item is added or removed.
+        /// </summary>
+        public event Action OnChange = delegate { };
+
+        public new void Add(T item)
+        {
+            base.Add(item);
+            OnChange();
+        }
+
+        public new void AddRange(IEnumerable<T> items)
+        {
+            base.AddRange(items);
+            OnChange();
+        }
+
+        public new bool Remove(T item)
+        {
+            bool removed = base.Remove(item);
+            OnChange();
+            return removed;
+        }
+
+        public new void Clear()
+        {
+            base.Clear();
+            OnChange();
+        }
     }
 
     public class ListViewBase : MonoBehaviour
@@ -35,8 +66,8 @@ namespace UIWidgets
     }
 
     /// <summary>
-    /// A list view showing each item of its data source as a row with a text; selecting a row
-    /// raises OnSelect with its index.
+    /// A list view showing each item of its data source as a row with a text, kept as the data
+    /// source changes; selecting a row raises OnSelect with its index.
     /// </summary>
     public class ListViewCustom<TItem> : ListViewBase
     {
@@ -51,7 +82,9 @@ namespace UIWidgets
             get { return _dataSource; }
             set
             {
+                _dataSource.OnChange -= UpdateItems;
                 _dataSource = value;
+                _dataSource.OnChange += UpdateItems;
                 UpdateItems();
             }
         }

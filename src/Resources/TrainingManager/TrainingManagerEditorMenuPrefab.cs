@@ -21,6 +21,9 @@ public class TrainingManagerEditorMenuPrefab : IResourceBuilder
         var goals = HudPrefabs.Child(menu, "Goals").AddComponent<TMGoalsComponentController>();
         dialogManager._wizardPagesController = HudPrefabs.Child(menu, "Wizard").AddComponent<WizardPagesController>();
         dialogManager._globalExerciseParams = HudPrefabs.Child(menu, "ExerciseParams").AddComponent<GlobalExerciseParamsController>();
+        var loadLevel = HudPrefabs.Child(dialogManager._globalExerciseParams, "LoadLevelSlider");
+        loadLevel.AddComponent<Slider>();
+        loadLevel.AddComponent<LoadLevelSlider>();
 
         var canvas = EditorPrefabs.Canvas(menu, "EditorMenu");
         menu.canvas = canvas;
@@ -44,7 +47,7 @@ public class TrainingManagerEditorMenuPrefab : IResourceBuilder
         Serialize(menu, "vegetationLayerIcon", EditorPrefabs.Button(canvas.transform, "VegetationButton", "Vegetation", menu, "ToggleVegetation").GetComponent<Image>());
         Serialize(menu, "buildingsLayerIcon", EditorPrefabs.Button(canvas.transform, "BuildingsButton", "Buildings", menu, "ToggleBuildings").GetComponent<Image>());
         EditorPrefabs.Button(canvas.transform, "CloseButton", "Close", menu, "ShowClosePopup");
-        goals.TableTmExerciseGoals = HudPrefabs.Child(canvas.transform, "GoalsTable").AddComponent<TableExerciseGoals>();
+        GoalsTable(canvas, goals);
         HudPrefabs.Child(canvas.transform, "Cursor").AddComponent<CursorController>();
 
         AddItemMenu(root);
@@ -70,6 +73,28 @@ public class TrainingManagerEditorMenuPrefab : IResourceBuilder
         var tabs = HudPrefabs.Child(panel.transform, name).AddComponent<T>();
         tabs.tabPrefab = new GameObject("ScriptTab").AddComponent<TMPro.TMP_InputField>();
         return tabs;
+    }
+
+    /// <summary>
+    /// The exercise's goals table and the configuration row of the goal selected in it.
+    /// </summary>
+    private static void GoalsTable(GameObject canvas, TMGoalsComponentController goals)
+    {
+        var table = HudPrefabs.Child(canvas.transform, "GoalsTable").AddComponent<TableExerciseGoals>();
+        goals.TableTmExerciseGoals = table;
+        table.OnSelect.AddPersistentListener(goals, "HandleOnSelectGoal");
+        table.OnDeselect.AddPersistentListener(goals, "HandleOnDeSelectGoal");
+        table.OnRepetitionsChanged.AddPersistentListener(goals, "SetRepetitions");
+        var conf = HudPrefabs.Child(canvas.transform, "GoalConf").AddComponent<GoalConfController>();
+        conf.gameObject.SetActive(false);
+        table.GoalConf = conf;
+        conf.Title = EditorPrefabs.Field(conf, "GoalConfTitle");
+        conf.InternVariable = EditorPrefabs.Label(conf, "GoalConfAlias");
+        conf.Repetitions = EditorPrefabs.Label(conf, "GoalConfRepetitions");
+        conf.IncreaseButton = EditorPrefabs.Button(conf, "IncreaseGoalButton", "+", conf, "IncreaseRepetitions");
+        conf.DecreaseButton = EditorPrefabs.Button(conf, "DecreaseGoalButton", "-", conf, "DecreaseRepetitions");
+        conf.DeleteButton = EditorPrefabs.Button(conf, "DeleteGoalButton", "Delete", goals, "HandleDeleteGoal");
+        conf.DeleteButton.onClick.AddPersistentListener(conf.gameObject, "SetActive", false);
     }
 
     private static void AddItemMenu(GameObject root)
@@ -118,6 +143,9 @@ public class TrainingManagerEditorMenuPrefab : IResourceBuilder
         dialogManager.GoalsDialogInstance = canvas;
         goals.GoalsDialog = canvas.AddComponent<GoalsDialog>();
         goals.GoalsDialog.Goals = HudPrefabs.Child(canvas.transform, "GoalsList").AddComponent<ListViewGoals>();
+        goals.GoalsDialog.Goals.OnSelect.AddPersistentListener(goals, "HandleOnSelectGoalFromDialog");
+        goals.GoalsDialog.Goals.OnDeselect.AddPersistentListener(goals, "HandleOnDeSelectGoalFromDialog");
+        EditorPrefabs.Button(canvas.transform, "ChooseGoalButton", "Choose", goals, "AcceptGoal");
         dialogManager.GoalAlias = EditorPrefabs.Field(canvas.transform, "GoalAliasField");
         dialogManager.GoalText = EditorPrefabs.Field(canvas.transform, "GoalTextField");
         dialogManager.GoalCount = EditorPrefabs.Field(canvas.transform, "GoalCountField");

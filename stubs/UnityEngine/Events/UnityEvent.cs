@@ -57,13 +57,16 @@ namespace UnityEngine.Events
 
         public int GetPersistentEventCount() => m_PersistentCalls.Count;
 
-        protected void InvokePersistent()
+        /// <summary>
+        /// Calls each kept call with its own argument, or else with the event's arguments.
+        /// </summary>
+        protected void InvokePersistent(params object[] arguments)
         {
             foreach (PersistentCall call in m_PersistentCalls.ToArray())
             {
                 try
                 {
-                    call.target.GetType().GetMethod(call.methodName).Invoke(call.target, call.argument == null ? new object[0] : new[] { call.argument });
+                    call.target.GetType().GetMethod(call.methodName).Invoke(call.target, call.argument == null ? arguments : new[] { call.argument });
                 }
                 catch (System.Reflection.TargetInvocationException e)
                 {
@@ -102,7 +105,11 @@ namespace UnityEngine.Events
 
         public void RemoveListener(UnityAction<T0> call) => RemoveDelegate(call);
 
-        public void Invoke(T0 arg0) => InvokeAll(d => ((UnityAction<T0>)d)(arg0));
+        public void Invoke(T0 arg0)
+        {
+            InvokePersistent(arg0);
+            InvokeAll(d => ((UnityAction<T0>)d)(arg0));
+        }
     }
 
     [Serializable]
@@ -112,7 +119,11 @@ namespace UnityEngine.Events
 
         public void RemoveListener(UnityAction<T0, T1> call) => RemoveDelegate(call);
 
-        public void Invoke(T0 arg0, T1 arg1) => InvokeAll(d => ((UnityAction<T0, T1>)d)(arg0, arg1));
+        public void Invoke(T0 arg0, T1 arg1)
+        {
+            InvokePersistent(arg0, arg1);
+            InvokeAll(d => ((UnityAction<T0, T1>)d)(arg0, arg1));
+        }
     }
 
     [Serializable]

@@ -58,7 +58,7 @@ namespace TellaDor.Services.TrainingManager
             else
             {
                 var id = Path.GetFileNameWithoutExtension(path);
-                Exercise = new ExerciseTemplate { Id = id, Scenery = ContextService.GetVariableValue<string>("SCENARIO"), Title = id + "_title", TrainingManagerExercise = new TmExercise() };
+                Exercise = new ExerciseTemplate { Id = id, Scenery = ContextService.GetVariableValue<string>("SCENARIO"), Title = id + "_title", TrainingManagerExercise = new TmExercise { Product = configuration.TMBaseProduct } };
                 Exercise.Parameters.Add(new ExerciseTemplateParameter { key = "SCENARIO", value = Exercise.Scenery });
                 ContextService.CurrentExerciseConfiguration = new ExerciseConfiguration(Exercise);
                 AddOrModifyExerciseLocution(Exercise.Title, id, false);
@@ -75,11 +75,15 @@ namespace TellaDor.Services.TrainingManager
         }
 
         /// <summary>
-        /// Sets the text of an exercise locution (a goal's text when it names a goal), adding it
-        /// when the exercise has none of that key.
+        /// Sets the text of an exercise locution (a goal's text when it names a goal, the goals
+        /// table then taken into the exercise), adding it when the exercise has none of that key.
         /// </summary>
         public void AddOrModifyExerciseLocution(string key, string text, bool isGoal)
         {
+            if (isGoal)
+            {
+                TakeTableGoals();
+            }
             var locution = _locutions.Locutions.FirstOrDefault(l => l.key == key);
             if (locution == null)
             {
@@ -90,6 +94,20 @@ namespace TellaDor.Services.TrainingManager
                 locution.text = text;
             }
             localizationService.AddText(new Dictionary<string, string> { { key, text } });
+        }
+
+        /// <summary>
+        /// The exercise's goals become those of the editor's goals table, where goals are chosen,
+        /// deleted and counted.
+        /// </summary>
+        private void TakeTableGoals()
+        {
+            if (DataSources.SelectedGoals != null)
+            {
+                var goals = Exercise.TrainingManagerExercise.Goals;
+                goals.Clear();
+                goals.AddRange(DataSources.SelectedGoals);
+            }
         }
 
         public void LocalizeGoals(List<TMGoal> goals)
@@ -119,6 +137,7 @@ namespace TellaDor.Services.TrainingManager
         /// </summary>
         public int ValidateExercise()
         {
+            TakeTableGoals();
             var exercise = Exercise.TrainingManagerExercise;
             if (exercise.SpawnPoints.Count == 0)
             {
@@ -148,6 +167,7 @@ namespace TellaDor.Services.TrainingManager
         /// </summary>
         public void SaveExerciseTemplate()
         {
+            TakeTableGoals();
             var folder = Path.GetDirectoryName(ExercisePath);
             Directory.CreateDirectory(Path.Combine(folder, "scripts"));
             Directory.CreateDirectory(Path.Combine(folder, "locutions"));
