@@ -134,6 +134,55 @@ namespace Tests
             Assert.False(Resolve<TMDialogManager>().GoalsDialogInstance.activeSelf);
         }
 
+        private static void StoreGoal(string alias, string count)
+        {
+            Click("GoalsButton");
+            Type("GoalAliasField", alias);
+            Type("GoalTextField", "Gate reached");
+            Type("GoalCountField", count);
+            Click("StoreGoalButton");
+        }
+
+        [Fact]
+        public void AGoalsRowCountsItsRepetitionsFromOneAndDeletesItFromTheExercise()
+        {
+            StartEditor(NewFile("GoalRow"));
+            StoreGoal("gate_goal", "1");
+            Click("GoalsTableItem0");
+            Click("DecreaseGoalButton");
+            Click("IncreaseGoalButton");
+            Click("IncreaseGoalButton");
+            Assert.Equal("gate_goal x3", Shown("GoalsTableItem0"));
+            Click("DecreaseGoalButton");
+            Assert.Equal(2, Assert.Single(Exercise.Goals).Repetitions);
+
+            Click("DeleteGoalButton");
+            Assert.False(EventSystem.current.Click("IncreaseGoalButton"));
+            Click("ValidateButton");
+            Assert.Empty(Exercise.Goals);
+        }
+
+        [Fact]
+        public void AGoalDeletedFromTheTableIsChosenBackFromTheGoalsDialog()
+        {
+            var file = NewFile("Chosen");
+            StartEditor(file);
+            StoreGoal("gate_goal", "3");
+            StoreGoal("cone_goal", "1");
+            Click("GoalsTableItem0");
+            Click("DeleteGoalButton");
+            Click("GoalsButton");
+            Assert.Equal("gate_goal", Shown("GoalsListItem0"));
+            Click("GoalsListItem0");
+            Click("ChooseGoalButton");
+            Assert.False(Resolve<TMDialogManager>().GoalsDialogInstance.activeSelf);
+            Assert.Equal("gate_goal x1", Shown("GoalsTableItem1"));
+            Click("SaveButton");
+
+            var saved = ExerciseTemplateDB.LoadExerciseTemplateFile(file, true).GetTemplate().TrainingManagerExercise;
+            Assert.Equal(new[] { "cone_goal", "gate_goal" }, saved.Goals.Select(g => g.Alias));
+        }
+
         [Fact]
         public void TheExerciseIsValidatedAndSavedThenPlayed()
         {
@@ -202,6 +251,26 @@ namespace Tests
                 EngineLoop.Step();
                 Assert.Equal("OpenCircuit", Editing.Exercise.Id);
                 Assert.Equal("tm_demo_goal_gate x1", Shown("GoalsTableItem0"));
+            }
+            finally
+            {
+                SFB.StandaloneFileBrowser.ChosenPath = null;
+            }
+        }
+
+        [Fact]
+        public void AnExerciseOfAnotherProductOpenedConvertedBecomesThisProducts()
+        {
+            var other = TMExerciseVariant("Demo", "OpenOther", s => s.Replace("<Product>ST<", "<Product>LOGSIM<"));
+            StartEditor(NewFile("Convert"));
+            try
+            {
+                SFB.StandaloneFileBrowser.ChosenPath = other;
+                Click("OpenButton");
+                Assert.Equal("Convert", Editing.Exercise.Id);
+                Click("ConfirmButton");
+                Assert.Equal("OpenOther", Editing.Exercise.Id);
+                Assert.Equal("ST", Exercise.Product);
             }
             finally
             {
