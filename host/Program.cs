@@ -85,6 +85,15 @@ public static class Program
                     At(input, pointFrame, () => ReInput.controllers.CustomControllers[0].SetButtonValue(point, true));
                     At(input, pointFrame + 1, () => ReInput.controllers.CustomControllers[0].SetButtonValue(point, false));
                     break;
+                case "--drag":
+                    int dragFrame = int.Parse(args[++i]);
+                    var from = new Vector3(float.Parse(args[++i], CultureInfo.InvariantCulture), float.Parse(args[++i], CultureInfo.InvariantCulture), 0f);
+                    var to = new Vector3(float.Parse(args[++i], CultureInfo.InvariantCulture), float.Parse(args[++i], CultureInfo.InvariantCulture), 0f);
+                    At(input, dragFrame, () => Input.SetMousePosition(from));
+                    At(input, dragFrame, () => Input.SetMouseButton(0, true));
+                    At(input, dragFrame + 1, () => Input.SetMousePosition(to));
+                    At(input, dragFrame + 2, () => Input.SetMouseButton(0, false));
+                    break;
                 case "--vr":
                     UnityEngine.XR.XRDevice.isPresent = true;
                     break;

@@ -119,6 +119,28 @@ namespace Tests
         }
 
         [Fact]
+        public void AnItemDraggedWithTheMoveGizmoMovesInTheExerciseAsAnEditThatCanBeUndone()
+        {
+            StartEditor(NewFile("Dragged"));
+            var item = PlaceTrigger();
+            var placed = Exercise.Triggers[0].Position;
+            Click("Trigger1");
+            Click("MoveItemButton");
+            Input.SetMousePosition(new Vector3(1200, 540, 0));
+            Input.SetMouseButton(0, true);
+            EngineLoop.Step();
+            Input.SetMousePosition(new Vector3(1400, 540, 0));
+            EngineLoop.Step();
+            Input.SetMouseButton(0, false);
+            Press("EndEdit");
+
+            Assert.True(Exercise.Triggers[0].Position.x > placed.x + 5f);
+            Assert.Equal(placed.z, Exercise.Triggers[0].Position.z, 3);
+            Click("UndoButton");
+            Assert.Equal(placed, Exercise.Triggers[0].Position);
+        }
+
+        [Fact]
         public void AGoalSetInTheGoalsDialogJoinsTheExerciseAndItsTable()
         {
             StartEditor(NewFile("Goals"));
