@@ -22,7 +22,7 @@ public class RewiredInputManager : IResourceBuilder
     {
         "Steer", "Throttle", "Brake", "Clutch", "GearUp", "GearDown", "Ignition", "Warning", "SideLight", "DippedBeam",
         "FullBeam", "LeftBlinker", "RightBlinker", "FrontFog", "RearFog", "HandBrake", "Wipers", "KeyOn",
-        "Retarder", "Transfer", "DifferentialLock"
+        "Retarder", "Transfer", "DifferentialLock", "Dump", "Boom", "Stick", "Bucket", "Swing"
     };
 
     /// <summary>

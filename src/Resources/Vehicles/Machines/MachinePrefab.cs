@@ -6,7 +6,7 @@ using VehicleDynamics.Components;
 /// <summary>
 /// An AGX machine: its dynamics, its body mesh, its chassis as an AGX rigid body with a shape for
 /// its contacts, its accelerometer, perception, network identity, rear-view and the driver's camera
-/// pivot; each machine adds its own parts.
+/// pivot, its levers following the input; each machine adds its own parts.
 /// </summary>
 public abstract class MachinePrefab : IResourceBuilder
 {
@@ -29,6 +29,7 @@ public abstract class MachinePrefab : IResourceBuilder
         gameObject.AddComponent<AccelerometerAGX>();
         CarExternalCameras.AddPivot(gameObject, "Driver", TellaDor.Services.AWSCamera.PIVOT_TYPE.DRIVING, new Vector3(0f, 2.2f, 0f));
         AddParts(gameObject);
+        gameObject.AddComponent<MachineLevers>();
         return gameObject;
     }
 
