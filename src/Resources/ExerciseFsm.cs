@@ -5,7 +5,7 @@ using UnityEngine;
 
 /// <summary>
 /// The exercise FSM: it waits for the load to complete, times the exercise with the in-game screen
-/// shown until escape, the exit
+/// (the instructor screen on the instructor's station) shown until escape, the exit
 /// button or an instructor post error, then consolidates the result into the context.
 /// </summary>
 [ResourceAsset("ExerciseFSM")]
@@ -16,7 +16,7 @@ public class ExerciseFsmPrefab : IResourceBuilder
         var end = new FsmEvent("END");
         var fsm = new Fsm("Exercise",
             new FsmState("WaitForLoad", new StartExerciseAction { startExerciseEvent = new FsmEvent("START") }).To("START", "Exercise"),
-            new FsmState("Exercise", new ExerciseTimeAction(), new GUIServiceChangeScreenAction { ScreenNameID = "InGameScreen", ScreenData = new FsmObject() }, new WaitForEscapePressedAction { EscapeEndEvent = end }, new WaitForExitButtonAction { ButtonEvent = end })
+            new FsmState("Exercise", new ExerciseTimeAction(), new GUIServiceChangeScreenAction { ScreenNameID = InstructorFsm.ExerciseScreen(), ScreenData = new FsmObject() }, new WaitForEscapePressedAction { EscapeEndEvent = end }, new WaitForExitButtonAction { ButtonEvent = end })
                 .To(end.Name, "Results").To("gPIError", "Results"),
             new FsmState("Results", new ConsolidateExerciseResultAction { ResultObject = new FsmObject { Name = "ExerciseResult" } }).To(Fsm.FinishedEvent, "End"),
             new FsmState("End"));

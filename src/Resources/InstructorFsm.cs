@@ -6,11 +6,14 @@ using TellaDor.PlayMaker;
 using TellaDor.PlayMaker.Actions;
 using TellaDor.Services.AWSCamera;
 using TellaDor.Services.EnvironmentService;
+using TellaDor.SimulatorModes;
 using UnityEngine;
+using Zenject;
 
 /// <summary>
 /// The instructor's side of the exercise in the single-run loopback: F2 turns the monitor from the
-/// student's in-game screen to the instructor screen and back, and the instructor's traffic
+/// student's in-game screen to the instructor screen and back (the instructor's station opens on
+/// the instructor screen), and the instructor's traffic
 /// intensity, environment and user behaviour actions change the simulator all the exercise long.
 /// </summary>
 public static class InstructorFsm
@@ -22,7 +25,9 @@ public static class InstructorFsm
         var instructor = new FsmEvent("INSTRUCTOR");
         var student = new FsmEvent("STUDENT");
         Add(exercise, "InstructorStationFSM", new Fsm("InstructorStation",
-            new FsmState("Student", new GetKeyDown { key = StationKey, sendEvent = instructor }).To(instructor.Name, "Instructor"),
+            IsStation()
+                ? new FsmState("Station", new GetKeyDown { key = StationKey, sendEvent = student }).To(student.Name, "BackToStudent")
+                : new FsmState("Student", new GetKeyDown { key = StationKey, sendEvent = instructor }).To(instructor.Name, "Instructor"),
             new FsmState("Instructor", Screen("InstructorScreen"), new GetKeyDown { key = StationKey, sendEvent = student }).To(student.Name, "BackToStudent"),
             new FsmState("BackToStudent", Screen("InGameScreen"), new GetKeyDown { key = StationKey, sendEvent = instructor }).To(instructor.Name, "Instructor")));
         var actions = new List<FsmStateAction>
@@ -36,6 +41,20 @@ public static class InstructorFsm
         actions.AddRange(Values<BreathalyzerLevel>().Select(b => new SetUserBehaviorAction { ActionId = RewiredActions.Of(b), Breathalyzer = b }));
         actions.AddRange(Values<TirednessLevel>().Select(t => new SetUserBehaviorAction { ActionId = RewiredActions.Of(t), Tiredness = t }));
         Add(exercise, "PIEventsFSM", new Fsm("PIEvents", new FsmState("Listen", actions.ToArray())));
+    }
+
+    /// <summary>
+    /// The screen the exercise opens on: the instructor's on the instructor's station, else the
+    /// student's.
+    /// </summary>
+    public static string ExerciseScreen()
+    {
+        return IsStation() ? "InstructorScreen" : "InGameScreen";
+    }
+
+    private static bool IsStation()
+    {
+        return ProjectContext.Instance.Container.Resolve<ISimulatorModes>().IsInstructorMode();
     }
 
     private static void Add(GameObject exercise, string name, Fsm fsm)

@@ -75,7 +75,7 @@ namespace TellaDor
                 Popup("ConfirmExercise", "Locution_StartExercise", "Locution_StartExerciseQuestion").To("ACCEPT", "LoadingSimulator").To("CANCEL", "FreePracticeMenu"),
                 Popup("ConfirmTeachingPlan", "Locution_StartExercise", "Locution_StartTeachingPlanQuestion").To("ACCEPT", "LoadingSimulator").To("CANCEL", "FreePracticeMenu"),
                 new FsmState("LoadingSimulator", Screen("LoadingSimulatorScreen"), new GUIServiceEnableMonitorsAction { enable = false },
-                    new LoadLevel { levelName = new FsmString { Value = "SimulationScene" } }));
+                    ExerciseScene()));
         }
 
         /// <summary>
@@ -90,17 +90,17 @@ namespace TellaDor
         }
 
         /// <summary>
-        /// The instructor's station: the sessions the simulators host; joining one keeps the list,
-        /// and a simulator's replays list its recorded sessions, one of which is downloaded and
-        /// opened in the exercise scene.
+        /// The instructor's station: the sessions the simulators host; joining one opens the
+        /// joined exercise in the exercise scene, and a simulator's replays list its recorded
+        /// sessions, one of which is downloaded and opened there.
         /// </summary>
         private static Fsm InstructorStationFsm()
         {
             return new Fsm("Station",
                 new FsmState("Sessions", Screen("SimulatorSessionsScreen")).To("Join", "Joined").To("Replay", "Replays"),
-                new FsmState("Joined").To("Replay", "Replays"),
+                new FsmState("Joined", ExerciseScene()),
                 new FsmState("Replays", Screen("SimulatorReplaysScreen")).To("Connect", "OpenReplay"),
-                new FsmState("OpenReplay", new LoadLevel { levelName = new FsmString { Value = "SimulationScene" } }));
+                new FsmState("OpenReplay", ExerciseScene()));
         }
 
         private static FsmState Popup(string stateName, string title, string message)
@@ -109,6 +109,11 @@ namespace TellaDor
             return new FsmState(stateName,
                 new GUIServiceCreatePopupDataAction { Title = title, Message = message, PopupDataContainer = popupData },
                 new GUIServiceShowPopupAction { PopupData = popupData, PrefabName = GUIService.DefaultPopupPrefab });
+        }
+
+        private static FsmStateAction ExerciseScene()
+        {
+            return new LoadLevel { levelName = new FsmString { Value = "SimulationScene" } };
         }
 
         private static FsmStateAction Screen(string screenName)

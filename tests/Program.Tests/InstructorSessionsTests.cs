@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -33,12 +34,12 @@ namespace Tests
         /// A simulator's file server with a Circuit replay in its folder, and the station started
         /// to ask it.
         /// </summary>
-        private SimulatorFileServer HostSessionAndStartStation()
+        private SimulatorFileServer HostSessionAndStartStation(int networkPort = 7777)
         {
             int port = FreePort();
             string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "Replays" + port)).FullName;
             File.Copy(ReplayFile("SCENARIO=Circuit", "VEHICLE_TYPE=Car", "SESSION_TIME=60"), Path.Combine(folder, "Circuit.replay"), true);
-            var session = new SimulatorNetSession { SerialNumber = "ST-0001", Address = "127.0.0.1", Port = 7777, Status = SimulatorStatus.Simulation.ToString() };
+            var session = new SimulatorNetSession { SerialNumber = "ST-0001", Address = "127.0.0.1", Port = networkPort, Status = SimulatorStatus.Simulation.ToString() };
             session.Student.Name = "ana";
             var server = new SimulatorFileServer(folder, session);
             Assert.True(server.Start("127.0.0.1", port));
@@ -116,6 +117,33 @@ namespace Tests
             Assert.True(ProjectContext.Instance.Container.Resolve<LoopbackNetworkMessageService>().JoinedRemoteServer);
             Resolve<INetworkMessageService>().ClientSendMessageToServer(NetMessageType.PI_EVENT, new PIEventNetMessage(Rewired.ReInput.mapping.GetAction("Ignition").id));
             RunUntil(() => car.IsWorking(), 100);
+        }
+
+        /// <summary>
+        /// The station serves the session it lists (the exercise of its context, the PI events
+        /// it takes), joins it and opens the exercise on its instructor screen.
+        /// </summary>
+        [Fact]
+        public void AStationThatJoinsASessionOpensItsExerciseOnTheInstructorScreenWhoseTogglesSendTheirPIEvents()
+        {
+            int port = FreePort();
+            using (HostSessionAndStartStation(port))
+            {
+                var network = ProjectContext.Instance.Container.Resolve<LoopbackNetworkMessageService>();
+                ProjectContext.Instance.Container.Resolve<IContextService>().ValidateParameters(new Dictionary<string, string> { { "SCENARIO", "Circuit" }, { "VEHICLE_TYPE", "Car" }, { "SESSION_TIME", "60" } });
+                Assert.True(network.Listen("127.0.0.1", port));
+                int received = -1;
+                network.RegisterServerMessageHandler(NetMessageType.PI_EVENT, message => received = message.ReadMessage<PIEventNetMessage>().actionId);
+                RunUntil(() => GameObject.Find("JoinST-0001") != null);
+                EngineLoop.Run(1);
+                EventSystem.current.Click("JoinST-0001");
+
+                RunUntil(() => GameObject.Find("WeatherRainy") != null);
+                Assert.Equal("Car", ProjectContext.Instance.Container.Resolve<IContextService>().ModifiedExerciseParameteres["VEHICLE_TYPE"]);
+                EngineLoop.Run(1);
+                EventSystem.current.Click("WeatherRainy");
+                RunUntil(() => received == Rewired.ReInput.mapping.GetAction("WeatherRainy").id);
+            }
         }
     }
 }

@@ -31,7 +31,8 @@ namespace TellaDor.Installers
 {
     /// <summary>
     /// Binds what the exercise scene runs on: the orchestrator with the plugin list of the mode,
-    /// the plugins, and the scene services in the order they start.
+    /// the plugins, and the scene services in the order they start; the instructor's station that
+    /// joined a session runs it as a replay of the exercise it asks the simulator for.
     /// </summary>
     public class SceneInstaller : MonoInstaller
     {
@@ -73,11 +74,16 @@ namespace TellaDor.Installers
         [Inject]
         private ITrainingManagerGlobalService _trainingManager;
 
+        [Inject]
+        private INetworkService _networkService;
+
         public override void InstallBindings()
         {
             var mode = _simulatorModes.IsReplayMode() ? Mode.Replay : _simulatorModes.Mode;
             var editor = _simulatorModes.IsTrainingManagerMode();
-            Container.BindInstance(editor ? TrainingManagerEditorInstaller.Plugins : PluginsByMode[mode]).WithId("orchestratorPlugins");
+            var joined = _simulatorModes.IsInstructorMode() && _networkService.IsConnected();
+            var plugins = joined ? PluginsByMode[mode].Prepend(typeof(INetInitializeFirstStepPlugin)).ToList() : PluginsByMode[mode];
+            Container.BindInstance(editor ? TrainingManagerEditorInstaller.Plugins : plugins).WithId("orchestratorPlugins");
             Container.BindInstance(editor ? TrainingManagerEditorInstaller.Services(ServicesByMode[mode]) : ServicesByMode[mode]).WithId("initializationOrder");
             Container.BindInstance(testParameters.ToDictionary(p => p.key, p => p.value)).WithId("testParameters");
             Container.Bind<IHUDMessage>().FromInstance(new IndicationMessageData(string.Empty, string.Empty)).AsSingle();
@@ -92,7 +98,7 @@ namespace TellaDor.Installers
             {
                 Container.Bind<IExerciseConfigurationPlugin>().To<SceneExerciseConfigurationPlugin>().AsSingle();
             }
-            else if (mode == Mode.Simulation)
+            else if (mode == Mode.Simulation || joined)
             {
                 Container.Bind<IExerciseConfigurationPlugin>().To<NetExerciseConfigurationPlugin>().AsSingle();
             }
