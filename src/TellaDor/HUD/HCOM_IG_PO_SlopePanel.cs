@@ -52,7 +52,10 @@ namespace TellaDor.HUD
             _signTransform = slopePanelDescriptor.SlopePanel.GetComponent<RectTransform>();
             SetActive(false);
 
-            InitializeSlopeRotation(_telemetryService.GetValue(TelemetryId.InclinometerGrade));
+            if (_telemetryService.ExistsTelemetryInfo())
+            {
+                InitializeSlopeRotation(_telemetryService.GetValue(TelemetryId.InclinometerGrade));
+            }
         }
 
         public override void ShowComponent(object screenData)
