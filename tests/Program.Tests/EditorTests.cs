@@ -119,6 +119,28 @@ namespace Tests
         }
 
         [Fact]
+        public void AnItemDraggedWithTheMoveGizmoMovesInTheExerciseAsAnEditThatCanBeUndone()
+        {
+            StartEditor(NewFile("Dragged"));
+            var item = PlaceTrigger();
+            var placed = Exercise.Triggers[0].Position;
+            Click("Trigger1");
+            Click("MoveItemButton");
+            Input.SetMousePosition(new Vector3(1200, 540, 0));
+            Input.SetMouseButton(0, true);
+            EngineLoop.Step();
+            Input.SetMousePosition(new Vector3(1400, 540, 0));
+            EngineLoop.Step();
+            Input.SetMouseButton(0, false);
+            Press("EndEdit");
+
+            Assert.True(Exercise.Triggers[0].Position.x > placed.x + 5f);
+            Assert.Equal(placed.z, Exercise.Triggers[0].Position.z, 3);
+            Click("UndoButton");
+            Assert.Equal(placed, Exercise.Triggers[0].Position);
+        }
+
+        [Fact]
         public void AGoalSetInTheGoalsDialogJoinsTheExerciseAndItsTable()
         {
             StartEditor(NewFile("Goals"));
@@ -132,6 +154,55 @@ namespace Tests
             Assert.Equal(2, goal.Repetitions);
             Assert.Equal("gate_goal x2", Shown("GoalsTableItem0"));
             Assert.False(Resolve<TMDialogManager>().GoalsDialogInstance.activeSelf);
+        }
+
+        private static void StoreGoal(string alias, string count)
+        {
+            Click("GoalsButton");
+            Type("GoalAliasField", alias);
+            Type("GoalTextField", "Gate reached");
+            Type("GoalCountField", count);
+            Click("StoreGoalButton");
+        }
+
+        [Fact]
+        public void AGoalsRowCountsItsRepetitionsFromOneAndDeletesItFromTheExercise()
+        {
+            StartEditor(NewFile("GoalRow"));
+            StoreGoal("gate_goal", "1");
+            Click("GoalsTableItem0");
+            Click("DecreaseGoalButton");
+            Click("IncreaseGoalButton");
+            Click("IncreaseGoalButton");
+            Assert.Equal("gate_goal x3", Shown("GoalsTableItem0"));
+            Click("DecreaseGoalButton");
+            Assert.Equal(2, Assert.Single(Exercise.Goals).Repetitions);
+
+            Click("DeleteGoalButton");
+            Assert.False(EventSystem.current.Click("IncreaseGoalButton"));
+            Click("ValidateButton");
+            Assert.Empty(Exercise.Goals);
+        }
+
+        [Fact]
+        public void AGoalDeletedFromTheTableIsChosenBackFromTheGoalsDialog()
+        {
+            var file = NewFile("Chosen");
+            StartEditor(file);
+            StoreGoal("gate_goal", "3");
+            StoreGoal("cone_goal", "1");
+            Click("GoalsTableItem0");
+            Click("DeleteGoalButton");
+            Click("GoalsButton");
+            Assert.Equal("gate_goal", Shown("GoalsListItem0"));
+            Click("GoalsListItem0");
+            Click("ChooseGoalButton");
+            Assert.False(Resolve<TMDialogManager>().GoalsDialogInstance.activeSelf);
+            Assert.Equal("gate_goal x1", Shown("GoalsTableItem1"));
+            Click("SaveButton");
+
+            var saved = ExerciseTemplateDB.LoadExerciseTemplateFile(file, true).GetTemplate().TrainingManagerExercise;
+            Assert.Equal(new[] { "cone_goal", "gate_goal" }, saved.Goals.Select(g => g.Alias));
         }
 
         [Fact]
@@ -202,6 +273,26 @@ namespace Tests
                 EngineLoop.Step();
                 Assert.Equal("OpenCircuit", Editing.Exercise.Id);
                 Assert.Equal("tm_demo_goal_gate x1", Shown("GoalsTableItem0"));
+            }
+            finally
+            {
+                SFB.StandaloneFileBrowser.ChosenPath = null;
+            }
+        }
+
+        [Fact]
+        public void AnExerciseOfAnotherProductOpenedConvertedBecomesThisProducts()
+        {
+            var other = TMExerciseVariant("Demo", "OpenOther", s => s.Replace("<Product>ST<", "<Product>LOGSIM<"));
+            StartEditor(NewFile("Convert"));
+            try
+            {
+                SFB.StandaloneFileBrowser.ChosenPath = other;
+                Click("OpenButton");
+                Assert.Equal("Convert", Editing.Exercise.Id);
+                Click("ConfirmButton");
+                Assert.Equal("OpenOther", Editing.Exercise.Id);
+                Assert.Equal("ST", Exercise.Product);
             }
             finally
             {
