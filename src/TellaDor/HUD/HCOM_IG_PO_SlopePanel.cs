@@ -52,10 +52,7 @@ namespace TellaDor.HUD
             _signTransform = slopePanelDescriptor.SlopePanel.GetComponent<RectTransform>();
             SetActive(false);
 
-            if (_telemetryService.ExistsTelemetryInfo())
-            {
-                InitializeSlopeRotation(_telemetryService.GetValue(TelemetryId.InclinometerGrade));
-            }
+            InitializeSlopeRotation(_telemetryService.GetValue(TelemetryId.InclinometerGrade));
         }
 
         public override void ShowComponent(object screenData)
