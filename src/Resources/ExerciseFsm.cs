@@ -1,12 +1,15 @@
 using HutongGames.PlayMaker;
 using TellaDor.PlayMaker;
 using TellaDor.PlayMaker.Actions;
+using TellaDor.SimulatorModes;
 using UnityEngine;
+using Zenject;
 
 /// <summary>
 /// The exercise FSM: it waits for the load to complete, times the exercise with the in-game screen
 /// (the instructor screen on the instructor's station) shown until escape, the exit
-/// button or an instructor post error, then consolidates the result into the context.
+/// button or an instructor post error (in a Training Manager exercise also until its scripts finish
+/// it or its time is up), then consolidates the result into the context.
 /// </summary>
 [ResourceAsset("ExerciseFSM")]
 public class ExerciseFsmPrefab : IResourceBuilder
@@ -16,7 +19,7 @@ public class ExerciseFsmPrefab : IResourceBuilder
         var end = new FsmEvent("END");
         var fsm = new Fsm("Exercise",
             new FsmState("WaitForLoad", new StartExerciseAction { startExerciseEvent = new FsmEvent("START") }).To("START", "Exercise"),
-            new FsmState("Exercise", new ExerciseTimeAction(), new GUIServiceChangeScreenAction { ScreenNameID = InstructorFsm.ExerciseScreen(), ScreenData = new FsmObject() }, new WaitForEscapePressedAction { EscapeEndEvent = end }, new WaitForExitButtonAction { ButtonEvent = end })
+            new FsmState("Exercise", new ExerciseTimeAction(), new GUIServiceChangeScreenAction { ScreenNameID = InstructorFsm.ExerciseScreen(), ScreenData = new FsmObject() }, WaitForEnd(end), new WaitForExitButtonAction { ButtonEvent = end })
                 .To(end.Name, "Results").To("gPIError", "Results"),
             new FsmState("Results", new ConsolidateExerciseResultAction { ResultObject = new FsmObject { Name = "ExerciseResult" } }).To(Fsm.FinishedEvent, "End"),
             new FsmState("End"));
@@ -26,5 +29,14 @@ public class ExerciseFsmPrefab : IResourceBuilder
         gameObject.AddComponent<PIError>();
         InstructorFsm.AddTo(gameObject);
         return gameObject;
+    }
+
+    private static FsmStateAction WaitForEnd(FsmEvent end)
+    {
+        if (ProjectContext.Instance.Container.Resolve<ISimulatorModes>().Mode == Mode.TrainingManager)
+        {
+            return new WaitForFSMToEndAction { TimeEndEvent = end, EscapeEndEvent = end };
+        }
+        return new WaitForEscapePressedAction { EscapeEndEvent = end };
     }
 }

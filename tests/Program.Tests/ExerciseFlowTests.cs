@@ -118,31 +118,5 @@ namespace Tests
                 Assert.InRange(Time.time - start, 0.5f, 0.55f);
             }
         }
-
-        [Theory]
-        [InlineData("time", "TimeUp")]
-        [InlineData("training manager", "TimeUp")]
-        [InlineData("escape", "Escaped")]
-        [InlineData("session closing", "Escaped")]
-        public void WaitingForTheEndLeavesOnTheFirstOfTimeTrainingManagerEscapeOrSessionClosing(string end, string leftTo)
-        {
-            StartExercise("SESSION_TIME=0.5");
-            var trainingManager = new GameObject("TrainingManager").AddComponent<TellaDor.Services.TrainingManager.TrainingManagerSceneService>();
-            var closing = Resolve<SimClosingNetSessionSignal>();
-            var action = new WaitForFSMToEndAction(closing) { TimeEndEvent = new FsmEvent("TIME"), EscapeEndEvent = new FsmEvent("ESCAPE") };
-            Scene.Container.Inject(action, trainingManager);
-            var fsm = new Fsm("Wait", new FsmState("Wait", action).To("TIME", "TimeUp").To("ESCAPE", "Escaped"),
-                new FsmState("TimeUp").To("TIME", "Late").To("ESCAPE", "Late"), new FsmState("Escaped").To("TIME", "Late").To("ESCAPE", "Late"), new FsmState("Late"));
-            fsm.Start();
-
-            System.Action[] ends = { () => RunUntil(() => fsm.ActiveStateName != "Wait"), trainingManager.EndExercise, () => Press("Escape"), closing.Fire };
-            ends[System.Array.IndexOf(new[] { "time", "training manager", "escape", "session closing" }, end)]();
-            Assert.Equal(leftTo, fsm.ActiveStateName);
-
-            trainingManager.EndExercise();
-            closing.Fire();
-            Press("Escape");
-            Assert.Equal(leftTo, fsm.ActiveStateName);
-        }
     }
 }

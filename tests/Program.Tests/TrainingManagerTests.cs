@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using MojoSharp.Compilator;
 using MojoSharp.SmartObjects;
+using TellaDor;
 using TellaDor.Services;
 using TellaDor.Services.Orchestrator;
 using TellaDor.Services.TrainingManager;
@@ -46,9 +47,9 @@ namespace Tests
             return messages;
         }
 
-        private void Load(string exercise)
+        private void Load(string exercise, string sessionTime = "90")
         {
-            Start(Mode.TrainingManager, "TMFilePath=" + exercise, "SCENARIO=Circuit", "VEHICLE_TYPE=Car", "SESSION_TIME=90");
+            Start(Mode.TrainingManager, "TMFilePath=" + exercise, "SCENARIO=Circuit", "VEHICLE_TYPE=Car", "SESSION_TIME=" + sessionTime);
             bool loaded = false;
             Resolve<IOrchestrator>().OnLoadComplete += () => loaded = true;
             RunUntil(() => loaded);
@@ -72,24 +73,29 @@ namespace Tests
             Set("Throttle", 1f, frames);
         }
 
-        [Fact]
-        public void TheDemoExerciseSpawnsTheCarAtItsStartAndItsGateCountsWhenTheCarDrivesThrough()
+        [Theory]
+        [InlineData("script", "1")]
+        [InlineData("time", "0")]
+        [InlineData("escape", "0")]
+        [InlineData("session closing", "0")]
+        public void TheDemoCarDrivesThroughItsGateAndTheExerciseEndsWithItsResultWhenItsScriptFinishesItTimeIsUpOrItIsLeft(string end, string achieved)
         {
-            Load(Exercise("Demo"));
+            Load(Exercise("Demo"), end == "time" ? "1" : "90");
             var messages = Messages();
-            bool ended = false;
-            _tm.OnExerciseEnded += () => ended = true;
+            var exercise = Object.FindObjectsOfType<PlayMakerFSM>().Single(f => f.FsmName == "Exercise").Fsm;
 
             Assert.Equal(new Vector3(0, 1, 10), GameObject.Find("Gate").transform.position);
             Assert.Equal(new Vector3(0, 0, -10), GameObject.Find("Start").transform.position);
             Assert.Equal(new Vector3(0, 0, -10), Resolve<IVehicleService>().MainVehicle.Dynamics.GetInteriorComponent<IVehicleTransform>().Position);
             Assert.Equal(0, _tm.GetObjective(Gate).CurrentValue);
+            Assert.Equal("Exercise", exercise.ActiveStateName);
 
-            Drive(1);
-            RunUntil(() => ended);
-            Assert.True(_tm.GetObjective(Gate).Accomplished());
-            Assert.Single(_tm.GetObjective(Gate).GoalTimes);
-            Assert.Contains("[Locution] Turn right at the next junction", messages);
+            System.Action[] ends = { () => Drive(1), () => { }, () => Press("Escape"), Resolve<SimClosingNetSessionSignal>().Fire };
+            ends[System.Array.IndexOf(new[] { "script", "time", "escape", "session closing" }, end)]();
+            RunUntil(() => exercise.ActiveStateName == "End");
+            Assert.Equal("End", exercise.ActiveStateName);
+            Assert.Equal(achieved, Resolve<IContextService>().GetVariableValue<ExerciseResult>("ExerciseResults").Goals.Single().Achieved);
+            Assert.Equal(end == "script", messages.Contains("[Locution] Turn right at the next junction"));
         }
 
         [Fact]
