@@ -97,7 +97,7 @@ public partial class TMRuntimeDialog : MonoBehaviour
     private string GetExerciseName()
     {
         // Wraps the localized title in double quotes, e.g. Roundabout becomes "Roundabout".
-        string exerciseName = "\"" + _tmGlobalService.GetLocution(_tmGlobalService.Exercise.Title).text + "\"";
+        string exerciseName = "\"" + _tmGlobalService.GetLocution(_tmGlobalService.Exercise.Title).Text + "\"";
         return  exerciseName;
     }
 

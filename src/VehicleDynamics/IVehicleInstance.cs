@@ -23,6 +23,8 @@ namespace VehicleDynamics
         /// </summary>
         Transform GraphicVehicle { get; }
 
+        Transform Transform { get; }
+
         /// <summary>
         /// Whether the vehicle has its dynamics and can drive.
         /// </summary>

@@ -19,6 +19,8 @@ namespace VehicleDynamics
 
         public Transform GraphicVehicle => transform;
 
+        public Transform Transform => transform;
+
         public bool IsReady => ObjectUtil.IsNotNull(Dynamics);
 
         public IVehiclePerceptionController PerceptionController => GetComponent<IVehiclePerceptionController>();

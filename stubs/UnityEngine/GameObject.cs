@@ -302,17 +302,21 @@ namespace UnityEngine
 
         public T GetComponentInChildren<T>(bool includeInactive)
         {
-            object found = FindInChildren(this, typeof(T), includeInactive);
+            object found = FindInChildren(this, typeof(T), includeInactive, true);
             return found == null ? default : (T)found;
         }
 
         public Component GetComponentInChildren(Type type) => GetComponentInChildren(type, false);
 
-        public Component GetComponentInChildren(Type type, bool includeInactive) => FindInChildren(this, type, includeInactive);
+        public Component GetComponentInChildren(Type type, bool includeInactive) => FindInChildren(this, type, includeInactive, true);
 
-        private static Component FindInChildren(GameObject go, Type type, bool includeInactive)
+        /// <summary>
+        /// The object asked is always searched; its children only while active, unless inactive
+        /// ones are included.
+        /// </summary>
+        private static Component FindInChildren(GameObject go, Type type, bool includeInactive, bool self = false)
         {
-            if (includeInactive || go.activeInHierarchy)
+            if (self || includeInactive || go.activeInHierarchy)
             {
                 Component c = go.GetComponent(type);
                 if (c != null)

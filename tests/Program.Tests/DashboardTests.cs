@@ -30,7 +30,7 @@ namespace Tests
 
         private static string[] Labels(HDES_Dashboard gauge)
         {
-            return gauge.GetComponentsInChildren<Text>().Where(t => t.transform.parent.name.StartsWith("Label")).Select(t => t.text).ToArray();
+            return gauge.GetComponentsInChildren<Text>().Where(t => t.name.StartsWith("Label")).Select(t => t.text).ToArray();
         }
 
         [Fact]

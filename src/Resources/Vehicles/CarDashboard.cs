@@ -54,7 +54,7 @@ public class CarDashboardPrefab : IResourceBuilder
     private static void Gauge(HDES_Dashboard gauge)
     {
         GameObject label = HudPrefabs.Child(gauge, "Label");
-        HudPrefabs.Child(label.transform, "Figure").AddComponent<Text>();
+        label.AddComponent<Text>();
         HudPrefabs.Child(label.transform, "Tick").AddComponent<Image>();
         gauge._valueLabelTemplateTransform = label.transform;
         gauge._separatorsTemplateTransform = HudPrefabs.Child(gauge, "Separator").AddComponent<Image>().transform;

@@ -186,7 +186,7 @@ namespace TellaDor.HUD
 
                     Transform newLabelTransform = Object.Instantiate(_dashboardDescriptor._valueLabelTemplateTransform, _dashboardDescriptor._valueLabelTemplateTransform.parent);
                     newLabelTransform.eulerAngles = new Vector3(0, 0, labelAngle);
-                    Text tempLabelText = newLabelTransform.GetComponentInChildren<Text>(true);
+                    Text tempLabelText = newLabelTransform.GetComponentInChildren<Text>();
                     // TextPercentage scales the printed figure down, for example to thousands on a
                     // tachometer.
                     tempLabelText.text = Mathf.RoundToInt(labelAmountNormalized * _valueMax / _dashboardSettings.TextPercentage).ToString();
@@ -198,7 +198,7 @@ namespace TellaDor.HUD
                     j = 0;
                     
                     _textLabelTemplate.Add(tempLabelText);
-                    _imageLabelTemplate.Add(newLabelTransform.GetComponentInChildren<Image>(true));
+                    _imageLabelTemplate.Add(newLabelTransform.GetComponentInChildren<Image>());
                 }
                 else
                 {
@@ -206,7 +206,7 @@ namespace TellaDor.HUD
                     newSeparatorTransform.eulerAngles = new Vector3(0, 0, labelAngle);
                     newSeparatorTransform.gameObject.SetActive(true);
                     
-                    _imageseparatorTemplate.Add(newSeparatorTransform.GetComponentInChildren<Image>(true));
+                    _imageseparatorTemplate.Add(newSeparatorTransform.GetComponentInChildren<Image>());
                 }
 
                 j++;

@@ -92,7 +92,10 @@ namespace TellaDor.HUD
             databus.SubscribeOnChangeValue(DataBusKey.Abs, ApplyOnPanel);
             databus.SubscribeOnChangeValue(DataBusKey.Esp, ApplyOnPanel);
             databus.SubscribeOnChangeValue(DataBusKey.Asr, ApplyOnPanel);
-
+            
+            // StopRequestedByCommon has no sprite list in InitDict, so a change on it reaches
+            // sprites[key] with a missing key.
+            databus.SubscribeOnChangeValue(DataBusKey.StopRequestedByCommon, ApplyOnPanel);
             databus.SubscribeOnChangeValue(DataBusKey.TirePressureFailure, ApplyOnPanel);
             databus.SubscribeOnChangeValue(DataBusKey.StabilitySensor, ApplyOnPanel);
             
@@ -125,6 +128,7 @@ namespace TellaDor.HUD
             databus.UnsubscribeOnChangeValue(DataBusKey.Esp, ApplyOnPanel);
             databus.UnsubscribeOnChangeValue(DataBusKey.Asr, ApplyOnPanel);
             
+            databus.UnsubscribeOnChangeValue(DataBusKey.StopRequestedByCommon, ApplyOnPanel);
             databus.UnsubscribeOnChangeValue(DataBusKey.TirePressureFailure, ApplyOnPanel);
             databus.UnsubscribeOnChangeValue(DataBusKey.StabilitySensor, ApplyOnPanel);
 

@@ -77,6 +77,9 @@ namespace TellaDor.Installers
         [Inject]
         private INetworkService _networkService;
 
+        [Inject]
+        private IVehicleDatabaseService _vehicleDatabase;
+
         public override void InstallBindings()
         {
             var mode = _simulatorModes.IsReplayMode() ? Mode.Replay : _simulatorModes.Mode;
@@ -152,7 +155,8 @@ namespace TellaDor.Installers
                 Container.BindInterfacesTo<LiveDataBusService>().FromNewComponentOnNewGameObject().AsSingle();
                 Container.BindInterfacesTo<InfractionService>().FromNewComponentOnNewGameObject().AsSingle();
                 Container.Bind<DataBusWriter>().FromNewComponentOnNewGameObject().AsSingle().NonLazy();
-                Container.BindInterfacesTo<TellaDor.Services.Passengers.PassengersService>().AsSingle();
+                Container.Bind(typeof(TellaDor.Services.Passengers.PassengersService).GetInterfaces().Where(i => i != typeof(IPassengersService) || CarriesPassengers()).ToArray())
+                    .To<TellaDor.Services.Passengers.PassengersService>().AsSingle();
                 var vehicleInstaller = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load<GameObject>("Vehicles/VehicleAdditionalComponentsInstaller")).GetComponent<VehicleAdditionalComponentsInstaller>();
                 Container.Inject(vehicleInstaller);
                 vehicleInstaller.InstallBindings();
@@ -205,6 +209,17 @@ namespace TellaDor.Installers
             Container.BindInterfacesAndSelfTo<SMKTimeManager>().AsSingle();
             Container.BindInterfacesAndSelfTo<EventHistoryLogger>().AsSingle();
             Container.BindInterfacesTo<DriverTargetService>().AsSingle();
+        }
+
+        /// <summary>
+        /// Whether the exercise's vehicle carries passengers (the bus), whose stop requests go on
+        /// the data bus.
+        /// </summary>
+        private bool CarriesPassengers()
+        {
+            var vehicle = testParameters.FirstOrDefault(p => p.key == VehicleService.VehicleTypeParam);
+            var staticInfo = vehicle == null ? null : _vehicleDatabase.GetByMenuKey(vehicle.value);
+            return staticInfo != null && staticInfo.IsBus();
         }
 
         /// <summary>

@@ -138,7 +138,7 @@ namespace TellaDor.Services
 
             if (_vehicleService.RemoteMotorVehicle != null)
             {
-                Transform remoteTransform = _vehicleService.RemoteMotorVehicle.Model3D.transform;
+                Transform remoteTransform = _vehicleService.RemoteMotorVehicle.GraphicVehicle.transform;
                 _playerIcon.Target = remoteTransform;
                 _miniMapComponent.CreateNewItem(_playerIcon);
             }
@@ -161,7 +161,7 @@ namespace TellaDor.Services
         private void OnVehicleReady()
         {
             _vehicleService.OnRemoteVehicle -= OnVehicleReady;
-            Transform remoteTransform = _vehicleService.RemoteMotorVehicle.Model3D.transform;
+            Transform remoteTransform = _vehicleService.RemoteMotorVehicle.Transform;
             _playerIcon.Target = remoteTransform;
             _miniMapComponent.CreateNewItem(_playerIcon);
         }

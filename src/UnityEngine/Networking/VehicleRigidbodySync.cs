@@ -11,11 +11,6 @@ namespace UnityEngine.Networking
 	/// This is not a plain serialization of the transform: the body's physical properties and motion
 	/// are written and read directly, without the Unity serialization methods.
 	/// </summary>
-	/// <summary>
-	/// Checks a client's move on the server; it may change the values and returns false to reject them.
-	/// </summary>
-	public delegate bool ClientMoveCallback3D(ref Vector3 position, ref Vector3 velocity, ref Quaternion rotation);
-
 	public partial class VehicleRigidbodySync : NetworkBehaviour
 	{
 		private ClientMoveCallback3D m_ClientMoveCallback3D;

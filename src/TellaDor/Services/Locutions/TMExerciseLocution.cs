@@ -7,7 +7,7 @@ namespace TellaDor.Services.Locutions
         [XmlAttribute]
         public string key;
 
-        [XmlAttribute]
-        public string text;
+        [XmlAttribute("text")]
+        public string Text;
     }
 }

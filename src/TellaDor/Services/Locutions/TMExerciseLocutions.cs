@@ -14,7 +14,7 @@ namespace TellaDor.Services.Locutions
 
         public Dictionary<string, string> GetLocutionsDictionary()
         {
-            return Locutions.ToDictionary(l => l.key, l => l.text);
+            return Locutions.ToDictionary(l => l.key, l => l.Text);
         }
     }
 }

@@ -20,6 +20,8 @@ namespace TellaDor.Services
         [Inject] private TellaDor.Configuration.IConfiguration _configuration;
         [Inject] private LoopbackNetworkMessageService _messageService;
         private bool _connected;
+        private bool _hosting;
+        private SimulatorNetSession _session;
         private TellaDor.Services.HttpServices.SimulatorFileServer _fileServer;
 
         /// <summary>
@@ -35,9 +37,9 @@ namespace TellaDor.Services
 
         public void Initialize()
         {
-            bool hosting = _simulatorModes.Mode == Mode.Simulation;
-            NetworkServer.active = NetworkServer.localClientActive = NetworkClient.active = hosting;
-            if (!hosting)
+            _hosting = _simulatorModes.Mode == Mode.Simulation;
+            NetworkServer.active = NetworkServer.localClientActive = NetworkClient.active = _hosting;
+            if (!_hosting)
             {
                 return;
             }
@@ -52,7 +54,8 @@ namespace TellaDor.Services
         /// <summary>
         /// With a network port ("Network_Port") the session takes the stations of other processes;
         /// with a file server port ("FileServer_Port") the file server tells the session and serves
-        /// the replays.
+        /// the replays. The session is in Simulation from the exercise's network objects being
+        /// spawned until another scene replaces the exercise's, on its menu otherwise.
         /// </summary>
         private void OpenToOtherStations()
         {
@@ -66,15 +69,22 @@ namespace TellaDor.Services
             int fileServerPort = _configuration.GetIntValue("FileServer_Port");
             if (fileServerPort > 0)
             {
-                var session = new SimulatorNetSession
+                _session = new SimulatorNetSession
                 {
                     SerialNumber = _configuration.GetStrValue("Simulator_Serial_Number"),
                     Address = address,
                     Port = port,
-                    Status = SimulatorStatus.Simulation.ToString()
+                    Status = SimulatorStatus.Menu.ToString()
                 };
-                session.Student.Name = _contextService.GetVariableValue<string>("STUDENT_NAME") ?? "-";
-                _fileServer = new TellaDor.Services.HttpServices.SimulatorFileServer(System.IO.Path.Combine(Application.streamingAssetsPath, "Replays"), session);
+                _session.Student.Name = _contextService.GetVariableValue<string>("STUDENT_NAME") ?? "-";
+                UnityEngine.SceneManagement.SceneManager.sceneLoaded += (scene, mode) =>
+                {
+                    if (mode == UnityEngine.SceneManagement.LoadSceneMode.Single)
+                    {
+                        _session.Status = SimulatorStatus.Menu.ToString();
+                    }
+                };
+                _fileServer = new TellaDor.Services.HttpServices.SimulatorFileServer(System.IO.Path.Combine(Application.streamingAssetsPath, "Replays"), _session);
                 _fileServer.Start(address, fileServerPort);
                 Application.targetFrameRate = NetworkFrameRate;
             }
@@ -107,7 +117,7 @@ namespace TellaDor.Services
 
         public bool IsConnected() => _connected;
 
-        public bool IsHost() => true;
+        public bool IsHost() => _hosting;
 
         public GameObject GetRegisteredGameObject(NetworkHash128 assetId) => null;
 
@@ -124,6 +134,10 @@ namespace TellaDor.Services
                     NetAuthorityBehaviour.AddBehaviours(identity.gameObject);
                     NetworkServer.Spawn(identity.gameObject);
                 }
+            }
+            if (_session != null)
+            {
+                _session.Status = SimulatorStatus.Simulation.ToString();
             }
         }
 

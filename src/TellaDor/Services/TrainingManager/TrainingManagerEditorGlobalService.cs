@@ -71,7 +71,7 @@ namespace TellaDor.Services.TrainingManager
 
         public TMExerciseLocution GetLocution(string key)
         {
-            return new TMExerciseLocution { key = key, text = localizationService.Get(key) };
+            return new TMExerciseLocution { key = key, Text = localizationService.Get(key) };
         }
 
         /// <summary>
@@ -87,11 +87,11 @@ namespace TellaDor.Services.TrainingManager
             var locution = _locutions.Locutions.FirstOrDefault(l => l.key == key);
             if (locution == null)
             {
-                _locutions.Locutions.Add(new TMExerciseLocution { key = key, text = text });
+                _locutions.Locutions.Add(new TMExerciseLocution { key = key, Text = text });
             }
             else
             {
-                locution.text = text;
+                locution.Text = text;
             }
             localizationService.AddText(new Dictionary<string, string> { { key, text } });
         }

@@ -15,6 +15,7 @@ namespace TellaDor.Services.TrainingManager
     public class TrainingManagerStepManager : MonoBehaviour, ITrainingManagerStepManager
     {
         [Inject] private DiContainer container;
+        [SerializeField] private RouteCreatorManager routeCreatorManager;
         
         private Dictionary<Type, BaseTrainingManagerStep> steps;
         
