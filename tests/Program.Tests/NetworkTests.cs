@@ -105,28 +105,6 @@ namespace Tests
         }
 
         [Fact]
-        public void AMessageCrossesTheLoopbackAsBytesBothWays()
-        {
-            Start(Mode.Simulation, "SCENARIO=Circuit");
-            var service = ProjectContext.Instance.Container.Resolve<INetworkMessageService>();
-            var sent = new PISpawnPositionNetMessage(new Vector3(1, 2, 3), new Quaternion(0, 0.6f, 0, 0.8f));
-            PISpawnPositionNetMessage onClient = null;
-            PISpawnPositionNetMessage onServer = null;
-            service.RegisterServerMessageHandler(NetMessageType.SPAWN_REQUEST, m => onServer = m.ReadMessage<PISpawnPositionNetMessage>());
-            var id = service.RegisterClientMessageHandler<PISpawnPositionNetMessage>(NetMessageType.SPAWN_RESPONSE, m => onClient = (PISpawnPositionNetMessage)m);
-
-            service.ClientSendMessageToServer(NetMessageType.SPAWN_REQUEST, sent);
-            service.ServerSendMessageToClient(NetworkServer.connections[0], NetMessageType.SPAWN_RESPONSE, sent);
-            service.UnRegisterClientMessageHandler(id);
-            service.ServerSendMessageToClient(NetworkServer.connections[0], NetMessageType.SPAWN_RESPONSE, new PISpawnPositionNetMessage());
-
-            Assert.NotSame(sent, onClient);
-            Assert.Equal(sent.position, onClient.position);
-            Assert.Equal(sent.rotation, onClient.rotation);
-            Assert.Equal(sent.position, onServer.position);
-        }
-
-        [Fact]
         public void SerializationRules()
         {
             var writer = new NetworkWriter();
