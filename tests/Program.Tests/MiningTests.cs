@@ -72,5 +72,14 @@ namespace Tests
             Assert.Equal(Resolve<ITrafficService>().TrafficSpawner.unusedCarsPosition, called[0].position);
             Assert.Equal(3, dumpers.childCount);
         }
+
+        [Fact]
+        public void InSimulationTheCarStartsAtTheQuarrysSpawnPointAndCallsADumper()
+        {
+            StartLoaded(Mode.Simulation, "SCENARIO=Quarry", "VEHICLE_TYPE=Car");
+
+            Assert.Equal(GameObject.Find("SpawnPoint1").transform.position, Resolve<VehicleDynamics.IVehicleService>().MainVehicle.Model3D.transform.position);
+            Assert.Single(GameObject.Find("CargoDumpers").transform.Cast<Transform>(), d => d.gameObject.activeSelf);
+        }
     }
 }

@@ -48,5 +48,13 @@ namespace Tests
             Assert.Same(speeds, configuration.GetSetting<TrafficSpeedsSetting>());
             Assert.Same(spanishBasic, configuration.GetSetting<BasicScenerySetting>());
         }
+
+        [Fact]
+        public void UrbanLoadsWithItsLaneNetworkAndSpawnPoint()
+        {
+            StartLoaded(Mode.Simulation, "SCENARIO=Urban", "VEHICLE_TYPE=Car");
+
+            Assert.Single(Resolve<ITrafficService>().TsMainManager.lanes);
+        }
     }
 }

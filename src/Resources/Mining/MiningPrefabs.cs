@@ -20,8 +20,8 @@ public class MiningOperationsServicePrefab : IResourceBuilder
 
 /// <summary>
 /// The quarry scenery's core scene: a deformable terrain of 2 x 2 tiles of 10 m, the unload zone
-/// over its middle, the dumpers' lane ending there and the zone around the start where the driver
-/// calls a dumper.
+/// over its middle, the dumpers' lane ending there, the zone around the start where the driver
+/// calls a dumper and a spawn point at the start.
 /// </summary>
 [SceneBuilder("Quarry_Core")]
 public class QuarryScene : ISceneBuilder
@@ -35,6 +35,7 @@ public class QuarryScene : ISceneBuilder
         lane.points = Enumerable.Range(0, 5).Select(i => new TSPoints { point = new Vector3(30f - 5f * i, 0f, 10f), distanceToNextPoint = 5f }).ToArray();
         Object.FindObjectOfType<TSMainManager>().lanes = new[] { lane };
         new GameObject("DumperCallZone").AddComponent<DumperCallZoneDescriptor>();
+        new GameObject("SpawnPoint1").AddComponent<SpawnPointDescriptor>();
     }
 }
 

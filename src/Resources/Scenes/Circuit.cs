@@ -18,11 +18,7 @@ public class CircuitScene : ISceneBuilder
         ground.size = new Vector3(1000, 1, 1000);
         ground.gameObject.isStatic = true;
         ground.gameObject.layer = LayerMask.NameToLayer("P_Ground");
-        new GameObject("TSMainManager").AddComponent<TSMainManager>().lanes = new[]
-        {
-            new TSLaneInfo { points = Enumerable.Range(0, 21).Select(i => new TSPoints { point = new Vector3(50f, 0f, 10f * i), distanceToNextPoint = 10f }).ToArray() }
-        };
-        new GameObject("SpawnPoint1").AddComponent<SpawnPointDescriptor>();
+        BuildLaneAndFirstSpawnPoint();
         new GameObject("SpawnPoint2").AddComponent<SpawnPointDescriptor>().transform.position = new Vector3(0, 0, 50);
         var cone = new GameObject("Cone");
         cone.transform.position = new Vector3(0, 0, 60);
@@ -31,5 +27,18 @@ public class CircuitScene : ISceneBuilder
         var coneItem = MiniMapServicePrefab.Item("MM_Cone");
         coneItem.Target = cone.transform;
         cone.AddComponent<PointOfInterestDescriptor>().ItemInfo = coneItem;
+    }
+
+    /// <summary>
+    /// The lane network of one straight lane, 50 m east of the origin and 200 m long, and the
+    /// first spawn point, at the origin.
+    /// </summary>
+    public static void BuildLaneAndFirstSpawnPoint()
+    {
+        new GameObject("TSMainManager").AddComponent<TSMainManager>().lanes = new[]
+        {
+            new TSLaneInfo { points = Enumerable.Range(0, 21).Select(i => new TSPoints { point = new Vector3(50f, 0f, 10f * i), distanceToNextPoint = 10f }).ToArray() }
+        };
+        new GameObject("SpawnPoint1").AddComponent<SpawnPointDescriptor>();
     }
 }
