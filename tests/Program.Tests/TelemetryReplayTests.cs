@@ -12,9 +12,9 @@ namespace Tests
     {
         private ITelemetryService Load(string filePath)
         {
-            Start(Mode.Replay, "ReplayFilePath=" + ReplayFile("SCENARIO=Circuit"));
+            Start(Mode.Replay, "ReplayFilePath=" + ReplayFile("SCENARIO=Circuit", "SESSION_TIME=1"));
             Resolve<IContextService>().SetVariableValue("TelemetryFilePath", filePath);
-            ((SceneReplayService)Resolve<ISceneReplayService>()).LastReplayIndex = 30;
+            RunUntil(() => Resolve<ISceneReplayService>().LastReplayIndex == 50);
             var telemetry = Resolve<ITelemetryService>();
             telemetry.InitializeInScene(null);
             return telemetry;
@@ -49,21 +49,20 @@ namespace Tests
         }
 
         [Fact]
-        public void TheObserversPanelsOfAReplayFollowItsTelemetryTheSlopeSignFromThreePercent()
+        public void TheObserversPanelsOfTheShippedUrbanReplayFollowItsTelemetryTheSlopeSignFromThreePercent()
         {
-            Start(Mode.Replay, "ReplayFilePath=" + ReplayFile("SCENARIO=Circuit", "VEHICLE_TYPE=Car", "SESSION_TIME=60"),
+            Start(Mode.Replay, "ReplayFilePath=" + Path.Combine(Application.streamingAssetsPath, "Replays", "Urban.replay"),
                 "TelemetryFilePath=" + Path.Combine(AppContext.BaseDirectory, "Data", "Telemetry.csv"));
             RunUntil(() => UnityEngine.Object.FindObjectOfType<TellaDor.HUD.HDES_IG_ObserverPanel>() != null && Resolve<ITelemetryService>().IsServiceReady);
             var observer = UnityEngine.Object.FindObjectOfType<TellaDor.HUD.HDES_IG_ObserverPanel>();
             var slope = UnityEngine.Object.FindObjectOfType<TellaDor.HUD.HDES_IG_PO_SlopePanel>();
-            ((SceneReplayService)Resolve<ISceneReplayService>()).LastReplayIndex = 30;
 
-            RunToFrame(7);
-            Assert.Equal(("N", "1", "<mspace=0.47em>005</mspace>", "<mspace=0.47em>1150</mspace>"),
+            RunToFrame(14);
+            Assert.Equal(("N", "2", "<mspace=0.47em>014</mspace>", "<mspace=0.47em>1700</mspace>"),
                 (observer.gears.Gear.text, observer.littleGear.Gear.text, observer.velocity.ValueText.text, observer.rpm.ValueText.text));
             Assert.False(slope.SlopeText.activeSelf);
             RunToFrame(22);
-            Assert.Equal("2", observer.littleGear.Gear.text);
+            Assert.Equal(("<mspace=0.47em>030</mspace>", "<mspace=0.47em>2500</mspace>"), (observer.velocity.ValueText.text, observer.rpm.ValueText.text));
             Assert.Equal((true, "5%"), (slope.SlopeText.activeSelf, slope.SlopeText.GetComponent<UnityEngine.UI.Text>().text));
             Assert.Equal(0f, observer.RetarderCanvas.alpha);
         }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using TellaDor.Services.HttpServices;
 using TellaDor.Services.Network.Messages;
@@ -19,6 +20,12 @@ namespace TellaDor.Services.Replay
         /// The session recorded in the file last read, null before.
         /// </summary>
         public SessionInfo Session { get; private set; }
+
+        /// <summary>
+        /// The last frame recorded in the file last read: its exercise's session time
+        /// (SESSION_TIME, in seconds) in frames of the fixed time step, 0 without one.
+        /// </summary>
+        public int LastFrame { get; private set; }
 
         public event Action OnSessionInfoLoaded;
 
@@ -52,6 +59,9 @@ namespace TellaDor.Services.Replay
                 Scenery = ValueOf(exercise.ExerciseParameters, "SCENARIO"),
                 Vehicle = ValueOf(exercise.ExerciseParameters, "VEHICLE_TYPE")
             };
+            float sessionTime;
+            float.TryParse(ValueOf(exercise.ExerciseParameters, "SESSION_TIME"), NumberStyles.Float, CultureInfo.InvariantCulture, out sessionTime);
+            LastFrame = (int)(sessionTime / UnityEngine.Time.fixedDeltaTime);
             OnSessionInfoLoaded?.Invoke();
             return true;
         }
