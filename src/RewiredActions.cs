@@ -19,7 +19,7 @@ public static class RewiredActions
     public const int Tiredness = 190;
     public const int Restore = 198;
     public const int Breakdown = 200;
-    public const int Passengers = 210;
+    public const int Passengers = 211;
     public const int ReleasePassengersRequests = Passengers + 4;
 
     public static int Of(EnvironmentParams.TWeather weather) => Weather + (int)weather;

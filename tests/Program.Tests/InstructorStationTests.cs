@@ -144,7 +144,7 @@ namespace Tests
         }
     
         [Fact]
-        public void ABusPassengersRequestShowsUntilTheBusStopsAndTheReleaseClearsTheOthers()
+        public void ABusPassengersRequestShowsUntilTheBusStopsAndTheReleaseClearsTheOthersNoBreakdownWithThem()
         {
             StartInstructorScreen(Mode.Simulation, "SCENARIO=Circuit", "VEHICLE_TYPE=Bus", "SESSION_TIME=60");
             var passengers = Resolve<IPassengersService>();
@@ -157,6 +157,7 @@ namespace Tests
             Click("StopRequestCommon");
             Assert.True(IsOn("StopRequestCommon"));
             Assert.True(passengers.StopRequestedByCommon);
+            Assert.False(IsOn("BreakdownSteeringBroken"));
             Assert.False(GameObject.Find("StopRequestCommon").GetComponent<TellaDor.HUD.HCOM_PI_Value>().enabled);
 
             Set("Throttle", 0f);
