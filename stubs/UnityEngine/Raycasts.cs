@@ -64,14 +64,14 @@ namespace UnityEngine
 
         /// <summary>
         /// The nearest enabled collider on a layer of the mask whose world bounds the ray enters
-        /// within maxDistance.
+        /// within maxDistance; a collider that holds the ray's origin is not hit.
         /// </summary>
         private static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask, bool ignoreTriggers)
         {
             hitInfo = default;
             var dir = direction.normalized;
             bool found = false;
-            foreach (var c in Object.FindObjectsOfType<Collider>().Where(c => c.enabled && !(ignoreTriggers && c.isTrigger) && (layerMask & (1 << c.gameObject.layer)) != 0))
+            foreach (var c in Object.FindObjectsOfType<Collider>().Where(c => c.enabled && !(ignoreTriggers && c.isTrigger) && (layerMask & (1 << c.gameObject.layer)) != 0 && !c.bounds.Contains(origin)))
             {
                 float near = 0f, far = maxDistance;
                 var b = c.bounds;

@@ -40,7 +40,7 @@ namespace Tests
         }
 
         [Fact]
-        public void TheTrucksGearReadoutFollowsTheGearboxAndItsBrakeAssistantWatchesWhileTheEngineRuns()
+        public void TheTrucksGearReadoutFollowsTheGearboxAndItsBrakeAssistantStaysGreenWithTheWayClear()
         {
             HDES_TP_Gear gear = Load<HDES_TP_Gear>("Truck");
             HDES_BrakeAssistant brakeAssistant = Object.FindObjectOfType<HDES_BrakeAssistant>();
@@ -48,6 +48,7 @@ namespace Tests
 
             StartInFirst();
             Assert.Equal(("1", "M"), (gear.BigGears.Gear.text, gear.Mode.text));
+            Set("Throttle", 1f, 20);
             Assert.Equal(brakeAssistant.GreenColor, brakeAssistant.BrakeAssistant.color);
             Set("Clutch", 1f, 2);
             Press("GearUp");
