@@ -128,6 +128,10 @@ public static class Program
             }
         }
 
+        if (EngineLoop.QuitRequested)
+        {
+            return EngineLoop.ExitCode;
+        }
         var scene = mode.HasValue && !menu && mode != Mode.Instructor ? Start(mode.Value, parameters, config, editor) : StartMenu(config, mode ?? Mode.Simulation);
 
         EngineLoop.FrameStarted += () =>
@@ -200,12 +204,24 @@ public static class Program
     }
 
     /// <summary>
-    /// An action given by its id or by its name in the Rewired input manager.
+    /// An action given by its id or by its name in the Rewired input manager; an unknown name is
+    /// logged as an error and quits with code 1.
     /// </summary>
     private static int ActionId(string action)
     {
         int id;
-        return int.TryParse(action, out id) ? id : ReInput.mapping.GetAction(action).id;
+        if (int.TryParse(action, out id))
+        {
+            return id;
+        }
+        var found = ReInput.mapping.GetAction(action);
+        if (found == null)
+        {
+            Debug.LogError("Unknown input action " + action);
+            Application.Quit(1);
+            return -1;
+        }
+        return found.id;
     }
 
     private static void At(Dictionary<int, List<Action>> input, int frame, Action action)

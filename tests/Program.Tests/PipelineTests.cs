@@ -82,5 +82,12 @@ namespace Tests
             Assert.True(started > 10);
             Assert.Equal(Enumerable.Range(0, started).Reverse(), finalized);
         }
+
+        [Fact]
+        public void TheHostEndsWithCode1BeforeAnyFrameOnAnUnknownInputAction()
+        {
+            Assert.Equal(1, global::Program.Main(new[] { "Debug", "SCENARIO=Circuit", "--axis", "20", "Dmp", "1" }));
+            Assert.Equal(0, Time.frameCount);
+        }
     }
 }
