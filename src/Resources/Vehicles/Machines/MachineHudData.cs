@@ -1,8 +1,8 @@
-using TellaDor.HUD;
 using UnityEngine;
 
 /// <summary>
-/// A machine's HUD data: the load panel its in-game screen adds, if it has one.
+/// A machine's HUD data: the load panel its in-game screen adds, if it has one, and the
+/// instructor's telemetry panel of it, the car's dashboard.
 /// </summary>
 public abstract class MachineHudData : IResourceBuilder
 {
@@ -15,9 +15,6 @@ public abstract class MachineHudData : IResourceBuilder
 
     public Object Build()
     {
-        var hudData = ScriptableObject.CreateInstance<HUDVehicleData>();
-        hudData.AdditionalIGPanel = _loadPanel == null ? null : Resources.Load<GameObject>(_loadPanel);
-        hudData.instructorEventsPanel = Resources.Load<GameObject>("InstructorEventsPanel");
-        return hudData;
+        return CarHudData.Create(_loadPanel);
     }
 }
