@@ -1,4 +1,4 @@
-// Stand-in for AGXUnity: script components initialized once, the unique simulation with its contact listeners and its licence manager (which always refuses), rigid bodies and the wind and water pieces.
+// Stand-in for AGXUnity: script components initialized once, the unique simulation with its contact listeners and its licence manager (which always refuses, checked wherever a simulation is created), rigid bodies and the wind and water pieces.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -56,6 +56,20 @@ namespace AGXUnity
         public bool ShowGuiOnError { get; set; } = true;
 
         public ContactEventHandler ContactCallbacks { get; } = new ContactEventHandler();
+
+        /// <summary>
+        /// Runs the licence check of the simulation's licence manager (added when it has none),
+        /// unless it has run already; the refused simulation never steps.
+        /// </summary>
+        protected override bool Initialize()
+        {
+            var licenseManager = GetComponent<AGXLicenseManager>() ?? gameObject.AddComponent<AGXLicenseManager>();
+            if (!licenseManager.Checked)
+            {
+                licenseManager.CheckLicense();
+            }
+            return true;
+        }
     }
 
     /// <summary>
@@ -79,6 +93,11 @@ namespace AGXUnity
     {
         private string _license;
 
+        /// <summary>
+        /// Whether the licence has been checked.
+        /// </summary>
+        public bool Checked { get; private set; }
+
         public void Initialize(string license)
         {
             _license = license;
@@ -86,6 +105,7 @@ namespace AGXUnity
 
         public bool CheckLicense()
         {
+            Checked = true;
             Debug.LogError(string.IsNullOrEmpty(_license) ? "AGX Dynamics: no licence, the licence check refused" : "AGX Dynamics: the licence check refused the licence");
             return false;
         }
