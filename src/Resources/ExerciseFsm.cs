@@ -1,13 +1,16 @@
+using System.Collections.Generic;
 using HutongGames.PlayMaker;
 using TellaDor.PlayMaker;
 using TellaDor.PlayMaker.Actions;
+using TellaDor.Services;
 using TellaDor.SimulatorModes;
 using UnityEngine;
 using Zenject;
 
 /// <summary>
 /// The exercise FSM: it waits for the load to complete, times the exercise with the in-game screen
-/// (the instructor screen on the instructor's station) shown until escape, the exit
+/// (the instructor screen on the instructor's station) shown, beside the lift dashboard screen of
+/// a vehicle with a dashboard of its own (on the simulator), until escape, the exit
 /// button or an instructor post error (in a Training Manager exercise also until its scripts finish
 /// it or its time is up), then consolidates the result into the context.
 /// </summary>
@@ -19,7 +22,7 @@ public class ExerciseFsmPrefab : IResourceBuilder
         var end = new FsmEvent("END");
         var fsm = new Fsm("Exercise",
             new FsmState("WaitForLoad", new StartExerciseAction { startExerciseEvent = new FsmEvent("START") }).To("START", "Exercise"),
-            new FsmState("Exercise", new ExerciseTimeAction(), new GUIServiceChangeScreenAction { ScreenNameID = InstructorFsm.ExerciseScreen(), ScreenData = new FsmObject() }, WaitForEnd(end), new WaitForExitButtonAction { ButtonEvent = end })
+            new FsmState("Exercise", ExerciseActions(end))
                 .To(end.Name, "Results").To("gPIError", "Results"),
             new FsmState("Results", new ConsolidateExerciseResultAction { ResultObject = new FsmObject { Name = "ExerciseResult" } }).To(Fsm.FinishedEvent, "End"),
             new FsmState("End"));
@@ -29,6 +32,28 @@ public class ExerciseFsmPrefab : IResourceBuilder
         gameObject.AddComponent<PIError>();
         InstructorFsm.AddTo(gameObject);
         return gameObject;
+    }
+
+    private static FsmStateAction[] ExerciseActions(FsmEvent end)
+    {
+        var actions = new List<FsmStateAction> { new ExerciseTimeAction() };
+        if (!InstructorFsm.IsStation() && HasDashboard())
+        {
+            actions.Add(InstructorFsm.Screen("LiftDashboard"));
+        }
+        actions.AddRange(new[] { InstructorFsm.Screen(InstructorFsm.ExerciseScreen()), WaitForEnd(end), new WaitForExitButtonAction { ButtonEvent = end } });
+        return actions.ToArray();
+    }
+
+    /// <summary>
+    /// Whether the exercise's vehicle has a dashboard of its own in its HUD data.
+    /// </summary>
+    private static bool HasDashboard()
+    {
+        string vehicleType;
+        ProjectContext.Instance.Container.Resolve<IContextService>().ModifiedExerciseParameteres.TryGetValue(VehicleService.VehicleTypeParam, out vehicleType);
+        var vehicle = ProjectContext.Instance.Container.Resolve<IVehicleDatabaseService>().GetByMenuKey(vehicleType);
+        return vehicle != null && vehicle.HudData.vehicleDashboard != null;
     }
 
     private static FsmStateAction WaitForEnd(FsmEvent end)

@@ -52,7 +52,7 @@ public static class InstructorFsm
         return IsStation() ? "InstructorScreen" : "InGameScreen";
     }
 
-    private static bool IsStation()
+    public static bool IsStation()
     {
         return ProjectContext.Instance.Container.Resolve<ISimulatorModes>().IsInstructorMode();
     }
@@ -70,7 +70,7 @@ public static class InstructorFsm
         return System.Enum.GetValues(typeof(T)).Cast<T>();
     }
 
-    private static GUIServiceChangeScreenAction Screen(string name)
+    public static GUIServiceChangeScreenAction Screen(string name)
     {
         return new GUIServiceChangeScreenAction { ScreenNameID = name, ScreenData = new FsmObject() };
     }

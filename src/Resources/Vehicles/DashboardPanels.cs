@@ -17,7 +17,15 @@ public static class DashboardPanels
     /// </summary>
     public static T Panel<T>(GameObject root, string name, int segments = 10) where T : AbstractHComponentDescriptor
     {
-        var panel = HudPrefabs.Child(root.transform, name).AddComponent<T>();
+        return PanelOn<T>(HudPrefabs.Child(root.transform, name), segments);
+    }
+
+    /// <summary>
+    /// A panel whose descriptor is on the given object, its lamps among the object's children.
+    /// </summary>
+    public static T PanelOn<T>(GameObject gameObject, int segments = 10) where T : AbstractHComponentDescriptor
+    {
+        var panel = gameObject.AddComponent<T>();
         Fill(panel, panel, typeof(AbstractHComponentDescriptor), segments);
         return panel;
     }

@@ -14,10 +14,10 @@ using Object = UnityEngine.Object;
 namespace TellaDor.Services
 {
     /// <summary>
-    /// Shows the program's screens, popups and messages. One screen is shown at a time, on the
-    /// monitor it asks for; popups stack over it, and whatever is covered goes back (dimmed, no
-    /// input) until it is on top again. Screens are built with the scene's container once a scene
-    /// GUI has subscribed, else with the project's.
+    /// Shows the program's screens, popups and messages. A screen shows on the monitor it asks
+    /// for, in place of the screens shown there; popups stack over the screen shown last, and
+    /// whatever is covered goes back (dimmed, no input) until it is on top again. Screens are built
+    /// with the scene's container once a scene GUI has subscribed, else with the project's.
     /// </summary>
     public class GUIService : IGUIService
     {
@@ -37,6 +37,7 @@ namespace TellaDor.Services
         private ISceneGUIService _sceneGUI;
         private GameObject _root;
         private IHScreen _screen;
+        private readonly List<IHScreen> _screens = new List<IHScreen>();
         private readonly List<KeyValuePair<ProxyPopup, POPUP_CLOSE_MODE>> _popups = new List<KeyValuePair<ProxyPopup, POPUP_CLOSE_MODE>>();
 
         private DiContainer Container
@@ -74,12 +75,15 @@ namespace TellaDor.Services
 
         public void ChangeScreen(string screenName, object screenData)
         {
-            HideAllScreens();
+            CloseAllPopups();
             GameObject screenObject = CreatePrefab(screenName);
-            _screen = screenObject.GetComponent<IHScreen>();
+            IHScreen screen = screenObject.GetComponent<IHScreen>();
+            int monitor = screen.GetMonitorIndexForThisScreen();
+            HideScreens(shown => ((Component)shown).GetComponent<Canvas>().targetDisplay == monitor);
+            _screen = screen;
+            _screens.Add(screen);
             _screen.InitializeScreen();
             _screen.ShowScreen(screenData);
-            int monitor = _screen.GetMonitorIndexForThisScreen();
             screenObject.GetComponent<Canvas>().targetDisplay = monitor;
             ShowBackground(monitor);
             (_screen as IStackable)?.GoFront();
@@ -124,12 +128,22 @@ namespace TellaDor.Services
         public void HideAllScreens()
         {
             CloseAllPopups();
-            if (ObjectUtil.IsNotNull(_screen))
+            HideScreens(shown => true);
+        }
+
+        /// <summary>
+        /// Hides and destroys the shown screens that match.
+        /// </summary>
+        private void HideScreens(Predicate<IHScreen> match)
+        {
+            _screens.RemoveAll(ObjectUtil.IsNull);
+            foreach (IHScreen screen in _screens.FindAll(match))
             {
-                _screen.HideScreen();
-                Object.Destroy(((Component)_screen).gameObject);
-                _screen = null;
+                screen.HideScreen();
+                Object.Destroy(((Component)screen).gameObject);
+                _screens.Remove(screen);
             }
+            _screen = _screens.Contains(_screen) ? _screen : null;
         }
 
         public void CloseAllPopups()

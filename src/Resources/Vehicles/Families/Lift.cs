@@ -14,36 +14,38 @@ public class Lift : IResourceBuilder
 }
 
 /// <summary>
-/// The lift's HUD data: its dashboard on the in-game screen, and the same panel as the lift
-/// dashboard screen's.
+/// The lift's HUD data: its panel on the in-game screen, the same panel as the lift dashboard
+/// screen's (flat and in VR), and the pivot the screen places on the lift.
 /// </summary>
 [ResourceAsset("Vehicles/LiftHudData")]
 public class LiftHudData : IResourceBuilder
 {
     public Object Build()
     {
-        var hudData = CarHudData.Create("LiftDashboard");
+        var hudData = CarHudData.Create("LiftPanel");
         hudData.vehicleDashboard = hudData.AdditionalIGPanel;
+        hudData.vehicleDashboardVR = hudData.AdditionalIGPanel;
+        hudData.pivotDashboardVR = Resources.Load<GameObject>("LiftDashboardVRPivot");
         return hudData;
     }
 }
 
 /// <summary>
-/// The lift's dashboard: warning lamps, the water temperature and fuel bars, the weather and
-/// daytime icons.
+/// The lift's panel: warning lamps, the water temperature and fuel bars, the weather and daytime
+/// icons, their descriptors on its root (where the lift dashboard screen reads them).
 /// </summary>
-[ResourceAsset("LiftDashboard")]
-public class LiftDashboardPrefab : IResourceBuilder
+[ResourceAsset("LiftPanel")]
+public class LiftPanelPrefab : IResourceBuilder
 {
     public Object Build()
     {
-        var root = new GameObject("LiftDashboard", typeof(RectTransform));
-        DashboardPanels.Panel<HDES_LSP_LightIndicators>(root, "LightIndicators");
-        var waterAndFuel = DashboardPanels.Panel<HDES_LSP_WaterHeatAndFuel>(root, "WaterHeatAndFuel", 2);
+        var root = new GameObject("LiftPanel", typeof(RectTransform));
+        DashboardPanels.PanelOn<HDES_LSP_LightIndicators>(root);
+        var waterAndFuel = DashboardPanels.PanelOn<HDES_LSP_WaterHeatAndFuel>(root, 2);
         waterAndFuel.MaxWaterTemperature = 120f;
         waterAndFuel.WaterWarningTemperature = 100f;
         waterAndFuel.FuelWarningLevel = 0.15f;
-        var weather = DashboardPanels.Panel<HDES_LSP_WeatherAndDayTime>(root, "WeatherAndDayTime");
+        var weather = DashboardPanels.PanelOn<HDES_LSP_WeatherAndDayTime>(root);
         weather.WeatherImages = Sprites<TellaDor.Services.EnvironmentService.EnvironmentParams.TWeather>("LSP_Weather");
         weather.DayTimeImages = Sprites<TellaDor.Services.EnvironmentService.EnvironmentParams.TDaytime>("LSP_Daytime");
         return root;
