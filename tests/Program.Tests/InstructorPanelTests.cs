@@ -34,7 +34,7 @@ namespace Tests
 
             PressKey(KeyCode.F2);
             Assert.NotNull(GameObject.Find("InGameScreen"));
-            Assert.Null(GameObject.Find("InstructorScreen"));
+            Assert.NotNull(GameObject.Find("InstructorScreen"));
         }
 
         [Theory]

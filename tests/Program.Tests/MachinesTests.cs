@@ -25,9 +25,13 @@ namespace Tests
         private IVehicleInstance _machine;
         private AlgoryxVehicleRigidbody _body;
 
-        private void Load(string machine)
+        public MachinesTests()
         {
             Application.logMessageReceived += (message, stack, type) => _logged.Add(type + " " + message);
+        }
+
+        private void Load(string machine)
+        {
             StartLoaded(Mode.Debug, "SCENARIO=Quarry", "VEHICLE_TYPE=" + machine, "SESSION_TIME=60");
             _machine = Resolve<IVehicleService>().MainVehicle;
             _body = (AlgoryxVehicleRigidbody)_machine.Dynamics.VehicleRigidbody;
@@ -180,6 +184,13 @@ namespace Tests
             Scene.Dispose();
             EngineLoop.Reset();
 
+            Load("BackhoeLoader");
+            Press("Ignition");
+            Set("Stick", 1f, 3);
+            Assert.Equal(1, Posted("Arm_Push_On", "BackhoeLoader"));
+            Scene.Dispose();
+            EngineLoop.Reset();
+
             Load("Forklift");
             var lifter = _machine.Model3D.GetComponent<AGXLifter>();
             var cone = new GameObject("Cone");
@@ -211,6 +222,25 @@ namespace Tests
             Resolve<IDataBusService>().Write(DataBusKey.MaterialUnloadedOnCrusher, 42f);
             Assert.Equal(new[] { "4", "2" }, Shown("MaterialOnCrusher"));
             Assert.Empty(Shown("SandOnDumper"));
+        }
+
+        [Fact]
+        public void AMachinesReplayRunsTheLicenceCheckThatRefuses()
+        {
+            StartLoaded(Mode.Replay, "ReplayFilePath=" + ReplayFile("SCENARIO=Quarry", "VEHICLE_TYPE=Loader", "SESSION_TIME=60"));
+            EngineLoop.Run(2);
+            Assert.Contains("Error AGX Dynamics: no licence, the licence check refused", _logged);
+        }
+
+        [Fact]
+        public void AMachinesInstructorScreenShowsItsTelemetry()
+        {
+            StartLoaded(Mode.Simulation, "SCENARIO=Circuit", "VEHICLE_TYPE=Loader", "SESSION_TIME=60");
+            Input.SetKey(KeyCode.F2, true);
+            EngineLoop.Run(1);
+            Input.SetKey(KeyCode.F2, false);
+            var telemetry = GameObject.Find("TelemetryCanvas").transform;
+            RunUntil(() => telemetry.GetComponentsInChildren<UnityEngine.UI.Text>().Any(t => t.text == "220"));
         }
 
         private static string[] Shown(string readout)

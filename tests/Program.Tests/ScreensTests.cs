@@ -217,6 +217,24 @@ namespace Tests
             Assert.Equal(!vr, UIRenderer.Render().Contains("LoadingSimulatorScreen"));
         }
 
+        [Fact]
+        public void TheLiftsDashboardScreenShowsItsPanelOnMonitorZeroBesideTheInGameScreen()
+        {
+            Start(Mode.Debug, "SCENARIO=Circuit", "VEHICLE_TYPE=Lift", "SESSION_TIME=60");
+            RunUntil(() => GameObject.Find("InGameScreen") != null);
+            GameObject dashboard = GameObject.Find("LiftDashboard");
+            Assert.Equal(0, dashboard.GetComponent<Canvas>().targetDisplay);
+            Assert.NotNull(Resolve<IVehicleService>().MainVehicle.Model3D.transform.Find("LiftDashboardVRPivot(Clone)"));
+            Press("Ignition");
+            Press("HandBrake");
+            Assert.Equal(1f, dashboard.GetComponentInChildren<HDES_LSP_LightIndicators>().ParkingBreak.color.a);
+
+            Resolve<IGUIService>().ChangeScreen("InGameScreen");
+            EngineLoop.Step();
+            Assert.Single(Object.FindObjectsOfType<HSCR_InGameScreen>());
+            Assert.NotNull(GameObject.Find("LiftDashboard"));
+        }
+
         [Theory]
         [InlineData(false)]
         [InlineData(true)]
