@@ -11,9 +11,9 @@ using UnityEngine;
 using Zenject;
 
 /// <summary>
-/// The instructor's side of the exercise in the single-run loopback: F2 turns the monitor from the
-/// student's in-game screen to the instructor screen and back (the instructor's station opens on
-/// the instructor screen), and the instructor's traffic
+/// The instructor's side of the exercise in the single-run loopback: F2 shows the instructor screen
+/// on its monitor beside the student's in-game screen, and the in-game screen again at the next
+/// press (the instructor's station opens on the instructor screen), and the instructor's traffic
 /// intensity, environment and user behaviour actions change the simulator all the exercise long.
 /// </summary>
 public static class InstructorFsm
