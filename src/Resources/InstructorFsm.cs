@@ -11,9 +11,9 @@ using UnityEngine;
 using Zenject;
 
 /// <summary>
-/// The instructor's side of the exercise in the single-run loopback: F2 turns the monitor from the
-/// student's in-game screen to the instructor screen and back (the instructor's station opens on
-/// the instructor screen), and the instructor's traffic
+/// The instructor's side of the exercise in the single-run loopback: F2 shows the instructor screen
+/// on its monitor beside the student's in-game screen, and the in-game screen again at the next
+/// press (the instructor's station opens on the instructor screen), and the instructor's traffic
 /// intensity, environment and user behaviour actions change the simulator all the exercise long.
 /// </summary>
 public static class InstructorFsm
@@ -52,7 +52,7 @@ public static class InstructorFsm
         return IsStation() ? "InstructorScreen" : "InGameScreen";
     }
 
-    private static bool IsStation()
+    public static bool IsStation()
     {
         return ProjectContext.Instance.Container.Resolve<ISimulatorModes>().IsInstructorMode();
     }
@@ -70,7 +70,7 @@ public static class InstructorFsm
         return System.Enum.GetValues(typeof(T)).Cast<T>();
     }
 
-    private static GUIServiceChangeScreenAction Screen(string name)
+    public static GUIServiceChangeScreenAction Screen(string name)
     {
         return new GUIServiceChangeScreenAction { ScreenNameID = name, ScreenData = new FsmObject() };
     }
