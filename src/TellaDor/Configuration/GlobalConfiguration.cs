@@ -12,7 +12,7 @@ namespace TellaDor.Configuration
 {
     /// <summary>
     /// The product configuration: the values of Configuration.xml in the streaming assets, with the
-    /// "overrideParams" list applied over them.
+    /// "overrideParams" list applied over them and over the product model's attributes.
     /// </summary>
     public class GlobalConfiguration : IConfiguration, IConfigurationWritable, IInitializable
     {
@@ -51,6 +51,7 @@ namespace TellaDor.Configuration
             foreach (var param in _overrideParams ?? new List<Param>())
             {
                 _values[param.key] = param.value;
+                document.Root.Element("ProductModel").SetAttributeValue(param.key, param.value);
             }
             using (var reader = document.Root.Element("ProductModel").CreateReader())
             {
