@@ -66,6 +66,15 @@ public partial class TMRuntimeDialog : MonoBehaviour
         Close();
     }
 
+    /// <summary>
+    /// An exercise that fails to open is told in the error form, with its file.
+    /// </summary>
+    [Inject]
+    private void ShowOpenErrors(ITrainingManagerEditorGlobalService globalService)
+    {
+        globalService.OnLoadExerciseTemplateFailed += path => ShowPopup(_localization.Get("tm_open_error"), path, "", errorColor, errorSprite);
+    }
+
     public void ShowValidationOkMessage()
     {
         gameObject.SetActive(true);

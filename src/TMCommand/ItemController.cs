@@ -46,16 +46,19 @@ namespace TMCommand
         public void MoveItem()
         {
             UpdateValues();
+            Debug.Log("Training Manager editor: " + name + " moved to " + transform.position);
         }
 
         public void RotateItem()
         {
             UpdateValues();
+            Debug.Log("Training Manager editor: " + name + " turned to " + transform.eulerAngles);
         }
 
         public void ScaleItem()
         {
             UpdateValues();
+            Debug.Log("Training Manager editor: " + name + " scaled to " + transform.localScale);
         }
 
         public void UpdateValues()
@@ -71,6 +74,11 @@ namespace TMCommand
                 trigger.Position = t.position;
                 trigger.Angle = t.eulerAngles;
                 trigger.Size = t.localScale;
+            }
+            else if (_item is TMPallet pallet)
+            {
+                pallet.Position = t.position;
+                pallet.Angle = t.eulerAngles;
             }
         }
 
@@ -89,6 +97,16 @@ namespace TMCommand
         public void ShowMoveGizmo()
         {
             _tmSceneService.ShowMoveGizmo(gameObject);
+        }
+
+        public void ShowRotationGizmo()
+        {
+            _tmSceneService.ShowRotationGizmo(gameObject);
+        }
+
+        public void ShowScaleGizmo()
+        {
+            _tmSceneService.ShowScaleGizmo(gameObject);
         }
 
         public void Delete()

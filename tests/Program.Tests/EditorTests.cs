@@ -124,20 +124,139 @@ namespace Tests
             StartEditor(NewFile("Dragged"));
             var item = PlaceTrigger();
             var placed = Exercise.Triggers[0].Position;
-            Click("Trigger1");
-            Click("MoveItemButton");
-            Input.SetMousePosition(new Vector3(1200, 540, 0));
-            Input.SetMouseButton(0, true);
-            EngineLoop.Step();
-            Input.SetMousePosition(new Vector3(1400, 540, 0));
-            EngineLoop.Step();
-            Input.SetMouseButton(0, false);
-            Press("EndEdit");
+            Edit("Trigger1", "MoveItemButton", 200);
 
             Assert.True(Exercise.Triggers[0].Position.x > placed.x + 5f);
             Assert.Equal(placed.z, Exercise.Triggers[0].Position.z, 3);
             Click("UndoButton");
             Assert.Equal(placed, Exercise.Triggers[0].Position);
+        }
+
+        /// <summary>
+        /// The item's option clicked, its gizmo dragged across by the pixels and the edit ended.
+        /// </summary>
+        private static void Edit(string item, string option, float pixels)
+        {
+            Click(item);
+            Click(option);
+            Input.SetMousePosition(new Vector3(1200, 540, 0));
+            Input.SetMouseButton(0, true);
+            EngineLoop.Step();
+            Input.SetMousePosition(new Vector3(1200 + pixels, 540, 0));
+            EngineLoop.Step();
+            Input.SetMouseButton(0, false);
+            Press("EndEdit");
+        }
+
+        [Fact]
+        public void AnItemIsTurnedAndScaledFromItsOptionsAsEditsThatCanBeUndone()
+        {
+            StartEditor(NewFile("Turned"));
+            PlaceTrigger();
+            var trigger = Exercise.Triggers[0];
+            Edit("Trigger1", "RotateItemButton", 90);
+            Edit("Trigger1", "ScaleItemButton", 100);
+
+            Assert.Equal(90f, trigger.Angle.y, 3);
+            Assert.Equal(new Vector3(2, 2, 2), trigger.Size);
+            Click("UndoButton");
+            Click("UndoButton");
+            Assert.Equal(new Vector3(1, 1, 1), trigger.Size);
+            Assert.Equal(0f, trigger.Angle.y, 3);
+        }
+
+        [Fact]
+        public void ANewItemTakesTheFirstNumberFromItsKindsCountThatNoneHolds()
+        {
+            StartEditor(NewFile("Named"));
+            PlaceTrigger();
+            PlaceTrigger();
+            Click("Trigger1");
+            Click("DeleteItemButton");
+            PlaceTrigger();
+
+            Assert.Equal(new[] { "Trigger2", "Trigger3" }, Exercise.Triggers.Select(t => t.Name));
+        }
+
+        [Fact]
+        public void APalletPlacedInALogSimProductFollowsItsEditsAndComesBackWhenOpened()
+        {
+            var file = NewFile("Pallets");
+            StartEditor(file);
+            ClickAt(1200, 540);
+            Assert.False(EventSystem.current.Click("PalletButton"));
+            Scene.Dispose();
+            EngineLoop.Reset();
+
+            Config = new[] { "ProductRoot=LOGSIM" };
+            StartEditor(file);
+            ClickAt(1200, 540);
+            Click("PalletButton");
+            var pallet = Assert.Single(Exercise.Pallets);
+            var placed = pallet.Position;
+            Edit("Pallet1", "MoveItemButton", 200);
+            var moved = pallet.Position;
+            Assert.True(moved.x > placed.x + 3f);
+            Click("DeleteItemButton");
+            Assert.Empty(Exercise.Pallets);
+            Click("UndoButton");
+            Click("SaveButton");
+            Scene.Dispose();
+            EngineLoop.Reset();
+
+            StartEditor(file);
+            Assert.Equal("Pallet1", Assert.Single(Exercise.Pallets).Name);
+            Assert.Equal(moved, GameObject.Find("Pallet1").transform.position);
+        }
+
+        [Fact]
+        public void AnOpenedExerciseReplacesTheItemsAndOneThatFailsToLoadLeavesTheOpenOne()
+        {
+            var opened = TMExerciseVariant("Demo", "Opened", s => s);
+            var misnamed = TMExerciseVariant("Demo", "Misnamed", s => s.Replace("Id=\"Misnamed\"", "Id=\"Other\""));
+            StartEditor(NewFile("Reopened"));
+            PlaceTrigger();
+            try
+            {
+                SFB.StandaloneFileBrowser.ChosenPath = opened;
+                Click("OpenButton");
+                Assert.Null(GameObject.Find("Trigger1"));
+                Assert.Equal(new Vector3(0, 1, 10), GameObject.Find("Gate").transform.position);
+
+                SFB.StandaloneFileBrowser.ChosenPath = misnamed;
+                Click("OpenButton");
+                Assert.Contains("The exercise could not be opened", Shown("TMRuntimeDialog"));
+                Assert.Equal(opened, Editing.ExercisePath);
+                Assert.Equal("Opened", Editing.Exercise.Id);
+            }
+            finally
+            {
+                SFB.StandaloneFileBrowser.ChosenPath = null;
+            }
+        }
+
+        [Fact]
+        public void TheValidationNamesTheItemsWithAMissingScriptAndTheFreeRoutesThatBreakTheirRules()
+        {
+            var script = "<Scripts><TMScript><FileName>none.mojo</FileName><MethodName>OnEnter</MethodName></TMScript></Scripts>";
+            StartEditor(TMExerciseVariant("Demo", "Validated", s => s.Replace("<InitialSpawnPoint>", script + "<InitialSpawnPoint>")
+                .Replace("<Triggers>", "<Pallets><TMPallet><Name>P1</Name>" + script + "</TMPallet></Pallets><Triggers>")));
+            Click("ValidateButton");
+            Assert.Contains("A script file of a spawn point is missing: Start", Shown("TMRuntimeDialog"));
+            Exercise.SpawnPoints[0].Scripts.Clear();
+            Click("ValidateButton");
+            Assert.Contains("A script file of a pallet is missing: P1", Shown("TMRuntimeDialog"));
+            Exercise.Pallets[0].Scripts.Clear();
+
+            ClickAt(1000, 540);
+            Click("FreeRouteButton");
+            ClickAt(1000, 700);
+            Press("EndEdit");
+            var routes = Resolve<TrainingManagerEditorFreeRouteManager>();
+            routes.setRouteName(Exercise.FreeRoutes[0], "Walker");
+            routes.updateMojoScriptsInManager(Exercise.FreeRoutes[0], "Logger.Log(");
+            Click("ValidateButton");
+            Assert.Contains("A free route's script does not compile: Walker", Shown("TMRuntimeDialog"));
         }
 
         [Fact]

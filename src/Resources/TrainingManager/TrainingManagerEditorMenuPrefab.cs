@@ -106,6 +106,7 @@ public class TrainingManagerEditorMenuPrefab : IResourceBuilder
         EditorPrefabs.Button(addItem.panel.transform, "SpawnPointButton", "Spawn point", addItem, "AddItem", (int)TMItemType.SpawnPoint);
         EditorPrefabs.Button(addItem.panel.transform, "TriggerButton", "Trigger", addItem, "AddItem", (int)TMItemType.Trigger);
         addItem.PalletButton = EditorPrefabs.Button(addItem.panel.transform, "PalletButton", "Pallet", addItem, "AddItem", (int)TMItemType.Pallet).gameObject;
+        addItem.PalletButton.SetActive(false);
         addItem.AssetButton = EditorPrefabs.Button(addItem.panel.transform, "AssetButton", "Asset", addItem, "AddItem", (int)TMItemType.Asset).gameObject;
         addItem.LogSimAssetButton = EditorPrefabs.Button(addItem.panel.transform, "LogSimAssetButton", "LogSim asset", addItem, "AddItem", (int)TMItemType.LogSimAsset).gameObject;
         addItem.LogSimAssetButton.SetActive(false);

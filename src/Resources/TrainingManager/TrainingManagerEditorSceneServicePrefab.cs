@@ -46,7 +46,7 @@ public class TrainingManagerEditorSceneServicePrefab : IResourceBuilder
         var itemCreator = HudPrefabs.Child(service, "ItemCreator").AddComponent<ItemCreatorManager>();
         HudPrefabs.Serialized(service, "itemCreator", itemCreator);
         itemCreator.spawnPointPrefab = Item("SpawnPointItem");
-        itemCreator.triggerPrefab = Item("TriggerItem");
+        itemCreator.triggerPrefab = Item("TriggerItem", true);
         itemCreator.triggerPrefab.AddComponent<BoxCollider>().isTrigger = true;
         itemCreator.palletPrefab = Item("PalletItem");
         itemCreator.assetPrefab = Item("AssetItem");
@@ -73,14 +73,20 @@ public class TrainingManagerEditorSceneServicePrefab : IResourceBuilder
     }
 
     /// <summary>
-    /// An item with its options panel: move it or delete it.
+    /// An item with its options panel: move, rotate, scale (an item whose size the exercise
+    /// keeps) or delete it.
     /// </summary>
-    private static GameObject Item(string name)
+    private static GameObject Item(string name, bool scaled = false)
     {
         var item = new GameObject(name);
         var controller = item.AddComponent<ItemController>();
         controller.panel = EditorPrefabs.Canvas(controller, "ItemOptions", false);
         EditorPrefabs.Button(controller.panel.transform, "MoveItemButton", "Move", controller, "ShowMoveGizmo");
+        EditorPrefabs.Button(controller.panel.transform, "RotateItemButton", "Rotate", controller, "ShowRotationGizmo");
+        if (scaled)
+        {
+            EditorPrefabs.Button(controller.panel.transform, "ScaleItemButton", "Scale", controller, "ShowScaleGizmo");
+        }
         EditorPrefabs.Button(controller.panel.transform, "DeleteItemButton", "Delete", controller, "Delete");
         return item;
     }

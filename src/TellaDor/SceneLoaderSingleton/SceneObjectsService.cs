@@ -18,6 +18,7 @@ namespace TellaDor.SceneLoaderSingleton
             {
                 var created = _creationService.Create(prefab);
                 created.transform.SetPositionAndRotation(position, rotation);
+                Debug.Log("SceneObjectsService: " + objectName + " placed at " + position);
                 onCreated(created);
             });
         }

@@ -33,5 +33,9 @@ namespace TellaDor.Services
         void HideItemOptionsPanel();
 
         void ShowMoveGizmo(GameObject targetObject);
+
+        void ShowRotationGizmo(GameObject targetObject);
+
+        void ShowScaleGizmo(GameObject targetObject);
     }
 }

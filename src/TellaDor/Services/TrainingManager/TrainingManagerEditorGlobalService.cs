@@ -26,6 +26,7 @@ namespace TellaDor.Services.TrainingManager
         public TMGoalsManager TMGoalsManager { get; private set; }
 
         public event Action OnLoadExerciseTemplateSuccess;
+        public event Action<string> OnLoadExerciseTemplateFailed;
 
         private readonly List<string> _scriptsToRemove = new List<string>();
         private TMExerciseLocutions _locutions = new TMExerciseLocutions();
@@ -43,17 +44,25 @@ namespace TellaDor.Services.TrainingManager
 
         /// <summary>
         /// Opens the exercise of the file, or a new one for the scenario when the file does not
-        /// exist yet; the exercise takes the file's name as its id.
+        /// exist yet; the exercise takes the file's name as its id. A file that fails to load while
+        /// an exercise is open leaves that exercise and its path open and is told as failed.
         /// </summary>
         public void LoadExerciseTemplate(string path)
         {
-            ExercisePath = path;
-            _locutions = new TMExerciseLocutions();
-            _scriptsToRemove.Clear();
             if (File.Exists(path))
             {
-                Exercise = (ExerciseTemplate)LoadExercise(path);
-                _locutions = LoadLocutionsFromFile(CalculateLocutionsFilePath(path));
+                try
+                {
+                    var exercise = (ExerciseTemplate)LoadExercise(path);
+                    _locutions = LoadLocutionsFromFile(CalculateLocutionsFilePath(path));
+                    Exercise = exercise;
+                }
+                catch (Exception e) when (Exercise != null)
+                {
+                    Debug.LogError("Training Manager editor: " + path + " not opened: " + e.Message);
+                    OnLoadExerciseTemplateFailed?.Invoke(path);
+                    return;
+                }
             }
             else
             {
@@ -61,8 +70,11 @@ namespace TellaDor.Services.TrainingManager
                 Exercise = new ExerciseTemplate { Id = id, Scenery = ContextService.GetVariableValue<string>("SCENARIO"), Title = id + "_title", TrainingManagerExercise = new TmExercise { Product = configuration.TMBaseProduct } };
                 Exercise.Parameters.Add(new ExerciseTemplateParameter { key = "SCENARIO", value = Exercise.Scenery });
                 ContextService.CurrentExerciseConfiguration = new ExerciseConfiguration(Exercise);
+                _locutions = new TMExerciseLocutions();
                 AddOrModifyExerciseLocution(Exercise.Title, id, false);
             }
+            ExercisePath = path;
+            _scriptsToRemove.Clear();
             Exercise.TrainingManagerExercise.Goals = Exercise.TrainingManagerExercise.Goals ?? new List<TMGoal>();
             TMSpawnPointsManager = new TMSpawnPointsManager(Exercise.TrainingManagerExercise.SpawnPoints);
             TMGoalsManager = new TMGoalsManager(Exercise.TrainingManagerExercise.Goals);
@@ -133,7 +145,9 @@ namespace TellaDor.Services.TrainingManager
 
         /// <summary>
         /// 0 when the exercise can be played, else the id of the first rule it breaks: 16 with no
-        /// spawn point, 19 with a trigger whose script file is missing, 22 with no goal.
+        /// spawn point, 19, 20 and 21 with a trigger, a spawn point or a pallet whose script file
+        /// is missing, 22 with no goal, then the free routes' rules (14 with two of one name, 23
+        /// with a script that does not compile).
         /// </summary>
         public int ValidateExercise()
         {
@@ -143,22 +157,33 @@ namespace TellaDor.Services.TrainingManager
             {
                 return 16;
             }
-            if (FirstTriggerWithMissingScript() != null)
+            for (int errorId = 19; errorId <= 21; errorId++)
             {
-                return 19;
+                if (FirstItemWithMissingScript(errorId) != null)
+                {
+                    return errorId;
+                }
             }
-            return exercise.Goals.Count == 0 ? 22 : 0;
+            return exercise.Goals.Count == 0 ? 22 : TMFreeRouteManager.Validate();
         }
 
         public string FirstWrongItem(int errorId)
         {
-            return errorId == 19 ? FirstTriggerWithMissingScript().Name : string.Empty;
+            return errorId == 23 ? TMFreeRouteManager.FirstWrongItem() : FirstItemWithMissingScript(errorId) ?? string.Empty;
         }
 
-        private TMTrigger FirstTriggerWithMissingScript()
+        /// <summary>
+        /// The name of the first trigger (19), spawn point (20) or pallet (21) with a script whose
+        /// file is not in the exercise's scripts folder.
+        /// </summary>
+        private string FirstItemWithMissingScript(int errorId)
         {
+            var exercise = Exercise.TrainingManagerExercise;
+            var items = errorId == 19 ? exercise.Triggers.Select(t => (t.Name, t.Scripts))
+                : errorId == 20 ? exercise.SpawnPoints.Select(s => (s.Name, s.Scripts))
+                : exercise.Pallets.Select(p => (p.Name, p.Scripts));
             var scripts = Path.Combine(Path.GetDirectoryName(ExercisePath), "scripts");
-            return Exercise.TrainingManagerExercise.Triggers.FirstOrDefault(t => t.Scripts.Any(s => !File.Exists(Path.Combine(scripts, s.FileName))));
+            return items.FirstOrDefault(i => i.Scripts.Any(s => !File.Exists(Path.Combine(scripts, s.FileName)))).Name;
         }
 
         /// <summary>
