@@ -64,12 +64,13 @@ namespace TellaDor.HUD.Prefabs
             Rearview(rearview, "LeftRearview", false);
             Rearview(rearview, "RightRearview", true);
 
-            if (ProjectContext.Instance.Container.Resolve<ISimulatorModes>().IsReplayMode())
+            var modes = ProjectContext.Instance.Container.Resolve<ISimulatorModes>();
+            if (modes.IsReplayMode() || modes.IsInstructorMode())
             {
                 Observer(screen);
             }
 
-            if (ProjectContext.Instance.Container.Resolve<ISimulatorModes>().Mode == Mode.TrainingManager)
+            if (modes.Mode == Mode.TrainingManager)
             {
                 Goals(screen);
             }

@@ -44,7 +44,7 @@ namespace TellaDor.HUD.Prefabs
     /// The instructor's events panel: the traffic intensity, environment and user behaviour toggles,
     /// each sending its PI action, the obstacle distance, the traffic events, the vehicle's
     /// telemetry, and the failures and spawn points in a
-    /// simulation or the camera buttons in a replay.
+    /// simulation or the camera buttons in a replay and on the instructor's station.
     /// </summary>
     [ResourceAsset("InstructorEventsPanel")]
     public class InstructorEventsPanelPrefab : IResourceBuilder
@@ -94,7 +94,8 @@ namespace TellaDor.HUD.Prefabs
             HDES_PI_Telemetry telemetry = HudPrefabs.Child(panel.transform, "Telemetry").AddComponent<HDES_PI_Telemetry>();
             telemetry.TelemetryCanvasGroup = HudPrefabs.Child(telemetry, "TelemetryCanvas").AddComponent<CanvasGroup>();
             HudPrefabs.Child(telemetry.TelemetryCanvasGroup, "NoTelemetry");
-            if (ProjectContext.Instance.Container.Resolve<ISimulatorModes>().IsReplayMode())
+            var modes = ProjectContext.Instance.Container.Resolve<ISimulatorModes>();
+            if (modes.IsReplayMode() || modes.IsInstructorMode())
             {
                 Cameras(panel);
                 return panel;

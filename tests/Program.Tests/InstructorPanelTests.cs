@@ -60,10 +60,16 @@ namespace Tests
             Assert.Equal(new[] { "TrafficNone" }, On("Traffic"));
         }
 
+        /// <summary>
+        /// The simulator tells the instructor's stations each environment it takes.
+        /// </summary>
         [Fact]
         public void TheEnvironmentChoicesChangeTheSimulatorsSkyAndThePanelShowsThem()
         {
             StartInstructorScreen("TRAFFIC_INTENSITY=0.00");
+            EnvironmentConfigurationNetMessage told = null;
+            ProjectContext.Instance.Container.Resolve<INetworkMessageService>().RegisterClientMessageHandler<EnvironmentConfigurationNetMessage>(
+                NetMessageType.ENVIRONMENT_CONFIGURATION, message => told = (EnvironmentConfigurationNetMessage)message);
 
             foreach (string choice in new[] { "WeatherSnow", "IntensityHigh", "DaytimeNight" })
             {
@@ -74,6 +80,7 @@ namespace Tests
             var environment = Resolve<IEnvironmentService>().EnvironmentConfig;
             Assert.Equal((EnvironmentParams.TWeather.SNOW, EnvironmentParams.TIntensity.HIGH, EnvironmentParams.TDaytime.NIGHT),
                 (environment.CurrentWeather, environment.CurrentIntensity, environment.CurrentDaytime));
+            Assert.Equal((told.Weather, told.Intensity, told.Daytime), (environment.CurrentWeather, environment.CurrentIntensity, environment.CurrentDaytime));
             Assert.Equal(new[] { "TrafficNone", "WeatherSnow", "DaytimeNight", "IntensityHigh" }, On().Take(4));
         }
 

@@ -1,14 +1,17 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using TellaDor.Services;
+using TellaDor.Services.EnvironmentService;
 using TellaDor.Services.HttpServices;
 using TellaDor.Services.Network.Messages;
 using TellaDor.Services.RemoteFile;
 using TellaDor.SimulatorModes;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.Networking;
 using UnityEngine.UI;
 using Xunit;
 using Zenject;
@@ -34,7 +37,7 @@ namespace Tests
         /// A simulator's file server with a Circuit replay in its folder, and the station started
         /// to ask it.
         /// </summary>
-        private SimulatorFileServer HostSessionAndStartStation(int networkPort = 7777)
+        private SimulatorFileServer HostSessionAndStartStation(int networkPort = 7777, string addresses = "127.0.0.1")
         {
             int port = FreePort();
             string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "Replays" + port)).FullName;
@@ -43,7 +46,7 @@ namespace Tests
             session.Student.Name = "ana";
             var server = new SimulatorFileServer(folder, session);
             Assert.True(server.Start("127.0.0.1", port));
-            Config = new[] { "FileServer_Port=" + port };
+            Config = new[] { "FileServer_Port=" + port, "Simulator_Addresses=" + addresses };
             MenuMode = Mode.Instructor;
             StartMenu();
             return server;
@@ -51,10 +54,13 @@ namespace Tests
 
         private static string Text(string name) => GameObject.Find(name).GetComponent<Text>().text;
 
+        /// <summary>
+        /// An address that cannot be asked (here with a port of its own) is skipped.
+        /// </summary>
         [Fact]
         public void TheStationListsTheHostedSessionAndASessionThatEndsLeavesTheList()
         {
-            using (var server = HostSessionAndStartStation())
+            using (var server = HostSessionAndStartStation(addresses: "127.0.0.1:8931,127.0.0.1"))
             {
                 Assert.True(ProjectContext.Instance.Container.Resolve<ISimulatorModes>().IsInstructorMode());
                 RunUntil(() => GameObject.Find("JoinST-0001") != null);
@@ -120,17 +126,41 @@ namespace Tests
         }
 
         /// <summary>
-        /// The station serves the session it lists (the exercise of its context, the PI events
-        /// it takes), joins it and opens the exercise on its instructor screen.
+        /// A simulator's file server tells its session on its menu until the exercise's network
+        /// objects are spawned.
         /// </summary>
         [Fact]
-        public void AStationThatJoinsASessionOpensItsExerciseOnTheInstructorScreenWhoseTogglesSendTheirPIEvents()
+        public void ASimulatorIsListedNotInSimulationWithItsJoinButtonOffUntilItsExerciseIsSpawned()
+        {
+            Config = new[] { "FileServer_Port=" + FreePort() };
+            Start(Mode.Simulation, "SCENARIO=Circuit", "VEHICLE_TYPE=Car", "SESSION_TIME=60");
+            Assert.Equal(("Not in simulation", false), SessionRow());
+
+            RunUntil(() => GameObject.Find("InGameScreen") != null);
+            Assert.Equal(("In simulation", true), SessionRow());
+        }
+
+        private (string, bool) SessionRow()
+        {
+            var row = Resolve<DiContainer>().InstantiatePrefabResource("SessionButton").GetComponent<TellaDor.HUD.HFsmPISessionButton>();
+            row.ApplyData(ProjectContext.Instance.Container.Resolve<IRemoteFileService>().FindSessions().Single());
+            EngineLoop.Run(1);
+            return (row.stateText.text, row.conectButton.interactable);
+        }
+
+        /// <summary>
+        /// The station serves the session it lists (the exercise of its context, the PI events
+        /// it takes), joins it and opens the exercise on its instructor screen, with the
+        /// exercise's environment and the bus's passengers, and takes what the simulator tells.
+        /// </summary>
+        [Fact]
+        public void AStationThatJoinsABusSessionOpensItsExerciseOnTheInstructorScreenWhoseTogglesSendTheirPIEvents()
         {
             int port = FreePort();
             using (HostSessionAndStartStation(port))
             {
                 var network = ProjectContext.Instance.Container.Resolve<LoopbackNetworkMessageService>();
-                ProjectContext.Instance.Container.Resolve<IContextService>().ValidateParameters(new Dictionary<string, string> { { "SCENARIO", "Circuit" }, { "VEHICLE_TYPE", "Car" }, { "SESSION_TIME", "60" } });
+                ProjectContext.Instance.Container.Resolve<IContextService>().ValidateParameters(new Dictionary<string, string> { { "SCENARIO", "Circuit" }, { "VEHICLE_TYPE", "Bus" }, { "SESSION_TIME", "60" }, { "WEATHER", "SNOW" }, { "DAYTIME", "NIGHT" } });
                 Assert.True(network.Listen("127.0.0.1", port));
                 int received = -1;
                 network.RegisterServerMessageHandler(NetMessageType.PI_EVENT, message => received = message.ReadMessage<PIEventNetMessage>().actionId);
@@ -138,12 +168,31 @@ namespace Tests
                 EngineLoop.Run(1);
                 EventSystem.current.Click("JoinST-0001");
 
-                RunUntil(() => GameObject.Find("WeatherRainy") != null);
-                Assert.Equal("Car", ProjectContext.Instance.Container.Resolve<IContextService>().ModifiedExerciseParameteres["VEHICLE_TYPE"]);
+                RunUntil(() => GameObject.Find("StopRequestCommon") != null);
+                Assert.Equal(new[] { "DaytimeNight", "Difficult", "IntensityLow", "WeatherSnow" }, On());
+                Assert.Null(GameObject.Find("Pedestrian"));
                 EngineLoop.Run(1);
-                EventSystem.current.Click("WeatherRainy");
-                RunUntil(() => received == Rewired.ReInput.mapping.GetAction("WeatherRainy").id);
+                EventSystem.current.Click("StopRequestCommon");
+                RunUntil(() => received == Rewired.ReInput.mapping.GetAction("StopRequestCommon").id);
+                Assert.Contains("StopRequestCommon", On());
+                network.ServerSendMessageToOthers(NetMessageType.PI_BUS_STOP, new IntNetMessage((int)TellaDor.Services.Passengers.PassengerType.Common));
+                RunUntil(() => !On().Contains("StopRequestCommon"));
+
+                var writer = new NetworkWriter();
+                foreach (int value in new[] { (int)EnvironmentParams.TDaytime.DAWN, (int)EnvironmentParams.TWeather.RAINY, (int)EnvironmentParams.TIntensity.HIGH, 0, 0, 0 })
+                {
+                    writer.Write((short)value);
+                }
+                var told = new EnvironmentConfigurationNetMessage();
+                told.Deserialize(new NetworkReader(writer.ToArray()));
+                network.ServerSendMessageToOthers(NetMessageType.ENVIRONMENT_CONFIGURATION, told);
+                RunUntil(() => On().SequenceEqual(new[] { "DaytimeDawn", "Difficult", "IntensityHigh", "WeatherRainy" }));
             }
+        }
+
+        private static string[] On()
+        {
+            return Object.FindObjectsOfType<Toggle>().Where(t => t.isOn).Select(t => t.name).OrderBy(n => n).ToArray();
         }
     }
 }

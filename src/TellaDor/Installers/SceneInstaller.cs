@@ -31,8 +31,9 @@ namespace TellaDor.Installers
 {
     /// <summary>
     /// Binds what the exercise scene runs on: the orchestrator with the plugin list of the mode,
-    /// the plugins, and the scene services in the order they start; the instructor's station that
-    /// joined a session runs it as a replay of the exercise it asks the simulator for.
+    /// the plugins, and the scene services in the order they start; the instructor's station runs
+    /// its exercise as a replay, and one that joined a session the exercise it asks the simulator
+    /// for, with its environment and its bus passengers.
     /// </summary>
     public class SceneInstaller : MonoInstaller
     {
@@ -82,12 +83,13 @@ namespace TellaDor.Installers
 
         public override void InstallBindings()
         {
-            var mode = _simulatorModes.IsReplayMode() ? Mode.Replay : _simulatorModes.Mode;
+            var mode = _simulatorModes.IsInstructorMode() ? Mode.Replay : _simulatorModes.Mode;
             var editor = _simulatorModes.IsTrainingManagerMode();
             var joined = _simulatorModes.IsInstructorMode() && _networkService.IsConnected();
             var plugins = joined ? PluginsByMode[mode].Prepend(typeof(INetInitializeFirstStepPlugin)).ToList() : PluginsByMode[mode];
+            var services = joined ? ServicesByMode[mode].Append(typeof(IEnvironmentService)).ToList() : ServicesByMode[mode];
             Container.BindInstance(editor ? TrainingManagerEditorInstaller.Plugins : plugins).WithId("orchestratorPlugins");
-            Container.BindInstance(editor ? TrainingManagerEditorInstaller.Services(ServicesByMode[mode]) : ServicesByMode[mode]).WithId("initializationOrder");
+            Container.BindInstance(editor ? TrainingManagerEditorInstaller.Services(services) : services).WithId("initializationOrder");
             Container.BindInstance(testParameters.ToDictionary(p => p.key, p => p.value)).WithId("testParameters");
             Container.Bind<IHUDMessage>().FromInstance(new IndicationMessageData(string.Empty, string.Empty)).AsSingle();
             Container.BindInterfacesAndSelfTo<GlobalOrchestratorFromList>().AsSingle();
@@ -155,11 +157,14 @@ namespace TellaDor.Installers
                 Container.BindInterfacesTo<LiveDataBusService>().FromNewComponentOnNewGameObject().AsSingle();
                 Container.BindInterfacesTo<InfractionService>().FromNewComponentOnNewGameObject().AsSingle();
                 Container.Bind<DataBusWriter>().FromNewComponentOnNewGameObject().AsSingle().NonLazy();
-                Container.Bind(typeof(TellaDor.Services.Passengers.PassengersService).GetInterfaces().Where(i => i != typeof(IPassengersService) || CarriesPassengers()).ToArray())
-                    .To<TellaDor.Services.Passengers.PassengersService>().AsSingle();
                 var vehicleInstaller = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load<GameObject>("Vehicles/VehicleAdditionalComponentsInstaller")).GetComponent<VehicleAdditionalComponentsInstaller>();
                 Container.Inject(vehicleInstaller);
                 vehicleInstaller.InstallBindings();
+            }
+            if (mode != Mode.Replay || joined)
+            {
+                Container.Bind(typeof(TellaDor.Services.Passengers.PassengersService).GetInterfaces().Where(i => i != typeof(IPassengersService) || CarriesPassengers()).ToArray())
+                    .To<TellaDor.Services.Passengers.PassengersService>().AsSingle();
             }
             Container.BindInterfacesTo<SceneVRService>().AsSingle();
             if (_simulatorModes.IsSimulationMode())

@@ -80,7 +80,7 @@ namespace TellaDor.Services
             _onVehicleReady = null;
             OnServiceReady?.Invoke(this);
             OnRemoteVehicle?.Invoke();
-            if (!_simulatorModes.IsReplayMode())
+            if (!_simulatorModes.IsReplayMode() && !_simulatorModes.IsInstructorMode())
             {
                 _eventHub.Publish<IVehicleService>(this);
             }

@@ -14,10 +14,7 @@ namespace TellaDor.SimulatorModes
 
         public bool IsSimulationMode() => Mode == Mode.Simulation || Mode == Mode.Debug || (Mode == Mode.TrainingManager && !_editor);
 
-        /// <summary>
-        /// The instructor's station opens replays of the simulators.
-        /// </summary>
-        public bool IsReplayMode() => Mode == Mode.Replay || Mode == Mode.Instructor;
+        public bool IsReplayMode() => Mode == Mode.Replay;
 
         public bool IsTrainingManagerMode() => Mode == Mode.TrainingManager && _editor;
 

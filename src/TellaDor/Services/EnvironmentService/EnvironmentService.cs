@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using TellaDor.Exceptions;
+using TellaDor.Services.Network.Messages;
 using UnityEngine;
 using Zenject;
 
@@ -12,7 +13,8 @@ namespace TellaDor.Services.EnvironmentService
     /// "WEATHER", "WEATHER_INTENSITY", "WIND_INTENSITY", "WIND_DIRECTION" and "MODIFIERS", a
     /// comma-separated list of events) and has its modifier managers apply them, and its bridges
     /// take them to the scene's systems (the sky) that follow the main vehicle; every change applies
-    /// them again and is announced.
+    /// them again and is announced, by the simulator hosting the session to the instructor's
+    /// stations too, whose environment takes it.
     /// </summary>
     public class EnvironmentService : MonoService, IEnvironmentService
     {
@@ -49,6 +51,14 @@ namespace TellaDor.Services.EnvironmentService
         [Inject]
         private VehicleDynamics.IVehicleService _vehicleService = default;
 
+        [Inject]
+        private INetworkService _networkService = default;
+
+        [Inject]
+        private INetworkMessageService _networkMessageService = default;
+
+        private NetworkMessageID _configurationHandler;
+
         public IEnvironmentConfiguration EnvironmentConfig => _configuration;
 
         public event Action<IEnvironmentConfiguration> OnEnvConfiguration;
@@ -80,6 +90,10 @@ namespace TellaDor.Services.EnvironmentService
                     }
                 }
             }
+            if (!_networkService.IsHost())
+            {
+                _configurationHandler = _networkMessageService.RegisterClientMessageHandler<EnvironmentConfigurationNetMessage>(NetMessageType.ENVIRONMENT_CONFIGURATION, Take);
+            }
             Apply();
             foreach (var bridge in _bridges)
             {
@@ -97,6 +111,7 @@ namespace TellaDor.Services.EnvironmentService
         public void FinalizeInScene()
         {
             IsServiceReady = false;
+            _networkMessageService.UnRegisterClientMessageHandler(_configurationHandler);
             foreach (var bridge in _bridges)
             {
                 bridge.OnBridgeReady -= ApplyTo;
@@ -139,6 +154,28 @@ namespace TellaDor.Services.EnvironmentService
             Debug.Log($"Environment: {_configuration.CurrentDaytime} {_configuration.CurrentWeather} {_configuration.CurrentIntensity}, modifiers {string.Join(",", _configuration.Applied.Select(m => m.ConfigurationId))}");
             _bridges.Where(b => b.IsBridgeReady).ToList().ForEach(ApplyTo);
             OnEnvConfiguration?.Invoke(_configuration);
+            if (_networkService.IsHost())
+            {
+                _networkMessageService.ServerSendMessageToOthers(NetMessageType.ENVIRONMENT_CONFIGURATION, new EnvironmentConfigurationNetMessage(_configuration));
+            }
+        }
+
+        /// <summary>
+        /// The environment the simulator hosting the session tells.
+        /// </summary>
+        private void Take(BaseNetMessage message)
+        {
+            var told = (EnvironmentConfigurationNetMessage)message;
+            _configuration.CurrentDaytime = told.Daytime;
+            _configuration.CurrentWeather = told.Weather;
+            _configuration.CurrentIntensity = told.Intensity;
+            _configuration.CurrentDirectionWind = told.DirectionWind;
+            _configuration.CurrentIntensityWind = told.IntensityWind;
+            foreach (var modifier in told.CurrentModifierEventsState)
+            {
+                _configuration.CurrentModifierEventsState[modifier.Key] = modifier.Value;
+            }
+            Apply();
         }
 
         private void ApplyTo(IEnvironmentBridgeManager bridge)

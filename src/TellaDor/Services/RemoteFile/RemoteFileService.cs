@@ -28,9 +28,9 @@ namespace TellaDor.Services.RemoteFile
             foreach (string address in _configuration.GetStrValue("Simulator_Addresses").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
             {
                 byte[] session = Get(address.Trim(), SimulatorFileServer.SessionPath);
-                if (session != null)
+                var found = session == null ? null : JsonConvert.DeserializeObject<SimulatorNetSession>(System.Text.Encoding.UTF8.GetString(session));
+                if (found != null)
                 {
-                    var found = JsonConvert.DeserializeObject<SimulatorNetSession>(System.Text.Encoding.UTF8.GetString(session));
                     found.RowIndex = sessions.Count;
                     sessions.Add(found);
                 }
@@ -67,7 +67,8 @@ namespace TellaDor.Services.RemoteFile
         }
 
         /// <summary>
-        /// The body of the answer, null when no server answers or it has nothing there.
+        /// The body of the answer, null when the address cannot be asked, no server answers or it
+        /// has nothing there.
         /// </summary>
         private byte[] Get(string address, string path)
         {
@@ -76,7 +77,7 @@ namespace TellaDor.Services.RemoteFile
                 HttpResponseMessage response = Client.GetAsync(SimulatorFileServer.Url(address, _configuration.GetIntValue("FileServer_Port"), path)).Result;
                 return response.IsSuccessStatusCode ? response.Content.ReadAsByteArrayAsync().Result : null;
             }
-            catch (AggregateException)
+            catch (Exception e) when (e is AggregateException || e is UriFormatException)
             {
                 return null;
             }
