@@ -28,9 +28,9 @@ namespace TellaDor.Services.RemoteFile
             foreach (string address in _configuration.GetStrValue("Simulator_Addresses").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
             {
                 byte[] session = Get(address.Trim(), SimulatorFileServer.SessionPath);
-                var found = session == null ? null : JsonConvert.DeserializeObject<SimulatorNetSession>(System.Text.Encoding.UTF8.GetString(session));
-                if (found != null)
+                if (session != null)
                 {
+                    var found = JsonConvert.DeserializeObject<SimulatorNetSession>(System.Text.Encoding.UTF8.GetString(session));
                     found.RowIndex = sessions.Count;
                     sessions.Add(found);
                 }
@@ -68,14 +68,15 @@ namespace TellaDor.Services.RemoteFile
 
         /// <summary>
         /// The body of the answer, null when the address cannot be asked, no server answers or it
-        /// has nothing there.
+        /// has nothing there (an empty body, as from a server shutting down).
         /// </summary>
         private byte[] Get(string address, string path)
         {
             try
             {
                 HttpResponseMessage response = Client.GetAsync(SimulatorFileServer.Url(address, _configuration.GetIntValue("FileServer_Port"), path)).Result;
-                return response.IsSuccessStatusCode ? response.Content.ReadAsByteArrayAsync().Result : null;
+                byte[] body = response.IsSuccessStatusCode ? response.Content.ReadAsByteArrayAsync().Result : null;
+                return body != null && body.Length > 0 ? body : null;
             }
             catch (Exception e) when (e is AggregateException || e is UriFormatException)
             {
