@@ -70,7 +70,7 @@ namespace TellaDor.HUD.Prefabs
                 Observer(screen);
             }
 
-            if (modes.Mode == Mode.TrainingManager)
+            if (ProjectContext.Instance.Container.Resolve<ISimulatorModes>().Mode == Mode.TrainingManager)
             {
                 Goals(screen);
             }
