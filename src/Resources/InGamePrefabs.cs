@@ -64,7 +64,8 @@ namespace TellaDor.HUD.Prefabs
             Rearview(rearview, "LeftRearview", false);
             Rearview(rearview, "RightRearview", true);
 
-            if (ProjectContext.Instance.Container.Resolve<ISimulatorModes>().IsReplayMode())
+            var modes = ProjectContext.Instance.Container.Resolve<ISimulatorModes>();
+            if (modes.IsReplayMode() || modes.IsInstructorMode())
             {
                 Observer(screen);
             }

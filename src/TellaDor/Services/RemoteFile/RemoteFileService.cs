@@ -67,16 +67,18 @@ namespace TellaDor.Services.RemoteFile
         }
 
         /// <summary>
-        /// The body of the answer, null when no server answers or it has nothing there.
+        /// The body of the answer, null when the address cannot be asked, no server answers or it
+        /// has nothing there (an empty body, as from a server shutting down).
         /// </summary>
         private byte[] Get(string address, string path)
         {
             try
             {
                 HttpResponseMessage response = Client.GetAsync(SimulatorFileServer.Url(address, _configuration.GetIntValue("FileServer_Port"), path)).Result;
-                return response.IsSuccessStatusCode ? response.Content.ReadAsByteArrayAsync().Result : null;
+                byte[] body = response.IsSuccessStatusCode ? response.Content.ReadAsByteArrayAsync().Result : null;
+                return body != null && body.Length > 0 ? body : null;
             }
-            catch (AggregateException)
+            catch (Exception e) when (e is AggregateException || e is UriFormatException)
             {
                 return null;
             }
