@@ -86,9 +86,10 @@ public static class Program
                     At(input, pointFrame + 1, () => ReInput.controllers.CustomControllers[0].SetButtonValue(point, false));
                     break;
                 case "--drag":
+                case "--left":
                     int dragFrame = int.Parse(args[++i]);
                     var from = new Vector3(float.Parse(args[++i], CultureInfo.InvariantCulture), float.Parse(args[++i], CultureInfo.InvariantCulture), 0f);
-                    var to = new Vector3(float.Parse(args[++i], CultureInfo.InvariantCulture), float.Parse(args[++i], CultureInfo.InvariantCulture), 0f);
+                    var to = args[i - 3] == "--left" ? from : new Vector3(float.Parse(args[++i], CultureInfo.InvariantCulture), float.Parse(args[++i], CultureInfo.InvariantCulture), 0f);
                     At(input, dragFrame, () => Input.SetMousePosition(from));
                     At(input, dragFrame, () => Input.SetMouseButton(0, true));
                     At(input, dragFrame + 1, () => Input.SetMousePosition(to));

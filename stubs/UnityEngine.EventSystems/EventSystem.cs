@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.EventSystems: the event system with its selection, the standalone input module's keys, and the handlers it calls.
+// Stand-in for UnityEngine.EventSystems: the event system with its selection, the standalone input module's keys and left clicks, and the handlers it calls.
 using System;
 using UnityEngine.UI;
 
@@ -110,7 +110,8 @@ namespace UnityEngine.EventSystems
     }
 
     /// <summary>
-    /// Each frame, Return submits to the selected object and the arrow keys move from it. Input
+    /// Each frame, a left click clicks the control drawn under the mouse, Return submits to the
+    /// selected object and the arrow keys move from it. Input
     /// does not reach an object under a canvas group that is not interactable or blocks no rays.
     /// </summary>
     public class EventSystem : MonoBehaviour
@@ -125,9 +126,26 @@ namespace UnityEngine.EventSystems
         public static EventSystem current { get; set; }
 
         /// <summary>
-        /// The text UI takes no pointer positions, so the pointer is never over one of its objects.
+        /// The pointer is over a control of a world-space canvas drawn within 10 pixels of the mouse
+        /// (the other controls take no pointer positions).
         /// </summary>
-        public bool IsPointerOverGameObject() => false;
+        public bool IsPointerOverGameObject() => PointedControl() != null;
+
+        private static GameObject PointedControl()
+        {
+            GameObject pointed = null;
+            float nearest = 10f;
+            foreach (Selectable control in FindObjectsOfType<Selectable>())
+            {
+                Vector2? point = UIRenderer.ScreenPoint(control.transform);
+                if (point != null && !Blocked(control.gameObject) && Vector2.Distance(point.Value, Input.mousePosition) <= nearest)
+                {
+                    pointed = control.gameObject;
+                    nearest = Vector2.Distance(point.Value, Input.mousePosition);
+                }
+            }
+            return pointed;
+        }
 
         public GameObject currentSelectedGameObject { get; private set; }
 
@@ -183,6 +201,11 @@ namespace UnityEngine.EventSystems
                 Debug.Log("[Input] no clickable object named " + objectName);
                 return false;
             }
+            return Click(target);
+        }
+
+        private bool Click(GameObject target)
+        {
             if (target.GetComponent<Selectable>() != null)
             {
                 SetSelectedGameObject(target);
@@ -197,6 +220,11 @@ namespace UnityEngine.EventSystems
 
         private void Update()
         {
+            GameObject pointed = current == this && Input.GetMouseButtonDown(0) ? PointedControl() : null;
+            if (pointed != null)
+            {
+                Click(pointed);
+            }
             GameObject selected = currentSelectedGameObject;
             if (selected == null || !selected.activeInHierarchy || Blocked(selected))
             {

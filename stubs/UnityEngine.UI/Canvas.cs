@@ -1,9 +1,18 @@
-// Stand-in for UnityEngine.UI: the canvas (with its target display) and the canvas group that fades and blocks input.
+// Stand-in for UnityEngine.UI: the canvas (with its target display and render mode) and the canvas group that fades and blocks input.
 namespace UnityEngine
 {
+    public enum RenderMode
+    {
+        ScreenSpaceOverlay,
+        ScreenSpaceCamera,
+        WorldSpace
+    }
+
     public sealed class Canvas : Behaviour
     {
         public Camera worldCamera { get; set; }
+
+        public RenderMode renderMode { get; set; }
 
         public int targetDisplay { get; set; }
     }

@@ -8,7 +8,8 @@ namespace UnityEngine.UI
 {
     /// <summary>
     /// One block per enabled root canvas, in creation order: its display and name, then its visible
-    /// texts, images and controls; the selected control is marked with "&gt;".
+    /// texts, images and controls; the selected control is marked with "&gt;", and a control of a
+    /// world-space canvas is drawn where its camera sees it on the screen ("at (x, y)").
     /// </summary>
     public static class UIRenderer
     {
@@ -41,14 +42,40 @@ namespace UnityEngine.UI
             }
         }
 
+        private static bool OnWorldCanvas(Transform control)
+        {
+            Canvas canvas = control.GetComponentInParent<Canvas>();
+            return canvas != null && canvas.renderMode == RenderMode.WorldSpace && canvas.worldCamera != null;
+        }
+
+        /// <summary>
+        /// The pixel where a control of a world-space canvas is drawn, as its canvas's camera sees
+        /// it; null for a control of another canvas or out of the screen.
+        /// </summary>
+        public static Vector2? ScreenPoint(Transform control)
+        {
+            if (!OnWorldCanvas(control))
+            {
+                return null;
+            }
+            Vector3 point = control.GetComponentInParent<Canvas>().worldCamera.WorldToScreenPoint(control.position);
+            Vector2 pixel = new Vector2(Mathf.Round(point.x), Mathf.Round(point.y));
+            return point.z > 0f && new Rect(0f, 0f, Screen.width, Screen.height).Contains(pixel) ? pixel : (Vector2?)null;
+        }
+
         private static void Draw(Transform parent, StringBuilder text)
         {
             Selectable selectable = parent.GetComponent<Selectable>();
             if (selectable != null)
             {
+                Vector2? point = ScreenPoint(parent);
+                if (point == null && OnWorldCanvas(parent))
+                {
+                    return;
+                }
                 bool selected = EventSystem.current != null && EventSystem.current.currentSelectedGameObject == parent.gameObject;
                 string value = selectable is InputField field ? "<" + field.text + ">" : string.Join(" ", parent.GetComponentsInChildren<Text>().Select(t => t.text));
-                text.AppendLine((selected ? "> [" : "  [") + parent.name + "] " + value + (selectable is Toggle toggle && toggle.isOn ? " (on)" : string.Empty) + (selectable.IsInteractable() ? string.Empty : " (disabled)"));
+                text.AppendLine((selected ? "> [" : "  [") + parent.name + "] " + value + (selectable is Toggle toggle && toggle.isOn ? " (on)" : string.Empty) + (selectable.IsInteractable() ? string.Empty : " (disabled)") + (point == null ? string.Empty : " at (" + point.Value.x + ", " + point.Value.y + ")"));
                 return;
             }
             Text line = parent.GetComponent<Text>();

@@ -19,6 +19,19 @@ namespace UnityEngine
             return new Ray(transform.position, transform.rotation * new Vector3(x, y, 1f));
         }
 
+        /// <summary>
+        /// The screen point where a world point is seen (the inverse of ScreenPointToRay), its z the
+        /// depth in front of the camera.
+        /// </summary>
+        public Vector3 WorldToScreenPoint(Vector3 position)
+        {
+            Vector3 local = Quaternion.Inverse(transform.rotation) * (position - transform.position);
+            float h = Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
+            float x = (local.x / local.z / (h * Screen.width / Screen.height) + 1f) * 0.5f * Screen.width;
+            float y = (local.y / local.z / h + 1f) * 0.5f * Screen.height;
+            return new Vector3(x, y, local.z);
+        }
+
         public RenderTexture targetTexture { get; set; }
     }
 

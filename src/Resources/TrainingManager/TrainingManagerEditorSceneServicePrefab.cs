@@ -23,6 +23,7 @@ public class TrainingManagerEditorSceneServicePrefab : IResourceBuilder
         HudPrefabs.Serialized(routeCreator, "dependencySolver", solver);
         HudPrefabs.Serialized(service, "routeCreator", routeCreator);
         solver.canvasPrefab = new GameObject("RouteCreatorCanvas").AddComponent<Canvas>();
+        solver.canvasPrefab.renderMode = RenderMode.WorldSpace;
         solver.root = new GameObject("Root").AddComponent<Root>();
         solver.allLanes = new GameObject("AllLanes").AddComponent<AllLanes>();
         solver.laneFromNode = new GameObject("LaneFromNode").AddComponent<LaneFromNode>();
