@@ -36,11 +36,13 @@ namespace RouteCreator
         }
 
         /// <summary>
-        /// Edits the user vehicle's route of the exercise open in the editor that holds this manager.
+        /// Edits the user vehicle's route of the exercise open in the editor that holds this manager,
+        /// drawn when it has points.
         /// </summary>
         public void InitializeInScene()
         {
             Initialize(globalService.Exercise.TrainingManagerExercise.Routes.userVehicle, GetComponentInParent<IRouteEditor>());
+            RebuildWithRouteVisor();
         }
 
         /// <summary>
