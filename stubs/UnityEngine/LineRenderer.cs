@@ -37,6 +37,7 @@ namespace UnityEngine
         public void BakeMesh(Mesh mesh, Camera camera, bool useTransform = false)
         {
             mesh.vertices = (Vector3[])_positions.Clone();
+            mesh.RecalculateBounds();
         }
 
         public void SetPositions(Vector3[] positions)

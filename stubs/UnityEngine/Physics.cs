@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine: the physics step's contacts; a trigger collider that starts or stops overlapping another collider sends OnTriggerEnter or OnTriggerExit, and two solid colliders of different rigidbodies that start overlapping send OnCollisionEnter, to both objects' behaviours and those of their rigidbodies.
+// Stand-in for UnityEngine: the physics step's contacts; a trigger collider that starts or stops overlapping another collider sends OnTriggerEnter or OnTriggerExit, and two solid colliders of different rigidbodies that start overlapping send OnCollisionEnter, to both objects' behaviours and those of their rigidbodies; a mesh collider with no mesh touches nothing.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -13,7 +13,7 @@ namespace UnityEngine
 
         internal static void Simulate()
         {
-            var colliders = Object.FindObjectsOfType<Collider>().Where(c => c.enabled).ToList();
+            var colliders = Object.FindObjectsOfType<Collider>().Where(c => c.enabled && !(c is MeshCollider mesh && mesh.sharedMesh == null)).ToList();
             Triggers(colliders);
             Collisions(colliders.Where(c => !c.isTrigger).ToList());
         }
