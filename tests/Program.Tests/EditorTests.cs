@@ -3,6 +3,7 @@ using System.Linq;
 using RouteCreator;
 using TellaDor;
 using TellaDor.Services;
+using TellaDor.Services.Infraction;
 using TellaDor.Services.Orchestrator;
 using TellaDor.Services.TrainingManager;
 using TellaDor.SimulatorModes;
@@ -242,16 +243,17 @@ namespace Tests
             Click("CircuitLineButton");
             ClickAt(1200, 700);
             Press("EndEdit");
-            ClickAt(1000, 540);
+            ClickAt(700, 540);
             Click("FreeRouteButton");
-            ClickAt(1000, 700);
-            ClickAt(900, 800);
+            ClickAt(700, 700);
+            ClickAt(600, 800);
             Press("EndEdit");
             Click("SaveButton");
 
             var saved = ExerciseTemplateDB.LoadExerciseTemplateFile(file, true).GetTemplate().TrainingManagerExercise;
             Assert.Equal(2, Assert.Single(saved.CircuitLines).lineData.nodeSettingsSerializable.Count);
             Assert.Equal(3, Assert.Single(saved.FreeRoutes).routeData.nodeSettingsSerializable.Count);
+            Assert.Equal(0, Resolve<IInfractionService>().Count(InfractionId.Collision));
         }
 
         [Fact]
@@ -353,6 +355,44 @@ namespace Tests
             Assert.Equal(new Vector3(0, 0, 10), spawn.Position);
             Assert.True(spawn.InitialSpawnPoint);
             Assert.Empty(Object.FindObjectsOfType<Leaf>());
+        }
+
+        /// <summary>
+        /// A left click on the screen where the marker of the route's tree at the point is drawn.
+        /// </summary>
+        private static void ClickMarker(Vector3 at)
+        {
+            var marker = Object.FindObjectsOfType<Leaf>().Single(l => l.transform.position == at);
+            Input.SetMousePosition(UIRenderer.ScreenPoint(marker.transform).Value);
+            Input.SetMouseButton(0, true);
+            EngineLoop.Step();
+            Input.SetMouseButton(0, false);
+            EngineLoop.Step();
+        }
+
+        [Fact]
+        public void ARouteIsMadeByClickingItsMarkersWhereTheScreenShowsThem()
+        {
+            StartRoute();
+            ClickMarker(new Vector3(0, 0, 0));
+            ClickMarker(new Vector3(0, 0, 20));
+            Click("ConfirmRouteButton");
+
+            Assert.Equal(new[] { new Vector3(0, 0, 0), new Vector3(0, 0, 10), new Vector3(0, 0, 20) }, Exercise.Routes.userVehicle.Select(p => p.position));
+            Assert.Equal(Vector3.zero, Assert.Single(Exercise.SpawnPoints).Position);
+        }
+
+        [Fact]
+        public void TheRouteOfAnExerciseOpenedInTheEditorIsDrawn()
+        {
+            StartEditor(TMExerciseVariant("Demo", "DrawnRoute", tm => tm));
+            var route = Exercise.Routes.userVehicle.Select(p => p.position).ToArray();
+
+            var line = Object.FindObjectOfType<RouteVisor>().GetComponent<LineRenderer>();
+            var drawn = new Vector3[line.positionCount];
+            line.GetPositions(drawn);
+            Assert.Equal(route, drawn);
+            Assert.Equal(new[] { route.First(), route.Last() }, Object.FindObjectsOfType<PointLeaf>().Select(l => l.transform.position).OrderBy(p => System.Array.IndexOf(route, p)));
         }
 
         [Fact]

@@ -3,6 +3,7 @@ using System.Linq;
 using RouteCreator;
 using TellaDor;
 using TellaDor.Services;
+using TellaDor.Services.Infraction;
 using TellaDor.SimulatorModes;
 using UnityEngine;
 using Xunit;
@@ -42,6 +43,15 @@ namespace Tests
             Assert.Equal(new Color(1, 1, 0, 1), line.material.color);
             Assert.Equal(5f, walker.position.x, 2);
             Assert.DoesNotContain(_messages, m => m.Contains("Exception"));
+        }
+
+        [Fact]
+        public void ACarStartingOnAPlayedLinesPlaceCountsNoCollision()
+        {
+            Load(TMExerciseVariant("Routes", "RoutesAtOrigin", tm => tm.Replace("<z>-10</z>", "<z>0</z>")));
+
+            Assert.Equal(Vector3.zero, Resolve<VehicleDynamics.IVehicleService>().MainVehicle.Model3D.transform.position);
+            Assert.Equal(0, Resolve<IInfractionService>().Count(InfractionId.Collision));
         }
 
         [Theory]

@@ -190,15 +190,17 @@ namespace Tests
         }
 
         [Fact]
-        public void AnExercisePalletIsPlacedAsASmartPalletWhoseScriptRunsWhenTheForksLoadIt()
+        public void ExercisePalletsOfEveryKindArePlacedAsSmartPalletsWhoseScriptsRunWhenTheForksLoadThem()
         {
+            var kinds = string.Concat(Enumerable.Range(1, 9).Select(t => "<TMPallet><Name>Kind" + t + "</Name><Type>" + t + "</Type></TMPallet>"));
             var exercise = DemoVariant("Pallets", tm => tm.Replace("<Triggers>", "<Pallets><TMPallet><Name>P1</Name><Type>0</Type><Position><x>2</x><y>0</y><z>5</z></Position>" +
-                "<Scripts><TMScript><FileName>pallet.mojo</FileName><MethodName>OnLoad</MethodName></TMScript></Scripts></TMPallet></Pallets><Triggers>"));
+                "<Scripts><TMScript><FileName>pallet.mojo</FileName><MethodName>OnLoad</MethodName></TMScript></Scripts></TMPallet>" + kinds + "</Pallets><Triggers>"));
             File.WriteAllText(Path.Combine(Path.GetDirectoryName(exercise), "scripts", "pallet.mojo"), "Logger.Log(\"Pallet loaded\");");
             var messages = Messages();
             StartLoaded(Mode.TrainingManager, "TMFilePath=" + exercise, "SCENARIO=Circuit", "VEHICLE_TYPE=Forklift", "SESSION_TIME=60");
             EngineLoop.Run(2);
 
+            Assert.Equal(10, Resolve<TrainingManagerSceneService>().SceneTMPallets.Count);
             var pallet = Resolve<TrainingManagerSceneService>().SceneTMPallets["P1"];
             Assert.Equal(new Vector3(2, 0, 5), pallet.transform.position);
             Assert.True(pallet.transform.parent.gameObject.HasTag(Tags.Pallet));
