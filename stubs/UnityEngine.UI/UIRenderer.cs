@@ -75,7 +75,8 @@ namespace UnityEngine.UI
                 }
                 bool selected = EventSystem.current != null && EventSystem.current.currentSelectedGameObject == parent.gameObject;
                 string value = selectable is InputField field ? "<" + field.text + ">" : string.Join(" ", parent.GetComponentsInChildren<Text>().Select(t => t.text));
-                text.AppendLine((selected ? "> [" : "  [") + parent.name + "] " + value + (selectable is Toggle toggle && toggle.isOn ? " (on)" : string.Empty) + (selectable.IsInteractable() ? string.Empty : " (disabled)") + (point == null ? string.Empty : " at (" + point.Value.x + ", " + point.Value.y + ")"));
+                value = point == null ? value : (value + " at (" + point.Value.x + ", " + point.Value.y + ")").TrimStart();
+                text.AppendLine((selected ? "> [" : "  [") + parent.name + "] " + value + (selectable is Toggle toggle && toggle.isOn ? " (on)" : string.Empty) + (selectable.IsInteractable() ? string.Empty : " (disabled)"));
                 return;
             }
             Text line = parent.GetComponent<Text>();
