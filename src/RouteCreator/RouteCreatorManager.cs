@@ -25,6 +25,15 @@ namespace RouteCreator
         public Route Route => route;
 
         /// <summary>
+        /// An exercise opened in the editor has its route drawn in place of the one open before.
+        /// </summary>
+        [Inject]
+        private void Construct()
+        {
+            globalService.OnLoadExerciseTemplateSuccess += InitializeInScene;
+        }
+
+        /// <summary>
         /// The route is given to the dependency solver so that nodes it creates can reach it.
         /// </summary>
         public void Initialize(Route route, IRouteEditor routeEditor)

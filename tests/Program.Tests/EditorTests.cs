@@ -505,9 +505,23 @@ namespace Tests
         public void TheRouteOfAnExerciseOpenedInTheEditorIsDrawn()
         {
             StartEditor(TMExerciseVariant("Demo", "DrawnRoute", tm => tm));
-            var route = Exercise.Routes.userVehicle.Select(p => p.position).ToArray();
+            AssertRouteDrawn();
+            try
+            {
+                SFB.StandaloneFileBrowser.ChosenPath = TMExerciseVariant("Demo", "OpenedRoute", s => s.Replace("<x>200</x>", "<x>180</x>"));
+                Click("OpenButton");
+                AssertRouteDrawn();
+            }
+            finally
+            {
+                SFB.StandaloneFileBrowser.ChosenPath = null;
+            }
+        }
 
-            var line = Object.FindObjectOfType<RouteVisor>().GetComponent<LineRenderer>();
+        private void AssertRouteDrawn()
+        {
+            var route = Exercise.Routes.userVehicle.Select(p => p.position).ToArray();
+            var line = Object.FindObjectsOfType<RouteVisor>().Single(v => v.gameObject.activeInHierarchy).GetComponent<LineRenderer>();
             var drawn = new Vector3[line.positionCount];
             line.GetPositions(drawn);
             Assert.Equal(route, drawn);
