@@ -80,8 +80,6 @@ namespace Zenject
     {
         private static ProjectContext _instance;
 
-        public static bool HasInstance => _instance != null;
-
         public static ProjectContext Instance => _instance != null ? _instance : Create();
 
         public static ProjectContext Create(params MonoInstaller[] installers)

@@ -58,26 +58,15 @@ namespace Zenject
         public ConcreteBinder BindAllInterfaces<TConcrete>() => BindInterfacesTo<TConcrete>();
         public ConcreteBinder DeclareSignal<TSignal>() => Bind<TSignal>().AsCached();
         public ConcreteBinder BindFactory<TValue, TFactory>() where TFactory : PlaceholderFactoryBase => BindFactory(typeof(TFactory), typeof(TFactory), typeof(TValue));
-        public ConcreteBinder BindIFactory<TValue>() => BindFactory(typeof(IFactory<TValue>), typeof(PlaceholderFactory<TValue>), typeof(TValue));
-        public ConcreteBinder BindIFactory<TParam1, TValue>() => BindFactory(typeof(IFactory<TParam1, TValue>), typeof(PlaceholderFactory<TParam1, TValue>), typeof(TValue));
         public ConcreteBinder BindIFactory<TParam1, TParam2, TValue>() => BindFactory(typeof(IFactory<TParam1, TParam2, TValue>), typeof(PlaceholderFactory<TParam1, TParam2, TValue>), typeof(TValue));
-        public ConcreteBinder BindIFactory<TParam1, TParam2, TParam3, TValue>() => BindFactory(typeof(IFactory<TParam1, TParam2, TParam3, TValue>), typeof(PlaceholderFactory<TParam1, TParam2, TParam3, TValue>), typeof(TValue));
 
         public T Resolve<T>() => (T)Resolve(typeof(T));
         public object Resolve(Type type) => ResolveId(type, null);
-        public T ResolveId<T>(object id) => (T)ResolveId(typeof(T), id);
         public object ResolveId(Type type, object id) => TryGet(type, id, null, null, out var value) ? value : throw Missing(type, id, null);
-        public T TryResolve<T>() where T : class => (T)TryResolve(typeof(T));
-        public object TryResolve(Type type) => TryGet(type, null, null, null, out var value) ? value : null;
-        public List<T> ResolveAll<T>() => All(typeof(T), null, null).Cast<T>().ToList();
-        public bool HasBinding<T>() => HasMatch(typeof(T), null, null);
 
         public void Inject(object injectable, params object[] extraArgs) => InjectMembers(injectable, InjectArgs.Of(extraArgs));
-        public T Instantiate<T>(params object[] extraArgs) => (T)Instantiate(typeof(T), extraArgs);
-        public object Instantiate(Type type, params object[] extraArgs) => New(type, InjectArgs.Of(extraArgs), null);
         public TComponent InstantiateComponent<TComponent>(GameObject gameObject, params object[] extraArgs) where TComponent : Component => (TComponent)InstantiateComponent(typeof(TComponent), gameObject, extraArgs);
         public Component InstantiateComponent(Type componentType, GameObject gameObject, params object[] extraArgs) => AddComponent(componentType, gameObject, InjectArgs.Of(extraArgs), null);
-        public TComponent InstantiateComponentOnNewGameObject<TComponent>(params object[] extraArgs) where TComponent : Component => InstantiateComponent<TComponent>(NewGameObject(typeof(TComponent).Name), extraArgs);
         public GameObject InstantiatePrefab(Object prefab, Transform parentTransform = null) => NewPrefab(prefab, parentTransform, null, null);
         public GameObject InstantiatePrefabResource(string resourcePath, Transform parentTransform = null) => NewPrefab(Load(resourcePath), parentTransform, null, null);
         public T InstantiatePrefabForComponent<T>(Object prefab, Transform parentTransform = null) => (T)ComponentOf(InstantiatePrefab(prefab, parentTransform), typeof(T));

@@ -17,12 +17,12 @@ namespace Zenject
         internal TValue CreateValue<TValue>(params (Type, object)[] args) => (TValue)_container.CreateFactoryValue(Binding, typeof(TValue), new InjectArgs(args));
     }
 
-    public class PlaceholderFactory<TValue> : PlaceholderFactoryBase, IFactory<TValue>
+    public class PlaceholderFactory<TValue> : PlaceholderFactoryBase
     {
         public virtual TValue Create() => CreateValue<TValue>();
     }
 
-    public class PlaceholderFactory<TParam1, TValue> : PlaceholderFactoryBase, IFactory<TParam1, TValue>
+    public class PlaceholderFactory<TParam1, TValue> : PlaceholderFactoryBase
     {
         public virtual TValue Create(TParam1 param1) => CreateValue<TValue>((typeof(TParam1), param1));
     }
@@ -32,7 +32,7 @@ namespace Zenject
         public virtual TValue Create(TParam1 param1, TParam2 param2) => CreateValue<TValue>((typeof(TParam1), param1), (typeof(TParam2), param2));
     }
 
-    public class PlaceholderFactory<TParam1, TParam2, TParam3, TValue> : PlaceholderFactoryBase, IFactory<TParam1, TParam2, TParam3, TValue>
+    public class PlaceholderFactory<TParam1, TParam2, TParam3, TValue> : PlaceholderFactoryBase
     {
         public virtual TValue Create(TParam1 param1, TParam2 param2, TParam3 param3) => CreateValue<TValue>((typeof(TParam1), param1), (typeof(TParam2), param2), (typeof(TParam3), param3));
     }
@@ -42,10 +42,6 @@ namespace Zenject
     }
 
     public class Factory<TParam1, TValue> : PlaceholderFactory<TParam1, TValue>
-    {
-    }
-
-    public class Factory<TParam1, TParam2, TValue> : PlaceholderFactory<TParam1, TParam2, TValue>
     {
     }
 

@@ -40,7 +40,8 @@ namespace Tests
             Start(Mode.Debug, "SCENARIO=Circuit");
             var container = Scene.Container.CreateSubContainer();
             container.BindInstance(new List<Type> { typeof(IFinalizeInScene) }).WithId("initializationOrder");
-            var plugin = container.Instantiate<ServicesLoaderPlugin>();
+            container.Bind<IServicesLoaderPlugin>().To<ServicesLoaderPlugin>().AsSingle();
+            var plugin = container.Resolve<IServicesLoaderPlugin>();
             int code = 0;
             string reason = null;
             plugin.OnPluginError += (error, errorCode, errorReason) => { code = errorCode; reason = errorReason; };
@@ -58,7 +59,8 @@ namespace Tests
             var container = Scene.Container.CreateSubContainer();
             container.BindInstance(new List<Type> { typeof(IExerciseConfigurationPlugin), typeof(IScenesLoaderPlugin) }).WithId("orchestratorPlugins");
             container.Bind<IExerciseConfigurationPlugin>().To<SimExerciseConfigurationPlugin>().AsSingle();
-            var orchestrator = container.Instantiate<GlobalOrchestratorFromList>();
+            container.BindInterfacesAndSelfTo<GlobalOrchestratorFromList>().AsSingle();
+            var orchestrator = container.Resolve<GlobalOrchestratorFromList>();
 
             orchestrator.Initialize();
 
