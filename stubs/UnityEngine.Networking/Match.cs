@@ -5,8 +5,4 @@ namespace UnityEngine.Networking.Match
 
 namespace UnityEngine.Networking.Types
 {
-    public enum NetworkID : ulong
-    {
-        Invalid = ulong.MaxValue
-    }
 }

@@ -30,7 +30,6 @@ namespace UnityEngine.Networking
         public NetworkHash128 assetId;
         public NetworkInstanceId netId;
         public bool sceneObject;
-        public NetworkConnection clientAuthorityOwner;
         public bool hasAuthority = true;
         public bool localPlayerAuthority;
         public bool isServer => NetworkServer.active;
@@ -38,7 +37,6 @@ namespace UnityEngine.Networking
 
         public bool AssignClientAuthority(NetworkConnection conn)
         {
-            clientAuthorityOwner = conn;
             return true;
         }
     }

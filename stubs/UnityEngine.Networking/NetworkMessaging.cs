@@ -58,14 +58,8 @@ namespace UnityEngine.Networking
         public bool isConnected = true;
         public bool isReady;
 
-        /// <summary>
-        /// The messages that arrived on this connection, each a writer's bytes.
-        /// </summary>
-        public readonly List<byte[]> received = new List<byte[]>();
-
         public bool SendWriter(NetworkWriter writer, int channelId)
         {
-            received.Add(writer.ToArray());
             return true;
         }
     }

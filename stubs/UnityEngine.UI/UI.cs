@@ -66,10 +66,8 @@ namespace UnityEngine.UI
     {
         public enum Transition
         {
-            None,
             ColorTint,
-            SpriteSwap,
-            Animation
+            SpriteSwap
         }
 
         public bool interactable { get; set; } = true;
@@ -142,7 +140,7 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Slider : Selectable, IPointerDownHandler, IPointerUpHandler
+    public class Slider : Selectable
     {
         public float value { get; set; }
 
