@@ -47,7 +47,6 @@ namespace AGXUnity
         public enum AutoSteppingModes
         {
             FixedUpdate,
-            Update,
             Disabled
         }
 
@@ -64,11 +63,13 @@ namespace AGXUnity
     /// </summary>
     public class ContactEventHandler
     {
-        private readonly List<System.Action<agxCollide.GeometryContact>> _listeners = new List<System.Action<agxCollide.GeometryContact>>();
+        public void OnContact(System.Action<agxCollide.GeometryContact> listener)
+        {
+        }
 
-        public void OnContact(System.Action<agxCollide.GeometryContact> listener) => _listeners.Add(listener);
-
-        public void Remove(System.Action<agxCollide.GeometryContact> listener) => _listeners.Remove(listener);
+        public void Remove(System.Action<agxCollide.GeometryContact> listener)
+        {
+        }
     }
 
     /// <summary>

@@ -39,7 +39,6 @@ namespace agx
     {
         public enum MotionControl
         {
-            STATIC,
             KINEMATICS,
             DYNAMICS
         }
@@ -90,24 +89,21 @@ namespace agxCollide
 
     public class Sphere : Shape
     {
-        private double _radius;
-
         public Sphere(double radius)
         {
-            _radius = radius;
         }
 
-        public void setRadius(double radius) => _radius = radius;
+        public void setRadius(double radius)
+        {
+        }
     }
 
     public class Geometry
     {
-        public readonly Shape Shape;
         private bool _sensor;
 
         public Geometry(Shape shape)
         {
-            Shape = shape;
         }
 
         public void setSensor(bool sensor) => _sensor = sensor;
@@ -145,8 +141,8 @@ namespace agxModel
 
     public class WindAndWaterController
     {
-        private readonly System.Collections.Generic.Dictionary<object, bool> _aerodynamics = new System.Collections.Generic.Dictionary<object, bool>();
-
-        public void setEnableAerodynamics(object native, bool enable) => _aerodynamics[native] = enable;
+        public void setEnableAerodynamics(object native, bool enable)
+        {
+        }
     }
 }

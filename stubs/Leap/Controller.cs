@@ -1,6 +1,5 @@
 // Stand-in for Leap Motion: the controller connection and its policies.
 using System;
-using System.Collections.Generic;
 
 namespace Leap
 {
@@ -11,13 +10,13 @@ namespace Leap
             POLICY_OPTIMIZE_HMD = 4
         }
 
-        private readonly HashSet<PolicyFlag> _policies = new HashSet<PolicyFlag>();
+        public void ClearPolicy(PolicyFlag policy)
+        {
+        }
 
-        public bool IsConnected { get; private set; } = true;
-
-        public void ClearPolicy(PolicyFlag policy) => _policies.Remove(policy);
-
-        public void StopConnection() => IsConnected = false;
+        public void StopConnection()
+        {
+        }
 
         public void Dispose() => StopConnection();
     }

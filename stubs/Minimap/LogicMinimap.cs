@@ -19,8 +19,6 @@ namespace minimap
 
         private readonly List<KeyValuePair<bl_MMItemInfo, RectTransform>> _items = new List<KeyValuePair<bl_MMItemInfo, RectTransform>>();
 
-        public IEnumerable<KeyValuePair<bl_MMItemInfo, RectTransform>> Items => _items;
-
         public void Init()
         {
         }

@@ -175,8 +175,6 @@ namespace HutongGames.PlayMaker
 
         public FsmState ActiveState { get; private set; }
 
-        public string ActiveStateName => ActiveState?.Name;
-
         public void Start()
         {
             Enter(States[0]);

@@ -1,4 +1,4 @@
-// Stand-in for the QP culling systems: the tree system and the deformable-surface (snow) system keep the cameras they cull for, and the snow system tells of the deformable surfaces it finds and closes.
+// Stand-in for the QP culling systems: the tree system keeps the cameras it culls for, and the deformable-surface (snow) system tells of the deformable surfaces it finds and closes.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -12,24 +12,21 @@ namespace QP.TreeSystem
     public class TreeSystemController : MonoBehaviour
     {
         public readonly List<Camera> Cameras = new List<Camera>();
-        public readonly List<Camera> Rearviews = new List<Camera>();
 
-        public bool Initialized { get; private set; }
-
-        public void Init() => Initialized = true;
+        public void Init()
+        {
+        }
 
         public void ClearSystem(bool keepRearviews)
         {
             Cameras.Clear();
-            if (!keepRearviews)
-            {
-                Rearviews.Clear();
-            }
         }
 
         public void SetCullingGroupForCamera(Camera camera) => Cameras.Add(camera);
 
-        public void SetCullingGroupForRearview(Camera camera) => Rearviews.Add(camera);
+        public void SetCullingGroupForRearview(Camera camera)
+        {
+        }
     }
 }
 
@@ -37,9 +34,6 @@ namespace QP.DeformableSurfaceCulling
 {
     public class SnowSystemController : MonoBehaviour
     {
-        public readonly List<Camera> Cameras = new List<Camera>();
-        public readonly List<Camera> Rearviews = new List<Camera>();
-        public readonly List<Camera> Additional = new List<Camera>();
         private readonly List<DeformableSurface> _surfaces = new List<DeformableSurface>();
 
         public event Action<DeformableSurface> OnSpawn;
@@ -54,13 +48,21 @@ namespace QP.DeformableSurfaceCulling
             }
         }
 
-        public void ClearSystemPivotChanged() => Cameras.Clear();
+        public void ClearSystemPivotChanged()
+        {
+        }
 
-        public void SetCullingGroupForCamera(Camera camera) => Cameras.Add(camera);
+        public void SetCullingGroupForCamera(Camera camera)
+        {
+        }
 
-        public void SetCullingGroupForRearview(Camera camera) => Rearviews.Add(camera);
+        public void SetCullingGroupForRearview(Camera camera)
+        {
+        }
 
-        public void SetCullingGroupForAdditional(Camera camera) => Additional.Add(camera);
+        public void SetCullingGroupForAdditional(Camera camera)
+        {
+        }
 
         public void Close()
         {

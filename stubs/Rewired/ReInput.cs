@@ -77,8 +77,6 @@ namespace Rewired
         public IList<InputAction> Actions => ReInput.Data.actions;
 
         public InputAction GetAction(string name) => ReInput.Data.actions.Find(a => a.name == name);
-
-        public InputAction GetAction(int id) => ReInput.Data.actions.Find(a => a.id == id);
     }
 
     public class PlayerHelper

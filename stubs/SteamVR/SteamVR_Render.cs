@@ -4,8 +4,7 @@ namespace Valve.VR
     public enum ETrackingUniverseOrigin
     {
         TrackingUniverseSeated = 0,
-        TrackingUniverseStanding = 1,
-        TrackingUniverseRawAndUncalibrated = 2
+        TrackingUniverseStanding = 1
     }
 
     public class SteamVR_Render

@@ -1,7 +1,4 @@
 // Stand-in for Thread Ninja: its namespace, for the files that open it.
 namespace CielaSpike
 {
-    public static class Ninja
-    {
-    }
 }

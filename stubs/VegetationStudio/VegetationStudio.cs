@@ -80,7 +80,6 @@ namespace AwesomeTechnologies.VegetationSystem
         public List<VegetationCell> VegetationCellList = new List<VegetationCell>();
         public EnvironmentSettings EnvironmentSettings = new EnvironmentSettings();
         public VegetationSettings VegetationSettings = new VegetationSettings();
-        public int MaterialRefreshes;
 
         public void SpawnVegetationCell(VegetationCell cell)
         {
@@ -89,7 +88,6 @@ namespace AwesomeTechnologies.VegetationSystem
 
         public void RefreshMaterials()
         {
-            MaterialRefreshes++;
         }
     }
 }

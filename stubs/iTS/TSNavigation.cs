@@ -32,7 +32,6 @@ public class TSNavigation : MonoBehaviour
     public float currentMaxSpeed;
     public TSLaneConnector lastSelectedConnector;
     public Queue<TSReservedPoints> reservedPoints = new Queue<TSReservedPoints>();
-    public bool calculationsEnabled = true;
 
     private readonly List<int> _ocupiedLanes = new List<int>();
 
@@ -45,7 +44,6 @@ public class TSNavigation : MonoBehaviour
 
     public void EnableCalculations(bool enable)
     {
-        calculationsEnabled = enable;
     }
 
     /// <summary>

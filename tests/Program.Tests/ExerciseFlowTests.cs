@@ -24,7 +24,7 @@ namespace Tests
         private void StartExercise(params string[] parameters)
         {
             Start(Mode.Debug, new[] { "SCENARIO=Circuit", "VEHICLE_TYPE=Car" }.Concat(parameters).ToArray());
-            RunUntil(() => ExerciseFsm?.ActiveStateName == "Exercise");
+            RunUntil(() => ExerciseFsm?.ActiveState?.Name == "Exercise");
         }
 
         [Theory]
@@ -37,7 +37,7 @@ namespace Tests
             RunUntil(() => GameObject.Find("DemoButton") != null);
             LoginFsm.States.Single(s => s.Name == "SelectConfirm").Actions.OfType<SelectConfirmMenuAction>().Single().IsTeachingPlan.Value = teachingPlan;
             EventSystem.current.Click("DemoButton");
-            RunUntil(() => LoginFsm.ActiveStateName == "FreePracticeMenu");
+            RunUntil(() => LoginFsm.ActiveState?.Name == "FreePracticeMenu");
             EventSystem.current.Click("AcceptButton");
             if (teachingPlan)
             {
@@ -48,7 +48,7 @@ namespace Tests
             Assert.Contains(question, UIRenderer.Render());
 
             EventSystem.current.Click("AcceptButton");
-            RunUntil(() => ExerciseFsm?.ActiveStateName == "Exercise");
+            RunUntil(() => ExerciseFsm?.ActiveState?.Name == "Exercise");
             Assert.True(SceneManager.GetSceneByName("Circuit_Core").isLoaded);
             Assert.NotNull(Object.FindObjectOfType<SceneContext>().Container.Resolve<IVehicleService>().MainVehicle);
         }
@@ -58,11 +58,11 @@ namespace Tests
         {
             StartExercise("LICENSE_POINTS=10");
             StatisticsAndInfractionsTests.Drive();
-            Assert.Equal("Exercise", ExerciseFsm.ActiveStateName);
+            Assert.Equal("Exercise", ExerciseFsm.ActiveState?.Name);
 
             Press("Escape");
 
-            Assert.Equal("End", ExerciseFsm.ActiveStateName);
+            Assert.Equal("End", ExerciseFsm.ActiveState?.Name);
             var result = Resolve<IContextService>().GetVariableValue<ExerciseResult>("ExerciseResults");
             Assert.Equal(new[] { InfractionId.WrongGearShift, InfractionId.AggressiveDriving }, result.Infractions.Select(i => i.Id));
             Assert.Equal(10, result.StartingPoints);
@@ -91,9 +91,9 @@ namespace Tests
                 Resolve<ErrorGUIControlSignal>().Fire("lost");
             }
             EngineLoop.Step();
-            Assert.Equal("End", ExerciseFsm.ActiveStateName);
+            Assert.Equal("End", ExerciseFsm.ActiveState?.Name);
             Assert.NotNull(Resolve<IContextService>().GetVariableValue<ExerciseResult>("ExerciseResults"));
-            Assert.Equal(exit ? "Idle" : "PIError", simulator.ActiveStateName);
+            Assert.Equal(exit ? "Idle" : "PIError", simulator.ActiveState?.Name);
             Assert.Equal(!exit, UIRenderer.Render().Contains("The instructor post reported an error."));
         }
 

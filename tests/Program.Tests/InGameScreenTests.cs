@@ -61,15 +61,15 @@ namespace Tests
         public void TheMinimapShowsTheVehiclesAndTheConeOnTheScreenWhereTheyAre()
         {
             HSCR_InGameScreen screen = Load();
-            var map = Object.FindObjectOfType<minimap.LogicMinimap>();
-            RunUntil(() => map.Items.Any());
-            Assert.Equal(new[] { "MM_Cone", "MM_Instructor", "MM_Player" }, map.Items.Select(i => i.Key.Icon.name).OrderBy(n => n));
-            Assert.All(map.Items, i => Assert.Same(screen.GetComponentInChildren<HDES_IG_MinimapPanel>().Background.transform, i.Value.parent));
+            var background = screen.GetComponentInChildren<HDES_IG_MinimapPanel>().Background.transform;
+            RunUntil(() => background.childCount > 0);
+            var icons = Enumerable.Range(0, background.childCount).Select(i => (RectTransform)background.GetChild(i)).ToDictionary(t => t.GetComponent<Image>().sprite.name);
+            Assert.Equal(new[] { "MM_Cone", "MM_Instructor", "MM_Player" }, icons.Keys.OrderBy(n => n));
 
             Resolve<IVehicleService>().MainVehicle.Model3D.transform.position = new Vector3(3f, 0f, 20f);
             EngineLoop.Run(1);
-            Assert.Equal(new Vector2(3f, 20f), map.Items.First(i => i.Key.Icon.name == "MM_Player").Value.anchoredPosition);
-            Assert.Equal(new Vector2(0f, 60f), map.Items.First(i => i.Key.Icon.name == "MM_Cone").Value.anchoredPosition);
+            Assert.Equal(new Vector2(3f, 20f), icons["MM_Player"].anchoredPosition);
+            Assert.Equal(new Vector2(0f, 60f), icons["MM_Cone"].anchoredPosition);
         }
 
         [Fact]

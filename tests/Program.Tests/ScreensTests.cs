@@ -14,7 +14,7 @@ namespace Tests
 {
     public class ScreensTests : EngineTest
     {
-        private string LoginState => Resolve<ProductFsmFactory>().CreateLoginFsm().GetComponent<PlayMakerFSM>().Fsm.ActiveStateName;
+        private string LoginState => Resolve<ProductFsmFactory>().CreateLoginFsm().GetComponent<PlayMakerFSM>().Fsm.ActiveState?.Name;
 
         private static GameObject Selected => EventSystem.current.currentSelectedGameObject;
 

@@ -88,12 +88,12 @@ namespace Tests
             Assert.Equal(new Vector3(0, 0, -10), GameObject.Find("Start").transform.position);
             Assert.Equal(new Vector3(0, 0, -10), Resolve<IVehicleService>().MainVehicle.Dynamics.GetInteriorComponent<IVehicleTransform>().Position);
             Assert.Equal(0, _tm.GetObjective(Gate).CurrentValue);
-            Assert.Equal("Exercise", exercise.ActiveStateName);
+            Assert.Equal("Exercise", exercise.ActiveState.Name);
 
             System.Action[] ends = { () => Drive(1), () => { }, () => Press("Escape"), Resolve<SimClosingNetSessionSignal>().Fire };
             ends[System.Array.IndexOf(new[] { "script", "time", "escape", "session closing" }, end)]();
-            RunUntil(() => exercise.ActiveStateName == "End");
-            Assert.Equal("End", exercise.ActiveStateName);
+            RunUntil(() => exercise.ActiveState?.Name == "End");
+            Assert.Equal("End", exercise.ActiveState?.Name);
             Assert.Equal(achieved, Resolve<IContextService>().GetVariableValue<ExerciseResult>("ExerciseResults").Goals.Single().Achieved);
             Assert.Equal(end == "script", messages.Contains("[Locution] Turn right at the next junction"));
         }
