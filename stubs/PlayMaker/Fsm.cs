@@ -66,10 +66,7 @@ namespace HutongGames.PlayMaker
     {
         public UIHintAttribute(UIHint hint)
         {
-            Hint = hint;
         }
-
-        public UIHint Hint { get; }
     }
 
     public sealed class TooltipAttribute : Attribute
@@ -84,10 +81,7 @@ namespace HutongGames.PlayMaker
     {
         public ActionCategoryAttribute(string category)
         {
-            Category = category;
         }
-
-        public string Category { get; }
     }
 
     [Serializable]

@@ -8,9 +8,6 @@ namespace Rewired
     {
         public ActionIdPropertyAttribute(Type type)
         {
-            Type = type;
         }
-
-        public Type Type { get; }
     }
 }

@@ -84,7 +84,7 @@ namespace Rewired
         public Player GetPlayer(string name)
         {
             int id = ReInput.Data.players.IndexOf(name);
-            return id < 0 ? null : new Player(id, name);
+            return id < 0 ? null : new Player(id);
         }
 
         public IList<Player> Players => ReInput.Data.players.Select(GetPlayer).ToList();
@@ -143,12 +143,10 @@ namespace Rewired
     public partial class Player
     {
         public readonly int id;
-        public readonly string name;
 
-        public Player(int id, string name)
+        public Player(int id)
         {
             this.id = id;
-            this.name = name;
         }
 
         internal PlayerState State

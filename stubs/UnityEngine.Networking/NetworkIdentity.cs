@@ -70,7 +70,7 @@ namespace UnityEngine.Networking
         public static bool Ready(NetworkConnection conn)
         {
             readyConnection = conn;
-            return conn.isReady = true;
+            return true;
         }
 
         public static GameObject FindLocalObject(NetworkInstanceId netId) => objects.TryGetValue(netId.Value, out var go) ? go : null;

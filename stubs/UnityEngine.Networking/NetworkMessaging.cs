@@ -56,7 +56,6 @@ namespace UnityEngine.Networking
     public class NetworkConnection
     {
         public bool isConnected = true;
-        public bool isReady;
 
         public bool SendWriter(NetworkWriter writer, int channelId)
         {

@@ -47,14 +47,6 @@ namespace UnityEngine
             s_PendingDestroys.Add(new PendingDestroy { target = target, time = Time.s_Time + Math.Max(0f, delay) });
         }
 
-        public static void Run(int frames)
-        {
-            for (int i = 0; i < frames; i++)
-            {
-                Step();
-            }
-        }
-
         public static void Step() => Step(FrameDeltaTime);
 
         private static readonly System.Diagnostics.Stopwatch s_Clock = System.Diagnostics.Stopwatch.StartNew();
@@ -207,9 +199,6 @@ namespace UnityEngine
             SceneManager.Reset();
             Input.Reset();
             Application.Reset();
-            Screen.Reset();
-            Cursor.Reset();
-            PlayerPrefs.DeleteAll();
             Raise(Resetting);
         }
     }

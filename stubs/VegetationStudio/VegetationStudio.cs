@@ -13,8 +13,6 @@ namespace AwesomeTechnologies.VegetationStudio
 
         public readonly List<Camera> Cameras = new List<Camera>();
 
-        public Light SunDirectionalLight { get; private set; }
-
         private void OnEnable()
         {
             Instance = this;
@@ -43,10 +41,6 @@ namespace AwesomeTechnologies.VegetationStudio
 
         public static void SetSunDirectionalLight(Light light)
         {
-            if (Instance != null)
-            {
-                Instance.SunDirectionalLight = light;
-            }
         }
     }
 }
@@ -55,7 +49,6 @@ namespace AwesomeTechnologies.VegetationSystem
 {
     public class VegetationCell
     {
-        public bool Spawned;
     }
 
     public class EnvironmentSettings
@@ -83,7 +76,6 @@ namespace AwesomeTechnologies.VegetationSystem
 
         public void SpawnVegetationCell(VegetationCell cell)
         {
-            cell.Spawned = true;
         }
 
         public void RefreshMaterials()

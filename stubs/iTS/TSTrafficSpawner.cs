@@ -95,10 +95,6 @@ public class TSTrafficSpawner : MonoBehaviour
 
     protected void AssignCarToEvenTrigger(TSTrafficAI car, int index)
     {
-        if (weHaveEventTriggers && index < eventTriggers.Length)
-        {
-            eventTriggers[index].car = car;
-        }
     }
 
     protected Bounds CarSize(GameObject car)

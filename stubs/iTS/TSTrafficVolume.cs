@@ -1,4 +1,4 @@
-// Stand-in for iTS: a box volume that limits where traffic may spawn, and event triggers that hold a car.
+// Stand-in for iTS: a box volume that limits where traffic may spawn, and the event triggers of a spawner.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -12,5 +12,4 @@ public class TSTrafficVolume : MonoBehaviour
 
 public class TSEventTrigger : MonoBehaviour
 {
-    public TSTrafficAI car;
 }

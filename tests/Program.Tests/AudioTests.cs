@@ -105,7 +105,7 @@ namespace Tests
             var obstacle = new GameObject("Wall").AddComponent<BoxCollider>();
             obstacle.size = new Vector3(4f, 2f, 0.2f);
             obstacle.transform.position = _car.transform.position - _car.transform.forward * 2f;
-            EngineLoop.Run(2);
+            Run(2);
             Assert.False(AkSoundEngine.IsPlaying("Sensor_Park_On"));
 
             ShiftGear("GearDown", 1f);
@@ -114,11 +114,11 @@ namespace Tests
             Assert.InRange(near, 0.3f, 0.4f);
 
             obstacle.transform.position = _car.transform.position - _car.transform.forward * 2.9f;
-            EngineLoop.Run(2);
+            Run(2);
             Assert.InRange(AkSoundEngine.GetRTPCValue("Distance"), 0f, near - 0.2f);
 
             obstacle.transform.position = _car.transform.position - _car.transform.forward * 4f;
-            EngineLoop.Run(2);
+            Run(2);
             Assert.False(AkSoundEngine.IsPlaying("Sensor_Park_On"));
             Assert.True(AkSoundEngine.IsPlaying("Reverse_On"));
 
@@ -138,12 +138,12 @@ namespace Tests
             var roof = new GameObject("Roof").AddComponent<BoxCollider>();
             roof.size = new Vector3(20f, 1f, 20f);
             roof.transform.position = _car.transform.position + Vector3.up * 5f;
-            EngineLoop.Run(3);
+            Run(3);
             Assert.False(AkSoundEngine.IsPlaying("Weather_On"));
             Assert.Equal("In", AkSoundEngine.GetState("Tunnel"));
 
             roof.enabled = false;
-            EngineLoop.Run(3);
+            Run(3);
             Assert.True(AkSoundEngine.IsPlaying("Weather_On"));
             Assert.Equal("Out", AkSoundEngine.GetState("Tunnel"));
         }

@@ -75,9 +75,9 @@ namespace Tests
 
             var roof = new GameObject("Roof").AddComponent<BoxCollider>();
             roof.transform.position = cameras.MainCamera.position + new Vector3(0f, 5f, 0f);
-            EngineLoop.Run(2);
+            Run(2);
             Object.Destroy(roof.gameObject);
-            EngineLoop.Run(2);
+            Run(2);
 
             Assert.Equal(new[] { true, false }, ceiling);
         }
@@ -92,7 +92,7 @@ namespace Tests
             foreach (var z in new[] { 300f, 350f, 400f })
             {
                 car.position = new Vector3(0f, 0f, z);
-                EngineLoop.Run(3);
+                Run(3);
                 distances.Add(QualitySettings.shadowDistance);
             }
             Assert.Equal(new[] { 30f, 30f, 150f }, distances);

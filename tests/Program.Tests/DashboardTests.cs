@@ -39,7 +39,7 @@ namespace Tests
             Load();
             Assert.Equal(Enumerable.Range(0, 12).Select(i => (i * 20).ToString()), Labels(_speedometer));
             Assert.Equal(Enumerable.Range(0, 9).Select(i => i.ToString()), Labels(_tachometer));
-            EngineLoop.Run(100);
+            Run(100);
             Assert.Equal(120f, Angle(_speedometer), 1);
             Assert.Equal(120f, Angle(_tachometer), 1);
 
@@ -76,9 +76,9 @@ namespace Tests
             Assert.All(lamps, l => Assert.Equal(0f, l.color.a));
 
             Press("KeyOn");
-            EngineLoop.Run(50);
+            Run(50);
             Assert.All(lamps, l => Assert.Equal(1f, l.color.a));
-            EngineLoop.Run(70);
+            Run(70);
             Assert.All(lamps, l => Assert.Equal(0f, l.color.a));
 
             Press("Ignition");

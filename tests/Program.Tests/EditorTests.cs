@@ -375,7 +375,7 @@ namespace Tests
         {
             StartWithLanes();
             Resolve<TrainingManagerEditorSceneService>().CreateTrafficRoute(new[] { VehicleFactory.TrafficVehicleInfo.Id.Ambulance });
-            EngineLoop.Run(4);
+            Run(4);
             ClickLeaf<AlignLeaf>(new Vector3(5, 0, 25));
             ClickLeaf<Leaf>(new Vector3(25, 0, 25));
             Click("ConfirmRouteButton");

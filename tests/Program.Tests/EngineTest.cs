@@ -111,6 +111,14 @@ namespace Tests
             return Scene.Container.Resolve<T>();
         }
 
+        protected static void Run(int frames)
+        {
+            for (int i = 0; i < frames; i++)
+            {
+                EngineLoop.Step();
+            }
+        }
+
         protected static void RunUntil(Func<bool> condition, int maxFrames = 500)
         {
             for (int i = 0; i < maxFrames && !condition(); i++)
@@ -126,7 +134,7 @@ namespace Tests
         protected static void Set(string action, float value, int frames = 1)
         {
             ReInput.controllers.CustomControllers[0].SetAxisValue(ReInput.mapping.GetAction(action).id, value);
-            EngineLoop.Run(frames);
+            Run(frames);
         }
 
         protected static void Press(string action)

@@ -61,7 +61,7 @@ namespace Tests
             var storm = EnviroSkyMgr.instance.currentWeatherPreset;
             var roof = new GameObject("Roof").AddComponent<BoxCollider>();
             roof.transform.position = Resolve<IAWSCameraService>().MainCamera.position + new Vector3(0f, 5f, 0f);
-            EngineLoop.Run(2);
+            Run(2);
             Assert.False(storm.isLightningStorm);
 
             environment.ChangeWeather(TWeather.HAIL, TIntensity.LOW);

@@ -109,7 +109,7 @@ namespace Tests
             if (escape)
             {
                 Press("Escape");
-                EngineLoop.Run(60);
+                Run(60);
                 Assert.False(completed);
             }
             else

@@ -14,7 +14,7 @@ namespace Tests
         private static void Cockpit(BabelSignal signal, float value, int frames = 1)
         {
             BabelInput.SetValue(signal, value);
-            EngineLoop.Run(frames);
+            Run(frames);
         }
 
         [Fact]
@@ -49,7 +49,7 @@ namespace Tests
             EngineLoop.Step();
             Assert.True(input.GetButton(Id("Warning")));
             Assert.True(input.GetButton(Id("Belt")));
-            EngineLoop.Run(3);
+            Run(3);
             Assert.False(input.GetButton(Id("Warning")));
             Assert.False(input.GetButton(Id("Belt")));
             Assert.Equal(0.5f, input.GetAxis(Id("Brake")));

@@ -67,7 +67,7 @@ namespace Tests
             Assert.Equal(new[] { "MM_Cone", "MM_Instructor", "MM_Player" }, icons.Keys.OrderBy(n => n));
 
             Resolve<IVehicleService>().MainVehicle.Model3D.transform.position = new Vector3(3f, 0f, 20f);
-            EngineLoop.Run(1);
+            Run(1);
             Assert.Equal(new Vector2(3f, 20f), icons["MM_Player"].anchoredPosition);
             Assert.Equal(new Vector2(0f, 60f), icons["MM_Cone"].anchoredPosition);
         }
@@ -80,12 +80,12 @@ namespace Tests
             Image left = panels.Single(p => !p.isRightRearview).BlindSpotImage, right = panels.Single(p => p.isRightRearview).BlindSpotImage;
             Assert.False(left.gameObject.activeSelf);
             Press("Ignition");
-            EngineLoop.Run(2);
+            Run(2);
             Assert.Equal((true, HUDDefaultConstants.GreenColor), (left.gameObject.activeSelf, left.color));
 
             Transform car = Resolve<IVehicleService>().MainVehicle.Model3D.transform;
             new GameObject("Beside").AddComponent<BoxCollider>().transform.position = car.position + new Vector3(-2.5f, 0f, -3f);
-            EngineLoop.Run(2);
+            Run(2);
             Assert.Equal((HUDDefaultConstants.OrangeColor, HUDDefaultConstants.GreenColor), (left.color, right.color));
             Set("LeftBlinker", 1f, 3);
             Assert.Equal((HUDDefaultConstants.RedColor, HUDDefaultConstants.GreenColor), (left.color, right.color));
@@ -103,7 +103,7 @@ namespace Tests
 
             Assert.Equal(4, Messages(screen).Length);
             Assert.Equal("x5", screen.GetComponentInChildren<HDES_IG_InfractionsBar>().counterError.text);
-            EngineLoop.Run(250);
+            Run(250);
             Assert.Empty(Messages(screen));
         }
 
@@ -132,17 +132,17 @@ namespace Tests
             Transform car = ((Component)Resolve<IVehicleService>().MainVehicle.Dynamics).transform;
 
             car.rotation = Quaternion.Euler(-1f, 0f, 0f);
-            EngineLoop.Run(2);
+            Run(2);
             Assert.False(slope.INFSlope.activeSelf);
 
             car.rotation = Quaternion.Euler(-10f, 0f, 0f);
-            EngineLoop.Run(2);
+            Run(2);
             Assert.True(slope.INFSlope.activeSelf);
             Assert.Equal("18%", slope.INFSlope.GetComponent<Text>().text);
             Assert.Equal(30f, slope.INFSlope.transform.localEulerAngles.z, 3);
 
             car.rotation = Quaternion.Euler(10f, 0f, 0f);
-            EngineLoop.Run(2);
+            Run(2);
             Assert.Equal("18%", slope.INFSlope.GetComponent<Text>().text);
             Assert.Equal(330f, slope.INFSlope.transform.localEulerAngles.z, 3);
         }
@@ -157,7 +157,7 @@ namespace Tests
             wall.size = new Vector3(0.5f, 2f, 0.2f);
             wall.transform.position = car.position - car.forward * 2f - car.right * 1f;
             Press("Ignition");
-            EngineLoop.Run(2);
+            Run(2);
             Assert.Equal(string.Empty, panel.ParkingSensorText.text);
 
             Set("Clutch", 1f, 3);
@@ -167,11 +167,11 @@ namespace Tests
             Assert.Equal("<mspace=0.3em>2.0</mspace>", panel.ParkingSensorText.text);
 
             wall.transform.position = car.position - car.forward * 2f + car.right * 1f;
-            EngineLoop.Run(2);
+            Run(2);
             Assert.Equal(("IG_IconParkingSensorOff", "IG_IconParkingSensorOn"), (panel.LeftSensorImage.sprite.name, panel.RightSensorImage.sprite.name));
 
             wall.transform.position = car.position - car.forward * 8f;
-            EngineLoop.Run(2);
+            Run(2);
             Assert.Equal("<mspace=0.3em>-.-</mspace>", panel.ParkingSensorText.text);
         }
 
@@ -181,7 +181,7 @@ namespace Tests
             Start(Mode.TrainingManager, "TMFilePath=" + TMExercise("Demo"), "SCENARIO=Circuit", "VEHICLE_TYPE=Car", "SESSION_TIME=90");
             RunUntil(() => Object.FindObjectOfType<HDES_IG_GoalsPanel>() != null);
             HDES_IG_GoalsPanel goals = Object.FindObjectOfType<HDES_IG_GoalsPanel>();
-            EngineLoop.Run(2);
+            Run(2);
             Assert.Equal(new[] { true, false }, goals.goals.Take(2).Select(g => g.root.activeSelf));
             Assert.Equal(("Gate reached", "00/01", false), (goals.goals[0].goalName.text, goals.goals[0].goalValue.text, goals.goals[0].check.gameObject.activeSelf));
 

@@ -54,7 +54,7 @@ namespace Tests
             ((TrafficService)Resolve<ITrafficService>()).TrafficIntensityLocked = true;
 
             EventSystem.current.Click("TrafficModerate");
-            EngineLoop.Run(5);
+            Run(5);
 
             Assert.Equal("0.33", ProjectContext.Instance.Container.Resolve<IContextService>().ModifiedExerciseParameteres["TRAFFIC_INTENSITY"]);
             Assert.Equal(new[] { "TrafficNone" }, On("Traffic"));
@@ -68,7 +68,7 @@ namespace Tests
             foreach (string choice in new[] { "WeatherSnow", "IntensityHigh", "DaytimeNight" })
             {
                 EventSystem.current.Click(choice);
-                EngineLoop.Run(3);
+                Run(3);
             }
 
             var environment = Resolve<IEnvironmentService>().EnvironmentConfig;
@@ -115,10 +115,10 @@ namespace Tests
             StartInstructorScreen("TRAFFIC_INTENSITY=0.00");
 
             EventSystem.current.Click("SpawnPoint2");
-            EngineLoop.Run(2);
+            Run(2);
             Assert.Equal(new Vector3(0, 0, 50), ((VehicleInstance)Resolve<IVehicleService>().MainVehicle).transform.position);
             EventSystem.current.Click("SpawnPoint1");
-            EngineLoop.Run(2);
+            Run(2);
             Assert.Equal(new[] { "SpawnPoint1" }, On("Spawn"));
 
             ProjectContext.Instance.Container.Resolve<INetworkMessageService>().ClientSendErrorMessage(NetError.SPAWN);
@@ -131,7 +131,7 @@ namespace Tests
             StartInstructorScreen("TRAFFIC_INTENSITY=0.00");
 
             EventSystem.current.Click("HighBreathalyzer");
-            EngineLoop.Run(3);
+            Run(3);
 
             Assert.Equal(BreathalyzerLevel.HIGH, ((LogicCamera)Resolve<IAWSCameraService>().MainLogicCamera).BreathalyzerLevel);
             Assert.Contains("HighBreathalyzer", On());
@@ -153,7 +153,7 @@ namespace Tests
         private void StartInstructorScreen(string intensity)
         {
             StartLoaded(Mode.Simulation, "SCENARIO=Circuit", "VEHICLE_TYPE=Car", "SESSION_TIME=60", intensity);
-            EngineLoop.Run(2);
+            Run(2);
             PressKey(KeyCode.F2);
             Assert.NotNull(GameObject.Find("InstructorScreen"));
         }
@@ -161,9 +161,9 @@ namespace Tests
         private static void PressKey(KeyCode key)
         {
             Input.SetKey(key, true);
-            EngineLoop.Run(1);
+            Run(1);
             Input.SetKey(key, false);
-            EngineLoop.Run(1);
+            Run(1);
         }
 
         private static string[] On(string kind = "")

@@ -74,13 +74,13 @@ namespace Tests
             using (HostSessionAndStartStation())
             {
                 RunUntil(() => GameObject.Find("ReplaysST-0001") != null);
-                EngineLoop.Run(1);
+                Run(1);
                 EventSystem.current.Click("ReplaysST-0001");
                 RunUntil(() => GameObject.Find("LoadCircuit") != null);
                 Assert.Equal("Circuit", Text("SceneCircuit"));
                 Assert.Equal("Car", Text("VehicleCircuit"));
 
-                EngineLoop.Run(1);
+                Run(1);
                 EventSystem.current.Click("LoadCircuit");
                 RunUntil(() => GameObject.Find("LogicCamera PI") != null);
                 var context = ProjectContext.Instance.Container.Resolve<IContextService>();
@@ -135,12 +135,12 @@ namespace Tests
                 int received = -1;
                 network.RegisterServerMessageHandler(NetMessageType.PI_EVENT, message => received = message.ReadMessage<PIEventNetMessage>().actionId);
                 RunUntil(() => GameObject.Find("JoinST-0001") != null);
-                EngineLoop.Run(1);
+                Run(1);
                 EventSystem.current.Click("JoinST-0001");
 
                 RunUntil(() => GameObject.Find("WeatherRainy") != null);
                 Assert.Equal("Car", ProjectContext.Instance.Container.Resolve<IContextService>().ModifiedExerciseParameteres["VEHICLE_TYPE"]);
-                EngineLoop.Run(1);
+                Run(1);
                 EventSystem.current.Click("WeatherRainy");
                 RunUntil(() => received == Rewired.ReInput.mapping.GetAction("WeatherRainy").id);
             }

@@ -23,9 +23,9 @@ namespace Tests
         {
             StartLoaded(mode, parameters);
             Input.SetKey(KeyCode.F2, true);
-            EngineLoop.Run(1);
+            Run(1);
             Input.SetKey(KeyCode.F2, false);
-            EngineLoop.Run(1);
+            Run(1);
         }
 
         private static bool IsOn(string toggle) => GameObject.Find(toggle).GetComponent<Toggle>().isOn;
@@ -35,7 +35,7 @@ namespace Tests
         private static void Click(string name)
         {
             EventSystem.current.Click(name);
-            EngineLoop.Run(1);
+            Run(1);
         }
 
         [Fact]

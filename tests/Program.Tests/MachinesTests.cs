@@ -31,7 +31,7 @@ namespace Tests
             StartLoaded(Mode.Debug, "SCENARIO=Quarry", "VEHICLE_TYPE=" + machine, "SESSION_TIME=60");
             _machine = Resolve<IVehicleService>().MainVehicle;
             _body = (AlgoryxVehicleRigidbody)_machine.Dynamics.VehicleRigidbody;
-            EngineLoop.Run(2);
+            Run(2);
         }
 
         private int Count(InfractionId id) => Resolve<IInfractionService>().Count(id);
@@ -46,7 +46,7 @@ namespace Tests
         private void Touch(Geometry other)
         {
             _body.OnContact(new GeometryContact(_body.Body.GetComponent<Sphere>().NativeGeometry, other));
-            EngineLoop.Run(2);
+            Run(2);
         }
 
         private void Drive(float metresPerSecond)
@@ -71,7 +71,7 @@ namespace Tests
             Touch(Tagged(Tags.GateInside));
             Touch(Tagged(Tags.GateOutside));
             Assert.Equal(0, Count(InfractionId.ForbiddenEntry));
-            EngineLoop.Run(250);
+            Run(250);
             Touch(Tagged(Tags.GateOutside));
             Touch(Tagged(Tags.GateInside));
             Assert.Equal(1, Count(InfractionId.ForbiddenEntry));
@@ -91,20 +91,20 @@ namespace Tests
             var sensor = Tagged("Zone");
             sensor.setSensor(true);
             cargo.OnContact(new GeometryContact(rock, sensor));
-            EngineLoop.Run(5);
+            Run(5);
             Assert.Equal(0, Count(InfractionId.DamagedLoad));
             cargo.OnContact(new GeometryContact(rock, Tagged("Ground")));
-            EngineLoop.Run(5);
+            Run(5);
             Assert.Equal(1, Count(InfractionId.DamagedLoad));
 
             for (int i = 1; i <= 50; i++)
             {
                 Drive(0.04f * i);
-                EngineLoop.Run(1);
+                Run(1);
             }
             Assert.Equal(0, Count(InfractionId.AggresiveDrivingAGX));
             Drive(4f);
-            EngineLoop.Run(5);
+            Run(5);
             Assert.Equal(1, Count(InfractionId.AggresiveDrivingAGX));
         }
 
@@ -116,13 +116,13 @@ namespace Tests
             var machine = (AGXMachine)_machine.Dynamics;
             Drive(3f);
             lifter.forwardShift = 0.1f;
-            EngineLoop.Run(60);
+            Run(60);
             Assert.Equal(1, Count(InfractionId.DriveWithLifterShifted));
             lifter.forwardShift = 0f;
 
             var wall = Tagged("Wall");
             lifter.ForkContact(AlgoryxGeometry.GameObjectOf(wall), null);
-            EngineLoop.Run(2);
+            Run(2);
             Assert.Equal(0, Count(InfractionId.DamagedLoad));
             lifter.massLoaded = 100f;
             lifter.ForkContact(AlgoryxGeometry.GameObjectOf(wall), null);
@@ -131,14 +131,14 @@ namespace Tests
 
             _machine.Model3D.transform.rotation = Quaternion.Euler(10f, 0f, 0f);
             machine.outputRpm = -500f;
-            EngineLoop.Run(60);
+            Run(60);
             Assert.Equal(1, Count(InfractionId.ClimbRampBackwards));
             Assert.Equal(0, Count(InfractionId.DownRampForwards));
             machine.outputRpm = 500f;
-            EngineLoop.Run(60);
+            Run(60);
             Assert.Equal(1, Count(InfractionId.DownRampForwards));
             lifter.massLoaded = 0f;
-            EngineLoop.Run(60);
+            Run(60);
             Assert.Equal(1, Count(InfractionId.DownRampForwards));
             Assert.Equal(1, Count(InfractionId.ClimbRampBackwards));
         }
@@ -175,7 +175,7 @@ namespace Tests
             var bucket = _machine.GetComponentInVehicle<SandContainer>();
             bucket._manipulatorDigg.hasPushedMeshes = true;
             bucket._manipulatorDigg._containerState = TContainerState.PUSH;
-            EngineLoop.Run(3);
+            Run(3);
             Assert.Equal(1, Posted("Sholve_In_On", "Excavator"));
             Scene.Dispose();
             EngineLoop.Reset();
@@ -191,7 +191,7 @@ namespace Tests
             var floor = new GameObject("Floor");
             lifter.ForkOnGround(floor);
             Drive(1f);
-            EngineLoop.Run(2);
+            Run(2);
             Assert.Equal(1, AkSoundEngine.Posted.Count(p => p == "Fork_Slide_On@Floor"));
         }
 
@@ -200,7 +200,7 @@ namespace Tests
         {
             Load("Loader");
             _machine.GetComponentInVehicle<SandContainer>().Load(1.725f, TellaDor.CargoType.Sand);
-            EngineLoop.Run(2);
+            Run(2);
             Assert.Equal(new[] { "5", "7" }, Shown("CargoPercent"));
             Resolve<IDataBusService>().Write(DataBusKey.RocksUnloadedOnGround, 1234.4f);
             Assert.Equal(new[] { "1", "2", "3", "4" }, Shown("RocksOnGround"));

@@ -25,7 +25,7 @@ namespace Tests
             mining.TileModified += (sender, e) => modified.Add(e.TileIndex);
 
             Resolve<INetworkMessageService>().ClientSendMessageToServer(NetMessageType.UNLOAD_CARGO, new UnloadCargoNetMessage(2f, CargoType.Sand));
-            EngineLoop.Run(15);
+            Run(15);
 
             var zone = mining.DeformableMeshController.DeformableMeshZones.Single();
             Assert.Equal(new[] { 0, 1, 2, 3 }, modified.Distinct().OrderBy(i => i));
@@ -49,7 +49,7 @@ namespace Tests
             net.ClientSendMessageToServer(NetMessageType.DEFORMABLEMESH_INITIALSTATUS, new EmptyNetMessage());
             Assert.Empty(live);
             RunUntil(() => snapshot.Count == 4);
-            EngineLoop.Run(30);
+            Run(30);
 
             net.ClientSendMessageToServer(NetMessageType.UNLOAD_CARGO, unload);
             Assert.Equal(new[] { 0, 1, 2, 3 }, snapshot.Select(d => d.TileIndex));
@@ -65,7 +65,7 @@ namespace Tests
             var dumpers = GameObject.Find("CargoDumpers").transform;
             Assert.Equal(3, dumpers.childCount);
 
-            EngineLoop.Run(2);
+            Run(2);
             var called = dumpers.Cast<Transform>().Where(d => d.gameObject.activeSelf).ToList();
             Assert.Single(called);
             RunUntil(() => !called[0].gameObject.activeSelf);

@@ -34,7 +34,7 @@ namespace Tests
             Assert.Equal("FREE_PRACTICE", plugin.ExerciseConfiguration.ExerciseTemplate.Id);
             Assert.Equal("Car", plugin.ExerciseParams["VEHICLE_TYPE"]);
             Assert.Equal("Circuit", context.OriginalExerciseParameteres["SCENARIO"]);
-            Assert.True(NetworkServer.connections[0].isReady);
+            Assert.Same(NetworkServer.connections[0], ClientScene.readyConnection);
         }
 
         [Fact]
@@ -73,7 +73,7 @@ namespace Tests
             renderer.SetPositions(points);
 
             RunUntil(() => Resolve<IStatisticService>().IsServiceReady);
-            EngineLoop.Run(2);
+            Run(2);
 
             Assert.NotNull(pedestrian.GetComponent<CrossingEntitySync>());
             Assert.Null(pedestrian.GetComponent<CircuitLinePointsSync>());
@@ -96,9 +96,9 @@ namespace Tests
 
             service.ClientSendMessageToServer(NetMessageType.PI_EVENT, new PIEventNetMessage(999));
             service.ClientSendMessageToServer(NetMessageType.PI_EVENT, new PIEventNetMessage(ignition));
-            EngineLoop.Run(1);
+            Run(1);
             Assert.True(player.GetButton(ignition));
-            EngineLoop.Run(2);
+            Run(2);
 
             Assert.False(player.GetButton(ignition));
             Assert.Equal(VehicleDynamics.IgnitionState.Drive, ((VehicleDynamics.Vehicle)Resolve<VehicleDynamics.IVehicleService>().MainVehicle.Dynamics).Status);

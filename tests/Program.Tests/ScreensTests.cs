@@ -55,7 +55,7 @@ namespace Tests
             EventSystem.current.Click("LoginButton");
             RunUntil(() => GameObject.Find("FingerprintButton") != null);
             EventSystem.current.Click("FingerprintButton");
-            EngineLoop.Run(2);
+            Run(2);
             Assert.Equal("Login", LoginState);
 
             Fingerprint.FingerprintReader.Finger = "ana";
@@ -91,7 +91,7 @@ namespace Tests
         {
             HeadTracker.HeadTrackerDevice.Connected = connected;
             StartMenu();
-            EngineLoop.Run(2);
+            Run(2);
             Assert.Equal(connected, Action<TellaDor.PlayMaker.Actions.HeadTrackingAction>(Resolve<ProductFsmFactory>().CreateSimulatorFsm(), "Idle").EnableHT.Value);
         }
 

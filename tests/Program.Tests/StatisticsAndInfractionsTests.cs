@@ -70,18 +70,18 @@ namespace Tests
             Load();
             var infractions = Resolve<IInfractionService>();
             Transform car = Resolve<VehicleDynamics.IVehicleService>().MainVehicle.Model3D.transform;
-            EngineLoop.Run(5);
+            Run(5);
             Assert.Equal(0, infractions.Count(Category.Security));
 
             car.position = new Vector3(0f, 0f, 58f);
-            EngineLoop.Run(60);
+            Run(60);
             Assert.Equal(1, infractions.Count(InfractionId.ConeCollision));
 
             var wall = new GameObject("Wall");
             wall.transform.position = new Vector3(0f, 0f, -20f);
             wall.AddComponent<BoxCollider>();
             car.position = new Vector3(0f, 0f, -18f);
-            EngineLoop.Run(5);
+            Run(5);
             Assert.Equal(1, infractions.Count(InfractionId.Collision));
             Assert.Equal(2, infractions.Count(Category.Security));
         }
@@ -204,18 +204,18 @@ namespace Tests
             detector.Init();
 
             detector.SetInfraction(true);
-            EngineLoop.Run(3);
+            Run(3);
             detector.SetInfraction(false);
-            EngineLoop.Run(10);
+            Run(10);
             Assert.Equal(0, fired);
 
             detector.SetInfraction(true);
-            EngineLoop.Run(20);
+            Run(20);
             Assert.Equal(1, fired);
             detector.SetInfraction(false);
-            EngineLoop.Run(10);
+            Run(10);
             detector.SetInfraction(true);
-            EngineLoop.Run(10);
+            Run(10);
             Assert.Equal(2, fired);
         }
     }

@@ -116,7 +116,7 @@ namespace Tests
             var car = Resolve<IVehicleService>().MainVehicle.Dynamics.GetInteriorComponent<IVehicleTransform>();
 
             car.Transform.position = new Vector3(5, 0, 0);
-            EngineLoop.Run(200);
+            Run(200);
             Assert.Equal(new Vector3(5, 0, 0), car.Position);
 
             car.Transform.position = new Vector3(50, 0, 0);
@@ -197,7 +197,7 @@ namespace Tests
             File.WriteAllText(Path.Combine(Path.GetDirectoryName(exercise), "scripts", "pallet.mojo"), "Logger.Log(\"Pallet loaded\");");
             var messages = Messages();
             StartLoaded(Mode.TrainingManager, "TMFilePath=" + exercise, "SCENARIO=Circuit", "VEHICLE_TYPE=Forklift", "SESSION_TIME=60");
-            EngineLoop.Run(2);
+            Run(2);
 
             var pallet = Resolve<TrainingManagerSceneService>().SceneTMPallets["P1"];
             Assert.Equal(new Vector3(2, 0, 5), pallet.transform.position);

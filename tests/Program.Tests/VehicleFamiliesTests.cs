@@ -17,7 +17,7 @@ namespace Tests
         {
             Start(Mode.Debug, "SCENARIO=Circuit", "VEHICLE_TYPE=" + vehicle, "SESSION_TIME=90");
             RunUntil(() => Object.FindObjectOfType<T>() != null);
-            EngineLoop.Run(5);
+            Run(5);
             return Object.FindObjectOfType<T>();
         }
 
@@ -59,7 +59,7 @@ namespace Tests
         {
             HDES_BP_BikeFailures failures = Load<HDES_BP_BikeFailures>("Bike");
             Press("Ignition");
-            EngineLoop.Run(2);
+            Run(2);
             Assert.Equal("N", failures.GearsText.text);
             Assert.True(Lit(failures.Neutral));
 
@@ -74,7 +74,7 @@ namespace Tests
         {
             HDES_DP_Indicators indicators = Load<HDES_DP_Indicators>("MiningTruck");
             Press("Ignition");
-            EngineLoop.Run(150);
+            Run(150);
             Assert.Equal(new[] { false, false, false, false, false }, Lit(indicators.Retarder));
 
             Press("Retarder");
@@ -89,7 +89,7 @@ namespace Tests
         {
             HDES_PP_Indicators indicators = Load<HDES_PP_Indicators>("Pickup");
             Press("Ignition");
-            EngineLoop.Run(150);
+            Run(150);
             Assert.Equal((true, false, false), (Lit(indicators.Transfer2H), Lit(indicators.Transfer4H), Lit(indicators.Differential)));
 
             Press("Transfer");
@@ -103,7 +103,7 @@ namespace Tests
         {
             HDES_BDZP_Lights lights = Load<HDES_BDZP_Lights>("Bulldozer");
             Press("Ignition");
-            EngineLoop.Run(150);
+            Run(150);
             Assert.Equal((false, false), (Lit(lights.FrontLights), Lit(lights.BackLights)));
 
             Set("FrontWorkLight", 1f, 3);
@@ -116,7 +116,7 @@ namespace Tests
             HDES_LSP_LightIndicators lamps = Load<HDES_LSP_LightIndicators>("Lift");
             HDES_LSP_WaterHeatAndFuel gauges = Object.FindObjectOfType<HDES_LSP_WaterHeatAndFuel>();
             Press("Ignition");
-            EngineLoop.Run(5);
+            Run(5);
             Assert.False(Lit(lamps.ParkingBreak));
             float cold = gauges.WaterTemperatureBar.fillAmount;
 
@@ -132,16 +132,16 @@ namespace Tests
             HDES_DP_Failures failures = Load<HDES_DP_Failures>("MiningTruck");
             IDataBusService bus = Resolve<IDataBusService>();
             bus.Write(DataBusKey.BatteryFailure, true);
-            EngineLoop.Run(2);
+            Run(2);
             Assert.False(Lit(failures.Battery));
 
             Press("KeyOn");
-            EngineLoop.Run(150);
+            Run(150);
             Assert.True(Lit(failures.Battery));
             Assert.False(Lit(failures.EngineFailure));
 
             Press("KeyOn");
-            EngineLoop.Run(2);
+            Run(2);
             Assert.False(Lit(failures.Battery));
         }
 
@@ -151,7 +151,7 @@ namespace Tests
             HDES_DP_Indicators indicators = Load<HDES_DP_Indicators>("MiningTruck");
             IDataBusService bus = Resolve<IDataBusService>();
             Press("Ignition");
-            EngineLoop.Run(150);
+            Run(150);
             Assert.Equal(new[] { true, true, true, false, false }, Lit(indicators.WaterTemperatureBar));
 
             bus.Write(DataBusKey.Breakdown, new Breakdown(Id.Overheating, true));
@@ -182,7 +182,7 @@ namespace Tests
             Assert.Equal(0, infractions.Count(InfractionId.Differential));
 
             Press("DifferentialLock");
-            EngineLoop.Run(50);
+            Run(50);
             Assert.Equal(1, infractions.Count(InfractionId.Differential));
         }
     }

@@ -13,7 +13,7 @@ namespace Tests
         private Transform RearView()
         {
             StartLoaded(Mode.Debug, "SCENARIO=Circuit", "VEHICLE_TYPE=Car");
-            EngineLoop.Run(2);
+            Run(2);
             return Resolve<IVehicleService>().MainVehicle.GetComponentInVehicle<InteriorDescriptor>().rearviews[0];
         }
 
@@ -60,12 +60,12 @@ namespace Tests
             RunUntil(() => GameObject.Find("AcceptButton") != null);
             var vr = Resolve<ISceneVRService>();
             int recentred = InputTracking.recenterCount;
-            EngineLoop.Run(5);
+            Run(5);
             Assert.False(vr.IsServiceReady);
             Assert.Equal(recentred, InputTracking.recenterCount);
 
             EventSystem.current.Click("AcceptButton");
-            EngineLoop.Run(1);
+            Run(1);
             Assert.True(vr.IsServiceReady);
             Assert.Equal(recentred + 1, InputTracking.recenterCount);
             Assert.Equal(TrackingSpaceType.Stationary, XRDevice.trackingSpaceType);

@@ -30,12 +30,12 @@ namespace Tests
             Assert.True(car.SpeedInKilometersPerHour() > 15f);
 
             var area = Trigger(VehiclePerceptionController.EmergencyAreaTag, car.transform.position + car.transform.forward * 17f, 30f);
-            EngineLoop.Run(60);
+            Run(60);
             Assert.True(car.SpeedInKilometersPerHour() < 2f);
 
             area.transform.position += Vector3.up * 100f;
             float stopped = car.SpeedInKilometersPerHour();
-            EngineLoop.Run(20);
+            Run(20);
             Assert.True(car.SpeedInKilometersPerHour() > stopped + 3f);
         }
 
@@ -79,14 +79,14 @@ namespace Tests
             var target = new GameObject("Target").transform;
             target.position = new Vector3(3f, 0f, 4f);
             body.AddComponent<KinematicRBFollowAGX>().Target = target;
-            EngineLoop.Run(2);
+            Run(2);
 
             var native = body.GetComponent<RigidBody>().Native;
             Assert.Equal(new agx.Vec3(1, 0.5, 2), native.getCmFrame().Translate);
             Assert.Equal(agx.RigidBody.MotionControl.KINEMATICS, native.getMotionControl());
             Assert.Equal(target.position, body.transform.position);
             target.position = new Vector3(3f, 1f, 4f);
-            EngineLoop.Run(2);
+            Run(2);
             Assert.Equal(target.position, body.transform.position);
         }
 
@@ -101,14 +101,14 @@ namespace Tests
             manager.groundMaterials.AddRange(new[] { asphalt, ice });
             var ground = GameObject.Find("Ground").GetComponent<BoxCollider>();
             ground.sharedMaterial = asphalt.physicMaterial;
-            EngineLoop.Run(2);
+            Run(2);
             Assert.Same(asphalt, car.WheelStates()[0].groundMaterial);
 
             manager.groundMaterials.Remove(asphalt);
-            EngineLoop.Run(2);
+            Run(2);
             Assert.Same(asphalt, car.WheelStates()[0].groundMaterial);
             ground.sharedMaterial = ice.physicMaterial;
-            EngineLoop.Run(2);
+            Run(2);
             Assert.Same(ice, car.WheelStates()[0].groundMaterial);
         }
     }
