@@ -4,16 +4,6 @@ using System.IO;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform
-    {
-        OSXEditor = 0,
-        OSXPlayer = 1,
-        WindowsPlayer = 2,
-        WindowsEditor = 7,
-        LinuxPlayer = 13,
-        LinuxEditor = 16
-    }
-
     public static class Application
     {
         public delegate void LogCallback(string condition, string stackTrace, LogType type);
@@ -24,8 +14,6 @@ namespace UnityEngine
 
         public static event Action quitting;
 
-        public static bool isPlaying => true;
-
         public static bool isEditor => false;
 
         public static string dataPath => Folder("Assets");
@@ -34,13 +22,7 @@ namespace UnityEngine
 
         public static string temporaryCachePath => Path.Combine(Path.GetTempPath(), productName);
 
-        public static RuntimePlatform platform => OperatingSystem.IsWindows() ? RuntimePlatform.WindowsPlayer : OperatingSystem.IsMacOS() ? RuntimePlatform.OSXPlayer : RuntimePlatform.LinuxPlayer;
-
         public static int targetFrameRate { get; set; } = -1;
-
-        public static bool runInBackground { get; set; }
-
-        public static string version { get; set; } = "1.0";
 
         public static string productName { get; set; } = "Program";
 
@@ -84,7 +66,6 @@ namespace UnityEngine
             logMessageReceivedThreaded = null;
             quitting = null;
             targetFrameRate = -1;
-            runInBackground = false;
         }
     }
 }

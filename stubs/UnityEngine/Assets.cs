@@ -25,15 +25,9 @@ namespace UnityEngine
 
     public sealed partial class Sprite : Object
     {
-        public Texture2D texture { get; private set; }
-
-        public Rect rect { get; private set; }
-
-        public Vector2 pivot { get; private set; }
-
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
-            return new Sprite { texture = texture, rect = rect, pivot = pivot, name = texture != null ? texture.name : string.Empty };
+            return new Sprite { name = texture != null ? texture.name : string.Empty };
         }
     }
 
@@ -42,16 +36,10 @@ namespace UnityEngine
         public Material()
         {
         }
-
-        public Material(Material source)
-        {
-            name = source.name;
-        }
     }
 
     public sealed partial class AudioClip : Object
     {
-        public float length { get; set; }
     }
 
     public class ScriptableObject : Object

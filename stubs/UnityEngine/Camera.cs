@@ -26,12 +26,6 @@ namespace UnityEngine
     {
         public RenderTexture(int width, int height, int depth)
         {
-            this.width = width;
-            this.height = height;
         }
-
-        public int width { get; }
-
-        public int height { get; }
     }
 }

@@ -13,7 +13,7 @@ namespace UnityEngine
         private static readonly Dictionary<Type, FieldInfo[]> s_Fields = new Dictionary<Type, FieldInfo[]>();
         private static readonly HashSet<Type> s_EngineBases = new HashSet<Type> { typeof(Object), typeof(Component), typeof(Behaviour), typeof(MonoBehaviour), typeof(Transform) };
 
-        public static Object Instantiate(Object original, Transform parent, bool worldSpace, bool setPose, Vector3 position, Quaternion rotation)
+        public static Object Instantiate(Object original, Transform parent)
         {
             if (original == null)
             {
@@ -47,11 +47,7 @@ namespace UnityEngine
             {
                 SceneManager.CreationScene()?.AddRoot(root);
             }
-            if (setPose)
-            {
-                rt.SetPositionAndRotation(position, rotation);
-            }
-            else if (parent == null || worldSpace)
+            if (parent == null)
             {
                 rt.SetPositionAndRotation(source.m_Transform.position, source.m_Transform.rotation);
             }

@@ -10,11 +10,7 @@ namespace UnityEngine
 
         public static Vector3 mousePosition { get; private set; }
 
-        public static Vector2 mouseScrollDelta { get; private set; }
-
         public static string inputString { get; private set; } = string.Empty;
-
-        public static bool mousePresent => true;
 
         public static void SetKey(KeyCode key, bool pressed)
         {
@@ -34,11 +30,6 @@ namespace UnityEngine
         }
 
         public static void SetMouseButton(int button, bool pressed) => SetKey(KeyCode.Mouse0 + button, pressed);
-
-        public static void SetMouseScrollDelta(Vector2 delta)
-        {
-            mouseScrollDelta = delta;
-        }
 
         public static void SetInputString(string text)
         {
@@ -61,7 +52,6 @@ namespace UnityEngine
         {
             s_PreviousKeys.Clear();
             s_PreviousKeys.UnionWith(s_Keys);
-            mouseScrollDelta = Vector2.zero;
             inputString = string.Empty;
         }
 
@@ -70,7 +60,6 @@ namespace UnityEngine
             s_Keys.Clear();
             s_PreviousKeys.Clear();
             mousePosition = Vector3.zero;
-            mouseScrollDelta = Vector2.zero;
             inputString = string.Empty;
         }
     }

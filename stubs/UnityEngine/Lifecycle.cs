@@ -53,8 +53,6 @@ namespace UnityEngine
             return methods;
         }
 
-        public static bool Has(Object target, Message message) => MessagesOf(target.GetType())[(int)message] != null;
-
         public static bool HasFrameMessages(Component c)
         {
             MethodInfo[] m = MessagesOf(c.GetType());

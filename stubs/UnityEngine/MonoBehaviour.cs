@@ -44,8 +44,6 @@ namespace UnityEngine
 
         public void CancelInvoke(string methodName) => Invokes.Cancel(this, methodName);
 
-        public bool IsInvoking() => Invokes.IsInvoking(this, null);
-
         public bool IsInvoking(string methodName) => Invokes.IsInvoking(this, methodName);
     }
 
@@ -56,19 +54,6 @@ namespace UnityEngine
         }
 
         public UnityException(string message)
-            : base(message)
-        {
-        }
-
-        public UnityException(string message, Exception innerException)
-            : base(message, innerException)
-        {
-        }
-    }
-
-    public class MissingReferenceException : Exception
-    {
-        public MissingReferenceException(string message)
             : base(message)
         {
         }

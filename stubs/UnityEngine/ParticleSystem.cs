@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine: a particle system keeping its emission switch, start speed and lifetime, and the colliders of its trigger module, set through its modules.
+// Stand-in for UnityEngine: a particle system keeping its emission switch, start speed and lifetime, and its trigger switch, set through its modules.
 namespace UnityEngine
 {
     public class ParticleSystem : Component
@@ -7,7 +7,6 @@ namespace UnityEngine
         private float _startSpeed = 5f;
         private float _startLifetime = 5f;
         private bool _triggerEnabled;
-        private readonly Component[] _triggerColliders = new Component[6];
 
         public TriggerModule trigger => new TriggerModule { _system = this };
 
@@ -21,7 +20,9 @@ namespace UnityEngine
                 set => _system._triggerEnabled = value;
             }
 
-            public void SetCollider(int index, Component collider) => _system._triggerColliders[index] = collider;
+            public void SetCollider(int index, Component collider)
+            {
+            }
         }
 
         public EmissionModule emission => new EmissionModule { _system = this };

@@ -39,13 +39,10 @@ namespace UnityEngine
         public Vector3 point;
         public float distance;
         public Collider collider;
-
-        public Transform transform => collider == null ? null : collider.transform;
     }
 
     public enum QueryTriggerInteraction
     {
-        UseGlobal,
         Ignore,
         Collide
     }

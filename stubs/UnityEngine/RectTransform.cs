@@ -3,12 +3,6 @@ namespace UnityEngine
 {
     public sealed class RectTransform : Transform
     {
-        public enum Axis
-        {
-            Horizontal = 0,
-            Vertical = 1
-        }
-
         private Vector2 m_AnchorMin = new Vector2(0.5f, 0.5f);
         private Vector2 m_AnchorMax = new Vector2(0.5f, 0.5f);
         private Vector2 m_Pivot = new Vector2(0.5f, 0.5f);
@@ -54,12 +48,6 @@ namespace UnityEngine
         {
             get => m_AnchorMax;
             set => KeepingAnchoredPosition(() => m_AnchorMax = value);
-        }
-
-        public Vector2 pivot
-        {
-            get => m_Pivot;
-            set => KeepingAnchoredPosition(() => m_Pivot = value);
         }
 
         public Vector2 sizeDelta

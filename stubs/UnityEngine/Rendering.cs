@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine: lights, wind zones, renderers with their material property blocks, the animator's parameters and physic materials, keeping the state set on them.
+// Stand-in for UnityEngine: lights, wind zones, renderers with their materials and bounds, material property blocks, the animator's bool parameters and physic materials, keeping the state set on them.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -13,17 +13,13 @@ namespace UnityEngine
 
     public class MaterialPropertyBlock
     {
-        internal Dictionary<string, float> floats = new Dictionary<string, float>();
-
-        public void SetFloat(string name, float value) => floats[name] = value;
-
-        public float GetFloat(string name) => floats.TryGetValue(name, out var value) ? value : 0f;
+        public void SetFloat(string name, float value)
+        {
+        }
     }
 
     public class Renderer : Component
     {
-        private readonly Dictionary<string, float> _properties = new Dictionary<string, float>();
-
         public Material[] sharedMaterials = new Material[0];
         public bool enabled = true;
         public Bounds localBounds = new Bounds(Vector3.zero, Vector3.one);
@@ -36,14 +32,12 @@ namespace UnityEngine
             set => sharedMaterials = new[] { value };
         }
 
-        public void GetPropertyBlock(MaterialPropertyBlock block) => block.floats = new Dictionary<string, float>(_properties);
+        public void GetPropertyBlock(MaterialPropertyBlock block)
+        {
+        }
 
         public void SetPropertyBlock(MaterialPropertyBlock block)
         {
-            foreach (var pair in block.floats)
-            {
-                _properties[pair.Key] = pair.Value;
-            }
         }
     }
 
@@ -56,11 +50,12 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         private readonly Dictionary<string, bool> _bools = new Dictionary<string, bool>();
-        private readonly Dictionary<string, float> _floats = new Dictionary<string, float>();
 
         public bool applyRootMotion;
 
-        public void SetFloat(string name, float value) => _floats[name] = value;
+        public void SetFloat(string name, float value)
+        {
+        }
 
         public float speed { get; set; } = 1f;
 

@@ -25,15 +25,12 @@ namespace UnityEngine.SceneManagement
         }
 
         public string Name { get; }
-
-        public int BuildIndex { get; set; } = -1;
     }
 
     internal sealed class SceneData
     {
         public int handle;
         public string name;
-        public int buildIndex = -1;
         public bool isLoaded;
         public bool suspended;
         public readonly List<GameObject> m_Roots = new List<GameObject>();
@@ -56,13 +53,8 @@ namespace UnityEngine.SceneManagement
 
         internal SceneData Data => SceneManager.Lookup(m_Handle);
 
-        public int handle => m_Handle;
         public string name => Data?.name;
-        public string path => Data == null ? null : "Assets/Scenes/" + Data.name + ".unity";
-        public int buildIndex => Data?.buildIndex ?? -1;
         public bool isLoaded => Data != null && Data.isLoaded;
-
-        public bool IsValid() => Data != null;
 
         public GameObject[] GetRootGameObjects()
         {
@@ -80,8 +72,6 @@ namespace UnityEngine.SceneManagement
             }
         }
 
-        public static bool operator ==(Scene lhs, Scene rhs) => lhs.m_Handle == rhs.m_Handle;
-        public static bool operator !=(Scene lhs, Scene rhs) => lhs.m_Handle != rhs.m_Handle;
         public bool Equals(Scene other) => m_Handle == other.m_Handle;
         public override bool Equals(object other) => other is Scene s && s.m_Handle == m_Handle;
         public override int GetHashCode() => m_Handle;
@@ -107,8 +97,6 @@ namespace UnityEngine.SceneManagement
         public static event Action<Scene> sceneUnloaded;
         public static event Action<Scene, Scene> activeSceneChanged;
 
-        public static int sceneCount => s_Loaded.Count;
-
         internal static SceneData Lookup(int handle)
         {
             foreach (SceneData d in s_Loaded)
@@ -122,8 +110,6 @@ namespace UnityEngine.SceneManagement
         }
 
         internal static SceneData CreationScene() => s_Building ?? s_Active;
-
-        internal static Scene DontDestroyOnLoadScene => s_DontDestroy == null ? default : new Scene(s_DontDestroy.handle);
 
         internal static IEnumerable<GameObject> AllSceneObjects()
         {
@@ -166,13 +152,13 @@ namespace UnityEngine.SceneManagement
             sceneLoaded = null;
             sceneUnloaded = null;
             activeSceneChanged = null;
-            s_Active = NewScene("Main", 0);
+            s_Active = NewScene("Main");
             s_Active.isLoaded = true;
         }
 
-        private static SceneData NewScene(string name, int buildIndex)
+        private static SceneData NewScene(string name)
         {
-            SceneData data = new SceneData { handle = ++s_NextHandle, name = name, buildIndex = buildIndex };
+            SceneData data = new SceneData { handle = ++s_NextHandle, name = name };
             s_Loaded.Add(data);
             return data;
         }
@@ -197,24 +183,6 @@ namespace UnityEngine.SceneManagement
             }
         }
 
-        private static int BuildIndexOf(string sceneName)
-        {
-            ScanBuilders();
-            if (s_Builders.TryGetValue(sceneName, out ConstructorInfo ctor) && ctor != null)
-            {
-                foreach (SceneBuilderAttribute attr in ctor.DeclaringType.GetCustomAttributes(typeof(SceneBuilderAttribute), false))
-                {
-                    if (string.Equals(attr.Name, sceneName, StringComparison.OrdinalIgnoreCase))
-                    {
-                        return attr.BuildIndex;
-                    }
-                }
-            }
-            return -1;
-        }
-
-        public static Scene GetSceneAt(int index) => new Scene(s_Loaded[index].handle);
-
         public static Scene GetSceneByName(string name)
         {
             foreach (SceneData d in s_Loaded)
@@ -227,39 +195,17 @@ namespace UnityEngine.SceneManagement
             return default;
         }
 
-        public static void LoadScene(string sceneName) => LoadScene(sceneName, LoadSceneMode.Single);
-
         public static void LoadScene(string sceneName, LoadSceneMode mode) => LoadNow(sceneName, mode);
-
-        public static AsyncOperation LoadSceneAsync(string sceneName) => LoadSceneAsync(sceneName, LoadSceneMode.Single);
 
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
         {
             AsyncOperation op = new AsyncOperation();
-            s_Pending.Add(new PendingSceneOp { op = op, name = sceneName, mode = mode, load = true });
+            s_Pending.Add(new PendingSceneOp { op = op, name = sceneName, mode = mode });
             return op;
         }
 
         [Obsolete("Use SceneManager.UnloadSceneAsync.")]
         public static bool UnloadScene(string sceneName) => UnloadNow(GetSceneByName(sceneName).Data);
-
-        [Obsolete("Use SceneManager.UnloadSceneAsync.")]
-        public static bool UnloadScene(Scene scene) => UnloadNow(scene.Data);
-
-        public static AsyncOperation UnloadSceneAsync(string sceneName) => QueueUnload(GetSceneByName(sceneName).Data);
-
-        public static AsyncOperation UnloadSceneAsync(Scene scene) => QueueUnload(scene.Data);
-
-        private static AsyncOperation QueueUnload(SceneData data)
-        {
-            if (data == null || !data.isLoaded || s_Loaded.Count <= 1)
-            {
-                return null;
-            }
-            AsyncOperation op = new AsyncOperation();
-            s_Pending.Add(new PendingSceneOp { op = op, data = data, load = false });
-            return op;
-        }
 
         public static void MoveGameObjectToScene(GameObject go, Scene scene)
         {
@@ -296,20 +242,12 @@ namespace UnityEngine.SceneManagement
         {
             foreach (PendingSceneOp pending in s_Pending.ToArray())
             {
-                if (pending.load && !pending.op.allowSceneActivation)
+                if (!pending.op.allowSceneActivation)
                 {
-                    pending.op.SetProgress(0.9f);
                     continue;
                 }
                 s_Pending.Remove(pending);
-                if (pending.load)
-                {
-                    LoadNow(pending.name, pending.mode);
-                }
-                else
-                {
-                    UnloadNow(pending.data);
-                }
+                LoadNow(pending.name, pending.mode);
                 pending.op.Complete();
             }
         }
@@ -324,7 +262,7 @@ namespace UnityEngine.SceneManagement
                     Unload(old);
                 }
             }
-            SceneData data = NewScene(sceneName, BuildIndexOf(sceneName));
+            SceneData data = NewScene(sceneName);
             Scene scene = new Scene(data.handle);
             if (mode == LoadSceneMode.Single || s_Active == null)
             {
@@ -391,8 +329,6 @@ namespace UnityEngine.SceneManagement
             public AsyncOperation op;
             public string name;
             public LoadSceneMode mode;
-            public SceneData data;
-            public bool load;
         }
     }
 }

@@ -9,15 +9,12 @@ namespace UnityEngine
         internal static double s_LevelLoadTime;
         internal static bool s_InFixedStep;
         private static float s_DeltaTime;
-        private static float s_UnscaledDeltaTime;
         private static float s_FixedDeltaTime = 0.02f;
         private static float s_MaximumDeltaTime = 1f / 3f;
 
         public static float time => s_InFixedStep ? (float)s_FixedTime : (float)s_Time;
 
         public static float deltaTime => s_InFixedStep ? s_FixedDeltaTime : s_DeltaTime;
-
-        public static float unscaledDeltaTime => s_UnscaledDeltaTime;
 
         public static float timeSinceLevelLoad => (float)(s_Time - s_LevelLoadTime);
 
@@ -40,7 +37,6 @@ namespace UnityEngine
         internal static void Advance(float unscaledDelta)
         {
             frameCount++;
-            s_UnscaledDeltaTime = unscaledDelta;
             s_UnscaledTime += unscaledDelta;
             s_DeltaTime = Mathf.Min(unscaledDelta, s_MaximumDeltaTime);
             s_Time += s_DeltaTime;
@@ -59,7 +55,6 @@ namespace UnityEngine
             s_LevelLoadTime = 0;
             s_InFixedStep = false;
             s_DeltaTime = 0f;
-            s_UnscaledDeltaTime = 0f;
             s_FixedDeltaTime = 0.02f;
             s_MaximumDeltaTime = 1f / 3f;
             frameCount = 0;

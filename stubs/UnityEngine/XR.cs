@@ -21,8 +21,7 @@ namespace UnityEngine.XR
 
     public enum TrackingSpaceType
     {
-        Stationary,
-        RoomScale
+        Stationary
     }
 
     public static class InputTracking

@@ -73,40 +73,12 @@ namespace UnityEngine
         }
     }
 
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        private readonly Func<bool> m_Predicate;
-
-        public WaitUntil(Func<bool> predicate)
-        {
-            m_Predicate = predicate;
-        }
-
-        public override bool keepWaiting => !m_Predicate();
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        private readonly Func<bool> m_Predicate;
-
-        public WaitWhile(Func<bool> predicate)
-        {
-            m_Predicate = predicate;
-        }
-
-        public override bool keepWaiting => m_Predicate();
-    }
-
     public class AsyncOperation : YieldInstruction
     {
         private Action<AsyncOperation> m_Completed;
         private bool m_CompletedRaised;
 
         public bool isDone { get; private set; }
-
-        public float progress { get; private set; }
-
-        public int priority { get; set; }
 
         public bool allowSceneActivation { get; set; } = true;
 
@@ -126,29 +98,13 @@ namespace UnityEngine
             remove => m_Completed -= value;
         }
 
-        internal void SetProgress(float value)
-        {
-            progress = value;
-        }
-
         internal void Complete()
         {
             isDone = true;
-            progress = 1f;
             m_CompletedRaised = true;
             Action<AsyncOperation> handlers = m_Completed;
             m_Completed = null;
             handlers?.Invoke(this);
         }
-    }
-
-    public class ResourceRequest : AsyncOperation
-    {
-        internal ResourceRequest(Object asset)
-        {
-            this.asset = asset;
-        }
-
-        public Object asset { get; }
     }
 }

@@ -10,8 +10,6 @@ namespace UnityEngine.Events
 
     public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
-    public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
-
     [Serializable]
     public abstract class UnityEventBase
     {
@@ -24,11 +22,6 @@ namespace UnityEngine.Events
             {
                 m_Listeners.Add(listener);
             }
-        }
-
-        protected void RemoveDelegate(Delegate listener)
-        {
-            m_Listeners.Remove(listener);
         }
 
         protected void InvokeAll(Action<Delegate> call)
@@ -87,8 +80,6 @@ namespace UnityEngine.Events
     {
         public void AddListener(UnityAction call) => AddDelegate(call);
 
-        public void RemoveListener(UnityAction call) => RemoveDelegate(call);
-
         public void Invoke()
         {
             InvokePersistent();
@@ -100,8 +91,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) => AddDelegate(call);
-
-        public void RemoveListener(UnityAction<T0> call) => RemoveDelegate(call);
 
         public void Invoke(T0 arg0)
         {
@@ -115,22 +104,10 @@ namespace UnityEngine.Events
     {
         public void AddListener(UnityAction<T0, T1> call) => AddDelegate(call);
 
-        public void RemoveListener(UnityAction<T0, T1> call) => RemoveDelegate(call);
-
         public void Invoke(T0 arg0, T1 arg1)
         {
             InvokePersistent(arg0, arg1);
             InvokeAll(d => ((UnityAction<T0, T1>)d)(arg0, arg1));
         }
-    }
-
-    [Serializable]
-    public class UnityEvent<T0, T1, T2> : UnityEventBase
-    {
-        public void AddListener(UnityAction<T0, T1, T2> call) => AddDelegate(call);
-
-        public void RemoveListener(UnityAction<T0, T1, T2> call) => RemoveDelegate(call);
-
-        public void Invoke(T0 arg0, T1 arg1, T2 arg2) => InvokeAll(d => ((UnityAction<T0, T1, T2>)d)(arg0, arg1, arg2));
     }
 }
