@@ -10,10 +10,6 @@ namespace UnityEngine
 
         public static event LogCallback logMessageReceived;
 
-        public static event LogCallback logMessageReceivedThreaded;
-
-        public static event Action quitting;
-
         public static bool isEditor => false;
 
         public static string dataPath => Folder("Assets");
@@ -43,7 +39,6 @@ namespace UnityEngine
         {
             EngineLoop.QuitRequested = true;
             EngineLoop.ExitCode = exitCode;
-            quitting?.Invoke();
         }
 
         /// <summary>
@@ -57,14 +52,11 @@ namespace UnityEngine
         internal static void RaiseLog(string condition, string stackTrace, LogType type)
         {
             logMessageReceived?.Invoke(condition, stackTrace, type);
-            logMessageReceivedThreaded?.Invoke(condition, stackTrace, type);
         }
 
         internal static void Reset()
         {
             logMessageReceived = null;
-            logMessageReceivedThreaded = null;
-            quitting = null;
             targetFrameRate = -1;
         }
     }

@@ -27,8 +27,6 @@ namespace UnityEngine
 
         public static event Action FrameStarted;
 
-        public static event Action FixedStepped;
-
         public static event Action Resetting;
 
         public static float FrameDeltaTime { get; set; } = 0.02f;
@@ -136,7 +134,6 @@ namespace UnityEngine
                     Physics.Simulate();
                     s_FixedCount++;
                     Coroutines.Resume(Coroutine.Wait.FixedUpdate);
-                    Raise(FixedStepped);
                 }
                 finally
                 {
@@ -188,7 +185,6 @@ namespace UnityEngine
             s_FixedCount = 0;
             s_Phase = Phase.Idle;
             FrameStarted = null;
-            FixedStepped = null;
             FrameDeltaTime = 0.02f;
             QuitRequested = false;
             ExitCode = 0;

@@ -94,8 +94,6 @@ namespace UnityEngine.SceneManagement
         }
 
         public static event Action<Scene, LoadSceneMode> sceneLoaded;
-        public static event Action<Scene> sceneUnloaded;
-        public static event Action<Scene, Scene> activeSceneChanged;
 
         internal static SceneData Lookup(int handle)
         {
@@ -150,8 +148,6 @@ namespace UnityEngine.SceneManagement
             s_Building = null;
             s_DontDestroy = null;
             sceneLoaded = null;
-            sceneUnloaded = null;
-            activeSceneChanged = null;
             s_Active = NewScene("Main");
             s_Active.isLoaded = true;
         }
@@ -266,9 +262,7 @@ namespace UnityEngine.SceneManagement
             Scene scene = new Scene(data.handle);
             if (mode == LoadSceneMode.Single || s_Active == null)
             {
-                SceneData previous = s_Active;
                 s_Active = data;
-                activeSceneChanged?.Invoke(previous == null ? default : new Scene(previous.handle), scene);
             }
             if (s_Builders.TryGetValue(sceneName, out ConstructorInfo ctor) && ctor != null)
             {
@@ -308,7 +302,6 @@ namespace UnityEngine.SceneManagement
             if (s_Active == data)
             {
                 s_Active = s_Loaded[0];
-                activeSceneChanged?.Invoke(new Scene(data.handle), new Scene(s_Active.handle));
             }
             return true;
         }
@@ -320,7 +313,6 @@ namespace UnityEngine.SceneManagement
                 Lifecycle.DestroyNow(root);
             }
             data.isLoaded = false;
-            sceneUnloaded?.Invoke(new Scene(data.handle));
             s_Loaded.Remove(data);
         }
 
