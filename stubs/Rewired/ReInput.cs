@@ -77,8 +77,6 @@ namespace Rewired
         public IList<InputAction> Actions => ReInput.Data.actions;
 
         public InputAction GetAction(string name) => ReInput.Data.actions.Find(a => a.name == name);
-
-        public InputAction GetAction(int id) => ReInput.Data.actions.Find(a => a.id == id);
     }
 
     public class PlayerHelper
@@ -86,7 +84,7 @@ namespace Rewired
         public Player GetPlayer(string name)
         {
             int id = ReInput.Data.players.IndexOf(name);
-            return id < 0 ? null : new Player(id, name);
+            return id < 0 ? null : new Player(id);
         }
 
         public IList<Player> Players => ReInput.Data.players.Select(GetPlayer).ToList();
@@ -145,12 +143,10 @@ namespace Rewired
     public partial class Player
     {
         public readonly int id;
-        public readonly string name;
 
-        public Player(int id, string name)
+        public Player(int id)
         {
             this.id = id;
-            this.name = name;
         }
 
         internal PlayerState State

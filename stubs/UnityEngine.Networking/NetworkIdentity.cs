@@ -30,7 +30,6 @@ namespace UnityEngine.Networking
         public NetworkHash128 assetId;
         public NetworkInstanceId netId;
         public bool sceneObject;
-        public NetworkConnection clientAuthorityOwner;
         public bool hasAuthority = true;
         public bool localPlayerAuthority;
         public bool isServer => NetworkServer.active;
@@ -38,7 +37,6 @@ namespace UnityEngine.Networking
 
         public bool AssignClientAuthority(NetworkConnection conn)
         {
-            clientAuthorityOwner = conn;
             return true;
         }
     }
@@ -72,7 +70,7 @@ namespace UnityEngine.Networking
         public static bool Ready(NetworkConnection conn)
         {
             readyConnection = conn;
-            return conn.isReady = true;
+            return true;
         }
 
         public static GameObject FindLocalObject(NetworkInstanceId netId) => objects.TryGetValue(netId.Value, out var go) ? go : null;

@@ -4,27 +4,11 @@ using System.IO;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform
-    {
-        OSXEditor = 0,
-        OSXPlayer = 1,
-        WindowsPlayer = 2,
-        WindowsEditor = 7,
-        LinuxPlayer = 13,
-        LinuxEditor = 16
-    }
-
     public static class Application
     {
         public delegate void LogCallback(string condition, string stackTrace, LogType type);
 
         public static event LogCallback logMessageReceived;
-
-        public static event LogCallback logMessageReceivedThreaded;
-
-        public static event Action quitting;
-
-        public static bool isPlaying => true;
 
         public static bool isEditor => false;
 
@@ -34,13 +18,7 @@ namespace UnityEngine
 
         public static string temporaryCachePath => Path.Combine(Path.GetTempPath(), productName);
 
-        public static RuntimePlatform platform => OperatingSystem.IsWindows() ? RuntimePlatform.WindowsPlayer : OperatingSystem.IsMacOS() ? RuntimePlatform.OSXPlayer : RuntimePlatform.LinuxPlayer;
-
         public static int targetFrameRate { get; set; } = -1;
-
-        public static bool runInBackground { get; set; }
-
-        public static string version { get; set; } = "1.0";
 
         public static string productName { get; set; } = "Program";
 
@@ -61,7 +39,6 @@ namespace UnityEngine
         {
             EngineLoop.QuitRequested = true;
             EngineLoop.ExitCode = exitCode;
-            quitting?.Invoke();
         }
 
         /// <summary>
@@ -75,16 +52,12 @@ namespace UnityEngine
         internal static void RaiseLog(string condition, string stackTrace, LogType type)
         {
             logMessageReceived?.Invoke(condition, stackTrace, type);
-            logMessageReceivedThreaded?.Invoke(condition, stackTrace, type);
         }
 
         internal static void Reset()
         {
             logMessageReceived = null;
-            logMessageReceivedThreaded = null;
-            quitting = null;
             targetFrameRate = -1;
-            runInBackground = false;
         }
     }
 }

@@ -27,8 +27,6 @@ namespace UnityEngine
 
         public static event Action FrameStarted;
 
-        public static event Action FixedStepped;
-
         public static event Action Resetting;
 
         public static float FrameDeltaTime { get; set; } = 0.02f;
@@ -45,14 +43,6 @@ namespace UnityEngine
         internal static void ScheduleDestroy(Object target, float delay)
         {
             s_PendingDestroys.Add(new PendingDestroy { target = target, time = Time.s_Time + Math.Max(0f, delay) });
-        }
-
-        public static void Run(int frames)
-        {
-            for (int i = 0; i < frames; i++)
-            {
-                Step();
-            }
         }
 
         public static void Step() => Step(FrameDeltaTime);
@@ -144,7 +134,6 @@ namespace UnityEngine
                     Physics.Simulate();
                     s_FixedCount++;
                     Coroutines.Resume(Coroutine.Wait.FixedUpdate);
-                    Raise(FixedStepped);
                 }
                 finally
                 {
@@ -196,7 +185,6 @@ namespace UnityEngine
             s_FixedCount = 0;
             s_Phase = Phase.Idle;
             FrameStarted = null;
-            FixedStepped = null;
             FrameDeltaTime = 0.02f;
             QuitRequested = false;
             ExitCode = 0;
@@ -207,9 +195,6 @@ namespace UnityEngine
             SceneManager.Reset();
             Input.Reset();
             Application.Reset();
-            Screen.Reset();
-            Cursor.Reset();
-            PlayerPrefs.DeleteAll();
             Raise(Resetting);
         }
     }

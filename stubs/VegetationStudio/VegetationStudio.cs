@@ -13,8 +13,6 @@ namespace AwesomeTechnologies.VegetationStudio
 
         public readonly List<Camera> Cameras = new List<Camera>();
 
-        public Light SunDirectionalLight { get; private set; }
-
         private void OnEnable()
         {
             Instance = this;
@@ -43,10 +41,6 @@ namespace AwesomeTechnologies.VegetationStudio
 
         public static void SetSunDirectionalLight(Light light)
         {
-            if (Instance != null)
-            {
-                Instance.SunDirectionalLight = light;
-            }
         }
     }
 }
@@ -55,7 +49,6 @@ namespace AwesomeTechnologies.VegetationSystem
 {
     public class VegetationCell
     {
-        public bool Spawned;
     }
 
     public class EnvironmentSettings
@@ -80,16 +73,13 @@ namespace AwesomeTechnologies.VegetationSystem
         public List<VegetationCell> VegetationCellList = new List<VegetationCell>();
         public EnvironmentSettings EnvironmentSettings = new EnvironmentSettings();
         public VegetationSettings VegetationSettings = new VegetationSettings();
-        public int MaterialRefreshes;
 
         public void SpawnVegetationCell(VegetationCell cell)
         {
-            cell.Spawned = true;
         }
 
         public void RefreshMaterials()
         {
-            MaterialRefreshes++;
         }
     }
 }

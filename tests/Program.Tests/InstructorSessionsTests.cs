@@ -80,13 +80,13 @@ namespace Tests
             using (HostSessionAndStartStation())
             {
                 RunUntil(() => GameObject.Find("ReplaysST-0001") != null);
-                EngineLoop.Run(1);
+                Run(1);
                 EventSystem.current.Click("ReplaysST-0001");
                 RunUntil(() => GameObject.Find("LoadCircuit") != null);
                 Assert.Equal("Circuit", Text("SceneCircuit"));
                 Assert.Equal("Car", Text("VehicleCircuit"));
 
-                EngineLoop.Run(1);
+                Run(1);
                 EventSystem.current.Click("LoadCircuit");
                 RunUntil(() => GameObject.Find("LogicCamera PI") != null);
                 var context = ProjectContext.Instance.Container.Resolve<IContextService>();
@@ -144,7 +144,7 @@ namespace Tests
         {
             var row = Resolve<DiContainer>().InstantiatePrefabResource("SessionButton").GetComponent<TellaDor.HUD.HFsmPISessionButton>();
             row.ApplyData(ProjectContext.Instance.Container.Resolve<IRemoteFileService>().FindSessions().Single());
-            EngineLoop.Run(1);
+            Run(1);
             return (row.stateText.text, row.conectButton.interactable);
         }
 
@@ -165,13 +165,13 @@ namespace Tests
                 int received = -1;
                 network.RegisterServerMessageHandler(NetMessageType.PI_EVENT, message => received = message.ReadMessage<PIEventNetMessage>().actionId);
                 RunUntil(() => GameObject.Find("JoinST-0001") != null);
-                EngineLoop.Run(1);
+                Run(1);
                 EventSystem.current.Click("JoinST-0001");
 
                 RunUntil(() => GameObject.Find("StopRequestCommon") != null);
                 Assert.Equal(new[] { "DaytimeNight", "Difficult", "IntensityLow", "WeatherSnow" }, On());
                 Assert.Null(GameObject.Find("Pedestrian"));
-                EngineLoop.Run(1);
+                Run(1);
                 EventSystem.current.Click("StopRequestCommon");
                 RunUntil(() => received == Rewired.ReInput.mapping.GetAction("StopRequestCommon").id);
                 Assert.Contains("StopRequestCommon", On());
