@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.EventSystems: the event system with its selection, the standalone input module's keys and left clicks, and the handlers it calls.
 using System;
+using System.Linq;
 using UnityEngine.UI;
 
 namespace UnityEngine.EventSystems
@@ -171,24 +172,17 @@ namespace UnityEngine.EventSystems
 
         /// <summary>
         /// Stand-in for a mouse click: clicks the last active object of that name that input can
-        /// reach, selecting it first when it is a selectable.
+        /// reach and that takes the click, selecting it first when it is a selectable.
         /// </summary>
         public bool Click(string objectName)
         {
-            GameObject target = null;
-            foreach (Transform t in FindObjectsOfType<Transform>())
-            {
-                if (t.name == objectName && !Blocked(t.gameObject))
-                {
-                    target = t.gameObject;
-                }
-            }
-            if (target == null)
+            var targets = FindObjectsOfType<Transform>().Where(t => t.name == objectName && !Blocked(t.gameObject)).Reverse().ToList();
+            if (targets.Count == 0)
             {
                 Debug.Log("[Input] no clickable object named " + objectName);
                 return false;
             }
-            return Click(target);
+            return targets.Any(t => Click(t.gameObject));
         }
 
         private bool Click(GameObject target)
