@@ -8,8 +8,8 @@ using UnityEngine;
 /// </summary>
 public class JALTALORTrafficPlayerFinder : MonoBehaviour
 {
-    public int laneFound = -1;
-    public int pointFound = -1;
+    public int laneFound;
+    public int pointFound;
     public int connectorFound = -1;
 
 

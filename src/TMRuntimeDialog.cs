@@ -21,9 +21,9 @@ public partial class TMRuntimeDialog : MonoBehaviour
     [SerializeField]
     private string savedTitleText;
     [SerializeField]
-    private Color okColor = Color.green;
+    private Color okColor;
     [SerializeField]
-    private Color errorColor = Color.red;
+    private Color errorColor;
     [SerializeField] 
     private Sprite okSprite;
     [SerializeField] 
@@ -64,15 +64,6 @@ public partial class TMRuntimeDialog : MonoBehaviour
         // The dialog starts hidden after injection. The close button's only listener is Close.
         closeButton.onClick.AddListener(Close);
         Close();
-    }
-
-    /// <summary>
-    /// An exercise that fails to open is told in the error form, with its file.
-    /// </summary>
-    [Inject]
-    private void ShowOpenErrors(ITrainingManagerEditorGlobalService globalService)
-    {
-        globalService.OnLoadExerciseTemplateFailed += path => ShowPopup(_localization.Get("tm_open_error"), path, "", errorColor, errorSprite);
     }
 
     public void ShowValidationOkMessage()

@@ -175,6 +175,10 @@ namespace TellaDor.HUD.Prefabs
             pedal.TargetTransform = HudPrefabs.Child(bar.transform, "Target").AddComponent<Image>().transform;
             pedal.UpTargetTransform = (RectTransform)HudPrefabs.Child(pedal.TargetTransform, "Up").transform;
             pedal.DownTargetTransform = (RectTransform)HudPrefabs.Child(pedal.TargetTransform, "Down").transform;
+            pedal.NeutralColor = Color.white;
+            pedal.TargetColor = Color.white;
+            pedal.RightColor = Color.green;
+            pedal.WrongColor = Color.red;
         }
     }
 

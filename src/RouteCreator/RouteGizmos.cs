@@ -14,7 +14,7 @@ namespace RouteCreator
 		public bool drawDirection;
 
 		public Color nodeColor;
-		public Color edgeColor = Color.white;
+		public Color edgeColor;
 
 		public RouteGizmos()
 		{

@@ -20,13 +20,15 @@ namespace RouteCreator
         public string name { get; set; }
 
         [XmlIgnore]
-        public CircuitLineNodeCustomList<TmCircuitLineNode> nodes = new CircuitLineNodeCustomList<TmCircuitLineNode>();
+        public CircuitLineNodeCustomList<TmCircuitLineNode> nodes;
 
         public TmCircuitLine()
         {
+            nodes = new CircuitLineNodeCustomList<TmCircuitLineNode>();
+            _nodeSettingsSerializable = new List<Settings>();
         }
 
-        public TmCircuitLine(Vector3 initPos, int id, int nameId)
+        public TmCircuitLine(Vector3 initPos, int id, int nameId) : this()
         {
             this.id = id;
             name = nameId.ToString();
@@ -40,7 +42,7 @@ namespace RouteCreator
         [XmlElement("lineWidth")]
         public float lineWidth { get; set; }
 
-        private List<Settings> _nodeSettingsSerializable = new List<Settings>();
+        private List<Settings> _nodeSettingsSerializable;
 
         [XmlArray("circuitLineNodes" )]
         [XmlArrayItem("circuitLineNode", typeof(Settings))]

@@ -131,6 +131,8 @@ public class TrainingManagerEditorMenuPrefab : IResourceBuilder
         Serialize(dialog, "okTitleText", "tm_validation_ok");
         Serialize(dialog, "errorTitleText", "tm_validation_error");
         Serialize(dialog, "savedTitleText", "tm_exercise_saved");
+        Serialize(dialog, "okColor", Color.green);
+        Serialize(dialog, "errorColor", Color.red);
         var options = HudPrefabs.Child(canvas.transform, "Options");
         Serialize(dialog, "options", options);
         Serialize(dialog, "confirmButton", EditorPrefabs.Button(options.transform, "ConfirmButton", "Accept", null, null));

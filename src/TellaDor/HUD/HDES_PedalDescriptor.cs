@@ -17,9 +17,9 @@ namespace TellaDor.HUD
         public RectTransform UpTargetTransform;
         public RectTransform DownTargetTransform;
         public Image FillImage;
-        public Color NeutralColor = Color.white;
-        public Color TargetColor = Color.white;
-        public Color RightColor = Color.green;
-        public Color WrongColor = Color.red;
+        public Color NeutralColor;
+        public Color TargetColor;
+        public Color RightColor;
+        public Color WrongColor;
     }
 }

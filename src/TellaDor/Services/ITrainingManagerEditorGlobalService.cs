@@ -13,7 +13,6 @@ namespace TellaDor.Services
         string ExercisePath { get; }
         DataSources DataSources { get; }
         event Action OnLoadExerciseTemplateSuccess;
-        event Action<string> OnLoadExerciseTemplateFailed;
         void AddScriptToRemove(string fileName);
         TMExerciseLocution GetLocution(string key);
         void SaveExerciseTemplate();

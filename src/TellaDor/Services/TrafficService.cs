@@ -841,7 +841,6 @@ namespace TellaDor.Services
             _playerFinder.ForcedLaneUpdating += OnLaneInfoForcedUpdating;
             _playerReservePoints.StopConnectorFound += OnStopConnectorFound;
             _playerReservePoints.TrafficLightFound += OnTrafficLightFound;
-            OnCompletedVehicleSpawned();
 
             StartCoroutine(FindVehicleBehind());
         }

@@ -72,7 +72,6 @@ namespace TellaDor.Services
                 brakingAreaForce.Init(_vehicle.PerceptionController, _vehicle.Dynamics);
             }
             Debug.Log(ServiceName + ": main vehicle " + type + " spawned");
-            OnCompletedSpawn?.Invoke();
             _spawnAtTransform.Listen(SpawnAt);
             _spawnAtPosition.Listen(SpawnAt);
             IsServiceReady = true;

@@ -26,7 +26,6 @@ namespace TellaDor.Services.TrainingManager
         public TMGoalsManager TMGoalsManager { get; private set; }
 
         public event Action OnLoadExerciseTemplateSuccess;
-        public event Action<string> OnLoadExerciseTemplateFailed;
 
         private readonly List<string> _scriptsToRemove = new List<string>();
         private TMExerciseLocutions _locutions = new TMExerciseLocutions();
@@ -45,7 +44,7 @@ namespace TellaDor.Services.TrainingManager
         /// <summary>
         /// Opens the exercise of the file, or a new one for the scenario when the file does not
         /// exist yet; the exercise takes the file's name as its id. A file that fails to load while
-        /// an exercise is open leaves that exercise and its path open and is told as failed.
+        /// an exercise is open leaves that exercise and its path open; the failure is logged.
         /// </summary>
         public void LoadExerciseTemplate(string path)
         {
@@ -60,7 +59,6 @@ namespace TellaDor.Services.TrainingManager
                 catch (Exception e) when (Exercise != null)
                 {
                     Debug.LogError("Training Manager editor: " + path + " not opened: " + e.Message);
-                    OnLoadExerciseTemplateFailed?.Invoke(path);
                     return;
                 }
             }

@@ -23,9 +23,6 @@ namespace TellaDor.Services.Orchestrator.Plugins.AlgorixPlugin
         private ISimulatorModes _simulatorMode;
         private ISimFleetService _simfleet;
 
-        [Inject]
-        private IContextService _context;
-
 
         public event OrchestratorPluginEvent OnPluginInitialized;
         public event OrchestratorPluginEvent OnPluginDisposed;
@@ -43,13 +40,6 @@ namespace TellaDor.Services.Orchestrator.Plugins.AlgorixPlugin
         {
 
             progressMessage.message = "Initializing Algoryx plugin";
-
-            // The product model turns Algoryx on where the exercise's vehicle is an AGX machine.
-            string vehicleType;
-            if (_context.ModifiedExerciseParameteres.TryGetValue(VehicleService.VehicleTypeParam, out vehicleType) && ObjectUtil.IsNotNull(Resources.Load<GameObject>("Vehicles/" + vehicleType)?.GetComponent<VehicleDynamics.Components.AlgoryxVehicleRigidbody>()))
-            {
-                this._configuration.ProductModel.EnableAlgoryx = true;
-            }
 
             if (!this._configuration.ProductModel.EnableAlgoryx)
             {
