@@ -68,7 +68,7 @@ public class TrafficParticleEmmiter : MonoBehaviour, IInitializeInScene, IFinali
     {
         _simplecar = GetComponent<JALTALORTrafficSimpleCar>();
         _trafficAI = GetComponent<JALTALORTrafficAI>();
-        JALTALORTrafficVehicleGraphicsDescriptor graphics = GetComponentInChildren<JALTALORTrafficVehicleGraphicsDescriptor>();
+        JALTALORTrafficVehicleGraphicsDescriptor graphics = GetComponentInChildren<JALTALORTrafficVehicleGraphicsDescriptor>(true);
         if (graphics != null)
         {
             _dustCloud = graphics.DustParticleClone;
@@ -137,9 +137,6 @@ public class TrafficParticleEmmiter : MonoBehaviour, IInitializeInScene, IFinali
     
     void OnEnvironmentConfiguration(IEnvironmentConfiguration environmentConfiguration)
     {        
-        // A car with no dust cloud has removed this component and has no emission to switch.
-        if (ObjectUtil.IsNull(_dustCloud)) return;
-
         // Dust only on dry days; any other combination also shuts emission off right away.
         if (environmentConfiguration.CurrentDaytime == EnvironmentParams.TDaytime.DAY && environmentConfiguration.CurrentWeather == EnvironmentParams.TWeather.SUNNY)
         {

@@ -32,6 +32,14 @@ namespace VehicleFactory
 
         protected GameObject InstantiatePhysics() => _container.InstantiatePrefab(vehicle.PhysicsPrefab.Prefab);
 
-        protected GameObject InstantiateGraphics() => _container.InstantiatePrefab(vehicle.Model3DPrefab.Prefab);
+        /// <summary>
+        /// The model, with what its descriptors name (icon, dust, dip light) created under their pivots.
+        /// </summary>
+        protected GameObject InstantiateGraphics()
+        {
+            GameObject graphics = _container.InstantiatePrefab(vehicle.Model3DPrefab.Prefab);
+            CreatorTemplates.Instantiate(graphics, TellaDor.SimulatorModes.Mode.Simulation);
+            return graphics;
+        }
     }
 }

@@ -47,14 +47,17 @@ namespace Tests
         }
 
         [Fact]
-        public void AWeatherChangeDuringTheExerciseReachesTheTrafficCarsWithoutDust()
+        public void AWeatherChangeDuringTheExerciseStopsTheTrafficCarsDust()
         {
-            StartTraffic("0.5");
+            var traffic = StartTraffic("0.5");
             var environment = Resolve<IEnvironmentService>();
             RunUntil(() => Resolve<IOrchestrator>().OrchestratorReady);
+            var dust = traffic.TrafficSpawner.TrafficCars.First(c => c.gameObject.activeSelf).GetComponentInChildren<JALTALORTrafficVehicleGraphicsDescriptor>().DustParticleClone.emission;
+            dust.enabled = true;
 
             environment.ChangeWeather(TWeather.RAINY, TIntensity.LOW);
             Assert.Equal(TWeather.RAINY, environment.EnvironmentConfig.CurrentWeather);
+            Assert.False(dust.enabled);
         }
 
         [Fact]

@@ -40,7 +40,7 @@ public class QuarryScene : ISceneBuilder
 }
 
 /// <summary>
-/// The cargo dumper's model: a blank body with its cargo box.
+/// The cargo dumper's model: a blank body with its cargo box and its dust cloud's pivot.
 /// </summary>
 [ResourceAsset("Prefabs/DumperModel")]
 public class DumperModelPrefab : IResourceBuilder
@@ -48,7 +48,7 @@ public class DumperModelPrefab : IResourceBuilder
     public Object Build()
     {
         var gameObject = new GameObject("DumperModel");
-        gameObject.AddComponent<JALTALORTrafficVehicleGraphicsDescriptor>();
+        CRVModelPrefab.Graphics(gameObject);
         gameObject.AddComponent<UnloadZoneContainer>();
         return gameObject;
     }

@@ -94,7 +94,7 @@ public class CRVPhysicsPrefab : IResourceBuilder
 }
 
 /// <summary>
-/// The light car's model: a blank body with no icon, dust or dip light.
+/// The light car's model: a blank body with its dust cloud's pivot, and no icon or dip light.
 /// </summary>
 [ResourceAsset("Prefabs/CRVModel")]
 public class CRVModelPrefab : IResourceBuilder
@@ -102,7 +102,33 @@ public class CRVModelPrefab : IResourceBuilder
     public Object Build()
     {
         var gameObject = new GameObject("CRVModel");
-        gameObject.AddComponent<JALTALORTrafficVehicleGraphicsDescriptor>();
+        Graphics(gameObject);
+        return gameObject;
+    }
+
+    /// <summary>
+    /// The graphics descriptor of a traffic vehicle's model, with the dust cloud raised behind it.
+    /// </summary>
+    internal static JALTALORTrafficVehicleGraphicsDescriptor Graphics(GameObject model)
+    {
+        var graphics = model.AddComponent<JALTALORTrafficVehicleGraphicsDescriptor>();
+        graphics.DustParticleSystem = Resources.Load<GameObject>("Prefabs/DustParticles").GetComponent<ParticleSystem>();
+        graphics.DustParticleSystemPivot = TellaDor.HUD.Prefabs.HudPrefabs.Child(model.transform, "DustPivot").transform;
+        graphics.DustParticleSystemPivot.localPosition = new Vector3(0f, 0f, -2f);
+        return graphics;
+    }
+}
+
+/// <summary>
+/// The dust a traffic vehicle raises on gravel.
+/// </summary>
+[ResourceAsset("Prefabs/DustParticles")]
+public class DustParticlesPrefab : IResourceBuilder
+{
+    public Object Build()
+    {
+        var gameObject = new GameObject("DustParticles");
+        gameObject.AddComponent<ParticleSystem>();
         return gameObject;
     }
 }
