@@ -24,7 +24,7 @@ public class AddItemController : PanelController
     public void AddItem(int type)
     {
         var itemType = (TMItemType)type;
-        _tmSceneService.Execute(new CreateItemCommand(_tmSceneService.GetPrefab(itemType), itemType, transform.position, _tmSceneService));
+        _tmSceneService.Execute(new CreateItemCommand(FindObjectOfType<ItemCreatorManager>().GetPrefab(itemType), itemType, transform.position, _tmSceneService));
     }
 
     /// <summary>

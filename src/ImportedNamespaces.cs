@@ -47,3 +47,39 @@ namespace Dependencies.Sirenix.OdinInspector
 namespace TellaDor.Services.Keyboard
 {
 }
+
+namespace TellaDor.Extensions
+{
+}
+
+namespace TellaDor.Event
+{
+}
+
+namespace TellaDor.Singleton.Utils
+{
+}
+
+namespace TellaDor.Services.Recording.Storage
+{
+}
+
+namespace TellaDor.Services.Orchestrator.UI
+{
+}
+
+namespace StandardServer
+{
+}
+
+namespace Hs.UI
+{
+}
+
+namespace DynamicTraffic
+{
+}
+
+namespace Tools
+{
+}

@@ -4,6 +4,7 @@ using System.Linq;
 using TellaDor.Services;
 using TellaDor.Services.VR;
 using TellaDor.SimulatorModes;
+using Tools;
 using UnityEngine;
 using VehicleDynamics;
 using Zenject;

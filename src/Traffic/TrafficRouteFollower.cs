@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using DynamicTraffic;
 using RouteCreator;
 using Traffic;
 using UnityEngine;

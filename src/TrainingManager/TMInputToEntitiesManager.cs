@@ -130,7 +130,7 @@ namespace TrainingManager
             }
 
         }
-        private bool IsTagged(Collider collider, string tag)
+        private bool IsTagged(Collider collider, Tags tag)
         {
             MultiTag component = collider.gameObject.GetComponent<MultiTag>();
 

@@ -1,4 +1,5 @@
 using TellaDor.Services;
+using TellaDor.Services.Keyboard;
 using Zenject;
 using MojoSharp.Context;
 using MojoSharp.Utils;

@@ -1,6 +1,7 @@
 namespace TellaDor.HUD {
 
     using System.Collections.Generic;
+    using VehicleDynamics;
     using TellaDor.Services;
     using TellaDor.Configuration;
     using UnityEngine;

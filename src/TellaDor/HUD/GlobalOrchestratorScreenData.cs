@@ -1,4 +1,4 @@
-using TellaDor.Services.Orchestrator;
+using TellaDor.Services;
 
 namespace TellaDor.HUD
 {

@@ -3,6 +3,7 @@ using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using Zenject;
 using TellaDor.ZMS;
+using TellaDor.Services.RemoteFile;
 
 namespace TellaDor.HUD
 {

@@ -1,5 +1,6 @@
 using System;
 using TellaDor.Configuration;
+using TellaDor.Extensions;
 using TellaDor.Services;
 using TellaDor.Services.Telemetry;
 using Sirenix.OdinInspector;

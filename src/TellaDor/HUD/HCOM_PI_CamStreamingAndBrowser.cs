@@ -1,7 +1,6 @@
 using System;
 using TellaDor.Configuration;
 using TellaDor.Services;
-using TellaDor.Services.Orchestrator;
 using TellaDor.SimulatorModes;
 
 namespace TellaDor.HUD

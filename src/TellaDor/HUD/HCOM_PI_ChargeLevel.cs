@@ -1,6 +1,7 @@
 using TellaDor.Services;
 using VehicleDynamics;
 using Zenject;
+using TellaDor.Services.Passengers;
 
 namespace TellaDor.HUD
 {

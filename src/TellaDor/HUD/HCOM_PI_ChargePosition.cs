@@ -1,3 +1,4 @@
+using Michsky.MUIP;
 using System;
 using UnityEngine;
 using Zenject;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using TellaDor.Services;
-using TellaDor.Services.Orchestrator;
 using TellaDor.SimulatorModes;
 using UnityEngine;
 using Zenject;

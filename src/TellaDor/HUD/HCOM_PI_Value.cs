@@ -1,3 +1,4 @@
+using StandardServer;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

@@ -5,6 +5,7 @@ using UnityEngine.Events;
 using Sirenix.OdinInspector;
 using TellaDor;
 using Zenject;
+using TellaDor.Event;
 using TMPro;
 
 namespace TellaDor.HUD

@@ -1,5 +1,6 @@
 using UnityEngine;
 using Rewired;
+using Hs.UI;
 using UnityEngine.UI;
 
 namespace TellaDor.HUD

@@ -1,4 +1,5 @@
 using TellaDor.Configuration;
+using TellaDor.Event;
 using TellaDor.Services;
 using UnityEngine;
 using UnityEngine.U2D;

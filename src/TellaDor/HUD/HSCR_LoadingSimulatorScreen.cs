@@ -2,7 +2,6 @@ namespace TellaDor.HUD {
 	using UnityEngine;
 	using UnityEngine.UI;
     using TellaDor.Services;
-    using TellaDor.Services.Orchestrator;
 	using Zenject;
 
 	/// <summary>

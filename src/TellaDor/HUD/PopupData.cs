@@ -1,5 +1,6 @@
 using UnityEngine;
 using TellaDor.Services;
+using TellaDor.Singleton.Utils;
 
 namespace TellaDor.HUD
 {

@@ -12,7 +12,6 @@ namespace TellaDor.Services
     {
         GameObject CreateItem(GameObject prefab, TMItemType type, Vector3 ground, Quaternion q);
 
-        GameObject GetPrefab(TMItemType type);
 
         void Execute(ITMCommand command);
 

@@ -1,4 +1,5 @@
 using Assets.tellador.platform.DeformableMeshes;
+using AwesomeTechnologies.VegetationSystem;
 using System;
 using System.Collections;
 using System.Collections.Generic;

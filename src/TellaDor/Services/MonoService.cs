@@ -19,6 +19,15 @@ namespace TellaDor.Services
         public abstract event ServiceInitializationFailed OnServiceFailed;
 
         /// <summary>
+        /// The severity a service reports its failures with, as the error levels give it.
+        /// </summary>
+        protected enum ExceptionLevel
+        {
+            WARNING = CodeErrorLevel.WARNING,
+            ERROR = CodeErrorLevel.ERROR
+        }
+
+        /// <summary>
         /// True when another live instance of this service's type exists in the loaded scenes.
         /// </summary>
         protected bool CheckInstance()

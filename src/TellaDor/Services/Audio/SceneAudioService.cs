@@ -25,7 +25,7 @@ namespace TellaDor.Services.Audio {
 
             if (CheckInstance()) {
                 if (ObjectUtil.IsNotNull(OnServiceFailed)) {
-                    OnServiceFailed(this, (int)ExceptionCodes.EXER_012_GeneralExceptionCode, (int)CodeErrorLevel.ERROR, string.Format("Service {0} has been instanced twice", ServiceName));
+                    OnServiceFailed(this, (int)ExceptionCodes.EXER_012_GeneralExceptionCode, (int)ExceptionLevel.ERROR, string.Format("Service {0} has been instanced twice", ServiceName));
                 }
 
                 return;

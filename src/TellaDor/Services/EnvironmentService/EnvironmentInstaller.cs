@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using TellaDor.Configuration;
 using TellaDor.Services.EnvironmentService;
+using TellaDor.Services.Recording.Storage;
 using TellaDor.Services.SceneryService;
 using TellaDor.Services.VR;
 using TellaDor.SimulatorModes;
@@ -9,6 +10,7 @@ using UnityEngine;
 using VehicleDynamics;
 using Zenject;
 using ZenjectSignalsAndTriggers;
+using Edy3rdPartyStudio.Software.Lib;
 using TellaDor.Services.EnvironmentService.PostProcessing;
 using TellaDor.Services.EnvironmentService.Shadow;
 
@@ -22,8 +24,6 @@ namespace TellaDor.Services.EnvironmentService
         private IConfiguration _configuration;
         [Inject]
         private IContextService _contextService;
-        [Inject]
-        private ISimulatorModes _simulatorModes;
 
         public override void InstallBindings()
         {
@@ -109,7 +109,7 @@ namespace TellaDor.Services.EnvironmentService
         private void InstallEnvironmentService()
         {
             // Training Manager mode uses its own service prefab in place of the regular one.
-            if (_simulatorModes.IsTrainingManagerMode())
+            if (SimMode.IsTrainingManagerMode())
             {
                 Container.BindAllInterfaces<TMEnvironmentService>().To<TMEnvironmentService>()
                     .FromPrefab(tmManagerPrefab).AsSingle();
@@ -158,7 +158,7 @@ namespace TellaDor.Services.EnvironmentService
             BindManagers();
             // Overwrites the inspector flag with the product model's value before the settings are
             // bound.
-            environmentSettings.hasDeformableSurface = _configuration.ProductModel.HasDeformableSurface;
+            environmentSettings.hasDeformableSurface = Configuration.ProductModel.HasDeformableSurface;
             Container.BindInstance(environmentSettings);
         }
 

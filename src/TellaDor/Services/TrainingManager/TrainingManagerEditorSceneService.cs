@@ -56,8 +56,6 @@ namespace TellaDor.Services.TrainingManager
         public GameObject TriggerPrefab => itemCreator.GetPrefab(TMItemType.Trigger);
         public GameObject PalletPrefab => itemCreator.GetPrefab(TMItemType.Pallet);
 
-        public GameObject GetPrefab(TMItemType type) => itemCreator.GetPrefab(type);
-
         //gizmo stuff
 
         private TrainingManagerEditorGlobalService _tmGlobalService;

@@ -7,7 +7,7 @@ using TellaDor.Services.Orchestrator.Plugins;
 using UnityEngine;
 using Zenject;
 
-namespace TellaDor.Services.Orchestrator
+namespace TellaDor.Services
 {
     /// <summary>
     /// Runs the plugins of the mode's list one after another, each resolved from the container by
