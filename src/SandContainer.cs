@@ -10,7 +10,7 @@ using VehicleDynamics;
 public class SandContainer : MonoBehaviour, ICargo
 {
     public float capacity = 1f;
-    public float volume;
+    private float _volume;
     public CargoType cargoType;
     public ManipulatorDigg _manipulatorDigg = new ManipulatorDigg();
 
@@ -22,30 +22,20 @@ public class SandContainer : MonoBehaviour, ICargo
     public float FillLevel() => Ratio;
 
     /// <summary>
-    /// Takes in cargo of that type, up to the capacity.
+    /// The cargo held, as the machine's simulation leaves it.
     /// </summary>
-    public void Load(float added, CargoType type)
+    public float volume
     {
-        cargoType = type;
-        SetVolume(Mathf.Min(capacity, volume + added));
-    }
-
-    /// <summary>
-    /// Lets out cargo, down to empty.
-    /// </summary>
-    public void Unload(float removed)
-    {
-        SetVolume(Mathf.Max(0f, volume - removed));
-    }
-
-    private void SetVolume(float newVolume)
-    {
-        float previous = Ratio;
-        volume = newVolume;
-        if (!Mathf.Approximately(previous, Ratio))
+        get => _volume;
+        set
         {
-            OnRatioVariation?.Invoke(previous, Ratio, cargoType);
-            OnLoadChanged?.Invoke();
+            float previous = Ratio;
+            _volume = value;
+            if (!Mathf.Approximately(previous, Ratio))
+            {
+                OnRatioVariation?.Invoke(previous, Ratio, cargoType);
+                OnLoadChanged?.Invoke();
+            }
         }
     }
 }

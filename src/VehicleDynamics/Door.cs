@@ -1,10 +1,9 @@
 namespace VehicleDynamics
 {
     /// <summary>
-    /// One of a vehicle's doors: open or closed.
+    /// One of a vehicle's doors.
     /// </summary>
     public class Door
     {
-        public bool IsOpen;
     }
 }

@@ -22,7 +22,7 @@ namespace Tests
             environment.EnvironmentConfig.ModifiersApplied.Select(m => m.ModifierType).OrderBy(m => m).ToArray();
 
         [Fact]
-        public void WeatherAndDaytimeComeFromTheExerciseToTheSkyAndAModifierChangesThem()
+        public void WeatherAndDaytimeComeFromTheExerciseToTheSkyAndADaytimeChangeIsAnnounced()
         {
             IEnvironmentConfiguration announced = null;
             var environment = StartEnvironment("WEATHER=rainy", "WEATHER_INTENSITY=HIGH", "DAYTIME=NIGHT");
@@ -33,11 +33,9 @@ namespace Tests
             Assert.Equal(new[] { TModifiers.RAINY, TModifiers.DAYTIME }, Applied(environment));
             Assert.Equal(("RAINY HIGH", 23f), (EnviroSkyMgr.instance.currentWeatherPreset.Name, EnviroSky.instance.internalHour));
 
-            environment.ChangeModifierEvent(TModifier.FOG, true);
             environment.ChangeDaytime(TDaytime.DAWN);
 
             Assert.Same(environment.EnvironmentConfig, announced);
-            Assert.Contains(announced.ModifiersApplied, m => m is FogModifier);
             Assert.Equal(7f, EnviroSky.instance.internalHour);
         }
 

@@ -153,9 +153,10 @@ namespace Tests
             Load("Dumper");
             var box = _machine.GetComponentInVehicle<SandContainer>();
             int dropOff = Posted("Drop_Earth_Off", "Dumper");
-            box.Load(5f, TellaDor.CargoType.Rocks);
+            box.cargoType = TellaDor.CargoType.Rocks;
+            box.volume = 5f;
             Assert.Equal(dropOff + 1, Posted("Drop_Earth_Off", "Dumper"));
-            box.Unload(5f);
+            box.volume = 0f;
             Assert.Equal(1, Posted("Drop_Earth_On", "Dumper"));
             Press("Ignition");
             Set("Dump", 1f, 3);
@@ -210,7 +211,7 @@ namespace Tests
         public void TheLoadPanelShowsTheLoadersAndTheDumpersLoadAndTons()
         {
             Load("Loader");
-            _machine.GetComponentInVehicle<SandContainer>().Load(1.725f, TellaDor.CargoType.Sand);
+            _machine.GetComponentInVehicle<SandContainer>().volume = 1.725f;
             Run(2);
             Assert.Equal(new[] { "5", "7" }, Shown("CargoPercent"));
             Resolve<IDataBusService>().Write(DataBusKey.RocksUnloadedOnGround, 1234.4f);

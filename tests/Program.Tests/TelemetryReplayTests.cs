@@ -10,12 +10,12 @@ namespace Tests
 {
     public class TelemetryReplayTests : EngineTest
     {
-        private ITelemetryService Load(string filePath)
+        private TellaDor.Telemetry.ReplayTelemetryService Load(string filePath)
         {
             Start(Mode.Replay, "ReplayFilePath=" + ReplayFile("SCENARIO=Circuit", "SESSION_TIME=1"));
             Resolve<IContextService>().SetVariableValue("TelemetryFilePath", filePath);
             RunUntil(() => Resolve<ISceneReplayService>().LastReplayIndex == 50);
-            var telemetry = Resolve<ITelemetryService>();
+            var telemetry = (TellaDor.Telemetry.ReplayTelemetryService)Resolve<ITelemetryService>();
             telemetry.InitializeInScene(null);
             return telemetry;
         }

@@ -2,6 +2,7 @@ using Func = System.Func<string, string>;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using MojoSharp;
 using MojoSharp.Compilator;
 using MojoSharp.SmartObjects;
 using TellaDor;
@@ -54,14 +55,14 @@ namespace Tests
             Resolve<IOrchestrator>().OnLoadComplete += () => loaded = true;
             RunUntil(() => loaded);
             _tm = Resolve<TrainingManagerSceneService>();
-            RunUntil(() => !_tm.SmartExercise.IsRunning("OnStart"));
+            Run(5);
         }
 
         private void Run(string script)
         {
-            _tm.SmartExercise.AddMethod("Test", new Compiler().Compile(script));
-            _tm.SmartExercise.Execute("Test");
-            RunUntil(() => !_tm.SmartExercise.IsRunning("Test"));
+            bool finished = false;
+            Object.FindObjectOfType<MojoManager>().VM.Run(new Compiler().Compile(script), () => finished = true);
+            RunUntil(() => finished);
         }
 
         internal static void Drive(int frames)
@@ -198,7 +199,7 @@ namespace Tests
             File.WriteAllText(Path.Combine(Path.GetDirectoryName(exercise), "scripts", "pallet.mojo"), "Logger.Log(\"Pallet loaded\");");
             var messages = Messages();
             StartLoaded(Mode.TrainingManager, "TMFilePath=" + exercise, "SCENARIO=Circuit", "VEHICLE_TYPE=Forklift", "SESSION_TIME=60");
-            Run(2);
+            Run(5);
 
             Assert.Equal(10, Resolve<TrainingManagerSceneService>().SceneTMPallets.Count);
             var pallet = Resolve<TrainingManagerSceneService>().SceneTMPallets["P1"];

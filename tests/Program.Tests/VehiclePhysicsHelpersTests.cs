@@ -45,7 +45,7 @@ namespace Tests
         public void AlgoryxSetsUpTheSimulationWhereEnabledTheLicenceRefusedAndLogged(Mode mode)
         {
             Start(mode, "SCENARIO=Circuit", "ReplayFilePath=" + ReplayFile("SCENARIO=Circuit"));
-            var plugin = Resolve<IAlgorixEnablerPlugin>();
+            var plugin = (AlgoryxSimulationPlugin)Resolve<IAlgorixEnablerPlugin>();
             int initialized = 0;
             plugin.OnPluginInitialized += p => initialized++;
             plugin.Initialize(new IndicationMessageData(string.Empty, string.Empty));

@@ -25,16 +25,6 @@ namespace MojoSharp.SmartObjects
             methods[methodName] = code;
         }
 
-        public bool HasMethod(string methodName)
-        {
-            return methods.ContainsKey(methodName);
-        }
-
-        public bool IsRunning(string methodName)
-        {
-            return running.Contains(methodName);
-        }
-
         public void Execute(string methodName)
         {
             ByteCode code;

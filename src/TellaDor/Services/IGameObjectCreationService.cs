@@ -12,8 +12,6 @@ namespace TellaDor.Services
 
         GameObject Create(GameObject prefab);
 
-        void Spawn(GameObject prefab, Action<GameObject> onLoad);
-
         void NetCreate(GameObject prefab, Action<GameObject> onNetSpawn);
     }
 }

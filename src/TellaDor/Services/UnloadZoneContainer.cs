@@ -24,12 +24,5 @@ namespace TellaDor.Services
         {
             volume += addedVolume;
         }
-
-        public void Unload()
-        {
-            float unloaded = volume;
-            volume = 0f;
-            OnUnloaded?.Invoke(transform.position - transform.forward * size.z, unloaded, cargoType);
-        }
     }
 }

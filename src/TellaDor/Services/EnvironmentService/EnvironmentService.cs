@@ -132,12 +132,6 @@ namespace TellaDor.Services.EnvironmentService
             Apply();
         }
 
-        public void ChangeModifierEvent(EnvironmentParams.TModifier modifier, bool enabled)
-        {
-            _configuration.CurrentModifierEventsState[modifier] = enabled;
-            Apply();
-        }
-
         /// <summary>
         /// A weather without intensities takes NONE, one with them its first when asked for another.
         /// </summary>

@@ -14,7 +14,5 @@ namespace TellaDor.Services.EnvironmentService
         void ChangeDaytime(EnvironmentParams.TDaytime daytime);
 
         void ChangeWeather(EnvironmentParams.TWeather weather, EnvironmentParams.TIntensity intensity);
-
-        void ChangeModifierEvent(EnvironmentParams.TModifier modifier, bool enabled);
     }
 }

@@ -7,8 +7,6 @@ namespace TellaDor.Services.Telemetry
     {
         float GetValue(TelemetryId id);
 
-        bool TryGetValue(TelemetryId id, out float value);
-
         bool ContainsId(TelemetryId id);
 
         bool ExistsTelemetryInfo();

@@ -5,8 +5,5 @@ namespace TellaDor.Services.TrainingManager
     /// </summary>
     public interface ITrainingManagerStepManager
     {
-        void Init(IExerciseConfiguration exerciseConfiguration);
-        void FinalizeInScene();
-        T GetStep<T>() where T : BaseTrainingManagerStep;
     }
 }

@@ -5,6 +5,5 @@ namespace TellaDor.Services.Orchestrator.Plugins.AlgorixPlugin
     /// </summary>
     public interface IAlgorixEnablerPlugin : IOrchestratorPlugin
     {
-        bool IsEnabled { get; }
     }
 }
