@@ -107,8 +107,8 @@ namespace TellaDor.HUD.Prefabs
             observer.gameObject.AddComponent<CanvasGroup>();
             observer.gears = GearText(observer, "Gear");
             observer.littleGear = GearText(observer, "LittleGear");
-            observer.velocity = new AbstractHComponentDescriptor.UnitsDisplay { ValueText = HudPrefabs.Child(observer, "Velocity").AddComponent<Text>() };
-            observer.rpm = new AbstractHComponentDescriptor.UnitsDisplay { ValueText = HudPrefabs.Child(observer, "RPM").AddComponent<Text>() };
+            observer.velocity = new AbstractHComponentDescriptor.UnitsDisplay { ValueText = HudPrefabs.Child(observer, "Velocity").AddComponent<TextMeshProUGUI>() };
+            observer.rpm = new AbstractHComponentDescriptor.UnitsDisplay { ValueText = HudPrefabs.Child(observer, "RPM").AddComponent<TextMeshProUGUI>() };
             observer.RetarderCanvas = HudPrefabs.Child(observer, "Retarder").AddComponent<CanvasGroup>();
             observer.RetarderText = observer.RetarderCanvas.gameObject.AddComponent<Text>();
 

@@ -29,7 +29,7 @@ namespace TellaDor.HUD.Prefabs
             HDES_IG_InstructorPanel panel = HudPrefabs.Child(parent.transform, "InstructorPanel").AddComponent<HDES_IG_InstructorPanel>();
             panel.gears = Gear(panel, "AutomaticGear");
             panel.littleGear = Gear(panel, "Gear");
-            panel.velocity = new AbstractHComponentDescriptor.UnitsDisplay { ValueText = HudPrefabs.Child(panel, "Velocity").AddComponent<Text>() };
+            panel.velocity = new AbstractHComponentDescriptor.UnitsDisplay { ValueText = HudPrefabs.Child(panel, "Velocity").AddComponent<TMPro.TextMeshProUGUI>() };
             panel.handBrake = HudPrefabs.Child(panel, "HandBrake").AddComponent<Image>();
         }
 

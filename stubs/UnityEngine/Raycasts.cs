@@ -61,7 +61,8 @@ namespace UnityEngine
 
         /// <summary>
         /// The nearest enabled collider on a layer of the mask whose world bounds the ray enters
-        /// within maxDistance; a collider that holds the ray's origin is not hit.
+        /// within maxDistance; a collider that holds the ray's origin is not hit, nor one the ray
+        /// only grazes, lying in the plane of a face.
         /// </summary>
         private static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask, bool ignoreTriggers)
         {
@@ -77,7 +78,7 @@ namespace UnityEngine
                 {
                     if (Mathf.Abs(dir[i]) < 1e-6f)
                     {
-                        miss = origin[i] < b.min[i] || origin[i] > b.max[i];
+                        miss = origin[i] <= b.min[i] || origin[i] >= b.max[i];
                         continue;
                     }
                     float t1 = (b.min[i] - origin[i]) / dir[i], t2 = (b.max[i] - origin[i]) / dir[i];

@@ -32,6 +32,10 @@ namespace Zenject
 
         protected abstract IEnumerable<MonoBehaviour> SceneBehaviours();
 
+        /// <summary>
+        /// Installs, injects and initializes; an exception thrown by an initializable ends the
+        /// initialization and is logged, as the engine logs one thrown from a callback.
+        /// </summary>
         public void Run()
         {
             if (Container != null)
@@ -52,7 +56,14 @@ namespace Zenject
             _lateTickables = Container.ResolveLocal<ILateTickable>();
             _fixedTickables = Container.ResolveLocal<IFixedTickable>();
             _disposables = Container.ResolveLocal<IDisposable>();
-            initializables.ForEach(i => i.Initialize());
+            try
+            {
+                initializables.ForEach(i => i.Initialize());
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e);
+            }
         }
 
         public void Dispose()

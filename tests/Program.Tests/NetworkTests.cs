@@ -51,10 +51,19 @@ namespace Tests
             Assert.True(UnityEngine.SceneManagement.SceneManager.GetSceneByName("Urban_Core").isLoaded);
         }
 
-        [Fact]
-        public void ReplayFailsWithCode5WhenTheFileIsMissing()
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void ReplayFailsWithCode5WhenTheFileIsMissingOrEndsBeforeItsExercise(bool truncated)
         {
-            Assert.Throws<FileNotFoundException>(() => Start(Mode.Replay, "ReplayFilePath=/no/such.replay"));
+            string path = "/no/such.replay";
+            if (truncated)
+            {
+                path = ReplayFile("SCENARIO=Urban", "VEHICLE_TYPE=Car");
+                File.WriteAllBytes(path, File.ReadAllBytes(path).Take(10).ToArray());
+            }
+
+            Start(Mode.Replay, "ReplayFilePath=" + path);
 
             Assert.Equal(5, EngineLoop.ExitCode);
         }

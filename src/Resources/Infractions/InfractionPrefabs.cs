@@ -3,7 +3,8 @@ using TellaDor.Services.Infraction;
 using UnityEngine;
 
 /// <summary>
-/// An infraction detector's prefab: one GameObject with the detector and its id and category.
+/// An infraction detector's prefab: one GameObject with the detector, its id, category and the
+/// locution key of its message ("Locution_Infraction_&lt;id&gt;").
 /// </summary>
 public abstract class InfractionPrefab<T> : IResourceBuilder where T : InfractionMonobehaviour
 {
@@ -22,6 +23,7 @@ public abstract class InfractionPrefab<T> : IResourceBuilder where T : Infractio
         var detector = gameObject.AddComponent<T>();
         detector.id = _id;
         detector.category = _category;
+        detector.locutionKey = "Locution_Infraction_" + _id;
         return gameObject;
     }
 }

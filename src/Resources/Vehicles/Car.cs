@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using TellaDor.HUD;
 using TellaDor.Services.AWSCamera;
 using TellaDor.Services.Infraction;
@@ -83,9 +84,20 @@ public class CarStatisticsFilter : IResourceBuilder
 {
     public Object Build()
     {
-        return ProductStatisticsFilter.Create(StatisticId.GearNumberOfChanges, StatisticId.WrongGearShifts,
+        return Create(5);
+    }
+
+    /// <summary>
+    /// The gear shifts, the wrong ones and the time in reverse and in each gear up to maxGear (8 at most).
+    /// </summary>
+    public static Object Create(int maxGear)
+    {
+        var gearTimes = new[]
+        {
             StatisticId.GearBack1Time, StatisticId.Gear0Time, StatisticId.Gear1Time, StatisticId.Gear2Time, StatisticId.Gear3Time,
-            StatisticId.Gear4Time, StatisticId.Gear5Time);
+            StatisticId.Gear4Time, StatisticId.Gear5Time, StatisticId.Gear6Time, StatisticId.Gear7Time, StatisticId.Gear8Time
+        };
+        return ProductStatisticsFilter.Create(new[] { StatisticId.GearNumberOfChanges, StatisticId.WrongGearShifts }.Concat(gearTimes.Take(maxGear + 2)).ToArray());
     }
 }
 

@@ -39,7 +39,7 @@ namespace TellaDor.HUD
         [System.Serializable]
         public class UnitsDisplay
         {
-            public UnityEngine.UI.Text ValueText;
+            public TMPro.TextMeshProUGUI ValueText;
         }
 
         /// <summary>

@@ -40,7 +40,7 @@ namespace TellaDor.HUD
             _automaticGear = 0;
             _gear = 0;
             _velocity = 0f;
-            IsEngineRunning(new DataBusObject(DataBusKey.EngineRunning, false));
+            IsEngineRunning(new DataBusObject(DataBusKey.EngineRunning, GetValue(DataBusKey.EngineRunning, _isEngineRunning)));
             SetGear(new DataBusObject(DataBusKey.AutomaticGear, GetValue(DataBusKey.AutomaticGear, _automaticGear)));
             SetGear(new DataBusObject(DataBusKey.Gear, GetValue(DataBusKey.Gear, _gear)));
             SetHandBrake(new DataBusObject(DataBusKey.HandBrake, GetValue(DataBusKey.HandBrake, _isHandBrake)));

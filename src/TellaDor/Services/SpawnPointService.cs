@@ -1,17 +1,23 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using Zenject;
 
 namespace TellaDor.Services
 {
     /// <summary>
     /// The spawn points an exercise registers followed by the scene's; the current one starts at
-    /// the first and moves on to the next in turn.
+    /// the exercise's SPAWN_POINT (numbered from 1), else at the first, and moves on to the next in
+    /// turn.
     /// </summary>
     public class SpawnPointService : ISpawnPointService
     {
+        public const string SpawnPointParam = "SPAWN_POINT";
+
+        [Inject] private IContextService _context;
+
         private readonly List<SpawnPointDescriptor> registered = new List<SpawnPointDescriptor>();
-        private int current;
+        private int current = -1;
 
         private List<SpawnPointDescriptor> All
         {
@@ -20,7 +26,20 @@ namespace TellaDor.Services
 
         public SpawnPointDescriptor CurrentSpawnPoint
         {
-            get { return All.ElementAtOrDefault(current); }
+            get { return All.ElementAtOrDefault(Current); }
+        }
+
+        private int Current
+        {
+            get
+            {
+                string spawnPoint;
+                if (current < 0)
+                {
+                    current = _context.OriginalExerciseParameteres.TryGetValue(SpawnPointParam, out spawnPoint) ? int.Parse(spawnPoint) - 1 : 0;
+                }
+                return current;
+            }
         }
 
         public void RegisterTrainingManagerSpawnPoint(global::TrainingManager.TMSpawnPoint spawnPoint)
@@ -38,7 +57,7 @@ namespace TellaDor.Services
 
         public SpawnPointDescriptor NextSpawnPoint()
         {
-            current = (current + 1) % All.Count;
+            current = (Current + 1) % All.Count;
             return CurrentSpawnPoint;
         }
 

@@ -16,6 +16,18 @@ public class MiningTruck : IResourceBuilder
     }
 }
 
+/// <summary>
+/// The mining truck's statistics: the car's, with the time in each of its six gears.
+/// </summary>
+[ResourceAsset("Vehicles/MiningTruckStatisticsFilter")]
+public class MiningTruckStatisticsFilter : IResourceBuilder
+{
+    public Object Build()
+    {
+        return CarStatisticsFilter.Create(6);
+    }
+}
+
 [ResourceAsset("Vehicles/MiningTruckHudData")]
 public class MiningTruckHudData : IResourceBuilder
 {

@@ -18,6 +18,18 @@ public class Truck : IResourceBuilder
     }
 }
 
+/// <summary>
+/// The truck's statistics: the car's, with the time in each of its eight gears.
+/// </summary>
+[ResourceAsset("Vehicles/TruckStatisticsFilter")]
+public class TruckStatisticsFilter : IResourceBuilder
+{
+    public Object Build()
+    {
+        return CarStatisticsFilter.Create(8);
+    }
+}
+
 [ResourceAsset("Vehicles/TruckHudData")]
 public class TruckHudData : IResourceBuilder
 {

@@ -36,7 +36,7 @@ namespace TellaDor.Services.Replay
 
         /// <summary>
         /// Reads the exercise at the head of the file and keeps the file open at the first frame;
-        /// false when the file does not exist.
+        /// false when the file does not exist or ends before the exercise does.
         /// </summary>
         public bool ReadExerciseConfigurationAndKeepOpen(string filePath, out ReplayExercise replayExercise)
         {
@@ -47,7 +47,14 @@ namespace TellaDor.Services.Replay
             }
             _reader = new NetworkReader(File.ReadAllBytes(filePath));
             var exercise = new ExerciseParametersNetMessage();
-            exercise.Deserialize(_reader);
+            try
+            {
+                exercise.Deserialize(_reader);
+            }
+            catch (EndOfStreamException)
+            {
+                return false;
+            }
             replayExercise.exerciseConfiguration = exercise.ExerciseConfiguration;
             replayExercise.ExerciseParams = exercise.ExerciseParameters;
             Session = new SessionInfo
