@@ -51,7 +51,7 @@ namespace Tests
             Assert.Equal("x1", bar.counterInfraction.text);
             Assert.Equal("x1", bar.counterError.text);
             Assert.Equal(new[] { 1f, 0f, 0f, 0f }, bar.infractionBars.Select(b => b.canvasRenderer.GetAlpha()));
-            Assert.Equal(2, Messages(screen).Length);
+            Assert.Equal(new[] { "Aggressive driving", "Wrong gear shift" }, Messages(screen));
             HDES_IG_DriverLicensePanel license = screen.GetComponentInChildren<HDES_IG_DriverLicensePanel>();
             Assert.Equal("002/004", license.licensePoints.text);
             Assert.Equal(new[] { true, true, false, false }, license.bars.Select(b => b.activeSelf));

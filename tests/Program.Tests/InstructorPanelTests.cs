@@ -157,9 +157,29 @@ namespace Tests
             Assert.Matches("^<mspace=0.47em>[1-9][0-9]*</mspace>$", panel.velocity.ValueText.text);
         }
 
-        private void StartInstructorScreen(string intensity)
+        [Fact]
+        public void TheInstructorPanelOpenedWhileTheEngineRunsShowsTheGearAndSpeed()
         {
-            StartLoaded(Mode.Simulation, "SCENARIO=Circuit", "VEHICLE_TYPE=Car", "SESSION_TIME=60", intensity);
+            StartLoaded(Mode.Simulation, "SCENARIO=Circuit", "VEHICLE_TYPE=Car", "SESSION_TIME=60");
+            Press("Ignition");
+            PressKey(KeyCode.F2);
+            HDES_IG_InstructorPanel panel = GameObject.Find("InstructorScreen").GetComponentInChildren<HDES_IG_InstructorPanel>();
+
+            Assert.Equal(("N", "<mspace=0.47em>0</mspace>"), (panel.gears.Gear.text, panel.velocity.ValueText.text));
+        }
+
+        [Fact]
+        public void TheCarStartsAtTheExercisesSpawnPoint()
+        {
+            StartInstructorScreen("SPAWN_POINT=2");
+
+            Assert.Equal(new Vector3(0, 0, 50), ((VehicleInstance)Resolve<IVehicleService>().MainVehicle).transform.position);
+            Assert.Equal(new[] { "SpawnPoint2" }, On("Spawn"));
+        }
+
+        private void StartInstructorScreen(string parameter)
+        {
+            StartLoaded(Mode.Simulation, "SCENARIO=Circuit", "VEHICLE_TYPE=Car", "SESSION_TIME=60", parameter);
             Run(2);
             PressKey(KeyCode.F2);
             Assert.NotNull(GameObject.Find("InstructorScreen"));

@@ -63,6 +63,7 @@ namespace Tests
             Assert.False(slope.SlopeText.activeSelf);
             RunToFrame(22);
             Assert.Equal(("<mspace=0.47em>030</mspace>", "<mspace=0.47em>2500</mspace>"), (observer.velocity.ValueText.text, observer.rpm.ValueText.text));
+            Assert.Contains("  030\n  2500\n", UnityEngine.UI.UIRenderer.Render());
             Assert.Equal((true, "5%"), (slope.SlopeText.activeSelf, slope.SlopeText.GetComponent<UnityEngine.UI.Text>().text));
             Assert.Equal(0f, observer.RetarderCanvas.alpha);
         }

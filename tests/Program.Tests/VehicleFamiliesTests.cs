@@ -13,9 +13,9 @@ namespace Tests
 {
     public class VehicleFamiliesTests : EngineTest
     {
-        private T Load<T>(string vehicle) where T : AbstractHComponentDescriptor
+        private T Load<T>(string vehicle, string scenario = "Circuit") where T : AbstractHComponentDescriptor
         {
-            Start(Mode.Debug, "SCENARIO=Circuit", "VEHICLE_TYPE=" + vehicle, "SESSION_TIME=90");
+            Start(Mode.Debug, "SCENARIO=" + scenario, "VEHICLE_TYPE=" + vehicle, "SESSION_TIME=90");
             RunUntil(() => Object.FindObjectOfType<T>() != null);
             Run(5);
             return Object.FindObjectOfType<T>();
@@ -53,6 +53,17 @@ namespace Tests
             Set("Clutch", 1f, 2);
             Press("GearUp");
             Assert.Equal("2", gear.BigGears.Gear.text);
+        }
+
+        [Fact]
+        public void TheTrucksBrakeAssistantStaysGreenOnTheQuarrysFlatGround()
+        {
+            HDES_BrakeAssistant brakeAssistant = Load<HDES_BrakeAssistant>("Truck", "Quarry");
+
+            StartInFirst();
+            Set("Throttle", 1f, 120);
+
+            Assert.Equal(brakeAssistant.GreenColor, brakeAssistant.BrakeAssistant.color);
         }
 
         [Fact]

@@ -58,6 +58,7 @@ namespace Tests
             Config = new[] { "Configuration_Autocalibrate_VR=1" };
             Start(Mode.Debug, "SCENARIO=Circuit", "VEHICLE_TYPE=Car");
             RunUntil(() => GameObject.Find("AcceptButton") != null);
+            Assert.DoesNotContain("locution_", UnityEngine.UI.UIRenderer.Render());
             var vr = Resolve<ISceneVRService>();
             int recentred = InputTracking.recenterCount;
             Run(5);
