@@ -43,8 +43,9 @@ namespace TellaDor.HUD.Prefabs
     /// <summary>
     /// The instructor's events panel: the traffic intensity, environment and user behaviour toggles,
     /// each sending its PI action, the obstacle distance, the traffic events, the vehicle's
-    /// telemetry, and the failures and spawn points in a
-    /// simulation or the camera buttons in a replay and on the instructor's station.
+    /// telemetry, the failures, camera stream and spawn points of a live session (a simulation,
+    /// or one the instructor's station joined) and the camera buttons where the instructor's
+    /// cameras run (a replay, the instructor's station).
     /// </summary>
     [ResourceAsset("InstructorEventsPanel")]
     public class InstructorEventsPanelPrefab : IResourceBuilder
@@ -98,7 +99,10 @@ namespace TellaDor.HUD.Prefabs
             if (modes.IsReplayMode() || modes.IsInstructorMode())
             {
                 Cameras(panel);
-                return panel;
+                if (!modes.IsInstructorMode() || !ProjectContext.Instance.Container.Resolve<INetworkService>().IsConnected())
+                {
+                    return panel;
+                }
             }
             Failures(panel);
             CamStreamingAndBrowser(panel);

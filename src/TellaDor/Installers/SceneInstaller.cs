@@ -59,7 +59,7 @@ namespace TellaDor.Installers
         private static readonly Dictionary<Mode, List<Type>> ServicesByMode = new Dictionary<Mode, List<Type>>
         {
             { Mode.Simulation, new List<Type> { typeof(ISceneryService), typeof(IDataBusService), typeof(ISceneGUIService), typeof(IVehicleService), typeof(ISceneAudioService), typeof(IAWSCameraService), typeof(ISceneVRService), typeof(IEnvironmentService), typeof(IVegetationService), typeof(IGameObjectCreationService), typeof(IMiniMapService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IMiningOperationsService), typeof(IInfractionService), typeof(IStatisticService), typeof(IVehicleSpawnerService) } },
-            { Mode.Replay, new List<Type> { typeof(IDataBusService), typeof(ISceneGUIService), typeof(IVehicleService), typeof(IAWSCameraService), typeof(ITelemetryService) } },
+            { Mode.Replay, new List<Type> { typeof(IDataBusService), typeof(ISceneGUIService), typeof(IVehicleService), typeof(IAWSCameraService), typeof(IEnvironmentService), typeof(ITelemetryService) } },
             { Mode.TrainingManager, new List<Type> { typeof(ISceneryService), typeof(IDataBusService), typeof(ISceneGUIService), typeof(IVehicleService), typeof(ISceneAudioService), typeof(IAWSCameraService), typeof(ISceneVRService), typeof(IEnvironmentService), typeof(IVegetationService), typeof(IGameObjectCreationService), typeof(IMiniMapService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IInfractionService), typeof(IStatisticService), typeof(ITrainingManagerSceneService), typeof(IVehicleSpawnerService) } },
             { Mode.Debug, new List<Type> { typeof(ISceneryService), typeof(IDataBusService), typeof(ISceneGUIService), typeof(IVehicleService), typeof(ISceneAudioService), typeof(IAWSCameraService), typeof(ISceneVRService), typeof(IEnvironmentService), typeof(IVegetationService), typeof(IGameObjectCreationService), typeof(IMiniMapService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService), typeof(IMiningOperationsService), typeof(IInfractionService), typeof(IStatisticService) } }
         };
@@ -87,13 +87,13 @@ namespace TellaDor.Installers
             var editor = _simulatorModes.IsTrainingManagerMode();
             var joined = _simulatorModes.IsInstructorMode() && _networkService.IsConnected();
             var plugins = joined ? PluginsByMode[mode].Prepend(typeof(INetInitializeFirstStepPlugin)).ToList() : PluginsByMode[mode];
-            var services = joined ? ServicesByMode[mode].Append(typeof(IEnvironmentService)).ToList() : ServicesByMode[mode];
+            var services = ServicesByMode[mode];
             Container.BindInstance(editor ? TrainingManagerEditorInstaller.Plugins : plugins).WithId("orchestratorPlugins");
             Container.BindInstance(editor ? TrainingManagerEditorInstaller.Services(services) : services).WithId("initializationOrder");
             Container.BindInstance(testParameters.ToDictionary(p => p.key, p => p.value)).WithId("testParameters");
             Container.Bind<IHUDMessage>().FromInstance(new IndicationMessageData(string.Empty, string.Empty)).AsSingle();
             Container.BindInterfacesAndSelfTo<GlobalOrchestratorFromList>().AsSingle();
-            if (mode != Mode.Replay)
+            if (mode != Mode.Replay || joined)
             {
                 Container.Bind<ISpawnPointService>().To<SpawnPointService>().AsSingle();
                 Container.BindInterfacesTo<VehicleSpawnerService>().AsSingle();
@@ -161,11 +161,8 @@ namespace TellaDor.Installers
                 Container.Inject(vehicleInstaller);
                 vehicleInstaller.InstallBindings();
             }
-            if (mode != Mode.Replay || joined)
-            {
-                Container.Bind(typeof(TellaDor.Services.Passengers.PassengersService).GetInterfaces().Where(i => i != typeof(IPassengersService) || CarriesPassengers()).ToArray())
-                    .To<TellaDor.Services.Passengers.PassengersService>().AsSingle();
-            }
+            Container.Bind(typeof(TellaDor.Services.Passengers.PassengersService).GetInterfaces().Where(i => i != typeof(IPassengersService) || CarriesPassengers()).ToArray())
+                .To<TellaDor.Services.Passengers.PassengersService>().AsSingle();
             Container.BindInterfacesTo<SceneVRService>().AsSingle();
             if (_simulatorModes.IsSimulationMode())
             {

@@ -23,6 +23,8 @@ namespace TellaDor.Services
         [Inject] private IVehicleDatabaseService _vehicleDatabase;
         [Inject] private TellaDor.ZMS.IEventHUB _eventHub;
         [Inject] private TellaDor.SimulatorModes.ISimulatorModes _simulatorModes;
+        [Inject] private INetworkService _networkService;
+        [Inject] private INetworkMessageService _networkMessageService;
 
         private VehicleInstance _vehicle;
         private UserVehicleHelper _staticInfo;
@@ -75,6 +77,7 @@ namespace TellaDor.Services
             OnCompletedSpawn?.Invoke();
             _spawnAtTransform.Listen(SpawnAt);
             _spawnAtPosition.Listen(SpawnAt);
+            _networkMessageService.RegisterServerMessageHandler(NetMessageType.PI_SPAWN_POSITION, SpawnAt);
             IsServiceReady = true;
             _onVehicleReady?.Invoke();
             _onVehicleReady = null;
@@ -108,11 +111,23 @@ namespace TellaDor.Services
             SpawnAt(spawnPoint.position, spawnPoint.rotation);
         }
 
+        private void SpawnAt(UnityEngine.Networking.NetworkMessage message)
+        {
+            var spawn = message.ReadMessage<TellaDor.Services.Network.Messages.PISpawnPositionNetMessage>();
+            SpawnAt(spawn.position, spawn.rotation);
+        }
+
         /// <summary>
-        /// Places the main vehicle where a spawn is requested, as a new spawn.
+        /// Places the main vehicle where a spawn is requested, as a new spawn; an instructor's
+        /// station that joined a session asks the simulator to place its vehicle there.
         /// </summary>
         private void SpawnAt(Vector3 position, Quaternion rotation)
         {
+            if (_simulatorModes.IsInstructorMode() && _networkService.IsConnected())
+            {
+                _networkMessageService.ClientSendMessageToServer(NetMessageType.PI_SPAWN_POSITION, new TellaDor.Services.Network.Messages.PISpawnPositionNetMessage(position, rotation));
+                return;
+            }
             IsSpawning = true;
             _vehicle.transform.SetPositionAndRotation(position, rotation);
             Debug.Log(ServiceName + ": main vehicle spawned at " + position);
@@ -124,6 +139,7 @@ namespace TellaDor.Services
         {
             _spawnAtTransform.Unlisten(SpawnAt);
             _spawnAtPosition.Unlisten(SpawnAt);
+            _networkMessageService.UnRegisterServerMessageHandler(NetMessageType.PI_SPAWN_POSITION);
             if (ObjectUtil.IsNotNull(_vehicle))
             {
                 Destroy(_vehicle.gameObject);

@@ -13,8 +13,9 @@ namespace TellaDor.Services.EnvironmentService
     /// "WEATHER", "WEATHER_INTENSITY", "WIND_INTENSITY", "WIND_DIRECTION" and "MODIFIERS", a
     /// comma-separated list of events) and has its modifier managers apply them, and its bridges
     /// take them to the scene's systems (the sky) that follow the main vehicle; every change applies
-    /// them again and is announced, by the simulator hosting the session to the instructor's
-    /// stations too, whose environment takes it.
+    /// them again, is kept in the context's parameters in force (which a station that joins
+    /// later is given) and is announced, by the simulator hosting the session to the
+    /// instructor's stations too, whose environment takes it.
     /// </summary>
     public class EnvironmentService : MonoService, IEnvironmentService
     {
@@ -152,6 +153,9 @@ namespace TellaDor.Services.EnvironmentService
             _configuration.Applied.Clear();
             _configuration.Applied.AddRange(_modifiersManagers.Where(m => m.IsApplied(_configuration)).Select(m => m.CreateModifier()));
             Debug.Log($"Environment: {_configuration.CurrentDaytime} {_configuration.CurrentWeather} {_configuration.CurrentIntensity}, modifiers {string.Join(",", _configuration.Applied.Select(m => m.ConfigurationId))}");
+            _contextService.ModifiedExerciseParameteres["DAYTIME"] = _configuration.CurrentDaytime.ToString();
+            _contextService.ModifiedExerciseParameteres["WEATHER"] = _configuration.CurrentWeather.ToString();
+            _contextService.ModifiedExerciseParameteres["WEATHER_INTENSITY"] = _configuration.CurrentIntensity.ToString();
             _bridges.Where(b => b.IsBridgeReady).ToList().ForEach(ApplyTo);
             OnEnvConfiguration?.Invoke(_configuration);
             if (_networkService.IsHost())

@@ -53,15 +53,15 @@ namespace TellaDor.Services.HttpServices
             var listener = _listener;
             new Thread(() =>
             {
-                try
+                while (listener.IsListening)
                 {
-                    while (listener.IsListening)
+                    try
                     {
                         Respond(listener.GetContext());
                     }
-                }
-                catch (Exception)
-                {
+                    catch (Exception)
+                    {
+                    }
                 }
             }) { IsBackground = true }.Start();
             Debug.Log(string.Format("SimulatorFileServer serves session {0} and the replays of {1} on {2}", Session.SerialNumber, _folder, Url(address, port, string.Empty)));
@@ -92,21 +92,30 @@ namespace TellaDor.Services.HttpServices
             string path = context.Request.Url.AbsolutePath.Trim('/');
             byte[] body = null;
             string contentType = "application/json";
-            if (path == SessionPath)
+            int notFound = 404;
+            try
             {
-                body = Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(Session));
+                if (path == SessionPath)
+                {
+                    body = Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(Session));
+                }
+                else if (path == ReplaysPath)
+                {
+                    body = Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(Replays()));
+                }
+                else if (path.StartsWith(ReplaysPath + "/"))
+                {
+                    string file = Path.Combine(_folder, Path.GetFileName(path.Substring(ReplaysPath.Length + 1)));
+                    body = File.Exists(file) ? File.ReadAllBytes(file) : null;
+                    contentType = "application/octet-stream";
+                }
             }
-            else if (path == ReplaysPath)
+            catch (Exception e)
             {
-                body = Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(Replays()));
+                Debug.LogError(string.Format("SimulatorFileServer cannot answer {0}: {1}", path, e.Message));
+                notFound = 500;
             }
-            else if (path.StartsWith(ReplaysPath + "/"))
-            {
-                string file = Path.Combine(_folder, Path.GetFileName(path.Substring(ReplaysPath.Length + 1)));
-                body = File.Exists(file) ? File.ReadAllBytes(file) : null;
-                contentType = "application/octet-stream";
-            }
-            context.Response.StatusCode = body == null ? 404 : 200;
+            context.Response.StatusCode = body == null ? notFound : 200;
             context.Response.ContentType = contentType;
             if (body != null)
             {

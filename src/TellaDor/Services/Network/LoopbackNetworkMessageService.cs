@@ -11,9 +11,9 @@ using Zenject;
 /// <summary>
 /// Single-seat network: this simulator is its own server and only client. A message is written to
 /// bytes and read back by the handlers registered on the other side. The server answers a
-/// configuration request with the exercise of the context. A simulator can also listen for the
-/// stations of other processes, and an instructor's station join the simulator of another
-/// process: then messages go over the network too.
+/// configuration request with the exercise of the context and its parameters in force. A
+/// simulator can also listen for the stations of other processes, and an instructor's station
+/// join the simulator of another process: then messages go over the network too.
 /// </summary>
 public class LoopbackNetworkMessageService : INetworkMessageService
 {
@@ -33,7 +33,7 @@ public class LoopbackNetworkMessageService : INetworkMessageService
         RegisterServerMessageHandler(NetMessageType.CONFIGURATION, message => ServerSendMessageToClient(message.conn,
             NetMessageType.EXERCISE_PARAMETERS, new ExerciseParametersNetMessage(
                 _context.CurrentExerciseConfiguration ?? new ExerciseConfiguration(new ExerciseTemplate()),
-                _context.OriginalExerciseParameteres)));
+                _context.ModifiedExerciseParameteres)));
         RegisterClientMessageHandler<ExerciseParametersNetMessage>(NetMessageType.EXERCISE_PARAMETERS, message =>
         {
             _exercise = (ExerciseParametersNetMessage)message;
