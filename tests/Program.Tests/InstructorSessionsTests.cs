@@ -33,15 +33,18 @@ namespace Tests
             return port;
         }
 
+        private string _folder;
+
         /// <summary>
-        /// A simulator's file server with a Circuit replay in its folder, and the station started
-        /// to ask it.
+        /// A simulator's file server with a Circuit and a truck replay in its folder, and the
+        /// station started to ask it.
         /// </summary>
         private SimulatorFileServer HostSessionAndStartStation(int networkPort = 7777, string addresses = "127.0.0.1")
         {
             int port = FreePort();
-            string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "Replays" + port)).FullName;
+            string folder = _folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "Replays" + port)).FullName;
             File.Copy(ReplayFile("SCENARIO=Circuit", "VEHICLE_TYPE=Car", "SESSION_TIME=60"), Path.Combine(folder, "Circuit.replay"), true);
+            File.Copy(ReplayFile("SCENARIO=Urban", "VEHICLE_TYPE=Truck", "SESSION_TIME=60"), Path.Combine(folder, "Truck.replay"), true);
             var session = new SimulatorNetSession { SerialNumber = "ST-0001", Address = "127.0.0.1", Port = networkPort, Status = SimulatorStatus.Simulation.ToString() };
             session.Student.Name = "ana";
             var server = new SimulatorFileServer(folder, session);
@@ -85,6 +88,7 @@ namespace Tests
                 RunUntil(() => GameObject.Find("LoadCircuit") != null);
                 Assert.Equal("Circuit", Text("SceneCircuit"));
                 Assert.Equal("Car", Text("VehicleCircuit"));
+                Assert.Equal(("Urban", "Truck"), (Text("SceneTruck"), Text("VehicleTruck")));
 
                 Run(1);
                 EventSystem.current.Click("LoadCircuit");
@@ -93,6 +97,19 @@ namespace Tests
                 Assert.Equal(Path.Combine(RemoteFileService.DownloadsFolder, "Circuit.replay"), context.GetVariableValue<string>("ReplayFilePath"));
                 Assert.True(File.Exists(context.GetVariableValue<string>("ReplayFilePath")));
                 Assert.Equal("Circuit", context.ModifiedExerciseParameteres["SCENARIO"]);
+            }
+        }
+
+        [Fact]
+        public void AnUnreadableReplayFailsTheListsAnswerAndTheServerGoesOnAnswering()
+        {
+            using (HostSessionAndStartStation())
+            {
+                File.WriteAllBytes(Path.Combine(_folder, "Broken.replay"), new byte[0]);
+                var remote = ProjectContext.Instance.Container.Resolve<IRemoteFileService>();
+
+                Assert.Empty(remote.GetReplays("127.0.0.1"));
+                Assert.Equal("ST-0001", remote.FindSessions().Single().SerialNumber);
             }
         }
 
@@ -125,6 +142,20 @@ namespace Tests
             RunUntil(() => car.IsWorking(), 100);
         }
 
+        [Fact]
+        public void AStationThatAsksAfterAnEnvironmentChangeIsGivenTheEnvironmentInForce()
+        {
+            StartLoaded(Mode.Simulation, "SCENARIO=Circuit", "VEHICLE_TYPE=Car", "SESSION_TIME=60", "WEATHER=CLOUDY", "DAYTIME=DAWN");
+            var network = Resolve<INetworkMessageService>();
+            network.ClientSendMessageToServer(NetMessageType.PI_EVENT, new PIEventNetMessage(RewiredActions.Of(EnvironmentParams.TWeather.ICY)));
+            RunUntil(() => Resolve<IEnvironmentService>().EnvironmentConfig.CurrentWeather == EnvironmentParams.TWeather.ICY);
+
+            Dictionary<string, string> told = null;
+            network.RegisterClientMessageHandler<ExerciseParametersNetMessage>(NetMessageType.EXERCISE_PARAMETERS, message => told = ((ExerciseParametersNetMessage)message).ExerciseParameters);
+            network.ClientSendMessageToServer(NetMessageType.CONFIGURATION);
+            Assert.Equal(("DAWN", "ICY", "NONE"), (told["DAYTIME"], told["WEATHER"], told["WEATHER_INTENSITY"]));
+        }
+
         /// <summary>
         /// A simulator's file server tells its session on its menu until the exercise's network
         /// objects are spawned.
@@ -150,8 +181,9 @@ namespace Tests
 
         /// <summary>
         /// The station serves the session it lists (the exercise of its context, the PI events
-        /// it takes), joins it and opens the exercise on its instructor screen, with the
-        /// exercise's environment and the bus's passengers, and takes what the simulator tells.
+        /// and spawns it takes), joins it and opens the exercise on its instructor screen, with
+        /// the exercise's environment, the bus's passengers, the failures and spawn points, and
+        /// takes what the simulator tells.
         /// </summary>
         [Fact]
         public void AStationThatJoinsABusSessionOpensItsExerciseOnTheInstructorScreenWhoseTogglesSendTheirPIEvents()
@@ -187,6 +219,14 @@ namespace Tests
                 told.Deserialize(new NetworkReader(writer.ToArray()));
                 network.ServerSendMessageToOthers(NetMessageType.ENVIRONMENT_CONFIGURATION, told);
                 RunUntil(() => On().SequenceEqual(new[] { "DaytimeDawn", "Difficult", "IntensityHigh", "WeatherRainy" }));
+
+                Assert.NotNull(GameObject.Find("CameraFree"));
+                EventSystem.current.Click("BreakdownEngineFailure");
+                RunUntil(() => received == RewiredActions.Of(VehicleDynamics.Breakdown.Id.EngineFailure));
+                Vector3 spawn = Vector3.one;
+                network.RegisterServerMessageHandler(NetMessageType.PI_SPAWN_POSITION, message => spawn = message.ReadMessage<PISpawnPositionNetMessage>().position);
+                EventSystem.current.Click("SpawnPoint2");
+                RunUntil(() => spawn == new Vector3(0, 0, 50));
             }
         }
 

@@ -52,6 +52,28 @@ namespace Tests
         }
 
         [Fact]
+        public void AReplayShowsItsExercisesWeatherAndDaytimeAndKeepsOnlyItsCameras()
+        {
+            StartInstructorScreen(Mode.Replay, "ReplayFilePath=" + ReplayFile("SCENARIO=Circuit", "VEHICLE_TYPE=Car", "SESSION_TIME=60", "WEATHER=SNOW", "WEATHER_INTENSITY=HIGH", "DAYTIME=NIGHT"));
+
+            Assert.True(IsOn("WeatherSnow") && IsOn("DaytimeNight") && IsOn("IntensityHigh"));
+            Assert.Equal("SNOW HIGH", EnviroSkyMgr.instance.currentWeatherPreset.Name);
+            Assert.NotNull(GameObject.Find("CameraFree"));
+            Assert.Null(GameObject.Find("BreakdownEngineFailure"));
+            Assert.Null(GameObject.Find("CamStreaming"));
+        }
+
+        [Fact]
+        public void ABusReplaysInstructorScreenHasItsPassengersRequests()
+        {
+            StartInstructorScreen(Mode.Replay, "ReplayFilePath=" + ReplayFile("SCENARIO=Circuit", "VEHICLE_TYPE=Bus", "SESSION_TIME=60"));
+
+            Click("StopRequestCommon");
+            Assert.True(IsOn("StopRequestCommon"));
+            Assert.False(GameObject.Find("StopRequestCommon").GetComponent<TellaDor.HUD.HCOM_PI_Value>().enabled);
+        }
+
+        [Fact]
         public void TheCameraButtonsMoveTheInstructorsCameraTheCloneViewMovesBothAndTheObserversButtonEndsIt()
         {
             StartInstructorScreen(Mode.Replay, "ReplayFilePath=" + ReplayFile("SCENARIO=Circuit", "VEHICLE_TYPE=Car", "SESSION_TIME=60"));

@@ -49,21 +49,21 @@ namespace Tests
         }
 
         [Fact]
-        public void TheObserversPanelsOfTheShippedUrbanReplayFollowItsTelemetryTheSlopeSignFromThreePercent()
+        public void TheObserversPanelsOfTheShippedUrbanReplayFollowItsShippedTelemetryTheSlopeSignFromThreePercent()
         {
             Start(Mode.Replay, "ReplayFilePath=" + Path.Combine(Application.streamingAssetsPath, "Replays", "Urban.replay"),
-                "TelemetryFilePath=" + Path.Combine(AppContext.BaseDirectory, "Data", "Telemetry.csv"));
+                "TelemetryFilePath=" + Path.Combine(Application.streamingAssetsPath, "Replays", "Urban.csv"));
             RunUntil(() => UnityEngine.Object.FindObjectOfType<TellaDor.HUD.HDES_IG_ObserverPanel>() != null && Resolve<ITelemetryService>().IsServiceReady);
             var observer = UnityEngine.Object.FindObjectOfType<TellaDor.HUD.HDES_IG_ObserverPanel>();
             var slope = UnityEngine.Object.FindObjectOfType<TellaDor.HUD.HDES_IG_PO_SlopePanel>();
 
             RunToFrame(14);
-            Assert.Equal(("N", "2", "<mspace=0.47em>014</mspace>", "<mspace=0.47em>1700</mspace>"),
+            Assert.Equal(("N", "2", "<mspace=0.47em>014</mspace>", "<mspace=0.47em>1740</mspace>"),
                 (observer.gears.Gear.text, observer.littleGear.Gear.text, observer.velocity.ValueText.text, observer.rpm.ValueText.text));
             Assert.False(slope.SlopeText.activeSelf);
             RunToFrame(22);
-            Assert.Equal(("<mspace=0.47em>030</mspace>", "<mspace=0.47em>2500</mspace>"), (observer.velocity.ValueText.text, observer.rpm.ValueText.text));
-            Assert.Equal((true, "5%"), (slope.SlopeText.activeSelf, slope.SlopeText.GetComponent<UnityEngine.UI.Text>().text));
+            Assert.Equal(("<mspace=0.47em>025</mspace>", "<mspace=0.47em>2300</mspace>"), (observer.velocity.ValueText.text, observer.rpm.ValueText.text));
+            Assert.Equal((true, "6%"), (slope.SlopeText.activeSelf, slope.SlopeText.GetComponent<UnityEngine.UI.Text>().text));
             Assert.Equal(0f, observer.RetarderCanvas.alpha);
         }
 

@@ -32,8 +32,8 @@ namespace TellaDor.Installers
     /// <summary>
     /// Binds what the exercise scene runs on: the orchestrator with the plugin list of the mode,
     /// the plugins, and the scene services in the order they start; the instructor's station runs
-    /// its exercise as a replay, and one that joined a session the exercise it asks the simulator
-    /// for, with its environment and its bus passengers.
+    /// its exercise as a replay (with the exercise's environment and the bus passengers), and one
+    /// that joined a session the exercise it asks the simulator for, with its spawn points.
     /// </summary>
     public class SceneInstaller : MonoInstaller
     {
