@@ -29,6 +29,7 @@ public static class Program
         var input = new Dictionary<int, List<Action>>();
         int frames = 300;
         bool menu = false, editor = false;
+        var tracked = new Dictionary<string, string>();
         for (int i = 0; i < args.Length; i++)
         {
             switch (args[i])
@@ -107,6 +108,9 @@ public static class Program
                 case "--config":
                     config.Add(ToParam(args[++i]));
                     break;
+                case "--track":
+                    tracked[args[++i]] = null;
+                    break;
                 case "--type":
                     var text = args[i + 2];
                     At(input, int.Parse(args[++i]), () => Input.SetInputString(text));
@@ -147,6 +151,7 @@ public static class Program
         {
             EngineLoop.Step();
             UIRenderer.Draw();
+            Track(tracked);
         }
         scene.Dispose();
         foreach (var loaded in UnityEngine.Object.FindObjectsOfType<SceneContext>())
@@ -155,6 +160,23 @@ public static class Program
         }
         ProjectContext.Instance.Dispose();
         return EngineLoop.ExitCode;
+    }
+
+    /// <summary>
+    /// Prints where each tracked object is, whenever that changes.
+    /// </summary>
+    private static void Track(Dictionary<string, string> tracked)
+    {
+        foreach (var name in tracked.Keys.ToList())
+        {
+            var go = GameObject.Find(name);
+            var place = go == null ? null : go.transform.position.ToString();
+            if (place != null && place != tracked[name])
+            {
+                Console.WriteLine(name + " at " + place);
+            }
+            tracked[name] = place;
+        }
     }
 
     /// <summary>

@@ -11,6 +11,7 @@ namespace VehicleFactory
     public class VehicleFactoryService : IVehicleFactoryService, IVehicleFactory
     {
         [Inject] private IContextService _context;
+        [Inject] private DiContainer _container;
 
         public IVehicleFactory MotorVehicleFactory => this;
 
@@ -24,9 +25,17 @@ namespace VehicleFactory
             return ObjectUtil.IsNull(lights) ? null : lights.GetComponent<VehicleLightsDescriptor>();
         }
 
+        /// <summary>
+        /// The pivots, injected: they follow the vehicle's graphic on the network.
+        /// </summary>
         public GameObject IntantiateExternalCameraPivots()
         {
-            return Instantiate("ExternalCameras");
+            var pivots = Instantiate("ExternalCameras");
+            if (ObjectUtil.IsNotNull(pivots))
+            {
+                _container.InjectGameObject(pivots);
+            }
+            return pivots;
         }
 
         private GameObject Instantiate(string part)

@@ -1,9 +1,9 @@
-// Stand-in for UnityEngine.Networking (UNet): the networked behaviour base and the command/RPC attributes; in the loopback session a command and an RPC run where they are called.
+// Stand-in for UnityEngine.Networking (UNet): the networked behaviour base, the command/RPC attributes (a command and an RPC run where they are called) and the network transform of a child.
 using System;
 
 namespace UnityEngine.Networking
 {
-    public class NetworkBehaviour : MonoBehaviour
+    public partial class NetworkBehaviour : MonoBehaviour
     {
         /// <summary>
         /// Whether this peer owns the object's state: the identity's, or this peer when the object has no identity.
@@ -87,11 +87,43 @@ namespace UnityEngine.Networking
     }
 
     /// <summary>
-    /// Sends a child's transform through its parent's network object.
+    /// Sends a child's transform through its parent's network object: the server marks it changed
+    /// when the child moved, and the clients place the child where it was sent.
     /// </summary>
     public class NetworkTransformChild : NetworkBehaviour
     {
         public Transform target;
         public bool syncRotation;
+        private Vector3 _sentPosition;
+        private Quaternion _sentRotation;
+
+        private void FixedUpdate()
+        {
+            if (isServer && (target.localPosition != _sentPosition || target.localRotation != _sentRotation))
+            {
+                SetDirtyBit(1);
+            }
+        }
+
+        public override bool OnSerialize(NetworkWriter writer, bool initialState)
+        {
+            _sentPosition = target.localPosition;
+            _sentRotation = target.localRotation;
+            writer.Write(_sentPosition);
+            if (syncRotation)
+            {
+                writer.Write(_sentRotation);
+            }
+            return true;
+        }
+
+        public override void OnDeserialize(NetworkReader reader, bool initialState)
+        {
+            target.localPosition = reader.ReadVector3();
+            if (syncRotation)
+            {
+                target.localRotation = reader.ReadQuaternion();
+            }
+        }
     }
 }

@@ -50,6 +50,7 @@ namespace UnityEngine.Networking
             NetworkIdentity identity = go.GetComponent<NetworkIdentity>();
             identity.netId = new NetworkInstanceId { Value = ++_nextId };
             ClientScene.objects[identity.netId.Value] = go;
+            SendToReady(SystemMsgType.ObjectSpawn, SpawnMessage(identity));
         }
 
         public static void Destroy(GameObject go)
@@ -59,7 +60,7 @@ namespace UnityEngine.Networking
         }
     }
 
-    public static class ClientScene
+    public static partial class ClientScene
     {
         internal static readonly Dictionary<uint, GameObject> objects = new Dictionary<uint, GameObject>();
         /// <summary>
@@ -67,9 +68,13 @@ namespace UnityEngine.Networking
         /// </summary>
         public static NetworkConnection readyConnection;
 
+        /// <summary>
+        /// A connection to a server of another process tells the server this client is ready.
+        /// </summary>
         public static bool Ready(NetworkConnection conn)
         {
             readyConnection = conn;
+            (conn as RemoteNetworkConnection)?.Send(SystemMsgType.Ready, null);
             return true;
         }
 

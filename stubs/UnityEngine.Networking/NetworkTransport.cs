@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Networking's transport between processes: a server listening on an address and port, clients connecting to it, and messages (type and bytes) carried over TCP and handled on the frame loop.
+// Stand-in for UnityEngine.Networking's transport between processes: a server listening on an address and port, clients connecting to it, and messages (type and bytes) carried over TCP and handled on the frame loop, after which the server sends its objects' changed state.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -86,7 +86,7 @@ namespace UnityEngine.Networking
         private void Handle(Dictionary<short, NetworkMessageDelegate> handlers, short type, byte[] bytes)
         {
             NetworkMessageDelegate handler;
-            if (handlers.TryGetValue(type, out handler))
+            if (SystemMsgType.Handlers.TryGetValue(type, out handler) || handlers.TryGetValue(type, out handler))
             {
                 handler(new NetworkMessage { conn = this, reader = new NetworkReader(bytes) });
             }
@@ -112,6 +112,7 @@ namespace UnityEngine.Networking
                     {
                         received();
                     }
+                    NetworkServer.SendDirtyStates();
                 };
                 EngineLoop.Resetting += () =>
                 {
@@ -190,6 +191,7 @@ namespace UnityEngine.Networking
             s_Listener = null;
             remoteConnections.ForEach(c => c.Disconnect());
             remoteConnections.Clear();
+            s_ReadyConnections.Clear();
             s_Handlers.Clear();
         }
     }
@@ -207,6 +209,8 @@ namespace UnityEngine.Networking
         private RemoteNetworkConnection _connection;
 
         public bool isConnected => _connection != null && _connection.isConnected;
+
+        public NetworkConnection connection => _connection;
 
         public void RegisterHandler(short msgType, NetworkMessageDelegate handler)
         {
@@ -246,6 +250,7 @@ namespace UnityEngine.Networking
         public static void ShutdownAll()
         {
             allClients.ToList().ForEach(c => c.Disconnect());
+            ClientScene.ClearSpawners();
         }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine: Resources, loading assets from builders that the project registers.
+// Stand-in for UnityEngine: Resources, loading assets from builders that the project registers (a built prefab's network identities take its path as their asset id).
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -129,6 +129,10 @@ namespace UnityEngine
                 {
                     IResourceBuilder builder = (IResourceBuilder)Activator.CreateInstance(builderType, true);
                     asset = builder.Build();
+                    foreach (Networking.NetworkIdentity identity in asset is GameObject built ? built.GetComponentsInChildren<Networking.NetworkIdentity>(true) : new Networking.NetworkIdentity[0])
+                    {
+                        identity.assetId.value = identity.assetId.value ?? path;
+                    }
                 }
                 finally
                 {

@@ -156,7 +156,7 @@ namespace Tests
             return trigger;
         }
 
-        public void Dispose()
+        public virtual void Dispose()
         {
             Scene?.Dispose();
             EngineLoop.Reset();

@@ -1,4 +1,6 @@
+using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -188,6 +190,75 @@ namespace Tests
                 network.ServerSendMessageToOthers(NetMessageType.ENVIRONMENT_CONFIGURATION, told);
                 RunUntil(() => On().SequenceEqual(new[] { "DaytimeDawn", "Difficult", "IntensityHigh", "WeatherRainy" }));
             }
+        }
+
+        /// <summary>
+        /// The simulator here hosts its session; a station of its own process (the host's start)
+        /// joins it, tracking the named objects, and the lines it prints are gathered.
+        /// </summary>
+        private ConcurrentQueue<string> HostSessionAndJoinFromAStation(string vehicle, params string[] tracked)
+        {
+            int fileServerPort = FreePort();
+            Config = new[] { "Network_Port=" + FreePort(), "FileServer_Port=" + fileServerPort, "EnableAlgoryx=true" };
+            StartLoaded(Mode.Simulation, "SCENARIO=Circuit", "VEHICLE_TYPE=" + vehicle, "SESSION_TIME=60");
+            var arguments = new List<string> { Path.Combine(System.AppContext.BaseDirectory, "Host.dll"), "Instructor", "--config", "FileServer_Port=" + fileServerPort, "--click", "5", "JoinST-0001", "--frames", "400" };
+            tracked.ToList().ForEach(name => arguments.AddRange(new[] { "--track", name }));
+            var info = new ProcessStartInfo("dotnet") { RedirectStandardOutput = true, WorkingDirectory = System.AppContext.BaseDirectory };
+            arguments.ForEach(info.ArgumentList.Add);
+            var printed = new ConcurrentQueue<string>();
+            _station = Process.Start(info);
+            _station.OutputDataReceived += (sender, line) => printed.Enqueue(line.Data ?? string.Empty);
+            _station.BeginOutputReadLine();
+            return printed;
+        }
+
+        private Process _station;
+
+        public override void Dispose()
+        {
+            if (_station != null && !_station.HasExited)
+            {
+                _station.Kill();
+            }
+            base.Dispose();
+        }
+
+        [Fact]
+        public void AJoinedStationPrintsTheStudentsVehicleAtThePositionsTheSimulatorDrivesItThrough()
+        {
+            var printed = HostSessionAndJoinFromAStation("Car", "Car(Clone)");
+            var car = Resolve<VehicleDynamics.IVehicleService>().MainVehicle.Model3D.transform;
+            Press("Ignition");
+            Set("Clutch", 1f);
+            Press("GearUp");
+            Set("Clutch", 0f);
+            Set("Throttle", 1f);
+            var driven = new HashSet<string>();
+            RunUntil(() =>
+            {
+                driven.Add("Car(Clone) at " + car.position);
+                return printed.Count(l => l.StartsWith("Car(Clone) at")) > 5;
+            }, 1000);
+
+            Assert.All(printed.Where(l => l.StartsWith("Car(Clone) at")), position => Assert.Contains(position, driven));
+        }
+
+        /// <summary>
+        /// Behind the licence that refuses, the test moves the arm as AGX would.
+        /// </summary>
+        [Fact]
+        public void TheBackhoeLoadersArmFollowsOnAJoinedStation()
+        {
+            var logged = new List<string>();
+            Application.logMessageReceived += (message, stack, type) => logged.Add(message);
+            var printed = HostSessionAndJoinFromAStation("BackhoeLoader", "ExcavatorStickCylinderPiston");
+            Assert.Contains("AGX Dynamics: no licence, the licence check refused", logged);
+            var stick = Object.FindObjectOfType<TellaDor.BackhoeLoaderDescriptor>().ExcavatorStickCylinder.piston;
+            stick.localPosition = new Vector3(0f, 1.5f, 2f);
+            RunUntil(() => printed.Contains("ExcavatorStickCylinderPiston at (0.0, 1.5, 2.0)"), 1000);
+
+            stick.localPosition = new Vector3(0f, 2f, 3f);
+            RunUntil(() => printed.Contains("ExcavatorStickCylinderPiston at (0.0, 2.0, 3.0)"), 100);
         }
 
         private static string[] On()

@@ -2,7 +2,8 @@ using RouteCreator;
 using UnityEngine;
 
 /// <summary>
-/// The line a circuit line is drawn with.
+/// The line a circuit line is drawn with, a network object whose points, width and colour its
+/// authority sends to the other stations.
 /// </summary>
 [ResourceAsset("Prefabs/CircuitLineRenderer")]
 public class CircuitLineRendererPrefab : IResourceBuilder
@@ -13,6 +14,9 @@ public class CircuitLineRendererPrefab : IResourceBuilder
         var line = gameObject.AddComponent<CircuitLineRenderer>();
         line._unityEngineLineRender = gameObject.AddComponent<LineRenderer>();
         line._meshCollider = gameObject.AddComponent<MeshCollider>();
+        gameObject.AddComponent<UnityEngine.Networking.NetworkIdentity>();
+        gameObject.AddComponent<TellaDor.Graphics.CircuitLineRendererDescriptor>().circuitLineRenderer = line._unityEngineLineRender;
+        NetAuthorityBehaviour.AddBehaviours(gameObject);
         return gameObject;
     }
 }

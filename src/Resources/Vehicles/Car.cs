@@ -7,8 +7,8 @@ using UnityEngine;
 using VehicleDynamics;
 
 /// <summary>
-/// The car: its dynamics, its body mesh, its perception and the braking of emergency areas, its
-/// network identity, the driver's camera pivot (with the instructor's wider view from it), the
+/// The car: its dynamics, its body (synced on the network), its body mesh, its perception and the
+/// braking of emergency areas, its network identity, the driver's camera pivot (with the instructor's wider view from it), the
 /// part the instructor's cameras look at, its rear-view mirror and the horn pad that moves
 /// while the horn is pressed.
 /// </summary>
@@ -29,6 +29,7 @@ public class Car : IResourceBuilder
         var gameObject = new GameObject(name);
         gameObject.AddComponent<Vehicle>();
         gameObject.AddComponent<Rigidbody>().mass = 1500f;
+        gameObject.AddComponent<UnityEngine.Networking.VehicleRigidbodySync>();
         gameObject.AddComponent<EngineCooling>();
         AddBody(gameObject, size);
         gameObject.AddComponent<BrakingAreaForce>();

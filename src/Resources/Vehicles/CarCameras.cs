@@ -4,7 +4,8 @@ using UnityEngine;
 using UnityEngine.Networking;
 
 /// <summary>
-/// The car's external camera pivots: behind and beside the car.
+/// The car's external camera pivots: behind and beside the car, a network object that follows
+/// the vehicle's graphic.
 /// </summary>
 [ResourceAsset("Vehicles/CarExternalCameras")]
 [ResourceAsset("Vehicles/BusExternalCameras")]
@@ -14,8 +15,10 @@ public class CarExternalCameras : IResourceBuilder
     {
         var gameObject = new GameObject("CarExternalCameras");
         gameObject.AddComponent<NetworkIdentity>();
+        gameObject.AddComponent<MultiTag>().tags.Add(Tags.SetParentSync);
         AddPivot(gameObject, "Rear", PIVOT_TYPE.EXTERNAL, new Vector3(0f, 2.5f, -6f));
         AddPivot(gameObject, "Side", PIVOT_TYPE.EXTERNAL, new Vector3(4f, 1.5f, 0f));
+        NetAuthorityBehaviour.AddBehaviours(gameObject);
         return gameObject;
     }
 

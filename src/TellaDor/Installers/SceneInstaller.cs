@@ -33,7 +33,7 @@ namespace TellaDor.Installers
     /// Binds what the exercise scene runs on: the orchestrator with the plugin list of the mode,
     /// the plugins, and the scene services in the order they start; the instructor's station runs
     /// its exercise as a replay, and one that joined a session the exercise it asks the simulator
-    /// for, with its environment and its bus passengers.
+    /// for, with its environment and its bus passengers, and once loaded the session's objects.
     /// </summary>
     public class SceneInstaller : MonoInstaller
     {
@@ -86,7 +86,7 @@ namespace TellaDor.Installers
             var mode = _simulatorModes.IsInstructorMode() ? Mode.Replay : _simulatorModes.Mode;
             var editor = _simulatorModes.IsTrainingManagerMode();
             var joined = _simulatorModes.IsInstructorMode() && _networkService.IsConnected();
-            var plugins = joined ? PluginsByMode[mode].Prepend(typeof(INetInitializeFirstStepPlugin)).ToList() : PluginsByMode[mode];
+            var plugins = joined ? PluginsByMode[mode].Prepend(typeof(INetInitializeFirstStepPlugin)).Append(typeof(INetInitializeSecondStepPlugin)).ToList() : PluginsByMode[mode];
             var services = joined ? ServicesByMode[mode].Append(typeof(IEnvironmentService)).ToList() : ServicesByMode[mode];
             Container.BindInstance(editor ? TrainingManagerEditorInstaller.Plugins : plugins).WithId("orchestratorPlugins");
             Container.BindInstance(editor ? TrainingManagerEditorInstaller.Services(services) : services).WithId("initializationOrder");

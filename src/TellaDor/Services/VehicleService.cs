@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using UnityEngine.Networking;
 using TellaDor.Signals;
 using VehicleDatabase;
 using VehicleDynamics;
@@ -72,6 +73,7 @@ namespace TellaDor.Services
                 brakingAreaForce.Init(_vehicle.PerceptionController, _vehicle.Dynamics);
             }
             Debug.Log(ServiceName + ": main vehicle " + type + " spawned");
+            SpawnOnNetwork();
             OnCompletedSpawn?.Invoke();
             _spawnAtTransform.Listen(SpawnAt);
             _spawnAtPosition.Listen(SpawnAt);
@@ -84,6 +86,20 @@ namespace TellaDor.Services
             {
                 _eventHub.Publish<IVehicleService>(this);
             }
+        }
+
+        /// <summary>
+        /// The server's vehicle is spawned for its clients; a client's vehicle stands for the
+        /// server's one, which it follows, when the server spawns it.
+        /// </summary>
+        private void SpawnOnNetwork()
+        {
+            if (NetworkServer.active)
+            {
+                NetworkServer.Spawn(_vehicle.gameObject);
+                return;
+            }
+            ClientScene.RegisterSpawnHandler(_vehicle.GetComponent<NetworkIdentity>().assetId, (position, assetId) => _vehicle.gameObject, spawned => { });
         }
 
         public void SubscribeVehicleReady(Action callback)

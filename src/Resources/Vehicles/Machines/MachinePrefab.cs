@@ -6,7 +6,8 @@ using VehicleDynamics.Components;
 /// <summary>
 /// An AGX machine: its dynamics, its body mesh, its chassis as an AGX rigid body with a shape for
 /// its contacts, its accelerometer, perception, network identity, rear-view and the driver's camera
-/// pivot, its levers following the input; each machine adds its own parts.
+/// pivot, its levers following the input; each machine adds its own parts, and the network
+/// behaviours that fit them.
 /// </summary>
 public abstract class MachinePrefab : IResourceBuilder
 {
@@ -30,6 +31,7 @@ public abstract class MachinePrefab : IResourceBuilder
         CarExternalCameras.AddPivot(gameObject, "Driver", TellaDor.Services.AWSCamera.PIVOT_TYPE.DRIVING, new Vector3(0f, 2.2f, 0f));
         AddParts(gameObject);
         gameObject.AddComponent<MachineLevers>();
+        NetAuthorityBehaviour.AddBehaviours(gameObject);
         return gameObject;
     }
 

@@ -141,9 +141,13 @@ namespace TellaDor.Services
             }
         }
 
+        /// <summary>
+        /// The host's own client is ready on its local connection, a joined station on its
+        /// connection to the simulator, which then sends it the session's objects and their state.
+        /// </summary>
         public void SetClientReady()
         {
-            ClientScene.Ready(NetworkServer.connections[0]);
+            ClientScene.Ready(_hosting ? NetworkServer.connections[0] : NetworkClient.allClients[0].connection);
         }
     }
 }
