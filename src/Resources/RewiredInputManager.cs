@@ -38,6 +38,20 @@ public class RewiredInputManager : IResourceBuilder
         { 448, "FrontWorkLight" }, { 449, "BackWorkLight" } };
 
     /// <summary>
+    /// The cockpit's own actions from id 300 (its key, hand brake lever, retarder and gear lever
+    /// positions, automatic gearbox and pad), and the rotary lights that the lights read.
+    /// </summary>
+    private static IEnumerable<KeyValuePair<int, string>> CockpitActions()
+    {
+        return new[]
+        {
+            "Key1", "Key2", "HandbrakeParking", "Retarder0", "Retarder1", "Retarder2", "Retarder3", "GearN", "Gear1", "Gear2", "Gear3",
+            "Gear4", "Gear5", "Gear6", "GearR", "AutomaticMode", "Drive", "DriveReducer", "Neutral", "Reverse", "ReverseReducer",
+            "DPadUp", "DPadDown", "DPadLeft", "DPadRight", "DPadCenter"
+        }.Select((name, i) => new KeyValuePair<int, string>(300 + i, name)).Append(new KeyValuePair<int, string>(VehicleLightsController.LightID.Rotary.InputAction, "RotaryLights"));
+    }
+
+    /// <summary>
     /// The instructor's environment, user behaviour, bus passenger and breakdown actions.
     /// </summary>
     private static IEnumerable<KeyValuePair<int, string>> EnvironmentActions()
@@ -67,8 +81,22 @@ public class RewiredInputManager : IResourceBuilder
         {
             "Babel", new Dictionary<string, string>
             {
-                { "Wheel", "Steer" }, { "Key1", "KeyOn" }, { "Key2", "Ignition" }, { "PositionLights", "SideLight" }, { "BeamLights", "DippedBeam" },
-                { "FullBeamLights", "FullBeam" }, { "FrontFogLights", "FrontFog" }, { "BackFogLights", "RearFog" }, { "Wiper1", "Wipers" }
+                { "Wheel", "Steer" }, { "Claxon", "Horn" }, { "HandBrake", "HandbrakeParking" }, { "PositionLights", "SideLight" }, { "BeamLights", "DippedBeam" },
+                { "FullBeamLights", "FullBeam" }, { "FrontFogLights", "FrontFog" }, { "BackFogLights", "RearFog" }, { "Wiper1", "Wipers" }, { "Wiper2", "Wipers" },
+                { "SnowplowRotaryLights", "RotaryLights" }, { "Left Stick X", "Swing" }, { "Left Stick Y", "Stick" }, { "Right Stick X", "Bucket" }, { "Right Stick Y", "Boom" }
+            }
+        },
+        {
+            "BabelLogSim", new Dictionary<string, string>
+            {
+                { "Wheel", "Steer" }, { "Claxon", "Horn" }, { "Handbrake", "HandbrakeParking" }, { "FrontWorkLights", "FrontWorkLight" }, { "BackWorkLights", "BackWorkLight" }
+            }
+        },
+        {
+            "BabelLift", new Dictionary<string, string>
+            {
+                { "Wheel", "Steer" }, { "Claxon", "Horn" }, { "WaBrake", "HandbrakeParking" }, { "PositionLights", "SideLight" }, { "BeamLights", "DippedBeam" },
+                { "FullBeamLights", "FullBeam" }, { "AutomaticModeUp", "Drive" }, { "AutomaticModeDown", "Reverse" }, { "GearN", "Neutral" }
             }
         }
     };
@@ -81,7 +109,7 @@ public class RewiredInputManager : IResourceBuilder
         {
             data.actions.Add(new InputAction { id = i, name = Actions[i] });
         }
-        foreach (var action in NumberedActions.Concat(EnvironmentActions()))
+        foreach (var action in NumberedActions.Concat(EnvironmentActions()).Concat(CockpitActions()))
         {
             data.actions.Add(new InputAction { id = action.Key, name = action.Value });
         }

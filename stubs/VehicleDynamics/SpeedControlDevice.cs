@@ -1,4 +1,4 @@
-// Stand-in for the vehicle physics: the retarder, whose step the driver's retarder control raises (back to off after the last) and which holds the vehicle moving forward back in proportion to its step, down to a stop.
+// Stand-in for the vehicle physics: the retarder, whose step the driver's retarder control raises (back to off after the last) or the cockpit's lever sets (positions 0 to 3), and which holds the vehicle moving forward back in proportion to its step, down to a stop.
 using TellaDor.Services;
 using UnityEngine;
 using Zenject;
@@ -17,6 +17,7 @@ namespace VehicleDynamics
         private IInputService _input;
 
         private int _action;
+        private readonly int[] _positions = new int[4];
         private IVehicleRigidbody _body;
         private IGearbox _gearbox;
 
@@ -28,14 +29,25 @@ namespace VehicleDynamics
             _gearbox = GetComponent<IGearbox>();
             _action = _input.GetActionId("Retarder");
             _input.SubscribeButtonPressed(OnRetarder, _action);
+            for (int i = 0; i < _positions.Length; i++)
+            {
+                _positions[i] = _input.GetActionId("Retarder" + i);
+                _input.SubscribeButtonPressed(OnPosition, _positions[i]);
+            }
         }
 
         private void OnDestroy()
         {
             _input.UnsubscribeButtonPressed(OnRetarder, _action);
+            foreach (int position in _positions)
+            {
+                _input.UnsubscribeButtonPressed(OnPosition, position);
+            }
         }
 
         private void OnRetarder(InputEventData data) => Retarder = (Retarder + 1) % (steps + 1);
+
+        private void OnPosition(InputEventData data) => Retarder = System.Array.IndexOf(_positions, data.GetActionId());
 
         private void Update()
         {

@@ -1,4 +1,4 @@
-// Stand-in for the vehicle physics: one body (its contacts raised as collision and trigger events) whose interior components (ignition, engine, manual gearbox, pedals, brakes, wheels, fuel tank, breakdowns, sensors) hold the state that the input changes, with the simplest rule from pedals and gear to speed and rpm.
+// Stand-in for the vehicle physics: one body (its contacts raised as collision and trigger events) whose interior components (ignition, engine, manual or automatic gearbox, pedals, brakes, wheels, fuel tank, breakdowns, sensors) hold the state that the input changes (the cockpit's key, hand brake lever, gear lever and gearbox selector holding their positions), with the simplest rule from pedals and gear to speed and rpm.
 using System;
 using System.Collections.Generic;
 using TellaDor.Services;
@@ -38,6 +38,11 @@ namespace VehicleDynamics
         public float fuelCapacity = 50f;
         public float litresPerHourAtMaxRpm = 20f;
         /// <summary>
+        /// The gearbox picks the gear itself from its mode (D, N, R) and the speed; the cockpit's
+        /// AutomaticMode switch turns it on and off.
+        /// </summary>
+        public bool automatic;
+        /// <summary>
         /// The ground under every wheel: the ground material manager's for the ground collider
         /// below the vehicle, once a manager is set and a ground is there.
         /// </summary>
@@ -48,6 +53,10 @@ namespace VehicleDynamics
         private IInputService _input;
 
         private int _throttleAction, _brakeAction, _clutchAction, _gearUpAction, _gearDownAction, _ignitionAction, _keyOnAction, _handBrakeAction;
+        private readonly Dictionary<int, Action<InputEventData>> _pressed = new Dictionary<int, Action<InputEventData>>();
+        private readonly Dictionary<int, Action<InputEventData>> _released = new Dictionary<int, Action<InputEventData>>();
+        private GearboxAutomaticGear _automaticMode = GearboxAutomaticGear.N;
+        private bool _reducer;
         private float _throttle, _brake, _clutch, _speed, _distance;
         private Vector3 _force;
         private int _gear;
@@ -108,9 +117,9 @@ namespace VehicleDynamics
 
         public int Gear() => _gear;
 
-        public bool IsManual() => true;
+        public bool IsManual() => !automatic;
 
-        public GearboxAutomaticGear GetAutomaticMode() => GearboxAutomaticGear.N;
+        public GearboxAutomaticGear GetAutomaticMode() => _automaticMode;
 
         public IgnitionState Status => _engineOn ? IgnitionState.Drive : _keyOn ? IgnitionState.On : IgnitionState.Off;
 
@@ -169,6 +178,22 @@ namespace VehicleDynamics
             _input.SubscribeButtonPressed(OnHandBrake, _handBrakeAction);
             _restoreAction = _input.GetActionId("Restore");
             _input.SubscribeButtonPressed(OnRestore, _restoreAction);
+            Lever("Key1", data => _keyOn = true, data => _keyOn = _engineOn = false);
+            Lever("Key2", data => _engineOn = fuel > 0f && !_breakdowns.Contains(Id.EngineFailure), null);
+            Lever("HandbrakeParking", data => _handBrake = true, data => _handBrake = false);
+            Lever("GearN", data => _gear = 0, null);
+            Lever("GearR", data => _gear = -1, null);
+            for (int gear = 1; gear <= 6; gear++)
+            {
+                int position = Mathf.Min(gear, maxGear);
+                Lever("Gear" + gear, data => _gear = position, null);
+            }
+            Lever("AutomaticMode", data => automatic = true, data => automatic = false);
+            Lever("Drive", data => Select(GearboxAutomaticGear.D, false), null);
+            Lever("DriveReducer", data => Select(GearboxAutomaticGear.D, true), null);
+            Lever("Neutral", data => Select(GearboxAutomaticGear.N, false), null);
+            Lever("Reverse", data => Select(GearboxAutomaticGear.R, false), null);
+            Lever("ReverseReducer", data => Select(GearboxAutomaticGear.R, true), null);
             foreach (Id id in Enum.GetValues(typeof(Id)))
             {
                 int action = _input.GetActionId("Breakdown" + id);
@@ -192,6 +217,38 @@ namespace VehicleDynamics
             {
                 _input.UnsubscribeButtonPressed(OnBreakdown, action);
             }
+            foreach (var pressed in _pressed)
+            {
+                _input.UnsubscribeButtonPressed(pressed.Value, pressed.Key);
+            }
+            foreach (var released in _released)
+            {
+                _input.UnsubscribeButtonReleased(released.Value, released.Key);
+            }
+        }
+
+        /// <summary>
+        /// A cockpit control that holds its position: what its action's press and release set.
+        /// </summary>
+        private void Lever(string action, Action<InputEventData> pressed, Action<InputEventData> released)
+        {
+            int id = _input.GetActionId(action);
+            _pressed[id] = pressed;
+            _input.SubscribeButtonPressed(pressed, id);
+            if (released != null)
+            {
+                _released[id] = released;
+                _input.SubscribeButtonReleased(released, id);
+            }
+        }
+
+        /// <summary>
+        /// The automatic gearbox's selector; the reducer keeps it in its first gear.
+        /// </summary>
+        private void Select(GearboxAutomaticGear mode, bool reducer)
+        {
+            _automaticMode = mode;
+            _reducer = reducer;
         }
 
         private void OnCollisionEnter(Collision collision)
@@ -237,7 +294,7 @@ namespace VehicleDynamics
         }
 
         /// <summary>
-        /// The key turned to its first position (on, engine off) or back.
+        /// The key turned to its first position (on, engine off) or back, a press each way.
         /// </summary>
         private void OnKeyOn(InputEventData data) => _keyOn = !_keyOn;
 
@@ -280,6 +337,11 @@ namespace VehicleDynamics
             _throttle = _input.GetAxis(_throttleAction);
             _brake = _input.GetAxis(_brakeAction);
             _clutch = _input.GetAxis(_clutchAction);
+            if (automatic)
+            {
+                int top = _reducer ? 1 : maxGear;
+                _gear = _automaticMode == GearboxAutomaticGear.D ? Mathf.Clamp(Mathf.FloorToInt(Mathf.Abs(_speed) / speedPerGear) + 1, 1, top) : _automaticMode == GearboxAutomaticGear.R ? -1 : 0;
+            }
             float speed = _speed;
             if (_engineOn && _gear != 0 && _clutch < 0.5f && Mathf.Abs(speed) < Mathf.Abs(_gear) * speedPerGear)
             {

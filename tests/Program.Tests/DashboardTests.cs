@@ -72,7 +72,7 @@ namespace Tests
         {
             Load();
             HDES_TP_Lights lights = Object.FindObjectOfType<HDES_TP_Lights>();
-            Image[] lamps = { lights.PositionLights, lights.BeamLights, lights.FullBeamLights, lights.LeftBlinker, lights.RightBlinker };
+            Image[] lamps = { lights.PositionLights, lights.BeamLights, lights.FullBeamLights, lights.LeftBlinker, lights.RightBlinker, lights.Warning, lights.FrontFogLights, lights.RearFogLights };
             Assert.All(lamps, l => Assert.Equal(0f, l.color.a));
 
             Press("KeyOn");
@@ -87,6 +87,12 @@ namespace Tests
             Assert.Equal(0f, lights.FullBeamLights.color.a);
             HDES_ControlPanel panel = Object.FindObjectOfType<HDES_ControlPanel>();
             Assert.Equal((0f, 1f), (panel.DayFullBackground.color.a, panel.NightFullBackground.color.a));
+
+            Set("FrontFog", 1f);
+            Set("Warning", 1f, 2);
+            Assert.Equal((1f, 1f, 1f), (lights.FrontFogLights.color.a, lights.Warning.color.a, lights.LeftBlinker.color.a));
+            Run(15);
+            Assert.Equal((1f, 0f, 0f), (lights.Warning.color.a, lights.LeftBlinker.color.a, lights.RightBlinker.color.a));
         }
     }
 }

@@ -1,4 +1,5 @@
 using Rewired;
+using TellaDor;
 using TellaDor.Services;
 using TellaDor.SimulatorModes;
 using UnityEngine;
@@ -35,6 +36,104 @@ namespace Tests
             Assert.Equal(0f, Resolve<IInputService>().GetAxis(Id("Steer")));
             Cockpit(BabelSignal.Wheel, 0.25f);
             Assert.Equal(-0.5f, Resolve<IInputService>().GetAxis(Id("Steer")));
+        }
+
+        [Fact]
+        public void TheTrucksHornRetarderAndGearLeverReachItFromTheCockpit()
+        {
+            StartLoaded(Mode.Debug, "SCENARIO=Circuit", "VEHICLE_TYPE=Truck");
+            var truck = (Vehicle)Resolve<IVehicleService>().MainVehicle.Dynamics;
+            var retarder = truck.GetComponent<SpeedControlDevice>();
+            Cockpit(BabelSignal.Claxon, 1);
+            Assert.Contains("Horn_On@Truck(Clone)", AkSoundEngine.Posted);
+            Cockpit(BabelSignal.Retarder2, 1);
+            Assert.Equal(2, retarder.Retarder);
+            Cockpit(BabelSignal.Retarder2, 0);
+            Cockpit(BabelSignal.Retarder1, 1);
+            Assert.Equal(1, retarder.Retarder);
+            Cockpit(BabelSignal.Gear, 1f / 7f);
+            Assert.Equal(1, truck.Gear());
+            Cockpit(BabelSignal.Gear, 1f);
+            Assert.Equal(-1, truck.Gear());
+        }
+
+        [Fact]
+        public void TheAutomaticGearboxDrivesInDShiftingUpAndReversesInR()
+        {
+            StartLoaded(Mode.Debug, "SCENARIO=Circuit", "VEHICLE_TYPE=Truck");
+            var truck = (Vehicle)Resolve<IVehicleService>().MainVehicle.Dynamics;
+            Cockpit(BabelSignal.Key2, 1);
+            Cockpit(BabelSignal.AutomaticMode, 1);
+            Cockpit(BabelSignal.Drive, 1);
+            Cockpit(BabelSignal.Throttle, 1, 200);
+            Assert.False(truck.IsManual());
+            Assert.Equal(GearboxAutomaticGear.D, truck.GetAutomaticMode());
+            Assert.Equal(2, truck.Gear());
+            Cockpit(BabelSignal.Drive, 0);
+            Cockpit(BabelSignal.Throttle, 0);
+            Cockpit(BabelSignal.Brake, 1, 100);
+            Cockpit(BabelSignal.Brake, 0);
+            Cockpit(BabelSignal.ReverseReducer, 1);
+            Cockpit(BabelSignal.Throttle, 1, 20);
+            Assert.Equal((GearboxAutomaticGear.R, -1), (truck.GetAutomaticMode(), truck.Gear()));
+            Assert.True(Resolve<IDataBusService>().Read<float>(DataBusKey.Velocity) > 1f);
+        }
+
+        [Fact]
+        public void TheHandBrakeAndKeyFollowTheCockpitWhileTheKeysTogglePerPress()
+        {
+            StartLoaded(Mode.Debug, "SCENARIO=Circuit", "VEHICLE_TYPE=Car");
+            var car = (Vehicle)Resolve<IVehicleService>().MainVehicle.Dynamics;
+            Cockpit(BabelSignal.HandBrake, 1);
+            Assert.True(car.HandBrake);
+            Cockpit(BabelSignal.HandBrake, 0);
+            Assert.False(car.HandBrake);
+            Cockpit(BabelSignal.Key1, 1);
+            Assert.Equal(IgnitionState.On, car.Status);
+            Cockpit(BabelSignal.Key2, 1);
+            Cockpit(BabelSignal.Key2, 0);
+            Assert.Equal(IgnitionState.Drive, car.Status);
+            Cockpit(BabelSignal.Key1, 0);
+            Assert.Equal(IgnitionState.Off, car.Status);
+
+            Press("HandBrake");
+            Assert.True(car.HandBrake);
+            Press("KeyOn");
+            Press("Ignition");
+            Press("Ignition");
+            Assert.Equal((true, IgnitionState.On), (car.HandBrake, car.Status));
+        }
+
+        [Theory]
+        [InlineData("ST", BabelSignal.Claxon)]
+        [InlineData("LOGSIM", BabelSignal.JoystcikRightCentralButton)]
+        [InlineData("MAQSIM", BabelSignal.Claxon3)]
+        public void EachProductsCockpitSoundsTheHornFromItsOwnButton(string product, BabelSignal horn)
+        {
+            Config = new[] { "ProductRoot=" + product };
+            StartLoaded(Mode.Debug, "SCENARIO=Circuit", "VEHICLE_TYPE=Car");
+            Cockpit(BabelSignal.Claxon2, 1);
+            Assert.Equal(product == "MAQSIM", AkSoundEngine.Posted.Contains("Horn_On@Car(Clone)"));
+            Cockpit(BabelSignal.Claxon2, 0);
+            Cockpit(horn, 1);
+            Assert.Contains("Horn_On@Car(Clone)", AkSoundEngine.Posted);
+        }
+
+        [Fact]
+        public void TheLiftDrivesFromTheLiftCockpitsDirectionLever()
+        {
+            Config = new[] { "ProductRoot=LIFTSIM" };
+            StartLoaded(Mode.Debug, "SCENARIO=Circuit", "VEHICLE_TYPE=Lift");
+            var lift = (Vehicle)Resolve<IVehicleService>().MainVehicle.Dynamics;
+            Cockpit(BabelSignal.Ignition, 1);
+            Cockpit(BabelSignal.Gear_D1, 1);
+            Cockpit(BabelSignal.Throttle, 1, 50);
+            Assert.Equal(GearboxAutomaticGear.D, lift.GetAutomaticMode());
+            Assert.True(lift.SpeedInKilometersPerHour() > 3f);
+            Cockpit(BabelSignal.WaBrake, 1);
+            Assert.True(lift.HandBrake);
+            Cockpit(BabelSignal.Gear_D1, 0);
+            Assert.Equal((GearboxAutomaticGear.N, 0), (lift.GetAutomaticMode(), lift.Gear()));
         }
 
         [Fact]

@@ -48,6 +48,9 @@ public class CarDashboardPrefab : IResourceBuilder
         lights.FullBeamLights = DashboardPanels.Lamp(lights, "FullBeam");
         lights.LeftBlinker = DashboardPanels.Lamp(lights, "LeftBlinker");
         lights.RightBlinker = DashboardPanels.Lamp(lights, "RightBlinker");
+        lights.Warning = DashboardPanels.Lamp(lights, "Warning");
+        lights.FrontFogLights = DashboardPanels.Lamp(lights, "FrontFog");
+        lights.RearFogLights = DashboardPanels.Lamp(lights, "RearFog");
         return root;
     }
 

@@ -134,7 +134,7 @@ namespace TellaDor.Installers
             Container.BindInterfacesTo<DialFilter>().AsSingle();
             Container.BindInterfacesAndSelfTo<FalseEventsControllerForRewired>().AsSingle();
             Container.BindInterfacesAndSelfTo<OnGUIControllerForRewired>().AsSingle();
-            Container.BindInterfacesTo<GlobalBabelControllerForRewired>().AsSingle();
+            Container.BindInterfacesTo<ProductBabelController>().AsSingle();
             Container.BindInterfacesTo<NetControllerForRewired>().AsSingle();
             Container.Bind<TellaDor.Services.Telemetry.IGlobalTelemetryService>().To<TellaDor.Services.Telemetry.GlobalTelemetryService>().AsSingle();
             Container.Bind<ISimFleetService>().To<SimFleetService>().AsSingle();

@@ -2,14 +2,16 @@ using TellaDor.HUD;
 using UnityEngine;
 
 /// <summary>
-/// The lift: slow, two gears.
+/// The lift: slow, two gears, an automatic gearbox that its direction lever (D, N, R) drives.
 /// </summary>
 [ResourceAsset("Vehicles/Lift")]
 public class Lift : IResourceBuilder
 {
     public Object Build()
     {
-        return FamilyVehicle.Create("Lift", new Vector3(1.2f, 2.2f, 2.5f), new Vector3(0f, 1.9f, 0f), 3000f, 2, 1f, 2f, 800f, 3000f, 40f);
+        var gameObject = FamilyVehicle.Create("Lift", new Vector3(1.2f, 2.2f, 2.5f), new Vector3(0f, 1.9f, 0f), 3000f, 2, 1f, 2f, 800f, 3000f, 40f);
+        gameObject.GetComponent<VehicleDynamics.Vehicle>().automatic = true;
+        return gameObject;
     }
 }
 
