@@ -1,4 +1,4 @@
-// Stand-in for the Babel cockpit hardware: the signals its panel reports, as they are set on it.
+// Stand-in for the Babel cockpit hardware: the signals its panel reports, as they are set on it, its wheel, sticks and levers centred at rest.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -17,7 +17,7 @@ public enum BabelSignal
 }
 
 /// <summary>
-/// The cockpit's signals, 0 to 1; an untouched cockpit has its steering wheel centred.
+/// The cockpit's signals, 0 to 1; an untouched cockpit has its wheel, sticks and levers centred.
 /// </summary>
 public static class BabelInput
 {
@@ -29,10 +29,24 @@ public static class BabelInput
         Rest();
     }
 
+    /// <summary>
+    /// The wheel, the sticks, the tracks' and the forks' levers that move both ways.
+    /// </summary>
+    private static readonly BabelSignal[] Centred =
+    {
+        BabelSignal.Wheel, BabelSignal.LeftStickX, BabelSignal.LeftStickY, BabelSignal.RightStickX, BabelSignal.RightStickY,
+        BabelSignal.LeftTrack, BabelSignal.RightTrack, BabelSignal.ForkLift, BabelSignal.ForkTilt, BabelSignal.ForkSideShift,
+        BabelSignal.RetractableForkLift, BabelSignal.RetractableForkTilt, BabelSignal.RetractableForkSideShift,
+        BabelSignal.RetractableForkForwardShift, BabelSignal.JoystcikRight_RollF, BabelSignal.JoystcikRight_RollL
+    };
+
     private static void Rest()
     {
         Values.Clear();
-        Values[BabelSignal.Wheel] = 0.5f;
+        foreach (BabelSignal signal in Centred)
+        {
+            Values[signal] = 0.5f;
+        }
     }
 
     public static void SetValue(BabelSignal signal, float value) => Values[signal] = value;

@@ -120,6 +120,19 @@ namespace Tests
         }
 
         [Fact]
+        public void TheMachinesCockpitsSticksMoveTheExcavatorsArmFromTheirCentre()
+        {
+            Config = new[] { "ProductRoot=MAQSIM", "EnableAlgoryx=true" };
+            StartLoaded(Mode.Debug, "SCENARIO=Quarry", "VEHICLE_TYPE=Excavator");
+            var arm = Object.FindObjectOfType<VehiclePhysics.Specialized.ExcavatorControl>();
+            Run(2);
+            Assert.Equal((0f, 0f), (arm.boomInput, arm.swingInput));
+            Cockpit(BabelSignal.RightStickY, 1);
+            Cockpit(BabelSignal.LeftStickX, 0, 2);
+            Assert.Equal((1f, -1f), (arm.boomInput, arm.swingInput));
+        }
+
+        [Fact]
         public void TheLiftDrivesFromTheLiftCockpitsDirectionLever()
         {
             Config = new[] { "ProductRoot=LIFTSIM" };
