@@ -44,7 +44,7 @@ namespace UnityEngine
                     prefix = "[Error] ";
                     break;
             }
-            Console.Out.WriteLine(prefix + text); if (System.Environment.GetEnvironmentVariable("STACK") != null) Console.Out.WriteLine(stackTrace);
+            Console.Out.WriteLine(prefix + text);
             Application.RaiseLog(text, stackTrace ?? string.Empty, type);
         }
     }
