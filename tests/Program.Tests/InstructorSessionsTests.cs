@@ -103,14 +103,14 @@ namespace Tests
         }
 
         [Fact]
-        public void AnUnreadableReplayFailsTheListsAnswerAndTheServerGoesOnAnswering()
+        public void AnUnreadableReplayIsLeftOutOfTheListAndTheServerGoesOnAnswering()
         {
             using (HostSessionAndStartStation())
             {
                 File.WriteAllBytes(Path.Combine(_folder, "Broken.replay"), new byte[0]);
                 var remote = ProjectContext.Instance.Container.Resolve<IRemoteFileService>();
 
-                Assert.Empty(remote.GetReplays("127.0.0.1"));
+                Assert.Equal(new[] { "Circuit", "Truck" }, remote.GetReplays("127.0.0.1").Select(r => r.SessionId));
                 Assert.Equal("ST-0001", remote.FindSessions().Single().SerialNumber);
             }
         }
