@@ -73,6 +73,7 @@ namespace TellaDor.HUD.Prefabs
             if (ProjectContext.Instance.Container.Resolve<ISimulatorModes>().Mode == Mode.TrainingManager)
             {
                 Goals(screen);
+                Navigation(screen);
             }
 
             GameObject pedals = HudPrefabs.Child(screen, "PedalIndicationPanel");
@@ -95,6 +96,23 @@ namespace TellaDor.HUD.Prefabs
                 GameObject row = HudPrefabs.Child(goals.panel.transform, "Goal" + i);
                 goals.goals.Add(new UIGoal { root = row, goalName = HudPrefabs.Child(row.transform, "Name").AddComponent<Text>(), goalValue = HudPrefabs.Child(row.transform, "Value").AddComponent<Text>(), check = HudPrefabs.Child(row.transform, "Check").AddComponent<Image>() });
             }
+        }
+
+        /// <summary>
+        /// The navigation panel of a Training Manager exercise: the arrow to the target a script
+        /// gives, its distance and their background, hidden until a script starts it.
+        /// </summary>
+        private static void Navigation(Component screen)
+        {
+            HDES_IG_NavigationSystem navigation = HudPrefabs.Child(screen, "NavigationSystem").AddComponent<HDES_IG_NavigationSystem>();
+            navigation.overlayCanvas = (RectTransform)navigation.transform;
+            navigation.Background = navigation.gameObject.AddComponent<Image>();
+            navigation.Background.enabled = false;
+            navigation.arrowSpriteRectTransform = (RectTransform)HudPrefabs.Child(navigation, "Arrow").transform;
+            navigation.arrowSpriteRectTransform.gameObject.AddComponent<Image>().sprite = Resources.Load<Sprite>("HUD/IG_NavigationArrow");
+            navigation.arrowSpriteRectTransform.gameObject.SetActive(false);
+            navigation.distanceText = HudPrefabs.Child(navigation, "Distance").AddComponent<Text>();
+            navigation.distanceText.gameObject.SetActive(false);
         }
 
         /// <summary>

@@ -35,7 +35,8 @@ public class RewiredInputManager : IResourceBuilder
         { RewiredActions.TrafficModerate, "TrafficModerate" }, { RewiredActions.TrafficHigh, "TrafficHigh" },
         { 370, "Horizontal" }, { 371, "Vertical" }, { 372, "Horizontal2" }, { 373, "Vertical2" }, { 374, "RightMouse" }, { 375, "Shift" },
         { 376, "RightMouseButton" }, { ActionsConstants.Undo, "Undo" }, { ActionsConstants.Redo, "Redo" }, { ActionsConstants.EndEdit, "EndEdit" }, { ActionsConstants.CameraToDefault, "CameraToDefault" },
-        { 448, "FrontWorkLight" }, { 449, "BackWorkLight" } };
+        { 448, "FrontWorkLight" }, { 449, "BackWorkLight" },
+        { 450, "FrontDoor" }, { 451, "BackDoors" }, { 452, "BladeLift" }, { 453, "BladeTilt" }, { 454, "Stabilizers" } };
 
     /// <summary>
     /// The instructor's environment, user behaviour, bus passenger and breakdown actions.

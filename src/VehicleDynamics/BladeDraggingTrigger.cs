@@ -4,11 +4,12 @@ using UnityEngine;
 namespace VehicleDynamics
 {
     /// <summary>
-    /// A blade's edge: it drags while it is down at the ground's height, and tells each change.
+    /// A blade's edge: it drags while it is down at the ground's height (the height of the ground
+    /// part, within a centimetre), and tells each change.
     /// </summary>
     public class BladeDraggingTrigger : MonoBehaviour
     {
-        public float groundHeight;
+        public Transform ground;
 
         private bool _dragging;
 
@@ -18,7 +19,7 @@ namespace VehicleDynamics
 
         private void Update()
         {
-            bool dragging = transform.position.y <= groundHeight;
+            bool dragging = transform.position.y <= ground.position.y + 0.01f;
             if (dragging != _dragging)
             {
                 _dragging = dragging;

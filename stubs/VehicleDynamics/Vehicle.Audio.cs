@@ -9,7 +9,8 @@ namespace VehicleDynamics
         public float MaxRpm => maxRpm;
 
         /// <summary>
-        /// The key turns the engine on and off in one step, so it never rests in Ignite.
+        /// The key starts the engine at once: it is in Ignite only while held there with the engine
+        /// running.
         /// </summary>
         public IgnitionState KeyStatus => Status;
 

@@ -112,7 +112,11 @@ namespace VehicleDynamics
 
         public GearboxAutomaticGear GetAutomaticMode() => GearboxAutomaticGear.N;
 
-        public IgnitionState Status => _engineOn ? IgnitionState.Drive : _keyOn ? IgnitionState.On : IgnitionState.Off;
+        /// <summary>
+        /// The key held at the start (the ignition button held) with the engine running is in
+        /// Ignite.
+        /// </summary>
+        public IgnitionState Status => _engineOn ? (_input.GetButton(_ignitionAction) ? IgnitionState.Ignite : IgnitionState.Drive) : _keyOn ? IgnitionState.On : IgnitionState.Off;
 
         public float FrontBrake => _brake;
 

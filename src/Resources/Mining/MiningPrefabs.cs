@@ -21,7 +21,8 @@ public class MiningOperationsServicePrefab : IResourceBuilder
 /// <summary>
 /// The quarry scenery's core scene: a deformable terrain of 2 x 2 tiles of 10 m, the unload zone
 /// over its middle, the dumpers' lane ending there, the zone around the start where the driver
-/// calls a dumper and a spawn point at the start.
+/// calls a dumper, a spawn point at the start and, where the exercise sounds (not in a replay or
+/// at the instructor's station), the quarry's ambience.
 /// </summary>
 [SceneBuilder("Quarry_Core")]
 public class QuarryScene : ISceneBuilder
@@ -36,6 +37,15 @@ public class QuarryScene : ISceneBuilder
         Object.FindObjectOfType<TSMainManager>().lanes = new[] { lane };
         new GameObject("DumperCallZone").AddComponent<DumperCallZoneDescriptor>();
         new GameObject("SpawnPoint1").AddComponent<SpawnPointDescriptor>();
+        var modes = Zenject.ProjectContext.Instance.Container.Resolve<TellaDor.SimulatorModes.ISimulatorModes>();
+        if (!modes.IsReplayMode() && !modes.IsInstructorMode())
+        {
+            var ambience = new GameObject("MinelandAmbience");
+            ambience.AddComponent<MultiTag>().tags.Add(Tags.SceneInjectable);
+            // Disabled, its Start (which registers it) does not run before the scene's objects are
+            // injected; it needs no update, and the scene audio service finds it at load complete.
+            ambience.AddComponent<TellaDor.Services.Audio.Managers.MinelandEnvironmentAudioManager>().enabled = false;
+        }
     }
 }
 

@@ -33,6 +33,7 @@ namespace TellaDor.Installers
             { "TellaDor.HUD.HDES_IG_ParkingSensorPanel", "TellaDor.HUD.HCOM_IG_ParkingSensorPanel" },
             { "TellaDor.HUD.HDES_IG_WeatherAndTime", "TellaDor.HUD.HCOM_IG_WeatherAndTime" },
             { "TellaDor.HUD.HDES_IG_GoalsPanel", "TellaDor.HUD.HCOM_IG_GoalsPanel" },
+            { "TellaDor.HUD.HDES_IG_NavigationSystem", "TellaDor.HUD.HCOM_IG_NavigationSystem" },
             { "TellaDor.HUD.HDES_IG_InstructorPanel", "TellaDor.HUD.HCOM_IG_InstructorPanel" },
             { "TellaDor.HUD.HDES_IG_MinimapPanel", "TellaDor.HUD.HCOM_IG_MinimapPanel" },
             { "TellaDor.HUD.HDES_IG_ObserverPanel", "TellaDor.HUD.HCOM_IG_ObserverPanel" },

@@ -1,15 +1,49 @@
+using System.Reflection;
 using TellaDor.HUD;
+using TellaDor.Services.Audio.Managers;
 using UnityEngine;
+using VehicleDynamics;
 
 /// <summary>
-/// The bulldozer: slow, heavy, with front and back work lights.
+/// The bulldozer: slow, heavy, with front and back work lights and its blade, whose lowest place
+/// is 5 cm over the ground: its edge, held on the ground from 10 cm over the tracks' rear, drags
+/// there.
 /// </summary>
 [ResourceAsset("Vehicles/Bulldozer")]
 public class Bulldozer : IResourceBuilder
 {
     public Object Build()
     {
-        return FamilyVehicle.Create("Bulldozer", new Vector3(3.5f, 3.4f, 6f), new Vector3(0f, 2.8f, -0.5f), 20000f, 3, 0.8f, 1.2f, 700f, 2000f, 400f);
+        var gameObject = FamilyVehicle.Create("Bulldozer", new Vector3(3.5f, 3.4f, 6f), new Vector3(0f, 2.8f, -0.5f), 20000f, 3, 0.8f, 1.2f, 700f, 2000f, 400f);
+        var tracksRear = Part(gameObject.transform, "TracksRear", new Vector3(0f, 0f, -3f));
+        var blade = gameObject.AddComponent<MachineryBlade>();
+        blade.blade = Part(gameObject.transform, "Blade", new Vector3(0f, 0.5f, 3.5f));
+        blade.lowest = 0.05f;
+        var edge = Part(blade.blade, "BladeEdge", Vector3.zero);
+        var orientation = edge.gameObject.AddComponent<BladeOrientationHelper>();
+        typeof(BladeOrientationHelper).GetField("rearTransform", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(orientation, tracksRear);
+        typeof(BladeOrientationHelper).GetField("deadZone", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(orientation, 0.1f);
+        edge.gameObject.AddComponent<BladeDraggingTrigger>().ground = tracksRear;
+        return gameObject;
+    }
+
+    private static Transform Part(Transform parent, string name, Vector3 position)
+    {
+        var part = new GameObject(name).transform;
+        part.SetParent(parent, false);
+        part.localPosition = position;
+        return part;
+    }
+}
+
+/// <summary>
+/// The bulldozer's sounds: the car's, and its blade's moves and dragging.
+/// </summary>
+[ResourceAsset("Vehicles/BulldozerSounds")]
+public class BulldozerSounds : FamilySounds
+{
+    public BulldozerSounds() : base(typeof(MachineryBladeAudioManager), typeof(BladeDraggingAudioManager))
+    {
     }
 }
 

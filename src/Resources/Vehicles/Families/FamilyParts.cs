@@ -1,5 +1,7 @@
+using System;
 using UnityEngine;
 using VehicleDynamics;
+using Object = UnityEngine.Object;
 
 /// <summary>
 /// A user vehicle of another family, built like the car with its own body, driver's seat and
@@ -44,4 +46,21 @@ public class FamilyLights : CarLights
 [ResourceAsset("Vehicles/LiftExternalCameras")]
 public class FamilyExternalCameras : CarExternalCameras
 {
+}
+
+/// <summary>
+/// The sounds of a vehicle of another family: the car's audio managers and its own.
+/// </summary>
+public abstract class FamilySounds : MachineSounds
+{
+    protected FamilySounds(params Type[] managers) : base(managers)
+    {
+    }
+
+    public override Object Build()
+    {
+        var sounds = (VehicleSounds)base.Build();
+        sounds.AudioManagers = new[] { Resources.Load<GameObject>("Audio/CarAudioManagers"), sounds.AudioManagers[0] };
+        return sounds;
+    }
 }

@@ -1,4 +1,5 @@
 using TellaDor.HUD;
+using TellaDor.Services.Audio.Managers;
 using UnityEngine;
 
 /// <summary>
@@ -10,6 +11,19 @@ public class Lift : IResourceBuilder
     public Object Build()
     {
         return FamilyVehicle.Create("Lift", new Vector3(1.2f, 2.2f, 2.5f), new Vector3(0f, 1.9f, 0f), 3000f, 2, 1f, 2f, 800f, 3000f, 40f);
+    }
+}
+
+/// <summary>
+/// The lift's sounds: its motor (start, stop, reverse), the belt alarm, the horn, the breakdowns'
+/// warning, the weather and the camera's.
+/// </summary>
+[ResourceAsset("Vehicles/LiftSounds")]
+public class LiftSounds : MachineSounds
+{
+    public LiftSounds() : base(typeof(LiftMotorAudioManager), typeof(AlarmAudioManager), typeof(HornAudioManager), typeof(ErrorPanelAudioManager),
+        typeof(EnvironmentAudioManager), typeof(CameraAudioManager))
+    {
     }
 }
 

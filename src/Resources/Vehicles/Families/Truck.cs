@@ -28,7 +28,7 @@ public class TruckHudData : IResourceBuilder
 }
 
 /// <summary>
-/// The truck's sounds: the car's, and the brake assistant's warnings.
+/// The truck's sounds: the car's, the brake assistant's warnings and the air brake.
 /// </summary>
 [ResourceAsset("Vehicles/TruckSounds")]
 public class TruckSounds : IResourceBuilder
@@ -40,7 +40,7 @@ public class TruckSounds : IResourceBuilder
         var manager = brakeAssistant.AddComponent<BrakeAssistantAudioManager>();
         manager.audioSourceOrange = Source(brakeAssistant, "BrakeAssistantOrange");
         manager.audioSourceRed = Source(brakeAssistant, "BrakeAssistantRed");
-        sounds.AudioManagers = new[] { Resources.Load<GameObject>("Audio/CarAudioManagers"), brakeAssistant };
+        sounds.AudioManagers = new[] { Resources.Load<GameObject>("Audio/CarAudioManagers"), brakeAssistant, new GameObject("AirBrakeAudioManager", typeof(AirBrakeAudioManager)) };
         return sounds;
     }
 

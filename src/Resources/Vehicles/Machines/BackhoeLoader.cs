@@ -16,5 +16,7 @@ public class BackhoeLoader : MachinePrefab
     {
         machine.AddComponent<SandContainer>().capacity = 1f;
         machine.AddComponent<ExcavatorControl>();
+        machine.AddComponent<Stabilizers>();
+        AddFollowedPart(machine, "Bucket", new Vector3(0f, 0.5f, 3.5f));
     }
 }

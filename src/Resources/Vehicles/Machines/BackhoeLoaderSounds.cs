@@ -7,7 +7,8 @@ using TellaDor.Services.Audio.Managers;
 [ResourceAsset("Vehicles/BackhoeLoaderSounds")]
 public class BackhoeLoaderSounds : MachineSounds
 {
-    public BackhoeLoaderSounds() : base(typeof(AGXVehicleCollisionAudioManager), typeof(ExcavatorShovelAudioManager), typeof(MachinerySandAudioManager))
+    public BackhoeLoaderSounds() : base(typeof(AGXVehicleCollisionAudioManager), typeof(ExcavatorShovelAudioManager), typeof(MachinerySandAudioManager),
+        typeof(MachineryEngineAudioManager), typeof(MachineryRollingAudioManager), typeof(BackhoeLoaderAudioManager))
     {
     }
 }

@@ -7,7 +7,8 @@ using TellaDor.Services.Audio.Managers;
 [ResourceAsset("Vehicles/DumperSounds")]
 public class DumperSounds : MachineSounds
 {
-    public DumperSounds() : base(typeof(AGXVehicleCollisionAudioManager), typeof(DumperBucketAudioManager))
+    public DumperSounds() : base(typeof(AGXVehicleCollisionAudioManager), typeof(DumperBucketAudioManager), typeof(MachineryEngineAudioManager),
+        typeof(MachineryRollingAudioManager))
     {
     }
 }

@@ -16,5 +16,6 @@ public class Excavator : MachinePrefab
     {
         machine.AddComponent<SandContainer>().capacity = 1.5f;
         machine.AddComponent<ExcavatorControl>();
+        AddFollowedPart(machine, "Bucket", new Vector3(0f, 0.5f, 6f));
     }
 }

@@ -7,7 +7,8 @@ using TellaDor.Services.Audio.Managers;
 [ResourceAsset("Vehicles/ExcavatorSounds")]
 public class ExcavatorSounds : MachineSounds
 {
-    public ExcavatorSounds() : base(typeof(AGXVehicleCollisionAudioManager), typeof(ExcavatorShovelAudioManager), typeof(MachinerySandAudioManager))
+    public ExcavatorSounds() : base(typeof(AGXVehicleCollisionAudioManager), typeof(ExcavatorShovelAudioManager), typeof(MachinerySandAudioManager),
+        typeof(MachineryEngineAudioManager), typeof(ExcavatorRollingAudioManager))
     {
     }
 }

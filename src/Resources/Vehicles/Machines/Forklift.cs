@@ -16,5 +16,6 @@ public class Forklift : MachinePrefab
     {
         machine.AddComponent<AGXLifter>();
         machine.AddComponent<ForkPalletController>();
+        AddFollowedPart(machine, "Forks", new Vector3(0f, 0.1f, 1.8f));
     }
 }

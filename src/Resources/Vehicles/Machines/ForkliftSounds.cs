@@ -7,7 +7,8 @@ using TellaDor.Services.Audio.Managers;
 [ResourceAsset("Vehicles/ForkliftSounds")]
 public class ForkliftSounds : MachineSounds
 {
-    public ForkliftSounds() : base(typeof(AGXVehicleCollisionAudioManager), typeof(AGXForkCollisionAudioManager))
+    public ForkliftSounds() : base(typeof(AGXVehicleCollisionAudioManager), typeof(AGXForkCollisionAudioManager), typeof(MachineryEngineAudioManager),
+        typeof(ForkAudioManager))
     {
     }
 }

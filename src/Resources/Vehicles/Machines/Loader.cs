@@ -15,5 +15,6 @@ public class Loader : MachinePrefab
     protected override void AddParts(GameObject machine)
     {
         machine.AddComponent<SandContainer>().capacity = 3f;
+        AddFollowedPart(machine, "Bucket", new Vector3(0f, 0.5f, 3.5f));
     }
 }

@@ -7,7 +7,8 @@ using TellaDor.Services.Audio.Managers;
 [ResourceAsset("Vehicles/LoaderSounds")]
 public class LoaderSounds : MachineSounds
 {
-    public LoaderSounds() : base(typeof(AGXVehicleCollisionAudioManager), typeof(MachinerySandAudioManager))
+    public LoaderSounds() : base(typeof(AGXVehicleCollisionAudioManager), typeof(MachinerySandAudioManager), typeof(MachineryEngineAudioManager),
+        typeof(MachineryRollingAudioManager))
     {
     }
 }

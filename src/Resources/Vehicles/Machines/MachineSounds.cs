@@ -3,7 +3,7 @@ using UnityEngine;
 using Object = UnityEngine.Object;
 
 /// <summary>
-/// A machine's sounds: one prefab with its audio managers.
+/// A vehicle's sounds (a machine's, the lift's): one prefab with its audio managers.
 /// </summary>
 public abstract class MachineSounds : IResourceBuilder
 {
@@ -14,7 +14,7 @@ public abstract class MachineSounds : IResourceBuilder
         _managers = managers;
     }
 
-    public Object Build()
+    public virtual Object Build()
     {
         var sounds = ScriptableObject.CreateInstance<VehicleSounds>();
         sounds.AudioManagers = new[] { new GameObject(GetType().Name, _managers) };

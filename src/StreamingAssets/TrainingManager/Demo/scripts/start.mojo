@@ -3,3 +3,4 @@ Logger.Log("Exercise started");
 Infractions.StartChecking("WrongGearShift");
 Trigger.Enable("Gate", true);
 Logger.ShowMessage("Drive to the gate");
+Navigation.Start("Gate");
