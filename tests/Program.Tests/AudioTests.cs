@@ -18,7 +18,13 @@ namespace Tests
             Press("Ignition");
         }
 
-        private static int Count(string audioEvent) => AkSoundEngine.Posted.Count(p => p == audioEvent + "@Car(Clone)");
+        private static int Count(string audioEvent, string vehicle = "Car") => AkSoundEngine.Posted.Count(p => p == audioEvent + "@" + vehicle + "(Clone)");
+
+        private void LoadVehicle(string vehicle, string scenario = "Circuit")
+        {
+            StartLoaded(Mode.Debug, "SCENARIO=" + scenario, "VEHICLE_TYPE=" + vehicle);
+            _car = (Vehicle)Resolve<IVehicleService>().MainVehicle.Dynamics;
+        }
 
         private static void ShiftGear(string shift, float clutch)
         {
@@ -79,6 +85,105 @@ namespace Tests
             ShiftGear("GearUp", 1f);
             Assert.Equal(1, Count("Gear_Grinds"));
             Assert.Equal(1, Count("Gear"));
+        }
+
+        [Fact]
+        public void InMexicoAClutchlessShiftIntoSecondOrUpGrindsOnlyOutsideItsRpmBand()
+        {
+            Config = new[] { "Country=MX" };
+            Load();
+            ShiftGear("GearUp", 1f);
+            Set("Throttle", 1f);
+            RunUntil(() => _car.SpeedInMeterPerSecond() > 4.5f);
+            ShiftGear("GearUp", 0f);
+            Assert.Equal(0, Count("Gear_Grinds"));
+
+            ShiftGear("GearUp", 0f);
+            Assert.Equal(1, Count("Gear_Grinds"));
+        }
+
+        [Fact]
+        public void TheTrucksAirBrakeHissesWhenAHardBrakeIsLetGo()
+        {
+            LoadVehicle("Truck");
+            Set("Brake", 0.5f, 3);
+            Set("Brake", 0f, 3);
+            Set("Brake", 1f, 3);
+            Set("Brake", 0.9f, 3);
+            Assert.Equal(0, Count("Air_Brake", "Truck"));
+
+            Set("Brake", 0f, 3);
+            Assert.Equal(1, Count("Air_Brake", "Truck"));
+        }
+
+        [Fact]
+        public void TheBusSoundsItsPassengersItsDoorsOncePerTwoAndAHalfSecondsEachAndItsStopBell()
+        {
+            LoadVehicle("Bus");
+            Assert.True(AkSoundEngine.IsPlaying("Crowd_Bus_In"));
+            Assert.True(AkSoundEngine.IsPlaying("Interior_Velocity"));
+            Assert.Equal(0.5f, AkSoundEngine.GetRTPCValue("Crowd_Intensity_Bus_In"));
+            Assert.Equal("Close", AkSoundEngine.GetState("Door_Bus"));
+
+            Run(2);
+            Press("FrontDoor");
+            Press("BackDoors");
+            Assert.Equal(2, Count("Bus_Open_Door", "Bus"));
+            Assert.Equal("Open", AkSoundEngine.GetState("Door_Bus"));
+            Press("FrontDoor");
+            Assert.Equal(0, Count("Bus_Close_Door", "Bus"));
+            RunUntil(() => Count("Bus_Close_Door", "Bus") == 1, 130);
+            Assert.Equal("Close", AkSoundEngine.GetState("Door_Bus"));
+
+            Rewired.ReInput.controllers.CustomControllers[0].SetAxisValue(374, 1f);
+            Run(1);
+            Assert.Equal(1, Count("Bus_Stop_Bell", "Bus"));
+        }
+
+        [Fact]
+        public void TheLiftsMotorStartsReversesAndStopsAndItsBeltAlarmSoundsUntilTheBeltIsFastened()
+        {
+            LoadVehicle("Lift");
+            Assert.False(AkSoundEngine.IsPlaying("Belt_On"));
+            Press("Ignition");
+            Assert.Equal(1, Count("Motor_In", "Lift"));
+            Assert.Equal(1, Count("Motor_On", "Lift"));
+            Assert.True(AkSoundEngine.IsPlaying("Belt_On"));
+            Set("Belt", 1f, 2);
+            Assert.False(AkSoundEngine.IsPlaying("Belt_On"));
+
+            ShiftGear("GearDown", 1f);
+            Assert.True(AkSoundEngine.IsPlaying("Reverse_On"));
+            Press("Ignition");
+            Assert.Equal(1, Count("Motor_Off", "Lift"));
+            Assert.False(AkSoundEngine.IsPlaying("Reverse_On"));
+        }
+
+        [Fact]
+        public void TheBulldozersBladeSoundsAsItMovesAndWhileItDragsOnTheGroundDriving()
+        {
+            LoadVehicle("Bulldozer");
+            Press("Ignition");
+            Set("BladeLift", -1f, 60);
+            Assert.Equal(1, Count("Arm_Push_On", "Bulldozer"));
+            Set("BladeLift", 0f);
+            ShiftGear("GearUp", 1f);
+            Set("Throttle", 1f);
+            RunUntil(() => Count("Snowplough_On", "Bulldozer") == 1);
+
+            Set("BladeLift", 1f, 10);
+            Assert.Equal(1, Count("Arm_Pull_On", "Bulldozer"));
+            Assert.Equal(1, Count("Snowplough_Off", "Bulldozer"));
+        }
+
+        [Fact]
+        public void TheQuarrySoundsItsAmbienceUntilTheExerciseEnds()
+        {
+            LoadVehicle("Car", "Quarry");
+            Assert.True(AkSoundEngine.IsPlaying("Amb_On"));
+            Scene.Dispose();
+            Scene = null;
+            Assert.Equal(1, Count("Amb_Off"));
         }
 
         [Fact]

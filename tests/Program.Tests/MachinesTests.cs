@@ -207,6 +207,57 @@ namespace Tests
         }
 
         [Fact]
+        public void AMachinesEngineWheelsTracksStabilizersAndForksSoundAsAGXWouldMoveThem()
+        {
+            Config = new[] { "EnableAlgoryx=true" };
+            Load("Loader");
+            Assert.Contains("Error AGX Dynamics: no licence, the licence check refused", _logged);
+            Press("Ignition");
+            Assert.Equal(1, Posted("Motor_On", "Loader"));
+            Drive(2f);
+            Run(2);
+            Assert.Equal(1, Posted("Rolling_On", "Loader"));
+            Assert.Equal("Earth", AkSoundEngine.GetSwitch("Rolling", _machine.Model3D));
+            Drive(0f);
+            Run(2);
+            Assert.Equal(1, Posted("Rolling_Off", "Loader"));
+            Press("Ignition");
+            Assert.Equal(1, Posted("Motor_Off", "Loader"));
+            Scene.Dispose();
+            EngineLoop.Reset();
+
+            Load("Excavator");
+            Drive(1f);
+            Run(2);
+            Assert.Equal(0, Posted("Chains_On", "Excavator"));
+            Press("Ignition");
+            Assert.Equal(1, Posted("Chains_On", "Excavator"));
+            Drive(0f);
+            Run(2);
+            Assert.Equal(1, Posted("Chains_Off", "Excavator"));
+            Scene.Dispose();
+            EngineLoop.Reset();
+
+            Load("BackhoeLoader");
+            Press("Ignition");
+            Set("Stabilizers", 1f, 3);
+            Assert.Equal(1, Posted("Stabilizer_On", "BackhoeLoader"));
+            Set("Stabilizers", 0f, 2);
+            Assert.Equal(1, Posted("Stabilizer_Off", "BackhoeLoader"));
+            Scene.Dispose();
+            EngineLoop.Reset();
+
+            Load("Forklift");
+            var lifter = _machine.Model3D.GetComponent<AGXLifter>();
+            lifter.liftCommand = 1f;
+            Run(2);
+            Assert.True(AkSoundEngine.IsPlaying("Fork_Movement_UP"));
+            lifter.liftCommand = 0f;
+            Run(2);
+            Assert.False(AkSoundEngine.IsPlaying("Fork_Movement_UP"));
+        }
+
+        [Fact]
         public void TheLoadPanelShowsTheLoadersAndTheDumpersLoadAndTons()
         {
             Load("Loader");

@@ -99,6 +99,31 @@ namespace Tests
         }
 
         [Fact]
+        public void TheDemosStartScriptShowsTheArrowToTheGateUntilAScriptStopsItOrTheCarReachesTheGate()
+        {
+            StartLoaded(Mode.TrainingManager, "TMFilePath=" + Exercise("Demo"), "SCENARIO=Circuit", "VEHICLE_TYPE=Car", "SESSION_TIME=90");
+            RunUntil(() => Object.FindObjectOfType<TellaDor.HUD.HDES_IG_NavigationSystem>() != null);
+            var navigation = Object.FindObjectOfType<TellaDor.HUD.HDES_IG_NavigationSystem>();
+            var arrow = navigation.arrowSpriteRectTransform.gameObject;
+            RunUntil(() => arrow.activeSelf);
+            Assert.Equal("20 m", navigation.distanceText.text);
+            Assert.True(navigation.distanceText.gameObject.activeSelf);
+
+            var exercise = Resolve<TrainingManagerSceneService>().SmartExercise;
+            exercise.AddMethod("Stop", new Compiler().Compile("Navigation.Stop();"));
+            exercise.Execute("Stop");
+            RunUntil(() => !arrow.activeSelf);
+            Assert.False(navigation.distanceText.gameObject.activeSelf);
+
+            exercise.AddMethod("Start", new Compiler().Compile("Navigation.Start(\"Gate\");"));
+            exercise.Execute("Start");
+            RunUntil(() => arrow.activeSelf);
+            Drive(1);
+            RunUntil(() => !arrow.activeSelf);
+            Assert.InRange(Vector3.Distance(Resolve<IVehicleService>().MainVehicle.Model3D.transform.position, GameObject.Find("Gate").transform.position), 2f, 5f);
+        }
+
+        [Fact]
         public void WithNoInitialSpawnPointTheCarGoesToTheDefaultOneTheSpawnPointStepRegisteredBefore()
         {
             var messages = Messages();

@@ -68,26 +68,21 @@ namespace Tests
         }
 
         [Fact]
-        public void ABodyTakesItsCentreOfMassAndAKinematicOneFollowsItsTarget()
+        public void AMachinesChassisTakesItsCentreOfMassAndAKinematicBodyFollowsItsForks()
         {
-            Start(Mode.Debug, "SCENARIO=Circuit");
-            var centre = new GameObject("Centre");
-            centre.transform.position = new Vector3(1f, 0.5f, 2f);
-            var body = new GameObject("Body");
-            body.AddComponent<RigidBody>();
-            body.AddComponent<CenterOfMassAGX>().comPosition = centre;
-            var target = new GameObject("Target").transform;
-            target.position = new Vector3(3f, 0f, 4f);
-            body.AddComponent<KinematicRBFollowAGX>().Target = target;
+            Config = new[] { "EnableAlgoryx=true" };
+            StartLoaded(Mode.Debug, "SCENARIO=Quarry", "VEHICLE_TYPE=Forklift", "SESSION_TIME=60");
+            var forklift = Resolve<IVehicleService>().MainVehicle.Model3D.transform;
             Run(2);
 
-            var native = body.GetComponent<RigidBody>().Native;
-            Assert.Equal(new agx.Vec3(1, 0.5, 2), native.getCmFrame().Translate);
-            Assert.Equal(agx.RigidBody.MotionControl.KINEMATICS, native.getMotionControl());
-            Assert.Equal(target.position, body.transform.position);
-            target.position = new Vector3(3f, 1f, 4f);
+            var centre = forklift.Find("Chassis/CenterOfMass").position;
+            Assert.Equal(new agx.Vec3(centre.x, centre.y, centre.z), forklift.Find("Chassis").GetComponent<RigidBody>().Native.getCmFrame().Translate);
+            var forksBody = forklift.Find("ForksBody");
+            Assert.Equal(agx.RigidBody.MotionControl.KINEMATICS, forksBody.GetComponent<RigidBody>().Native.getMotionControl());
+            var forks = forklift.Find("Forks");
+            forks.position += Vector3.up;
             Run(2);
-            Assert.Equal(target.position, body.transform.position);
+            Assert.Equal(forks.position, forksBody.position);
         }
 
         [Fact]
