@@ -1,13 +1,12 @@
-using System.Reflection;
 using TellaDor.HUD;
 using TellaDor.Services.Audio.Managers;
 using UnityEngine;
 using VehicleDynamics;
 
 /// <summary>
-/// The bulldozer: slow, heavy, with front and back work lights and its blade, whose lowest place
-/// is 5 cm over the ground: its edge, held on the ground from 10 cm over the tracks' rear, drags
-/// there.
+/// The bulldozer: slow, heavy, with front and back work lights and its blade, lowered down to 5 cm
+/// over the ground; within 10 cm of the ground (the tracks' rear) its edge is held on the ground,
+/// where it drags.
 /// </summary>
 [ResourceAsset("Vehicles/Bulldozer")]
 public class Bulldozer : IResourceBuilder
@@ -21,8 +20,8 @@ public class Bulldozer : IResourceBuilder
         blade.lowest = 0.05f;
         var edge = Part(blade.blade, "BladeEdge", Vector3.zero);
         var orientation = edge.gameObject.AddComponent<BladeOrientationHelper>();
-        typeof(BladeOrientationHelper).GetField("rearTransform", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(orientation, tracksRear);
-        typeof(BladeOrientationHelper).GetField("deadZone", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(orientation, 0.1f);
+        TellaDor.HUD.Prefabs.HudPrefabs.Serialized(orientation, "rearTransform", tracksRear);
+        TellaDor.HUD.Prefabs.HudPrefabs.Serialized(orientation, "deadZone", 0.1f);
         edge.gameObject.AddComponent<BladeDraggingTrigger>().ground = tracksRear;
         return gameObject;
     }

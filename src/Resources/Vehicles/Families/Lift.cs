@@ -15,14 +15,14 @@ public class Lift : IResourceBuilder
 }
 
 /// <summary>
-/// The lift's sounds: its motor (start, stop, reverse), the belt alarm, the horn, the breakdowns'
-/// warning, the weather and the camera's.
+/// The lift's sounds: its motor (start, stop, reverse), the belt alarm, the horn, the warning of
+/// an engine or fuel breakdown and the weather.
 /// </summary>
 [ResourceAsset("Vehicles/LiftSounds")]
 public class LiftSounds : MachineSounds
 {
     public LiftSounds() : base(typeof(LiftMotorAudioManager), typeof(AlarmAudioManager), typeof(HornAudioManager), typeof(ErrorPanelAudioManager),
-        typeof(EnvironmentAudioManager), typeof(CameraAudioManager))
+        typeof(EnvironmentAudioManager))
     {
     }
 }

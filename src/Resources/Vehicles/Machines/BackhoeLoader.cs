@@ -3,7 +3,8 @@ using VehicleDynamics;
 using VehiclePhysics.Specialized;
 
 /// <summary>
-/// The backhoe loader: an AGX machine with its bucket and the controls of its arm.
+/// The backhoe loader: an AGX machine with its bucket (and its kinematic AGX body), the controls
+/// of its arm and its stabilizers.
 /// </summary>
 [ResourceAsset("Vehicles/BackhoeLoader")]
 public class BackhoeLoader : MachinePrefab

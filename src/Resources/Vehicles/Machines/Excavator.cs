@@ -3,7 +3,8 @@ using VehicleDynamics;
 using VehiclePhysics.Specialized;
 
 /// <summary>
-/// The excavator: an AGX machine with its bucket and the controls of its arm and shovel.
+/// The excavator: an AGX machine with its bucket (and its kinematic AGX body) and the controls of
+/// its arm and shovel.
 /// </summary>
 [ResourceAsset("Vehicles/Excavator")]
 public class Excavator : MachinePrefab

@@ -3,7 +3,8 @@ using VehicleDynamics;
 using VehiclePhysics.Specialized;
 
 /// <summary>
-/// The forklift: an AGX machine with its lifter and the watch of the load on its forks.
+/// The forklift: an AGX machine with its lifter, the watch of the load on its forks and their
+/// kinematic AGX body.
 /// </summary>
 [ResourceAsset("Vehicles/Forklift")]
 public class Forklift : MachinePrefab

@@ -3,7 +3,7 @@ using VehicleDynamics;
 using VehiclePhysics.Specialized;
 
 /// <summary>
-/// The wheel loader: an AGX machine with its bucket.
+/// The wheel loader: an AGX machine with its bucket and the bucket's kinematic AGX body.
 /// </summary>
 [ResourceAsset("Vehicles/Loader")]
 public class Loader : MachinePrefab

@@ -44,7 +44,7 @@ public abstract class MachinePrefab : IResourceBuilder
     /// A part the machine moves (its forks, its bucket) at its place, with the kinematic AGX body
     /// that follows it for its contacts.
     /// </summary>
-    protected static Transform AddFollowedPart(GameObject machine, string name, Vector3 position)
+    protected static void AddFollowedPart(GameObject machine, string name, Vector3 position)
     {
         var part = new GameObject(name).transform;
         part.SetParent(machine.transform, false);
@@ -55,6 +55,5 @@ public abstract class MachinePrefab : IResourceBuilder
         body.AddComponent<AGXUnity.Collide.Sphere>().Radius = 0.5f;
         body.AddComponent<AGXUnity.RigidBody>();
         body.AddComponent<KinematicRBFollowAGX>().Target = part;
-        return part;
     }
 }
