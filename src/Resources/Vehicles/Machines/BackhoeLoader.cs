@@ -4,8 +4,9 @@ using VehicleDynamics;
 using VehiclePhysics.Specialized;
 
 /// <summary>
-/// The backhoe loader: an AGX machine with its bucket, the controls of its arm and the moving
-/// parts of its seat, loader, stabilizers and arm (each a part of its own name under the machine).
+/// The backhoe loader: an AGX machine with its bucket (and its kinematic AGX body), the controls
+/// of its arm, its stabilizers and the moving parts of its seat, loader, stabilizers and arm (each
+/// a part of its own name under the machine).
 /// </summary>
 [ResourceAsset("Vehicles/BackhoeLoader")]
 public class BackhoeLoader : MachinePrefab
@@ -18,6 +19,8 @@ public class BackhoeLoader : MachinePrefab
     {
         machine.AddComponent<SandContainer>().capacity = 1f;
         machine.AddComponent<ExcavatorControl>();
+        machine.AddComponent<Stabilizers>();
+        AddFollowedPart(machine, "Bucket", new Vector3(0f, 0.5f, 3.5f));
         var parts = machine.AddComponent<BackhoeLoaderDescriptor>();
         parts.RotatingSeat = Part(machine, "RotatingSeat");
         parts.LoaderBucketAxis = Part(machine, "LoaderBucketAxis");

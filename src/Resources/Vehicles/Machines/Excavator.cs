@@ -3,7 +3,8 @@ using VehicleDynamics;
 using VehiclePhysics.Specialized;
 
 /// <summary>
-/// The excavator: an AGX machine with its bucket and the controls of its arm and shovel.
+/// The excavator: an AGX machine with its bucket (and its kinematic AGX body) and the controls of
+/// its arm and shovel.
 /// </summary>
 [ResourceAsset("Vehicles/Excavator")]
 public class Excavator : MachinePrefab
@@ -16,5 +17,6 @@ public class Excavator : MachinePrefab
     {
         machine.AddComponent<SandContainer>().capacity = 1.5f;
         machine.AddComponent<ExcavatorControl>();
+        AddFollowedPart(machine, "Bucket", new Vector3(0f, 0.5f, 6f));
     }
 }

@@ -3,7 +3,7 @@ using VehicleDynamics;
 using VehiclePhysics.Specialized;
 
 /// <summary>
-/// The wheel loader: an AGX machine with its bucket.
+/// The wheel loader: an AGX machine with its bucket and the bucket's kinematic AGX body.
 /// </summary>
 [ResourceAsset("Vehicles/Loader")]
 public class Loader : MachinePrefab
@@ -15,5 +15,6 @@ public class Loader : MachinePrefab
     protected override void AddParts(GameObject machine)
     {
         machine.AddComponent<SandContainer>().capacity = 3f;
+        AddFollowedPart(machine, "Bucket", new Vector3(0f, 0.5f, 3.5f));
     }
 }
