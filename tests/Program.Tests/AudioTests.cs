@@ -152,7 +152,7 @@ namespace Tests
             Set("Belt", 1f, 2);
             Assert.False(AkSoundEngine.IsPlaying("Belt_On"));
 
-            ShiftGear("GearDown", 1f);
+            Press("Reverse");
             Assert.True(AkSoundEngine.IsPlaying("Reverse_On"));
             Press("Ignition");
             Assert.Equal(1, Count("Motor_Off", "Lift"));

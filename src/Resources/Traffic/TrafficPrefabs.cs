@@ -94,7 +94,7 @@ public class CRVPhysicsPrefab : IResourceBuilder
 }
 
 /// <summary>
-/// The light car's model: a blank body with its dust cloud's pivot, and no icon or dip light.
+/// The light car's model: a blank body with the pivots of its minimap icon, dust cloud and dip light.
 /// </summary>
 [ResourceAsset("Prefabs/CRVModel")]
 public class CRVModelPrefab : IResourceBuilder
@@ -107,28 +107,25 @@ public class CRVModelPrefab : IResourceBuilder
     }
 
     /// <summary>
-    /// The graphics descriptor of a traffic vehicle's model, with the dust cloud raised behind it.
+    /// The graphics descriptor of a traffic vehicle's model: a blank minimap icon above it, the dust
+    /// cloud raised behind it and the dip light ahead of it.
     /// </summary>
     internal static JALTALORTrafficVehicleGraphicsDescriptor Graphics(GameObject model)
     {
         var graphics = model.AddComponent<JALTALORTrafficVehicleGraphicsDescriptor>();
-        graphics.DustParticleSystem = Resources.Load<GameObject>("Prefabs/DustParticles").GetComponent<ParticleSystem>();
-        graphics.DustParticleSystemPivot = TellaDor.HUD.Prefabs.HudPrefabs.Child(model.transform, "DustPivot").transform;
-        graphics.DustParticleSystemPivot.localPosition = new Vector3(0f, 0f, -2f);
+        graphics.MinimapIcon = new GameObject("MinimapIcon");
+        graphics.MinimapIconPivot = Pivot(model, "MinimapIconPivot", new Vector3(0f, 3f, 0f));
+        graphics.DustParticleSystem = new GameObject("DustParticles").AddComponent<ParticleSystem>();
+        graphics.DustParticleSystemPivot = Pivot(model, "DustPivot", new Vector3(0f, 0f, -2f));
+        graphics.DipLight = new GameObject("DipLight").AddComponent<Light>();
+        graphics.DipLightPivot = Pivot(model, "DipLightPivot", new Vector3(0f, 0.7f, 2f));
         return graphics;
     }
-}
 
-/// <summary>
-/// The dust a traffic vehicle raises on gravel.
-/// </summary>
-[ResourceAsset("Prefabs/DustParticles")]
-public class DustParticlesPrefab : IResourceBuilder
-{
-    public Object Build()
+    private static Transform Pivot(GameObject model, string name, Vector3 position)
     {
-        var gameObject = new GameObject("DustParticles");
-        gameObject.AddComponent<ParticleSystem>();
-        return gameObject;
+        var pivot = TellaDor.HUD.Prefabs.HudPrefabs.Child(model.transform, name).transform;
+        pivot.localPosition = position;
+        return pivot;
     }
 }
