@@ -27,13 +27,14 @@ public class RewiredInputManager : IResourceBuilder
 
     /// <summary>
     /// Actions whose ids the program reads by number: the seat belt, the horn, escape, the restore
-    /// of the breakdowns, the camera views and the instructor's traffic intensities.
+    /// of the breakdowns, the camera views, the instructor's traffic intensities and the bus's stop requests.
     /// </summary>
     private static readonly Dictionary<int, string> NumberedActions = new Dictionary<int, string> { { 32, "Belt" }, { 33, "Horn" }, { 101, "Escape" }, { RewiredActions.Restore, "Restore" },
         { 120, "CameraDriving" }, { 121, "CameraExternal" }, { 122, "CameraTraffic" }, { 123, "CameraScene" }, { 124, "CameraCinematic" },
         { 125, "CameraConfiguration" }, { RewiredActions.TrafficNone, "TrafficNone" }, { RewiredActions.TrafficLow, "TrafficLow" },
         { RewiredActions.TrafficModerate, "TrafficModerate" }, { RewiredActions.TrafficHigh, "TrafficHigh" },
-        { 370, "Horizontal" }, { 371, "Vertical" }, { 372, "Horizontal2" }, { 373, "Vertical2" }, { 374, "RightMouse" }, { 375, "Shift" },
+        { TellaDor.Services.InputAction.Horizontal, "Horizontal" }, { TellaDor.Services.InputAction.Vertical, "Vertical" }, { TellaDor.Services.InputAction.Horizontal2, "Horizontal2" }, { TellaDor.Services.InputAction.Vertical2, "Vertical2" },
+        { TellaDor.Services.InputAction.RightMouse, "RightMouse" }, { TellaDor.Services.InputAction.Shift, "Shift" }, { 373, "StopRequest2" }, { 374, "StopRequest" },
         { 376, "RightMouseButton" }, { ActionsConstants.Undo, "Undo" }, { ActionsConstants.Redo, "Redo" }, { ActionsConstants.EndEdit, "EndEdit" }, { ActionsConstants.CameraToDefault, "CameraToDefault" },
         { 448, "FrontWorkLight" }, { 449, "BackWorkLight" },
         { 450, "FrontDoor" }, { 451, "BackDoors" }, { 452, "BladeLift" }, { 453, "BladeTilt" }, { 454, "Stabilizers" } };

@@ -6,11 +6,11 @@ namespace TellaDor.Services
     /// </summary>
     public static class InputAction
     {
-        public const int Horizontal = 370;
-        public const int Vertical = 371;
-        public const int Horizontal2 = 372;
-        public const int Vertical2 = 373;
-        public const int RightMouse = 374;
-        public const int Shift = 375;
+        public const int Horizontal = 385;
+        public const int Vertical = 386;
+        public const int Horizontal2 = 387;
+        public const int Vertical2 = 388;
+        public const int RightMouse = 389;
+        public const int Shift = 390;
     }
 }
