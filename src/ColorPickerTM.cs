@@ -7,4 +7,9 @@ using UnityEngine;
 public class ColorPickerTM : MonoBehaviour
 {
     public event Action<Color> onColorChanged;
+
+    public void PickColor(Color color)
+    {
+        onColorChanged?.Invoke(color);
+    }
 }

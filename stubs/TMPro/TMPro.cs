@@ -1,4 +1,4 @@
-// Stand-in for TMPro: TextMeshPro labels, input fields and dropdowns, holding their text and options.
+// Stand-in for TMPro: TextMeshPro labels, input fields and dropdowns, holding their text and options; a dropdown's left and right keys choose its option.
 using System.Collections.Generic;
 using UnityEngine.UI;
 
@@ -14,12 +14,46 @@ namespace TMPro
     }
 
     /// <summary>
-    /// A TextMeshPro input field: typed text as the UI input field takes it.
+    /// A TextMeshPro dropdown: a new value tells its listeners; while selected, left and right
+    /// choose the previous and next option.
     /// </summary>
     public class TMP_Dropdown : Selectable
     {
+        public class DropdownEvent : UnityEngine.Events.UnityEvent<int>
+        {
+        }
+
+        private int _value;
+
         public List<OptionData> options { get; set; } = new List<OptionData>();
-        public int value { get; set; }
+
+        public DropdownEvent onValueChanged { get; set; } = new DropdownEvent();
+
+        public int value
+        {
+            get { return _value; }
+            set
+            {
+                if (_value != value)
+                {
+                    _value = value;
+                    onValueChanged.Invoke(value);
+                }
+            }
+        }
+
+        public override void OnMove(UnityEngine.EventSystems.AxisEventData eventData)
+        {
+            int step = eventData.moveDir == UnityEngine.EventSystems.MoveDirection.Right ? 1 : eventData.moveDir == UnityEngine.EventSystems.MoveDirection.Left ? -1 : 0;
+            if (step == 0)
+            {
+                base.OnMove(eventData);
+            }
+            else if (IsInteractable() && _value + step >= 0 && _value + step < options.Count)
+            {
+                value = _value + step;
+            }
+        }
 
         [System.Serializable]
         public class OptionData

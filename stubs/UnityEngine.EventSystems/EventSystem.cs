@@ -29,6 +29,11 @@ namespace UnityEngine.EventSystems
         void OnSelect(BaseEventData eventData);
     }
 
+    public interface IDeselectHandler : IEventSystemHandler
+    {
+        void OnDeselect(BaseEventData eventData);
+    }
+
     public enum MoveDirection
     {
         Left,
@@ -81,6 +86,7 @@ namespace UnityEngine.EventSystems
         public static readonly EventFunction<ISubmitHandler> submitHandler = (h, d) => h.OnSubmit(d);
         public static readonly EventFunction<IMoveHandler> moveHandler = (h, d) => h.OnMove((AxisEventData)d);
         public static readonly EventFunction<ISelectHandler> selectHandler = (h, d) => h.OnSelect(d);
+        public static readonly EventFunction<IDeselectHandler> deselectHandler = (h, d) => h.OnDeselect(d);
 
         public static bool Execute<T>(GameObject target, BaseEventData eventData, EventFunction<T> functor) where T : IEventSystemHandler
         {
@@ -158,7 +164,12 @@ namespace UnityEngine.EventSystems
             _selecting = true;
             try
             {
+                GameObject previous = currentSelectedGameObject;
                 currentSelectedGameObject = selected;
+                if (previous != null)
+                {
+                    ExecuteEvents.Execute(previous, new BaseEventData(this), ExecuteEvents.deselectHandler);
+                }
                 if (selected != null)
                 {
                     ExecuteEvents.Execute(selected, new BaseEventData(this), ExecuteEvents.selectHandler);
@@ -172,7 +183,8 @@ namespace UnityEngine.EventSystems
 
         /// <summary>
         /// Stand-in for a mouse click: clicks the last active object of that name that input can
-        /// reach and that takes the click, selecting it first when it is a selectable.
+        /// reach and that takes the click, selecting it first when it is a selectable; with none,
+        /// the first active control inside one of them that takes it (a part of the object).
         /// </summary>
         public bool Click(string objectName)
         {
@@ -182,7 +194,7 @@ namespace UnityEngine.EventSystems
                 Debug.Log("[Input] no clickable object named " + objectName);
                 return false;
             }
-            return targets.Any(t => Click(t.gameObject));
+            return targets.Any(t => Click(t.gameObject)) || targets.Any(t => t.GetComponentsInChildren<Selectable>().Any(part => part.gameObject != t.gameObject && Click(part.gameObject)));
         }
 
         private bool Click(GameObject target)

@@ -179,10 +179,27 @@ namespace UnityEngine.UI
 
     /// <summary>
     /// While selected, takes the text typed this frame; a backspace removes the last character.
+    /// Its edit ends with a submit (Return) or when another object is selected.
     /// </summary>
-    public class InputField : Selectable
+    public class InputField : Selectable, ISubmitHandler, IDeselectHandler
     {
+        public class SubmitEvent : UnityEvent<string>
+        {
+        }
+
         public string text { get; set; } = string.Empty;
+
+        public SubmitEvent onEndEdit { get; set; } = new SubmitEvent();
+
+        public void OnSubmit(BaseEventData eventData)
+        {
+            onEndEdit.Invoke(text);
+        }
+
+        public void OnDeselect(BaseEventData eventData)
+        {
+            onEndEdit.Invoke(text);
+        }
 
         private void Update()
         {

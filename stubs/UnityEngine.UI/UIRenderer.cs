@@ -74,7 +74,9 @@ namespace UnityEngine.UI
                     return;
                 }
                 bool selected = EventSystem.current != null && EventSystem.current.currentSelectedGameObject == parent.gameObject;
-                string value = selectable is InputField field ? "<" + field.text + ">" : string.Join(" ", parent.GetComponentsInChildren<Text>().Select(t => t.text));
+                string value = selectable is InputField field ? "<" + field.text + ">"
+                    : selectable is TMPro.TMP_Dropdown dropdown ? "<" + (dropdown.value >= 0 && dropdown.value < dropdown.options.Count ? dropdown.options[dropdown.value].text : string.Empty) + ">"
+                    : string.Join(" ", parent.GetComponentsInChildren<Text>().Select(t => t.text));
                 value = point == null ? value : (value + " at (" + point.Value.x + ", " + point.Value.y + ")").TrimStart();
                 text.AppendLine((selected ? "> [" : "  [") + parent.name + "] " + value + (selectable is Toggle toggle && toggle.isOn ? " (on)" : string.Empty) + (selectable.IsInteractable() ? string.Empty : " (disabled)"));
                 return;

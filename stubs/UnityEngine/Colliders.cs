@@ -10,6 +10,11 @@ namespace UnityEngine
 
         public abstract Bounds bounds { get; }
 
+        /// <summary>
+        /// Whether the collider touches the box: where its bounds meet it.
+        /// </summary>
+        internal virtual bool Touches(Bounds box) => bounds.Intersects(box);
+
         public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
     }
 

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine: meshes keeping their vertex data and bounds, mesh filters, mesh renderers and mesh colliders.
+// Stand-in for UnityEngine: meshes keeping their vertex data and bounds, mesh filters, mesh renderers and mesh colliders (touching where their triangles are).
 using System;
 
 namespace UnityEngine
@@ -88,9 +88,64 @@ namespace UnityEngine
     {
     }
 
+    /// <summary>
+    /// A collider that touches only where a triangle of its mesh is.
+    /// </summary>
     public class MeshCollider : Collider
     {
         public Mesh sharedMesh;
+
+        internal override bool Touches(Bounds box)
+        {
+            if (sharedMesh == null || !bounds.Intersects(box))
+            {
+                return false;
+            }
+            Vector3[] vertices = Array.ConvertAll(sharedMesh.vertices, transform.TransformPoint);
+            int[] triangles = sharedMesh.triangles;
+            for (int t = 0; t + 2 < triangles.Length; t += 3)
+            {
+                if (TriangleTouches(vertices[triangles[t]], vertices[triangles[t + 1]], vertices[triangles[t + 2]], box))
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// Whether the triangle and the box overlap: no axis among the box's, the triangle's normal
+        /// and the crosses of the two's edges separates them.
+        /// </summary>
+        private static bool TriangleTouches(Vector3 a, Vector3 b, Vector3 c, Bounds box)
+        {
+            Vector3[] corners = { a - box.center, b - box.center, c - box.center };
+            Vector3[] edges = { corners[1] - corners[0], corners[2] - corners[1], corners[0] - corners[2] };
+            Vector3[] boxAxes = { Vector3.right, Vector3.up, Vector3.forward };
+            var axes = new System.Collections.Generic.List<Vector3>(boxAxes) { Vector3.Cross(edges[0], edges[1]) };
+            foreach (Vector3 edge in edges)
+            {
+                foreach (Vector3 boxAxis in boxAxes)
+                {
+                    axes.Add(Vector3.Cross(boxAxis, edge));
+                }
+            }
+            Vector3 extents = box.extents;
+            foreach (Vector3 axis in axes)
+            {
+                if (axis.sqrMagnitude < 1e-12f)
+                {
+                    continue;
+                }
+                float p0 = Vector3.Dot(corners[0], axis), p1 = Vector3.Dot(corners[1], axis), p2 = Vector3.Dot(corners[2], axis);
+                float reach = extents.x * Mathf.Abs(axis.x) + extents.y * Mathf.Abs(axis.y) + extents.z * Mathf.Abs(axis.z);
+                if (Mathf.Min(p0, Mathf.Min(p1, p2)) > reach || Mathf.Max(p0, Mathf.Max(p1, p2)) < -reach)
+                {
+                    return false;
+                }
+            }
+            return true;
+        }
 
         public override Bounds bounds
         {

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine: the physics step's contacts; a trigger collider that starts or stops overlapping another collider sends OnTriggerEnter or OnTriggerExit, and two solid colliders of different rigidbodies that start overlapping send OnCollisionEnter, to both objects' behaviours and those of their rigidbodies; a mesh collider with no mesh touches nothing.
+// Stand-in for UnityEngine: the physics step's contacts; a trigger collider that starts or stops overlapping another collider sends OnTriggerEnter or OnTriggerExit, and two solid colliders of different rigidbodies that start overlapping send OnCollisionEnter, to both objects' behaviours and those of their rigidbodies; a mesh collider touches only where its mesh's triangles are (with no mesh, nothing).
 using System.Collections.Generic;
 using System.Linq;
 
@@ -28,7 +28,7 @@ namespace UnityEngine
             var overlapping = new HashSet<(Collider, Collider)>();
             foreach (var trigger in colliders.Where(c => c.isTrigger))
             {
-                foreach (var other in colliders.Where(c => c != trigger && c.bounds.Intersects(trigger.bounds) && !Resting(c, trigger)))
+                foreach (var other in colliders.Where(c => c != trigger && Meet(c, trigger) && !Resting(c, trigger)))
                 {
                     overlapping.Add((trigger, other));
                     if (!s_Overlapping.Contains((trigger, other)))
@@ -47,6 +47,12 @@ namespace UnityEngine
         }
 
         /// <summary>
+        /// Two colliders meet where each touches the other's bounds (a mesh collider only where its
+        /// mesh is).
+        /// </summary>
+        private static bool Meet(Collider a, Collider b) => a.Touches(b.bounds) && b.Touches(a.bounds);
+
+        /// <summary>
         /// A static collider and a trigger with no rigidbody between them never meet, as in the engine.
         /// </summary>
         private static bool Resting(Collider a, Collider b)
@@ -63,7 +69,7 @@ namespace UnityEngine
                 {
                     Collider a = solids[i], b = solids[j];
                     Rigidbody bodyA = a.attachedRigidbody, bodyB = b.attachedRigidbody;
-                    if ((bodyA == null && bodyB == null) || bodyA == bodyB || !a.bounds.Intersects(b.bounds))
+                    if ((bodyA == null && bodyB == null) || bodyA == bodyB || !Meet(a, b))
                     {
                         continue;
                     }

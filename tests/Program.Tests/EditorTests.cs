@@ -227,7 +227,7 @@ namespace Tests
                 SFB.StandaloneFileBrowser.ChosenPath = misnamed;
                 Click("OpenButton");
                 Assert.Contains("The exercise could not be opened", Shown("TMRuntimeDialog"));
-                Assert.Equal(opened, Editing.ExercisePath);
+                Assert.Equal(Path.GetDirectoryName(opened), Editing.ExercisePath);
                 Assert.Equal("Opened", Editing.Exercise.Id);
             }
             finally

@@ -13,8 +13,12 @@ namespace MojoSharp.IO
             return File.ReadAllText(ScriptPath(exerciseFolder, fileName));
         }
 
+        /// <summary>
+        /// Writes the script, creating the exercise's scripts folder when there is none yet.
+        /// </summary>
         public static void WriteScript(string code, string exerciseFolder, string fileName)
         {
+            Directory.CreateDirectory(Path.GetDirectoryName(ScriptPath(exerciseFolder, fileName)));
             File.WriteAllText(ScriptPath(exerciseFolder, fileName), code);
         }
 

@@ -48,18 +48,23 @@ public class FreeRouteWheelChairPrefab : IResourceBuilder
 }
 
 /// <summary>
-/// A route node with its button above it: the button's image and the collider it is clicked on.
+/// A route node with its button above it: the button's image and the collider it is clicked on,
+/// its click going to the node's method.
 /// </summary>
 public abstract class RouteNodePrefab<T> : IResourceBuilder where T : MonoBehaviour
 {
+    protected abstract string ClickMethod { get; }
+
     public Object Build()
     {
         var gameObject = new GameObject(typeof(T).Name);
         var node = gameObject.AddComponent<T>();
         var button = new GameObject("NodeButton");
         button.transform.SetParent(gameObject.transform, false);
+        var click = button.AddComponent<UnityEngine.UI.Button>();
+        click.onClick.AddPersistentListener(node, ClickMethod);
         TrafficVehicleFactoryServicePrefab.SetField(node, "_nodeButtonGO", button);
-        TrafficVehicleFactoryServicePrefab.SetField(node, "_button", button.AddComponent<UnityEngine.UI.Button>());
+        TrafficVehicleFactoryServicePrefab.SetField(node, "_button", click);
         TrafficVehicleFactoryServicePrefab.SetField(node, "_targetImage", button.AddComponent<UnityEngine.UI.Image>());
         TrafficVehicleFactoryServicePrefab.SetField(node, "_nodeButtonCollider", button.AddComponent<BoxCollider>());
         return gameObject;
@@ -69,9 +74,11 @@ public abstract class RouteNodePrefab<T> : IResourceBuilder where T : MonoBehavi
 [ResourceAsset("RouteCreator/FreeRouteNode")]
 public class FreeRouteNodePrefab : RouteNodePrefab<FreeRouteNode>
 {
+    protected override string ClickMethod => "OnClick";
 }
 
 [ResourceAsset("RouteCreator/TmCircuitLineNode")]
 public class TmCircuitLineNodePrefab : RouteNodePrefab<TmCircuitLineNode>
 {
+    protected override string ClickMethod => "OnButtonClick";
 }

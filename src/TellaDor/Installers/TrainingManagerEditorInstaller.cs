@@ -18,7 +18,8 @@ namespace TellaDor.Installers
     /// <summary>
     /// Binds the Training Manager editor's scene: it opens the exercise given as "TMFilePath" (a
     /// new one when the file does not exist yet) and binds the editor scene service with its
-    /// camera, menus, item and route creators, and the circuit line and free route editors.
+    /// camera, menus, item and route creators, and the circuit line and free route editors with
+    /// the options panels of their nodes.
     /// </summary>
     public static class TrainingManagerEditorInstaller
     {
@@ -64,6 +65,22 @@ namespace TellaDor.Installers
             container.BindFactory<CircuitLineRenderer, CircuitLineRenderer.CircuitLineRendererFactory>().FromComponentInNewPrefabResource("Prefabs/CircuitLineRenderer");
             container.BindFactory<FreeRouteLineRenderer, FreeRouteLineRenderer.FreeRouteLineRendererFactory>().FromComponentInNewPrefabResource("Prefabs/FreeRouteLineRenderer");
             container.BindFactory<DistanceToNextNodeCanvas, DistanceToNextNodeCanvas.DistanceToNextNodeCanvasFactory>().FromComponentInNewPrefabResource("RouteCreator/DistanceToNextNodeCanvas");
+            HoldFreeRouteCharacters(container);
+            container.BindFactory<EditFreeRoutesCanvas, EditFreeRoutesCanvas.EditFreeRouteCanvasFactory>().FromComponentInNewPrefabResource("RouteCreator/EditFreeRoutesCanvas");
+            container.BindFactory<EditCircuitLinesCanvas, EditCircuitLinesCanvas.EditCircuitLinesCanvasFactory>().FromComponentInNewPrefabResource("RouteCreator/EditCircuitLinesCanvas");
+        }
+
+        /// <summary>
+        /// The bundle service holds every character a free route can carry from the editor's start,
+        /// so a route drawn or given another character has it at once.
+        /// </summary>
+        private static void HoldFreeRouteCharacters(DiContainer container)
+        {
+            var bundles = container.Resolve<IBundleService>();
+            foreach (var character in container.Resolve<FreeRoutesInstaller.FreeRouteSettings>().characterOptions.Values)
+            {
+                bundles.LoadAsset(StringUtils.ToBundlePrefabString(character.Item1), asset => { });
+            }
         }
     }
 }

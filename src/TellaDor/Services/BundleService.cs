@@ -8,6 +8,7 @@ namespace TellaDor.Services
     /// <summary>
     /// Knows the scenes of each scenery: the configuration value "Scenery_NAME" lists them, comma
     /// separated; a scenery with no entry is a single scene of its own name, and no scenery has no scenes.
+    /// It holds the assets it has loaded until its bundles are unloaded.
     /// </summary>
     public class BundleService : IBundleService, IInitializable
     {
@@ -17,6 +18,7 @@ namespace TellaDor.Services
         private ICoroutineService _coroutines;
 
         private readonly HashSet<string> _loadedBundles = new HashSet<string>();
+        private readonly Dictionary<string, Object> _heldAssets = new Dictionary<string, Object>();
 
         public string ServiceName
         {
@@ -74,17 +76,28 @@ namespace TellaDor.Services
         }
 
         /// <summary>
-        /// Loads the asset from the loaded bundles; like a bundle load, it arrives on a later frame.
+        /// Hands over an asset it holds at once; one it does not hold yet arrives on a later frame,
+        /// as its bundle loads, and is held from then on until the bundles are unloaded.
         /// </summary>
         public void LoadAsset(string asset, System.Action<Object> onLoad)
         {
+            if (_heldAssets.TryGetValue(asset, out var held))
+            {
+                onLoad(held);
+                return;
+            }
             _coroutines.StartCoroutine(this, LoadOnNextFrame(asset, onLoad));
         }
 
         private IEnumerator<float> LoadOnNextFrame(string asset, System.Action<Object> onLoad)
         {
             yield return CoroutineUtils.WaitForTheNextFrame();
-            onLoad(Resources.Load(asset));
+            var loaded = Resources.Load(asset);
+            if (loaded != null)
+            {
+                _heldAssets[asset] = loaded;
+            }
+            onLoad(loaded);
         }
 
         /// <summary>
@@ -104,6 +117,7 @@ namespace TellaDor.Services
         public void UnloadBundles()
         {
             _loadedBundles.Clear();
+            _heldAssets.Clear();
         }
     }
 }

@@ -4,7 +4,7 @@ using UnityEngine;
 namespace TellaDor.Services
 {
     /// <summary>
-    /// Inactive objects by prefab name, handed out and taken back.
+    /// Inactive objects by prefab name, each named after its prefab, handed out and taken back.
     /// </summary>
     public class GameObjectPool
     {
@@ -17,6 +17,7 @@ namespace TellaDor.Services
 
         public void Add(string name, GameObject obj)
         {
+            obj.name = name;
             obj.SetActive(false);
             if (!_all.Contains(obj))
             {

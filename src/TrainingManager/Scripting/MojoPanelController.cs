@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using MojoSharp.Compilator;
 using MojoSharp.IO;
@@ -18,16 +19,32 @@ namespace TrainingManager.Scripting
 
         public TMP_InputField tabPrefab;
 
+        /// <summary>
+        /// The methods whose tabs the panel has from the start.
+        /// </summary>
+        public string[] methods = new string[0];
+
         private readonly Dictionary<string, TMP_InputField> _tabs = new Dictionary<string, TMP_InputField>();
         private readonly List<string> _errors = new List<string>();
 
         public Dictionary<string, TMP_InputField> getTabs => _tabs;
 
+        private void Awake()
+        {
+            foreach (var method in methods)
+            {
+                AddTab(method);
+            }
+        }
+
+        /// <summary>
+        /// Each script in the tab of its method; a script whose file is not written yet reads empty.
+        /// </summary>
         public void ReadScripts(List<TMScript> scripts)
         {
             foreach (var script in scripts)
             {
-                AddTab(script.MethodName).text = FileIO.ReadScript(System.IO.Path.GetDirectoryName(_tmGlobalService.ExercisePath), script.FileName);
+                AddTab(script.MethodName).text = File.Exists(Path.Combine(_tmGlobalService.ExercisePath, "scripts", script.FileName)) ? FileIO.ReadScript(_tmGlobalService.ExercisePath, script.FileName) : string.Empty;
             }
         }
 
@@ -74,7 +91,7 @@ namespace TrainingManager.Scripting
         /// </summary>
         protected void WriteScripts(List<TMScript> scripts)
         {
-            var folder = System.IO.Path.GetDirectoryName(_tmGlobalService.ExercisePath);
+            var folder = _tmGlobalService.ExercisePath;
             foreach (var tab in _tabs)
             {
                 var script = scripts.Find(s => s.MethodName == tab.Key) ?? new TMScript { FileName = tab.Key + ".mojo", MethodName = tab.Key };
@@ -84,10 +101,14 @@ namespace TrainingManager.Scripting
         }
 
         /// <summary>
-        /// A tab for a script of the method, empty until it is typed in.
+        /// The tab for a script of the method, a new one empty until it is typed in.
         /// </summary>
         public TMP_InputField AddTab(string methodName)
         {
+            if (_tabs.TryGetValue(methodName, out var open))
+            {
+                return open;
+            }
             var tab = Instantiate(tabPrefab, transform);
             tab.name = methodName;
             _tabs[methodName] = tab;

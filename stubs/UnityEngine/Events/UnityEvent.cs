@@ -49,21 +49,31 @@ namespace UnityEngine.Events
         }
 
         /// <summary>
-        /// Calls each kept call with its own argument, or else with the event's arguments.
+        /// Calls each kept call with its own argument, or else with the event's arguments; a call
+        /// to a method that takes neither is made with none.
         /// </summary>
         protected void InvokePersistent(params object[] arguments)
         {
             foreach (PersistentCall call in m_PersistentCalls.ToArray())
             {
+                object[] given = call.argument == null ? arguments : new[] { call.argument };
+                System.Reflection.MethodInfo method = Array.Find(call.target.GetType().GetMethods(), m => m.Name == call.methodName && Takes(m, given))
+                    ?? call.target.GetType().GetMethod(call.methodName, Type.EmptyTypes);
                 try
                 {
-                    call.target.GetType().GetMethod(call.methodName).Invoke(call.target, call.argument == null ? arguments : new[] { call.argument });
+                    method.Invoke(call.target, method.GetParameters().Length == 0 ? null : given);
                 }
                 catch (System.Reflection.TargetInvocationException e)
                 {
                     System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
                 }
             }
+        }
+
+        private static bool Takes(System.Reflection.MethodInfo method, object[] arguments)
+        {
+            System.Reflection.ParameterInfo[] parameters = method.GetParameters();
+            return parameters.Length == arguments.Length && Array.TrueForAll(parameters, p => arguments[p.Position] == null || p.ParameterType.IsInstanceOfType(arguments[p.Position]));
         }
 
         [Serializable]

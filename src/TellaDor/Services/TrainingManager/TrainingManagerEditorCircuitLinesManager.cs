@@ -557,5 +557,27 @@ namespace TellaDor.Services.TrainingManager
             }
 
         }
+
+        /// <summary>
+        /// An exercise opened in the editor has its lines drawn in place of those of the one open
+        /// before.
+        /// </summary>
+        [Inject]
+        private void ListenToOpenedExercises()
+        {
+            trainingManagerGlobalService.OnLoadExerciseTemplateSuccess += TakeOpenedExerciseLines;
+        }
+
+        private void TakeOpenedExerciseLines()
+        {
+            _tmEditorSceneService.HideItemOptionsPanel();
+            destroyDistanceToNextNodeCanvas();
+            _lines.ForEach(line => line.lineData.nodes.ForEach(node => DestroyImmediate(node.gameObject)));
+            _lineRenderers.Values.ToList().ForEach(line => DestroyImmediate(line.gameObject));
+            _selectedNode = null;
+            _lines = trainingManagerGlobalService.Exercise.TrainingManagerExercise.CircuitLines;
+            Initialize();
+            InitializeInScene();
+        }
     }
 }

@@ -775,5 +775,30 @@ namespace TellaDor.Services.TrainingManager
             route.routeData.Scripts.AddWithCheck(scriptObject);
             _routeIdsWithMojoScripts[route.routeData.id] = script;
         }
+
+        /// <summary>
+        /// An exercise opened in the editor has its free routes drawn, with their characters and
+        /// scripts, in place of those of the one open before.
+        /// </summary>
+        [Inject]
+        private void ListenToOpenedExercises()
+        {
+            trainingManagerGlobalService.OnLoadExerciseTemplateSuccess += TakeOpenedExerciseRoutes;
+        }
+
+        private void TakeOpenedExerciseRoutes()
+        {
+            _tmEditorSceneService.HideItemOptionsPanel();
+            _freeRoutes.ForEach(route =>
+            {
+                DestroyImmediate(route._character.gameObject);
+                route.routeData.nodes.ForEach(node => DestroyImmediate(node.gameObject));
+            });
+            _lineRenderers.Values.ToList().ForEach(line => DestroyImmediate(line.gameObject));
+            _selectedNode = null;
+            _freeRoutes = trainingManagerGlobalService.Exercise.TrainingManagerExercise.FreeRoutes;
+            Initialize();
+            InitializeInScene();
+        }
     }
 }

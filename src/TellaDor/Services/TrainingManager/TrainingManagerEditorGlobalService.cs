@@ -18,6 +18,9 @@ namespace TellaDor.Services.TrainingManager
     public class TrainingManagerEditorGlobalService : TrainingManagerGlobalService, ITrainingManagerEditorGlobalService
     {
         public ExerciseTemplate Exercise { get; set; }
+        /// <summary>
+        /// The folder that holds the exercise's file.
+        /// </summary>
         public string ExercisePath { get; set; }
         public TrainingManagerEditorFreeRouteManager TMFreeRouteManager { get; set; }
         public ILocalizationService Localization => localizationService;
@@ -28,6 +31,7 @@ namespace TellaDor.Services.TrainingManager
         public event Action OnLoadExerciseTemplateSuccess;
         public event Action<string> OnLoadExerciseTemplateFailed;
 
+        private string _file;
         private readonly List<string> _scriptsToRemove = new List<string>();
         private TMExerciseLocutions _locutions = new TMExerciseLocutions();
 
@@ -73,7 +77,8 @@ namespace TellaDor.Services.TrainingManager
                 _locutions = new TMExerciseLocutions();
                 AddOrModifyExerciseLocution(Exercise.Title, id, false);
             }
-            ExercisePath = path;
+            ExercisePath = Path.GetDirectoryName(path);
+            _file = path;
             _scriptsToRemove.Clear();
             Exercise.TrainingManagerExercise.Goals = Exercise.TrainingManagerExercise.Goals ?? new List<TMGoal>();
             TMSpawnPointsManager = new TMSpawnPointsManager(Exercise.TrainingManagerExercise.SpawnPoints);
@@ -138,7 +143,7 @@ namespace TellaDor.Services.TrainingManager
         /// </summary>
         public void CopyResource(string path, ResourceType type, bool overwrite)
         {
-            var folder = Path.Combine(Path.GetDirectoryName(ExercisePath), type == ResourceType.Image ? "images" : "videos");
+            var folder = Path.Combine(ExercisePath, type == ResourceType.Image ? "images" : "videos");
             Directory.CreateDirectory(folder);
             File.Copy(path, Path.Combine(folder, Path.GetFileName(path)), overwrite);
         }
@@ -182,7 +187,7 @@ namespace TellaDor.Services.TrainingManager
             var items = errorId == 19 ? exercise.Triggers.Select(t => (t.Name, t.Scripts))
                 : errorId == 20 ? exercise.SpawnPoints.Select(s => (s.Name, s.Scripts))
                 : exercise.Pallets.Select(p => (p.Name, p.Scripts));
-            var scripts = Path.Combine(Path.GetDirectoryName(ExercisePath), "scripts");
+            var scripts = Path.Combine(ExercisePath, "scripts");
             return items.FirstOrDefault(i => i.Scripts.Any(s => !File.Exists(Path.Combine(scripts, s.FileName)))).Name;
         }
 
@@ -193,10 +198,10 @@ namespace TellaDor.Services.TrainingManager
         public void SaveExerciseTemplate()
         {
             TakeTableGoals();
-            var folder = Path.GetDirectoryName(ExercisePath);
+            var folder = ExercisePath;
             Directory.CreateDirectory(Path.Combine(folder, "scripts"));
             Directory.CreateDirectory(Path.Combine(folder, "locutions"));
-            using (var writer = new StreamWriter(ExercisePath))
+            using (var writer = new StreamWriter(_file))
             {
                 new XmlSerializer(typeof(ExerciseTemplateDB)).Serialize(writer, new ExerciseTemplateDB { Templates = { Exercise } });
             }
@@ -206,7 +211,7 @@ namespace TellaDor.Services.TrainingManager
             }
             _scriptsToRemove.ForEach(file => File.Delete(Path.Combine(folder, "scripts", file)));
             _scriptsToRemove.Clear();
-            Debug.Log("Training Manager: exercise saved to " + ExercisePath);
+            Debug.Log("Training Manager: exercise saved to " + _file);
         }
     }
 }
