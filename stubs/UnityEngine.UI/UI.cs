@@ -179,17 +179,25 @@ namespace UnityEngine.UI
 
     /// <summary>
     /// While selected, takes the text typed this frame; a backspace removes the last character.
-    /// Its edit ends with a submit (Return) or when another object is selected.
+    /// Selecting it selects its text, which the first character typed replaces. Its edit ends
+    /// with a submit (Return) or when another object is selected.
     /// </summary>
-    public class InputField : Selectable, ISubmitHandler, IDeselectHandler
+    public class InputField : Selectable, ISubmitHandler, ISelectHandler, IDeselectHandler
     {
         public class SubmitEvent : UnityEvent<string>
         {
         }
 
+        private bool _textSelected;
+
         public string text { get; set; } = string.Empty;
 
         public SubmitEvent onEndEdit { get; set; } = new SubmitEvent();
+
+        public void OnSelect(BaseEventData eventData)
+        {
+            _textSelected = true;
+        }
 
         public void OnSubmit(BaseEventData eventData)
         {
@@ -209,7 +217,8 @@ namespace UnityEngine.UI
             }
             foreach (char c in Input.inputString)
             {
-                text = c == '\b' ? text.Substring(0, Math.Max(0, text.Length - 1)) : text + c;
+                text = _textSelected ? (c == '\b' ? string.Empty : c.ToString()) : c == '\b' ? text.Substring(0, Math.Max(0, text.Length - 1)) : text + c;
+                _textSelected = false;
             }
         }
     }

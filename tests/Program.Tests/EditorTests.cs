@@ -375,6 +375,123 @@ namespace Tests
             Assert.Equal(0, Resolve<IInfractionService>().Count(InfractionId.Collision));
         }
 
+        /// <summary>
+        /// A copy of the Routes exercise (its circuit line 1 and its walker's free route 7) under
+        /// the name, changed by the edit.
+        /// </summary>
+        private static string RoutesVariant(string name, System.Func<string, string> edit)
+        {
+            return TMExerciseVariant("Routes", name, edit);
+        }
+
+        /// <summary>
+        /// A node's options panel closed as a click on the view closes it.
+        /// </summary>
+        private static void ClosePanel()
+        {
+            ClickAt(1200, 540);
+        }
+
+        [Fact]
+        public void AFreeRoutesScriptTypedInItsNodesPanelIsValidatedAndSavedInItsFolder()
+        {
+            var file = RoutesVariant("WalkerScript", tm => tm.Replace("<SpawnPoints>", "<Goals><TMGoal><Alias>walker_goal</Alias><Repetitions>1</Repetitions></TMGoal></Goals><SpawnPoints>"));
+            StartEditor(file);
+            Assert.Equal("FreeRoutePedestrian", Exercise.FreeRoutes[0]._character.gameObject.name);
+
+            Click("tmFreeRouteNode_1_fromRoute_7");
+            Assert.Equal("Walker", GameObject.Find("RouteNameField").GetComponent<TMPro.TMP_InputField>().text);
+            Type("OnHit", "Logger.Log(");
+            ClosePanel();
+            Click("ValidateButton");
+            Assert.Contains("A free route's script does not compile: Walker", Shown("TMRuntimeDialog"));
+
+            Click("tmFreeRouteNode_1_fromRoute_7");
+            Type("OnHit", "Logger.Log(\"Walker met\");");
+            Click("LoopToggle");
+            ClosePanel();
+            Click("SaveButton");
+            Assert.Contains("Exercise saved", Shown("TMRuntimeDialog"));
+            Assert.DoesNotContain("does not compile", Shown("TMRuntimeDialog"));
+            var saved = ExerciseTemplateDB.LoadExerciseTemplateFile(file, true).GetTemplate().TrainingManagerExercise.FreeRoutes[0].routeData;
+            Assert.True(saved.loop);
+            var script = Assert.Single(saved.Scripts);
+            Assert.Equal("Logger.Log(\"Walker met\");", File.ReadAllText(Path.Combine(Path.GetDirectoryName(file), "scripts", script.FileName)));
+        }
+
+        [Fact]
+        public void ALinesWidthAndColourAreSetFromItsNodeAndSaved()
+        {
+            var file = RoutesVariant("LineSettings", tm => tm);
+            StartEditor(file);
+            Click("tmFreeRouteNode_1_fromRoute_1");
+            Type("LineWidthField", "1");
+            Input.SetKey(KeyCode.Return, true);
+            EngineLoop.Step();
+            Input.SetKey(KeyCode.Return, false);
+            Click("RedColorButton");
+
+            var line = Object.FindObjectsOfType<CircuitLineRenderer>().Single(r => r.name.EndsWith("_Route_1"))._unityEngineLineRender;
+            Assert.Equal(1f, line.startWidth);
+            Assert.Equal(Color.red, line.material.color);
+            Click("SaveButton");
+            var saved = ExerciseTemplateDB.LoadExerciseTemplateFile(file, true).GetTemplate().TrainingManagerExercise.CircuitLines[0].lineData;
+            Assert.Equal(1f, saved.lineWidth);
+            Assert.Equal(Color.red, saved.lineColor);
+        }
+
+        [Fact]
+        public void AnOpenedExercisesLinesAndFreeRoutesAreDrawnAndSavedWithNewOnes()
+        {
+            var file = NewFile("OpenLines");
+            StartEditor(file);
+            ClickAt(1200, 540);
+            Click("CircuitLineButton");
+            ClickAt(1200, 700);
+            Press("EndEdit");
+            try
+            {
+                SFB.StandaloneFileBrowser.ChosenPath = RoutesVariant("OpenedLines", tm => tm);
+                Click("OpenButton");
+            }
+            finally
+            {
+                SFB.StandaloneFileBrowser.ChosenPath = null;
+            }
+            Assert.Equal(new[] { "CircuitLineRenderer(Clone)_Route_1" }, Object.FindObjectsOfType<CircuitLineRenderer>().Select(r => r.name));
+            Assert.True(Exercise.FreeRoutes[0]._character.gameObject.activeInHierarchy);
+
+            ClickAt(700, 540);
+            Click("CircuitLineButton");
+            ClickAt(700, 700);
+            Press("EndEdit");
+            Click("SaveButton");
+            var saved = ExerciseTemplateDB.LoadExerciseTemplateFile(Editing.ExercisePath + "/OpenedLines.tm", true).GetTemplate().TrainingManagerExercise;
+            Assert.Equal(2, saved.CircuitLines.Count);
+            Assert.Equal("Walker", Assert.Single(saved.FreeRoutes).routeData.name);
+        }
+
+        /// <summary>
+        /// The Routes exercise with its line through the points instead.
+        /// </summary>
+        private static string LineThrough(string name, params Vector3[] points)
+        {
+            var nodes = string.Concat(points.Select((p, i) => $"<circuitLineNode><id>{i}</id><belongingLineId>1</belongingLineId><nodePos><x>{p.x}</x><y>0</y><z>{p.z}</z></nodePos><isPartOfLineRenderPath>true</isPartOfLineRenderPath></circuitLineNode>"));
+            var floor = string.Concat(points.Skip(1).SelectMany((p, i) => Enumerable.Range(0, 10).Select(k => Vector3.Lerp(points[i], p, k / 10f))).Append(points.Last()).Select(p => $"<floorPoint><x>{p.x}</x><y>0</y><z>{p.z}</z></floorPoint>"));
+            return RoutesVariant(name, tm => System.Text.RegularExpressions.Regex.Replace(tm, "<circuitLineNodes>.*?</floorPoints>", "<circuitLineNodes>" + nodes + "</circuitLineNodes><floorPoints>" + floor + "</floorPoints>", System.Text.RegularExpressions.RegexOptions.Singleline));
+        }
+
+        [Theory]
+        [InlineData(false, 0)]
+        [InlineData(true, 1)]
+        public void AnEditorsLineCollidesWithTheCarOnlyWhereItIsNotWhereItsBoundsAre(bool underTheCar, int collisions)
+        {
+            StartEditor(underTheCar ? LineThrough("LineUnderCar", new Vector3(-5, 0, 0), new Vector3(5, 0, 0)) : LineThrough("BentLine", new Vector3(5, 0, -10), new Vector3(5, 0, 10), new Vector3(-10, 0, 10)));
+            Run(10);
+
+            Assert.Equal(collisions, Resolve<IInfractionService>().Count(InfractionId.Collision));
+        }
+
         [Fact]
         public void AnExerciseOfAScenarioTheProductDoesNotOfferIsNotOpened()
         {

@@ -24,7 +24,9 @@ namespace TrainingManager.Scripting
         /// </summary>
         public string[] methods = new string[0];
 
+        [System.NonSerialized]
         private readonly Dictionary<string, TMP_InputField> _tabs = new Dictionary<string, TMP_InputField>();
+        [System.NonSerialized]
         private readonly List<string> _errors = new List<string>();
 
         public Dictionary<string, TMP_InputField> getTabs => _tabs;
