@@ -31,9 +31,9 @@ namespace TellaDor.Services.TrainingManager
         public event Action OnLoadExerciseTemplateSuccess;
         public event Action<string> OnLoadExerciseTemplateFailed;
 
-        private string _file;
         private readonly List<string> _scriptsToRemove = new List<string>();
         private TMExerciseLocutions _locutions = new TMExerciseLocutions();
+        private string _file;
 
         [Inject]
         private void Construct()
