@@ -18,6 +18,9 @@ namespace TellaDor.Services.TrainingManager
     public class TrainingManagerEditorGlobalService : TrainingManagerGlobalService, ITrainingManagerEditorGlobalService
     {
         public ExerciseTemplate Exercise { get; set; }
+        /// <summary>
+        /// The folder that holds the exercise's file.
+        /// </summary>
         public string ExercisePath { get; set; }
         public TrainingManagerEditorFreeRouteManager TMFreeRouteManager { get; set; }
         public ILocalizationService Localization => localizationService;
@@ -29,6 +32,7 @@ namespace TellaDor.Services.TrainingManager
 
         private readonly List<string> _scriptsToRemove = new List<string>();
         private TMExerciseLocutions _locutions = new TMExerciseLocutions();
+        private string _file;
 
         [Inject]
         private void Construct()
@@ -71,7 +75,8 @@ namespace TellaDor.Services.TrainingManager
                 _locutions = new TMExerciseLocutions();
                 AddOrModifyExerciseLocution(Exercise.Title, id, false);
             }
-            ExercisePath = path;
+            ExercisePath = Path.GetDirectoryName(path);
+            _file = path;
             _scriptsToRemove.Clear();
             Exercise.TrainingManagerExercise.Goals = Exercise.TrainingManagerExercise.Goals ?? new List<TMGoal>();
             TMSpawnPointsManager = new TMSpawnPointsManager(Exercise.TrainingManagerExercise.SpawnPoints);
@@ -136,7 +141,7 @@ namespace TellaDor.Services.TrainingManager
         /// </summary>
         public void CopyResource(string path, ResourceType type, bool overwrite)
         {
-            var folder = Path.Combine(Path.GetDirectoryName(ExercisePath), type == ResourceType.Image ? "images" : "videos");
+            var folder = Path.Combine(ExercisePath, type == ResourceType.Image ? "images" : "videos");
             Directory.CreateDirectory(folder);
             File.Copy(path, Path.Combine(folder, Path.GetFileName(path)), overwrite);
         }
@@ -180,7 +185,7 @@ namespace TellaDor.Services.TrainingManager
             var items = errorId == 19 ? exercise.Triggers.Select(t => (t.Name, t.Scripts))
                 : errorId == 20 ? exercise.SpawnPoints.Select(s => (s.Name, s.Scripts))
                 : exercise.Pallets.Select(p => (p.Name, p.Scripts));
-            var scripts = Path.Combine(Path.GetDirectoryName(ExercisePath), "scripts");
+            var scripts = Path.Combine(ExercisePath, "scripts");
             return items.FirstOrDefault(i => i.Scripts.Any(s => !File.Exists(Path.Combine(scripts, s.FileName)))).Name;
         }
 
@@ -191,10 +196,10 @@ namespace TellaDor.Services.TrainingManager
         public void SaveExerciseTemplate()
         {
             TakeTableGoals();
-            var folder = Path.GetDirectoryName(ExercisePath);
+            var folder = ExercisePath;
             Directory.CreateDirectory(Path.Combine(folder, "scripts"));
             Directory.CreateDirectory(Path.Combine(folder, "locutions"));
-            using (var writer = new StreamWriter(ExercisePath))
+            using (var writer = new StreamWriter(_file))
             {
                 new XmlSerializer(typeof(ExerciseTemplateDB)).Serialize(writer, new ExerciseTemplateDB { Templates = { Exercise } });
             }
@@ -204,7 +209,7 @@ namespace TellaDor.Services.TrainingManager
             }
             _scriptsToRemove.ForEach(file => File.Delete(Path.Combine(folder, "scripts", file)));
             _scriptsToRemove.Clear();
-            Debug.Log("Training Manager: exercise saved to " + ExercisePath);
+            Debug.Log("Training Manager: exercise saved to " + _file);
         }
     }
 }
