@@ -63,6 +63,24 @@ namespace Tests
             Assert.Null(GameObject.Find("CamStreaming"));
         }
 
+        [Theory]
+        [InlineData("Truck")]
+        [InlineData("Bike")]
+        [InlineData("MiningTruck")]
+        [InlineData("Pickup")]
+        [InlineData("Bulldozer")]
+        [InlineData("Lift")]
+        public void EachVehiclesReplayOpensWithItsInstructorScreen(string vehicle)
+        {
+            var errors = new System.Collections.Generic.List<string>();
+            Application.logMessageReceived += (message, trace, type) => { if (type != LogType.Log && type != LogType.Warning) errors.Add(message + trace); };
+            StartInstructorScreen(Mode.Replay, "ReplayFilePath=" + ReplayFile("SCENARIO=Circuit", "VEHICLE_TYPE=" + vehicle, "SESSION_TIME=60"),
+                "TelemetryFilePath=" + System.IO.Path.Combine(System.AppContext.BaseDirectory, "Data", "Telemetry.csv"));
+
+            Assert.True(errors.Count == 0, string.Join("\n", errors));
+            Assert.NotNull(GameObject.Find("CameraFree"));
+        }
+
         [Fact]
         public void ABusReplaysInstructorScreenHasItsPassengersRequests()
         {

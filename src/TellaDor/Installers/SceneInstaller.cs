@@ -158,10 +158,10 @@ namespace TellaDor.Installers
                 Container.BindInterfacesTo<LiveDataBusService>().FromNewComponentOnNewGameObject().AsSingle();
                 Container.BindInterfacesTo<InfractionService>().FromNewComponentOnNewGameObject().AsSingle();
                 Container.Bind<DataBusWriter>().FromNewComponentOnNewGameObject().AsSingle().NonLazy();
-                var vehicleInstaller = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load<GameObject>("Vehicles/VehicleAdditionalComponentsInstaller")).GetComponent<VehicleAdditionalComponentsInstaller>();
-                Container.Inject(vehicleInstaller);
-                vehicleInstaller.InstallBindings();
             }
+            var vehicleInstaller = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load<GameObject>("Vehicles/VehicleAdditionalComponentsInstaller")).GetComponent<VehicleAdditionalComponentsInstaller>();
+            Container.Inject(vehicleInstaller);
+            vehicleInstaller.InstallBindings();
             Container.Bind(typeof(TellaDor.Services.Passengers.PassengersService).GetInterfaces().Where(i => i != typeof(IPassengersService) || CarriesPassengers()).ToArray())
                 .To<TellaDor.Services.Passengers.PassengersService>().AsSingle();
             Container.BindInterfacesTo<SceneVRService>().AsSingle();
