@@ -99,15 +99,16 @@ namespace Tests
         }
 
         [Fact]
-        public void EachTriggerRunsItsOwnScripts()
+        public void EachTriggerRunsItsOwnScriptsOnceAPassOfTheCarAndItsCamera()
         {
             Load(Exercise("Gates"));
             var messages = Messages();
 
             Drive(1);
             RunUntil(() => messages.Contains("Second gate entered"), 800);
-            Assert.Contains("First gate entered", messages);
-            Assert.Contains("First gate left", messages);
+            Run(100);
+            Assert.Equal(new[] { "First gate entered", "First gate left", "Second gate entered" }, messages.Where(m => m.Contains(" gate ")));
+            Assert.Equal(2, _tm.GetObjective(new TMGoal { Alias = "tm_gates_goal" }).CurrentValue);
         }
 
         [Fact]

@@ -1,14 +1,19 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
+using Object = UnityEngine.Object;
 
 namespace MojoSharp.SmartObjects
 {
     /// <summary>
-    /// A trigger volume: "OnEnter" and "OnExit" run when the user vehicle enters or leaves it.
+    /// A trigger volume: "OnEnter" and "OnExit" run when the user vehicle enters or leaves it,
+    /// once a pass however many colliders of its body (its rigidbody) go through.
     /// </summary>
     public class SmartTrigger : SmartObject
     {
         public event Action<SmartTrigger> NavigationSystemGoalTriggerEnter;
+
+        private readonly Dictionary<Object, int> _collidersInside = new Dictionary<Object, int>();
 
         public void Awake()
         {
@@ -29,13 +34,44 @@ namespace MojoSharp.SmartObjects
 
         public void OnTriggerEnter(Collider other)
         {
-            NavigationSystemGoalTriggerEnter?.Invoke(this);
-            Execute("OnEnter");
+            Object body = BodyOf(other);
+            _collidersInside.TryGetValue(body, out int inside);
+            _collidersInside[body] = inside + 1;
+            if (inside == 0)
+            {
+                NavigationSystemGoalTriggerEnter?.Invoke(this);
+                Execute("OnEnter");
+            }
         }
 
         public void OnTriggerExit(Collider other)
         {
+            Object body = BodyOf(other);
+            if (!_collidersInside.TryGetValue(body, out int inside))
+            {
+                return;
+            }
+            if (inside > 1)
+            {
+                _collidersInside[body] = inside - 1;
+                return;
+            }
+            _collidersInside.Remove(body);
             Execute("OnExit");
+        }
+
+        /// <summary>
+        /// A disabled trigger is told of no exit, so it forgets what is inside; enabled again, it
+        /// is told of each collider inside anew.
+        /// </summary>
+        public void OnDisable()
+        {
+            _collidersInside.Clear();
+        }
+
+        private static Object BodyOf(Collider collider)
+        {
+            return collider.attachedRigidbody != null ? (Object)collider.attachedRigidbody : collider;
         }
     }
 }
