@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using HutongGames.PlayMaker;
+using HutongGames.PlayMaker.Actions;
 using TellaDor.PlayMaker;
 using TellaDor.PlayMaker.Actions;
 using TellaDor.Services;
@@ -11,8 +12,9 @@ using Zenject;
 /// The exercise FSM: it waits for the load to complete, times the exercise with the in-game screen
 /// (the instructor screen on the instructor's station) shown, beside the lift dashboard screen of
 /// a vehicle with a dashboard of its own (on the simulator), until escape, the exit
-/// button or an instructor post error (in a Training Manager exercise also until its scripts finish
-/// it or its time is up), then consolidates the result into the context.
+/// button, an instructor post error or the end of its time (in a Training Manager exercise also
+/// until its scripts finish it), then consolidates the result into the context and tells every FSM
+/// that the exercise ended (gExerciseEnd), on which the menu comes back.
 /// </summary>
 [ResourceAsset("ExerciseFSM")]
 public class ExerciseFsmPrefab : IResourceBuilder
@@ -25,7 +27,11 @@ public class ExerciseFsmPrefab : IResourceBuilder
             new FsmState("Exercise", ExerciseActions(end))
                 .To(end.Name, "Results").To("gPIError", "Results"),
             new FsmState("Results", new ConsolidateExerciseResultAction { ResultObject = new FsmObject { Name = "ExerciseResult" } }).To(Fsm.FinishedEvent, "End"),
-            new FsmState("End"));
+            new FsmState("End", new SendEvent
+            {
+                eventTarget = new FsmEventTarget { target = FsmEventTarget.EventTarget.BroadcastAll },
+                sendEvent = new FsmEvent("gExerciseEnd")
+            }));
         var gameObject = new GameObject("ExerciseFSM");
         gameObject.AddComponent<PlayMakerFSM>().Fsm = fsm;
         gameObject.AddComponent<FsmInjector>();
@@ -41,7 +47,9 @@ public class ExerciseFsmPrefab : IResourceBuilder
         {
             actions.Add(InstructorFsm.Screen("LiftDashboard"));
         }
-        actions.AddRange(new[] { InstructorFsm.Screen(InstructorFsm.ExerciseScreen()), WaitForEnd(end), new WaitForExitButtonAction { ButtonEvent = end } });
+        actions.Add(InstructorFsm.Screen(InstructorFsm.ExerciseScreen()));
+        actions.AddRange(WaitForEnd(end));
+        actions.Add(new WaitForExitButtonAction { ButtonEvent = end });
         return actions.ToArray();
     }
 
@@ -56,12 +64,12 @@ public class ExerciseFsmPrefab : IResourceBuilder
         return vehicle != null && vehicle.HudData.vehicleDashboard != null;
     }
 
-    private static FsmStateAction WaitForEnd(FsmEvent end)
+    private static FsmStateAction[] WaitForEnd(FsmEvent end)
     {
         if (ProjectContext.Instance.Container.Resolve<ISimulatorModes>().Mode == Mode.TrainingManager)
         {
-            return new WaitForFSMToEndAction { TimeEndEvent = end, EscapeEndEvent = end };
+            return new FsmStateAction[] { new WaitForFSMToEndAction { TimeEndEvent = end, EscapeEndEvent = end } };
         }
-        return new WaitForEscapePressedAction { EscapeEndEvent = end };
+        return new FsmStateAction[] { new WaitForEscapePressedAction { EscapeEndEvent = end }, new WaitForExerciseTimeUpAction { TimeEndEvent = end } };
     }
 }

@@ -47,7 +47,8 @@ namespace TellaDor
         /// menu (the keyboard back to driving), whose accept asks
         /// for confirmation in a popup (for an exercise of a teaching plan, after the teaching
         /// plan's screen, in the plan's own popup) before the simulator loads the exercise scene; in VR the simulator is seen
-        /// in the headset and the monitors go blank.
+        /// in the headset and the monitors go blank. When the exercise ends the menu scene loads
+        /// again behind the loading screen, then the free practice menu shows.
         /// </summary>
         private static Fsm LoginFsm()
         {
@@ -75,7 +76,10 @@ namespace TellaDor
                 Popup("ConfirmExercise", "Locution_StartExercise", "Locution_StartExerciseQuestion").To("ACCEPT", "LoadingSimulator").To("CANCEL", "FreePracticeMenu"),
                 Popup("ConfirmTeachingPlan", "Locution_StartExercise", "Locution_StartTeachingPlanQuestion").To("ACCEPT", "LoadingSimulator").To("CANCEL", "FreePracticeMenu"),
                 new FsmState("LoadingSimulator", Screen("LoadingSimulatorScreen"), new GUIServiceEnableMonitorsAction { enable = false },
-                    ExerciseScene()));
+                    ExerciseScene()).To("gExerciseEnd", "LoadingMenu"),
+                new FsmState("LoadingMenu", Screen("LoadingSimulatorScreen"), new LoadLevel { levelName = new FsmString { Value = "MenuScene" }, async = true },
+                    new GUIServiceEnableMonitorsAction { enable = true })
+                    .To(Fsm.FinishedEvent, "FreePractice"));
         }
 
         /// <summary>

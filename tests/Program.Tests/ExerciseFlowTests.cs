@@ -54,6 +54,38 @@ namespace Tests
         }
 
         [Fact]
+        public void AnEndedExerciseGoesBackToTheMenuFromWhichAnotherStarts()
+        {
+            var errors = new System.Collections.Generic.List<string>();
+            Application.logMessageReceived += (message, stack, type) =>
+            {
+                if (type != LogType.Log && type != LogType.Warning)
+                {
+                    errors.Add(message);
+                }
+            };
+            StartMenu();
+            RunUntil(() => GameObject.Find("DemoButton") != null);
+            EventSystem.current.Click("DemoButton");
+            for (int exercise = 0; exercise < 2; exercise++)
+            {
+                RunUntil(() => LoginFsm.ActiveState?.Name == "FreePracticeMenu");
+                EventSystem.current.Click("AcceptButton");
+                RunUntil(() => GameObject.Find("DefaultPopupPrefab") != null);
+                EventSystem.current.Click("AcceptButton");
+                RunUntil(() => ExerciseFsm?.ActiveState?.Name == "Exercise");
+                Assert.True(SceneManager.GetSceneByName("Circuit_Core").isLoaded);
+
+                Press("Escape");
+                RunUntil(() => LoginFsm.ActiveState?.Name == "FreePracticeMenu");
+                Assert.Null(ExerciseFsm);
+                Assert.False(SceneManager.GetSceneByName("Circuit_Core").isLoaded);
+                Assert.Contains("Free practice", UIRenderer.Render());
+            }
+            Assert.Empty(errors);
+        }
+
+        [Fact]
         public void AnExerciseRunsFromLoadCompleteToItsResultInTheContextOnEscape()
         {
             StartExercise("LICENSE_POINTS=10");
@@ -116,6 +148,7 @@ namespace Tests
             {
                 RunUntil(() => completed);
                 Assert.InRange(Time.time - start, 0.5f, 0.55f);
+                Assert.Equal("End", ExerciseFsm.ActiveState?.Name);
             }
         }
     }

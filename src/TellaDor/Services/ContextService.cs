@@ -35,10 +35,11 @@ namespace TellaDor.Services
 
         /// <summary>
         /// Takes the parameters an exercise starts with as the context's original ones; a missing
-        /// set counts as empty.
+        /// set counts as empty. The exercise's statistics start empty.
         /// </summary>
         public void ValidateParameters(Dictionary<string, string> parameters)
         {
+            CurrentExerciseStatistics = new Dictionary<string, string>();
             OriginalExerciseParameteres = parameters ?? new Dictionary<string, string>();
             ModifiedExerciseParameteres = new Dictionary<string, string>(OriginalExerciseParameteres);
         }

@@ -6,6 +6,7 @@ using TellaDor.HUD;
 using TellaDor.Services.VR;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
 using UnityEngine.U2D;
 using UnityEngine.UI;
 using Zenject;
@@ -17,7 +18,8 @@ namespace TellaDor.Services
     /// Shows the program's screens, popups and messages. A screen shows on the monitor it asks
     /// for, in place of the screens shown there; popups stack over the screen shown last, and
     /// whatever is covered goes back (dimmed, no input) until it is on top again. Screens are built
-    /// with the scene's container once a scene GUI has subscribed, else with the project's.
+    /// with the scene's container once a scene GUI has subscribed, until another scene takes the
+    /// place of its own, else with the project's.
     /// </summary>
     public class GUIService : IGUIService
     {
@@ -39,6 +41,17 @@ namespace TellaDor.Services
         private IHScreen _screen;
         private readonly List<IHScreen> _screens = new List<IHScreen>();
         private readonly List<KeyValuePair<ProxyPopup, POPUP_CLOSE_MODE>> _popups = new List<KeyValuePair<ProxyPopup, POPUP_CLOSE_MODE>>();
+
+        public GUIService()
+        {
+            SceneManager.sceneLoaded += (scene, mode) =>
+            {
+                if (mode == LoadSceneMode.Single)
+                {
+                    _sceneGUI = null;
+                }
+            };
+        }
 
         private DiContainer Container
         {

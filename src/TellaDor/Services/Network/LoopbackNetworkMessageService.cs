@@ -37,7 +37,9 @@ public class LoopbackNetworkMessageService : INetworkMessageService
         RegisterClientMessageHandler<ExerciseParametersNetMessage>(NetMessageType.EXERCISE_PARAMETERS, message =>
         {
             _exercise = (ExerciseParametersNetMessage)message;
-            _onExerciseReceived?.Invoke(_exercise.ExerciseConfiguration, _exercise.ExerciseParameters);
+            var onReceived = _onExerciseReceived;
+            _onExerciseReceived = null;
+            onReceived?.Invoke(_exercise.ExerciseConfiguration, _exercise.ExerciseParameters);
         });
     }
 
@@ -80,13 +82,17 @@ public class LoopbackNetworkMessageService : INetworkMessageService
 
     public bool JoinedRemoteServer => _remoteServer != null && _remoteServer.isConnected;
 
+    /// <summary>
+    /// Answers with the exercise last received, or else with the next one to come, once.
+    /// </summary>
     public void RequestExerciseConfiguration(Action<IExerciseConfiguration, Dictionary<string, string>> onReceived)
     {
-        _onExerciseReceived = onReceived;
         if (_exercise != null)
         {
             onReceived(_exercise.ExerciseConfiguration, _exercise.ExerciseParameters);
+            return;
         }
+        _onExerciseReceived = onReceived;
     }
 
     public NetworkMessageID RegisterClientMessageHandler<T>(NetMessageType type, Action<BaseNetMessage> handler)
