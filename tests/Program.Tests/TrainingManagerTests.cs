@@ -203,6 +203,24 @@ namespace Tests
         }
 
         [Fact]
+        public void APalletIsInsideATriggerWhenItStandsWithinItAndAnUnknownNameIsReported()
+        {
+            var exercise = DemoVariant("PalletInGate", tm => tm.Replace("<Triggers>", "<Pallets>" +
+                "<TMPallet><Name>P1</Name><Type>0</Type><Position><x>1</x><y>0</y><z>10</z></Position></TMPallet>" +
+                "<TMPallet><Name>P2</Name><Type>0</Type><Position><x>20</x><y>0</y><z>10</z></Position></TMPallet></Pallets><Triggers>"), "Logger.Log(\"Gate\");");
+            Load(exercise);
+            var messages = Messages();
+
+            _tm.SmartExercise.AddMethod("Test", new Compiler().Compile(
+                "if (Pallet.IsInsideTrigger(\"Gate\", \"P1\")) { Logger.Log(\"P1 inside\"); }\n" +
+                "if (Pallet.IsInsideTrigger(\"Gate\", \"P2\")) { Logger.Log(\"P2 inside\"); } else { Logger.Log(\"P2 outside\"); }\n" +
+                "if (Pallet.IsInsideTrigger(\"Nowhere\", \"P1\")) { Logger.Log(\"P1 nowhere\"); } else { Logger.Log(\"Done\"); }"));
+            _tm.SmartExercise.Execute("Test");
+            RunUntil(() => messages.Contains("Done"));
+            Assert.Equal(new[] { "P1 inside", "P2 outside", "Pallet.IsInsideTrigger: the exercise has no trigger named Nowhere", "Done" }, messages.Where(m => m != "Gate"));
+        }
+
+        [Fact]
         public void ExercisePalletsOfEveryKindArePlacedAsSmartPalletsWhoseScriptsRunWhenTheForksLoadThem()
         {
             var kinds = string.Concat(Enumerable.Range(1, 9).Select(t => "<TMPallet><Name>Kind" + t + "</Name><Type>" + t + "</Type></TMPallet>"));

@@ -124,6 +124,7 @@ namespace TellaDor.Installers
                 else
                 {
                     Container.BindInterfacesAndSelfTo<TrainingManagerSceneService>().FromComponentInNewPrefabResource("TrainingManager/TrainingManagerSceneService").AsSingle();
+                    Container.Bind<IIsInsideTriggerHelper>().To<IsInsideTriggerHelper>().AsSingle();
                     Container.Bind<TellaDor.SceneLoaderSingleton.ISceneObjectsService>().To<TellaDor.SceneLoaderSingleton.SceneObjectsService>().AsSingle();
                     LaunchTrainingManagerExercise();
                 }
