@@ -38,6 +38,11 @@ public class RewiredInputManager : IResourceBuilder
         { 448, "FrontWorkLight" }, { 449, "BackWorkLight" } };
 
     /// <summary>
+    /// The actions the exercise scripts wait for by name (Input.WaitAction).
+    /// </summary>
+    private static readonly Dictionary<int, string> ScriptActions = new Dictionary<int, string> { { 400, "Continue" } };
+
+    /// <summary>
     /// The instructor's environment, user behaviour, bus passenger and breakdown actions.
     /// </summary>
     private static IEnumerable<KeyValuePair<int, string>> EnvironmentActions()
@@ -82,6 +87,10 @@ public class RewiredInputManager : IResourceBuilder
             data.actions.Add(new InputAction { id = i, name = Actions[i] });
         }
         foreach (var action in NumberedActions.Concat(EnvironmentActions()))
+        {
+            data.actions.Add(new InputAction { id = action.Key, name = action.Value });
+        }
+        foreach (var action in ScriptActions)
         {
             data.actions.Add(new InputAction { id = action.Key, name = action.Value });
         }

@@ -203,6 +203,20 @@ namespace Tests
         }
 
         [Fact]
+        public void AScriptWaitsForTheContinueActionItNames()
+        {
+            Load(Exercise("Demo"));
+            var messages = Messages();
+
+            _tm.SmartExercise.AddMethod("Test", new Compiler().Compile("Input.WaitAction(\"Continue\");\nLogger.Log(\"Continued\");"));
+            _tm.SmartExercise.Execute("Test");
+            Run(20);
+            Assert.DoesNotContain("Continued", messages);
+            Press("Continue");
+            RunUntil(() => messages.Contains("Continued"));
+        }
+
+        [Fact]
         public void APalletIsInsideATriggerWhenItStandsWithinItAndAnUnknownNameIsReported()
         {
             var exercise = DemoVariant("PalletInGate", tm => tm.Replace("<Triggers>", "<Pallets>" +
