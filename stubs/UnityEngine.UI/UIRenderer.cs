@@ -8,8 +8,9 @@ namespace UnityEngine.UI
 {
     /// <summary>
     /// One block per enabled root canvas, in creation order: its display and name, then its visible
-    /// texts, images and controls; the selected control is marked with "&gt;", and a control of a
-    /// world-space canvas is drawn where its camera sees it on the screen ("at (x, y)").
+    /// texts, images and controls (none under a canvas group of alpha 0); the selected control is
+    /// marked with "&gt;", and a control of a world-space canvas is drawn where its camera sees it on
+    /// the screen ("at (x, y)").
     /// </summary>
     public static class UIRenderer
     {
@@ -65,6 +66,11 @@ namespace UnityEngine.UI
 
         private static void Draw(Transform parent, StringBuilder text)
         {
+            CanvasGroup group = parent.GetComponent<CanvasGroup>();
+            if (group != null && group.alpha <= 0f)
+            {
+                return;
+            }
             Selectable selectable = parent.GetComponent<Selectable>();
             if (selectable != null)
             {

@@ -176,7 +176,7 @@ namespace Tests
         }
 
         [Fact]
-        public void TheGoalsPanelShowsTheTrainingGoalsAndTicksTheDemoGateWhenTheCarDrivesThrough()
+        public void TheGoalsPanelShowsTheTrainingGoalsAndTicksTheDemoGateWhenTheCarDrivesThroughWhoseScriptHidesTheMessage()
         {
             Start(Mode.TrainingManager, "TMFilePath=" + TMExercise("Demo"), "SCENARIO=Circuit", "VEHICLE_TYPE=Car", "SESSION_TIME=90");
             RunUntil(() => Object.FindObjectOfType<HDES_IG_GoalsPanel>() != null);
@@ -184,10 +184,15 @@ namespace Tests
             Run(2);
             Assert.Equal(new[] { true, false }, goals.goals.Take(2).Select(g => g.root.activeSelf));
             Assert.Equal(("Gate reached", "00/01", false), (goals.goals[0].goalName.text, goals.goals[0].goalValue.text, goals.goals[0].check.gameObject.activeSelf));
+            RunUntil(() => UIRenderer.Render().Contains("Drive to the gate"));
 
             TrainingManagerTests.Drive(1);
             RunUntil(() => goals.goals[0].goalValue.text == "01/01");
             Assert.True(goals.goals[0].check.gameObject.activeSelf);
+            Run(2);
+            Text indication = Object.FindObjectOfType<HDES_IG_IndicationsPanel>().indicationText;
+            Assert.NotEmpty(indication.text);
+            Assert.DoesNotContain(indication.text, UIRenderer.Render());
         }
     }
 }
