@@ -54,6 +54,11 @@ public class RewiredInputManager : IResourceBuilder
     }
 
     /// <summary>
+    /// The actions the exercise scripts wait for by name (Input.WaitAction).
+    /// </summary>
+    private static readonly Dictionary<int, string> ScriptActions = new Dictionary<int, string> { { 400, "Continue" } };
+
+    /// <summary>
     /// The instructor's environment, user behaviour, bus passenger and breakdown actions.
     /// </summary>
     private static IEnumerable<KeyValuePair<int, string>> EnvironmentActions()
@@ -112,6 +117,10 @@ public class RewiredInputManager : IResourceBuilder
             data.actions.Add(new InputAction { id = i, name = Actions[i] });
         }
         foreach (var action in NumberedActions.Concat(EnvironmentActions()).Concat(CockpitActions()))
+        {
+            data.actions.Add(new InputAction { id = action.Key, name = action.Value });
+        }
+        foreach (var action in ScriptActions)
         {
             data.actions.Add(new InputAction { id = action.Key, name = action.Value });
         }

@@ -125,6 +125,19 @@ namespace Tests
         }
 
         [Fact]
+        public void EachTriggerRunsItsOwnScriptsOnceAPassOfTheCarAndItsCamera()
+        {
+            Load(Exercise("Gates"));
+            var messages = Messages();
+
+            Drive(1);
+            RunUntil(() => messages.Contains("Second gate entered"), 800);
+            Run(100);
+            Assert.Equal(new[] { "First gate entered", "First gate left", "Second gate entered" }, messages.Where(m => m.Contains(" gate ")));
+            Assert.Equal(2, _tm.GetObjective(new TMGoal { Alias = "tm_gates_goal" }).CurrentValue);
+        }
+
+        [Fact]
         public void WithNoInitialSpawnPointTheCarGoesToTheDefaultOneTheSpawnPointStepRegisteredBefore()
         {
             var messages = Messages();
@@ -213,6 +226,38 @@ namespace Tests
             Assert.Contains("TM exercise parsing error in script OnEnter of Gate.\nScript file name: gate.mojo", messages);
             Assert.Contains("Exercise started", messages);
             Assert.Throws<Sprache.ParseException>(() => new Compiler().Compile("Logger.Log(\"x\")"));
+        }
+
+        [Fact]
+        public void AScriptWaitsForTheContinueActionItNames()
+        {
+            Load(Exercise("Demo"));
+            var messages = Messages();
+
+            _tm.SmartExercise.AddMethod("Test", new Compiler().Compile("Input.WaitAction(\"Continue\");\nLogger.Log(\"Continued\");"));
+            _tm.SmartExercise.Execute("Test");
+            Run(20);
+            Assert.DoesNotContain("Continued", messages);
+            Press("Continue");
+            RunUntil(() => messages.Contains("Continued"));
+        }
+
+        [Fact]
+        public void APalletIsInsideATriggerWhenItStandsWithinItAndAnUnknownNameIsReported()
+        {
+            var exercise = DemoVariant("PalletInGate", tm => tm.Replace("<Triggers>", "<Pallets>" +
+                "<TMPallet><Name>P1</Name><Type>0</Type><Position><x>1</x><y>0</y><z>10</z></Position></TMPallet>" +
+                "<TMPallet><Name>P2</Name><Type>0</Type><Position><x>20</x><y>0</y><z>10</z></Position></TMPallet></Pallets><Triggers>"), "Logger.Log(\"Gate\");");
+            Load(exercise);
+            var messages = Messages();
+
+            _tm.SmartExercise.AddMethod("Test", new Compiler().Compile(
+                "if (Pallet.IsInsideTrigger(\"Gate\", \"P1\")) { Logger.Log(\"P1 inside\"); }\n" +
+                "if (Pallet.IsInsideTrigger(\"Gate\", \"P2\")) { Logger.Log(\"P2 inside\"); } else { Logger.Log(\"P2 outside\"); }\n" +
+                "if (Pallet.IsInsideTrigger(\"Nowhere\", \"P1\")) { Logger.Log(\"P1 nowhere\"); } else { Logger.Log(\"Done\"); }"));
+            _tm.SmartExercise.Execute("Test");
+            RunUntil(() => messages.Contains("Done"));
+            Assert.Equal(new[] { "P1 inside", "P2 outside", "Pallet.IsInsideTrigger: the exercise has no trigger named Nowhere", "Done" }, messages.Where(m => m != "Gate"));
         }
 
         [Fact]
