@@ -147,15 +147,21 @@ namespace Tests
         [Fact]
         public void AStationThatAsksAfterAnEnvironmentChangeIsGivenTheEnvironmentInForce()
         {
+            int port = FreePort();
+            Config = new[] { "Network_Port=" + port };
             StartLoaded(Mode.Simulation, "SCENARIO=Circuit", "VEHICLE_TYPE=Car", "SESSION_TIME=60", "WEATHER=CLOUDY", "DAYTIME=DAWN");
-            var network = Resolve<INetworkMessageService>();
-            network.ClientSendMessageToServer(NetMessageType.PI_EVENT, new PIEventNetMessage(RewiredActions.Of(EnvironmentParams.TWeather.ICY)));
+            Resolve<INetworkMessageService>().ClientSendMessageToServer(NetMessageType.PI_EVENT, new PIEventNetMessage(RewiredActions.Of(EnvironmentParams.TWeather.ICY)));
             RunUntil(() => Resolve<IEnvironmentService>().EnvironmentConfig.CurrentWeather == EnvironmentParams.TWeather.ICY);
 
             Dictionary<string, string> told = null;
-            network.RegisterClientMessageHandler<ExerciseParametersNetMessage>(NetMessageType.EXERCISE_PARAMETERS, message => told = ((ExerciseParametersNetMessage)message).ExerciseParameters);
-            network.ClientSendMessageToServer(NetMessageType.CONFIGURATION);
+            var station = new NetworkClient();
+            station.RegisterHandler((short)NetMessageType.EXERCISE_PARAMETERS, message => told = message.ReadMessage<ExerciseParametersNetMessage>().ExerciseParameters);
+            Assert.True(station.Connect("127.0.0.1", port));
+            station.Send((short)NetMessageType.CONFIGURATION, null);
+            RunUntil(() => told != null);
+            station.Disconnect();
             Assert.Equal(("DAWN", "ICY", "NONE"), (told["DAYTIME"], told["WEATHER"], told["WEATHER_INTENSITY"]));
+            Assert.Equal("CLOUDY", Resolve<IContextService>().OriginalExerciseParameteres["WEATHER"]);
         }
 
         /// <summary>

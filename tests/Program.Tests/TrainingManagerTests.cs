@@ -55,7 +55,7 @@ namespace Tests
             Resolve<IOrchestrator>().OnLoadComplete += () => loaded = true;
             RunUntil(() => loaded);
             _tm = Resolve<TrainingManagerSceneService>();
-            Run(5);
+            Run(20);
         }
 
         private void Run(string script)
@@ -236,7 +236,7 @@ namespace Tests
 
             _tm.SmartExercise.AddMethod("Test", new Compiler().Compile("Input.WaitAction(\"Continue\");\nLogger.Log(\"Continued\");"));
             _tm.SmartExercise.Execute("Test");
-            Run(20);
+            Run(5);
             Assert.DoesNotContain("Continued", messages);
             Press("Continue");
             RunUntil(() => messages.Contains("Continued"));

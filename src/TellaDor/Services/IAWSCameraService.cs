@@ -4,9 +4,9 @@ using UnityEngine;
 namespace TellaDor.Services
 {
     /// <summary>
-    /// The driving camera on the user vehicle, its views and effects.
+    /// The driving camera on the user vehicle, its views and effects; disposed with its scene.
     /// </summary>
-    public interface IAWSCameraService : ISceneService
+    public interface IAWSCameraService : ISceneService, System.IDisposable
     {
         Transform MainCamera { get; }
 

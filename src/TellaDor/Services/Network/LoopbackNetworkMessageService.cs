@@ -33,7 +33,7 @@ public class LoopbackNetworkMessageService : INetworkMessageService
         RegisterServerMessageHandler(NetMessageType.CONFIGURATION, message => ServerSendMessageToClient(message.conn,
             NetMessageType.EXERCISE_PARAMETERS, new ExerciseParametersNetMessage(
                 _context.CurrentExerciseConfiguration ?? new ExerciseConfiguration(new ExerciseTemplate()),
-                _context.ModifiedExerciseParameteres)));
+                message.conn == _localConnection ? _context.OriginalExerciseParameteres : _context.ModifiedExerciseParameteres)));
         RegisterClientMessageHandler<ExerciseParametersNetMessage>(NetMessageType.EXERCISE_PARAMETERS, message =>
         {
             _exercise = (ExerciseParametersNetMessage)message;
