@@ -57,8 +57,8 @@ namespace Tests
             var observer = UnityEngine.Object.FindObjectOfType<TellaDor.HUD.HDES_IG_ObserverPanel>();
             var slope = UnityEngine.Object.FindObjectOfType<TellaDor.HUD.HDES_IG_PO_SlopePanel>();
 
-            RunToFrame(14);
-            Assert.Equal(("N", "2", "<mspace=0.47em>014</mspace>", "<mspace=0.47em>1740</mspace>"),
+            RunToFrame(16);
+            Assert.Equal(("N", "2", "<mspace=0.47em>017</mspace>", "<mspace=0.47em>1880</mspace>"),
                 (observer.gears.Gear.text, observer.littleGear.Gear.text, observer.velocity.ValueText.text, observer.rpm.ValueText.text));
             Assert.False(slope.SlopeText.activeSelf);
             RunToFrame(22);
