@@ -1,6 +1,7 @@
 /// <summary>
 /// The tags a MultiTag gives; each converts to its name where a string tag is read.
 /// </summary>
+[System.Serializable]
 public struct Tags
 {
     public static readonly Tags SceneInjectable = new Tags("SceneInjectable");
@@ -18,7 +19,8 @@ public struct Tags
     public static readonly Tags Pallet = new Tags("Pallet");
     public static readonly Tags Cargo = new Tags("Cargo");
 
-    private readonly string _name;
+    [UnityEngine.SerializeField]
+    private string _name;
 
     public Tags(string name)
     {

@@ -1,4 +1,5 @@
 // Stand-in for Enviro sky: the sky manager with its HD and lite skies, the weather presets it knows, the weather effects it builds for them, the time of day and the scene components it drives.
+using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -11,6 +12,7 @@ public class EnviroSkyMgr : MonoBehaviour
         HD
     }
 
+    [Serializable]
     public class EnviroComponents
     {
         public Transform DirectLight;
@@ -119,11 +121,13 @@ public class EnviroSkyLite : EnviroSkyBase
     }
 }
 
+[Serializable]
 public class EnviroWeather
 {
     public List<EnviroWeatherPrefab> WeatherPrefabs = new List<EnviroWeatherPrefab>();
 }
 
+[Serializable]
 public class EnviroWeatherPrefab
 {
     public List<ParticleSystem> effectSystems = new List<ParticleSystem>();

@@ -14,24 +14,28 @@ namespace HutongGames.PlayMaker
             Name = name;
         }
 
-        public string Name { get; }
+        [field: SerializeField]
+        public string Name { get; private set; }
     }
 
     [Serializable]
     public abstract class NamedVariable
     {
+        [field: SerializeField]
         public string Name { get; set; }
     }
 
     [Serializable]
     public class FsmBool : NamedVariable
     {
+        [field: SerializeField]
         public bool Value { get; set; }
     }
 
     [Serializable]
     public class FsmFloat : NamedVariable
     {
+        [field: SerializeField]
         public float Value { get; set; }
 
         public static implicit operator FsmFloat(float value)
@@ -43,12 +47,14 @@ namespace HutongGames.PlayMaker
     [Serializable]
     public class FsmString : NamedVariable
     {
+        [field: SerializeField]
         public string Value { get; set; }
     }
 
     [Serializable]
     public class FsmObject : NamedVariable
     {
+        [field: SerializeField]
         public UnityEngine.Object Value { get; set; }
     }
 
@@ -87,6 +93,7 @@ namespace HutongGames.PlayMaker
     [Serializable]
     public abstract class FsmStateAction
     {
+        [field: SerializeField]
         public Fsm Fsm { get; internal set; }
 
         public GameObject Owner => Fsm.Owner;
@@ -124,12 +131,15 @@ namespace HutongGames.PlayMaker
             Actions = actions;
         }
 
-        public string Name { get; }
+        [field: SerializeField]
+        public string Name { get; private set; }
 
-        public FsmStateAction[] Actions { get; }
+        [field: SerializeField]
+        public FsmStateAction[] Actions { get; private set; }
 
         /// <summary>Event name to the name of the state it leads to.</summary>
-        public Dictionary<string, string> Transitions { get; } = new Dictionary<string, string>();
+        [field: SerializeField]
+        public Dictionary<string, string> Transitions { get; private set; } = new Dictionary<string, string>();
 
         public FsmState To(string eventName, string stateName)
         {
@@ -161,11 +171,13 @@ namespace HutongGames.PlayMaker
             }
         }
 
-        public string Name { get; }
+        [field: SerializeField]
+        public string Name { get; private set; }
 
         public GameObject Owner { get; internal set; }
 
-        public FsmState[] States { get; }
+        [field: SerializeField]
+        public FsmState[] States { get; private set; }
 
         public FsmState ActiveState { get; private set; }
 
@@ -243,6 +255,7 @@ namespace HutongGames.PlayMaker
 
 public class PlayMakerFSM : MonoBehaviour
 {
+    [field: SerializeField]
     public Fsm Fsm { get; set; }
 
     public string FsmName => Fsm.Name;

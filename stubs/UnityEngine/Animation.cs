@@ -1,8 +1,10 @@
 // Stand-in for UnityEngine: the legacy Animation component, keeping the state of its named clips.
+using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
+    [Serializable]
     public class AnimationState
     {
         public float time { get; set; }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine: Object.Instantiate, cloning a GameObject tree and its components' fields.
+// Stand-in for UnityEngine: Object.Instantiate, cloning a GameObject tree and its components' serialized fields.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -97,7 +97,7 @@ namespace UnityEngine
                 {
                     foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     {
-                        if (!f.IsNotSerialized && !typeof(Delegate).IsAssignableFrom(f.FieldType))
+                        if (IsSerializedField(f))
                         {
                             list.Add(f);
                         }
@@ -158,6 +158,25 @@ namespace UnityEngine
                 }
                 return copy;
             }
+            if (IsCollection(type))
+            {
+                object copy = Activator.CreateInstance(type);
+                map[value] = copy;
+                if (copy is IDictionary dictionary)
+                {
+                    foreach (DictionaryEntry entry in (IDictionary)value)
+                    {
+                        dictionary[CloneValue(entry.Key, map)] = CloneValue(entry.Value, map);
+                    }
+                    return copy;
+                }
+                MethodInfo add = type.GetMethod("Add", type.GetGenericArguments());
+                foreach (object item in (IEnumerable)value)
+                {
+                    add.Invoke(copy, new[] { CloneValue(item, map) });
+                }
+                return copy;
+            }
             if (IsSerializable(type))
             {
                 object copy = NewInstance(type);
@@ -166,6 +185,57 @@ namespace UnityEngine
                 return copy;
             }
             return value;
+        }
+
+        /// <summary>
+        /// The serializer saves a public or [SerializeField] field that is not [NonSerialized],
+        /// readonly or constant, of a type it saves (a nullable one too); the engine's own types
+        /// (UnityEngine…, TMPro) save all their state. A copy's lists and collections are its own;
+        /// its other fields keep the values it is created with.
+        /// </summary>
+        private static bool IsSerializedField(FieldInfo f)
+        {
+            if (f.IsNotSerialized || f.IsLiteral)
+            {
+                return false;
+            }
+            string ns = f.DeclaringType.Namespace ?? string.Empty;
+            if (ns.StartsWith("UnityEngine", StringComparison.Ordinal) || ns == "TMPro")
+            {
+                return f.FieldType == typeof(object) || IsSerializedType(f.FieldType);
+            }
+            return !f.IsInitOnly && (f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && IsSerializedType(f.FieldType);
+        }
+
+        private static bool IsSerializedType(Type type)
+        {
+            if (type.IsArray)
+            {
+                return type.GetArrayRank() == 1 && IsSerializedElement(type.GetElementType());
+            }
+            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+            {
+                return IsSerializedElement(type.GetGenericArguments()[0]);
+            }
+            return IsCollection(type) || IsSerializedElement(Nullable.GetUnderlyingType(type) ?? type);
+        }
+
+        private static bool IsSerializedElement(Type type)
+        {
+            if (type.IsPrimitive || type.IsEnum || type == typeof(string) || typeof(Object).IsAssignableFrom(type))
+            {
+                return true;
+            }
+            if (type.IsInterface || typeof(Delegate).IsAssignableFrom(type) || IsFrameworkType(type))
+            {
+                return false;
+            }
+            return type.IsValueType ? type.IsSerializable : IsSerializable(type);
+        }
+
+        private static bool IsCollection(Type type)
+        {
+            return type.IsGenericType && IsFrameworkType(type) && typeof(IEnumerable).IsAssignableFrom(type) && (typeof(IDictionary).IsAssignableFrom(type) || type.GetMethod("Add", type.GetGenericArguments()) != null);
         }
 
         /// <summary>

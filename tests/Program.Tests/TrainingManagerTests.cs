@@ -125,6 +125,18 @@ namespace Tests
         }
 
         [Fact]
+        public void EachTriggerRunsItsOwnScripts()
+        {
+            Load(Exercise("Gates"));
+            var messages = Messages();
+
+            Drive(1);
+            RunUntil(() => messages.Contains("Second gate entered"), 800);
+            Assert.Contains("First gate entered", messages);
+            Assert.Contains("First gate left", messages);
+        }
+
+        [Fact]
         public void WithNoInitialSpawnPointTheCarGoesToTheDefaultOneTheSpawnPointStepRegisteredBefore()
         {
             var messages = Messages();

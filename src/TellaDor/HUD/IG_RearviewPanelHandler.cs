@@ -23,6 +23,7 @@ namespace TellaDor.HUD
         /// <summary>
         /// True si está el es RightPanel, false si es el leftPanel
         /// </summary>
+        [SerializeField]
         private bool _isRightRearview;
         public bool isRightRearview
         {

@@ -1,0 +1,64 @@
+<?xml version="1.0" encoding="utf-8"?>
+<ExerciseTemplates>
+  <ExerciseTemplate Id="Gates">
+    <Scenery>Circuit</Scenery>
+    <Title>tm_gates_title</Title>
+    <Description>tm_gates_description</Description>
+    <Parameters>
+      <Parameter key="SCENARIO" value="Circuit" />
+    </Parameters>
+    <TrainingManagerExercise>
+      <Product>ST</Product>
+      <Goals>
+        <TMGoal>
+          <Alias>tm_gates_goal</Alias>
+          <Repetitions>2</Repetitions>
+        </TMGoal>
+      </Goals>
+      <SpawnPoints>
+        <TMSpawnPoint>
+          <Name>Start</Name>
+          <Position><x>0</x><y>0</y><z>-10</z></Position>
+          <Angle><x>0</x><y>0</y><z>0</z></Angle>
+          <InitialSpawnPoint>true</InitialSpawnPoint>
+        </TMSpawnPoint>
+      </SpawnPoints>
+      <Triggers>
+        <TMTrigger>
+          <Name>Gate1</Name>
+          <Position><x>0</x><y>1</y><z>10</z></Position>
+          <Angle><x>0</x><y>0</y><z>0</z></Angle>
+          <Size><x>6</x><y>3</y><z>2</z></Size>
+          <HaloType>Box</HaloType>
+          <Visible>true</Visible>
+          <Enabled>true</Enabled>
+          <Scripts>
+            <TMScript>
+              <FileName>gate1.mojo</FileName>
+              <MethodName>OnEnter</MethodName>
+            </TMScript>
+            <TMScript>
+              <FileName>gate1_exit.mojo</FileName>
+              <MethodName>OnExit</MethodName>
+            </TMScript>
+          </Scripts>
+        </TMTrigger>
+        <TMTrigger>
+          <Name>Gate2</Name>
+          <Position><x>0</x><y>1</y><z>30</z></Position>
+          <Angle><x>0</x><y>0</y><z>0</z></Angle>
+          <Size><x>6</x><y>3</y><z>2</z></Size>
+          <HaloType>Box</HaloType>
+          <Visible>true</Visible>
+          <Enabled>true</Enabled>
+          <Scripts>
+            <TMScript>
+              <FileName>gate2.mojo</FileName>
+              <MethodName>OnEnter</MethodName>
+            </TMScript>
+          </Scripts>
+        </TMTrigger>
+      </Triggers>
+    </TrainingManagerExercise>
+  </ExerciseTemplate>
+</ExerciseTemplates>

@@ -1,0 +1,1 @@
+Logger.Log("First gate left");
