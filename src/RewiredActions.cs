@@ -3,8 +3,8 @@ using TellaDor.Services.EnvironmentService;
 
 /// <summary>
 /// The input actions a behaviour's action id is chosen from; here the ids of those that the
-/// instructor's panel sends, the environment's, the user behaviour's, the breakdowns' and the bus passengers' one per value of their choice, from the first id of
-/// the kind on.
+/// instructor's panel sends, the environment's, the user behaviour's, the breakdowns', the bus passengers', the traffic events' and the obstacle
+/// distances' one per value of their choice, from the first id of the kind on.
 /// </summary>
 public static class RewiredActions
 {
@@ -21,6 +21,13 @@ public static class RewiredActions
     public const int Breakdown = 200;
     public const int Passengers = 211;
     public const int ReleasePassengersRequests = Passengers + 4;
+    public const int TrafficEvent = 220;
+    public const int ObstacleDistance = 235;
+
+    /// <summary>
+    /// The obstacle distances the instructor chooses from, with their metres.
+    /// </summary>
+    public static readonly (string Name, float Metres)[] ObstacleDistances = { ("Easy", 100f), ("Difficult", 50f), ("Immediate", 30f) };
 
     public static int Of(EnvironmentParams.TWeather weather) => Weather + (int)weather;
 
@@ -33,6 +40,12 @@ public static class RewiredActions
     public static int Of(TirednessLevel level) => Tiredness + (int)level;
 
     public static int Of(VehicleDynamics.Breakdown.Id breakdown) => Breakdown + (int)breakdown;
+
+    /// <summary>
+    /// A traffic event's action (Pedestrian, TrafficJam); its restore is the restore of all events.
+    /// </summary>
+    public static int Of(TellaDor.PlayMaker.Actions.TrafficEventAction.Kind trafficEvent) =>
+        trafficEvent == TellaDor.PlayMaker.Actions.TrafficEventAction.Kind.Restore ? Restore : TrafficEvent + (int)trafficEvent;
 
     /// <summary>
     /// A bus passenger's stop request (StopRequestCommon) and boarding request (UploadRequestCommon).

@@ -1,5 +1,7 @@
 using System.Collections.Generic;
+using System.Linq;
 using TellaDor.Networking.Message;
+using TellaDor.PlayMaker.Actions;
 using TellaDor.Services;
 using TellaDor.Services.AWSCamera;
 using TellaDor.Services.EnvironmentService;
@@ -41,8 +43,8 @@ namespace TellaDor.HUD.Prefabs
     }
 
     /// <summary>
-    /// The instructor's events panel: the traffic intensity, environment and user behaviour toggles,
-    /// each sending its PI action, the obstacle distance, the traffic events, the vehicle's
+    /// The instructor's events panel: the traffic intensity, environment, user behaviour, obstacle
+    /// distance and traffic event toggles, each sending its PI action, the vehicle's
     /// telemetry, the failures, camera stream and spawn points of a live session (a simulation,
     /// or one the instructor's station joined) and the camera buttons where the instructor's
     /// cameras run (a replay, the instructor's station).
@@ -79,9 +81,10 @@ namespace TellaDor.HUD.Prefabs
             environment.ModerateIntensityButton = Toggle(intensities.transform, null, "IntensityModerate", RewiredActions.Of(EnvironmentParams.TIntensity.MODERATE));
             environment.HighIntensityButton = Toggle(intensities.transform, null, "IntensityHigh", RewiredActions.Of(EnvironmentParams.TIntensity.HIGH));
 
-            Choices(HudPrefabs.Child(panel.transform, "ObstacleDistance").AddComponent<HDES_PI_DistanceObstacles>(), "DistanceButton", "easy", "difficult", "immediate");
-            Choices(HudPrefabs.Child(panel.transform, "TrafficEvents").AddComponent<HDES_PI_Traffic>(), "Selectable", "Restore", "Accident", "DamagedVehicle",
-                "EmergencyVehicle", "Pedestrian", "Pig", "Dog", "Bike", "Cow", "Horse", "Train", "Overtaking", "TrafficJam");
+            Choices(HudPrefabs.Child(panel.transform, "ObstacleDistance").AddComponent<HDES_PI_DistanceObstacles>(), "DistanceButton",
+                RewiredActions.ObstacleDistances.Select((d, i) => (d.Name.ToLowerInvariant(), RewiredActions.ObstacleDistance + i)));
+            Choices(HudPrefabs.Child(panel.transform, "TrafficEvents").AddComponent<HDES_PI_Traffic>(), "Selectable",
+                System.Enum.GetValues(typeof(TrafficEventAction.Kind)).Cast<TrafficEventAction.Kind>().Select(e => (e.ToString(), RewiredActions.Of(e))));
             HDES_PI_UserBehavior behavior = HudPrefabs.Child(panel.transform, "UserBehavior").AddComponent<HDES_PI_UserBehavior>();
             ToggleGroup breathalyzer = HudPrefabs.Child(behavior, "Breathalyzer").AddComponent<ToggleGroup>();
             behavior.NoneBreathalyzerSelectable = Toggle(breathalyzer, breathalyzer, "NoneBreathalyzer", RewiredActions.Of(BreathalyzerLevel.NONE));
@@ -195,16 +198,16 @@ namespace TellaDor.HUD.Prefabs
         }
 
         /// <summary>
-        /// Toggles in slots of their own for the descriptor's fields named choice + suffix; the
-        /// simulator side of these choices is not here, so they send nothing.
+        /// Toggles of one group in slots of their own for the descriptor's fields named choice +
+        /// suffix, each sending its PI action.
         /// </summary>
-        private static void Choices(Component descriptor, string suffix, params string[] choices)
+        private static void Choices(Component descriptor, string suffix, IEnumerable<(string Choice, int ActionId)> choices)
         {
-            foreach (string choice in choices)
+            ToggleGroup group = descriptor.gameObject.AddComponent<ToggleGroup>();
+            foreach (var (choice, actionId) in choices)
             {
                 string name = char.ToUpperInvariant(choice[0]) + choice.Substring(1);
-                Toggle toggle = HudPrefabs.Child(HudPrefabs.Child(descriptor, name + "Slot").transform, name).AddComponent<Toggle>();
-                descriptor.GetType().GetField(choice + suffix).SetValue(descriptor, toggle);
+                descriptor.GetType().GetField(choice + suffix).SetValue(descriptor, Toggle(HudPrefabs.Child(descriptor, name + "Slot").transform, group, name, actionId));
             }
         }
 

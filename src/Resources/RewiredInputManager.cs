@@ -54,7 +54,8 @@ public class RewiredInputManager : IResourceBuilder
     }
 
     /// <summary>
-    /// The instructor's environment, user behaviour, bus passenger and breakdown actions.
+    /// The instructor's environment, user behaviour, bus passenger, breakdown, traffic event and
+    /// obstacle distance actions.
     /// </summary>
     private static IEnumerable<KeyValuePair<int, string>> EnvironmentActions()
     {
@@ -64,7 +65,10 @@ public class RewiredInputManager : IResourceBuilder
             .Concat(Names<TellaDor.Services.Passengers.PassengerType>("StopRequest", RewiredActions.StopRequest(0)))
             .Concat(Names<TellaDor.Services.Passengers.PassengerType>("UploadRequest", RewiredActions.UploadRequest(0)))
             .Append(new KeyValuePair<int, string>(RewiredActions.ReleasePassengersRequests, "ReleasePassengersRequests"))
-            .Concat(System.Enum.GetValues(typeof(VehicleDynamics.Breakdown.Id)).Cast<VehicleDynamics.Breakdown.Id>().Select(b => new KeyValuePair<int, string>(RewiredActions.Of(b), "Breakdown" + b)));
+            .Concat(System.Enum.GetValues(typeof(VehicleDynamics.Breakdown.Id)).Cast<VehicleDynamics.Breakdown.Id>().Select(b => new KeyValuePair<int, string>(RewiredActions.Of(b), "Breakdown" + b)))
+            .Concat(System.Enum.GetValues(typeof(TellaDor.PlayMaker.Actions.TrafficEventAction.Kind)).Cast<TellaDor.PlayMaker.Actions.TrafficEventAction.Kind>()
+                .Where(e => e != TellaDor.PlayMaker.Actions.TrafficEventAction.Kind.Restore).Select(e => new KeyValuePair<int, string>(RewiredActions.Of(e), e.ToString())))
+            .Concat(RewiredActions.ObstacleDistances.Select((d, i) => new KeyValuePair<int, string>(RewiredActions.ObstacleDistance + i, d.Name)));
     }
 
     private static IEnumerable<KeyValuePair<int, string>> Names<T>(string kind, int first) where T : System.Enum

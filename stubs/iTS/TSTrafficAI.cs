@@ -1,4 +1,4 @@
-// Stand-in for iTS: a traffic car that drives along its navigator's waypoints at the lane's speed.
+// Stand-in for iTS: a traffic car that drives along its navigator's waypoints at the lane's speed, waiting while another vehicle is right ahead of it.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -51,10 +51,20 @@ public class TSTrafficAI : MonoBehaviour
         gameObject.SetActive(enable);
     }
 
+    /// <summary>
+    /// Whether another vehicle's body (a solid collider with a rigidbody) lies ahead within the
+    /// car's length and 3 m.
+    /// </summary>
+    private bool VehicleAhead()
+    {
+        return Physics.Raycast(new Ray(transform.position + Vector3.up * 0.5f, transform.forward), out RaycastHit hit, carDepth + 3f, ~0, QueryTriggerInteraction.Ignore)
+            && hit.collider.attachedRigidbody != null;
+    }
+
     protected virtual void Update()
     {
         TSNavigation nav = NavigateToWaypoints;
-        CarSpeed = fullStop || nav == null || nav.waypoints == null ? 0 : nav.currentMaxSpeed;
+        CarSpeed = fullStop || nav == null || nav.waypoints == null || VehicleAhead() ? 0 : nav.currentMaxSpeed;
         float step = CarSpeed / 3.6f * Time.deltaTime;
         while (step > 0)
         {

@@ -1,4 +1,4 @@
-// Stand-in for iTS: keeps a pool of traffic cars, "amount" of them active on the lanes around the spawner, far ones parked.
+// Stand-in for iTS: keeps a pool of traffic cars, "amount" of them active on the lanes around the spawner, far ones and those at a dead end parked.
 using UnityEngine;
 
 public class TSTrafficSpawner : MonoBehaviour
@@ -88,8 +88,10 @@ public class TSTrafficSpawner : MonoBehaviour
 
     protected void AddTrafficCar(ref TSTrafficAI car)
     {
-        trafficCars[_carsAdded] = car;
-        trafficCarsTransform[_carsAdded] = car.transform;
+        int index = _carsAdded;
+        trafficCars[index] = car;
+        trafficCarsTransform[index] = car.transform;
+        car.DeadEndLaneReached += _ => RemoveCar(index);
         _carsAdded++;
     }
 
@@ -114,11 +116,16 @@ public class TSTrafficSpawner : MonoBehaviour
         return volume != -1;
     }
 
+    /// <summary>
+    /// A far car that nothing has placed on the road since it was parked.
+    /// </summary>
+    private bool Parked(int carIndex) => trafficCarsFarIndexes[carIndex] && !trafficCars[carIndex].gameObject.activeSelf;
+
     public int GetNextCarFarIndexNotPedestrian()
     {
         for (int i = 0; i < trafficCars.Length; i++)
         {
-            if (trafficCarsFarIndexes[i] && trafficCars[i].myVehicleType != TSLaneInfo.VehicleType.pedestrian)
+            if (Parked(i) && trafficCars[i].myVehicleType != TSLaneInfo.VehicleType.pedestrian)
             {
                 return i;
             }
@@ -170,7 +177,7 @@ public class TSTrafficSpawner : MonoBehaviour
         }
         for (int i = 0, tries = 0; i < trafficCars.Length && active < amount && tries < carsCheckedPerFrame; i++)
         {
-            if (trafficCarsFarIndexes[i])
+            if (Parked(i))
             {
                 tries++;
                 active += PlaceFarCar(i) ? 1 : 0;

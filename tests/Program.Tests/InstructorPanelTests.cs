@@ -2,6 +2,7 @@ using System.Linq;
 using TellaDor;
 using TellaDor.Configuration;
 using TellaDor.HUD;
+using TellaDor.PlayMaker.Actions;
 using TellaDor.Services;
 using TellaDor.Services.AWSCamera;
 using TellaDor.Services.Network.Messages;
@@ -24,10 +25,13 @@ namespace Tests
         {
             StartInstructorScreen("TRAFFIC_INTENSITY=0.33");
             Assert.Equal(new[] { "TrafficLow" }, On("Traffic"));
+            var cars = Resolve<ITrafficService>().TrafficSpawner.TrafficCars;
+            Assert.DoesNotContain(cars, car => car.gameObject.activeSelf);
 
             EventSystem.current.Click("TrafficHigh");
             RunUntil(() => Resolve<ITrafficService>().TrafficIntensity == 1f);
             Assert.Equal("1.00", ProjectContext.Instance.Container.Resolve<IContextService>().ModifiedExerciseParameteres["TRAFFIC_INTENSITY"]);
+            RunUntil(() => cars.Any(car => car.gameObject.activeSelf));
 
             Resolve<ITrafficService>().TrafficIntensity = 0.66f;
             Assert.Equal(new[] { "TrafficModerate" }, On("Traffic"));
@@ -95,6 +99,86 @@ namespace Tests
 
             Assert.Contains("Easy", On());
             Assert.DoesNotContain("Difficult", On());
+        }
+
+        /// <summary>
+        /// The car at the start of Urban's first lane, standing: the easy distance is three times
+        /// 16 m ahead, the immediate one 16 m less a fifth, that is 20 m on the lane's points 10 m
+        /// apart.
+        /// </summary>
+        [Fact]
+        public void TheTrafficEventsTakePlaceAtTheChosenDistanceAndTheRestoreClearsThem()
+        {
+            StartUrbanInstructorScreen();
+
+            EventSystem.current.Click("Easy");
+            Run(2);
+            Assert.Equal(new[] { "Easy" }, On().Intersect(new[] { "Easy", "Difficult", "Immediate" }));
+            EventSystem.current.Click("Pedestrian");
+            Run(2);
+            GameObject pedestrian = GameObject.Find("CrossingPedestrian");
+            Assert.Equal(48f, pedestrian.transform.position.z, 1);
+            Assert.True(pedestrian.transform.position.x > 0);
+            Assert.Equal(-1f, pedestrian.transform.forward.x, 3);
+
+            Pi(RewiredActions.ObstacleDistance + 2);
+            Assert.Equal(new[] { "Immediate" }, On().Intersect(new[] { "Easy", "Difficult", "Immediate" }));
+            EventSystem.current.Click("Accident");
+            Run(2);
+            GameObject crash = GameObject.Find("Crash");
+            Assert.Equal(new Vector3(0, 0, 20), crash.transform.position);
+
+            EventSystem.current.Click("Restore");
+            Run(2);
+            Assert.False(pedestrian.activeInHierarchy || crash.activeInHierarchy);
+            Assert.Equal(new[] { "Restore" }, On().Intersect(System.Enum.GetNames(typeof(TrafficEventAction.Kind))));
+        }
+
+        /// <summary>
+        /// The overtaking car ahead at four fifths of the lane's 50 km/h, the jam's four cars ahead
+        /// at 10 km/h at most, the ambulance 50 m behind (the distance the panel starts from), coming
+        /// to a stop behind the car.
+        /// </summary>
+        [Fact]
+        public void TheTrafficEventsVehiclesDriveOnTheCarsLane()
+        {
+            StartUrbanInstructorScreen();
+            var traffic = (TrafficService)Resolve<ITrafficService>();
+
+            Pi(RewiredActions.Of(TrafficEventAction.Kind.TrafficJam));
+            Run(20);
+            var jam = traffic.TrafficSpawner.TrafficCars.Where(car => car.gameObject.activeSelf).Cast<JALTALORTrafficAI>().ToList();
+            Assert.Equal(4, jam.Count);
+            Assert.All(jam, car => Assert.True(car.jammed && car.MaxCarSpeed == 10f && car.transform.position.x == 0 && car.transform.position.z > 20));
+
+            Pi(RewiredActions.Of(TrafficEventAction.Kind.Overtaking));
+            Run(2);
+            var overtaking = GameObject.Find("SpawnedEntitiesContainer").GetComponentsInChildren<TSTrafficAI>().Single();
+            Assert.Equal((0f, 40f), (overtaking.transform.position.x, overtaking.CarSpeed));
+
+            Pi(RewiredActions.Of(TrafficEventAction.Kind.EmergencyVehicle));
+            RunUntil(() => GameObject.Find("AmbulanceRoot(Clone)") != null);
+            Transform ambulance = GameObject.Find("AmbulanceRoot(Clone)").transform;
+            Assert.Equal(new Vector3(0, 0, -50), ambulance.position);
+            RunUntil(() => ambulance.position.z > -45);
+            RunUntil(() => ambulance.GetComponent<TSTrafficAI>().CarSpeed == 0, 700);
+            Assert.InRange(ambulance.position.z, -10f, -4f);
+        }
+
+        /// <summary>
+        /// On the circuit the car is 50 m from the lane: the simulator refuses the crossing.
+        /// </summary>
+        [Fact]
+        public void ACrossingAwayFromTheLanesIsRefused()
+        {
+            StartInstructorScreen("TRAFFIC_INTENSITY=0");
+            NetError? error = null;
+            ProjectContext.Instance.Container.Resolve<INetworkMessageService>().onNetError += e => error = e;
+
+            Pi(RewiredActions.Of(TrafficEventAction.Kind.Dog));
+
+            Assert.Equal(NetError.TRAFFIC_ENTITIES, error);
+            Assert.Null(GameObject.Find("CrossingDog"));
         }
 
         [Fact]
@@ -183,6 +267,20 @@ namespace Tests
             Run(2);
             PressKey(KeyCode.F2);
             Assert.NotNull(GameObject.Find("InstructorScreen"));
+        }
+
+        private void StartUrbanInstructorScreen()
+        {
+            Config = new[] { "ProductEnableEntitiesCrossing=true" };
+            StartLoaded(Mode.Simulation, "SCENARIO=Urban", "VEHICLE_TYPE=Car", "SESSION_TIME=60", "TRAFFIC_INTENSITY=0");
+            Run(2);
+            PressKey(KeyCode.F2);
+        }
+
+        private static void Pi(int action)
+        {
+            ProjectContext.Instance.Container.Resolve<INetworkMessageService>().ClientSendMessageToServer(NetMessageType.PI_EVENT, new PIEventNetMessage(action));
+            Run(2);
         }
 
         private static void PressKey(KeyCode key)

@@ -54,7 +54,7 @@ namespace Tests
         {
             StartLoaded(Mode.Simulation, "SCENARIO=Urban", "VEHICLE_TYPE=Car");
 
-            Assert.Single(Resolve<ITrafficService>().TsMainManager.lanes);
+            Assert.Equal(2, Resolve<ITrafficService>().TsMainManager.lanes.Length);
         }
     }
 }

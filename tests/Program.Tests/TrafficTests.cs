@@ -26,7 +26,7 @@ namespace Tests
 
         private ITrafficService StartTraffic(string intensity)
         {
-            Start(Mode.Debug, "SCENARIO=Urban", "VEHICLE_TYPE=Car", "TRAFFIC_INTENSITY=" + intensity);
+            Start(Mode.Debug, "SCENARIO=Circuit", "VEHICLE_TYPE=Car", "TRAFFIC_INTENSITY=" + intensity);
             var traffic = Resolve<ITrafficService>();
             RunUntil(() => traffic.IsServiceReady);
             return traffic;
@@ -37,8 +37,10 @@ namespace Tests
         [Fact]
         public void TrafficDrivesOnTheLanesInProportionToTheIntensity()
         {
-            var traffic = StartTraffic("0.5");
+            var traffic = StartTraffic("1");
+            RunUntil(() => ActiveCars(traffic) == 10, 100);
 
+            traffic.TrafficIntensity = 0.5f;
             RunUntil(() => ActiveCars(traffic) == 5, 100);
             Assert.Equal(10, traffic.TrafficSpawner.TrafficCars.Length);
             var car = traffic.TrafficSpawner.TrafficCars.First(c => c.gameObject.activeSelf);
@@ -63,8 +65,8 @@ namespace Tests
         [Fact]
         public void ZeroIntensityClearsTheRoadAndFullIntensityFillsTheWholePool()
         {
-            var traffic = StartTraffic("0.5");
-            RunUntil(() => ActiveCars(traffic) == 5, 100);
+            var traffic = StartTraffic("1");
+            RunUntil(() => ActiveCars(traffic) == 10, 100);
 
             traffic.TrafficIntensity = 0;
             Assert.Equal(0, ActiveCars(traffic));

@@ -193,6 +193,7 @@ namespace Tests
             new GameObject("Lanes").AddComponent<TSMainManager>().lanes = new[] { lane };
             var points = string.Concat(new[] { 0, 10 }.Select(i => "<RoutePoint direction=\"None\" laneId=\"0\" pointId=\"" + i + "\"><position><x>10</x><y>0</y><z>" + 5 * i + "</z></position></RoutePoint>"));
             Load(DemoVariant("Traffic", tm => tm.Replace("</userVehicle>", "</userVehicle><traffic><route><info><vehicleType><int>0</int></vehicleType><speed>50</speed><name>Lane</name></info><points>" + points + "</points></route></traffic>")));
+            var messages = Messages();
 
             Run("Traffic.StartTrafficRoute(\"Lane\");");
             RunUntil(() => Object.FindObjectOfType<Traffic.TrafficRouteFollower>() != null);
@@ -200,6 +201,7 @@ namespace Tests
             Assert.Equal("Lane", follower.routeName);
             RunUntil(() => !follower.gameObject.activeSelf);
             Assert.True(follower == null);
+            Assert.DoesNotContain(messages, m => m.Contains("Exception"));
         }
 
         [Fact]

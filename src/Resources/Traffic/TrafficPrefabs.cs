@@ -5,7 +5,8 @@ using UnityEngine;
 using VehicleFactory;
 
 /// <summary>
-/// The traffic vehicles the factory service assembles, each from its root, physics and model pieces.
+/// The traffic vehicles the factory service assembles, each from its root, physics and model pieces:
+/// the light car, the dumper and the ambulance.
 /// </summary>
 [ResourceAsset("Traffic/TrafficVehicleFactoryService")]
 public class TrafficVehicleFactoryServicePrefab : IResourceBuilder
@@ -24,7 +25,12 @@ public class TrafficVehicleFactoryServicePrefab : IResourceBuilder
         SetField(dumper, "_rootPrefab", new VehiclePiece { prefabName = "CRVRoot" });
         SetField(dumper, "_physicsPrefab", new VehiclePiece { prefabName = "CRVPhysics" });
         SetField(dumper, "_model3DPrefab", new VehiclePiece { prefabName = "DumperModel" });
-        SetField(service, "_trafficvehicles", new List<TrafficVehiclePieceCollection> { crv, dumper });
+        var ambulance = new TrafficVehiclePieceCollection();
+        SetField(ambulance, "_id", TrafficVehicleInfo.Id.Ambulance);
+        SetField(ambulance, "_rootPrefab", new VehiclePiece { prefabName = "AmbulanceRoot" });
+        SetField(ambulance, "_physicsPrefab", new VehiclePiece { prefabName = "CRVPhysics" });
+        SetField(ambulance, "_model3DPrefab", new VehiclePiece { prefabName = "CRVModel" });
+        SetField(service, "_trafficvehicles", new List<TrafficVehiclePieceCollection> { crv, dumper, ambulance });
         return gameObject;
     }
 
@@ -53,19 +59,36 @@ public class PlayerFinderPrefab : IResourceBuilder
 }
 
 /// <summary>
-/// The light car: driver, route and body on the root.
+/// The light car: driver, route, body and its rigidbody (moved by its driver) on the root.
 /// </summary>
 [ResourceAsset("Prefabs/CRVRoot")]
 public class CRVRootPrefab : IResourceBuilder
 {
-    public Object Build()
+    public Object Build() => Root("CRVRoot");
+
+    internal static GameObject Root(string name)
     {
-        var gameObject = new GameObject("CRVRoot");
+        var gameObject = new GameObject(name);
         var ai = gameObject.AddComponent<JALTALORTrafficAI>();
         ai.frontWheels = new Transform[2];
         gameObject.AddComponent<JALTALORTrafficNavigator>();
         gameObject.AddComponent<JALTALORTrafficSimpleCar>();
         gameObject.AddComponent<TrafficParticleEmmiter>();
+        gameObject.AddComponent<Rigidbody>().isKinematic = true;
+        return gameObject;
+    }
+}
+
+/// <summary>
+/// The ambulance: a light car's root tagged as an emergency vehicle.
+/// </summary>
+[ResourceAsset("Prefabs/AmbulanceRoot")]
+public class AmbulanceRootPrefab : IResourceBuilder
+{
+    public Object Build()
+    {
+        GameObject gameObject = CRVRootPrefab.Root("AmbulanceRoot");
+        gameObject.AddComponent<MultiTag>().tags.Add(Tags.Emergency);
         return gameObject;
     }
 }

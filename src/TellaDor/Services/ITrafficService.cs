@@ -33,6 +33,10 @@ namespace TellaDor.Services
 
         void SpawnVehicleByDistance(TVehicleType vType = TVehicleType.car, float distance = 10f);
 
+        void SpawnTrainInLevelCrossing();
+
+        void SpawnVehicleForOvertaking(float distance = 10f);
+
         void ClearCrossingEntities();
 
         void CreateTrafficJam();

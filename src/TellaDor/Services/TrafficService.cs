@@ -1410,7 +1410,7 @@ namespace TellaDor.Services
                     // The initial amount is scaled by the exercise intensity. Amount 40 at
                     // intensity 0.5 gives 20. A scenario whose HasTraffic is not "1" gets 0 cars.
                     TrafficSpawner.Amount = exerciseScenarySelected.HasTraffic.Equals("1")
-                        ? Mathf.RoundToInt(_trafficSetting.amount * TrafficIntensity)
+                        ? Mathf.RoundToInt(TrafficSpawner.Amount * TrafficIntensity)
                         : 0;
                 }
             }
