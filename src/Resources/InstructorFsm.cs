@@ -14,8 +14,8 @@ using Zenject;
 /// The instructor's side of the exercise in the single-run loopback: F2 shows the instructor screen
 /// on its monitor beside the student's in-game screen, and the in-game screen again at the next
 /// press (the instructor's station opens on the instructor screen), and the instructor's traffic
-/// intensity, obstacle distance, traffic event, environment and user behaviour actions change the
-/// simulator all the exercise long.
+/// intensity, environment and user behaviour actions, and where the traffic is simulated the obstacle
+/// distance and traffic event actions, change the simulator all the exercise long.
 /// </summary>
 public static class InstructorFsm
 {
@@ -36,10 +36,13 @@ public static class InstructorFsm
             Traffic(RewiredActions.TrafficNone, 0f), Traffic(RewiredActions.TrafficLow, 0.33f),
             Traffic(RewiredActions.TrafficModerate, 0.66f), Traffic(RewiredActions.TrafficHigh, 1f)
         };
-        // The obstacle distance starts where the panel does, at Difficult.
-        var distance = new FsmFloat { Name = "ObstacleDistance", Value = RewiredActions.ObstacleDistances[1].Metres };
-        actions.AddRange(RewiredActions.ObstacleDistances.Select((d, i) => new SetObstacleDistanceAction { ActionId = RewiredActions.ObstacleDistance + i, Distance = d.Metres, ObstacleDistance = distance }));
-        actions.AddRange(Values<TrafficEventAction.Kind>().Select(e => new TrafficEventAction { ActionId = RewiredActions.Of(e), Event = e, Distance = distance }));
+        if (ProjectContext.Instance.Container.Resolve<ISimulatorModes>().IsSimulationMode())
+        {
+            // The obstacle distance starts where the panel does, at Difficult.
+            var distance = new FsmFloat { Name = "ObstacleDistance", Value = RewiredActions.ObstacleDistances[1].Metres };
+            actions.AddRange(RewiredActions.ObstacleDistances.Select((d, i) => new SetObstacleDistanceAction { ActionId = RewiredActions.ObstacleDistance + i, Distance = d.Metres, ObstacleDistance = distance }));
+            actions.AddRange(Values<TrafficEventAction.Kind>().Select(e => new TrafficEventAction { ActionId = RewiredActions.Of(e), Event = e, Distance = distance }));
+        }
         actions.AddRange(Values<EnvironmentParams.TWeather>().Select(w => new ChangeEnvironmentAction { ActionId = RewiredActions.Of(w), Weather = w }));
         actions.AddRange(Values<EnvironmentParams.TDaytime>().Select(d => new ChangeEnvironmentAction { ActionId = RewiredActions.Of(d), Daytime = d }));
         actions.AddRange(Values<EnvironmentParams.TIntensity>().Select(i => new ChangeEnvironmentAction { ActionId = RewiredActions.Of(i), Intensity = i }));
