@@ -55,7 +55,7 @@ public static class Program
                     break;
                 case "--babel":
                     int babelFrame = int.Parse(args[++i]);
-                    var signal = (BabelSignal)Enum.Parse(typeof(BabelSignal), args[++i], true);
+                    var signal = Named<BabelSignal>(args[++i], "Babel signal");
                     float signalValue = float.Parse(args[++i], CultureInfo.InvariantCulture);
                     At(input, babelFrame, () => BabelInput.SetValue(signal, signalValue));
                     break;
@@ -66,7 +66,7 @@ public static class Program
                     break;
                 case "--key":
                     var frame = int.Parse(args[++i]);
-                    var key = (KeyCode)Enum.Parse(typeof(KeyCode), args[++i], true);
+                    var key = Named<KeyCode>(args[++i], "key");
                     At(input, frame, () => Input.SetKey(key, true));
                     At(input, frame + 1, () => Input.SetKey(key, false));
                     break;
@@ -245,6 +245,21 @@ public static class Program
             return -1;
         }
         return found.id;
+    }
+
+    /// <summary>
+    /// A Babel signal or key given by its name; an unknown one is logged as an error and quits
+    /// with code 1.
+    /// </summary>
+    private static T Named<T>(string name, string kind) where T : struct, Enum
+    {
+        T value;
+        if (!Enum.TryParse(name, true, out value) || !Enum.IsDefined(typeof(T), value))
+        {
+            Debug.LogError("Unknown " + kind + " " + name);
+            Application.Quit(1);
+        }
+        return value;
     }
 
     private static void At(Dictionary<int, List<Action>> input, int frame, Action action)

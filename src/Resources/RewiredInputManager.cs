@@ -22,7 +22,8 @@ public class RewiredInputManager : IResourceBuilder
     {
         "Steer", "Throttle", "Brake", "Clutch", "GearUp", "GearDown", "Ignition", "Warning", "SideLight", "DippedBeam",
         "FullBeam", "LeftBlinker", "RightBlinker", "FrontFog", "RearFog", "HandBrake", "Wipers", "KeyOn",
-        "Retarder", "Transfer", "DifferentialLock", "Dump", "Boom", "Stick", "Bucket", "Swing"
+        "Retarder", "Transfer", "DifferentialLock", "Dump", "Boom", "Stick", "Bucket", "Swing", "Lift", "Tilt", "SideShift", "ForwardShift",
+        "SideshiftLeft", "SideshiftRight"
     };
 
     /// <summary>
@@ -94,7 +95,9 @@ public class RewiredInputManager : IResourceBuilder
             {
                 { "Wheel", "Steer" }, { "Claxon", "Horn" }, { "HandBrake", "HandbrakeParking" }, { "PositionLights", "SideLight" }, { "BeamLights", "DippedBeam" },
                 { "FullBeamLights", "FullBeam" }, { "FrontFogLights", "FrontFog" }, { "BackFogLights", "RearFog" }, { "Wiper1", "Wipers" }, { "Wiper2", "Wipers" },
-                { "SnowplowRotaryLights", "RotaryLights" }, { "Left Stick X", "Swing" }, { "Left Stick Y", "Stick" }, { "Right Stick X", "Bucket" }, { "Right Stick Y", "Boom" }
+                { "SnowplowRotaryLights", "RotaryLights" }, { "Left Stick X", "Swing" }, { "Left Stick Y", "Stick" }, { "Right Stick X", "Bucket" }, { "Right Stick Y", "Boom" },
+                { "Left Small Stick X", "Stabilizers" }, { "Right Small Stick X", "Stabilizers" }, { "WorkLights", "FrontWorkLight" },
+                { "SideshiftMQLeft", "SideshiftLeft" }, { "SideshiftMQRight", "SideshiftRight" }
             }
         },
         {

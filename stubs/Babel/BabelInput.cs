@@ -30,14 +30,16 @@ public static class BabelInput
     }
 
     /// <summary>
-    /// The wheel, the sticks, the tracks' and the forks' levers that move both ways.
+    /// The wheel, the sticks, the tracks' and the forks' levers that move both ways (the lift's
+    /// accessory control its forward shift).
     /// </summary>
     private static readonly BabelSignal[] Centred =
     {
         BabelSignal.Wheel, BabelSignal.LeftStickX, BabelSignal.LeftStickY, BabelSignal.RightStickX, BabelSignal.RightStickY,
         BabelSignal.LeftTrack, BabelSignal.RightTrack, BabelSignal.ForkLift, BabelSignal.ForkTilt, BabelSignal.ForkSideShift,
         BabelSignal.RetractableForkLift, BabelSignal.RetractableForkTilt, BabelSignal.RetractableForkSideShift,
-        BabelSignal.RetractableForkForwardShift, BabelSignal.JoystcikRight_RollF, BabelSignal.JoystcikRight_RollL
+        BabelSignal.RetractableForkForwardShift, BabelSignal.JoystcikRight_RollF, BabelSignal.JoystcikRight_RollL,
+        BabelSignal.AccesorieControl1
     };
 
     private static void Rest()

@@ -1,6 +1,7 @@
-// Stand-in for Rewired: tagged custom controllers with named elements, and the player's controller maps (the custom controllers' and the keyboard and mouse maps of the input manager, by category and layout, enabled or not).
+// Stand-in for Rewired: tagged custom controllers with named elements (several may drive one action), and the player's controller maps (the custom controllers' and the keyboard and mouse maps of the input manager, by category and layout, enabled or not).
 using System.Collections.Generic;
 using System.Linq;
+using UnityEngine;
 
 namespace Rewired
 {
@@ -44,20 +45,30 @@ namespace Rewired
         public int id;
         public string tag;
 
+        private readonly Dictionary<string, float> _elementValues = new Dictionary<string, float>();
+
         /// <summary>
-        /// Sets the named element; a name that drives no action is ignored.
+        /// Sets the named element; a name that drives no action is ignored. An action that several
+        /// elements drive takes the value of the one farthest from 0.
         /// </summary>
         public void SetButtonValue(string name, bool value) => SetAxisValue(name, value ? 1f : 0f);
 
         public void SetAxisValue(string name, float value)
         {
             var definition = ReInput.Data.customControllers.Find(d => d.tag == tag);
-            string actionName;
-            var action = ReInput.mapping.GetAction(definition != null && definition.elements.TryGetValue(name, out actionName) ? actionName : name);
+            var action = ReInput.mapping.GetAction(ActionOf(definition, name));
             if (action != null)
             {
-                SetAxisValue(action.id, value);
+                _elementValues[name] = value;
+                SetAxisValue(action.id, _elementValues.Where(e => ActionOf(definition, e.Key) == action.name).Select(e => e.Value)
+                    .Aggregate((farthest, next) => Mathf.Abs(next) > Mathf.Abs(farthest) ? next : farthest));
             }
+        }
+
+        private static string ActionOf(CustomControllerDefinition definition, string element)
+        {
+            string action;
+            return definition != null && definition.elements.TryGetValue(element, out action) ? action : element;
         }
 
         public void SetButtonValueById(int elementId, bool value) => SetButtonValue(elementId, value);

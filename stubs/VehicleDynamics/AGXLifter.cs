@@ -1,8 +1,10 @@
-// Stand-in for the vehicle physics of an AGX forklift's lifter: the load, height, shift and axis commands of its forks as AGX leaves them, and the contacts of the forks and the pallets loaded that AGX reports.
+// Stand-in for the vehicle physics of an AGX forklift's lifter: the load, height and shift of its forks as AGX leaves them, their commands as the driver's levers set them (`Lift`, `Tilt`, `SideShift`, `ForwardShift`, -1 to 1), and the contacts of the forks and the pallets loaded that AGX reports.
 using System;
 using agxCollide;
+using TellaDor.Services;
 using TellaDor.Services.Algoryx;
 using UnityEngine;
+using Zenject;
 
 namespace VehicleDynamics
 {
@@ -12,6 +14,11 @@ namespace VehicleDynamics
         public float forwardShift;
         public float height;
         public float tiltCommand, liftCommand, sideCommand, shiftCommand;
+
+        [Inject]
+        private IInputService _input;
+
+        private int _liftAction, _tiltAction, _sideAction, _shiftAction;
 
         public event Action<GameObject, GeometryContact, Tags[]> OnForkCollision;
         public event Action<GameObject> OnForkTouchingGround;
@@ -40,6 +47,22 @@ namespace VehicleDynamics
         public bool IsShiftActive => shiftCommand != 0f;
 
         public float NormalizedShiftSpeedCmd => shiftCommand;
+
+        private void Start()
+        {
+            _liftAction = _input.GetActionId("Lift");
+            _tiltAction = _input.GetActionId("Tilt");
+            _sideAction = _input.GetActionId("SideShift");
+            _shiftAction = _input.GetActionId("ForwardShift");
+        }
+
+        private void Update()
+        {
+            liftCommand = _input.GetAxis(_liftAction);
+            tiltCommand = _input.GetAxis(_tiltAction);
+            sideCommand = _input.GetAxis(_sideAction);
+            shiftCommand = _input.GetAxis(_shiftAction);
+        }
 
         public ForkPalletController GetPalletController() => GetComponent<ForkPalletController>();
 

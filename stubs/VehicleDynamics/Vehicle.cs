@@ -52,7 +52,7 @@ namespace VehicleDynamics
         [Inject]
         private IInputService _input;
 
-        private int _throttleAction, _brakeAction, _clutchAction, _gearUpAction, _gearDownAction, _ignitionAction, _keyOnAction, _handBrakeAction;
+        private int _throttleAction, _brakeAction, _clutchAction, _gearUpAction, _gearDownAction, _ignitionAction, _keyOnAction, _handBrakeAction, _startAction;
         private readonly Dictionary<int, Action<InputEventData>> _pressed = new Dictionary<int, Action<InputEventData>>();
         private readonly Dictionary<int, Action<InputEventData>> _released = new Dictionary<int, Action<InputEventData>>();
         private GearboxAutomaticGear _automaticMode = GearboxAutomaticGear.N;
@@ -122,10 +122,10 @@ namespace VehicleDynamics
         public GearboxAutomaticGear GetAutomaticMode() => _automaticMode;
 
         /// <summary>
-        /// The key held at the start (the ignition button held) with the engine running is in
-        /// Ignite.
+        /// The key held at the start (the ignition button or the cockpit's key start, Key2, held)
+        /// with the engine running is in Ignite.
         /// </summary>
-        public IgnitionState Status => _engineOn ? (_input.GetButton(_ignitionAction) ? IgnitionState.Ignite : IgnitionState.Drive) : _keyOn ? IgnitionState.On : IgnitionState.Off;
+        public IgnitionState Status => _engineOn ? (_input.GetButton(_ignitionAction) || _input.GetButton(_startAction) ? IgnitionState.Ignite : IgnitionState.Drive) : _keyOn ? IgnitionState.On : IgnitionState.Off;
 
         public float FrontBrake => _brake;
 
@@ -175,6 +175,7 @@ namespace VehicleDynamics
             _ignitionAction = _input.GetActionId("Ignition");
             _keyOnAction = _input.GetActionId("KeyOn");
             _handBrakeAction = _input.GetActionId("HandBrake");
+            _startAction = _input.GetActionId("Key2");
             _input.SubscribeButtonPressed(OnGearUp, _gearUpAction);
             _input.SubscribeButtonPressed(OnGearDown, _gearDownAction);
             _input.SubscribeButtonPressed(OnIgnition, _ignitionAction);

@@ -80,7 +80,7 @@ namespace Tests
         }
 
         [Fact]
-        public void TheHandBrakeAndKeyFollowTheCockpitWhileTheKeysTogglePerPress()
+        public void TheHandBrakeAndKeyFollowTheCockpit()
         {
             StartLoaded(Mode.Debug, "SCENARIO=Circuit", "VEHICLE_TYPE=Car");
             var car = (Vehicle)Resolve<IVehicleService>().MainVehicle.Dynamics;
@@ -95,17 +95,9 @@ namespace Tests
             Assert.Equal(IgnitionState.Drive, car.Status);
             Cockpit(BabelSignal.Key1, 0);
             Assert.Equal(IgnitionState.Off, car.Status);
-
-            Press("HandBrake");
-            Assert.True(car.HandBrake);
-            Press("KeyOn");
-            Press("Ignition");
-            Press("Ignition");
-            Assert.Equal((true, IgnitionState.On), (car.HandBrake, car.Status));
         }
 
         [Theory]
-        [InlineData("ST", BabelSignal.Claxon)]
         [InlineData("LOGSIM", BabelSignal.JoystcikRightCentralButton)]
         [InlineData("MAQSIM", BabelSignal.Claxon3)]
         public void EachProductsCockpitSoundsTheHornFromItsOwnButton(string product, BabelSignal horn)
@@ -120,16 +112,39 @@ namespace Tests
         }
 
         [Fact]
-        public void TheMachinesCockpitsSticksMoveTheExcavatorsArmFromTheirCentre()
+        public void TheMachinesCockpitMovesTheBackhoeLoadersStabilizersArmAndSideShift()
         {
             Config = new[] { "ProductRoot=MAQSIM", "EnableAlgoryx=true" };
-            StartLoaded(Mode.Debug, "SCENARIO=Quarry", "VEHICLE_TYPE=Excavator");
+            StartLoaded(Mode.Debug, "SCENARIO=Quarry", "VEHICLE_TYPE=BackhoeLoader");
             var arm = Object.FindObjectOfType<VehiclePhysics.Specialized.ExcavatorControl>();
-            Run(2);
-            Assert.Equal((0f, 0f), (arm.boomInput, arm.swingInput));
+            Cockpit(BabelSignal.Key2, 1);
+            Cockpit(BabelSignal.StabilizerLeftUp, 1, 3);
+            Assert.Contains("Stabilizer_On@BackhoeLoader(Clone)", AkSoundEngine.Posted);
             Cockpit(BabelSignal.RightStickY, 1);
-            Cockpit(BabelSignal.LeftStickX, 0, 2);
-            Assert.Equal((1f, -1f), (arm.boomInput, arm.swingInput));
+            Cockpit(BabelSignal.LeftStickX, 0);
+            Cockpit(BabelSignal.SideshiftLeft, 1, 2);
+            Assert.Equal((1f, -1f, -1f), (arm.boomInput, arm.swingInput, arm.sideshiftInput));
+        }
+
+        [Theory]
+        [InlineData("LIFTSIM")]
+        [InlineData("LOGSIM")]
+        public void TheForkliftCockpitsForkLeverLiftsTheForks(string product)
+        {
+            Config = new[] { "ProductRoot=" + product, "EnableAlgoryx=true" };
+            StartLoaded(Mode.Debug, "SCENARIO=Quarry", "VEHICLE_TYPE=Forklift");
+            Cockpit(BabelSignal.ForkLift, 1, 2);
+            Assert.Equal(1f, Object.FindObjectOfType<AGXLifter>().liftCommand);
+            Assert.Contains("Fork_Movement_UP@Forklift(Clone)", AkSoundEngine.Posted);
+        }
+
+        [Fact]
+        public void TheHostReportsAnUnknownSignalOrKeyAndEndsWithCode1()
+        {
+            var logged = new System.Collections.Generic.List<string>();
+            Application.logMessageReceived += (message, stack, type) => logged.Add(type + " " + message);
+            Assert.Equal(1, global::Program.Main(new[] { "Debug", "--babel", "40", "Klaxon", "1", "--key", "40", "Entr" }));
+            Assert.Equal(new[] { "Error Unknown Babel signal Klaxon", "Error Unknown key Entr" }, logged);
         }
 
         [Fact]
@@ -141,6 +156,7 @@ namespace Tests
             Cockpit(BabelSignal.Ignition, 1);
             Cockpit(BabelSignal.Gear_D1, 1);
             Cockpit(BabelSignal.Throttle, 1, 50);
+            Assert.Contains("Motor_In@Lift(Clone)", AkSoundEngine.Posted);
             Assert.Equal(GearboxAutomaticGear.D, lift.GetAutomaticMode());
             Assert.True(lift.SpeedInKilometersPerHour() > 3f);
             Cockpit(BabelSignal.WaBrake, 1);

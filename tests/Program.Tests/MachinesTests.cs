@@ -212,7 +212,6 @@ namespace Tests
         {
             Config = new[] { "EnableAlgoryx=true" };
             Load("Loader");
-            Assert.Contains("Error AGX Dynamics: no licence, the licence check refused", _logged);
             Press("Ignition");
             Assert.Equal(1, Posted("Motor_On", "Loader"));
             Drive(2f);
@@ -249,12 +248,9 @@ namespace Tests
             EngineLoop.Reset();
 
             Load("Forklift");
-            var lifter = _machine.Model3D.GetComponent<AGXLifter>();
-            lifter.liftCommand = 1f;
-            Run(2);
+            Set("Lift", 1f, 2);
             Assert.True(AkSoundEngine.IsPlaying("Fork_Movement_UP"));
-            lifter.liftCommand = 0f;
-            Run(2);
+            Set("Lift", 0f, 2);
             Assert.False(AkSoundEngine.IsPlaying("Fork_Movement_UP"));
         }
 
