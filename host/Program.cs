@@ -163,14 +163,15 @@ public static class Program
     }
 
     /// <summary>
-    /// Prints where each tracked object is, whenever that changes.
+    /// Prints where each tracked object is, and whether a lamp is lit, whenever that changes.
     /// </summary>
     private static void Track(Dictionary<string, string> tracked)
     {
         foreach (var name in tracked.Keys.ToList())
         {
             var go = GameObject.Find(name);
-            var place = go == null ? null : go.transform.position.ToString();
+            var lamp = go == null ? null : go.GetComponent<Light>();
+            var place = go == null ? null : go.transform.position + (lamp == null ? "" : lamp.enabled ? ", lit" : ", dark");
             if (place != null && place != tracked[name])
             {
                 Console.WriteLine(name + " at " + place);

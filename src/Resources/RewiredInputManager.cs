@@ -26,11 +26,16 @@ public class RewiredInputManager : IResourceBuilder
     };
 
     /// <summary>
-    /// Actions whose ids the program reads by number: the seat belt, the horn, escape, the restore
-    /// of the breakdowns, the camera views, the instructor's traffic intensities and the bus's stop requests.
+    /// Actions whose ids the program reads by number: the seat belt, the horn, the siren, escape, the next
+    /// spawn point, the restore of the breakdowns, the camera views (the external views 1 to 8 among them),
+    /// the instructor's traffic intensities, the full beam's flash, the rear emergency lights and the bus's stop requests.
     /// </summary>
-    private static readonly Dictionary<int, string> NumberedActions = new Dictionary<int, string> { { 32, "Belt" }, { 33, "Horn" }, { 101, "Escape" }, { RewiredActions.Restore, "Restore" },
+    private static readonly Dictionary<int, string> NumberedActions = new Dictionary<int, string> { { 32, "Belt" }, { 33, "Horn" }, { TellaDor.Services.ButtonID.SIM_SIREN, "Siren" },
+        { 101, "Escape" }, { 109, "NextSpawnPoint" }, { RewiredActions.Restore, "Restore" },
         { 120, "CameraDriving" }, { 121, "CameraExternal" }, { 122, "CameraTraffic" }, { 123, "CameraScene" }, { 124, "CameraCinematic" },
+        { 126, "CameraExternal1" }, { 127, "CameraExternal2" }, { 128, "CameraExternal3" }, { 129, "CameraExternal4" },
+        { 130, "CameraExternal5" }, { 131, "CameraExternal6" }, { 132, "CameraExternal7" }, { 133, "CameraExternal8" },
+        { VehicleLightsController.LightID.LightBurst.InputAction, "LightBurst" }, { VehicleLightsController.LightID.Emergency.InputAction, "EmergencyLights" },
         { 125, "CameraConfiguration" }, { RewiredActions.TrafficNone, "TrafficNone" }, { RewiredActions.TrafficLow, "TrafficLow" },
         { RewiredActions.TrafficModerate, "TrafficModerate" }, { RewiredActions.TrafficHigh, "TrafficHigh" },
         { TellaDor.Services.InputAction.Horizontal, "Horizontal" }, { TellaDor.Services.InputAction.Vertical, "Vertical" }, { TellaDor.Services.InputAction.Horizontal2, "Horizontal2" }, { TellaDor.Services.InputAction.Vertical2, "Vertical2" },

@@ -54,6 +54,18 @@ namespace Tests
         }
 
         [Fact]
+        public void TheExternalViewButtonsTakeTheVehiclesExternalViewsByTheirPlace()
+        {
+            var cameras = StartCamera();
+
+            Press("CameraExternal2");
+            Assert.Equal("Side", PivotOf(cameras));
+            Press("CameraExternal1");
+            Assert.Equal("Rear", PivotOf(cameras));
+            Assert.Equal(new Vector3(0f, 2.5f, -6f), cameras.MainCamera.localPosition);
+        }
+
+        [Fact]
         public void TheVROffsetIsTakenOnlyWhenThePivotOverridesItAndAHeadsetIsPresent()
         {
             var info = new PivotTypeIsUsed(PIVOT_TYPE.DRIVING, true) { positionOffset = Vector3.one, positionOffsetVR = Vector3.up };

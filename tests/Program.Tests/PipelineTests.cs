@@ -86,6 +86,18 @@ namespace Tests
         }
 
         [Fact]
+        public void TheNextSpawnPointButtonMovesTheCarToTheScenariosNextSpawnPointAndBackToTheFirst()
+        {
+            StartLoaded(Mode.Debug, "SCENARIO=Circuit", "VEHICLE_TYPE=Car");
+            Transform car = GameObject.Find("Car(Clone)").transform;
+
+            Press("NextSpawnPoint");
+            Assert.Equal(new Vector3(0, 0, 50), car.position);
+            Press("NextSpawnPoint");
+            Assert.Equal(Vector3.zero, car.position);
+        }
+
+        [Fact]
         public void TheHostEndsWithCode1BeforeAnyFrameOnAnUnknownInputAction()
         {
             Assert.Equal(1, global::Program.Main(new[] { "Debug", "SCENARIO=Circuit", "--axis", "20", "Dmp", "1" }));

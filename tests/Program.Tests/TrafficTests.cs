@@ -76,6 +76,27 @@ namespace Tests
             RunUntil(() => ActiveCars(traffic) == 10, 200);
         }
 
+        /// <summary>
+        /// A jam on the lane of light vehicles ahead of the car at 50 m: at the siren each of its cars
+        /// moves a metre aside and stops.
+        /// </summary>
+        [Fact]
+        public void AtTheSirenTheJamsCarsGiveWay()
+        {
+            var traffic = StartTraffic("0");
+            RunUntil(() => Resolve<IOrchestrator>().OrchestratorReady);
+            traffic.TsMainManager.lanes[0].vehicleType = TSLaneInfo.VehicleType.light;
+            Resolve<IVehicleSpawnerService>().RequestSpawnAt(new Vector3(0, 0, 50), Quaternion.identity);
+            traffic.CreateTrafficJam();
+            RunUntil(() => ActiveCars(traffic) == 4, 50);
+            var jam = traffic.TrafficSpawner.TrafficCars.Where(car => car.gameObject.activeSelf).ToList();
+            Assert.All(jam, car => Assert.Equal(0, car.transform.position.x));
+
+            Press("Siren");
+            Run(2);
+            Assert.All(jam, car => Assert.True(car.CarSpeed == 0 && car.transform.position.x == 1));
+        }
+
         [Fact]
         public void AReleasedScriptedVehicleIsParkedAndReusedByTheNextSpawn()
         {

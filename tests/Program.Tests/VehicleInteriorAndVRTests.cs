@@ -41,6 +41,34 @@ namespace Tests
             Assert.Equal(0f, hornPad.localEulerAngles.x, 3);
         }
 
+        /// <summary>
+        /// The flash lights the full beam while held; the bulldozer's rear emergency lights blink
+        /// every half second while held.
+        /// </summary>
+        [Fact]
+        public void TheFlashLightsTheFullBeamAndTheEmergencyLightsBlinkWhileHeld()
+        {
+            StartLoaded(Mode.Debug, "SCENARIO=Circuit", "VEHICLE_TYPE=Bulldozer");
+            var lights = Resolve<IVehicleLightsController>();
+            var fullBeam = GameObject.Find("FullBeam").GetComponent<Light>();
+            var emergency = GameObject.Find("RearEmergency").GetComponent<Light>();
+            Press("Ignition");
+
+            Set("LightBurst", 1f, 2);
+            Assert.True(lights.GetLightStatus(VehicleLightsController.LightID.FullBeam) && fullBeam.enabled);
+            Set("LightBurst", 0f, 2);
+            Assert.False(lights.GetLightStatus(VehicleLightsController.LightID.FullBeam) || fullBeam.enabled);
+
+            Set("EmergencyLights", 1f, 2);
+            Assert.True(emergency.enabled);
+            Run(25);
+            Assert.False(emergency.enabled);
+            Run(25);
+            Assert.True(emergency.enabled);
+            Set("EmergencyLights", 0f, 2);
+            Assert.False(lights.GetLightStatus(VehicleLightsController.LightID.Emergency) || emergency.enabled);
+        }
+
         [Fact]
         public void InVRTheInteriorStaysWhereItIs()
         {

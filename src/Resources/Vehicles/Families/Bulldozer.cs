@@ -47,7 +47,8 @@ public class BulldozerSounds : FamilySounds
 }
 
 /// <summary>
-/// The bulldozer's lamps: the car's and its work lights.
+/// The bulldozer's lamps: the car's, its work lights and, as the snow plough's blade vehicle, its
+/// rear emergency lights.
 /// </summary>
 [ResourceAsset("Vehicles/BulldozerLights")]
 public class BulldozerLights : IResourceBuilder
@@ -59,6 +60,7 @@ public class BulldozerLights : IResourceBuilder
         var lights = gameObject.GetComponent<VehicleLightsDescriptor>();
         lights.frontWorkLights = CarLights.Lamps(gameObject, "FrontWork");
         lights.backWorkLights = CarLights.Lamps(gameObject, "BackWork");
+        lights.rearEmergencyLights = CarLights.Lamps(gameObject, "RearEmergency");
         return gameObject;
     }
 }
