@@ -45,8 +45,8 @@ namespace Tests
                 Press("CameraExternal");
                 views.Add(PivotOf(cameras));
             }
-            Assert.Equal(new[] { "Rear", "Side", "Rear" }, views);
-            Assert.Equal(new Vector3(0f, 2.5f, -6f), cameras.MainCamera.localPosition);
+            Assert.Equal(new[] { "Rear", "Side", "Front" }, views);
+            Assert.Equal(new Vector3(0f, 2.5f, 6f), cameras.MainCamera.localPosition);
 
             Press("CameraDriving");
             Assert.Equal("Driver", PivotOf(cameras));
@@ -58,8 +58,8 @@ namespace Tests
         {
             var cameras = StartCamera();
 
-            Press("CameraExternal2");
-            Assert.Equal("Side", PivotOf(cameras));
+            Press("CameraExternal8");
+            Assert.Equal("FrontLeft", PivotOf(cameras));
             Press("CameraExternal1");
             Assert.Equal("Rear", PivotOf(cameras));
             Assert.Equal(new Vector3(0f, 2.5f, -6f), cameras.MainCamera.localPosition);

@@ -111,7 +111,7 @@ namespace Tests
             Click("ObserverStudentExternal");
             Assert.False(cameras.CloneView);
             Assert.False(IsOn("CameraClone"));
-            Assert.Equal("Rear", PivotOf(cameras.POLogicCamera));
+            Assert.Equal("Front", PivotOf(cameras.POLogicCamera));
             Assert.Equal("Side", PivotOf(cameras.PICamera));
 
             Click("CameraFree");

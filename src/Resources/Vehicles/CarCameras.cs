@@ -4,8 +4,8 @@ using UnityEngine;
 using UnityEngine.Networking;
 
 /// <summary>
-/// The car's external camera pivots: behind and beside the car, a network object that follows
-/// the vehicle's graphic.
+/// The car's eight external camera pivots (one for each of the glasses' buttons): behind, beside,
+/// in front of the car and at its corners, a network object that follows the vehicle's graphic.
 /// </summary>
 [ResourceAsset("Vehicles/CarExternalCameras")]
 [ResourceAsset("Vehicles/BusExternalCameras")]
@@ -18,6 +18,12 @@ public class CarExternalCameras : IResourceBuilder
         gameObject.AddComponent<MultiTag>().tags.Add(Tags.SetParentSync);
         AddPivot(gameObject, "Rear", PIVOT_TYPE.EXTERNAL, new Vector3(0f, 2.5f, -6f));
         AddPivot(gameObject, "Side", PIVOT_TYPE.EXTERNAL, new Vector3(4f, 1.5f, 0f));
+        AddPivot(gameObject, "Front", PIVOT_TYPE.EXTERNAL, new Vector3(0f, 2.5f, 6f));
+        AddPivot(gameObject, "OtherSide", PIVOT_TYPE.EXTERNAL, new Vector3(-4f, 1.5f, 0f));
+        AddPivot(gameObject, "RearRight", PIVOT_TYPE.EXTERNAL, new Vector3(4f, 2.5f, -6f));
+        AddPivot(gameObject, "RearLeft", PIVOT_TYPE.EXTERNAL, new Vector3(-4f, 2.5f, -6f));
+        AddPivot(gameObject, "FrontRight", PIVOT_TYPE.EXTERNAL, new Vector3(4f, 2.5f, 6f));
+        AddPivot(gameObject, "FrontLeft", PIVOT_TYPE.EXTERNAL, new Vector3(-4f, 2.5f, 6f));
         NetAuthorityBehaviour.AddBehaviours(gameObject);
         return gameObject;
     }
