@@ -1,4 +1,4 @@
-// Stand-in for PlayMaker: the Load Level action, loading a scene by name, at once or in the background (async), sending its loaded event once it is loaded.
+// Stand-in for PlayMaker: the Load Level action, loading a scene by name in place of the loaded ones, at once or in the background (async), finishing once it is loaded.
 using System;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -10,11 +10,7 @@ namespace HutongGames.PlayMaker.Actions
     {
         public FsmString levelName;
 
-        public bool additive;
-
         public bool async;
-
-        public FsmEvent loadedEvent;
 
         private AsyncOperation _loading;
 
@@ -22,11 +18,10 @@ namespace HutongGames.PlayMaker.Actions
         {
             if (async)
             {
-                _loading = SceneManager.LoadSceneAsync(levelName.Value, additive ? LoadSceneMode.Additive : LoadSceneMode.Single);
+                _loading = SceneManager.LoadSceneAsync(levelName.Value, LoadSceneMode.Single);
                 return;
             }
-            SceneManager.LoadScene(levelName.Value, additive ? LoadSceneMode.Additive : LoadSceneMode.Single);
-            Fsm.Event(loadedEvent);
+            SceneManager.LoadScene(levelName.Value, LoadSceneMode.Single);
             Finish();
         }
 
@@ -35,7 +30,6 @@ namespace HutongGames.PlayMaker.Actions
             if (_loading != null && _loading.isDone)
             {
                 _loading = null;
-                Fsm.Event(loadedEvent);
                 Finish();
             }
         }

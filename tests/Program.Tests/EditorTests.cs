@@ -211,31 +211,6 @@ namespace Tests
         }
 
         [Fact]
-        public void AnOpenedExerciseReplacesTheItemsAndOneThatFailsToLoadLeavesTheOpenOne()
-        {
-            var opened = TMExerciseVariant("Demo", "Opened", s => s);
-            var misnamed = TMExerciseVariant("Demo", "Misnamed", s => s.Replace("Id=\"Misnamed\"", "Id=\"Other\""));
-            StartEditor(NewFile("Reopened"));
-            PlaceTrigger();
-            try
-            {
-                SFB.StandaloneFileBrowser.ChosenPath = opened;
-                Click("OpenButton");
-                Assert.Null(GameObject.Find("Trigger1"));
-                Assert.Equal(new Vector3(0, 1, 10), GameObject.Find("Gate").transform.position);
-
-                SFB.StandaloneFileBrowser.ChosenPath = misnamed;
-                Click("OpenButton");
-                Assert.Equal(Path.GetDirectoryName(opened), Editing.ExercisePath);
-                Assert.Equal("Opened", Editing.Exercise.Id);
-            }
-            finally
-            {
-                SFB.StandaloneFileBrowser.ChosenPath = null;
-            }
-        }
-
-        [Fact]
         public void TheValidationNamesTheItemsWithAMissingScriptAndTheFreeRoutesThatBreakTheirRules()
         {
             var script = "<Scripts><TMScript><FileName>none.mojo</FileName><MethodName>OnEnter</MethodName></TMScript></Scripts>";

@@ -23,7 +23,6 @@ namespace TellaDor.Services
         /// </summary>
         protected enum ExceptionLevel
         {
-            WARNING = CodeErrorLevel.WARNING,
             ERROR = CodeErrorLevel.ERROR
         }
 

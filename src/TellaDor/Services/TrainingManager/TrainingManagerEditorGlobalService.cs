@@ -47,24 +47,14 @@ namespace TellaDor.Services.TrainingManager
 
         /// <summary>
         /// Opens the exercise of the file, or a new one for the scenario when the file does not
-        /// exist yet; the exercise takes the file's name as its id. A file that fails to load while
-        /// an exercise is open leaves that exercise and its path open; the failure is logged.
+        /// exist yet; the exercise takes the file's name as its id.
         /// </summary>
         public void LoadExerciseTemplate(string path)
         {
             if (File.Exists(path))
             {
-                try
-                {
-                    var exercise = (ExerciseTemplate)LoadExercise(path);
-                    _locutions = LoadLocutionsFromFile(CalculateLocutionsFilePath(path));
-                    Exercise = exercise;
-                }
-                catch (Exception e) when (Exercise != null)
-                {
-                    Debug.LogError("Training Manager editor: " + path + " not opened: " + e.Message);
-                    return;
-                }
+                Exercise = (ExerciseTemplate)LoadExercise(path);
+                _locutions = LoadLocutionsFromFile(CalculateLocutionsFilePath(path));
             }
             else
             {
