@@ -137,15 +137,25 @@ namespace HutongGames.PlayMaker
         [field: SerializeField]
         public FsmStateAction[] Actions { get; private set; }
 
-        /// <summary>Event name to the name of the state it leads to.</summary>
         [field: SerializeField]
-        public Dictionary<string, string> Transitions { get; private set; } = new Dictionary<string, string>();
+        public List<FsmTransition> Transitions { get; private set; } = new List<FsmTransition>();
 
         public FsmState To(string eventName, string stateName)
         {
-            Transitions[eventName] = stateName;
+            Transitions.Add(new FsmTransition { EventName = eventName, ToState = stateName });
             return this;
         }
+    }
+
+    /// <summary>
+    /// A state's transition: the name of the event and the name of the state it leads to.
+    /// </summary>
+    [Serializable]
+    public class FsmTransition
+    {
+        public string EventName;
+
+        public string ToState;
     }
 
     /// <summary>
@@ -196,8 +206,8 @@ namespace HutongGames.PlayMaker
 
         public void Event(string eventName)
         {
-            string target;
-            if (ActiveState == null || eventName == null || !ActiveState.Transitions.TryGetValue(eventName, out target))
+            FsmTransition transition = ActiveState?.Transitions.FindLast(t => t.EventName == eventName);
+            if (transition == null)
             {
                 return;
             }
@@ -205,7 +215,7 @@ namespace HutongGames.PlayMaker
             {
                 action.OnExit();
             }
-            Enter(Array.Find(States, s => s.Name == target));
+            Enter(Array.Find(States, s => s.Name == transition.ToState));
         }
 
         internal void Update()

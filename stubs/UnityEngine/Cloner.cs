@@ -158,25 +158,6 @@ namespace UnityEngine
                 }
                 return copy;
             }
-            if (IsCollection(type))
-            {
-                object copy = Activator.CreateInstance(type);
-                map[value] = copy;
-                if (copy is IDictionary dictionary)
-                {
-                    foreach (DictionaryEntry entry in (IDictionary)value)
-                    {
-                        dictionary[CloneValue(entry.Key, map)] = CloneValue(entry.Value, map);
-                    }
-                    return copy;
-                }
-                MethodInfo add = type.GetMethod("Add", type.GetGenericArguments());
-                foreach (object item in (IEnumerable)value)
-                {
-                    add.Invoke(copy, new[] { CloneValue(item, map) });
-                }
-                return copy;
-            }
             if (IsSerializable(type))
             {
                 object copy = NewInstance(type);
@@ -190,7 +171,7 @@ namespace UnityEngine
         /// <summary>
         /// The serializer saves a public or [SerializeField] field that is not [NonSerialized],
         /// readonly or constant, of a type it saves (a nullable one too); the engine's own types
-        /// (UnityEngine…, TMPro) save all their state. A copy's lists and collections are its own;
+        /// (UnityEngine…, TMPro) save all their state. A copy's lists are its own;
         /// its other fields keep the values it is created with.
         /// </summary>
         private static bool IsSerializedField(FieldInfo f)
@@ -217,7 +198,7 @@ namespace UnityEngine
             {
                 return IsSerializedElement(type.GetGenericArguments()[0]);
             }
-            return IsCollection(type) || IsSerializedElement(Nullable.GetUnderlyingType(type) ?? type);
+            return IsSerializedElement(Nullable.GetUnderlyingType(type) ?? type);
         }
 
         private static bool IsSerializedElement(Type type)
@@ -231,11 +212,6 @@ namespace UnityEngine
                 return false;
             }
             return type.IsValueType ? type.IsSerializable : IsSerializable(type);
-        }
-
-        private static bool IsCollection(Type type)
-        {
-            return type.IsGenericType && IsFrameworkType(type) && typeof(IEnumerable).IsAssignableFrom(type) && (typeof(IDictionary).IsAssignableFrom(type) || type.GetMethod("Add", type.GetGenericArguments()) != null);
         }
 
         /// <summary>
