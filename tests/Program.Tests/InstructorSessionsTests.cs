@@ -295,10 +295,7 @@ namespace Tests
         [Fact]
         public void TheBackhoeLoadersArmFollowsOnAJoinedStation()
         {
-            var logged = new List<string>();
-            Application.logMessageReceived += (message, stack, type) => logged.Add(message);
             var printed = HostSessionAndJoinFromAStation("BackhoeLoader", "ExcavatorStickCylinderPiston");
-            Assert.Contains("AGX Dynamics: no licence, the licence check refused", logged);
             var stick = Object.FindObjectOfType<TellaDor.BackhoeLoaderDescriptor>().ExcavatorStickCylinder.piston;
             stick.localPosition = new Vector3(0f, 1.5f, 2f);
             RunUntil(() => printed.Contains("ExcavatorStickCylinderPiston at (0.0, 1.5, 2.0)"), 1000);

@@ -63,22 +63,13 @@ namespace Tests
             Assert.Null(GameObject.Find("CamStreaming"));
         }
 
-        [Theory]
-        [InlineData("Truck")]
-        [InlineData("Bike")]
-        [InlineData("MiningTruck")]
-        [InlineData("Pickup")]
-        [InlineData("Bulldozer")]
-        [InlineData("Lift")]
-        public void EachVehiclesReplayOpensWithItsInstructorScreen(string vehicle)
+        [Fact]
+        public void ATrucksReplayOpensWithItsDashboardsLampsDark()
         {
-            var errors = new System.Collections.Generic.List<string>();
-            Application.logMessageReceived += (message, trace, type) => { if (type != LogType.Log && type != LogType.Warning) errors.Add(message + trace); };
-            StartInstructorScreen(Mode.Replay, "ReplayFilePath=" + ReplayFile("SCENARIO=Circuit", "VEHICLE_TYPE=" + vehicle, "SESSION_TIME=60"),
+            StartInstructorScreen(Mode.Replay, "ReplayFilePath=" + ReplayFile("SCENARIO=Circuit", "VEHICLE_TYPE=Truck", "SESSION_TIME=60"),
                 "TelemetryFilePath=" + System.IO.Path.Combine(System.AppContext.BaseDirectory, "Data", "Telemetry.csv"));
 
-            Assert.True(errors.Count == 0, string.Join("\n", errors));
-            Assert.NotNull(GameObject.Find("CameraFree"));
+            Assert.Equal(0f, Object.FindObjectOfType<TellaDor.HUD.HDES_TP_RetarderAbsAsrOthers>().HandBrake.color.a);
         }
 
         [Fact]

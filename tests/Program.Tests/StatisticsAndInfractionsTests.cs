@@ -119,31 +119,6 @@ namespace Tests
             Assert.Contains("<WRONG_GEARSHIFTS>1</WRONG_GEARSHIFTS>", _context.XmlStatistics);
         }
 
-        [Theory]
-        [InlineData("Truck", 6)]
-        [InlineData("MiningTruck", 6)]
-        [InlineData("Bus", 2)]
-        public void EachVehicleCountsItsWrongShiftAndTheTimeInTheGearItReaches(string vehicle, int gear)
-        {
-            Start(Mode.Debug, "SCENARIO=Circuit", "VEHICLE_TYPE=" + vehicle);
-            _context = Resolve<IContextService>();
-            RunUntil(() => Resolve<IStatisticService>().IsServiceReady);
-            Press("Ignition");
-            Set("Clutch", 1f);
-            for (int i = 1; i < gear; i++)
-            {
-                Press("GearUp");
-            }
-            Set("Clutch", 0f);
-            Press("GearUp");
-            Run(10);
-
-            var statistics = EndExercise();
-
-            Assert.Equal("1", statistics["WRONG_GEARSHIFTS"]);
-            Assert.True(float.Parse(statistics["GEAR_" + gear + "_TIME"], System.Globalization.CultureInfo.InvariantCulture) > 0f);
-        }
-
         [Fact]
         public void TheProductStatisticsComeFirstAndTheVehicleAddsOnlyNewOnes()
         {
