@@ -40,14 +40,17 @@ namespace Tests
         }
 
         [Fact]
-        public void TheTrucksGearReadoutFollowsTheGearboxAndItsBrakeAssistantStaysGreenWithTheWayClear()
+        public void TheTrucksGearReadoutAndOutlineFollowTheVehicleAndItsBrakeAssistantStaysGreenWithTheWayClear()
         {
             HDES_TP_Gear gear = Load<HDES_TP_Gear>("Truck");
             HDES_BrakeAssistant brakeAssistant = Object.FindObjectOfType<HDES_BrakeAssistant>();
+            Image outline = Object.FindObjectOfType<HDES_TP_VehicleType>().TruckSprite.vehicleImage;
             Assert.Equal("", gear.BigGears.Gear.text);
+            Assert.False(outline.gameObject.activeSelf);
 
             StartInFirst();
             Assert.Equal(("1", "M"), (gear.BigGears.Gear.text, gear.Mode.text));
+            Assert.Equal((true, "TP_Truck_icon"), (outline.gameObject.activeSelf, outline.sprite.name));
             Set("Throttle", 1f, 20);
             Assert.Equal(brakeAssistant.GreenColor, brakeAssistant.BrakeAssistant.color);
             Set("Clutch", 1f, 2);
@@ -64,6 +67,23 @@ namespace Tests
             Set("Throttle", 1f, 120);
 
             Assert.Equal(brakeAssistant.GreenColor, brakeAssistant.BrakeAssistant.color);
+        }
+
+        [Fact]
+        public void TheBussOutlineShowsItsDoorsAsTheyOpenAndClose()
+        {
+            HDES_TP_VehicleType panel = Load<HDES_TP_VehicleType>("Bus");
+            Image[] doors = { panel.BusFrontDoor, panel.BusBackDoor, panel.TruckSprite.vehicleDoors[0], panel.TruckSprite.vehicleDoors[1] };
+            Press("Ignition");
+            Run(2);
+            Assert.Equal((true, "TP_Bus_icon"), (panel.TruckSprite.vehicleImage.gameObject.activeSelf, panel.TruckSprite.vehicleImage.sprite.name));
+            Assert.Equal(new[] { false, false, false, false }, doors.Select(Lit));
+
+            Press("FrontDoor");
+            Assert.Equal(new[] { true, false, true, false }, doors.Select(Lit));
+            Press("BackDoors");
+            Press("FrontDoor");
+            Assert.Equal(new[] { false, true, false, true }, doors.Select(Lit));
         }
 
         [Fact]

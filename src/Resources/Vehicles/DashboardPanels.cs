@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Reflection;
 using TellaDor.HUD;
 using TellaDor.HUD.Prefabs;
@@ -35,6 +36,25 @@ public static class DashboardPanels
         var lamp = HudPrefabs.Child(panel, name).AddComponent<Image>();
         lamp.sprite = Resources.Load<Sprite>("Dashboard/" + name);
         return lamp;
+    }
+
+    /// <summary>
+    /// The vehicle's outline panel: the outline a vehicle of no bus kind of its own takes (its
+    /// sprite the exercise vehicle's icon) with the doors inside it, and with doors the bus's door
+    /// lamps.
+    /// </summary>
+    public static HDES_TP_VehicleType VehicleType(GameObject root, int doors)
+    {
+        var panel = HudPrefabs.Child(root.transform, "VehicleType").AddComponent<HDES_TP_VehicleType>();
+        Image outline = Lamp(panel, "Outline");
+        panel.TruckSprite.vehicleImage = outline;
+        panel.TruckSprite.vehicleDoors = Enumerable.Range(0, doors).Select(i => Lamp(outline, "Door" + i)).ToArray();
+        if (doors > 0)
+        {
+            panel.BusFrontDoor = Lamp(panel, "BusFrontDoor");
+            panel.BusBackDoor = Lamp(panel, "BusBackDoor");
+        }
+        return panel;
     }
 
     /// <summary>

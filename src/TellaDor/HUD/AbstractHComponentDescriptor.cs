@@ -111,10 +111,10 @@ namespace TellaDor.HUD
         }
 
         /// <summary>
-        /// The images that show one vehicle type.
+        /// The images that show one vehicle type; a value, its images null until set.
         /// </summary>
         [System.Serializable]
-        public class VehicleGroup
+        public struct VehicleGroup
         {
             public UnityEngine.UI.Image vehicleImage;
             public UnityEngine.UI.Image FrontWheel;

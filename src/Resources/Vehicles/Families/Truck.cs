@@ -68,7 +68,8 @@ public class TruckSounds : IResourceBuilder
 
 /// <summary>
 /// The truck's dashboard on the in-game screen: speed and rpm needles, the digital rpm, the gear
-/// readout, the engine's and the brakes' lamps, the lights' lamps and the brake assistant.
+/// readout, the engine's and the brakes' lamps, the lights' lamps, its outline and the brake
+/// assistant.
 /// </summary>
 [ResourceAsset("TruckDashboard")]
 public class TruckDashboardPrefab : IResourceBuilder
@@ -85,6 +86,7 @@ public class TruckDashboardPrefab : IResourceBuilder
         DashboardPanels.Scale(engine.BarNeedle, 0f, 10f, 60f, -60f);
         DashboardPanels.Panel<HDES_TP_RetarderAbsAsrOthers>(root, "Brakes", 5);
         DashboardPanels.Panel<HDES_TP_Lights>(root, "Lights");
+        DashboardPanels.VehicleType(root, 0);
         var brakeAssistant = DashboardPanels.Panel<HDES_BrakeAssistant>(root, "BrakeAssistant");
         brakeAssistant.GreenColor = Color.green;
         brakeAssistant.YellowColor = Color.yellow;
