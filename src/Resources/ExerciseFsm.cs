@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using HutongGames.PlayMaker;
 using HutongGames.PlayMaker.Actions;
+using TellaDor.HUD;
 using TellaDor.PlayMaker;
 using TellaDor.PlayMaker.Actions;
 using TellaDor.Services;
@@ -11,7 +12,8 @@ using Zenject;
 /// <summary>
 /// The exercise FSM: it waits for the load to complete, times the exercise with the in-game screen
 /// (the instructor screen on the instructor's station) shown, beside the lift dashboard screen of
-/// a vehicle with a dashboard of its own (on the simulator), until escape, the exit
+/// a vehicle with a dashboard of its own and the fork mini camera screen of a vehicle whose HUD
+/// data names its monitor (on the simulator), until escape, the exit
 /// button, an instructor post error or the end of its time (in a Training Manager exercise also
 /// until its scripts finish it), then consolidates the result into the context and tells every FSM
 /// that the exercise ended (gExerciseEnd), on which the menu comes back.
@@ -43,9 +45,14 @@ public class ExerciseFsmPrefab : IResourceBuilder
     private static FsmStateAction[] ExerciseActions(FsmEvent end)
     {
         var actions = new List<FsmStateAction> { new ExerciseTimeAction() };
-        if (!InstructorFsm.IsStation() && HasDashboard())
+        var hudData = InstructorFsm.IsStation() ? null : VehicleHudData();
+        if (hudData != null && hudData.vehicleDashboard != null)
         {
             actions.Add(InstructorFsm.Screen("LiftDashboard"));
+        }
+        if (hudData != null && hudData.ForkMiniCameraMonitorIndex >= 0)
+        {
+            actions.Add(InstructorFsm.Screen("ForkMiniCameraDashboard"));
         }
         actions.Add(InstructorFsm.Screen(InstructorFsm.ExerciseScreen()));
         actions.AddRange(WaitForEnd(end));
@@ -54,14 +61,14 @@ public class ExerciseFsmPrefab : IResourceBuilder
     }
 
     /// <summary>
-    /// Whether the exercise's vehicle has a dashboard of its own in its HUD data.
+    /// The HUD data of the exercise's vehicle, null with none.
     /// </summary>
-    private static bool HasDashboard()
+    private static HUDVehicleData VehicleHudData()
     {
         string vehicleType;
         ProjectContext.Instance.Container.Resolve<IContextService>().ModifiedExerciseParameteres.TryGetValue(VehicleService.VehicleTypeParam, out vehicleType);
         var vehicle = ProjectContext.Instance.Container.Resolve<IVehicleDatabaseService>().GetByMenuKey(vehicleType);
-        return vehicle != null && vehicle.HudData.vehicleDashboard != null;
+        return vehicle == null ? null : vehicle.HudData;
     }
 
     private static FsmStateAction[] WaitForEnd(FsmEvent end)

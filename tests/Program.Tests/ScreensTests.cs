@@ -238,18 +238,14 @@ namespace Tests
         [Theory]
         [InlineData(false)]
         [InlineData(true)]
-        public void TheForkMiniCameraShowsItsPanelOnTheVehiclesMonitorOnlyOutsideVR(bool vr)
+        public void TheForkliftsExerciseShowsItsForkMiniCameraOnItsMonitorOnlyOutsideVR(bool vr)
         {
             UnityEngine.XR.XRDevice.isPresent = vr;
-            Start(Mode.Debug, "SCENARIO=Circuit", "VEHICLE_TYPE=Car");
-            RunUntil(() => Resolve<IVehicleService>().IsServiceReady);
-            Resolve<IVehicleService>().StaticInfo.HudData.ForkMiniCameraMonitorIndex = 2;
-
-            Resolve<IGUIService>().ChangeScreen("ForkMiniCameraDashboard");
-            EngineLoop.Step();
+            Start(Mode.Debug, "SCENARIO=Quarry", "VEHICLE_TYPE=Forklift", "SESSION_TIME=60");
+            RunUntil(() => GameObject.Find("InGameScreen") != null);
 
             GameObject screen = GameObject.Find("ForkMiniCameraDashboard");
-            Assert.Equal(2, screen.GetComponent<Canvas>().targetDisplay);
+            Assert.Equal(0, screen.GetComponent<Canvas>().targetDisplay);
             Assert.Equal(vr, screen.GetComponent<HSCR_ForkMiniCameraDashboard>() == null);
             Assert.Equal(!vr, screen.transform.Find("ForkMiniCameraPanel(Clone)") != null);
         }

@@ -130,11 +130,13 @@ public class CarHudData : IResourceBuilder
     }
 
     /// <summary>
-    /// The HUD data of a vehicle whose dashboard is the named panel on the in-game screen.
+    /// The HUD data of a vehicle whose dashboard is the named panel on the in-game screen, with no
+    /// fork mini camera (its monitor -1).
     /// </summary>
     public static HUDVehicleData Create(string dashboard)
     {
         var hudData = ScriptableObject.CreateInstance<HUDVehicleData>();
+        hudData.ForkMiniCameraMonitorIndex = -1;
         hudData.AdditionalIGPanel = Resources.Load<GameObject>(dashboard);
         hudData.instructorEventsPanel = Resources.Load<GameObject>("InstructorEventsPanel");
         hudData.telemetryPanel = Resources.Load<GameObject>("CarDashboard");

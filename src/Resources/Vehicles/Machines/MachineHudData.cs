@@ -13,7 +13,7 @@ public abstract class MachineHudData : IResourceBuilder
         _loadPanel = loadPanel;
     }
 
-    public Object Build()
+    public virtual Object Build()
     {
         return CarHudData.Create(_loadPanel);
     }
