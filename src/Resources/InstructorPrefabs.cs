@@ -32,7 +32,7 @@ namespace TellaDor.HUD.Prefabs
             panel.gears = Gear(panel, "AutomaticGear");
             panel.littleGear = Gear(panel, "Gear");
             panel.velocity = new AbstractHComponentDescriptor.UnitsDisplay { ValueText = HudPrefabs.Child(panel, "Velocity").AddComponent<TMPro.TextMeshProUGUI>() };
-            panel.handBrake = HudPrefabs.Child(panel, "HandBrake").AddComponent<Image>();
+            panel.handBrake = DashboardPanels.Lamp(panel, "HandBrake");
         }
 
         private static AbstractHComponentDescriptor.LedGearTMPText Gear(Component parent, string name)

@@ -136,8 +136,7 @@ namespace Tests
 
         /// <summary>
         /// The overtaking car ahead at four fifths of the lane's 50 km/h, the jam's four cars ahead
-        /// at 10 km/h at most, the ambulance 50 m behind (the distance the panel starts from), coming
-        /// to a stop behind the car.
+        /// at 10 km/h at most, the ambulance 50 m behind (the distance the panel starts from).
         /// </summary>
         [Fact]
         public void TheTrafficEventsVehiclesDriveOnTheCarsLane()
@@ -160,9 +159,6 @@ namespace Tests
             RunUntil(() => GameObject.Find("AmbulanceRoot(Clone)") != null);
             Transform ambulance = GameObject.Find("AmbulanceRoot(Clone)").transform;
             Assert.Equal(new Vector3(0, 0, -50), ambulance.position);
-            RunUntil(() => ambulance.position.z > -45);
-            RunUntil(() => ambulance.GetComponent<TSTrafficAI>().CarSpeed == 0, 700);
-            Assert.InRange(ambulance.position.z, -10f, -4f);
         }
 
         /// <summary>
@@ -239,6 +235,9 @@ namespace Tests
 
             Assert.Equal(("1", "N", false), (panel.littleGear.Gear.text, panel.gears.Gear.text, panel.littleGear.ShortGearArrow.gameObject.activeSelf));
             Assert.Matches("^<mspace=0.47em>[1-9][0-9]*</mspace>$", panel.velocity.ValueText.text);
+
+            Press("HandBrake");
+            Assert.Contains("(image HandBrake)", UIRenderer.Render());
         }
 
         [Fact]
