@@ -42,7 +42,8 @@ public class RewiredInputManager : IResourceBuilder
 
     /// <summary>
     /// The cockpit's own actions from id 300 (its key, hand brake lever, retarder and gear lever
-    /// positions, automatic gearbox and pad), and the rotary lights that the lights read.
+    /// positions, automatic gearbox, pad, turtle mode, inching and dead-man pedals and the machines'
+    /// rabbit and turtle switch), and the rotary lights that the lights read.
     /// </summary>
     private static IEnumerable<KeyValuePair<int, string>> CockpitActions()
     {
@@ -50,7 +51,7 @@ public class RewiredInputManager : IResourceBuilder
         {
             "Key1", "Key2", "HandbrakeParking", "Retarder0", "Retarder1", "Retarder2", "Retarder3", "GearN", "Gear1", "Gear2", "Gear3",
             "Gear4", "Gear5", "Gear6", "GearR", "AutomaticMode", "Drive", "DriveReducer", "Neutral", "Reverse", "ReverseReducer",
-            "DPadUp", "DPadDown", "DPadLeft", "DPadRight", "DPadCenter"
+            "DPadUp", "DPadDown", "DPadLeft", "DPadRight", "DPadCenter", "TurtleMode", "InchingPedal", "DeadMan", "RabbitTurtleMode"
         }.Select((name, i) => new KeyValuePair<int, string>(300 + i, name)).Append(new KeyValuePair<int, string>(VehicleLightsController.LightID.Rotary.InputAction, "RotaryLights"));
     }
 

@@ -112,12 +112,15 @@ namespace Tests
         }
 
         [Fact]
-        public void TheMachinesCockpitMovesTheBackhoeLoadersStabilizersArmAndSideShift()
+        public void TheMachinesCockpitMovesTheBackhoeLoadersStabilizersArmAndSideShiftAndSetsItsRabbitMode()
         {
             Config = new[] { "ProductRoot=MAQSIM", "EnableAlgoryx=true" };
             StartLoaded(Mode.Debug, "SCENARIO=Quarry", "VEHICLE_TYPE=BackhoeLoader");
             var arm = Object.FindObjectOfType<VehiclePhysics.Specialized.ExcavatorControl>();
             Cockpit(BabelSignal.Key2, 1);
+            Assert.True(Resolve<IDataBusService>().Read<bool>(DataBusKey.TurtleMode));
+            Cockpit(BabelSignal.RabbitTurtleMode, 1, 2);
+            Assert.False(Resolve<IDataBusService>().Read<bool>(DataBusKey.TurtleMode));
             Cockpit(BabelSignal.StabilizerLeftUp, 1, 3);
             Assert.Contains("Stabilizer_On@BackhoeLoader(Clone)", AkSoundEngine.Posted);
             Cockpit(BabelSignal.RightStickY, 1);
@@ -136,6 +139,30 @@ namespace Tests
             Cockpit(BabelSignal.ForkLift, 1, 2);
             Assert.Equal(1f, Object.FindObjectOfType<AGXLifter>().liftCommand);
             Assert.Contains("Fork_Movement_UP@Forklift(Clone)", AkSoundEngine.Posted);
+        }
+
+        [Fact]
+        public void TheLogSimCockpitsInchingAndDeadManPedalsReachTheForkliftsPedalTimes()
+        {
+            Config = new[] { "ProductRoot=LOGSIM", "EnableAlgoryx=true" };
+            StartLoaded(Mode.Debug, "SCENARIO=Quarry", "VEHICLE_TYPE=Forklift");
+            var bus = Resolve<IDataBusService>();
+            Cockpit(BabelSignal.InchingPedal, 0.6f, 2);
+            Assert.Equal((0.6f, 0f), (bus.Read<float>(DataBusKey.InchingPedal), bus.Read<float>(DataBusKey.DeadmanPedal)));
+            Cockpit(BabelSignal.DeadManPedal, 1, 2);
+            Assert.Equal(1f, bus.Read<float>(DataBusKey.DeadmanPedal));
+        }
+
+        [Fact]
+        public void TheLiftCockpitsRabbitSwitchPutsOutTheLiftsTurtleLamp()
+        {
+            Config = new[] { "ProductRoot=LIFTSIM" };
+            StartLoaded(Mode.Debug, "SCENARIO=Circuit", "VEHICLE_TYPE=Lift");
+            Cockpit(BabelSignal.Ignition, 1, 3);
+            var lamp = GameObject.Find("LiftDashboard").GetComponentInChildren<TellaDor.HUD.HDES_LSP_LightIndicators>().SlowSpeedMode;
+            Assert.Equal(1f, lamp.color.a);
+            Cockpit(BabelSignal.RabbitMode, 1, 2);
+            Assert.Equal(0f, lamp.color.a);
         }
 
         [Fact]

@@ -3,7 +3,8 @@ using TellaDor.Services.Audio.Managers;
 using UnityEngine;
 
 /// <summary>
-/// The lift: slow, two gears, an automatic gearbox that its direction lever (D, N, R) drives.
+/// The lift: slow, two gears, an automatic gearbox that its direction lever (D, N, R) drives, and its
+/// turtle mode switch.
 /// </summary>
 [ResourceAsset("Vehicles/Lift")]
 public class Lift : IResourceBuilder
@@ -12,6 +13,7 @@ public class Lift : IResourceBuilder
     {
         var gameObject = FamilyVehicle.Create("Lift", new Vector3(1.2f, 2.2f, 2.5f), new Vector3(0f, 1.9f, 0f), 3000f, 2, 1f, 2f, 800f, 3000f, 40f);
         gameObject.GetComponent<VehicleDynamics.Vehicle>().automatic = true;
+        gameObject.AddComponent<VehicleDynamics.RabbitTurtleControl>();
         return gameObject;
     }
 }

@@ -4,8 +4,8 @@ using VehicleDynamics;
 using VehiclePhysics.Specialized;
 
 /// <summary>
-/// The backhoe loader: an AGX machine with its bucket (and its kinematic AGX body), the controls
-/// of its arm, its stabilizers and the moving parts of its seat, loader, stabilizers and arm (each
+/// The backhoe loader: an AGX machine with its bucket (and its kinematic AGX body), its rabbit and
+/// turtle modes, the controls of its arm, its stabilizers and the moving parts of its seat, loader, stabilizers and arm (each
 /// a part of its own name under the machine).
 /// </summary>
 [ResourceAsset("Vehicles/BackhoeLoader")]
@@ -18,6 +18,7 @@ public class BackhoeLoader : MachinePrefab
     protected override void AddParts(GameObject machine)
     {
         machine.AddComponent<SandContainer>().capacity = 1f;
+        machine.AddComponent<RabbitTurtleController>();
         machine.AddComponent<ExcavatorControl>();
         machine.AddComponent<Stabilizers>();
         AddFollowedPart(machine, "Bucket", new Vector3(0f, 0.5f, 3.5f));

@@ -4,7 +4,7 @@ using VehiclePhysics.Specialized;
 
 /// <summary>
 /// The forklift: an AGX machine with its lifter, the watch of the load on its forks and their
-/// kinematic AGX body.
+/// kinematic AGX body, its turtle mode switch and its inching and dead-man pedals.
 /// </summary>
 [ResourceAsset("Vehicles/Forklift")]
 public class Forklift : MachinePrefab
@@ -17,6 +17,9 @@ public class Forklift : MachinePrefab
     {
         machine.AddComponent<AGXLifter>();
         machine.AddComponent<ForkPalletController>();
+        machine.AddComponent<RabbitTurtleControl>();
+        machine.AddComponent<InchingPedal>();
+        machine.AddComponent<DeadManPedal>();
         AddFollowedPart(machine, "Forks", new Vector3(0f, 0.1f, 1.8f));
     }
 }
