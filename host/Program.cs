@@ -208,8 +208,13 @@ public static class Program
         return SceneContext.Create(new GameObject("SceneInstallers").AddComponent<MenuSceneInstaller>());
     }
 
+    /// <summary>
+    /// The program runs in the culture of the machines it is made for, whose decimal separator is
+    /// the comma.
+    /// </summary>
     private static void CreateProjectContext(Mode mode, List<Param> config, bool editor = false)
     {
+        CultureInfo.DefaultThreadCurrentCulture = CultureInfo.CurrentCulture = new CultureInfo("es-ES");
         var projectObject = new GameObject("ProjectInstallers");
         UnityEngine.Object.DontDestroyOnLoad(projectObject);
         var projectInstaller = projectObject.AddComponent<ProjectInstaller>();

@@ -58,8 +58,8 @@ namespace Tests
             var statistics = _context.CurrentExerciseStatistics;
             Assert.Equal("1", statistics["GEARSHIFTS"]);
             Assert.Equal("1", statistics["CLUTCHES"]);
-            Assert.Equal(1.04f, float.Parse(statistics["GAS_TIME"]), 3);
-            Assert.Equal(0.16f, float.Parse(statistics["BRAKE_TIME"]), 3);
+            Assert.Equal(1.04f, float.Parse(statistics["GAS_TIME"], System.Globalization.CultureInfo.InvariantCulture), 3);
+            Assert.Equal(0.16f, float.Parse(statistics["BRAKE_TIME"], System.Globalization.CultureInfo.InvariantCulture), 3);
         }
         [Fact]
         public void AWriterExistsOnlyForAPartTheVehicleHas()

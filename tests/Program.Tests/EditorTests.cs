@@ -399,18 +399,18 @@ namespace Tests
             var file = RoutesVariant("LineSettings", tm => tm);
             StartEditor(file);
             Click("tmFreeRouteNode_1_fromRoute_1");
-            Type("LineWidthField", "1");
+            Type("LineWidthField", "0.5");
             Input.SetKey(KeyCode.Return, true);
             EngineLoop.Step();
             Input.SetKey(KeyCode.Return, false);
             Click("RedColorButton");
 
             var line = Object.FindObjectsOfType<CircuitLineRenderer>().Single(r => r.name.EndsWith("_Route_1"))._unityEngineLineRender;
-            Assert.Equal(1f, line.startWidth);
+            Assert.Equal(0.5f, line.startWidth);
             Assert.Equal(Color.red, line.material.color);
             Click("SaveButton");
             var saved = ExerciseTemplateDB.LoadExerciseTemplateFile(file, true).GetTemplate().TrainingManagerExercise.CircuitLines[0].lineData;
-            Assert.Equal(1f, saved.lineWidth);
+            Assert.Equal(0.5f, saved.lineWidth);
             Assert.Equal(Color.red, saved.lineColor);
         }
 
@@ -450,8 +450,8 @@ namespace Tests
         /// </summary>
         private static string LineThrough(string name, params Vector3[] points)
         {
-            var nodes = string.Concat(points.Select((p, i) => $"<circuitLineNode><id>{i}</id><belongingLineId>1</belongingLineId><nodePos><x>{p.x}</x><y>0</y><z>{p.z}</z></nodePos><isPartOfLineRenderPath>true</isPartOfLineRenderPath></circuitLineNode>"));
-            var floor = string.Concat(points.Skip(1).SelectMany((p, i) => Enumerable.Range(0, 10).Select(k => Vector3.Lerp(points[i], p, k / 10f))).Append(points.Last()).Select(p => $"<floorPoint><x>{p.x}</x><y>0</y><z>{p.z}</z></floorPoint>"));
+            var nodes = string.Concat(points.Select((p, i) => System.FormattableString.Invariant($"<circuitLineNode><id>{i}</id><belongingLineId>1</belongingLineId><nodePos><x>{p.x}</x><y>0</y><z>{p.z}</z></nodePos><isPartOfLineRenderPath>true</isPartOfLineRenderPath></circuitLineNode>")));
+            var floor = string.Concat(points.Skip(1).SelectMany((p, i) => Enumerable.Range(0, 10).Select(k => Vector3.Lerp(points[i], p, k / 10f))).Append(points.Last()).Select(p => System.FormattableString.Invariant($"<floorPoint><x>{p.x}</x><y>0</y><z>{p.z}</z></floorPoint>")));
             return RoutesVariant(name, tm => System.Text.RegularExpressions.Regex.Replace(tm, "<circuitLineNodes>.*?</floorPoints>", "<circuitLineNodes>" + nodes + "</circuitLineNodes><floorPoints>" + floor + "</floorPoints>", System.Text.RegularExpressions.RegexOptions.Singleline));
         }
 

@@ -162,10 +162,10 @@ namespace Tests
 
             var statistics = EndExercise();
 
-            Assert.Equal(0.2f, float.Parse(statistics["GAS_TIME"]), 3);
-            Assert.Equal(0.32f, float.Parse(statistics["GEAR_1_TIME"]), 3);
-            Assert.Equal(0.12f, float.Parse(statistics["GEAR_2_TIME"]), 3);
-            Assert.Equal(0.06f, float.Parse(statistics["BRAKE_TIME"]), 3);
+            Assert.Equal(0.2f, float.Parse(statistics["GAS_TIME"], System.Globalization.CultureInfo.InvariantCulture), 3);
+            Assert.Equal(0.32f, float.Parse(statistics["GEAR_1_TIME"], System.Globalization.CultureInfo.InvariantCulture), 3);
+            Assert.Equal(0.12f, float.Parse(statistics["GEAR_2_TIME"], System.Globalization.CultureInfo.InvariantCulture), 3);
+            Assert.Equal(0.06f, float.Parse(statistics["BRAKE_TIME"], System.Globalization.CultureInfo.InvariantCulture), 3);
         }
 
         private static T Detector<T>() where T : InfractionFSM

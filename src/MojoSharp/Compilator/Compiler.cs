@@ -97,7 +97,7 @@ namespace MojoSharp.Compilator
 
         private static readonly Parser<Node> NumberLiteral = Token(
             from minus in Parse.Char('-').Optional()
-            from number in Parse.Decimal
+            from number in Parse.DecimalInvariant
             select (Node)new Constant { Value = float.Parse((minus.IsDefined ? "-" : "") + number, CultureInfo.InvariantCulture) });
 
         private static readonly Parser<Node> BoolLiteral =
