@@ -95,13 +95,20 @@ namespace UnityEngine
     {
         public Mesh sharedMesh;
 
-        internal override bool Touches(Bounds box)
+        /// <summary>
+        /// Whether a triangle of the mesh meets the other's box (the triangles taken into that box's
+        /// frame).
+        /// </summary>
+        internal override bool Touches(Collider other)
         {
-            if (sharedMesh == null || !bounds.Intersects(box))
+            if (sharedMesh == null || !bounds.Intersects(other.bounds))
             {
                 return false;
             }
-            Vector3[] vertices = Array.ConvertAll(sharedMesh.vertices, transform.TransformPoint);
+            Quaternion toBox = Quaternion.Inverse(other.boxRotation);
+            Vector3 center = other.boxCenter;
+            var box = new Bounds(Vector3.zero, other.boxExtents * 2f);
+            Vector3[] vertices = Array.ConvertAll(sharedMesh.vertices, v => toBox * (transform.TransformPoint(v) - center));
             int[] triangles = sharedMesh.triangles;
             for (int t = 0; t + 2 < triangles.Length; t += 3)
             {

@@ -47,10 +47,10 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Two colliders meet where each touches the other's bounds (a mesh collider only where its
-        /// mesh is).
+        /// Two colliders meet where each touches the other's box (a box collider's turned with it, a
+        /// mesh collider only where its mesh is).
         /// </summary>
-        private static bool Meet(Collider a, Collider b) => a.Touches(b.bounds) && b.Touches(a.bounds);
+        private static bool Meet(Collider a, Collider b) => a.Touches(b) && b.Touches(a);
 
         /// <summary>
         /// A static collider and a trigger with no rigidbody between them never meet, as in the engine.

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine: sphere, capsule and terrain colliders, and raycasts against the colliders' world bounds.
+// Stand-in for UnityEngine: sphere, capsule and terrain colliders, and raycasts against the colliders' boxes (a box collider's turned with it, the others' their world bounds).
 using System.Linq;
 
 namespace UnityEngine
@@ -60,28 +60,34 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// The nearest enabled collider on a layer of the mask whose world bounds the ray enters
-        /// within maxDistance; a collider that holds the ray's origin is not hit, nor one the ray
-        /// only grazes, lying in the plane of a face.
+        /// The nearest enabled collider on a layer of the mask whose box (a box collider's turned
+        /// with it) the ray enters within maxDistance; a collider that holds the ray's origin is not
+        /// hit, nor one the ray only grazes, lying in the plane of a face.
         /// </summary>
         private static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask, bool ignoreTriggers)
         {
             hitInfo = default;
             var dir = direction.normalized;
             bool found = false;
-            foreach (var c in Object.FindObjectsOfType<Collider>().Where(c => c.enabled && !(ignoreTriggers && c.isTrigger) && (layerMask & (1 << c.gameObject.layer)) != 0 && !c.bounds.Contains(origin)))
+            foreach (var c in Object.FindObjectsOfType<Collider>().Where(c => c.enabled && !(ignoreTriggers && c.isTrigger) && (layerMask & (1 << c.gameObject.layer)) != 0))
             {
+                Quaternion toBox = Quaternion.Inverse(c.boxRotation);
+                Vector3 from = toBox * (origin - c.boxCenter), along = toBox * dir;
+                var b = new Bounds(Vector3.zero, c.boxExtents * 2f);
+                if (b.Contains(from))
+                {
+                    continue;
+                }
                 float near = 0f, far = maxDistance;
-                var b = c.bounds;
                 bool miss = false;
                 for (int i = 0; i < 3 && !miss; i++)
                 {
-                    if (Mathf.Abs(dir[i]) < 1e-6f)
+                    if (Mathf.Abs(along[i]) < 1e-6f)
                     {
-                        miss = origin[i] <= b.min[i] || origin[i] >= b.max[i];
+                        miss = from[i] <= b.min[i] || from[i] >= b.max[i];
                         continue;
                     }
-                    float t1 = (b.min[i] - origin[i]) / dir[i], t2 = (b.max[i] - origin[i]) / dir[i];
+                    float t1 = (b.min[i] - from[i]) / along[i], t2 = (b.max[i] - from[i]) / along[i];
                     near = Mathf.Max(near, Mathf.Min(t1, t2));
                     far = Mathf.Min(far, Mathf.Max(t1, t2));
                     miss = near > far;

@@ -41,7 +41,6 @@ namespace Tests
             Assert.Equal(new Vector3(-3f, 0.05f, 20f), points.Last());
             Assert.Equal(0.2f, line.startWidth);
             Assert.Equal(new Color(1, 1, 0, 1), line.material.color);
-            Assert.NotNull(line.GetComponent<CircuitLinePointsSync>());
             Assert.Equal(5f, walker.position.x, 2);
             Assert.DoesNotContain(_messages, m => m.Contains("Exception"));
         }

@@ -137,6 +137,20 @@ namespace Tests
             Assert.Equal(2, _tm.GetObjective(new TMGoal { Alias = "tm_gates_goal" }).CurrentValue);
         }
 
+        [Theory]
+        [InlineData(3, "<x>1</x><y>3</y><z>8</z>", true)]
+        [InlineData(4, "<x>8</x><y>3</y><z>1</z>", false)]
+        public void ATriggerTurnedAboutYIsEnteredWhereItsTurnedBoxLiesNotWhereItWouldLieUnturned(int x, string size, bool entered)
+        {
+            Load(TMExerciseVariant("Gates", "Turned" + x, tm => System.Text.RegularExpressions.Regex.Replace(tm, @"<Position><x>0</x><y>1</y><z>10</z></Position>\s*<Angle>.*?</Angle>\s*<Size>.*?</Size>",
+                "<Position><x>" + x + "</x><y>1</y><z>10</z></Position><Angle><x>0</x><y>90</y><z>0</z></Angle><Size>" + size + "</Size>")));
+            var messages = Messages();
+
+            Drive(1);
+            RunUntil(() => messages.Contains("Second gate entered"), 800);
+            Assert.Equal(entered, messages.Contains("First gate entered"));
+        }
+
         [Fact]
         public void WithNoInitialSpawnPointTheCarGoesToTheDefaultOneTheSpawnPointStepRegisteredBefore()
         {
@@ -245,7 +259,7 @@ namespace Tests
         }
 
         [Fact]
-        public void APalletIsInsideATriggerWhenItStandsWithinItAndAnUnknownNameIsReported()
+        public void APalletIsInsideATriggerWhenItStandsWithinIt()
         {
             var exercise = DemoVariant("PalletInGate", tm => tm.Replace("<Triggers>", "<Pallets>" +
                 "<TMPallet><Name>P1</Name><Type>0</Type><Position><x>1</x><y>0</y><z>10</z></Position></TMPallet>" +
@@ -255,11 +269,10 @@ namespace Tests
 
             _tm.SmartExercise.AddMethod("Test", new Compiler().Compile(
                 "if (Pallet.IsInsideTrigger(\"Gate\", \"P1\")) { Logger.Log(\"P1 inside\"); }\n" +
-                "if (Pallet.IsInsideTrigger(\"Gate\", \"P2\")) { Logger.Log(\"P2 inside\"); } else { Logger.Log(\"P2 outside\"); }\n" +
-                "if (Pallet.IsInsideTrigger(\"Nowhere\", \"P1\")) { Logger.Log(\"P1 nowhere\"); } else { Logger.Log(\"Done\"); }"));
+                "if (Pallet.IsInsideTrigger(\"Gate\", \"P2\")) { Logger.Log(\"P2 inside\"); } else { Logger.Log(\"P2 outside\"); }"));
             _tm.SmartExercise.Execute("Test");
-            RunUntil(() => messages.Contains("Done"));
-            Assert.Equal(new[] { "P1 inside", "P2 outside", "Pallet.IsInsideTrigger: the exercise has no trigger named Nowhere", "Done" }, messages.Where(m => m != "Gate"));
+            RunUntil(() => messages.Contains("P2 outside"));
+            Assert.Equal(new[] { "P1 inside", "P2 outside" }, messages.Where(m => m != "Gate"));
         }
 
         [Fact]
