@@ -1,4 +1,4 @@
-// Stand-in for iTS: keeps a pool of traffic cars, "amount" of them active on the lanes around the spawner, far ones and those at a dead end parked.
+// Stand-in for iTS: keeps a pool of traffic cars, "amount" of them active on the lanes around the spawner, far ones, those at a dead end and those within closerRange of where the spawner (the student's car) is put parked.
 using UnityEngine;
 
 public class TSTrafficSpawner : MonoBehaviour
@@ -38,6 +38,7 @@ public class TSTrafficSpawner : MonoBehaviour
     private int _carsAdded;
     private bool _initialized;
     private float _nextRefresh;
+    private Vector3? _standing;
 
     public int Amount
     {
@@ -181,6 +182,29 @@ public class TSTrafficSpawner : MonoBehaviour
             {
                 tries++;
                 active += PlaceFarCar(i) ? 1 : 0;
+            }
+        }
+    }
+
+    /// <summary>
+    /// Where the spawner first stands and wherever it is put later (further than closerRange from
+    /// where it stood the frame before), the cars it placed within closerRange of it are parked, to
+    /// be placed again farther.
+    /// </summary>
+    private void LateUpdate()
+    {
+        if (!_initialized || close)
+        {
+            return;
+        }
+        Vector3 position = transform.position;
+        bool put = !_standing.HasValue || (position - _standing.Value).sqrMagnitude > closerRange * closerRange;
+        _standing = position;
+        for (int i = 0; put && i < trafficCars.Length; i++)
+        {
+            if (!trafficCarsFarIndexes[i] && (trafficCarsTransform[i].position - position).sqrMagnitude < closerRange * closerRange)
+            {
+                RemoveCar(i);
             }
         }
     }

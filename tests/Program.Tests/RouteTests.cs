@@ -54,6 +54,17 @@ namespace Tests
             Assert.Equal(0, Resolve<IInfractionService>().Count(InfractionId.Collision));
         }
 
+        [Fact]
+        public void ATrafficCarWhereTheCarIsPutIsParkedSoTheyDoNotCollide()
+        {
+            var lane = new TSLaneInfo { points = Enumerable.Range(0, 4).Select(i => new TSPoints { point = new Vector3(0f, 0f, 40f + 5f * i), distanceToNextPoint = 5f }).ToArray() };
+            new GameObject("Lanes").AddComponent<TSMainManager>().lanes = new[] { lane };
+            Load(TMExerciseVariant("Routes", "RoutesOnLane", tm => tm.Replace("<z>-10</z>", "<z>40</z>")));
+
+            Assert.Equal(new Vector3(0f, 0f, 40f), Resolve<VehicleDynamics.IVehicleService>().MainVehicle.Model3D.transform.position);
+            Assert.Equal(0, Resolve<IInfractionService>().Count(InfractionId.Collision));
+        }
+
         [Theory]
         [InlineData(false)]
         [InlineData(true)]
