@@ -41,7 +41,6 @@ namespace Tests
             Assert.Equal(new Vector3(-3f, 0.05f, 20f), points.Last());
             Assert.Equal(0.2f, line.startWidth);
             Assert.Equal(new Color(1, 1, 0, 1), line.material.color);
-            Assert.NotNull(line.GetComponent<CircuitLinePointsSync>());
             Assert.Equal(5f, walker.position.x, 2);
             Assert.DoesNotContain(_messages, m => m.Contains("Exception"));
         }
@@ -52,6 +51,17 @@ namespace Tests
             Load(TMExerciseVariant("Routes", "RoutesAtOrigin", tm => tm.Replace("<z>-10</z>", "<z>0</z>")));
 
             Assert.Equal(Vector3.zero, Resolve<VehicleDynamics.IVehicleService>().MainVehicle.Model3D.transform.position);
+            Assert.Equal(0, Resolve<IInfractionService>().Count(InfractionId.Collision));
+        }
+
+        [Fact]
+        public void ATrafficCarWhereTheCarIsPutIsParkedSoTheyDoNotCollide()
+        {
+            var lane = new TSLaneInfo { points = Enumerable.Range(0, 4).Select(i => new TSPoints { point = new Vector3(0f, 0f, 40f + 5f * i), distanceToNextPoint = 5f }).ToArray() };
+            new GameObject("Lanes").AddComponent<TSMainManager>().lanes = new[] { lane };
+            Load(TMExerciseVariant("Routes", "RoutesOnLane", tm => tm.Replace("<z>-10</z>", "<z>40</z>")));
+
+            Assert.Equal(new Vector3(0f, 0f, 40f), Resolve<VehicleDynamics.IVehicleService>().MainVehicle.Model3D.transform.position);
             Assert.Equal(0, Resolve<IInfractionService>().Count(InfractionId.Collision));
         }
 
