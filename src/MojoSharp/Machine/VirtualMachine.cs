@@ -38,10 +38,10 @@ namespace MojoSharp.Machine
         /// </summary>
         public void Run(ByteCode code, Action onFinished)
         {
-            ThreadUtils.ScriptStarted();
+            int startFrame = ThreadUtils.ScriptStarted();
             var thread = new Thread(() =>
             {
-                ThreadUtils.WaitForTurn();
+                ThreadUtils.WaitForTurn(startFrame);
                 try
                 {
                     Execute(code, new Stack());

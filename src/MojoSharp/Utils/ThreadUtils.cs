@@ -52,23 +52,30 @@ namespace MojoSharp.Utils
             }
         }
 
-        public static void ScriptStarted()
+        /// <summary>
+        /// Counts a script started in this frame and gives the frame, whose turn it waits to pass.
+        /// </summary>
+        public static int ScriptStarted()
         {
             lock (Gate)
             {
                 running++;
+                return frame;
             }
         }
 
         /// <summary>
-        /// A started script waits for the next frame's turn, so scripts only run while the main
-        /// thread waits for them.
+        /// A started script waits for the first script turn after the frame it was started in,
+        /// however late its thread starts, so scripts only run while the main thread waits for them.
         /// </summary>
-        public static void WaitForTurn()
+        public static void WaitForTurn(int startFrame)
         {
             lock (Gate)
             {
-                WaitForNextFrame();
+                if (frame == startFrame)
+                {
+                    WaitForNextFrame();
+                }
             }
         }
 
