@@ -28,7 +28,7 @@ namespace TellaDor
         {
             string time;
             IsInfinite = !_context.ModifiedExerciseParameteres.TryGetValue(ExerciseTimeParam, out time);
-            _duration = IsInfinite ? 0 : float.Parse(time, System.Globalization.CultureInfo.InvariantCulture);
+            _duration = IsInfinite ? 0 : float.Parse(time);
             _startTime = Time.time;
             _running = true;
         }

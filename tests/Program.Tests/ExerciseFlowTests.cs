@@ -134,7 +134,7 @@ namespace Tests
         [InlineData(true)]
         public void TheExerciseTimeEndsAtItsLimitUnlessTheExerciseIsLeftBefore(bool escape)
         {
-            StartExercise("SESSION_TIME=0.5");
+            StartExercise("SESSION_TIME=0,5");
             bool completed = false;
             Resolve<SMKTimeManager>().OnExerciseCompleted += () => completed = true;
             float start = Time.time;

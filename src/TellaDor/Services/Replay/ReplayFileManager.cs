@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 using TellaDor.Services.HttpServices;
 using TellaDor.Services.Network.Messages;
@@ -67,7 +66,7 @@ namespace TellaDor.Services.Replay
                 Vehicle = ValueOf(exercise.ExerciseParameters, "VEHICLE_TYPE")
             };
             float sessionTime;
-            float.TryParse(ValueOf(exercise.ExerciseParameters, "SESSION_TIME"), NumberStyles.Float, CultureInfo.InvariantCulture, out sessionTime);
+            float.TryParse(ValueOf(exercise.ExerciseParameters, "SESSION_TIME"), out sessionTime);
             LastFrame = (int)(sessionTime / UnityEngine.Time.fixedDeltaTime);
             OnSessionInfoLoaded?.Invoke();
             return true;
