@@ -192,14 +192,14 @@ public class TPVehicleTypeHandler : GenericPanelHandler
 
     /// <summary>
     /// Adds a truck group for a menu key not already mapped, using the exercise icon from the
-    /// atlas. It does nothing until the vehicle, the VEHICLE_TYPE parameter and the atlas are available.
+    /// atlas. It does nothing until both the VEHICLE_TYPE parameter and the atlas are available.
     /// </summary>
     void SetUserVehicleSpriteToVehicleTypes(VehicleDatabase.UserVehicleHelper userVehicle)
     {
         string vehicle = string.Empty;
         if (contextService.OriginalExerciseParameteres.TryGetValue("VEHICLE_TYPE", out vehicle))
         {
-            if (vehiclesScenesAtlas != null && userVehicle != null)
+            if (vehiclesScenesAtlas != null)
             {
                 // First throws if no VEHICLE_TYPE option matches the exercise value.
                 currentUserVehicleInfo = configurationService.OriginalSimParametersDB.GetParamByID("VEHICLE_TYPE").Values.First(x => x.Value.Equals(vehicle));

@@ -33,6 +33,9 @@ namespace TellaDor.Services
         [Inject]
         private IGlobalVRService _vrService;
 
+        [Inject]
+        private ICoroutineService _coroutineService;
+
         private bool _monitorsEnabled = true;
 
         private Dictionary<string, AnimDefinition> _animations;
@@ -205,11 +208,24 @@ namespace TellaDor.Services
             _sceneGUI = sceneGUI;
         }
 
+        /// <summary>
+        /// Gives the atlas back at once and to the callback in the next frame, once the component
+        /// that asks is set up, as a load that completes later does.
+        /// </summary>
         public SpriteAtlas GetSpriteAtlas(string atlasName, Action<Object> onAtlasReady)
         {
             SpriteAtlas atlas = Resources.Load<SpriteAtlas>(Path.GetFileNameWithoutExtension(atlasName));
-            onAtlasReady?.Invoke(atlas);
+            if (onAtlasReady != null)
+            {
+                _coroutineService.StartCoroutine(onAtlasReady.Target, AtlasReady(atlas, onAtlasReady));
+            }
             return atlas;
+        }
+
+        private static IEnumerator<float> AtlasReady(SpriteAtlas atlas, Action<Object> onAtlasReady)
+        {
+            yield return 0f;
+            onAtlasReady(atlas);
         }
 
         /// <summary>
