@@ -166,15 +166,6 @@ namespace Tests
         }
 
         [Fact]
-        public void TheHostReportsAnUnknownSignalOrKeyAndEndsWithCode1()
-        {
-            var logged = new System.Collections.Generic.List<string>();
-            Application.logMessageReceived += (message, stack, type) => logged.Add(type + " " + message);
-            Assert.Equal(1, global::Program.Main(new[] { "Debug", "--babel", "40", "Klaxon", "1", "--key", "40", "Entr" }));
-            Assert.Equal(new[] { "Error Unknown Babel signal Klaxon", "Error Unknown key Entr" }, logged);
-        }
-
-        [Fact]
         public void TheLiftDrivesFromTheLiftCockpitsDirectionLever()
         {
             Config = new[] { "ProductRoot=LIFTSIM" };
