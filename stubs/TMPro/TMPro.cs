@@ -1,4 +1,4 @@
-// Stand-in for TMPro: TextMeshPro labels, input fields and dropdowns, holding their text and options; a dropdown's left and right keys choose its option.
+// Stand-in for TMPro: TextMeshPro labels, input fields and dropdowns, holding their text and options; a dropdown keeps its value within its options, and its left and right keys choose its option.
 using System.Collections.Generic;
 using UnityEngine.UI;
 
@@ -14,8 +14,9 @@ namespace TMPro
     }
 
     /// <summary>
-    /// A TextMeshPro dropdown: a new value tells its listeners; while selected, left and right
-    /// choose the previous and next option.
+    /// A TextMeshPro dropdown: a new value, clamped to its options, tells its listeners (a value
+    /// set with no options is ignored); while selected, left and right choose the previous and
+    /// next option.
     /// </summary>
     public class TMP_Dropdown : Selectable
     {
@@ -34,10 +35,10 @@ namespace TMPro
             get { return _value; }
             set
             {
-                if (_value != value)
+                if (_value != value && options.Count > 0)
                 {
-                    _value = value;
-                    onValueChanged.Invoke(value);
+                    _value = UnityEngine.Mathf.Clamp(value, 0, options.Count - 1);
+                    onValueChanged.Invoke(_value);
                 }
             }
         }

@@ -394,6 +394,21 @@ namespace Tests
         }
 
         [Fact]
+        public void AFreeRoutesEntityTypeChangedInItsNodesPanelGivesTheRouteACharacterOfThatType()
+        {
+            StartEditor(RoutesVariant("EntityType", tm => tm));
+            var route = Exercise.FreeRoutes[0];
+            Click("tmFreeRouteNode_1_fromRoute_7");
+            var type = GameObject.Find("EntityTypeDropdown").GetComponent<TMPro.TMP_Dropdown>();
+            type.value = (int)AssetType.vehicle;
+            Assert.Equal(AssetType.vehicle, route._character.type);
+            Assert.Equal("FreeRouteCRV", route.routeData.prefab);
+            type.value = (int)AssetType.ball;
+            Assert.Equal(AssetType.ball, route._character.type);
+            Assert.Equal("FreeRouteBall", route.routeData.prefab);
+        }
+
+        [Fact]
         public void ALinesWidthAndColourAreSetFromItsNodeAndSaved()
         {
             var file = RoutesVariant("LineSettings", tm => tm);

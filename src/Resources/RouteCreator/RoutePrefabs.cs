@@ -52,6 +52,109 @@ public class FreeRouteWheelChairPrefab : IResourceBuilder
 }
 
 /// <summary>
+/// The light car a free route carries: the traffic car's graphics with its 2 x 1.5 x 4 m body, on
+/// its root, as the chassis renderer, four wheels of 0.35 m radius under their pivots and its
+/// synced transform.
+/// </summary>
+[ResourceAsset("Prefabs/FreeRouteCRV")]
+public class FreeRouteCRVPrefab : IResourceBuilder
+{
+    public Object Build()
+    {
+        var gameObject = Body("FreeRouteCRV", new Vector3(2f, 1.5f, 4f));
+        CRVModelPrefab.Graphics(gameObject).ChasisRenderer = gameObject.GetComponent<MeshRenderer>();
+        var wheels = gameObject.AddComponent<WheelsPivotDescriptor>();
+        foreach (var (name, position) in new[] { ("WheelFL", new Vector3(-0.8f, 0.35f, 1.3f)), ("WheelFR", new Vector3(0.8f, 0.35f, 1.3f)),
+                                                 ("WheelBL", new Vector3(-0.8f, 0.35f, -1.3f)), ("WheelBR", new Vector3(0.8f, 0.35f, -1.3f)) })
+        {
+            var pivot = new GameObject(name).transform;
+            pivot.SetParent(gameObject.transform, false);
+            pivot.localPosition = position;
+            (name[5] == 'F' ? wheels.FrontWheels : wheels.BackWheels).Add(Wheel(pivot, Vector3.zero, 0.35f));
+            wheels.TransformPivots.Add(new VehicleTextureDescriptor.MyList { TransformPivot = pivot });
+        }
+        return gameObject;
+    }
+
+    /// <summary>
+    /// A character's root: its synced transform and a blank mesh of that size standing on the ground.
+    /// </summary>
+    internal static GameObject Body(string name, Vector3 size)
+    {
+        var gameObject = new GameObject(name);
+        gameObject.AddComponent<TransformSync>();
+        gameObject.AddComponent<MeshRenderer>().localBounds = new Bounds(new Vector3(0f, size.y / 2f, 0f), size);
+        return gameObject;
+    }
+
+    /// <summary>
+    /// A wheel of that radius: a blank mesh at its place.
+    /// </summary>
+    internal static Transform Wheel(Transform parent, Vector3 position, float radius)
+    {
+        var wheel = new GameObject("Wheel").AddComponent<MeshRenderer>();
+        wheel.transform.SetParent(parent, false);
+        wheel.transform.localPosition = position;
+        wheel.localBounds = new Bounds(Vector3.zero, new Vector3(0.25f, radius * 2f, radius * 2f));
+        return wheel.transform;
+    }
+}
+
+/// <summary>
+/// The bicycle a free route carries: its body, moved by its animator, and its synced transform.
+/// </summary>
+[ResourceAsset("Prefabs/FreeRouteBicycle")]
+public class FreeRouteBicyclePrefab : IResourceBuilder
+{
+    public Object Build()
+    {
+        var gameObject = FreeRouteCRVPrefab.Body("FreeRouteBicycle", new Vector3(0.6f, 1.1f, 1.8f));
+        gameObject.AddComponent<Animator>();
+        return gameObject;
+    }
+}
+
+/// <summary>
+/// The ball a free route carries: a ball of 0.106 m radius with its material descriptor, rolling
+/// under its synced transform.
+/// </summary>
+[ResourceAsset("Prefabs/FreeRouteBall")]
+public class FreeRouteBallPrefab : IResourceBuilder
+{
+    public Object Build()
+    {
+        var gameObject = new GameObject("FreeRouteBall");
+        gameObject.AddComponent<TransformSync>();
+        var ball = new GameObject("Ball").AddComponent<MeshRenderer>();
+        ball.transform.SetParent(gameObject.transform, false);
+        ball.transform.localPosition = new Vector3(0f, 0.106f, 0f);
+        ball.localBounds = new Bounds(Vector3.zero, Vector3.one * 0.212f);
+        ball.gameObject.AddComponent<TellaDor.Graphics.MaterialDescriptor>();
+        return gameObject;
+    }
+}
+
+/// <summary>
+/// The forklift a free route carries in the LOGSIM product: its body, two front wheels of 0.3 m
+/// radius, two steering back wheels of 0.2 m and its synced transform.
+/// </summary>
+[ResourceAsset("Prefabs/FreeRouteForklift")]
+public class FreeRouteForkliftPrefab : IResourceBuilder
+{
+    public Object Build()
+    {
+        var gameObject = FreeRouteCRVPrefab.Body("FreeRouteForklift", new Vector3(1.2f, 2.2f, 2.6f));
+        var wheels = gameObject.AddComponent<WheelsPivotDescriptor>();
+        foreach (float side in new[] { -0.5f, 0.5f })
+        {
+            wheels.FrontWheels.Add(FreeRouteCRVPrefab.Wheel(gameObject.transform, new Vector3(side, 0.3f, 0.7f), 0.3f));
+            wheels.BackWheels.Add(FreeRouteCRVPrefab.Wheel(gameObject.transform, new Vector3(side, 0.2f, -0.9f), 0.2f));
+        }
+        return gameObject;
+    }
+}
+
+/// <summary>
 /// A route node with its button above it: the button's image and the collider it is clicked on,
 /// its click going to the node's method.
 /// </summary>
