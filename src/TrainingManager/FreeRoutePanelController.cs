@@ -632,10 +632,10 @@ namespace TrainingManager
             routeNameInputField.text = _underEditionRoute.routeData.name;
 
             int character = (int)_frManager.getSelectedRoute()._character.type;
-            // Type 3 is shown as dropdown entry 1, so a logsimVehicle character and a vehicle
+            // Type 3 is shown as dropdown entry 0, so a logsimVehicle character and a vehicle
             // select the same type entry. updateEntityDropdownOptions adds the logsimVehicle
             // models to the vehicle list to match this.
-            character = character == 3 ? 1 : character; // because it is mandatory to mantain AssetType logsimVehicle in the enum AssetType.
+            character = character == 3 ? 0 : character; // because it is mandatory to mantain AssetType logsimVehicle in the enum AssetType.
 
             entitytypeDropdown.value = character;
             entityDropdown.value = indexFromPrefabName();
