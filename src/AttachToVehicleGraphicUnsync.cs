@@ -64,15 +64,18 @@ public class AttachToVehicleGraphicUnsync : NetAuthorityBehaviour
 		if (id == lastId)
 			return;
 
-		lastId = id;
 		// An invalid id means no parent: the object is detached and left where it is.
-		if (lastId == NetworkInstanceId.Invalid)
+		if (id == NetworkInstanceId.Invalid)
 		{
+			lastId = id;
 			transform.parent = null;
 			return;
 		}
 
-		GameObject localObject = ClientScene.FindLocalObject(lastId);
+		GameObject localObject = ClientScene.FindLocalObject(id);
+		if (ObjectUtil.IsNull(localObject))
+			return;
+		lastId = id;
 		Vector3 position = Vector3.zero;
 		// With an OverHeatSmokeDescriptor on the target, the object sits at its smokePosition;
 		// otherwise at the target's origin.
