@@ -17,7 +17,7 @@ public class CenterOfMassAGX : AGXUnity.ScriptComponent
 		rb.GetInitialized<RigidBody>();
 		
         frameCoM = rb.Native.getCmFrame();
-    	rb.Native.setCmPosition(new agx.Vec3(comPosition.transform.position.x, comPosition.transform.position.y, comPosition.transform.position.z));
+    	rb.Native.setCmPosition(new agx.Vec3(-comPosition.transform.position.x, comPosition.transform.position.y, comPosition.transform.position.z), true);
 
         return base.Initialize();
 	}

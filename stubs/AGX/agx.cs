@@ -63,6 +63,26 @@ namespace agx
 
         public void setCmPosition(Vec3 position) => _cmFrame.Translate = position;
 
+        /// <summary>
+        /// Sets the centre of mass at a point given in world coordinates, or in the body's own
+        /// frame.
+        /// </summary>
+        public void setCmPosition(Vec3 position, bool worldCoordinates)
+        {
+            if (!worldCoordinates)
+            {
+                setCmPosition(position);
+                return;
+            }
+            Vec3 t = _frame.Translate;
+            Quat q = _frame.Rotate;
+            double dx = position.x - t.x, dy = position.y - t.y, dz = position.z - t.z;
+            // The inverse rotation: v + 2w(u x v) + 2u x (u x v), with u the conjugate's vector part.
+            double ux = -q.x, uy = -q.y, uz = -q.z;
+            double cx = uy * dz - uz * dy, cy = uz * dx - ux * dz, cz = ux * dy - uy * dx;
+            setCmPosition(new Vec3(dx + 2 * (q.w * cx + uy * cz - uz * cy), dy + 2 * (q.w * cy + uz * cx - ux * cz), dz + 2 * (q.w * cz + ux * cy - uy * cx)));
+        }
+
         public void setMotionControl(MotionControl motionControl) => _motionControl = motionControl;
 
         public MotionControl getMotionControl() => _motionControl;
