@@ -24,13 +24,14 @@ public class EndExerciseStatist : Statist
 	
 	public override void OnFinalValue ()
 	{
-		// With no ready bus the response stays null. The result of TryRead is not checked before
-		// obj is used.
+		// With no ready bus the response stays null. With no entry for the key the response
+		// also stays null.
 		if (ObjectUtil.IsNotNull(busService) && busService.IsServiceReady)
 		{
 			DataBusObject obj;
 			busService.TryRead(_key.key, out obj);
-			finalStatistic = obj.Value;
+			if (obj != null)
+				finalStatistic = obj.Value;
 		}
 	}
 
