@@ -284,9 +284,10 @@ public class JALTALORTrafficSpawner : TSTrafficSpawner
             // 3.
             safeDistanceFromEndOfLane = carBounds.size.z + 3;
             randomPointIndex = UnityEngine.Random.Range(0, manager.lanes[randomLaneIndex].points.Length - 1);
-            // Rerolls until the point leaves room before the lane end; compares a point count to a
-            // length in metres.
-            while (randomPointIndex >= (manager.lanes[randomLaneIndex].points.Length - safeDistanceFromEndOfLane))
+            // Rerolls, at most once per lane, until the point leaves room before the lane end;
+            // compares a point count to a length in metres.
+            int rerolls = 0;
+            while (randomPointIndex >= (manager.lanes[randomLaneIndex].points.Length - safeDistanceFromEndOfLane) && rerolls++ < manager.lanes.Length)
             {
                 randomLaneIndex = UnityEngine.Random.Range(0, manager.lanes.Length - 1);
                 randomPointIndex = UnityEngine.Random.Range(0, manager.lanes[randomLaneIndex].points.Length - 1);
@@ -373,7 +374,7 @@ public class JALTALORTrafficSpawner : TSTrafficSpawner
                 _jaltalorTrafficNavigator.lanes = manager.lanes;
                 _jaltalorTrafficNavigator.wasTravelingOnConnector = false;
                 _jaltalorTrafficNavigator.travelingOnConector = false;
-                _jaltalorTrafficNavigator.lastLane = _jaltalorTrafficNavigator.currentLane;
+                _jaltalorTrafficNavigator.lastLane = randomLaneIndex;
                 _jaltalorTrafficNavigator.RelativeWaypointPosition = Vector3.zero;
                 _jaltalorTrafficNavigator.RelativeWaypointPositionOnCar = Vector3.zero;
                 _jaltalorTrafficNavigator.relativeWPosMagnitude = 0;
