@@ -147,7 +147,7 @@ namespace Legacy.Culling
         {
             coroutineService.StopAllCoroutines(this);
 
-            if (ObjectUtil.IsNotNull(cameraService))
+            if (ObjectUtil.IsNull(pipoCameraService) && ObjectUtil.IsNotNull(cameraService))
             {
                 OnPivotChanged(cameraService.MainLogicCamera, null, AWSCamera.PIVOT_TYPE.DRIVING);
             }
