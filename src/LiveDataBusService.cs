@@ -190,9 +190,9 @@ public class LiveDataBusService : MonoService, IDataBusService
         { return; }
 
         var callbacks = dictionaryToCallBack[id];
-        // A callback that subscribes or unsubscribes the same key while it runs changes this list
-        // during enumeration and throws.
-        foreach (var callback in callbacks)
+        // A callback may subscribe or unsubscribe the same key while it runs, so a snapshot
+        // of this list is enumerated.
+        foreach (var callback in callbacks.ToList())
         {
             callback(value);
         }  
