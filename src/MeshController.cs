@@ -407,9 +407,8 @@ public partial class MeshController : MonoBehaviour {
         Seamsvertices = new Vector3[4 * Num_X - 4];
         for (int i = 0; i < Num_Y; i++) {
             for (int j = 0; j < Num_X; j++) {
-                // VertexArray is read here as [x + j, y + i], while mUpdate reads [x + i, y + j];
-                // both agree only on a square tile.
-                vertices [i * Num_X + j] = new Vector3 (j * Length_X, VertexArray [ini_X + j, ini_Y + i], i * Width_Y);
+                // VertexArray is read here as [x + i, y + j], the same as in mUpdate.
+                vertices [i * Num_X + j] = new Vector3 (j * Length_X, VertexArray [ini_X + i, ini_Y + j], i * Width_Y);
                 uv2[i * Num_X + j] = new Vector2((float)j / (float)(Num_X - 1), (float)i / (float)(Num_Y - 1));
                 uv [i * Num_X + j] = new Vector2 (j / (1f * (Num_X - 1)), i / (1f * (Num_Y - 1)));
 
@@ -610,7 +609,7 @@ public partial class MeshController : MonoBehaviour {
                     LowResVertices[h * LowVertexWidth + w] = vertices[h * LowVertexLength * reducFactor + w * reducFactor];
                     LowVertexColor[h * LowVertexWidth + w] = highResMesh.colors[h * LowVertexLength * reducFactor + w * reducFactor];
                 }
-                LowUvs[h * LowVertexWidth + w] = new Vector2(1f*h / LowVertexWidth, 1f*w / LowVertexWidth);
+                LowUvs[h * LowVertexWidth + w] = new Vector2(LowResVertices[h * LowVertexWidth + w].x / ((Num_X - 1) * Length_X), LowResVertices[h * LowVertexWidth + w].z / ((Num_Y - 1) * Width_Y));
             }
         }
 
