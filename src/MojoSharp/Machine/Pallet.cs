@@ -31,8 +31,14 @@ namespace MojoSharp.Machine
             // ends.
             MainThread.Execute(() =>
                 {
-                    isInside = _IItHelper.IsInsideTrigger(triggerName, palletName);
-                    isInsideRetrieved = true;
+                    try
+                    {
+                        isInside = _IItHelper != null && _IItHelper.IsInsideTrigger(triggerName, palletName);
+                    }
+                    finally
+                    {
+                        isInsideRetrieved = true;
+                    }
                 }
             );
             
