@@ -18,6 +18,7 @@ public class NetControllerForRewired : CustomControllerForRewired
     private Dictionary<int, int> actionIdToButtonElementIdDict;
     
     private NetworkMessageID networkMessageId;
+    private bool subscribedToNet;
 
     private CustomController NetCustomController
     {
@@ -38,6 +39,10 @@ public class NetControllerForRewired : CustomControllerForRewired
 
     void SubscribeToNet()
     {
+        if (subscribedToNet)
+            return;
+        subscribedToNet = true;
+
         // Handlers are re-registered each time a host starts and removed when it stops.
         netService.OnHostStarted += SubscribeMessages;
         netService.OnHostStopped += UnsubscribeMessages;
@@ -100,6 +105,15 @@ public class NetControllerForRewired : CustomControllerForRewired
     public override void Dispose()
     {
         base.Dispose();
+
+        if (subscribedToNet)
+        {
+            netService.OnHostStarted -= SubscribeMessages;
+            netService.OnHostStopped -= UnsubscribeMessages;
+            if (netService.IsConnected())
+                UnsubscribeMessages();
+            subscribedToNet = false;
+        }
 
         this.currentStatus.Clear();
     }
