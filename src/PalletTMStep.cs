@@ -64,8 +64,8 @@ public class PalletTMStep : BaseTrainingManagerStep {
             var pallet = (Component)obj.GetComponentInChildren<PalletSet>();
             var palletObj = pallet.gameObject;
 
-            if (ObjectUtil.IsNotNull(palletObj)) {
-                tmSceneService.SceneTMPallets.Add(tmPallet.Name, palletObj);
+            if (ObjectUtil.IsNotNull(palletObj) && tmSceneService != null) {
+                tmSceneService.SceneTMPallets[tmPallet.Name] = palletObj;
             }
 
             smartPallet = pallet.gameObject.AddComponent<SmartPallet>();
@@ -77,6 +77,9 @@ public class PalletTMStep : BaseTrainingManagerStep {
             }
         } catch (Exception e) {
             Debug.LogError("PalletSet or Multitag component missing in gameObject: " + obj.name + " \n" + e);
+            if (smartPallet == null) {
+                return;
+            }
         }
 
         // Must run before SmartPallet.Start, which uses the injected vehicle service.
