@@ -46,6 +46,12 @@ namespace Perception
             {
                 return;
             }
+            if (_dict == null)
+            {
+                shadowManager.OutOfTunnel();
+                _col = null;
+                return;
+            }
             foreach (var kv in _dict)
             {
                 // A PI vehicle trigger matches any collider, as long as the map has an entry.
@@ -110,6 +116,10 @@ namespace Perception
         {
             // The loop breaks on the first match, so one entry toggles the tunnel distance only
             // once.
+            if (_dict == null)
+            {
+                return;
+            }
             foreach (var kv in _dict)
             {
                 if (kv.Key == c || isPIVehicle)
