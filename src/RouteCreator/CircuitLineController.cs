@@ -156,6 +156,7 @@ namespace RouteCreator
                     if (rayCastSucess == false)
                     {
                         Debug.LogError($"Raycast did not hit for point {point}");
+                        collidersToRevertState.ForEach(col => col.enabled = false);
                         // Returns before floorPoints and _floorPath are assigned, so neither holds
                         // a partial result.
                         return;
@@ -243,7 +244,12 @@ namespace RouteCreator
             } else
             {
                 _floorPath = new Vector3[iTween.getPathPoints(lineData.lineRendererPath).Length];
+                var unsetFloorPath = _floorPath;
                 setFloorPath();
+                if (_floorPath == unsetFloorPath)
+                {
+                    return;
+                }
             }
 
             // routes with only one node shouldn't set stuff up - it's cause the calculated distances will be disallowed (since it's the distance between the two nodes that is used).
@@ -434,7 +440,7 @@ namespace RouteCreator
             var routePartialPercents = _routePartialPercents;
             var nodeSequencerFound = false;
             int i = 0;
-            while (!nodeSequencerFound)
+            while (!nodeSequencerFound && i < routePartialPercents.Length - 1)
             {
                 if (pathPos <= sumOfElementsUntilSelfNodeIncluded(routePartialPercents, i)) {
                     nodeSequencerFound = true;
@@ -604,7 +610,7 @@ namespace RouteCreator
             // A point before the first cumulative percent gives (0, 1) after the final minus one.
             // Otherwise, for the interval i to i+1, the result is (i + 1, i + 2). For example,
             // with cumulative percents [0.2, 0.5, 1.0] and a point at 0.3, the result is (1, 2).
-            if (closestPointPercentage > 0 && closestPointPercentage < posVector.ElementAt(0))  // Exception: the given point lies before the first element.
+            if (closestPointPercentage > 0 && closestPointPercentage <= posVector.ElementAt(0))  // Exception: the given point lies before the first element.
             {
                 index1 = 1;
                 index2 = 2;
@@ -612,7 +618,7 @@ namespace RouteCreator
             {
                 for (int i = 0; i < posVector.Count() - 1; i++)
                 {
-                    if (posVector.ElementAt(i) < closestPointPercentage && closestPointPercentage < posVector.ElementAt(i + 1))
+                    if (posVector.ElementAt(i) < closestPointPercentage && closestPointPercentage <= posVector.ElementAt(i + 1))
                     {
                         index1 = i + 2;
                         index2 = i + 3;
