@@ -43,6 +43,8 @@ namespace RouteCreator
         public CircuitLineNodeCustomList(List<T> listArgument)
         {
             _list = listArgument;
+            _isDirty = true;
+            updateNodeCount();
         }
 
         private void updateNodeCount()
@@ -90,18 +92,22 @@ namespace RouteCreator
         public void Clear()
         {
             _list.Clear();
+            _isDirty = true;
+            updateNodeCount();
         }
 
         public void update(List<T> list)
         {
             _list = list;
             _isDirty = true;
+            updateNodeCount();
         }
 
         public void RemoveAll(Predicate<T> predicate)
         {
             _list.RemoveAll(predicate);
             _isDirty = true;
+            updateNodeCount();
         }
 
         public T Find(Predicate<T> predicate)
