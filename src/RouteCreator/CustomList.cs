@@ -22,8 +22,8 @@ namespace RouteCreator
         private bool _isDirty = false;
 
         /// <summary>
-        /// Cached value, refreshed only by Add, Remove, RemoveAt and Insert; Clear, update and
-        /// RemoveAll leave it stale.
+        /// Cached value, refreshed only on construction and by Add, Remove, RemoveAt, Insert and
+        /// Clear; update and RemoveAll leave it stale.
         /// </summary>
         public int nodeCount => _nodeCount;
 
@@ -41,12 +41,14 @@ namespace RouteCreator
         }
 
         /// <summary>
-        /// The caller's list is kept by reference, and the dirty flag starts false, so the cached
-        /// arrays stay null until a mutation marks them dirty.
+        /// The caller's list is kept by reference, and the caches are marked dirty so they are
+        /// built on first read.
         /// </summary>
         public CustomList(List<FreeRouteNode> listArgument)
         {
             _list = listArgument;
+            _isDirty = true;
+            updateNodeCount();
         }
 
         private void updateNodeCount()
@@ -106,6 +108,8 @@ namespace RouteCreator
         public void Clear()
         {
             _list.Clear();
+            _isDirty = true;
+            updateNodeCount();
         }
 
         public void update(List<FreeRouteNode> list)
