@@ -932,7 +932,7 @@ namespace RouteCreator
             int nodeIndex2 = -1;
 
             // check the first interval [0, 1)
-            if (distPercentage > 0 & distPercentage < accumulatedPercs.ElementAt(0))
+            if (distPercentage >= 0 & distPercentage < accumulatedPercs.ElementAt(0))
             {
                 nodeIndex1 = 1;
                 nodeIndex2 = 2;
