@@ -126,8 +126,8 @@ namespace RouteCreator
 			int aspaltLayermask = 1 << LayerMask.NameToLayer("P_Ground");
 			int sandLayermask 	= 1 << LayerMask.NameToLayer("P_SandTerrain");
 			int terrainLayerMask 	 = 1 << LayerMask.NameToLayer("P_GroundTerrain");
-			// The sand mask is computed but not included in this union.
-			groundLayerMask =terrainLayerMask | aspaltLayermask | terrainLayerMask;
+			// Terrain, asphalt and sand layers are all included in this union.
+			groundLayerMask =terrainLayerMask | aspaltLayermask | sandLayermask;
 			_delayedInvokeMethodList = new Queue<Tuple<Action<string, object>, object[]>>();
             // Mesh descriptor and transform are cached only after the vehicle service reports the
             // main vehicle ready; the distance code needs them.
@@ -649,7 +649,7 @@ namespace RouteCreator
                 }
             // Non-vehicle characters have a single centre point, so index 0 is always their
             // nearest point and the angle lookup is skipped.
-            if(!_isCharacterVehicleType[getRouteIndex(routeName)])
+            if(targetType == TargetType.FrEntity && !_isCharacterVehicleType[getRouteIndex(routeName)])
                     return 0;
 
             float[] angles = targetType == TargetType.uv? _userVehiclePerimenterAngles : _frcharacterPerimeterAngles[getRouteIndex(routeName)];
