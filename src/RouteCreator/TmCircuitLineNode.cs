@@ -359,10 +359,10 @@ namespace RouteCreator
                 {
                     _distanceToNextNode = Vector3.Distance(nodepos, mouseWorldPos);
 
-                    // Looks for a comma as the decimal separator. When there is none the index is
+                    // Looks for the current culture's decimal separator. When there is none the index is
                     // -1, so the length check always passes and the Substring keeps the first two
                     // characters.
-                    var decimalPointIndex = _distanceToNextNode.ToString().IndexOf(',');
+                    var decimalPointIndex = _distanceToNextNode.ToString().IndexOf(System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator, StringComparison.Ordinal);
 
                     // Values with two or fewer decimals leave the previous text in place. Example:
                     // 12,3456 becomes "12,34 m".
