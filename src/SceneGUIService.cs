@@ -40,6 +40,8 @@ public class SceneGUIService : AbstractService, ISceneGUIService
             return;
         }
         _guiService.SubscribeSceneGUI(this);
+        _startSpawnSignal.Listen(ShowBeginSpawnPopup);
+        _endSpawnSignal.Listen(HideSpawnPopup);
         IsServiceReady = true;
         if ( ObjectUtil.IsNotNull(OnServiceReady) )
         {
