@@ -68,7 +68,11 @@ public class TMSpecialComponents : MonoBehaviour
         
         col.center = boundsMatrix.MultiplyPoint3x4(bounds.center);
         
-        col.size = boundsMatrix.MultiplyVector(bounds.size);
+        var size = bounds.size;
+        col.size = new Vector3(
+            Mathf.Abs(boundsMatrix.m00) * size.x + Mathf.Abs(boundsMatrix.m01) * size.y + Mathf.Abs(boundsMatrix.m02) * size.z,
+            Mathf.Abs(boundsMatrix.m10) * size.x + Mathf.Abs(boundsMatrix.m11) * size.y + Mathf.Abs(boundsMatrix.m12) * size.z,
+            Mathf.Abs(boundsMatrix.m20) * size.x + Mathf.Abs(boundsMatrix.m21) * size.y + Mathf.Abs(boundsMatrix.m22) * size.z);
 
         objectToFitCollider.transform.SetPositionAndRotation(objectPosition, rotation);
     }
