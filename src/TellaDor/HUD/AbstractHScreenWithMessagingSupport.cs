@@ -14,14 +14,14 @@ namespace TellaDor.HUD
         public override void ShowScreen(object screenData)
         {
             // The children are collected after base.ShowScreen so that handlers created there are
-            // included. Each further call appends to the list again, so a component can receive
-            // the same message more than once.
+            // included. Further calls only add components not already in the list, so a component
+            // receives each message once.
             base.ShowScreen(screenData);
             AbstractHComponentWithMessagingSupport[] allComponents
               = transform.GetComponentsInChildren<AbstractHComponentWithMessagingSupport>();
             for (int i = 0; i < allComponents.Length; ++i)
             {
-                if (allComponents[i] != null)
+                if (allComponents[i] != null && !componentsThatCanShowMessages.Contains(allComponents[i]))
                 {
                     componentsThatCanShowMessages.Add(allComponents[i]);
                 }
