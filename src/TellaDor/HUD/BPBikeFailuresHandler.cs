@@ -226,6 +226,11 @@ namespace TellaDor.HUD
       if (keyState == (int)VehicleDynamics.IgnitionState.Off)
       {
         _isContact = false;
+        if (ObjectUtil.IsNotNull(_initialAnimation))
+        {
+          coroutineService.StopCoroutine(this, _initialAnimation);
+        }
+        _flagContact = false;
         ForceDisplayIndicators(false);
       }
     }
