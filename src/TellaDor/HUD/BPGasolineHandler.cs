@@ -77,7 +77,7 @@ namespace TellaDor.HUD
     protected override void UnsubscribeToBus()
     {
       base.UnsubscribeToBus();
-      databus.UnsubscribeOnChangeValue(DataBusKey.Breakdown, OnVehicleBreakdown);
+      databus.UnsubscribeOnWriteValue(DataBusKey.Breakdown, OnVehicleBreakdown);
       databus.UnsubscribeOnChangeValue(DataBusKey.IgnitionKey, IndicatorsAnimation);
       databus.UnsubscribeOnChangeValue(DataBusKey.EngineRunning, IsEngineRunning);
     }
