@@ -27,12 +27,14 @@ namespace TellaDor.HUD
             // exists.
             _descOdometersBike = GetComponent<HDES_BP_Odometers>();
             databus.SubscribeOnChangeValue(DataBusKey.Odometer, SetOdometer);
+            databus.SubscribeOnChangeValue(DataBusKey.DistanceTraveled, SetDistanceTraveled);
         }
 
         protected override void UnsubscribeToBus()
         {
             base.UnsubscribeToBus();
             databus.UnsubscribeOnChangeValue(DataBusKey.Odometer, SetOdometer);
+            databus.UnsubscribeOnChangeValue(DataBusKey.DistanceTraveled, SetDistanceTraveled);
         }
 
         protected override void SetInitialValues()
