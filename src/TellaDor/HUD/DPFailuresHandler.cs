@@ -99,9 +99,12 @@ namespace TellaDor.HUD
 
                 // _Caution keeps a second blink coroutine from starting while one is already
                 // running.
-                if (IsAnyFailure() && !_Caution)
+                if (IsAnyFailure())
                 {
-                    StartCoroutine("Caution");
+                    if (!_Caution)
+                    {
+                        StartCoroutine("Caution");
+                    }
                 }
                 else
                 {
@@ -176,7 +179,10 @@ namespace TellaDor.HUD
 
             if (IsAnyFailure())
             {
-                StartCoroutine("Caution");
+                if (!_Caution)
+                {
+                    StartCoroutine("Caution");
+                }
             }
             else
             {
@@ -229,7 +235,10 @@ namespace TellaDor.HUD
 
                 if (IsAnyFailure())
                 {
-                    StartCoroutine("Caution");
+                    if (!_Caution)
+                    {
+                        StartCoroutine("Caution");
+                    }
                 }
                 else
                 {
