@@ -121,12 +121,13 @@ namespace TellaDor.HUD
 
         private void ChooseBackgroundPanel()
         {
-            // Without basic backgrounds only the full ones exist, and the early return skips the
-            // first background update.
+            // Without basic backgrounds only the full ones exist, and the first background update
+            // runs before the early return.
             if (_descriptor.DayBasicBackground == null)
             {
                 _dayBackground = _descriptor.DayFullBackground;
                 _nightBackground = _descriptor.NightFullBackground;
+                SetBackground(null);
                 return;
             }
             else
