@@ -114,6 +114,7 @@ namespace TellaDor.HUD
         private void OnDestroy()
         {
             UnsubscribeToBus();
+            _driverTargetService.OnTargetChange -= DriverTargetServiceOnTargetChange;
             _needleHandler.Close();
         }
 
