@@ -85,8 +85,19 @@ namespace TellaDor.HUD
         }
 
         /// <summary>
-        /// Unsubscribes on disable while subscription happens only at initialization, so after a
-        /// re-enable the icons no longer follow changes.
+        /// Resubscribes and refreshes the icons when enabled again after initialization.
+        /// </summary>
+        void OnEnable()
+        {
+            if (weatherAndTimeDescriptor == null)
+                return;
+            environmentService.OnEnvConfiguration -= OnEnvConfiguration;
+            environmentService.OnEnvConfiguration += OnEnvConfiguration;
+            OnEnvConfiguration(environmentService.EnvironmentConfig);
+        }
+
+        /// <summary>
+        /// Unsubscribes on disable; OnEnable subscribes again after a re-enable.
         /// </summary>
         void OnDisable()
         {
