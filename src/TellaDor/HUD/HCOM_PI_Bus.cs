@@ -16,8 +16,8 @@ namespace TellaDor.HUD
 
         [Inject] IVehicleService vehicleService;
         /// <summary>
-        /// Optional injection, so this can be null, yet CheckCategoryAvailability and ShowComponent
-        /// read it without a check.
+        /// Optional injection, so this can be null; CheckCategoryAvailability then reports the
+        /// component as unavailable.
         /// </summary>
         [InjectOptional] IPIPassengersService passengersService;
 
@@ -40,7 +40,7 @@ namespace TellaDor.HUD
 
         protected override void CheckCategoryAvailability()
         {
-            Available = passengersService.BusSystemAvailable;
+            Available = passengersService != null && passengersService.BusSystemAvailable;
         }
 
         public override void ShowComponent(object screenData)
