@@ -72,9 +72,16 @@ namespace TellaDor.HUD
 
         private void HandleOnServiceReady(IService service)
         {
-            // Only unsubscribes; it does not go on to wait for the remote vehicle. In that path
-            // remoteVehicle stays null until something else sets it.
+            // Unsubscribes, then captures the remote vehicle or waits for it.
             _vehicleService.OnServiceReady -= HandleOnServiceReady;
+            if (_vehicleService.RemoteMotorVehicle != null)
+            {
+                HandleOnRemoteVehicle();
+            }
+            else
+            {
+                _vehicleService.OnRemoteVehicle += HandleOnRemoteVehicle;
+            }
         }
 
         private void HandleOnRemoteVehicle()
