@@ -14,12 +14,14 @@ namespace TellaDor.HUD
         [Inject]
         private INetworkMessageService netMessageService;
         NetworkMessageID networkMessageId;
+        bool handlerRegistered;
 
         [Inject]
         private void Init()
         {
             // The returned id is kept so OnDisable can remove this exact handler.
             networkMessageId = netMessageService.RegisterClientMessageHandler<TellaDor.Services.Network.Messages.CrossingSpawnDistanceNetMessage>(NetMessageType.PI_SPAWNDISTANCE, OnDistanceChanged);
+            handlerRegistered = true;
         }
 
         /// <summary>
@@ -83,9 +85,18 @@ namespace TellaDor.HUD
             OnClickDistanceObstacleButton(50f);
         }
 
+        void OnEnable()
+        {
+            if (!handlerRegistered && netMessageService != null)
+            {
+                Init();
+            }
+        }
+
         void OnDisable()
         {
             netMessageService.UnRegisterClientMessageHandler(networkMessageId);
+            handlerRegistered = false;
         }
     }
 }
