@@ -44,7 +44,7 @@ namespace TellaDor.HUD
 
             // Removal happens on show, not on initialize. The intensity buttons must therefore
             // still exist while InitializeComponent sets their starting state.
-            if (!_availableIntensityCategory)
+            if (!_availableIntensityCategory && _environmentDescriptor.LowIntensityButton != null)
                 RemoveIntensityCategory();
         }
 
@@ -214,6 +214,20 @@ namespace TellaDor.HUD
                 default:
                     break;
             }
+        }
+
+        /// <summary>
+        /// Renews the two subscriptions when an initialized panel is shown again after being disabled.
+        /// </summary>
+        private void OnEnable()
+        {
+            if (_environmentDescriptor == null)
+                return;
+
+            environmentService.OnEnvConfiguration -= OnEnvironmentConfigurationChange;
+            networkMessageService.onNetError -= RestoreCurrentState;
+            environmentService.OnEnvConfiguration += OnEnvironmentConfigurationChange;
+            networkMessageService.onNetError += RestoreCurrentState;
         }
 
         /// <summary>
