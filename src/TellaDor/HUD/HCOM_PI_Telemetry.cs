@@ -103,6 +103,7 @@ namespace TellaDor.HUD
             
             // No load if there are no vehicleService or already loaded or screen finished
             if (_loaded || ObjectUtil.IsNull(_vehicleService) && ObjectUtil.IsNull(_hudVehicleData) ||
+                _simulatorModes.Mode == Mode.Replay && ObjectUtil.IsNull(_hudVehicleData) ||
                 ObjectUtil.IsNull(_globaGlobalTelemetryService) || !enabled)
                 return;
 
@@ -143,6 +144,7 @@ namespace TellaDor.HUD
             hudObject.transform.SetParent(telemetryDescriptor.TelemetryCanvasGroup.transform, false);
 
             // Components & Descriptors
+            componentsToShow.Clear();
             foreach (var descriptor in hudObject.GetComponentsInChildren<AbstractHComponentDescriptor>())
             {
                 // Get Components for every descriptor
