@@ -49,8 +49,11 @@ namespace TellaDor.HUD
             }
 
             // Runs whether or not the signal was applied, so every click closes the top popup; it
-            // is outside the null check on _guiService.
-            _guiService.CloseLastPopup();
+            // only needs _guiService to be present.
+            if (_guiService != null)
+            {
+                _guiService.CloseLastPopup();
+            }
         }
 
         public override void ProcessOnSelect()
