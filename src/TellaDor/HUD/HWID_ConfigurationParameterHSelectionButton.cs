@@ -79,15 +79,17 @@ namespace TellaDor.HUD
             eventHUB.Publish(currentParameter);
 
             // If the stored value differs from the displayed one, the value published is marked
-            // "-1". This writes to the shared ConfigurationParamValue object itself.
+            // "-1" for that publish only; the shared ConfigurationParamValue object is then restored.
             if (_storeParams != null && _storeParams.GetParameter(currentParameter.key) != null) {
                 if (currentParameter.Values != null && currentParameter.Values.Length > 0) {
                     if (_storeParams.GetParameter(currentParameter.key).Equals(currentParameterValue.Value)) {
                         eventHUB.Publish(currentParameterValue);
                 }
                 else {
+                        var displayedValue = currentParameterValue.Value;
                         currentParameterValue.Value = "-1";
                         eventHUB.Publish(currentParameterValue);
+                        currentParameterValue.Value = displayedValue;
                     }
                 }
             }
@@ -158,11 +160,11 @@ namespace TellaDor.HUD
         }
 
         /// <summary>
-        /// Cycles forward with wraparound. A null Values array throws here, unlike the guarded
+        /// Cycles forward with wraparound. A null Values array returns null, like the guarded
         /// checks elsewhere.
         /// </summary>
         private ConfigurationParamValue NextTeachingPlan() {
-            if (currentParameter.Values.Length == 0) {
+            if (currentParameter.Values == null || currentParameter.Values.Length == 0) {
                 return null;
             }
 
@@ -172,7 +174,7 @@ namespace TellaDor.HUD
         }
 
         private ConfigurationParamValue PreviousTeachingPlan() {
-            if (currentParameter.Values.Length == 0) {
+            if (currentParameter.Values == null || currentParameter.Values.Length == 0) {
                 return null;
             }
 
