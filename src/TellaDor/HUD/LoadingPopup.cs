@@ -10,7 +10,7 @@ public class LoadingPopup : SimplePopup
     /// </summary>
     public override void Show(IPopupData data)
     {
-        base.Show(data, null);
+        Show(data, null);
     }
 
     /// <summary>
