@@ -228,6 +228,7 @@ namespace TellaDor.HUD
             yield return CoroutineUtils.WaitForSeconds(seconds);
             DisplayIndicators(false);
             _isInitialAnimation = false;
+            CheckBlinkers();
         }
         
         private void IsEngineRunning(DataBusObject dataBusObject)
@@ -243,6 +244,7 @@ namespace TellaDor.HUD
             {
                 DisplayIndicators(false);
             }
+            CheckBlinkers();
         }
         
         private void OnVehicleBreakdown(DataBusObject dataBusObject)
