@@ -299,7 +299,8 @@ namespace TellaDor.HUD
 		{
 			ForceDisplayIndicators(true);
 			yield return TellaDor.Services.CoroutineUtils.WaitForSeconds(seconds);
-			DisplayIndicators(false);
+			if (_keyState != -1)
+				DisplayIndicators(false);
 		}
 
 		private void SimulatedRotation(DataBusObject dataBusObject)
