@@ -270,7 +270,7 @@ public class TPVehicleTypeHandler : GenericPanelHandler
         if (_descVehicleType.TrailerBrake != null)
             SetActive(_descVehicleType.TrailerBrake, 	this.GetValue(DataBusKey.IsTrailerBrake, 	state));
         if (_descVehicleType.OpenningBox != null)
-            SetActive(_descVehicleType.OpenningBox, _isBus ? this.GetValue(DataBusKey.BreakDoor, false) : this.GetValue(DataBusKey.BreakDoor, state));
+            SetActive(_descVehicleType.OpenningBox, !_isBus && this.GetValue(DataBusKey.BreakDoor, state));
 	
 		DrawLockSubject(new DataBusObject(DataBusKey.FifthWheel, 		this.GetValue(DataBusKey.FifthWheel, 		state)));
 		DrawDoorState(new DataBusObject(DataBusKey.Doors,             	this.GetValue(DataBusKey.Doors, 			new bool[0])));
@@ -288,10 +288,10 @@ public class TPVehicleTypeHandler : GenericPanelHandler
 		
         if (_descVehicleType.TrailerBrake != null)
         {
-            SetActive(_descVehicleType.TrailerBrake, 	this.GetValue(DataBusKey.IsTrailerBrake, 	state));
+            SetActive(_descVehicleType.TrailerBrake, 	state);
         }
         if (_descVehicleType.OpenningBox != null)
-            SetActive(_descVehicleType.OpenningBox, _isBus ? this.GetValue(DataBusKey.BreakDoor, false) : this.GetValue(DataBusKey.BreakDoor, state));
+            SetActive(_descVehicleType.OpenningBox, !_isBus && state);
 
         foreach (AbstractHComponentDescriptor.VehicleGroup vg in vehicleTypes.Values)
             vg.vehicleImage.gameObject.SetActive(false);
@@ -443,7 +443,7 @@ public class TPVehicleTypeHandler : GenericPanelHandler
                 SetActive(_descVehicleType.BusFrontDoor, false);
             }
             bool active = false;
-            for (int i = 0; i < _currentVechicleGroup.vehicleDoors.Length; i++)
+            for (int i = 0; _currentVechicleGroup.vehicleDoors != null && i < _currentVechicleGroup.vehicleDoors.Length; i++)
             {
                 if (i >= state.Length)
                     SetActive(_currentVechicleGroup.vehicleDoors[i], false);
@@ -457,8 +457,9 @@ public class TPVehicleTypeHandler : GenericPanelHandler
         } else {
             SetActive(_descVehicleType.BusFrontDoor, false);
             SetActive(_descVehicleType.BusBackDoor, false);
-            foreach (UnityEngine.UI.Image door in _currentVechicleGroup.vehicleDoors)
-                SetActive(door, false);
+            if (_currentVechicleGroup.vehicleDoors != null)
+                foreach (UnityEngine.UI.Image door in _currentVechicleGroup.vehicleDoors)
+                    SetActive(door, false);
         }
     }
     #endregion
