@@ -28,6 +28,12 @@ namespace TellaDor.PlayMaker.Actions
             FingerprintService.ReadFingerPrint();
         }
 
+        public override void OnExit()
+        {
+            FingerprintService.ReadFingerprintDone -= OnFingerprintReaded;
+            base.OnExit();
+        }
+
         private void OnFingerprintReaded(bool success)
         {
             // The handler removes itself, so each read delivers one result.
