@@ -23,9 +23,15 @@ namespace TellaDor.PlayMaker.Actions
             _inputService.SubscribeButtonPressed(OnEscapePressed, EscapeInputAction);
         }
 
+        public override void OnExit()
+        {
+            _inputService.UnsubscribeButtonPressed(OnEscapePressed, EscapeInputAction);
+            base.OnExit();
+        }
+
         /// <summary>
         /// Unsubscribes on the first press so the event fires only once. Leaving the state any
-        /// other way keeps the subscription.
+        /// other way also removes the subscription.
         /// </summary>
         void OnEscapePressed(InputEventData eventData)
         {
