@@ -350,6 +350,8 @@ namespace TellaDor.Services
                 passengerCameras[i].targetTexture = passengerCamTexture;
                 passengerCameras[i].enabled = false;
             }
+
+            currentPassengerCamStatus = false;
         }
 
         public Pivot FirstPivot(PIVOT_TYPE pType)
