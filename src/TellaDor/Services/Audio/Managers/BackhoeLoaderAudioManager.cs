@@ -25,8 +25,7 @@ namespace TellaDor.Services.Audio.Managers {
         
         
         protected override void InitManager() {
-            // Controllers are set on vehicle ready, but UpdateManager uses them from Init, so they
-            // are null until then.
+            // Controllers are set on vehicle ready; UpdateManager skips frames until then.
             _vehicleService.SubscribeVehicleReady(OnServiceReady);
         }
 
@@ -38,6 +37,9 @@ namespace TellaDor.Services.Audio.Managers {
         }
 
         protected override void UpdateManager() {
+            if (_ignitionController == null) {
+                return;
+            }
             var source = _vehicleService.MainVehicle.Model3D;
             var ignitionStatus = _ignitionController.Status;
             if (ignitionStatus != IgnitionState.Off && !_ignitionController.IsBlocked) {
