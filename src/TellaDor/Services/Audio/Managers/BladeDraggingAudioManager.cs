@@ -27,6 +27,10 @@ namespace TellaDor.Services.Audio.Managers {
 		}
 
 		private void OnVehicleReady() {
+			for (int i = 0; i < bladeDraggingTriggers.Length; i++) {
+				bladeDraggingTriggers[i].onDragging -= OnBladeDraggingActivated;
+			}
+			bladesDragging = 0;
 			bladeDraggingTriggers = vehicleService.MainVehicle.GetComponentsInVehicle<BladeDraggingTrigger>();
 			vehicle = vehicleService.MainVehicle.Dynamics.VehicleRigidbody;
 			for (int i = 0; i < bladeDraggingTriggers.Length; i++) {
