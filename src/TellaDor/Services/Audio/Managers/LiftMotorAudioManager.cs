@@ -88,10 +88,10 @@ namespace TellaDor.Services.Audio.Managers {
                     }
                 }
 
-                // Handles are dropped without stopping, so the next start can play the start
-                // sounds again.
+                // The start handle is dropped without stopping and the running loop is stopped,
+                // so the next start can play the start sounds again.
                 IgnitionIn = null;
-                IgnitionOn = null;
+                StopEvent(ref IgnitionOn);
                 StopEvent(ref Backwards);
             }
 
