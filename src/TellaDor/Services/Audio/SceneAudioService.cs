@@ -92,9 +92,13 @@ namespace TellaDor.Services.Audio {
         }
     
         private void LoadManagers() {
-            // Managers that already registered from Start are added again here, since AddRange
-            // skips the Contains check, so they may be initialized twice.
-            managers.AddRange(FindObjectsOfType<BaseAudioManager>());
+            // Managers that already registered from Start are skipped here, so each one is
+            // added and initialized once.
+            foreach (BaseAudioManager manager in FindObjectsOfType<BaseAudioManager>()) {
+                if (!managers.Contains(manager)) {
+                    managers.Add(manager);
+                }
+            }
         }
 
         private void InitManagers() {
