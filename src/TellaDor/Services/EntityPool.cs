@@ -63,12 +63,14 @@ namespace TellaDor.Services
 				return;
             }
 
-			if(!onLoadCallbacks.ContainsKey(name))
+			bool isLoading = onLoadCallbacks.ContainsKey(name);
+			if(!isLoading)
 				onLoadCallbacks.Add(name, new List<Action<GameObject>>());
 
 			onLoadCallbacks[name].Add(onLoad);
 
-			entityFactory.LoadAsset(name, OnObjectLoadedInFactory);
+			if(!isLoading)
+				entityFactory.LoadAsset(name, OnObjectLoadedInFactory);
             
 		}
 
@@ -84,10 +86,12 @@ namespace TellaDor.Services
 
 		private void OnObjectLoadedInFactory(GameObject obj)
 		{
-			gameObjectPool.Add(obj.name, obj);
-            for(int i = 0; i < onLoadCallbacks[obj.name].Count; i++)
+			gameObjectPool.Add(obj.name, entityFactory.CreateInstance(obj));
+            var callbacks = onLoadCallbacks[obj.name];
+            onLoadCallbacks.Remove(obj.name);
+            for(int i = 0; i < callbacks.Count; i++)
             {
-                onLoadCallbacks[obj.name][i].Invoke(GetObject(obj.name));
+                callbacks[i].Invoke(GetObject(obj.name));
             }
 		}
 
