@@ -34,9 +34,11 @@ namespace UnityEngine.Networking
         public bool localPlayerAuthority;
         public bool isServer => NetworkServer.active;
         public bool isClient => NetworkClient.active;
+        public NetworkConnection clientAuthorityOwner { get; private set; }
 
         public bool AssignClientAuthority(NetworkConnection conn)
         {
+            clientAuthorityOwner = conn;
             return true;
         }
     }
@@ -58,6 +60,8 @@ namespace UnityEngine.Networking
             ClientScene.objects.Remove(go.GetComponent<NetworkIdentity>().netId.Value);
             Object.Destroy(go);
         }
+
+        public static GameObject FindLocalObject(NetworkInstanceId netId) => ClientScene.FindLocalObject(netId);
     }
 
     public static partial class ClientScene

@@ -254,9 +254,13 @@ namespace TellaDor.Services
                 return;
 
             NetworkIdentity identity = goToDestroy.GetComponent<NetworkIdentity>();
-            if (identity != null)
+            if (identity != null && _netService.IsConnected())
             {
                 _netMessageService.ClientSendMessageToServer(NetMessageType.DESTROY_REQUEST, new DestroyRequestNetMessage(identity));
+            }
+            else
+            {
+                Release(goToDestroy);
             }
         }
 
@@ -277,10 +281,12 @@ namespace TellaDor.Services
             var msg = netmsg.ReadMessage<DestroyRequestNetMessage>();
             if (ObjectUtil.IsNotNull(msg.identity))
             {
-                GameObject go = ClientScene.FindLocalObject(msg.identity.netId);
+                GameObject go = NetworkServer.FindLocalObject(msg.identity.netId);
                 if (ObjectUtil.IsNotNull(go))
                 {
-                    NetworkServer.Destroy(go);
+                    NetworkConnection owner = go.GetComponent<NetworkIdentity>().clientAuthorityOwner;
+                    if (owner == null || owner == netmsg.conn)
+                        NetworkServer.Destroy(go);
                 }
             }
         }
