@@ -70,8 +70,8 @@ namespace TellaDor.Services.Infraction
                     _countDictionary.Add(tagInfraction.InfractionId, 0);
             }
 
-            // Direct cast throws if the rigidbody component is another IVehicleRigidbody type.
-            _algoryxVehicleRigidBody = (AlgoryxVehicleRigidbody) _vehicleService.MainVehicle.Dynamics.GetInteriorComponent<IVehicleRigidbody>();
+            // Null if the rigidbody component is another IVehicleRigidbody type.
+            _algoryxVehicleRigidBody = _vehicleService.MainVehicle.Dynamics.GetInteriorComponent<IVehicleRigidbody>() as AlgoryxVehicleRigidbody;
             if (_algoryxVehicleRigidBody != null)
             {
                 _algoryxVehicleRigidBody.OnAlgoryxCollision += OnAlgoryxCollisionDetected;
@@ -125,8 +125,8 @@ namespace TellaDor.Services.Infraction
 
         void Update()
         {
-            // Throws each frame if no Algoryx rigidbody was found, since the filter stays null.
-            flankedCollisionSignalEdge.Update(_isInfringing);
+            // Skipped if no Algoryx rigidbody was found, since the filter stays null.
+            flankedCollisionSignalEdge?.Update(_isInfringing);
         }
 
         void OnEnable()
@@ -153,7 +153,7 @@ namespace TellaDor.Services.Infraction
         {
             _countDictionary.Clear();
             _countDictionary = null;
-            if (_initialized)
+            if (_initialized && _algoryxVehicleRigidBody != null)
             {
                 _algoryxVehicleRigidBody.OnAlgoryxCollision -= OnAlgoryxCollisionDetected;
             }
