@@ -166,7 +166,8 @@ namespace TellaDor.Services.Infraction
 
         void Update()
         {
-            flankedCollisionSignalEdge.Update(_isInfringing);
+            if (flankedCollisionSignalEdge != null)
+                flankedCollisionSignalEdge.Update(_isInfringing);
         }
 
         void OnEnable()
