@@ -188,8 +188,10 @@ namespace TellaDor.Services.Infraction
         IEnumerator SpawnOnCollisionWithTrain(GameObject go, float time)
         {
             yield return new WaitForSeconds(time);
+            Rigidbody trainRigidbody = go.GetComponentInParent<Rigidbody>();
+            if (trainRigidbody == null) yield break;
             vehicleSpawnerService.RequestSpawn();
-            go.GetComponentInParent<Rigidbody>().gameObject.SetActive(false);
+            trainRigidbody.gameObject.SetActive(false);
         }
 
         IEnumerator SetInfractionToFalse()
@@ -210,7 +212,7 @@ namespace TellaDor.Services.Infraction
         void Update()
         {
             // The edge filter turns the short _isInfringing pulse into at most one event.
-            flankedCollisionSignalEdge.Update(_isInfringing);
+            flankedCollisionSignalEdge?.Update(_isInfringing);
         }
 
         void OnEnable()
