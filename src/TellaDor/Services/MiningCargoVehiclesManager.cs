@@ -84,8 +84,9 @@ namespace TellaDor.Services
                 _vehiclePool.Remove(_unloadcargo);
                 Debug.Log("MiningCargoVehiclesManager: dumper " + _unloadcargo.name + " called on lane " + laneindex + ", " + _vehiclePool.Count + " left in the pool");
 
-                // Subscribed per spawn and removed when the dead end is reached, so a reused
-                // dumper never gets a second handler.
+                // Subscribed per spawn, after removing a handler left by DisableDumper, and removed
+                // when the dead end is reached, so a reused dumper never gets a second handler.
+                _unloadcargo.DeadEndLaneReached -= CarAiOnDeadEndLaneReached;
                 _unloadcargo.DeadEndLaneReached += CarAiOnDeadEndLaneReached;
 
                 return _unloadcargo;
