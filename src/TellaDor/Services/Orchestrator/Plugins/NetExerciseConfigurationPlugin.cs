@@ -53,7 +53,7 @@ namespace TellaDor.Services.Orchestrator.Plugins
             {
                 ExerciseConfiguration.ExerciseTemplate = globalConfiguration.ExerciseTemplatesDB[exerciseConfiguration.ExerciseTemplate.Id];
             }
-            else
+            else if (exerciseConfiguration != null)
             {
                 exerciseConfiguration.ExerciseTemplate = globalConfiguration.ExerciseTemplatesDB.First().Value;
             }
