@@ -77,7 +77,7 @@ namespace TellaDor.Services.Orchestrator.Plugins
         }
 
         /// <summary>
-        /// With an empty queue nothing is loaded and Initialized is never raised.
+        /// With an empty queue nothing is loaded and completion is reported at once.
         /// </summary>
         private void LoadScene()
         {
@@ -90,6 +90,8 @@ namespace TellaDor.Services.Orchestrator.Plugins
                 this.PrintProgress(this.sceneToLoad);
                 this._globalSceneryService.LoadSceneAdditive(this.sceneToLoad);
             }
+            else
+                this.FinishLoad();
         }
 
         private void OnSceneLoaded(string scenery)
