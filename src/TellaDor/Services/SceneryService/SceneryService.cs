@@ -54,6 +54,7 @@ namespace TellaDor.Services.SceneryService
         internal void InitializeInScene()
         {
             _configurationSettings = new ConfigurationSettings();
+            _dictionary = new Dictionary<Type, ISettings>();
             GetScenaryLocalization();
             FillScenerySettings();
             Write(_configurationSettings);
@@ -247,24 +248,28 @@ namespace TellaDor.Services.SceneryService
             if(setting)
             {
                 _configurationSettings.SetSetting(setting);
+                _dictionary[typeof(T)] = setting;
                 return;
             }
             setting = _scenesDataSetting.GetSetting<T>(Default, _localization);
             if (setting)
             {
                 _configurationSettings.SetSetting(setting);
+                _dictionary[typeof(T)] = setting;
                 return;
             }
             setting = _scenesDataSetting.GetSetting<T>(_scenery, Default);
             if (setting)
             {
                 _configurationSettings.SetSetting(setting);
+                _dictionary[typeof(T)] = setting;
                 return;
             }
             setting = _scenesDataSetting.GetSetting<T>(Default, Default);
             if (setting)
             {
                 _configurationSettings.SetSetting(setting);
+                _dictionary[typeof(T)] = setting;
             }
         }
     }
