@@ -690,9 +690,10 @@ namespace TellaDor.Services
             }
 
             trains.Clear();
-            // Used crossings are only forgotten once all of them have had a train. Later calls
+            // Used crossings are only forgotten once every train lane has had a train. Later calls
             // therefore move on to crossings not yet used.
-            if (lanesWithTrains.Count == _levelCrossings.Length)
+            if (lanesWithTrains.Count ==
+                _levelCrossings.Where(c => c.lane != -1).Select(c => c.lane).Distinct().Count())
             {
                 lanesWithTrains.Clear();
             }
@@ -819,14 +820,14 @@ namespace TellaDor.Services
                 var vehicleBase2 =
                     _vehicleService.Trailers[i]
                         .GetComponentInVehicle<VehiclePhysics.VPVehicleController>();
-                var _ = vehicleBase2.transform.rotation;
+                var originalRot2 = vehicleBase2.transform.rotation;
                 vehicleBase2.transform.rotation = Quaternion.identity;
 
                 encapsulateColliderUtility2.AddChildBoundsCollider(
                     vehicleBase2.gameObject,
                     true);
 
-                vehicleBase2.transform.rotation = originalRot;
+                vehicleBase2.transform.rotation = originalRot2;
                 encapsulateColliderUtility2.gameObject.transform.rotation =
                     vehicleBase2.transform.rotation;
             }
@@ -1123,6 +1124,10 @@ namespace TellaDor.Services
                         return;
                     }
                 }
+                else
+                {
+                    return;
+                }
             }
 
             // If the loop never ran (distance ≤ 0), forwardDir is zero and LookRotation gets a
@@ -1134,7 +1139,7 @@ namespace TellaDor.Services
         /// <summary>
         /// Like the simpler overload, but also returns lane and point indices. It rejects spots on
         /// lanes shorter than _spawnDistanceMargin and points already reserved by a car. On
-        /// failure, position and rotation stay null while the indices are left at 0.
+        /// failure, position, rotation and the indices stay null.
         /// </summary>
         private void GetPositionAndRotationInFrontOf(float distance, out Vector3? position,
             out Quaternion? rotation,
@@ -1144,8 +1149,8 @@ namespace TellaDor.Services
             int point = _playerFinder.pointFound;
             position = null;
             rotation = null;
-            laneindex = 0;
-            pointindex = 0;
+            laneindex = null;
+            pointindex = null;
             // Guards against a player point index beyond the lane, which can happen while lane
             // data is being refreshed.
             if (point >= _tsMainManager.lanes[lane].points.Length)
@@ -1407,10 +1412,11 @@ namespace TellaDor.Services
                     ExerciseParamValue exerciseScenarySelected =
                         _configuration.OriginalSimParametersDB.GetParamByID(
                             "SCENARIO").Values.First(x => x.Value.Equals(scenary));
-                    // The initial amount is scaled by the exercise intensity. Amount 40 at
+                    // The total amount is scaled by the exercise intensity. A total of 40 at
                     // intensity 0.5 gives 20. A scenario whose HasTraffic is not "1" gets 0 cars.
                     TrafficSpawner.Amount = exerciseScenarySelected.HasTraffic.Equals("1")
-                        ? Mathf.RoundToInt(TrafficSpawner.Amount * TrafficIntensity)
+                        ? Mathf.RoundToInt(
+                            TrafficSpawner.totalAmountOfCars * Mathf.Clamp(TrafficIntensity, 0, 1))
                         : 0;
                 }
             }
@@ -2240,6 +2246,13 @@ namespace TellaDor.Services
 
         private void OnVehicleOvertakingSpawn(GameObject go)
         {
+            if (entitiesPool == null)
+            {
+                entitiesPool = new GameObject("EntitiesPool");
+                entitiesPool.transform.position = new Vector3(5000f, 5000f, 5000f);
+                entitiesPool.SetActive(false);
+            }
+
             TransformUtils.AddChildAndResetItsLocalPositionAndRotation(
                 entitiesPool.transform,
                 go.transform);
@@ -2515,7 +2528,8 @@ namespace TellaDor.Services
         /// </summary>
         private void GetPositionAndRotationJam()
         {
-            if (_tsMainManager.lanes[_laneindex.Value].points.Length ==
+            if (_laneindex == null || _pointindex == null ||
+                _tsMainManager.lanes[_laneindex.Value].points.Length ==
                 _pointindex + 1)
                 return;
 
