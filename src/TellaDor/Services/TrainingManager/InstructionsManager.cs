@@ -63,10 +63,10 @@ namespace TellaDor.Services.TrainingManager
 
         public void Update()
         {
-            if (vehicleTransform.Transform != null)
+            if (vehicleTransform.Transform != null && nextIntersectionIndex < route.Count)
             {
-                // When no turn is left, the index stays on the last point, and that point's
-                // message repeats every frame while the vehicle is within range.
+                // When no turn is left, the index moves to the last point, and that point's
+                // message is spoken once when the vehicle comes within range.
                 RoutePoint point = route[nextIntersectionIndex];
 
                 if (Vector3.Distance(vehicleTransform.Position, point.position) < INTERSECTION_DISTANCE)
@@ -90,8 +90,8 @@ namespace TellaDor.Services.TrainingManager
                 }
             }
 
-            // If not found, last route point
-            nextIntersectionIndex = route.Count - 1;
+            // If not found, last route point; once that has been announced, nothing is left
+            nextIntersectionIndex = nextIntersectionIndex < route.Count - 1 ? route.Count - 1 : route.Count;
         }
 
         private void Speak(RoutePoint.Direction direction)
