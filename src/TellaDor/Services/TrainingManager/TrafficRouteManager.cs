@@ -62,6 +62,9 @@ namespace TellaDor.Services.TrainingManager
 
             private List<TrafficRouteFollower> playingVehicles;
 
+            // Advanced on every stop so spawn loops and spawns started earlier end.
+            private int playGeneration;
+
             public string RouteName { get { return route.info.name; } }
 
             public Spawner(Route route, ITrafficService trafficService, ICoroutineService coroutineService)
@@ -76,20 +79,20 @@ namespace TellaDor.Services.TrainingManager
 
             public void Play()
             {
-                StartCoroutine(_Play());
+                StartCoroutine(_Play(playGeneration));
             }
 
-            private IEnumerator<float> _Play()
+            private IEnumerator<float> _Play(int generation)
             {
                 // An amount of zero spawns a single vehicle; any other value spawns one, waits the
-                // route frequency in seconds, and repeats until the coroutine is stopped.
+                // route frequency in seconds, and repeats until the route is stopped.
                 if(route.info.amount == 0) // Circuito
                 {
                     StartCoroutine(_CreateAVehicleAndPlay());
                 }
                 else
                 {
-                    while(true)
+                    while(generation == playGeneration)
                     {
                         yield return WaitUntilDone(_CreateAVehicleAndPlay());
                         yield return CoroutineUtils.WaitForSeconds(route.info.frecuency);
@@ -108,8 +111,15 @@ namespace TellaDor.Services.TrainingManager
             /// </summary>
             private IEnumerator<float> _CreateAVehicleAndPlay()
             {
+                int generation = playGeneration;
                 var coroutineResult = new CoroutineResult<TSTrafficAI>();
                 yield return WaitUntilDone(_Create(coroutineResult));
+
+                if(playingVehicles == null || generation != playGeneration)
+                {
+                    trafficService.ReleaseTrafficEntity(coroutineResult.result);
+                    yield break;
+                }
 
                 TrafficRouteFollower follower = coroutineResult.result.gameObject.AddComponent<TrafficRouteFollower>();
                 // Subscribed before Play so a completion raised during Play is not missed.
@@ -207,6 +217,8 @@ namespace TellaDor.Services.TrainingManager
 
             public void StopAndRemoveAllVehicles()
             {
+                playGeneration++;
+
                 // Iterates over a copy because StopAndRemove removes items from the list.
                 foreach(TrafficRouteFollower follower in playingVehicles.ToArray())
                 {
