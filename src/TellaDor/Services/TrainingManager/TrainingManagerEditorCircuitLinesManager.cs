@@ -115,10 +115,9 @@ namespace TellaDor.Services.TrainingManager
             var walls = 1 << LayerMask.NameToLayer(TellaDorPhysicsConstants.ePhysicsMaterialLayers.P_Ground.ToString());
             var wallsTerrainSolver = 1 << LayerMask.NameToLayer(TellaDorPhysicsConstants.ePhysicsMaterialLayers.P_SandTerrain.ToString());
             var groundTerrainSolver = 1 << LayerMask.NameToLayer(TellaDorPhysicsConstants.ePhysicsMaterialLayers.P_GroundTerrain.ToString());
-            // Example: with ground on layer 8 the mask is 1 << 8 = 256. The result only covers
-            // ground and ground terrain, because the sand terrain mask is computed but never ORed
-            // in.
-            groundLayerMask = walls | walls | groundTerrainSolver;
+            // Example: with ground on layer 8 the mask is 1 << 8 = 256. The result covers ground,
+            // sand terrain and ground terrain.
+            groundLayerMask = walls | wallsTerrainSolver | groundTerrainSolver;
             for (int i = 0; i < _lines.Count; i++)
             {
                 // Injection has to come before Initialize, since each line's Initialize may use
@@ -200,8 +199,8 @@ namespace TellaDor.Services.TrainingManager
         }
 
         /// <summary>
-        /// Only acts when exactly one route is already under edit; with none, the requested line is
-        /// not switched on.
+        /// Only acts when at most one route is already under edit; the requested line is set to
+        /// the given status.
         /// </summary>
         public void setRouteEditMode(CircuitLineController line, bool status)
         {
@@ -210,13 +209,14 @@ namespace TellaDor.Services.TrainingManager
             {
                 Debug.LogError("Only one route can be edited at a time");
             }
-            else if (routesUnderEdition == 1)
+            else
             {
-                if (_lines.Find(found => found.editionStatus) != line)
+                var current = _lines.Find(found => found.editionStatus);
+                if (status && current != null && current != line)
                 {
-                    _lines.Find(route => route.editionStatus).editionStatus = false;
+                    current.editionStatus = false;
                 }
-                line.editionStatus = true;
+                line.editionStatus = status;
             }
 
         }
