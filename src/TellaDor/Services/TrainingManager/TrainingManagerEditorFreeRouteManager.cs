@@ -270,8 +270,8 @@ namespace TellaDor.Services.TrainingManager
 
         public void setRouteEditMode(FreeRouteController freeRoute, bool status)
         {
-            // Enforces at most one route in edit mode. With none currently editable nothing
-            // changes, so this call cannot start editing from a clean state.
+            // Enforces at most one route in edit mode. With none currently editable the given
+            // status is applied directly.
             int nEditableRoutes = _freeRoutes.Count(route => route.editionStatus == true);
             if (nEditableRoutes > 1)
             {
@@ -281,11 +281,15 @@ namespace TellaDor.Services.TrainingManager
             else if (nEditableRoutes == 1)
             {
                 // Another route being edited loses edit mode before this one gains it.
-                if (_freeRoutes.Find(route => route.editionStatus == true) != freeRoute)
+                if (status && _freeRoutes.Find(route => route.editionStatus == true) != freeRoute)
                 {
                     _freeRoutes.Find(route => route.editionStatus == true).editionStatus = false;
                 }
-                freeRoute.editionStatus = true;
+                freeRoute.editionStatus = status;
+            }
+            else
+            {
+                freeRoute.editionStatus = status;
             }
         }
 
