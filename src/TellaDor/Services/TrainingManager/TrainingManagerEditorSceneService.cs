@@ -193,9 +193,8 @@ namespace TellaDor.Services.TrainingManager
 
         private void HideLoadingScreen()
         {
-            // This unsubscribes HideLoadingScreen, but the method that was subscribed is
-            // OnloadCompleteMethods.
-            _orchestrator.OnLoadComplete -= HideLoadingScreen;
+            // Unsubscribes the load-complete handler, so it runs for the first load only.
+            _orchestrator.OnLoadComplete -= OnloadCompleteMethods;
             _guiService.HideAllScreens();
         }
 
