@@ -91,7 +91,10 @@ namespace TellaDor.Services.TrainingManager
 
         private void LoadLocutions(string path)
         {
-            var xmlText = LoadLocutionsFromFile(CalculateLocutionsFilePath(path));
+            var locutionsFilePath = CalculateLocutionsFilePath(path);
+            if (string.IsNullOrEmpty(locutionsFilePath))
+                return;
+            var xmlText = LoadLocutionsFromFile(locutionsFilePath);
             localizationService.AddText(xmlText.GetLocutionsDictionary());
         }
 
