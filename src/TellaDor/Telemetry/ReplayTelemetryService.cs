@@ -82,6 +82,8 @@ namespace TellaDor.Telemetry
                     ReadTelemetryFile ();
                 } catch (Exception e) {
                     Debug.LogError (string.Format ("File [{0}] not found after decompress operation\n {1}", filePath, e.Message));
+                    hasTelemetryFile = false;
+                    timeLine.Clear ();
                 }
             }
             // Becomes ready even when there is no file or it cannot be read; ExistsTelemetryInfo
