@@ -145,7 +145,8 @@ public class TrafficParticleEmmiter : MonoBehaviour, IInitializeInScene, IFinali
         else
         {
             _emissionAuthorized = false;
-            _emitter.enabled = false;
+            if (ObjectUtil.IsNotNull(_dustCloud))
+                _emitter.enabled = false;
         }
     }
     #endregion
