@@ -136,13 +136,13 @@ namespace TrainingManager
             if (!string.IsNullOrEmpty(lineWidthInputField.text))
             {
                 string textValue = lineWidthInputField.text;
-                // The point is turned into a comma before float.Parse, so parsing depends on the
-                // current culture's decimal separator.
-                if (textValue.Contains("."))
+                // The comma is turned into a point before float.Parse, which uses the invariant
+                // culture so parsing does not depend on the current culture's decimal separator.
+                if (textValue.Contains(","))
                 {
-                    textValue = lineWidthInputField.text.Replace('.',',');
+                    textValue = lineWidthInputField.text.Replace(',','.');
                 }
-                SetLineWidth(float.Parse(textValue));
+                SetLineWidth(float.Parse(textValue, System.Globalization.CultureInfo.InvariantCulture));
             }
         }
 
