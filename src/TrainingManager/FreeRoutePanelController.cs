@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using RouteCreator;
 using RouteCreator.FreeRoutes;
@@ -175,11 +176,11 @@ namespace TrainingManager
         {
             if (!string.IsNullOrEmpty(forcedSpeedInputField.text))
             {
-                // The dot is swapped for a comma before float.Parse, so the entered value is read
-                // with a comma as the decimal separator. A culture that uses the dot would read
-                // "12,5" differently, and text that still fails to parse throws here.
-                string value = forcedSpeedInputField.text.Replace('.', ',');
-                SetForcedSpeed(float.Parse(value));
+                // The comma is swapped for a dot before float.Parse, so the entered value is read
+                // with a dot as the decimal separator in any culture. Text that still fails to
+                // parse throws here.
+                string value = forcedSpeedInputField.text.Replace(',', '.');
+                SetForcedSpeed(float.Parse(value, CultureInfo.InvariantCulture));
             }
         }
 
@@ -194,8 +195,8 @@ namespace TrainingManager
         {
             if (!string.IsNullOrEmpty(initialSpeedInputField.text))
             {
-                string value = initialSpeedInputField.text.Replace('.', ',');
-                SetInitialSpeed(float.Parse(value));
+                string value = initialSpeedInputField.text.Replace(',', '.');
+                SetInitialSpeed(float.Parse(value, CultureInfo.InvariantCulture));
             }
         }
 
@@ -208,8 +209,8 @@ namespace TrainingManager
         {
             if (!string.IsNullOrEmpty(maxSpeedInputField.text))
             {
-                string value = maxSpeedInputField.text.Replace('.', ',');
-                SetMaxSpeed(float.Parse(value));
+                string value = maxSpeedInputField.text.Replace(',', '.');
+                SetMaxSpeed(float.Parse(value, CultureInfo.InvariantCulture));
             }
         }
 
@@ -222,8 +223,8 @@ namespace TrainingManager
         {
             if (!string.IsNullOrEmpty(accelerationInputField.text))
             {
-                string value = accelerationInputField.text.Replace('.', ',');
-                SetAcceleration(float.Parse(value));
+                string value = accelerationInputField.text.Replace(',', '.');
+                SetAcceleration(float.Parse(value, CultureInfo.InvariantCulture));
             }
         }
 
