@@ -286,10 +286,14 @@ namespace TrainingManager {
         /// </summary>
         public void StoreGoal()
         {
+            // GoalCount must hold an integer; otherwise nothing is stored.
+            int count;
+            if (!int.TryParse(GoalCount.text, out count))
+            {
+                return;
+            }
             _tmGlobalService.AddOrModifyExerciseLocution(GoalAlias.text, GoalText.text, true);
-            // Convert.ToInt32 throws on non-numeric text and returns 0 for null, so GoalCount must
-            // hold an integer.
-            _tmGlobalService.TMGoalsManager.AddOrModify(GoalAlias.text, Convert.ToInt32(GoalCount.text) );
+            _tmGlobalService.TMGoalsManager.AddOrModify(GoalAlias.text, count );
             _goalsController.Refresh();
         }
     }
