@@ -123,6 +123,11 @@ namespace TrainingManager
         //Aceptar goal desde el dialog
         public void AcceptGoal()
         {
+            if (_currentSourceGoal == null)
+            {
+                _dialogManager.CloseGoalsDialog();
+                return;
+            }
             //Comprobar si ya existía el goal en la lista cada una de las veces que se crea
             if (TableTmExerciseGoals.DataSource.Any(f => f.Alias != null && f.Alias == _currentSourceGoal.Alias))
             {
