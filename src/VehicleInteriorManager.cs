@@ -30,6 +30,7 @@ public class VehicleInteriorManager : IVehicleInteriorManager, IInitializable, I
    private List<Transform> vehicleInterior;
 
    private bool _hasInterior = true;
+   private bool _presetsLoaded;
 
    [Inject]
    public void Initialize()
@@ -87,6 +88,7 @@ public class VehicleInteriorManager : IVehicleInteriorManager, IInitializable, I
    private void OnBundleLoaded(Object[] objects)
    {
       LoadPresets(objects);
+      _presetsLoaded = true;
       TryToFinishInitialization();
    }
 
@@ -98,6 +100,7 @@ public class VehicleInteriorManager : IVehicleInteriorManager, IInitializable, I
       {
          // Starts from the driving view before any camera pivot event arrives.
          SetInterior(TCameraState.DRIVING);
+         cameraService.OnCameraPivotChanged -= HandleOnCameraPivotChanged;
          cameraService.OnCameraPivotChanged += HandleOnCameraPivotChanged;
       }
    }
@@ -148,8 +151,8 @@ public class VehicleInteriorManager : IVehicleInteriorManager, IInitializable, I
       VehicleInteriorPreset preset = presets.FirstOrDefault(p =>
                                                                p.cameraState == camState &&
                                                                p.id == vehicleService.MainVehicle.Id);
-      // No preset for this vehicle and view leaves the items where they are.
-      if (ObjectUtil.IsNull(preset))
+      // No preset for this vehicle and view, or no interior items, leaves the items where they are.
+      if (ObjectUtil.IsNull(preset) || ObjectUtil.IsNull(vehicleInterior))
       {
          return;
       }
@@ -171,8 +174,9 @@ public class VehicleInteriorManager : IVehicleInteriorManager, IInitializable, I
 
    private bool IsReady()
    {
-      // presets is created at field initialisation, so readiness mostly waits on vehicleInterior
-      // being set.
-      return !_hasInterior || (ObjectUtil.IsNotNull(vehicleInterior) && ObjectUtil.IsNotNull(presets));
+      // Readiness waits on the preset bundle having loaded and, for vehicles with an interior, on
+      // vehicleInterior being set.
+      return _presetsLoaded && ObjectUtil.IsNotNull(presets) &&
+             (!_hasInterior || ObjectUtil.IsNotNull(vehicleInterior));
    }
 }
