@@ -1,9 +1,30 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Xml.Serialization;
 
 public class XMLUtils
 {
+    private static readonly Dictionary<string, XmlSerializer> serializerCache = new Dictionary<string, XmlSerializer>();
+
+    private static XmlSerializer GetSerializer(Type type, Type[] extraTypes)
+    {
+        var key = type.AssemblyQualifiedName;
+        if (extraTypes != null)
+            foreach (var t in extraTypes)
+                key += "|" + (t == null ? "" : t.AssemblyQualifiedName);
+        lock (serializerCache)
+        {
+            XmlSerializer serializer;
+            if (!serializerCache.TryGetValue(key, out serializer))
+            {
+                serializer = new XmlSerializer(type, extraTypes);
+                serializerCache[key] = serializer;
+            }
+            return serializer;
+        }
+    }
+
     public static T ParseMessage<T>(string message) where T : class
     {
         // If deserialization throws, the reader is not closed because Close is not in a finally
@@ -47,7 +68,7 @@ public class XMLUtils
     public static string ConvertToString<T>(T message, Type[] extraTypes) where T : class
     {
         var stringWriter = new StringWriter();
-        var serializer = new XmlSerializer(typeof(T), extraTypes);
+        var serializer = GetSerializer(typeof(T), extraTypes);
         serializer.Serialize(stringWriter, message);
         string stringOfData = stringWriter.ToString();
         // dispose
