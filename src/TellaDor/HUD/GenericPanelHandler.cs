@@ -236,7 +236,10 @@ namespace TellaDor.HUD
         {
             ForceDisplayIndicators(true);
             yield return CoroutineUtils.WaitForSeconds(seconds);
-            DisplayIndicators(false);
+            if (icc != -1)
+            {
+                DisplayIndicators(false);
+            }
         }
 
         protected virtual void ForceDisplayIndicators(bool state)

@@ -204,7 +204,10 @@ namespace TellaDor.HUD
         {
             ForceDisplayIndicators(true);
             yield return CoroutineUtils.WaitForSeconds(seconds);
-            DisplayIndicators(false);
+            if (_keyState != -1)
+            {
+                DisplayIndicators(false);
+            }
         }
 
         private void IsEngineRunning(DataBusObject dataBusObject)

@@ -218,15 +218,18 @@ namespace TellaDor.HUD
         }
 
         /// <summary>
-        /// Lights all indicators for the given time, then restores them from the bus; the flag
-        /// blocks blinker handling for the duration.
+        /// Lights all indicators for the given time, then restores them from the bus unless the key
+        /// is back at -1; the flag blocks blinker handling for the duration.
         /// </summary>
         private IEnumerator<float> InitialAnimation(float seconds)
         {
             _isInitialAnimation = true;
             ForceDisplayIndicators(true);
             yield return CoroutineUtils.WaitForSeconds(seconds);
-            DisplayIndicators(false);
+            if (_keyState != -1)
+            {
+                DisplayIndicators(false);
+            }
             _isInitialAnimation = false;
             CheckBlinkers();
         }

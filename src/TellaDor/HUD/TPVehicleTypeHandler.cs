@@ -236,13 +236,15 @@ public class TPVehicleTypeHandler : GenericPanelHandler
     
 
     /// <summary>
-    /// Shows all indicators, waits, then returns to the real bus-driven state.
+    /// Shows all indicators, waits, then returns to the real bus-driven state unless the key is
+    /// back at -1.
     /// </summary>
     IEnumerator<float> InitialAnimation(float seconds)
     {
         ForceDisplayIndicators(true);
         yield return CoroutineUtils.WaitForSeconds(seconds);
-        DisplayIndicators(false);
+        if (_keyState != -1)
+            DisplayIndicators(false);
     }
 
 	void IsEngineRunning(DataBusObject dataBusObject)
