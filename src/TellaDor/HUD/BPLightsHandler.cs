@@ -118,6 +118,10 @@ namespace TellaDor.HUD
       if (keyState == -1)
       {
         _isContact = false;
+        if (ObjectUtil.IsNotNull(_initialAnimation))
+        {
+          coroutineService.StopCoroutine(this, _initialAnimation);
+        }
         ForceDisplayIndicators(false);
       }
     }
