@@ -59,5 +59,10 @@ namespace TellaDor.HUD
                 handler.SetObjetive(targetType, value.MinValue, value.MaxValue);
             }
         }
+
+        private void OnDestroy()
+        {
+            _driverTargetService.OnTargetChange -= DriverTargetServiceOnTargetChange;
+        }
     }
 }
