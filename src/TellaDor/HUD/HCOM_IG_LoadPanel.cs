@@ -294,8 +294,18 @@ namespace TellaDor.HUD
 		}
 
 		/// <summary>
-		/// Subscriptions are made only in InitializeComponent, so a panel that is disabled and
-		/// re-enabled no longer receives updates.
+		/// Subscribes again when an initialized panel is enabled after being disabled.
+		/// </summary>
+		private void OnEnable()
+		{
+			if (_descLoadPanel == null)
+				return;
+			UnsubscribeToBus();
+			SubscribeToBus();
+		}
+
+		/// <summary>
+		/// Unsubscribes on disable; OnEnable subscribes again after a re-enable.
 		/// </summary>
 		private void OnDisable()
 		{

@@ -155,6 +155,15 @@ namespace TellaDor.HUD
 			isDeactived = true;
 		}
 
+		private void OnEnable()
+		{
+			if (vehiclePerception != null)
+			{
+				vehiclePerception.OnParkingSensorActivated -= OnParkingSensorActivate;
+				vehiclePerception.OnParkingSensorActivated += OnParkingSensorActivate;
+			}
+		}
+
 		private void OnDisable()
 		{
 			if (vehiclePerception != null)

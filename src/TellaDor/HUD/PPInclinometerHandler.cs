@@ -74,6 +74,15 @@ namespace TellaDor.HUD
 
         }
 
+        private void OnEnable()
+        {
+            // Subscribes again when an initialized panel is enabled after being disabled.
+            if (_descInclinometerPanel == null)
+                return;
+            UnsubscribeToBus();
+            SubscribeToBus();
+        }
+
         private void OnDisable()
         {
             // Unsubscribes when disabled so bus callbacks never reach a disabled panel.
