@@ -82,6 +82,7 @@ namespace TellaDor.Services.Audio.Managers
             }
             else if (_bucketIsPlaying)
             {
+                StopEvent(ref _currentBucketEvent, true);
                 PlayEvent(AudioConstants.Event.SholveArm_Stop, gameObject);
                 _bucketIsPlaying = false;
             }

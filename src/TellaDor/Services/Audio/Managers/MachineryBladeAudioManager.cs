@@ -65,6 +65,8 @@ namespace TellaDor.Services.Audio.Managers {
             else {
                 //Stop
                 if (_armIsPlaying || _shovelIsPlaying) {
+                    StopEvent(ref _currentArmEvent);
+                    StopEvent(ref _currentShovelEvent);
                     PlayEvent(AudioConstants.Event.SholveArm_Stop, vehicleModel);
                     _armIsPlaying = false;
                     _shovelIsPlaying = false;
