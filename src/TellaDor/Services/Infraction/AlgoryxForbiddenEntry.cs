@@ -67,7 +67,7 @@ namespace TellaDor.Services.Infraction
                     _countDictionary.Add(tagInfraction.InfractionId, 0);
             }
 
-            _algoryxVehicleRigidBody = (AlgoryxVehicleRigidbody) _vehicleService.MainVehicle.Dynamics.GetInteriorComponent<IVehicleRigidbody>();
+            _algoryxVehicleRigidBody = _vehicleService.MainVehicle.Dynamics.GetInteriorComponent<IVehicleRigidbody>() as AlgoryxVehicleRigidbody;
             if (_algoryxVehicleRigidBody != null)
             {
                 _algoryxVehicleRigidBody.OnAlgoryxCollision += OnAlgoryxCollisionDetected;
@@ -193,7 +193,7 @@ namespace TellaDor.Services.Infraction
         {
             _countDictionary.Clear();
             _countDictionary = null;
-            if (_initialized)
+            if (_initialized && _algoryxVehicleRigidBody != null)
             {
                 _algoryxVehicleRigidBody.OnAlgoryxCollision -= OnAlgoryxCollisionDetected;
             }

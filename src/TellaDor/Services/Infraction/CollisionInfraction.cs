@@ -240,7 +240,7 @@ namespace TellaDor.Services.Infraction
         {
             _countDictionary.Clear();
             _countDictionary = null;
-            if (_initialized)
+            if (_initialized && _query != null)
             {
                 _query.VehicleRigidbody.OnVehicleCollision -= OnCollisionDetected;
                 _query.VehicleRigidbody.OnVehicleTrigger -= OnTriggerDetected;
