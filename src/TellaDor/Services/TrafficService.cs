@@ -1365,6 +1365,10 @@ namespace TellaDor.Services
                         return;
                     }
                 }
+                else
+                {
+                    return;
+                }
             }
 
             // Up crossed with the forward direction gives the horizontal right-hand side of the
