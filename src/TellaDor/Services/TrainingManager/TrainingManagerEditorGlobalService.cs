@@ -54,7 +54,8 @@ namespace TellaDor.Services.TrainingManager
             if (File.Exists(path))
             {
                 Exercise = (ExerciseTemplate)LoadExercise(path);
-                _locutions = LoadLocutionsFromFile(CalculateLocutionsFilePath(path));
+                var locutionsFilePath = CalculateLocutionsFilePath(path);
+                _locutions = string.IsNullOrEmpty(locutionsFilePath) ? new TMExerciseLocutions() : LoadLocutionsFromFile(locutionsFilePath);
             }
             else
             {
