@@ -610,7 +610,7 @@ namespace RouteCreator
             // A point before the first cumulative percent gives (0, 1) after the final minus one.
             // Otherwise, for the interval i to i+1, the result is (i + 1, i + 2). For example,
             // with cumulative percents [0.2, 0.5, 1.0] and a point at 0.3, the result is (1, 2).
-            if (closestPointPercentage > 0 && closestPointPercentage <= posVector.ElementAt(0))  // Exception: the given point lies before the first element.
+            if (closestPointPercentage >= 0 && closestPointPercentage <= posVector.ElementAt(0))  // Exception: the given point lies before the first element.
             {
                 index1 = 1;
                 index2 = 2;

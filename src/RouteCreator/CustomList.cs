@@ -22,8 +22,7 @@ namespace RouteCreator
         private bool _isDirty = false;
 
         /// <summary>
-        /// Cached value, refreshed only on construction and by Add, Remove, RemoveAt, Insert and
-        /// Clear; update and RemoveAll leave it stale.
+        /// Cached value, refreshed on construction and by every method that changes the list.
         /// </summary>
         public int nodeCount => _nodeCount;
 
@@ -116,12 +115,14 @@ namespace RouteCreator
         {
             _list = list;
             _isDirty = true;
+            updateNodeCount();
         }
 
         public void RemoveAll(Predicate<FreeRouteNode> predicate)
         {
             _list.RemoveAll(predicate);
             _isDirty = true;
+            updateNodeCount();
         }
 
         public FreeRouteNode Find(Predicate<FreeRouteNode> predicate)

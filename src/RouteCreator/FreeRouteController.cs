@@ -160,6 +160,7 @@ namespace RouteCreator
                     if (!got_hit)
                     {
                         Debug.LogError(string.Format("Raycast did not hit for point {0}", point));
+                        collidersDisabled.ForEach(col => col.enabled = false);
                         return;
                     }
                     else
@@ -304,7 +305,10 @@ namespace RouteCreator
             {
                 // prepare floor path, floor points are further used in iTween functions
                 _floorPath = new Vector3[iTween.getPathPoints(routeData.lineRendererPath).Length];
+                var unsetFloorPath = _floorPath;
                 setFloorPath();
+                if (_floorPath == unsetFloorPath)
+                    return;
             }
             
             // With fewer than two nodes only the floor path is prepared; lengths and percents stay
@@ -494,9 +498,9 @@ namespace RouteCreator
         {
             int node = 0;
             // Walks the cumulative partial percents until they reach pathPos. For percents 0.2,
-            // 0.5 and 0.3, a pathPos of 0.6 gives node 1, because 0.2 < 0.6 <= 0.7. This relies on
-            // pathPos lying within [0, 1] and on the percents summing to 1.
-            while (pathPos > sumOfElementsUntilSelfNodeIncluded(_routePartialPercents, node))
+            // 0.5 and 0.3, a pathPos of 0.6 gives node 1, because 0.2 < 0.6 <= 0.7. A pathPos past
+            // the last sum gives the last node.
+            while (node < _routePartialPercents.Length - 1 && pathPos > sumOfElementsUntilSelfNodeIncluded(_routePartialPercents, node))
             {
                 node++;
             }
@@ -932,7 +936,7 @@ namespace RouteCreator
             int nodeIndex2 = -1;
 
             // check the first interval [0, 1)
-            if (distPercentage >= 0 & distPercentage < accumulatedPercs.ElementAt(0))
+            if (distPercentage >= 0 & distPercentage <= accumulatedPercs.ElementAt(0))
             {
                 nodeIndex1 = 1;
                 nodeIndex2 = 2;
@@ -942,7 +946,7 @@ namespace RouteCreator
                 // check the rest of the intervals [i-1.5, i-0.5)
                 for (int i = 0; i < accumulatedPercs.Count() - 1; i++)
                 {
-                    if (accumulatedPercs.ElementAt(i) < distPercentage & distPercentage < accumulatedPercs.ElementAt(i + 1))
+                    if (accumulatedPercs.ElementAt(i) < distPercentage & distPercentage <= accumulatedPercs.ElementAt(i + 1))
                     {
                         //insert in i+1 place
                         nodeIndex1 = i + 2;
