@@ -70,6 +70,23 @@ namespace Tests
         }
 
         [Fact]
+        public void WithoutAScenarioTheScenesLoaderCompletesTheLoadAtOnce()
+        {
+            Start(Mode.Debug, "SCENARIO=Circuit");
+            var container = Scene.Container.CreateSubContainer();
+            container.BindInstance(new List<Type> { typeof(IExerciseConfigurationPlugin), typeof(IScenesLoaderPlugin) }).WithId("orchestratorPlugins");
+            container.BindInstance(new Dictionary<string, string> { { "VEHICLE_TYPE", "Car" } }).WithId("testParameters");
+            container.Bind<IExerciseConfigurationPlugin>().To<SceneExerciseConfigurationPlugin>().AsSingle();
+            container.Bind<IScenesLoaderPlugin>().To<ScenesLoaderPlugin>().AsSingle();
+            container.BindInterfacesAndSelfTo<GlobalOrchestratorFromList>().AsSingle();
+            var orchestrator = container.Resolve<GlobalOrchestratorFromList>();
+
+            orchestrator.Initialize();
+
+            Assert.True(orchestrator.OrchestratorReady);
+        }
+
+        [Fact]
         public void ServicesAreFinalizedInReverseOrder()
         {
             var log = new List<string>();

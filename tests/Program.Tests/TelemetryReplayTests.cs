@@ -77,5 +77,14 @@ namespace Tests
             Assert.False(telemetry.ExistsTelemetryInfo());
             Assert.False(telemetry.TryGetValue(TelemetryId.Velocity, out _));
         }
+
+        [Fact]
+        public void WithAnEmptyFileTheServiceIsReadyWithNoTelemetry()
+        {
+            var telemetry = Load(Path.GetTempFileName());
+
+            Assert.True(telemetry.IsServiceReady);
+            Assert.False(telemetry.ExistsTelemetryInfo());
+        }
     }
 }
