@@ -49,6 +49,13 @@ namespace Tests
         }
 
         [Fact]
+        public void TheExercisesIntensityPutsItsShareOfThePoolOnTheRoad()
+        {
+            var traffic = StartTraffic("0.5");
+            RunUntil(() => ActiveCars(traffic) == 5, 100);
+        }
+
+        [Fact]
         public void AWeatherChangeDuringTheExerciseStopsTheTrafficCarsDust()
         {
             var traffic = StartTraffic("0.5");
@@ -95,6 +102,23 @@ namespace Tests
             Press("Siren");
             Run(2);
             Assert.All(jam, car => Assert.True(car.CarSpeed == 0 && car.transform.position.x == 1));
+        }
+
+        [Fact]
+        public void WithAnEmptyPoolTheOvertakingCarStillComesAhead()
+        {
+            var setting = (TrafficSetting)Object.Instantiate(Resources.Load<TrafficSetting>("Settings/TrafficSetting"));
+            setting.totalAmountOfCars = setting.amount = 0;
+            Resources.Register("Settings/TrafficSetting", setting);
+            var traffic = StartTraffic("1");
+            RunUntil(() => Resolve<IOrchestrator>().OrchestratorReady);
+            traffic.TsMainManager.lanes[0].vehicleType = TSLaneInfo.VehicleType.light;
+            Resolve<IVehicleSpawnerService>().RequestSpawnAt(new Vector3(0, 0, 50), Quaternion.identity);
+
+            traffic.SpawnVehicleForOvertaking();
+            var car = GameObject.Find("CRVRoot(Clone)");
+            Assert.True(car.activeInHierarchy);
+            Assert.True(car.transform.position.z > 50);
         }
 
         [Fact]
