@@ -460,6 +460,28 @@ namespace Tests
             Assert.Equal("Walker", Assert.Single(saved.FreeRoutes).routeData.name);
         }
 
+        [Fact]
+        public void AClickNearALinesEndInsertsANodeAtThatEnd()
+        {
+            StartEditor(RoutesVariant("LineEnd", tm => tm));
+            Resolve<TrainingManagerEditorCircuitLinesManager>().insertNodeInPoint(Exercise.CircuitLines[0], new Vector3(-3f, 0f, 19.5f));
+
+            var nodes = Exercise.CircuitLines[0].lineData.nodes;
+            Assert.Equal(new[] { "tmFreeRouteNode_0_fromRoute_1", "InsertedNode_1_fromRoute_1", "tmFreeRouteNode_2_fromRoute_1" }, nodes.Select(n => n.name));
+            Assert.Equal(new Vector3(-3f, 0f, 20f), nodes[1].transform.position);
+        }
+
+        [Fact]
+        public void AClickNearAFreeRoutesStartInsertsANodeAtThatStart()
+        {
+            StartEditor(RoutesVariant("RouteStart", tm => tm));
+            Resolve<TrainingManagerEditorFreeRouteManager>().insertNodeInPoint(Exercise.FreeRoutes[0], new Vector3(5f, 0f, 0.2f));
+
+            var nodes = Exercise.FreeRoutes[0].routeData.nodes;
+            Assert.Equal(new[] { "tmFreeRouteNode_0_fromRoute_7", "InsertedNode_1_fromRoute_7", "tmFreeRouteNode_2_fromRoute_7" }, nodes.Select(n => n.name));
+            Assert.Equal(new Vector3(5f, 0f, 0f), nodes[1].transform.position);
+        }
+
         /// <summary>
         /// The Routes exercise with its line through the points instead.
         /// </summary>
