@@ -218,6 +218,49 @@ namespace Tests
         }
 
         [Fact]
+        public void AStoppedTrafficRouteSpawnsNoMoreCars()
+        {
+            var lane = new TSLaneInfo();
+            lane.points = Enumerable.Range(0, 11).Select(i => new TSPoints { point = new Vector3(10, 0, 5 * i), distanceToNextPoint = 5 }).ToArray();
+            new GameObject("Lanes").AddComponent<TSMainManager>().lanes = new[] { lane };
+            var points = string.Concat(new[] { 0, 10 }.Select(i => "<RoutePoint direction=\"None\" laneId=\"0\" pointId=\"" + i + "\"><position><x>10</x><y>0</y><z>" + 5 * i + "</z></position></RoutePoint>"));
+            Load(DemoVariant("TrafficStop", tm => tm.Replace("</userVehicle>", "</userVehicle><traffic><route><info><vehicleType><int>0</int></vehicleType><speed>50</speed><amount>1</amount><frecuency>0.5</frecuency><name>Lane</name></info><points>" + points + "</points></route></traffic>")));
+
+            Run("Traffic.StartTrafficRoute(\"Lane\");");
+            RunUntil(() => Object.FindObjectOfType<Traffic.TrafficRouteFollower>() != null);
+            Run("Traffic.StopTrafficRoute(\"Lane\");");
+            for (int i = 0; i < 100; i++)
+            {
+                Run(1);
+                Assert.True(Object.FindObjectOfType<Traffic.TrafficRouteFollower>() == null);
+            }
+        }
+
+        [Fact]
+        public void TheRoutesEndIsAnnouncedOnceWhileTheCarStaysNearIt()
+        {
+            var messages = Messages();
+            Load(DemoVariant("RouteEnd", tm => tm.Replace("direction=\"Right\"", "direction=\"None\"").Replace("<x>200</x><y>0</y><z>25</z>", "<x>0</x><y>0</y><z>10</z>")));
+            var spoken = messages.Count(m => m == "[Locution] Continue straight ahead");
+
+            Run(20);
+            Assert.NotEqual(0, spoken);
+            Assert.Equal(spoken, messages.Count(m => m == "[Locution] Continue straight ahead"));
+        }
+
+        [Fact]
+        public void AnExerciseWithoutItsLocutionsFileStillStarts()
+        {
+            var exercise = DemoVariant("NoLocutions", tm => tm);
+            File.Delete(Path.Combine(Path.GetDirectoryName(exercise), "locutions", "NoLocutions_en.loc"));
+            var messages = Messages();
+            Load(exercise);
+
+            Assert.Contains("Unable to find locutions file", messages);
+            Assert.Contains("Exercise started", messages);
+        }
+
+        [Fact]
         public void ConditionsChooseTheirBranchAndUnknownCallsStopTheScript()
         {
             Load(Exercise("Demo"));
