@@ -94,5 +94,18 @@ namespace Tests
             Run(15);
             Assert.Equal((1f, 0f, 0f), (lights.Warning.color.a, lights.LeftBlinker.color.a, lights.RightBlinker.color.a));
         }
+
+        [Fact]
+        public void ABlinkerSwitchedOnDuringTheLampTestBlinksAfterIt()
+        {
+            Load();
+            HDES_TP_Lights lights = Object.FindObjectOfType<HDES_TP_Lights>();
+            Press("KeyOn");
+            Set("LeftBlinker", 1f, 130);
+
+            float[] blinker = Enumerable.Range(0, 60).Select(i => { Run(1); return lights.LeftBlinker.color.a; }).ToArray();
+            Assert.Contains(1f, blinker);
+            Assert.Contains(0f, blinker);
+        }
     }
 }

@@ -102,6 +102,35 @@ namespace Tests
         }
 
         [Fact]
+        public void TheBikesTripCounterRollsWithTheDistanceRidden()
+        {
+            HDES_BP_Odometers odometers = Load<HDES_BP_Odometers>("Bike");
+            IDataBusService bus = Resolve<IDataBusService>();
+            StartInFirst();
+            Set("Throttle", 1f, 150);
+
+            float distance = bus.Read<float>(DataBusKey.DistanceTraveled);
+            Assert.True(distance > 0f);
+            Assert.Equal(20f * distance, odometers.DistanceTraveled.UnitSlider.anchoredPosition.y, 3);
+        }
+
+        [Fact]
+        public void TheMiningTruckKeepsBlinkingItsCautionLampWhileTheTipperMoves()
+        {
+            HDES_DP_Failures failures = Load<HDES_DP_Failures>("MiningTruck");
+            IDataBusService bus = Resolve<IDataBusService>();
+            Press("Ignition");
+            Run(150);
+            bus.Write(DataBusKey.BatteryFailure, true);
+            bus.Write(DataBusKey.DumpPosition, 0.01f);
+            Run(60);
+
+            bool[] caution = Enumerable.Range(0, 60).Select(i => { Run(1); return Lit(failures.Caution); }).ToArray();
+            Assert.Contains(true, caution);
+            Assert.Contains(false, caution);
+        }
+
+        [Fact]
         public void TheMiningTrucksRetarderBarFollowsTheRetarderSteps()
         {
             HDES_DP_Indicators indicators = Load<HDES_DP_Indicators>("MiningTruck");
