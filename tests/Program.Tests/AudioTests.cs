@@ -160,6 +160,16 @@ namespace Tests
         }
 
         [Fact]
+        public void TheLiftsRunningMotorSoundStopsWhenItsEngineStops()
+        {
+            LoadVehicle("Lift");
+            Press("Ignition");
+            Assert.True(AkSoundEngine.IsPlaying("Motor_On"));
+            Press("Ignition");
+            Assert.False(AkSoundEngine.IsPlaying("Motor_On"));
+        }
+
+        [Fact]
         public void TheBulldozersBladeSoundsAsItMovesAndWhileItDragsOnTheGroundDriving()
         {
             LoadVehicle("Bulldozer");

@@ -148,6 +148,20 @@ namespace Tests
         }
 
         [Fact]
+        public void AForkliftsDamagedLoadIsReportedWithItsCount()
+        {
+            Load("Forklift");
+            var events = new System.Collections.Generic.List<InfractionEventData>();
+            Resolve<IInfractionService>().SubscribeAnyInfraction(events.Add);
+            var lifter = _machine.Model3D.GetComponent<AGXLifter>();
+            lifter.massLoaded = 100f;
+            Drive(3f);
+            Run(2);
+            lifter.ForkContact(AlgoryxGeometry.GameObjectOf(Tagged("Wall")), null);
+            Assert.Equal(1, events.Single(e => e.Id == InfractionId.DamagedLoad).Count);
+        }
+
+        [Fact]
         public void TheBucketShovelSandAndForkSoundsFollowTheMachine()
         {
             Load("Dumper");
@@ -205,6 +219,18 @@ namespace Tests
             Drive(1f);
             Run(2);
             Assert.Equal(1, AkSoundEngine.Posted.Count(p => p == "Fork_Slide_On@Floor"));
+        }
+
+        [Fact]
+        public void TheExcavatorsArmSoundStopsWhenItsIgnitionIsSwitchedOffWhileTheArmMoves()
+        {
+            Load("Excavator");
+            Press("Ignition");
+            Set("Boom", -1f, 3);
+            Assert.True(AkSoundEngine.IsPlaying("Arm_Push_On"));
+            Press("Ignition");
+            Assert.Equal(1, Posted("SholveArm_Stop", "Excavator"));
+            Assert.False(AkSoundEngine.IsPlaying("Arm_Push_On"));
         }
 
         [Fact]
