@@ -236,13 +236,15 @@ public class TPVehicleTypeHandler : GenericPanelHandler
     
 
     /// <summary>
-    /// Shows all indicators, waits, then returns to the real bus-driven state.
+    /// Shows all indicators, waits, then returns to the real bus-driven state unless the key is
+    /// back at -1.
     /// </summary>
     IEnumerator<float> InitialAnimation(float seconds)
     {
         ForceDisplayIndicators(true);
         yield return CoroutineUtils.WaitForSeconds(seconds);
-        DisplayIndicators(false);
+        if (_keyState != -1)
+            DisplayIndicators(false);
     }
 
 	void IsEngineRunning(DataBusObject dataBusObject)
@@ -270,7 +272,7 @@ public class TPVehicleTypeHandler : GenericPanelHandler
         if (_descVehicleType.TrailerBrake != null)
             SetActive(_descVehicleType.TrailerBrake, 	this.GetValue(DataBusKey.IsTrailerBrake, 	state));
         if (_descVehicleType.OpenningBox != null)
-            SetActive(_descVehicleType.OpenningBox, _isBus ? this.GetValue(DataBusKey.BreakDoor, false) : this.GetValue(DataBusKey.BreakDoor, state));
+            SetActive(_descVehicleType.OpenningBox, !_isBus && this.GetValue(DataBusKey.BreakDoor, state));
 	
 		DrawLockSubject(new DataBusObject(DataBusKey.FifthWheel, 		this.GetValue(DataBusKey.FifthWheel, 		state)));
 		DrawDoorState(new DataBusObject(DataBusKey.Doors,             	this.GetValue(DataBusKey.Doors, 			new bool[0])));
@@ -288,10 +290,10 @@ public class TPVehicleTypeHandler : GenericPanelHandler
 		
         if (_descVehicleType.TrailerBrake != null)
         {
-            SetActive(_descVehicleType.TrailerBrake, 	this.GetValue(DataBusKey.IsTrailerBrake, 	state));
+            SetActive(_descVehicleType.TrailerBrake, 	state);
         }
         if (_descVehicleType.OpenningBox != null)
-            SetActive(_descVehicleType.OpenningBox, _isBus ? this.GetValue(DataBusKey.BreakDoor, false) : this.GetValue(DataBusKey.BreakDoor, state));
+            SetActive(_descVehicleType.OpenningBox, !_isBus && state);
 
         foreach (AbstractHComponentDescriptor.VehicleGroup vg in vehicleTypes.Values)
             vg.vehicleImage.gameObject.SetActive(false);
@@ -443,7 +445,7 @@ public class TPVehicleTypeHandler : GenericPanelHandler
                 SetActive(_descVehicleType.BusFrontDoor, false);
             }
             bool active = false;
-            for (int i = 0; i < _currentVechicleGroup.vehicleDoors.Length; i++)
+            for (int i = 0; _currentVechicleGroup.vehicleDoors != null && i < _currentVechicleGroup.vehicleDoors.Length; i++)
             {
                 if (i >= state.Length)
                     SetActive(_currentVechicleGroup.vehicleDoors[i], false);
@@ -457,8 +459,9 @@ public class TPVehicleTypeHandler : GenericPanelHandler
         } else {
             SetActive(_descVehicleType.BusFrontDoor, false);
             SetActive(_descVehicleType.BusBackDoor, false);
-            foreach (UnityEngine.UI.Image door in _currentVechicleGroup.vehicleDoors)
-                SetActive(door, false);
+            if (_currentVechicleGroup.vehicleDoors != null)
+                foreach (UnityEngine.UI.Image door in _currentVechicleGroup.vehicleDoors)
+                    SetActive(door, false);
         }
     }
     #endregion
