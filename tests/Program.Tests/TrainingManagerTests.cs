@@ -58,6 +58,19 @@ namespace Tests
             Run(20);
         }
 
+        /// <summary>
+        /// Loads a Demo variant with a traffic route "Lane" of the given extra info along a lane of
+        /// eleven points 5 m apart, from its first point to its last.
+        /// </summary>
+        private void LoadTrafficRoute(string name, string info)
+        {
+            var lane = new TSLaneInfo();
+            lane.points = Enumerable.Range(0, 11).Select(i => new TSPoints { point = new Vector3(10, 0, 5 * i), distanceToNextPoint = 5 }).ToArray();
+            new GameObject("Lanes").AddComponent<TSMainManager>().lanes = new[] { lane };
+            var points = string.Concat(new[] { 0, 10 }.Select(i => "<RoutePoint direction=\"None\" laneId=\"0\" pointId=\"" + i + "\"><position><x>10</x><y>0</y><z>" + 5 * i + "</z></position></RoutePoint>"));
+            Load(DemoVariant(name, tm => tm.Replace("</userVehicle>", "</userVehicle><traffic><route><info><vehicleType><int>0</int></vehicleType><speed>50</speed>" + info + "<name>Lane</name></info><points>" + points + "</points></route></traffic>")));
+        }
+
         private void Run(string script)
         {
             bool finished = false;
@@ -201,11 +214,7 @@ namespace Tests
         [Fact]
         public void AScriptPlaysATrafficRouteWhoseCarIsRemovedAtTheRouteEnd()
         {
-            var lane = new TSLaneInfo();
-            lane.points = Enumerable.Range(0, 11).Select(i => new TSPoints { point = new Vector3(10, 0, 5 * i), distanceToNextPoint = 5 }).ToArray();
-            new GameObject("Lanes").AddComponent<TSMainManager>().lanes = new[] { lane };
-            var points = string.Concat(new[] { 0, 10 }.Select(i => "<RoutePoint direction=\"None\" laneId=\"0\" pointId=\"" + i + "\"><position><x>10</x><y>0</y><z>" + 5 * i + "</z></position></RoutePoint>"));
-            Load(DemoVariant("Traffic", tm => tm.Replace("</userVehicle>", "</userVehicle><traffic><route><info><vehicleType><int>0</int></vehicleType><speed>50</speed><name>Lane</name></info><points>" + points + "</points></route></traffic>")));
+            LoadTrafficRoute("Traffic", "");
             var messages = Messages();
 
             Run("Traffic.StartTrafficRoute(\"Lane\");");
@@ -220,11 +229,7 @@ namespace Tests
         [Fact]
         public void AStoppedTrafficRouteSpawnsNoMoreCars()
         {
-            var lane = new TSLaneInfo();
-            lane.points = Enumerable.Range(0, 11).Select(i => new TSPoints { point = new Vector3(10, 0, 5 * i), distanceToNextPoint = 5 }).ToArray();
-            new GameObject("Lanes").AddComponent<TSMainManager>().lanes = new[] { lane };
-            var points = string.Concat(new[] { 0, 10 }.Select(i => "<RoutePoint direction=\"None\" laneId=\"0\" pointId=\"" + i + "\"><position><x>10</x><y>0</y><z>" + 5 * i + "</z></position></RoutePoint>"));
-            Load(DemoVariant("TrafficStop", tm => tm.Replace("</userVehicle>", "</userVehicle><traffic><route><info><vehicleType><int>0</int></vehicleType><speed>50</speed><amount>1</amount><frecuency>0.5</frecuency><name>Lane</name></info><points>" + points + "</points></route></traffic>")));
+            LoadTrafficRoute("TrafficStop", "<amount>1</amount><frecuency>0.5</frecuency>");
 
             Run("Traffic.StartTrafficRoute(\"Lane\");");
             RunUntil(() => Object.FindObjectOfType<Traffic.TrafficRouteFollower>() != null);
