@@ -25,9 +25,9 @@ namespace TellaDor.HUD
 
         private NeedleHandler _needleHandler;
 
-        protected bool icb = false;
+        protected bool engineRunning = false;
 
-        protected int icc;
+        protected int ignitionKey;
 
         private bool _isAnyLight = false;
 
@@ -150,14 +150,14 @@ namespace TellaDor.HUD
 
         private void OnEngineRunning(DataBusObject dataBusObject)
         {
-            icb = (bool) dataBusObject.Value;
+            engineRunning = (bool) dataBusObject.Value;
             CheckStateLightsBackground();
             OnEngineRunningIndicatorsAnimation();
         }
 
         private void OnIgnitionKey(DataBusObject dataBusObject)
         {
-            icc = (int) dataBusObject.Value;
+            ignitionKey = (int) dataBusObject.Value;
             CheckStateLightsBackground();
             OnIgnitionKeyIndicatorsAnimation();
         }
@@ -181,7 +181,7 @@ namespace TellaDor.HUD
         {
             // Lit while the engine runs or the key is in state 0, the same window the panels use
             // for lamps.
-            if (icb || (icc == 0 && !icb))
+            if (engineRunning || (ignitionKey == 0 && !engineRunning))
             {
                 SetLightsBackground(_isAnyLight);
             }
@@ -197,13 +197,13 @@ namespace TellaDor.HUD
 
         private void OnIgnitionKeyIndicatorsAnimation()
         {
-            if (icc == 0 && !icb)
+            if (ignitionKey == 0 && !engineRunning)
             {
                 // Key state 0 with the engine off starts a two-second lamp test: all lamps on,
                 // then live values.
                 coroutineAnimation = coroutineService.StartCoroutine(this, InitialAnimation(2));
             }
-            else if (icc == -1)
+            else if (ignitionKey == -1)
             {
                 ForceDisplayIndicators(false);
             }
@@ -211,7 +211,7 @@ namespace TellaDor.HUD
 
         private void OnEngineRunningIndicatorsAnimation()
         {
-            if (!icb)
+            if (!engineRunning)
             {
                 // Both pending animations stop before clearing, so neither can relight lamps after
                 // the engine stops.
@@ -236,7 +236,7 @@ namespace TellaDor.HUD
         {
             ForceDisplayIndicators(true);
             yield return CoroutineUtils.WaitForSeconds(seconds);
-            if (icc != -1)
+            if (ignitionKey != -1)
             {
                 DisplayIndicators(false);
             }

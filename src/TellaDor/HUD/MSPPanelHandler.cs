@@ -25,7 +25,7 @@ namespace TellaDor.HUD
         /// </summary>
         protected bool IsLive
         {
-            get { return icb || icc == 0; }
+            get { return engineRunning || ignitionKey == 0; }
         }
 
         protected override void SubscribeToBus()
@@ -43,7 +43,7 @@ namespace TellaDor.HUD
         private void OnKeyPosition(DataBusObject dataBusObject)
         {
             _keyState = (int)dataBusObject.Value;
-            _lampTestEnd = _keyState == 0 && !icb ? Time.time + LampTestSeconds : float.MinValue;
+            _lampTestEnd = _keyState == 0 && !engineRunning ? Time.time + LampTestSeconds : float.MinValue;
         }
     }
 }
