@@ -331,7 +331,7 @@ namespace TellaDor.HUD
 
 			// True when the raw gear is the first of its multiplier group; with a multiplier of 1,
 			// x % 1 is always 0, so this is never true and gearToShow equals gear.
-			bool isEvenArrowOn = (System.Math.Abs(gear) % _gearMultiplier == 1);
+			bool isShortGear = (System.Math.Abs(gear) % _gearMultiplier == 1);
 			if (ObjectUtil.IsNotNull(ledGear.ShortGearArrow) && ObjectUtil.IsNotNull(ledGear.ShortGearArrow))
 			{
 
@@ -342,15 +342,15 @@ namespace TellaDor.HUD
 				}
 				else
 				{
-					SetActive(ledGear.ShortGearArrow, isEvenArrowOn && gear != 0 && !(gear < 0));
-					SetActive(ledGear.LongGearArrow, !isEvenArrowOn && gear != 0 && !(gear < 0));
+					SetActive(ledGear.ShortGearArrow, isShortGear && gear != 0 && !(gear < 0));
+					SetActive(ledGear.LongGearArrow, !isShortGear && gear != 0 && !(gear < 0));
 
 				}
 			}
 
 			// Worked example with multiplier 2: gear 3 gives 3 % 2 == 1, so (3 + 1) / 2 shows 2;
 			// gear 4 gives (4 + 0) / 2, also 2, so each shown gear spans two raw gears.
-			int gearToShow = (isEvenArrowOn) ? (gear + 1) / _gearMultiplier : (gear + 0) / _gearMultiplier;
+			int gearToShow = (isShortGear) ? (gear + 1) / _gearMultiplier : (gear + 0) / _gearMultiplier;
 
 			// Automatic transmissions leave the small gear digit blank in reverse; the big display
 			// shows the selector letter instead.
