@@ -46,20 +46,20 @@ namespace TellaDor.HUD
 				// the new one is added, so up to four stay visible.
 				if (infractionList.Count > 3)
 				{
-					GameObject gameObject = (GameObject)infractionList[0];
+					GameObject oldestRow = (GameObject)infractionList[0];
 					infractionList.RemoveAt(0);
-					gameObject.SetActive(false);
+					oldestRow.SetActive(false);
 				}
-				GameObject gameObject2 = HUDTools.AddChild(messagePanelDescriptor.verticalLayout.gameObject, messagePanelDescriptor.messagePanelPrefab);
-				HDES_IG_MessagePanelPrefab component = gameObject2.GetComponent<HDES_IG_MessagePanelPrefab>();
-				component.message.text = message.message;
-				component.icon.color = iconColor;
-				gameObject2.GetComponent<CanvasGroup>().alpha = 1f;
-				infractionList.Add(gameObject2);
+				GameObject messageRow = HUDTools.AddChild(messagePanelDescriptor.verticalLayout.gameObject, messagePanelDescriptor.messagePanelPrefab);
+				HDES_IG_MessagePanelPrefab rowDescriptor = messageRow.GetComponent<HDES_IG_MessagePanelPrefab>();
+				rowDescriptor.message.text = message.message;
+				rowDescriptor.icon.color = iconColor;
+				messageRow.GetComponent<CanvasGroup>().alpha = 1f;
+				infractionList.Add(messageRow);
 				// The newest message goes to the top of the vertical layout.
-				gameObject2.transform.SetAsFirstSibling();
+				messageRow.transform.SetAsFirstSibling();
 				// Started by name, so the coroutine can only be stopped by name as well.
-				StartCoroutine("ShowInfractionPanel", gameObject2);
+				StartCoroutine("ShowInfractionPanel", messageRow);
 			}
 		}
 
