@@ -123,16 +123,16 @@ namespace TellaDor.HUD
 		{
 			if (activateAnim)
 			{
-				Animation component = parkingSensorDescriptor.ParkingSensorHeader.gameObject.GetComponent<Animation>();
-				Animation component2 = parkingSensorDescriptor.ParkingSensorBody.gameObject.GetComponent<Animation>();
+				Animation headerAnimation = parkingSensorDescriptor.ParkingSensorHeader.gameObject.GetComponent<Animation>();
+				Animation bodyAnimation = parkingSensorDescriptor.ParkingSensorBody.gameObject.GetComponent<Animation>();
 				// Both slides start from the clip end. With speed 1 the clip is already finished,
 				// and with speed -1 it plays backward to slide out.
-				component["sliding_parkingSensor"].time = component["sliding_parkingSensor"].length;
-				component2["slidingBody_parkingSensor"].time = component2["slidingBody_parkingSensor"].length;
-				component["sliding_parkingSensor"].speed = 1f;
-				component2["slidingBody_parkingSensor"].speed = 1f;
-				component.Play();
-				component2.Play();
+				headerAnimation["sliding_parkingSensor"].time = headerAnimation["sliding_parkingSensor"].length;
+				bodyAnimation["slidingBody_parkingSensor"].time = bodyAnimation["slidingBody_parkingSensor"].length;
+				headerAnimation["sliding_parkingSensor"].speed = 1f;
+				bodyAnimation["slidingBody_parkingSensor"].speed = 1f;
+				headerAnimation.Play();
+				bodyAnimation.Play();
 			}
 		}
 
@@ -144,14 +144,14 @@ namespace TellaDor.HUD
 
 		public override void HideComponent()
 		{
-			Animation component = parkingSensorDescriptor.ParkingSensorHeader.gameObject.GetComponent<Animation>();
-			Animation component2 = parkingSensorDescriptor.ParkingSensorBody.gameObject.GetComponent<Animation>();
-			component["sliding_parkingSensor"].time = component["sliding_parkingSensor"].length;
-			component2["slidingBody_parkingSensor"].time = component2["slidingBody_parkingSensor"].length;
-			component["sliding_parkingSensor"].speed = -1f;
-			component2["slidingBody_parkingSensor"].speed = -1f;
-			component.Play();
-			component2.Play();
+			Animation headerAnimation = parkingSensorDescriptor.ParkingSensorHeader.gameObject.GetComponent<Animation>();
+			Animation bodyAnimation = parkingSensorDescriptor.ParkingSensorBody.gameObject.GetComponent<Animation>();
+			headerAnimation["sliding_parkingSensor"].time = headerAnimation["sliding_parkingSensor"].length;
+			bodyAnimation["slidingBody_parkingSensor"].time = bodyAnimation["slidingBody_parkingSensor"].length;
+			headerAnimation["sliding_parkingSensor"].speed = -1f;
+			bodyAnimation["slidingBody_parkingSensor"].speed = -1f;
+			headerAnimation.Play();
+			bodyAnimation.Play();
 			isDeactived = true;
 		}
 
