@@ -116,13 +116,13 @@ namespace TellaDor.HUD
 
 		private void UpdateShowSlopePanel(float grade)
 		{
-			bool flag = CheckOnSlope(grade) && _isOnRoad;
-			if (flag)
+			bool show = CheckOnSlope(grade) && _isOnRoad;
+			if (show)
 			{
 				UpdateSlopeRotation(grade);
 				SetSlopeText(Mathf.RoundToInt(grade));
 			}
-			SetActive(flag);
+			SetActive(show);
 		}
 
 		private void SetActive(bool active)
@@ -139,7 +139,7 @@ namespace TellaDor.HUD
 		{
 			// The threshold is inclusive, matching MIN_GRADE: a grade of ±3 is shown, and 2.9 is
 			// not.
-			if (grade <= -3f || grade >= 3f)
+			if (grade <= -MIN_GRADE || grade >= MIN_GRADE)
 			{
 				return true;
 			}
@@ -150,26 +150,26 @@ namespace TellaDor.HUD
 		{
 			// Only the magnitude is printed; the sign is shown by the rotation of the sign
 			// instead. For example, -7.6 shows as "8%".
-			int num = Mathf.Abs(s_slope);
-			_infGradeText.text = $"{num}%";
+			int slope = Mathf.Abs(s_slope);
+			_infGradeText.text = $"{slope}%";
 		}
 
 		private void UpdateSlopeRotation(float grade)
 		{
 			// Rotations are reapplied only when the sign of the grade crosses, not every frame.
-			bool flag = grade >= 3f;
-			if (_currentSlopeRotation != flag)
+			bool positive = grade >= MIN_GRADE;
+			if (_currentSlopeRotation != positive)
 			{
-				_currentSlopeRotation = flag;
-				CalculateSlopeRotation(flag);
+				_currentSlopeRotation = positive;
+				CalculateSlopeRotation(positive);
 			}
 		}
 
 		private void InitializeSlopeRotation(float grade)
 		{
-			bool flag = grade >= 3f;
-			_currentSlopeRotation = flag;
-			CalculateSlopeRotation(flag);
+			bool positive = grade >= MIN_GRADE;
+			_currentSlopeRotation = positive;
+			CalculateSlopeRotation(positive);
 		}
 
 		/// <summary>
@@ -178,12 +178,12 @@ namespace TellaDor.HUD
 		/// </summary>
 		private void CalculateSlopeRotation(bool positive)
 		{
-			Vector3 localEulerAngles = _infTransform.localEulerAngles;
-			localEulerAngles.z = (positive ? 30 : (-30));
-			_infTransform.localEulerAngles = localEulerAngles;
-			Vector3 localEulerAngles2 = _signTransform.localEulerAngles;
-			localEulerAngles2.y = (positive ? 180 : 0);
-			_signTransform.localEulerAngles = localEulerAngles2;
+			Vector3 textAngles = _infTransform.localEulerAngles;
+			textAngles.z = (positive ? 30 : (-30));
+			_infTransform.localEulerAngles = textAngles;
+			Vector3 signAngles = _signTransform.localEulerAngles;
+			signAngles.y = (positive ? 180 : 0);
+			_signTransform.localEulerAngles = signAngles;
 		}
 	}
 }
