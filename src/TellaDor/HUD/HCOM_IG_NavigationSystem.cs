@@ -107,19 +107,19 @@ namespace TellaDor.HUD
 		private float GetTargetAngleFromUser()
 		{
 			// The direction is taken in the vehicle's local frame with height removed, so the
-			// angle is the yaw relative to the vehicle's heading. 57.29578 converts radians to
+			// angle is the yaw relative to the vehicle's heading. Rad2Deg converts radians to
 			// degrees, and the sign flip makes UI rotation follow screen convention.
 			Vector3 vector = _origin.transform.InverseTransformDirection(_target.transform.position - _origin.transform.position);
 			vector.y = 0f;
-			return Mathf.Atan2(vector.x, vector.z) * 57.29578f * -1f + _descriptor.AngleOffset;
+			return Mathf.Atan2(vector.x, vector.z) * Mathf.Rad2Deg * -1f + _descriptor.AngleOffset;
 		}
 
 		private void distanceTextUpdate()
 		{
-			float num = Vector3.Distance(_vehicleService.MainVehicle.Model3D.transform.position, _target.position);
+			float distance = Vector3.Distance(_vehicleService.MainVehicle.Model3D.transform.position, _target.position);
 			// The value is truncated to whole meters by cutting at the decimal point; 12.9 shows
 			// as "12 m".
-			_descriptor.distanceText.text = num.ToString(CultureInfo.InvariantCulture).Split('.')[0] + " m";
+			_descriptor.distanceText.text = distance.ToString(CultureInfo.InvariantCulture).Split('.')[0] + " m";
 		}
 
 		public override void ShowComponent(object screenData)
