@@ -25,7 +25,7 @@ namespace TellaDor.HUD
         private bool _isLightsFailure;
         private HDES_PP_Failures _desc;
         /// <summary>
-        /// -1 means no ignition value received yet; IndicatorsAnimation and SimulatedRotation treat
+        /// -1 means no ignition value received yet; IndicatorsAnimation and IsEngineRunning treat
         /// it as a state that hides all lamps.
         /// </summary>
         private int _keyState = -1;
@@ -53,7 +53,7 @@ namespace TellaDor.HUD
             databus.SubscribeOnChangeValue(DataBusKey.FuelFailure, ApplyOnPanel);
             databus.SubscribeOnChangeValue(DataBusKey.MotorPreheating, ApplyOnPanel);
             databus.SubscribeOnChangeValue(DataBusKey.MotorOilPressure, ApplyOnPanel);
-            databus.SubscribeOnChangeValue(DataBusKey.EngineRunning, SimulatedRotation);
+            databus.SubscribeOnChangeValue(DataBusKey.EngineRunning, IsEngineRunning);
             databus.SubscribeOnChangeValue(DataBusKey.IgnitionKey, IndicatorsAnimation);
             databus.SubscribeOnWriteValue(DataBusKey.Breakdown, OnVehicleBreakdown);
         }
@@ -65,7 +65,7 @@ namespace TellaDor.HUD
             databus.UnsubscribeOnChangeValue(DataBusKey.FuelFailure, ApplyOnPanel); 
             databus.UnsubscribeOnChangeValue(DataBusKey.MotorPreheating, ApplyOnPanel); 
             databus.UnsubscribeOnChangeValue(DataBusKey.MotorOilPressure, ApplyOnPanel);
-            databus.UnsubscribeOnChangeValue(DataBusKey.EngineRunning, SimulatedRotation);
+            databus.UnsubscribeOnChangeValue(DataBusKey.EngineRunning, IsEngineRunning);
             databus.UnsubscribeOnChangeValue(DataBusKey.IgnitionKey, IndicatorsAnimation);
             databus.UnsubscribeOnWriteValue(DataBusKey.Breakdown, OnVehicleBreakdown);
         }
@@ -115,7 +115,7 @@ namespace TellaDor.HUD
             }
             foreach (var image in sprites[dataBusObject.Id])
             {
-                SetActive((Image)image, false);
+                SetActive(image, false);
             }
         }
 
@@ -178,7 +178,7 @@ namespace TellaDor.HUD
             DisplayIndicators(false);
         }
 
-        private void SimulatedRotation(DataBusObject dataBusObject)
+        private void IsEngineRunning(DataBusObject dataBusObject)
         {
             _isEngineRunning = (bool) dataBusObject.Value;
             // Before any ignition value and with the engine stopped, all lamps are hidden;
