@@ -48,7 +48,7 @@ namespace TellaDor.HUD
             _tmGoals = _tmGlobalService.GetObjectives();
             // The descriptor is assumed to hold at least ten goal slots; slots past the goal count
             // are hidden.
-            for (int i = 0; i < 10; i++)
+            for (int i = 0; i < HDES_IG_GoalsPanel.MaxObjectives; i++)
             {
                 if (_tmGoals == null || _tmGoals.Count <= i)
                 {
