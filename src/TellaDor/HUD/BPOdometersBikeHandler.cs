@@ -111,13 +111,13 @@ namespace TellaDor.HUD
             // Calculate Truncated decimal places
             var firstDecimalPlace = Math.Abs((int)(kilometer)) % 10;
             var tens = Math.Abs((int)(kilometer / 10));
-            var secondDecimalPlace = Math.Abs((int)(tens)) % 10;
-            var hundred = Math.Abs((int)(tens / 10));
-            var thirdDecimalPlace = Math.Abs((int)(hundred)) % 10;
+            var secondDecimalPlace = Math.Abs(tens) % 10;
+            var hundred = Math.Abs(tens / 10);
+            var thirdDecimalPlace = Math.Abs(hundred) % 10;
 
             // Only one thousands digit exists, so 12345 shows 2 there and the higher digit is
             // lost.
-            var morethenThousands = Math.Abs((int)(Math.Abs((int)(hundred / 10)))) % 10;
+            var morethenThousands = Math.Abs(Math.Abs(hundred / 10)) % 10;
             // decimal part
             var decimalPortion = kilometer - (float)Math.Truncate(kilometer);
 
@@ -154,11 +154,11 @@ namespace TellaDor.HUD
             // Calculate Truncated decimal places
             var firstDecimalPlace = Math.Abs((int)kilometer) % 10;
             var tens = Math.Abs((int)(kilometer / 10));
-            var secondDecimalPlace = Math.Abs((int)(tens)) % 10;
-            var hundred = Math.Abs((int)(tens / 10));
-            var thirdDecimalPlace = Math.Abs((int)(hundred)) % 10;
+            var secondDecimalPlace = Math.Abs(tens) % 10;
+            var hundred = Math.Abs(tens / 10);
+            var thirdDecimalPlace = Math.Abs(hundred) % 10;
 
-            var thousands = Math.Abs((int)(hundred / 10));
+            var thousands = Math.Abs(hundred / 10);
             var morethenThousands = thousands % 10;
             // Example 123456: thousands is 123, giving digits 3, then 2, then 1 for the top drum.
             var tenThousands = thousands / 10;
