@@ -360,8 +360,7 @@ namespace TellaDor.HUD
             // currentVehicleBreakdown is a local code for the last breakdown reported: -1 none, 0
             // misaligned wheel, 1 puncture, 2 suspension, 10 clutch. Values here must match those
             // written in OnVehicleBreakdown.
-            int bd = currentVehicleBreakdown;
-            switch (bd)
+            switch (currentVehicleBreakdown)
             {
                 // Case 0 is the misaligned-wheel code, so only WheelMisalingnment is lit here; the
                 // initial -1 falls to the default branch and clears all four lamps.
