@@ -161,7 +161,7 @@ namespace TellaDor.Services.EnvironmentService
             SetVehicleColliders();
             SendBridgeReady();
 
-            if (((IService)_vehicleService).IsServiceReady)
+            if (_vehicleService.IsServiceReady)
             {
                 doUpdatePosition = true;
                 _coroutineService.StartCoroutine(this, UpdatePositionWithSpeed());
@@ -170,13 +170,13 @@ namespace TellaDor.Services.EnvironmentService
             }
             else
             {
-                ((IService)_vehicleService).OnServiceReady += OnVehicleServiceReady;
+                _vehicleService.OnServiceReady += OnVehicleServiceReady;
             }
         }
 
         private void OnVehicleServiceReady(IService service)
         {
-            ((IService)_vehicleService).OnServiceReady -= OnVehicleServiceReady;
+            _vehicleService.OnServiceReady -= OnVehicleServiceReady;
             VehicleServiceReady();
         }
 
@@ -232,16 +232,16 @@ namespace TellaDor.Services.EnvironmentService
 
         public override void Apply(EnvironmentParams.TDaytime daytime)
         {
-            // This value is passed directly as the time of day despite its name.
-            float seconds = _modifierEnvironment.Dictionary[daytime].DaytimeHour;
+            // This value is passed directly as the time of day.
+            float hour = _modifierEnvironment.Dictionary[daytime].DaytimeHour;
 
             if (qualityEnviro.Equals(0))
             {
-                EnviroSkyLite.instance.SetInternalTimeOfDay(seconds);
+                EnviroSkyLite.instance.SetInternalTimeOfDay(hour);
             }
             else
             {
-                EnviroSky.instance.SetInternalTimeOfDay(seconds);
+                EnviroSky.instance.SetInternalTimeOfDay(hour);
             }
         }
         
