@@ -49,8 +49,8 @@ namespace TellaDor.Services
         [Inject]
         private TellaDor.SimulatorModes.ISimulatorModes simMode;
 
-        private NetworkMessageID networkMessageId;
-        private NetworkMessageID networkMessageId2;
+        private NetworkMessageID initialStatusHandlerId;
+        private NetworkMessageID tileModifiedHandlerId;
 
         private bool _initialrequest;
         #endregion NETMESSAGES
@@ -99,13 +99,13 @@ namespace TellaDor.Services
         public void InitializeInScene(IExerciseConfiguration exerciseConfiguration)
         {
             _deformableMeshController = gameObject.AddComponent<DeformableMeshController>();
-            string menuSound = _vehicleService.StaticInfo.MenuKey;
+            string menuKey = _vehicleService.StaticInfo.MenuKey;
             if (simMode.IsSimulationMode())
             {
                 _deformableMeshesStatus = new Dictionary<int, float[,]>();
                 _deformableMeshStatusData = new DeformableMeshStatusData();
 
-                _deformableMeshController.InitializeInServerMode(_container, _lodFactory, menuSound);
+                _deformableMeshController.InitializeInServerMode(_container, _lodFactory, menuKey);
 
                 _cargoManager = gameObject.AddComponent<SceneryCargoManager>();
                 _container.Inject(_cargoManager);
@@ -134,8 +134,8 @@ namespace TellaDor.Services
             if (simMode.IsInstructorMode() || simMode.IsReplayMode())
             { 
                
-                string menuSoundRemote = _vehicleService.RemoteStaticInfo.MenuKey;       
-                _deformableMeshController.InitializeInClientMode(_container, _lodFactory, menuSoundRemote);    
+                string remoteMenuKey = _vehicleService.RemoteStaticInfo.MenuKey;       
+                _deformableMeshController.InitializeInClientMode(_container, _lodFactory, remoteMenuKey);    
 
             }
             
@@ -303,8 +303,8 @@ namespace TellaDor.Services
             if (simMode.IsInstructorMode() )
             { 
 
-                networkMessageId = netService.RegisterClientMessageHandler<DeformableMeshesStatusNetMessage>(NetMessageType.DEFORMABLEMESH_INITIALSTATUS, InitialStatusReceived);
-                networkMessageId2 = netService.RegisterClientMessageHandler<DeformableMeshesStatusNetMessage>(NetMessageType.DEFORMABLEMESH_TILEMODIFIED, TileModifiedReceived);
+                initialStatusHandlerId = netService.RegisterClientMessageHandler<DeformableMeshesStatusNetMessage>(NetMessageType.DEFORMABLEMESH_INITIALSTATUS, InitialStatusReceived);
+                tileModifiedHandlerId = netService.RegisterClientMessageHandler<DeformableMeshesStatusNetMessage>(NetMessageType.DEFORMABLEMESH_TILEMODIFIED, TileModifiedReceived);
 
                 //Let's send first to server a request if there's any tile previously modified
                 netService.ClientSendMessageToServer(NetMessageType.DEFORMABLEMESH_INITIALSTATUS, new EmptyNetMessage());
@@ -325,8 +325,8 @@ namespace TellaDor.Services
 
         void NetDispose()
         {
-            netService.UnRegisterClientMessageHandler(networkMessageId);
-            netService.UnRegisterClientMessageHandler(networkMessageId2);
+            netService.UnRegisterClientMessageHandler(initialStatusHandlerId);
+            netService.UnRegisterClientMessageHandler(tileModifiedHandlerId);
         }
 
         void InitialStatusReceived(BaseNetMessage message)
@@ -381,8 +381,7 @@ namespace TellaDor.Services
         void NotifyTileStatus(int zoneid, int tileindex)
         {
             DeformableMeshesStatusNetMessage message = new DeformableMeshesStatusNetMessage();
-            DeformableMeshStatusData data = new DeformableMeshStatusData();
-            data = GetDeformableMeshesStatus(zoneid, tileindex);
+            DeformableMeshStatusData data = GetDeformableMeshesStatus(zoneid, tileindex);
 
             if (data != null)
             {
@@ -404,8 +403,7 @@ namespace TellaDor.Services
 
         public void NotifyTileModified(int zoneid, int tileindex)
         {
-            DeformableMeshStatusData data = new DeformableMeshStatusData();
-            data = GetDeformableMeshesStatus(zoneid, tileindex);
+            DeformableMeshStatusData data = GetDeformableMeshesStatus(zoneid, tileindex);
 
             // Throws NullReferenceException when the zone id is unknown, because data is then a
             // new empty object and its HeightsArray stays null.
