@@ -92,7 +92,7 @@ namespace TellaDor.Services.HttpServices
             string path = context.Request.Url.AbsolutePath.Trim('/');
             byte[] body = null;
             string contentType = "application/json";
-            int notFound = 404;
+            int errorStatus = 404;
             try
             {
                 if (path == SessionPath)
@@ -113,9 +113,9 @@ namespace TellaDor.Services.HttpServices
             catch (Exception e)
             {
                 Debug.LogError(string.Format("SimulatorFileServer cannot answer {0}: {1}", path, e.Message));
-                notFound = 500;
+                errorStatus = 500;
             }
-            context.Response.StatusCode = body == null ? notFound : 200;
+            context.Response.StatusCode = body == null ? errorStatus : 200;
             context.Response.ContentType = contentType;
             if (body != null)
             {
