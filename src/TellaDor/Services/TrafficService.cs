@@ -135,7 +135,7 @@ namespace TellaDor.Services
         private List<GameObject> trains;
         private List<int> lanesWithTrains;
         private bool lockTrain = false;
-        private JALTALORTrafficAI trainEndLane;
+        private JALTALORTrafficAI trainAi;
 
         private GameObject entitiesPool;
         private List<GameObject> allEntities = new List<GameObject>();
@@ -577,17 +577,17 @@ namespace TellaDor.Services
             brokenCar = go;
         }
 
-        private void OnEmergencySpawn(GameObject gameObject)
+        private void OnEmergencySpawn(GameObject vehicle)
         {
-            gameObject.SetActive(false);
+            vehicle.SetActive(false);
             TrafficSpawner.AddCarAtPositionWithRotation(
-                gameObject.GetComponent<JALTALORTrafficAI>(),
+                vehicle.GetComponent<JALTALORTrafficAI>(),
                 _targetposition.Value,
                 _targetrotation.Value,
                 _laneindex.Value,
                 _pointindex.Value);
-            gameObject.transform.parent = _spawnedEntitiesContainer.transform;
-            gameObject.SetActive(true);
+            vehicle.transform.parent = _spawnedEntitiesContainer.transform;
+            vehicle.SetActive(true);
         }
 
         /// <summary>
@@ -654,8 +654,8 @@ namespace TellaDor.Services
             if (!lockTrain)
             {
                 lockTrain = true;
-                trainEndLane = train.GetComponent<JALTALORTrafficAI>();
-                trainEndLane.DeadEndLaneReached += TrafficService_DeadEndLaneReached;
+                trainAi = train.GetComponent<JALTALORTrafficAI>();
+                trainAi.DeadEndLaneReached += TrafficService_DeadEndLaneReached;
                 // CancelInvoke() with no arguments cancels every pending Invoke on this component,
                 // including a pending CreateTrafficJamDelayed.
                 CancelInvoke();
@@ -668,7 +668,7 @@ namespace TellaDor.Services
         private void TrafficService_DeadEndLaneReached(object sender)
         {
             //Vehicles will disappear if train arrive at the end of the lane  but trafficail won't spam spawn objects, so traici have time to react 
-            trainEndLane.DeadEndLaneReached -= TrafficService_DeadEndLaneReached;
+            trainAi.DeadEndLaneReached -= TrafficService_DeadEndLaneReached;
             UnlockTrainEvent();
         }
 
@@ -2111,9 +2111,9 @@ namespace TellaDor.Services
             float time = distance / speedInMeterPerSecond;
             // Multiplying km/h by 10/36 converts to m/s. For example, 48 m at 10 m/s is 4.8 s, and
             // a 5 km/h pedestrian covers 1.39 m/s × 4.8 s ≈ 6.7 m of lateral offset.
-            float speedInMeterPerSecondCrossingEntity = crossingEntity.kmhSpeed * 10 / 36 * time;
+            float lateralDistance = crossingEntity.kmhSpeed * 10 / 36 * time;
 
-            return new Vector2(distance, speedInMeterPerSecondCrossingEntity);
+            return new Vector2(distance, lateralDistance);
         }
 
         public void GetPositionRelativeToUserVehicle(
@@ -2234,18 +2234,18 @@ namespace TellaDor.Services
             }
         }
 
-        private void OnSlowVehicleSpawn(GameObject gameObject)
+        private void OnSlowVehicleSpawn(GameObject vehicle)
         {
-            gameObject.SetActive(false);
+            vehicle.SetActive(false);
             TrafficSpawner.AddCarAtPositionWithRotation(
-                gameObject.GetComponent<JALTALORTrafficAI>(),
+                vehicle.GetComponent<JALTALORTrafficAI>(),
                 _targetposition.Value,
                 _targetrotation.Value,
                 _laneindex.Value,
                 _pointindex.Value);
-            gameObject.transform.parent = _spawnedEntitiesContainer.transform;
-            gameObject.SetActive(true);
-            gameObject.GetComponent<TrafficParticleEmmiter>().Initialize();
+            vehicle.transform.parent = _spawnedEntitiesContainer.transform;
+            vehicle.SetActive(true);
+            vehicle.GetComponent<TrafficParticleEmmiter>().Initialize();
         }
 
         private void OnVehicleOvertakingSpawn(GameObject go)
@@ -2352,7 +2352,7 @@ namespace TellaDor.Services
             // adds 5.
             navScript.lanes[go.GetComponent<TSNavigation>().currentLane].totalOcupation +=
                 Mathf.Round(
-                    (float)(navScript.CarOcupationLenght /
+                    (navScript.CarOcupationLenght /
                             navScript.lanes[navScript.currentLane].totalDistance) *
                     100);
             navScript.AddOcupiedLane(go.GetComponent<TSNavigation>().currentLane);
@@ -2369,12 +2369,12 @@ namespace TellaDor.Services
             ResetJamVehicles();
 
             jamVehicles.Clear();
-            index = 0;
+            jamCarCount = 0;
 
             Invoke(nameof(CreateTrafficJamDelayed), 0.2f);
         }
 
-        private int index;
+        private int jamCarCount;
 
         /// <summary>
         /// Finds a spot 20 m ahead on the player's lane. If fewer than 20 points remain after it,
@@ -2421,12 +2421,12 @@ namespace TellaDor.Services
         }
 
         /// <summary>
-        /// Cars are activated from the last placed to the first, 0.05 s apart. index counts only
+        /// Cars are activated from the last placed to the first, 0.05 s apart. jamCarCount counts only
         /// cars that were actually placed.
         /// </summary>
         private IEnumerator CoroutineSpawn()
         {
-            for (int i = index - 1; i >= 0; i--)
+            for (int i = jamCarCount - 1; i >= 0; i--)
             {
                 jamVehicles[i].gameObject.SetActive(true);
                 yield return new WaitForSeconds(0.05f);
@@ -2469,7 +2469,7 @@ namespace TellaDor.Services
                         EnableJamVehicle(
                             TrafficSpawner.trafficCars[cIndex].gameObject);
 
-                        index++;
+                        jamCarCount++;
                     }
                     else
                     {
