@@ -8,9 +8,9 @@ namespace TellaDor.Services.Network.Messages
         public SingleBoolNetMessage()
         { }
 
-        public SingleBoolNetMessage(bool distance)
+        public SingleBoolNetMessage(bool value)
         {
-            value = distance;
+            this.value = value;
         }
         public override void Deserialize(NetworkReader reader)
         {
