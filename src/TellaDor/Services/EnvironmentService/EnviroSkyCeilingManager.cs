@@ -19,7 +19,7 @@ namespace TellaDor.Services.EnvironmentService
         {
             if (_lastPreset)
             {
-                _lastPreset.isLightningStorm = true;
+                _lastPreset.isLightningStorm = RestoreLighting;
             }
             // Only presets that have lightning are tracked; the current ceiling state is applied
             // to them right away.
@@ -35,11 +35,11 @@ namespace TellaDor.Services.EnvironmentService
         }
 
         /// <summary>
-        /// b is true when under a ceiling, and that turns lightning off.
+        /// Being under a ceiling turns lightning off.
         /// </summary>
-        public void OnCeilingChanged(bool b)
+        public void OnCeilingChanged(bool isUnderCeiling)
         {
-            _isLightningStorm = !b;
+            _isLightningStorm = !isUnderCeiling;
             if (_lastPreset)
             {
                 _lastPreset.isLightningStorm = _isLightningStorm;
