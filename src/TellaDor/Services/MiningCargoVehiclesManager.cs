@@ -70,8 +70,8 @@ namespace TellaDor.Services
                 _miningOS.AllDumpersReady();
             }
 
-            GameObject addComponent = GameObject.Instantiate(_miningOS.AdditionalNPCPiece);
-            addComponent.transform.parent = vehicle.transform;
+            GameObject npcPiece = GameObject.Instantiate(_miningOS.AdditionalNPCPiece);
+            npcPiece.transform.parent = vehicle.transform;
         }
 
         public TSTrafficAI SpawnCargoDumper(int laneindex)
@@ -79,17 +79,17 @@ namespace TellaDor.Services
             // Returns null when every dumper is in use.
             if (_vehiclePool != null && _vehiclePool.Count > 0)
             {
-                var _unloadcargo = _vehiclePool[0];
-                _trafficService.SpawnTrafficEntity(_unloadcargo, laneindex);
-                _vehiclePool.Remove(_unloadcargo);
-                Debug.Log("MiningCargoVehiclesManager: dumper " + _unloadcargo.name + " called on lane " + laneindex + ", " + _vehiclePool.Count + " left in the pool");
+                var dumper = _vehiclePool[0];
+                _trafficService.SpawnTrafficEntity(dumper, laneindex);
+                _vehiclePool.Remove(dumper);
+                Debug.Log("MiningCargoVehiclesManager: dumper " + dumper.name + " called on lane " + laneindex + ", " + _vehiclePool.Count + " left in the pool");
 
                 // Subscribed per spawn, after removing a handler left by DisableDumper, and removed
                 // when the dead end is reached, so a reused dumper never gets a second handler.
-                _unloadcargo.DeadEndLaneReached -= CarAiOnDeadEndLaneReached;
-                _unloadcargo.DeadEndLaneReached += CarAiOnDeadEndLaneReached;
+                dumper.DeadEndLaneReached -= CarAiOnDeadEndLaneReached;
+                dumper.DeadEndLaneReached += CarAiOnDeadEndLaneReached;
 
-                return _unloadcargo;
+                return dumper;
             }
             return null;
         }
@@ -124,8 +124,8 @@ namespace TellaDor.Services
             rigidbody.interpolation = RigidbodyInterpolation.Interpolate;
             rigidbody.isKinematic = false;
 
-            UnloadZoneContainer ur = carAi.GetComponentInChildren<UnloadZoneContainer>();
-            _sceneryCargoManager.UnsubscribeToCargoOperations(ur);
+            UnloadZoneContainer unloadZoneContainer = carAi.GetComponentInChildren<UnloadZoneContainer>();
+            _sceneryCargoManager.UnsubscribeToCargoOperations(unloadZoneContainer);
             //To avoid bad ai nav colision at odd waypoints
             carAi.fullStop = false;
             carAi.NavigateToWaypoints.UnreserveAll(true, false);
