@@ -37,9 +37,9 @@ namespace TellaDor.Services
         /// <returns>The create.</returns>
         public static EntityFactory Create(IBundleService bundleService, DiContainer container)
 		{
-			Transform newGameObject = new GameObject("Entity Factory").transform;
-			newGameObject.transform.position = Vector3.zero;
-			EntityFactory entityFactory = newGameObject.gameObject.AddComponent<EntityFactory>();
+			Transform root = new GameObject("Entity Factory").transform;
+			root.transform.position = Vector3.zero;
+			EntityFactory entityFactory = root.gameObject.AddComponent<EntityFactory>();
 			entityFactory.Initialize(bundleService, container);
 			return entityFactory;
 		}
