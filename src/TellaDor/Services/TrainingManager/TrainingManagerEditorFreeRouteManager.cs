@@ -127,11 +127,11 @@ namespace TellaDor.Services.TrainingManager
         {
             // Each layer name becomes a single-bit mask and the three are OR-ed into one raycast
             // mask.
-            int groundLayerMask1 = 1 << LayerMask.NameToLayer("P_Ground");
-            int groundLayerMask2 = 1 << LayerMask.NameToLayer("P_SandTerrain");
-            int groundLayerMask3 = 1 << LayerMask.NameToLayer("P_GroundTerrain");
+            int groundMask = 1 << LayerMask.NameToLayer("P_Ground");
+            int sandTerrainMask = 1 << LayerMask.NameToLayer("P_SandTerrain");
+            int groundTerrainMask = 1 << LayerMask.NameToLayer("P_GroundTerrain");
 
-            groundLayerMask = groundLayerMask1 | groundLayerMask2 | groundLayerMask3;
+            groundLayerMask = groundMask | sandTerrainMask | groundTerrainMask;
 
             _routeIdsWithMojoScripts = new Dictionary<int, string>();
             _lineRenderers = new Dictionary<int, FreeRouteLineRenderer>();
@@ -313,17 +313,17 @@ namespace TellaDor.Services.TrainingManager
 
         public void allSelectedRouteNodesPartOfRenderPath()
         {
-            foreach (FreeRouteNode routeData in getSelectedRoute().routeData.nodes)
+            foreach (FreeRouteNode node in getSelectedRoute().routeData.nodes)
             {
-                routeData.isPartOfLineRenderPath = true;
+                node.isPartOfLineRenderPath = true;
             }
         }
 
         public void allNodesPartOfRenderPath(FreeRouteController frc)
         {
-            foreach (FreeRouteNode route in frc.routeData.nodes)
+            foreach (FreeRouteNode node in frc.routeData.nodes)
             {
-                route.isPartOfLineRenderPath = true;
+                node.isPartOfLineRenderPath = true;
             }
         }
 
@@ -491,8 +491,8 @@ namespace TellaDor.Services.TrainingManager
             // The route id is the last '_'-separated part of the node's GameObject name, and the
             // node id is the second part. For a name "N_3_7", the node id is 3 and the route id is
             // 7. int.Parse throws if those parts are not numbers.
-            string[] go = _selectedNode.gameObject.name.Split('_');
-            return int.Parse(go[go.Length - 1]);
+            string[] nameParts = _selectedNode.gameObject.name.Split('_');
+            return int.Parse(nameParts[nameParts.Length - 1]);
         }
 
         public int getNodeIdFromSelectedNode()
@@ -502,15 +502,14 @@ namespace TellaDor.Services.TrainingManager
                 Debug.LogError("No node selected");
                 return -1;
             }
-            string[] go = _selectedNode.gameObject.name.Split('_');
-            return int.Parse(go[1]);
+            string[] nameParts = _selectedNode.gameObject.name.Split('_');
+            return int.Parse(nameParts[1]);
         }
 
         public FreeRouteController getFrcFromSelectedNodeTransform()
         {
             // Returns null when the route id is -1 or matches no route.
             FreeRouteController nfrc = _freeRoutes.Find(route => route.routeData.id == getRouteIdFromSelectedNode());
-            nfrc = nfrc ?? null;
 
             return nfrc;
         }
