@@ -112,12 +112,12 @@ namespace TellaDor.Services.TrainingManager
 
         public void Initialize()
         {
-            var walls = 1 << LayerMask.NameToLayer(TellaDorPhysicsConstants.ePhysicsMaterialLayers.P_Ground.ToString());
-            var wallsTerrainSolver = 1 << LayerMask.NameToLayer(TellaDorPhysicsConstants.ePhysicsMaterialLayers.P_SandTerrain.ToString());
-            var groundTerrainSolver = 1 << LayerMask.NameToLayer(TellaDorPhysicsConstants.ePhysicsMaterialLayers.P_GroundTerrain.ToString());
+            var groundMask = 1 << LayerMask.NameToLayer(TellaDorPhysicsConstants.ePhysicsMaterialLayers.P_Ground.ToString());
+            var sandTerrainMask = 1 << LayerMask.NameToLayer(TellaDorPhysicsConstants.ePhysicsMaterialLayers.P_SandTerrain.ToString());
+            var groundTerrainMask = 1 << LayerMask.NameToLayer(TellaDorPhysicsConstants.ePhysicsMaterialLayers.P_GroundTerrain.ToString());
             // Example: with ground on layer 8 the mask is 1 << 8 = 256. The result covers ground,
             // sand terrain and ground terrain.
-            groundLayerMask = walls | wallsTerrainSolver | groundTerrainSolver;
+            groundLayerMask = groundMask | sandTerrainMask | groundTerrainMask;
             for (int i = 0; i < _lines.Count; i++)
             {
                 // Injection has to come before Initialize, since each line's Initialize may use
@@ -492,15 +492,15 @@ namespace TellaDor.Services.TrainingManager
             _lines[0].debugLogNearestPointAndPercentage(point);
         }
 
-        public void insertNodeInPoint(CircuitLineController frc, Vector3 clickedPoint)
+        public void insertNodeInPoint(CircuitLineController line, Vector3 clickedPoint)
         {
             // Edit mode is enabled only for the duration of the insertion, and the insertion is
             // skipped while a scene item is selected.
             if (!_tmEditorSceneService.IsItemSelected())
             {
-                frc.editionStatus = true;
-                frc.insertNodeInPoint(clickedPoint);
-                frc.editionStatus = false;
+                line.editionStatus = true;
+                line.insertNodeInPoint(clickedPoint);
+                line.editionStatus = false;
             }
         }
 
