@@ -30,12 +30,12 @@ namespace TellaDor.Services.Orchestrator.Plugins
             // GameObjects within the scene with the tag "SceneInjectable" 
             var goSceneInjectables = GameObject.FindObjectsOfType<MultiTag>().Where(multitag => multitag.ContainsTag(Tags.SceneInjectable)).Select(multiTag => multiTag.gameObject);
             // GameObjects with components of type BaseCullingBehaviour
-            var goScriptInjectables1 = GameObject.FindObjectsOfType<Core.CullingSystem.Behaviours.BaseCullingBehaviour>().Select(culling => culling.gameObject);
+            var goCullingInjectables = GameObject.FindObjectsOfType<Core.CullingSystem.Behaviours.BaseCullingBehaviour>().Select(culling => culling.gameObject);
             // GameObjects with components of type BaseVolumeBehaviour
-            var goScriptInjectables2 = GameObject.FindObjectsOfType<Core.CullingSystem.Behaviours.BaseVolumeBehaviour>().Select(volumeBehaviour => volumeBehaviour.gameObject);
+            var goVolumeInjectables = GameObject.FindObjectsOfType<Core.CullingSystem.Behaviours.BaseVolumeBehaviour>().Select(volumeBehaviour => volumeBehaviour.gameObject);
             // Union drops duplicates, so an object that is both tagged and holds a culling or
             // volume behaviour is injected once.
-            return goSceneInjectables.Union(goScriptInjectables1).Union(goScriptInjectables2);
+            return goSceneInjectables.Union(goCullingInjectables).Union(goVolumeInjectables);
         }
 
         
