@@ -46,13 +46,13 @@ namespace TellaDor.Services.Audio.Managers
 
         protected override void UpdateManager()
         {
-            var gameObject = _vehicleService.MainVehicle.Model3D;
+            var vehicleModel = _vehicleService.MainVehicle.Model3D;
 
             // Once 0.1 s passes without a cargo change, drop-off is sent again every frame until
             // the next change.
             if (Time.timeSinceLevelLoad - _lastVariationTime >= _inactivityOffset)
             {
-                PlayEvent(AudioConstants.Event.Drop_Earth_Off, gameObject);
+                PlayEvent(AudioConstants.Event.Drop_Earth_Off, vehicleModel);
             }
 
             if (_engine.IsWorking())
@@ -67,7 +67,7 @@ namespace TellaDor.Services.Audio.Managers
                         {
                             StopEvent(_currentBucketEvent, true);
                         }
-                        _currentBucketEvent = PlayEvent(_controller.input > 0 ? AudioConstants.Event.Arm_Pull_On : AudioConstants.Event.Arm_Push_On, gameObject);
+                        _currentBucketEvent = PlayEvent(_controller.input > 0 ? AudioConstants.Event.Arm_Pull_On : AudioConstants.Event.Arm_Push_On, vehicleModel);
                         _bucketIsPlaying = true;
                     }
                 }
@@ -83,7 +83,7 @@ namespace TellaDor.Services.Audio.Managers
             else if (_bucketIsPlaying)
             {
                 StopEvent(ref _currentBucketEvent, true);
-                PlayEvent(AudioConstants.Event.SholveArm_Stop, gameObject);
+                PlayEvent(AudioConstants.Event.SholveArm_Stop, vehicleModel);
                 _bucketIsPlaying = false;
             }
         }
