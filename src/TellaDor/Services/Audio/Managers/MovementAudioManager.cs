@@ -17,7 +17,7 @@ namespace TellaDor.Services.Audio.Managers {
         private PlayingAudioId movementAudio;
 
         private IVehicle vehicle;
-        private VehicleBase v;
+        private VehicleBase vehicleBase;
 
         private float maxR;
 
@@ -25,7 +25,7 @@ namespace TellaDor.Services.Audio.Managers {
         protected override void InitManager() {
             // The cast requires the dynamics to be a VehicleDynamics.Vehicle; another
             // implementation throws here.
-            v = ((VehicleDynamics.Vehicle) vehicleService.MainVehicle.Dynamics).VehicleBase;
+            vehicleBase = ((VehicleDynamics.Vehicle) vehicleService.MainVehicle.Dynamics).VehicleBase;
             vehicle = vehicleService.MainVehicle.Dynamics;
 
             // Bus and Truck have their own events; any other type uses the generic movement event.
@@ -43,40 +43,40 @@ namespace TellaDor.Services.Audio.Managers {
         }
 
         protected override void UpdateManager() {
-            if (v.IsNull()) {
+            if (vehicleBase.IsNull()) {
                 return;
             }
 
             //Pitch
-            var pR = v.transform.rotation.eulerAngles.z;
-            if (pR > 180) {
-                pR -= 360;
+            var roll = vehicleBase.transform.rotation.eulerAngles.z;
+            if (roll > 180) {
+                roll -= 360;
             }
 
-            var abs = pR;
+            var tilt = roll;
 
-            if (abs < 0) {
-                abs *= -1;
+            if (tilt < 0) {
+                tilt *= -1;
             }
 
-            var pP = v.transform.rotation.eulerAngles.x;
+            var pitch = vehicleBase.transform.rotation.eulerAngles.x;
 
-            if (pP > 180)
-                pP -= 360;
+            if (pitch > 180)
+                pitch -= 360;
 
             //Comparador
-            var comparator = pP;
-            if (comparator < 0)
-                comparator *= -1;
+            var absPitch = pitch;
+            if (absPitch < 0)
+                absPitch *= -1;
 
             //Max
-            if (comparator > abs) {
-                abs = comparator;
+            if (absPitch > tilt) {
+                tilt = absPitch;
             }
 
             //Play
             if (vehicle.VehicleRigidbody.SpeedInKilometersPerHour() > 10f) {
-                SetValue(AudioConstants.Parameters.Pitch, MathUtils.Scale(abs, 0f, 45f, 0f, 1f));
+                SetValue(AudioConstants.Parameters.Pitch, MathUtils.Scale(tilt, 0f, 45f, 0f, 1f));
             }
             else {
                 SetValue(AudioConstants.Parameters.Pitch, 0);
