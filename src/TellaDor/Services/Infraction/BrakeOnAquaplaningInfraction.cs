@@ -18,7 +18,7 @@ namespace TellaDor.Services.Infraction
         private float _minRequiredSpeed = 20;
         private IEnvironmentService _environmentService;
         private IVehicleService _vehicleService;
-        private FilteredSignalEdge _flankedSettedSpeedLimit;
+        private FilteredSignalEdge _flankedBrakingOnAquaplaning;
         private IVehicleInput _vehicleInput;
         private bool _aquaplaningEnabled;
         private IVehicleRigidbody _vehicleRigidbody;
@@ -36,7 +36,7 @@ namespace TellaDor.Services.Infraction
 
         public override bool IsInfringing()
         {
-            return _flankedSettedSpeedLimit != null && _flankedSettedSpeedLimit.RawSignal;
+            return _flankedBrakingOnAquaplaning != null && _flankedBrakingOnAquaplaning.RawSignal;
         }
 
         public override void Init()
@@ -58,9 +58,9 @@ namespace TellaDor.Services.Infraction
         {
             if (!_initialized || !_aquaplaningEnabled) return;
             // Brake is compared as a 0..1 fraction, so 0.3 means more than 30% pedal.
-            bool settedSpeedLimit = (_vehicleInput.Brake() > _aquaplaningBrakePercent)
+            bool brakingOnAquaplaning = (_vehicleInput.Brake() > _aquaplaningBrakePercent)
                                     && _vehicleRigidbody.SpeedInKilometersPerHour() > _minRequiredSpeed && !_vehiclePerception.IsRoofed;
-            _flankedSettedSpeedLimit.Update(settedSpeedLimit);
+            _flankedBrakingOnAquaplaning.Update(brakingOnAquaplaning);
         }
 
         /// <summary>
@@ -71,13 +71,13 @@ namespace TellaDor.Services.Infraction
         {
             _vehicleInput = _vehicleService.MainVehicle.Dynamics.GetInteriorComponent<IVehicleInput>();
             _vehicleRigidbody = _vehicleService.MainVehicle.Dynamics.VehicleRigidbody;
-            _flankedSettedSpeedLimit = new FilteredSignalEdge();
-            _flankedSettedSpeedLimit.OnHigh += OnSettedSpeedLimitDetected;
+            _flankedBrakingOnAquaplaning = new FilteredSignalEdge();
+            _flankedBrakingOnAquaplaning.OnHigh += OnBrakingDetected;
             enabled = true;
             _initialized = true;
         }
 
-        private void OnSettedSpeedLimitDetected()
+        private void OnBrakingDetected()
         {
             FireInfractionEvent();
         }
@@ -86,7 +86,7 @@ namespace TellaDor.Services.Infraction
         {
             if (_initialized)
             {
-                _flankedSettedSpeedLimit.OnHigh -= OnSettedSpeedLimitDetected;
+                _flankedBrakingOnAquaplaning.OnHigh -= OnBrakingDetected;
                 _environmentService.OnEnvConfiguration -= EnviroConfigHandler;
             }
             base.Dispose();

@@ -18,7 +18,7 @@ namespace TellaDor.Services.Infraction
         private float _minRequiredSpeed = 20;
         private IEnvironmentService _environmentService;
         private IVehicleService _vehicleService;
-        private FilteredSignalEdge _flankedSettedSpeedLimit;
+        private FilteredSignalEdge _flankedBrakingOnIcyTrack;
         private IVehicleInput _vehicleInput;
         private bool _icyEnabled;
         private IVehicleRigidbody _vehicleRigidbody;
@@ -34,7 +34,7 @@ namespace TellaDor.Services.Infraction
 
         public override bool IsInfringing()
         {
-            return _flankedSettedSpeedLimit != null && _flankedSettedSpeedLimit.RawSignal;
+            return _flankedBrakingOnIcyTrack != null && _flankedBrakingOnIcyTrack.RawSignal;
         }
 
         public override void Init()
@@ -56,9 +56,9 @@ namespace TellaDor.Services.Infraction
         {
             if (!_initialized || !_icyEnabled) return;
             // All three conditions must hold; being roofed suppresses it entirely.
-            bool settedSpeedLimit = (_vehicleInput.Brake() > _icyTrackBrakePercent)
+            bool brakingOnIcyTrack = (_vehicleInput.Brake() > _icyTrackBrakePercent)
                                     && _vehicleRigidbody.SpeedInKilometersPerHour() > _minRequiredSpeed && !_vehiclePerception.IsRoofed;
-            _flankedSettedSpeedLimit.Update(settedSpeedLimit);
+            _flankedBrakingOnIcyTrack.Update(brakingOnIcyTrack);
         }
 
         /// <summary>
@@ -68,13 +68,13 @@ namespace TellaDor.Services.Infraction
         {
             _vehicleInput = _vehicleService.MainVehicle.Dynamics.GetInteriorComponent<IVehicleInput>();
             _vehicleRigidbody = _vehicleService.MainVehicle.Dynamics.VehicleRigidbody;
-            _flankedSettedSpeedLimit = new FilteredSignalEdge();
-            _flankedSettedSpeedLimit.OnHigh += OnSettedSpeedLimitDetected;
+            _flankedBrakingOnIcyTrack = new FilteredSignalEdge();
+            _flankedBrakingOnIcyTrack.OnHigh += OnBrakingDetected;
             enabled = true;
             _initialized = true;
         }
 
-        private void OnSettedSpeedLimitDetected()
+        private void OnBrakingDetected()
         {
             FireInfractionEvent();
         }
@@ -83,7 +83,7 @@ namespace TellaDor.Services.Infraction
         {
             if (_initialized)
             {
-                _flankedSettedSpeedLimit.OnHigh -= OnSettedSpeedLimitDetected;
+                _flankedBrakingOnIcyTrack.OnHigh -= OnBrakingDetected;
                 _environmentService.OnEnvConfiguration -= EnviroConfigHandler;
             }
             base.Dispose();
