@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using RouteCreator;
 using RTG;
+using TellaDor.Exceptions;
 using TellaDor.Services.TrainingManager;
 using TMCommand;
 using TrainingManager;
@@ -118,7 +119,7 @@ namespace TellaDor.Services.TrainingManager
             {
                 if (ObjectUtil.IsNotNull(OnServiceFailed))
                 {
-                    OnServiceFailed(this, Res.Services.ServiceFailedEnum.UNEXPECTED_FAIL, 1, string.Format("Service {0} has been instanced twice", ServiceName));
+                    OnServiceFailed(this, Res.Services.ServiceFailedEnum.UNEXPECTED_FAIL, SmkErrors.CommonErrorCodes.ServiceInitializedTwice, string.Format("Service {0} has been instanced twice", ServiceName));
                 }
                 return;
             }
@@ -413,9 +414,9 @@ namespace TellaDor.Services.TrainingManager
             _frManager.createFreeRouteNode(freeRoute, pos);
         }
 
-        public void createCircuitLineNode(CircuitLineController freeRoute, Vector3 pos)
+        public void createCircuitLineNode(CircuitLineController line, Vector3 pos)
         {
-            _lineManager.createCircuitLineNode(freeRoute, pos);
+            _lineManager.createCircuitLineNode(line, pos);
         }
 
         void InitGizmos()
@@ -536,10 +537,10 @@ namespace TellaDor.Services.TrainingManager
         #region Update
         void Update()
         {
-            // Button 383 cancels every creation mode and commits any open gizmo edit as an
+            // EndEdit cancels every creation mode and commits any open gizmo edit as an
             // undoable command. Free-route and line node gizmos are resolved by their own managers
             // as well.
-            if (_inputService.GetButtonDown(383))
+            if (_inputService.GetButtonDown(ActionsConstants.EndEdit))
             {
                 _createPrefabOnClick = false;
                 if (ObjectUtil.IsNotNull(_frManager.getUnderEditModeRoute()))
@@ -560,12 +561,12 @@ namespace TellaDor.Services.TrainingManager
                 }
             }
 
-            if (_inputService.GetButtonDown(381))
+            if (_inputService.GetButtonDown(ActionsConstants.Undo))
             {
                 Undo();
             }
 
-            if (_inputService.GetButtonDown(382))
+            if (_inputService.GetButtonDown(ActionsConstants.Redo))
             {
                 Redo();
             }
