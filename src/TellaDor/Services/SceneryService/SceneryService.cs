@@ -206,7 +206,7 @@ namespace TellaDor.Services.SceneryService
         /// </summary>
         private T OverrideSetting<T>(T settingDefault, T settingToOverride) where T : ScriptableObject
         {
-            T newObject = (T) ScriptableObject.Instantiate(settingDefault);
+            T newObject = ScriptableObject.Instantiate(settingDefault);
             var defaultFields = newObject.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
             var fieldsToOverride = settingToOverride.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
             for (int i =0; i < defaultFields.Length; i++)

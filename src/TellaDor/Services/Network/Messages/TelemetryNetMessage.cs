@@ -30,7 +30,7 @@ namespace TellaDor.Services.Network.Messages
             for (int i = 0; i < data.Count; i++)
             {
                 writer.Write((short)data.ElementAt(i).Key);
-                writer.Write((float)data.ElementAt(i).Value);
+                writer.Write(data.ElementAt(i).Value);
             }
         }
 
