@@ -69,9 +69,9 @@ namespace TellaDor.Services
             return destinationSetting.GetSetting<T>();
         }
 
-        public LocalizationDataModifier GetDataModifier(LocalizationParams.TLocalization product)
+        public LocalizationDataModifier GetDataModifier(LocalizationParams.TLocalization localization)
         {
-            var key = new LocalizationDataKey(product);
+            var key = new LocalizationDataKey(localization);
             LocalizationDataModifier destinationSetting;
             if (!Setting.TryGetValue(key, out destinationSetting))
             {
