@@ -16,7 +16,7 @@ public class TrainingManagerEditorMenuPrefab : IResourceBuilder
     {
         var root = new GameObject("TrainingManagerEditorMenu", typeof(UnityEngine.EventSystems.EventSystem));
         var menu = root.AddComponent<TMRuntimeMenu>();
-        var configMenu = HudPrefabs.Child(menu, "ConfigMenu").AddComponent<TMConfigMenu>();
+        HudPrefabs.Child(menu, "ConfigMenu").AddComponent<TMConfigMenu>();
         var dialogManager = HudPrefabs.Child(menu, "DialogManager").AddComponent<TMDialogManager>();
         var goals = HudPrefabs.Child(menu, "Goals").AddComponent<TMGoalsComponentController>();
         dialogManager._wizardPagesController = HudPrefabs.Child(menu, "Wizard").AddComponent<WizardPagesController>();
