@@ -31,18 +31,18 @@ public class RewiredInputManager : IResourceBuilder
     /// spawn point, the restore of the breakdowns, the camera views (the external views 1 to 8 among them),
     /// the instructor's traffic intensities, the full beam's flash, the rear emergency lights and the bus's stop requests.
     /// </summary>
-    private static readonly Dictionary<int, string> NumberedActions = new Dictionary<int, string> { { 32, "Belt" }, { 33, "Horn" }, { TellaDor.Services.ButtonID.SIM_SIREN, "Siren" },
-        { 101, "Escape" }, { 109, "NextSpawnPoint" }, { RewiredActions.Restore, "Restore" },
-        { 120, "CameraDriving" }, { 121, "CameraExternal" }, { 122, "CameraTraffic" }, { 123, "CameraScene" }, { 124, "CameraCinematic" },
-        { 126, "CameraExternal1" }, { 127, "CameraExternal2" }, { 128, "CameraExternal3" }, { 129, "CameraExternal4" },
-        { 130, "CameraExternal5" }, { 131, "CameraExternal6" }, { 132, "CameraExternal7" }, { 133, "CameraExternal8" },
+    private static readonly Dictionary<int, string> NumberedActions = new Dictionary<int, string> { { TellaDor.Services.InputButtonMap.Belt, "Belt" }, { 33, "Horn" }, { TellaDor.Services.ButtonID.SIM_SIREN, "Siren" },
+        { TellaDor.PlayMaker.Actions.WaitForEscapePressedAction.EscapeInputAction, "Escape" }, { 109, "NextSpawnPoint" }, { RewiredActions.Restore, "Restore" },
+        { TellaDor.Services.ButtonCode.CAM_BTN_DRIVING, "CameraDriving" }, { TellaDor.Services.ButtonCode.CAM_BTN_EXTERNAL, "CameraExternal" }, { TellaDor.Services.ButtonCode.CAM_BTN_TRAFFIC, "CameraTraffic" }, { TellaDor.Services.ButtonCode.CAM_BTN_ENVIRONMENT, "CameraScene" }, { TellaDor.Services.ButtonCode.CAM_BTN_CINEMATIC, "CameraCinematic" },
+        { TellaDor.Services.ButtonCode.GLASSES_CHANGE_CAM_1, "CameraExternal1" }, { TellaDor.Services.ButtonCode.GLASSES_CHANGE_CAM_2, "CameraExternal2" }, { TellaDor.Services.ButtonCode.GLASSES_CHANGE_CAM_3, "CameraExternal3" }, { TellaDor.Services.ButtonCode.GLASSES_CHANGE_CAM_4, "CameraExternal4" },
+        { TellaDor.Services.ButtonCode.GLASSES_CHANGE_CAM_5, "CameraExternal5" }, { TellaDor.Services.ButtonCode.GLASSES_CHANGE_CAM_6, "CameraExternal6" }, { TellaDor.Services.ButtonCode.GLASSES_CHANGE_CAM_7, "CameraExternal7" }, { TellaDor.Services.ButtonCode.GLASSES_CHANGE_CAM_8, "CameraExternal8" },
         { VehicleLightsController.LightID.LightBurst.InputAction, "LightBurst" }, { VehicleLightsController.LightID.Emergency.InputAction, "EmergencyLights" },
-        { 125, "CameraConfiguration" }, { RewiredActions.TrafficNone, "TrafficNone" }, { RewiredActions.TrafficLow, "TrafficLow" },
+        { TellaDor.Services.ButtonCode.OPEN_CAMERA_CONFIG, "CameraConfiguration" }, { RewiredActions.TrafficNone, "TrafficNone" }, { RewiredActions.TrafficLow, "TrafficLow" },
         { RewiredActions.TrafficModerate, "TrafficModerate" }, { RewiredActions.TrafficHigh, "TrafficHigh" },
         { TellaDor.Services.InputAction.Horizontal, "Horizontal" }, { TellaDor.Services.InputAction.Vertical, "Vertical" }, { TellaDor.Services.InputAction.Horizontal2, "Horizontal2" }, { TellaDor.Services.InputAction.Vertical2, "Vertical2" },
         { TellaDor.Services.InputAction.RightMouse, "RightMouse" }, { TellaDor.Services.InputAction.Shift, "Shift" }, { 373, "StopRequest2" }, { 374, "StopRequest" },
         { 376, "RightMouseButton" }, { ActionsConstants.Undo, "Undo" }, { ActionsConstants.Redo, "Redo" }, { ActionsConstants.EndEdit, "EndEdit" }, { ActionsConstants.CameraToDefault, "CameraToDefault" },
-        { 448, "FrontWorkLight" }, { 449, "BackWorkLight" },
+        { VehicleLightsController.LightID.FrontWorkLight.InputAction, "FrontWorkLight" }, { VehicleLightsController.LightID.BackWorkLight.InputAction, "BackWorkLight" },
         { 450, "FrontDoor" }, { 451, "BackDoors" }, { 452, "BladeLift" }, { 453, "BladeTilt" }, { 454, "Stabilizers" } };
 
     /// <summary>
