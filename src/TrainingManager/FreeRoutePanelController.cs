@@ -550,9 +550,9 @@ namespace TrainingManager
           
             // Lights and backwards stay editable only when the entity type dropdown is not on
             // entry 1 and the node is not passive.
-            bool btap = entitytypeDropdown.value != 1 && !passiveToggle.isOn; 
-            setField(ToggleFieldType.lightsToggle, passiveToggle, btap);
-            setField(ToggleFieldType.backwardsToggle, passiveToggle, btap);
+            bool lightsAndBackwardsEditable = entitytypeDropdown.value != 1 && !passiveToggle.isOn; 
+            setField(ToggleFieldType.lightsToggle, passiveToggle, lightsAndBackwardsEditable);
+            setField(ToggleFieldType.backwardsToggle, passiveToggle, lightsAndBackwardsEditable);
             setField(ToggleFieldType.forceSpeedToggle, passiveToggle, false);
             setField(InputFieldType.forcedSpeedInputField, passiveToggle, false);
             setField(InputFieldType.initialSpeedInputField, passiveToggle, aeap);
@@ -589,8 +589,8 @@ namespace TrainingManager
 
             // Initial speed is editable only on a non-inner node that is neither passive nor
             // forced to a fixed speed.
-            bool ipeaiS = !isInteriorNode && (!passiveToggle.isOn && !forceSpeedToggle.isOn);
-            setField(InputFieldType.initialSpeedInputField, ipeaiS);
+            bool initialSpeedEditable = !isInteriorNode && (!passiveToggle.isOn && !forceSpeedToggle.isOn);
+            setField(InputFieldType.initialSpeedInputField, initialSpeedEditable);
 
             setField(ToggleFieldType.loopToggle, !isInteriorNode);
             // The first node can never be passive, so its passive toggle is disabled. On inner
@@ -636,7 +636,7 @@ namespace TrainingManager
             // Type 3 is shown as dropdown entry 0, so a logsimVehicle character and a vehicle
             // select the same type entry. updateEntityDropdownOptions adds the logsimVehicle
             // models to the vehicle list to match this.
-            character = character == 3 ? 0 : character; // because it is mandatory to mantain AssetType logsimVehicle in the enum AssetType.
+            character = character == (int)AssetType.logsimVehicle ? (int)AssetType.vehicle : character; // because it is mandatory to mantain AssetType logsimVehicle in the enum AssetType.
 
             entitytypeDropdown.value = character;
             entityDropdown.value = indexFromPrefabName();
