@@ -278,19 +278,19 @@ namespace UnityEngine.Networking
 
 			if (GetNetworkSendInterval() == 0)
 			{
-				m_RigidBody3D.position = (Vector3)m_TargetSyncPosition;
+				m_RigidBody3D.position = m_TargetSyncPosition;
 				m_RigidBody3D.velocity = m_TargetSyncVelocity;
-				m_RigidBody3D.rotation = (Quaternion)m_TargetSyncRotation3D;
-				m_RigidBody3D.angularVelocity = (Vector3)m_TargetSyncAngularVelocity3D;
+				m_RigidBody3D.rotation = m_TargetSyncRotation3D;
+				m_RigidBody3D.angularVelocity = m_TargetSyncAngularVelocity3D;
 			}
 			else
 			{
-				m_RigidBody3D.position = (Vector3)m_TargetSyncPosition;
+				m_RigidBody3D.position = m_TargetSyncPosition;
 				m_RigidBody3D.velocity = m_TargetSyncVelocity;
-				m_RigidBody3D.rotation = (Quaternion)m_TargetSyncRotation3D;
+				m_RigidBody3D.rotation = m_TargetSyncRotation3D;
 				m_RigidBody3D.angularVelocity = m_TargetSyncAngularVelocity3D;
-				m_RigidBody3D.position = (Vector3)m_TargetSyncPosition;
-				m_RigidBody3D.rotation = (Quaternion)m_TargetSyncRotation3D;
+				m_RigidBody3D.position = m_TargetSyncPosition;
+				m_RigidBody3D.rotation = m_TargetSyncRotation3D;
 			}
 		}
 
