@@ -498,7 +498,7 @@ namespace RouteCreator
             }
             // Speeds outside the open range snap to the nearer end; e.g. with 5 and 22 the
             // midpoint is 13.5, so 3 km/h gives 5 and 30 km/h gives 22.
-            return characterSpeedInKmh <= animationMidPoint ? (float)lowerValueInKmh : (float)upperValueInKmh;
+            return characterSpeedInKmh <= animationMidPoint ? lowerValueInKmh : upperValueInKmh;
         }
 
         void updatePedestrianAnimation(bool isRoutePlaying)

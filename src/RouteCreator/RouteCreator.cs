@@ -222,7 +222,7 @@ namespace RouteCreator
         public void setInititalSpeed(string routeName, float initSpeed)
         {
             // Converts km/h input to m/s: 36 km/h gives 10 m/s.
-            _freeRoutes[routeName].routeData.initialSpeed = (float)initSpeed * (1 / 3.6f);
+            _freeRoutes[routeName].routeData.initialSpeed = initSpeed * (1 / 3.6f);
         }
         public bool isPlaying(string routeName)
         {
