@@ -10,14 +10,14 @@ using UnityEngine;
 public class StatistCounter : Statist
 {
 	protected int counter;
-	protected object cqc = 0;
+	protected object lastValue = 0;
 
     public StatistCounter(string header, DataBusKey key) : base(header, key)
 	{
 	}
 	protected override void OnChangedValue(DataBusObject obj)
 	{
-        cqc = obj.Value;
+        lastValue = obj.Value;
         // For the gear change statistic, a change to 0 is not counted; that value must be a boxed
         // int.
         if (obj.Id.key.Equals(StatisticId.GearNumberOfChanges.DataBusId.key))
