@@ -211,7 +211,7 @@ namespace RouteCreator
 			this._button.spriteState = st;
 		}
 
-		private bool dro(Vector3 point)
+		private bool IsAtNode(Vector3 point)
 		{
 			return iTween.nearlyEqualPointsXZ(point, this.transform.position, 0.001f);
 		}
