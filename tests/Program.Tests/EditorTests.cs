@@ -322,7 +322,7 @@ namespace Tests
             EngineLoop.Reset();
             Editor = false;
             StartLoaded(Mode.TrainingManager, "TMFilePath=" + file, "SCENARIO=Circuit", "VEHICLE_TYPE=Car", "SESSION_TIME=60");
-            var played = ((IExerciseConfiguration)Resolve<IContextService>().CurrentExerciseConfiguration).ExerciseTemplate.TrainingManagerExercise;
+            var played = Resolve<IContextService>().CurrentExerciseConfiguration.ExerciseTemplate.TrainingManagerExercise;
             Assert.Equal("saved_goal", Assert.Single(played.Goals).Alias);
             Assert.Equal(spawn, Resolve<VehicleDynamics.IVehicleService>().MainVehicle.Model3D.transform.position);
         }

@@ -26,7 +26,7 @@ namespace Tests
 
         private CircuitLineController Line()
         {
-            return ((IExerciseConfiguration)Resolve<IContextService>().CurrentExerciseConfiguration).ExerciseTemplate.TrainingManagerExercise.CircuitLines[0];
+            return Resolve<IContextService>().CurrentExerciseConfiguration.ExerciseTemplate.TrainingManagerExercise.CircuitLines[0];
         }
 
         [Fact]

@@ -19,7 +19,7 @@ namespace Tests
             var lane = new TSLaneInfo();
             lane.points = Enumerable.Range(0, 31).Select(i => new TSPoints { point = new Vector3(0, 0, 40 + 5 * i), distanceToNextPoint = 5 }).ToArray();
             new GameObject("Lanes").AddComponent<TSMainManager>().lanes = new[] { lane };
-            var setting = (TrafficSetting)Object.Instantiate(Resources.Load<TrafficSetting>("Settings/TrafficSetting"));
+            var setting = Object.Instantiate(Resources.Load<TrafficSetting>("Settings/TrafficSetting"));
             setting.totalAmountOfCars = setting.amount = 10;
             Resources.Register("Settings/TrafficSetting", setting);
         }
@@ -107,7 +107,7 @@ namespace Tests
         [Fact]
         public void WithAnEmptyPoolTheOvertakingCarStillComesAhead()
         {
-            var setting = (TrafficSetting)Object.Instantiate(Resources.Load<TrafficSetting>("Settings/TrafficSetting"));
+            var setting = Object.Instantiate(Resources.Load<TrafficSetting>("Settings/TrafficSetting"));
             setting.totalAmountOfCars = setting.amount = 0;
             Resources.Register("Settings/TrafficSetting", setting);
             var traffic = StartTraffic("1");
