@@ -774,9 +774,7 @@ namespace TellaDor.Services
 
         private void InitCrossingEntities()
         {
-            entitiesPool = new GameObject("EntitiesPool");
-            entitiesPool.transform.position = new Vector3(5000f, 5000f, 5000f);
-            entitiesPool.SetActive(false);
+            CreateEntitiesPool();
             foreach (GameObject crSite in _trafficSetting.CrossingEntities)
             {
                 _gameObjectCreationService.NetCreate(crSite, OnNetPoolSpawn);
@@ -784,6 +782,16 @@ namespace TellaDor.Services
 
             _gameObjectCreationService.NetCreate(_trafficSetting.CrashPrefab, OnCrashSpawn);
             _gameObjectCreationService.NetCreate(_trafficSetting.BrokenCarPrefab, OnBrokenCarSpawn);
+        }
+
+        /// <summary>
+        /// The inactive, far-away parent that holds the entities not in use.
+        /// </summary>
+        private void CreateEntitiesPool()
+        {
+            entitiesPool = new GameObject("EntitiesPool");
+            entitiesPool.transform.position = new Vector3(5000f, 5000f, 5000f);
+            entitiesPool.SetActive(false);
         }
 
         protected virtual void SetVehicleComponents()
@@ -2252,9 +2260,7 @@ namespace TellaDor.Services
         {
             if (entitiesPool == null)
             {
-                entitiesPool = new GameObject("EntitiesPool");
-                entitiesPool.transform.position = new Vector3(5000f, 5000f, 5000f);
-                entitiesPool.SetActive(false);
+                CreateEntitiesPool();
             }
 
             TransformUtils.AddChildAndResetItsLocalPositionAndRotation(
