@@ -202,6 +202,19 @@ namespace Tests
         }
 
         [Fact]
+        public void ADecoratedCockpitWritesItsExtraButtonOnEveryUpdate()
+        {
+            StartLoaded(Mode.Debug, "SCENARIO=Circuit", "VEHICLE_TYPE=Car");
+            var cockpit = new GlobalBabelControllerForRewired();
+            var decorator = new BabelDummyDecorator();
+            Resolve<Zenject.DiContainer>().Inject(cockpit);
+            Resolve<Zenject.DiContainer>().Inject(decorator, cockpit);
+            decorator.Initialize();
+            Run(1);
+            Assert.True(Resolve<IInputService>().GetButton(Id("DPadUp")));
+        }
+
+        [Fact]
         public void TheDialAccumulatesItsRateClampedAndOtherAxesPassThrough()
         {
             StartLoaded(Mode.Debug, "SCENARIO=Circuit", "VEHICLE_TYPE=Car");
