@@ -168,6 +168,22 @@ namespace Tests
             Assert.Equal(1f, GameObject.Find("FreePracticeScreen").GetComponent<CanvasGroup>().alpha);
         }
 
+        [Fact]
+        public void ARegisteredComponentIsHiddenByItsIdAndWithItsScreen()
+        {
+            OpenFreePractice();
+            var screen = GameObject.Find("FreePracticeScreen").GetComponent<AbstractHScreen>();
+            var panel = new GameObject("SlopePanel").AddComponent<HCOM_IG_SlopePanel>();
+            var gauge = new GameObject("DistancePanel").AddComponent<HCOM_PI_DistanceObstacles>();
+            screen.RegisterComponent(panel);
+            screen.RegisterComponent(gauge);
+
+            screen.HideComponent("SlopePanel");
+            Assert.Equal((false, true), (panel.gameObject.activeSelf, gauge.gameObject.activeSelf));
+            screen.HideScreen();
+            Assert.False(gauge.gameObject.activeSelf);
+        }
+
         [Theory]
         [InlineData("1", 0)]
         [InlineData("3", 1)]

@@ -348,9 +348,11 @@ namespace TellaDor.HUD {
 
         public virtual void RegisterComponent(IHComponent component)
         {
-            // Adds to the temporary copy returned by components, so the registry is left
-            // unchanged.
-            components.Add((AbstractHComponent)component);
+            // Registered under its object's name, the id that ShowComponent and HideComponent
+            // take.
+            if (_ComponentsRegistry == null)
+                _ComponentsRegistry = new Dictionary<string, IHComponent>();
+            _ComponentsRegistry[((AbstractHComponent)component).name] = component;
         }
         #endregion
 
