@@ -64,8 +64,10 @@ public class VegetationService : MonoService, IVegetationService {
             return;
         }
 
+        _vegetationSetting = _configuration.GetSetting<VegetationSetting>();
+
         // In VR every object tagged Vegetation_GRP is destroyed and nothing else is configured, so
-        // the list and setting fields stay null in that mode.
+        // the list field stays null in that mode.
         if (_globalVrService.IsVR())
         {
             foreach (var item in GameObject.FindGameObjectsWithTag(Vegetation_GRP))
@@ -77,7 +79,6 @@ public class VegetationService : MonoService, IVegetationService {
         }
 
         _vegetationSystemList = VegetationStudioManager.Instance.VegetationSystemList;
-        _vegetationSetting = _configuration.GetSetting<VegetationSetting>();
 
 		// Subscribe before the ready check so that a configuration raised after the direct call
 		// below still arrives.

@@ -35,6 +35,18 @@ namespace Tests
         }
 
         [Fact]
+        public void InVRTheVegetationTakesTheVRDensity()
+        {
+            UnityEngine.XR.XRDevice.isPresent = true;
+            StartIn("br", "SCENARIO=Circuit");
+            var setting = Resolve<IConfiguration>().GetSetting<VegetationSetting>();
+
+            ((VegetationService)Resolve<IVegetationService>()).UpdateVegetation();
+
+            Assert.Equal(setting.vrDensity.grassDensity, VegetationStudioManager.Instance.VegetationSystemList[0].VegetationSettings.GrassDensity);
+        }
+
+        [Fact]
         public void SettingsComeFromTheSceneryAndCountryFirstThenEitherThenTheDefault()
         {
             var speeds = ScriptableObject.CreateInstance<TrafficSpeedsSetting>();
