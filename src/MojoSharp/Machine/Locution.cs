@@ -77,10 +77,10 @@ namespace MojoSharp.Machine
             ThreadUtils.Sleep(0.1f);
             // ASYNC.
             played = false;
-            // Showing and speaking are queued to the main thread. The completion handler is
-            // attached after this, on the script thread.
-            MainThread.Execute(() => { PlayAndShowMessage(id); });
+            // The completion handler is attached before showing and speaking are queued to the
+            // main thread, so a speak that ends at once is not missed.
             locutionService.OnSpeakCompleted += OnSpeaked;
+            MainThread.Execute(() => { PlayAndShowMessage(id); });
             if (!wait)
             {
                 return;
