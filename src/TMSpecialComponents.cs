@@ -55,9 +55,9 @@ public class TMSpecialComponents : MonoBehaviour
         // axis-aligned. It is restored below.
         objectToFitCollider.transform.SetPositionAndRotation(Vector3.zero,Quaternion.identity);
         
-        // A default Bounds sits at the origin and Encapsulate keeps it. The box therefore always
-        // includes the fit object's pivot, and with no renderers it has zero size.
-        var bounds = new Bounds();
+        // The box starts from the first renderer's bounds, so it holds only the renderers; with
+        // no renderers it has zero size at the fit object's pivot.
+        var bounds = renderers.Length > 0 ? renderers[0].bounds : new Bounds();
         
         foreach (var rend in renderers)
         {

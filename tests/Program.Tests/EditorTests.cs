@@ -90,6 +90,22 @@ namespace Tests
         }
 
         [Fact]
+        public void AnAssetsColliderFitsItsModelAwayFromItsPivot()
+        {
+            StartEditor(NewFile("Fitted"));
+            var asset = Resolve<Zenject.DiContainer>().InstantiateComponent<TMSpecialComponents>(new GameObject("Asset"));
+            asset.targetRendererObject = new GameObject("Model");
+            asset.targetRendererObject.transform.SetParent(asset.transform, false);
+            asset.targetRendererObject.transform.localPosition = new Vector3(0, 0, 5);
+            asset.targetRendererObject.AddComponent<MeshRenderer>();
+
+            asset.AddComponents();
+
+            var box = asset.targetRendererObject.GetComponent<BoxCollider>();
+            Assert.Equal((Vector3.zero, Vector3.one), (box.center, box.size));
+        }
+
+        [Fact]
         public void AMovedAndDeletedItemIsUndoneAndRedoneAndANewEditDropsTheUndoneOnes()
         {
             StartEditor(NewFile("Edited"));
