@@ -159,6 +159,7 @@ namespace Tests
             Run(2);
             lifter.ForkContact(AlgoryxGeometry.GameObjectOf(Tagged("Wall")), null);
             Assert.Equal(1, events.Single(e => e.Id == InfractionId.DamagedLoad).Count);
+            Assert.True(Object.FindObjectOfType<DamagedLoadInfraction>().IsInfringing());
         }
 
         [Fact]

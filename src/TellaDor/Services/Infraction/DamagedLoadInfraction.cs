@@ -42,6 +42,7 @@ namespace TellaDor.Services.Infraction
 
 			forkPalletController = _fork.GetPalletController();
 			forkPalletController.OnDamagedLoad += ForkPalletController_OnDamagedLoad;
+			flankedCollisionSignalEdge = new FilteredSignalEdge();
 			_initialized = true;
 
 		}
@@ -58,13 +59,16 @@ namespace TellaDor.Services.Infraction
 		}
 
 		/// <summary>
-		/// Fires before the event is raised, which closes the cooldown window at once.
+		/// Fires before the event is raised, which closes the cooldown window at once. The load is
+		/// reported as infringing while the window lasts.
 		/// </summary>
 		IEnumerator SetInfractionToFalse()
 		{
 			_coolDown = true;
+			flankedCollisionSignalEdge.Update(true);
 			yield return new WaitForSeconds(2f);
 			_coolDown = false;
+			flankedCollisionSignalEdge.Update(false);
 
 		}
 
