@@ -87,6 +87,22 @@ namespace Tests
             Assert.Equal(2, infractions.Count(Category.Security));
         }
 
+        [Fact]
+        public void TheConeDetectorIsInfringingWhenItReportsAConeHit()
+        {
+            Load();
+            var cones = Resolve<DiContainer>().InstantiateComponent<ConeCollisionInfraction>(new GameObject("ConeCollision"));
+            cones.Init();
+            var infringing = new List<bool>();
+            cones.OnInfraction += infraction => infringing.Add(infraction.IsInfringing());
+            GameObject.Find("Cone").tag = Perception.VehiclePerceptionController.ConeTag;
+
+            Resolve<VehicleDynamics.IVehicleService>().MainVehicle.Model3D.transform.position = new Vector3(0f, 0f, 58f);
+            Run(60);
+
+            Assert.Equal(new[] { true }, infringing);
+        }
+
         [Theory]
         [InlineData("WEATHER=RAINY,MODIFIERS=AQUAPLANING", InfractionId.BrakeOnAquaplaning, 1)]
         [InlineData("WEATHER=RAINY", InfractionId.BrakeOnAquaplaning, 0)]

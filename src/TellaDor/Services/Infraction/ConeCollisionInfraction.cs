@@ -38,7 +38,13 @@ namespace TellaDor.Services.Infraction
         void OnCollision()
         {
             if (!_initialized) return;
-            OnConeCollisionDetected();
+            // The filter's OnHigh fires the event; Update takes the signal low again a frame later.
+            flankedConeCollision.Update(true);
+        }
+
+        void Update()
+        {
+            flankedConeCollision?.Update(false);
         }
 
         public override bool IsInfringing()
