@@ -160,6 +160,19 @@ namespace Tests
         }
 
         [Fact]
+        public void ThePickupsTirePressureLampShowsATirePressureFailureOnTheBusWhenTheEngineStarts()
+        {
+            HDES_PP_Indicators indicators = Load<HDES_PP_Indicators>("Pickup");
+            Resolve<IDataBusService>().Write(DataBusKey.TirePressureFailure, true);
+            Run(2);
+            Assert.False(Lit(indicators.TirePressure));
+
+            Press("Ignition");
+            Run(5);
+            Assert.True(Lit(indicators.TirePressure));
+        }
+
+        [Fact]
         public void TheBulldozersWorkLightLampsFollowItsWorkLights()
         {
             HDES_BDZP_Lights lights = Load<HDES_BDZP_Lights>("Bulldozer");

@@ -356,9 +356,9 @@ namespace TellaDor.HUD
             SetActive(_desc.ABS, !GetValue<bool>(DataBusKey.Abs, state));
             SetActive(_desc.ESP, !GetValue<bool>(DataBusKey.Esp, state));
             SetActive(_desc.ASR, !GetValue<bool>(DataBusKey.Asr, state));
-            // The tire pressure lamp follows _isPuncture, not the TirePressureFailure value on the
-            // bus.
-            SetActive(_desc.TirePressure, _isPuncture);
+            // The tire pressure lamp follows the TirePressureFailure value on the bus, as in
+            // ApplyOnPanel.
+            SetActive(_desc.TirePressure, _isPuncture || GetValue<bool>(DataBusKey.TirePressureFailure, state));
             SetActive(_desc.StabilitySensor, GetValue<bool>(DataBusKey.StabilitySensor, state));
             SetActive(_desc.Block1, GetValue<bool>(DataBusKey.DifferentialLock, state));
             SetActive(_desc.Belt, initialStateBelt);
