@@ -160,6 +160,20 @@ namespace Tests
         }
 
         [Fact]
+        public void ThePickupsDrivetrainLampsStayDarkWhenTheEngineStopsDuringTheTransferBlink()
+        {
+            HDES_PP_Indicators indicators = Load<HDES_PP_Indicators>("Pickup");
+            Press("Ignition");
+            Run(5);
+            Press("Transfer");
+            Run(10);
+            Press("Ignition");
+            Run(250);
+
+            Assert.Equal((false, false, false), (Lit(indicators.Transfer4H), Lit(indicators.WheelFL), Lit(indicators.WheelBL)));
+        }
+
+        [Fact]
         public void ThePickupsTirePressureLampShowsATirePressureFailureOnTheBusWhenTheEngineStarts()
         {
             HDES_PP_Indicators indicators = Load<HDES_PP_Indicators>("Pickup");

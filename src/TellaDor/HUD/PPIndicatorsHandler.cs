@@ -215,9 +215,11 @@ namespace TellaDor.HUD
             _isEngineRunning = (bool) dataBusObject.Value;
             if (!_isEngineRunning)
             {
-                // Stops a lamp test still running, so its final DisplayIndicators cannot relight
+                // Stops a lamp test and a transfer blink still running, so neither can relight
                 // lamps after the engine stops.
                 coroutineService.StopCoroutine(this, coroutine);
+                if (co.IsNotNull())
+                    StopCoroutine(co);
                 ForceDisplayIndicators(false);
             }
             else
