@@ -174,6 +174,21 @@ namespace Tests
         }
 
         [Fact]
+        public void ThePickupsBeltLampStaysDarkAfterARestartWhenTheBeltWasFastenedWithTheEngineRunning()
+        {
+            HDES_PP_Indicators indicators = Load<HDES_PP_Indicators>("Pickup");
+            Press("Ignition");
+            Run(5);
+            Assert.True(Lit(indicators.Belt));
+
+            Set("Belt", 1f, 3);
+            Press("Ignition");
+            Press("Ignition");
+            Run(5);
+            Assert.False(Lit(indicators.Belt));
+        }
+
+        [Fact]
         public void ThePickupsTirePressureLampShowsATirePressureFailureOnTheBusWhenTheEngineStarts()
         {
             HDES_PP_Indicators indicators = Load<HDES_PP_Indicators>("Pickup");

@@ -440,7 +440,8 @@ namespace TellaDor.HUD
             {
                 // Inside the lit window the lamp follows the button directly, held meaning
                 // fastened.
-                SetActive(_desc.Belt, !inputService.GetButton(inputEventData.GetActionId()));
+                initialStateBelt = !inputService.GetButton(inputEventData.GetActionId());
+                SetActive(_desc.Belt, initialStateBelt);
             }
             else
             {
