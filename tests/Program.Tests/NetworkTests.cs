@@ -191,6 +191,79 @@ namespace Tests
             Assert.Equal(new Vector3(0, 0, 10), client.targetSyncVelocity);
         }
 
+        [Fact]
+        public void TheOwnerAndTheObserversReadTheServersFullStateAndItsShortStateAfterAClientSync()
+        {
+            // A frame gives the clock a time, so that the server's client sync time is not 0. The
+            // 42 after each state stands for what follows the payload in the same message.
+            Run(1);
+            var server = Body("Server", false);
+            server.GetComponent<Rigidbody>().mass = 1200;
+            var owner = Body("Owner", true);
+            var observer = Body("Observer", false);
+            var initial = new NetworkWriter();
+            NetworkServer.active = true;
+            NetworkServer.localClientActive = NetworkClient.active = false;
+            server.OnSerialize(initial, true);
+            initial.Write(42);
+
+            NetworkServer.active = false;
+            NetworkClient.active = true;
+            var ownerReader = new NetworkReader(initial.ToArray());
+            owner.OnDeserialize(ownerReader, true);
+            Assert.Equal(42, ownerReader.ReadInt32());
+            observer.OnDeserialize(new NetworkReader(initial.ToArray()), true);
+            owner.transform.position = new Vector3(5, 0, 20);
+            owner.GetComponent<Rigidbody>().velocity = new Vector3(0, 0, 10);
+            // The owner's state, the payload its SendTransform sends.
+            var sync = new NetworkWriter();
+            owner.OnSerialize(sync, true);
+
+            NetworkClient.active = false;
+            NetworkServer.active = true;
+            server.OnDeserialize(new NetworkReader(sync.ToArray()), true);
+            server.SetDirtyBit(1);
+            var delta = new NetworkWriter();
+            server.OnSerialize(delta, false);
+            delta.Write(42);
+
+            NetworkServer.active = false;
+            NetworkClient.active = true;
+            ownerReader = new NetworkReader(delta.ToArray());
+            owner.OnDeserialize(ownerReader, false);
+            Assert.Equal(42, ownerReader.ReadInt32());
+            observer.OnDeserialize(new NetworkReader(delta.ToArray()), false);
+            Assert.Equal(1200, observer.rigidbody3D.mass);
+            Assert.Equal(new Vector3(5, 0, 20), observer.transform.position);
+            Assert.Equal(new Vector3(0, 0, 10), observer.targetSyncVelocity);
+        }
+
+        [Fact]
+        public void TheServersMoveCallbackTakesThePositionAndVelocityTheClientSent()
+        {
+            Run(1);
+            var client = Body("Client", true);
+            client.GetComponent<Rigidbody>().mass = 1200;
+            client.transform.position = new Vector3(3, 0, 4);
+            client.GetComponent<Rigidbody>().velocity = new Vector3(0, 0, 8);
+            // The client's state, the payload its SendTransform sends.
+            var message = new NetworkWriter();
+            NetworkServer.active = NetworkServer.localClientActive = false;
+            NetworkClient.active = true;
+            client.OnSerialize(message, true);
+            var server = Body("Server", false);
+            Vector3 moved = Vector3.zero, velocity = Vector3.zero;
+            server.clientMoveCallback3D = (ref Vector3 p, ref Vector3 v, ref Quaternion r) => { moved = p; velocity = v; return true; };
+
+            NetworkClient.active = false;
+            NetworkServer.active = true;
+            server.OnDeserialize(new NetworkReader(message.ToArray()), true);
+
+            Assert.Equal(new Vector3(3, 0, 4), moved);
+            Assert.Equal(new Vector3(0, 0, 8), velocity);
+            Assert.Equal(new Vector3(3, 0, 4), server.targetSyncPosition);
+        }
+
         private static GameObject SceneObject(string name)
         {
             var go = new GameObject(name);

@@ -141,8 +141,9 @@ namespace UnityEngine.Networking
 		void SerializeMode3D(NetworkWriter writer)
 		{
 			// After a client has synced, the server sends only position, velocity and rotation.
-			// Otherwise it sends the full form with drag, mass and inertia. The reader picks its
-			// branch by its own role, so both sides must expect the same layout.
+			// Otherwise it sends the full form with drag, mass and inertia. A leading bool tells the
+			// reader which layout follows, as no reader knows whether the server has had a client sync.
+			writer.Write(isServer && m_LastClientSyncTime != 0);
 			if (isServer && m_LastClientSyncTime != 0)
 			{
 				// Send latest server-calculated data so client can synchronize.
@@ -213,6 +214,17 @@ namespace UnityEngine.Networking
 		/// </summary>
 		void UnserializeMode3D(NetworkReader reader, bool initialState)
 		{
+			// The leading bool written by SerializeMode3D tells the layout. The full one is drag, mass
+			// and inertia, then the short one; only the last branch takes them, the others pass over them.
+			bool shortLayout = reader.ReadBoolean();
+			if (!shortLayout && (this.hasAuthority || (isServer && (m_ClientMoveCallback3D != null))))
+			{
+				reader.ReadDouble();
+				reader.ReadDouble();
+				reader.ReadDouble();
+				reader.ReadVector3();
+				reader.ReadQuaternion();
+			}
 			// The owning side reads and discards the values so the reader moves past the payload.
 			// Its own simulation keeps control of the body.
 			if (this.hasAuthority)
@@ -246,12 +258,15 @@ namespace UnityEngine.Networking
 			}
 			else
 			{
-				m_RigidBody3D.angularDrag = (float)reader.ReadDouble();
-				m_RigidBody3D.mass = (float)reader.ReadDouble();
-				m_RigidBody3D.drag = (float)reader.ReadDouble();
+				if (!shortLayout)
+				{
+					m_RigidBody3D.angularDrag = (float)reader.ReadDouble();
+					m_RigidBody3D.mass = (float)reader.ReadDouble();
+					m_RigidBody3D.drag = (float)reader.ReadDouble();
 
-				m_RigidBody3D.inertiaTensor = (Vector3)reader.ReadVector3();
-				m_RigidBody3D.inertiaTensorRotation = (Quaternion)reader.ReadQuaternion();
+					m_RigidBody3D.inertiaTensor = (Vector3)reader.ReadVector3();
+					m_RigidBody3D.inertiaTensorRotation = (Quaternion)reader.ReadQuaternion();
+				}
 
 				m_TargetSyncPosition = (Vector3)reader.ReadVector3();
 				m_TargetSyncVelocity = (Vector3)reader.ReadVector3();
