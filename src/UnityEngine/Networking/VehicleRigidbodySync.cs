@@ -143,8 +143,9 @@ namespace UnityEngine.Networking
 			// After a client has synced, the server sends only position, velocity and rotation.
 			// Otherwise it sends the full form with drag, mass and inertia. A leading bool tells the
 			// reader which layout follows, as no reader knows whether the server has had a client sync.
-			writer.Write(isServer && m_LastClientSyncTime != 0);
-			if (isServer && m_LastClientSyncTime != 0)
+			bool shortLayout = isServer && m_LastClientSyncTime != 0;
+			writer.Write(shortLayout);
+			if (shortLayout)
 			{
 				// Send latest server-calculated data so client can synchronize.
 
